@@ -1,0 +1,31 @@
+using Evvonex.Gui.Common;
+using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.Views.V01;
+
+
+namespace Evvonex.Gui.Presenters.V01
+{
+    /// <summary>
+    /// Ties image views to the V01 session, so derived presenters get ISession without casting
+    /// themselves.
+    /// </summary>
+    public class BaseImagePresenter : Presenters.BaseImagePresenter
+    {
+        #region Overrides of Presenter
+
+        protected override ISessionBase CreateActiveSessionClone()
+        {
+            return Context.GetActiveSession<ISession>();
+        }
+
+        #endregion
+
+        /// <summary>
+        /// The cast throws InvalidCastException if the session is not a V01 ISession.
+        /// </summary>
+        protected new ISession Session
+        {
+            get { return (ISession)base.Session; }
+        }
+    }
+}

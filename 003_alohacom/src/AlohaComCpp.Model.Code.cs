@@ -1,0 +1,1165 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Security;
+
+internal partial class Module1
+{
+	/// <summary>
+	/// Always returns null, so a caller asking this control block for a deleter of any type never
+	/// gets one.
+	/// </summary>
+	internal static unsafe void* AalGetDeleter(boost.detail.aal* a, type_info* A_0)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AalGetUntypedDeleter(boost.detail.aal* a)
+	{
+		return null;
+	}
+
+	/// <summary>
+	/// Null is ignored. Otherwise cleanup runs before the memory is freed, because edf must still
+	/// see a valid object.
+	/// </summary>
+	internal static unsafe void DeleteChipStatus(alohacom.AlohaComChipStatus* x)
+	{
+		if (x != null)
+		{
+			edf(x);
+			delete((void*)x);
+		}
+	}
+
+	/// <summary>
+	/// Null is ignored. The shared count at offset 4 is released before the object's own storage is
+	/// freed, so the release still reads valid memory.
+	/// </summary>
+	internal static unsafe void DeleteChipSettings(alohacom.AlohaComChipSettings* x)
+	{
+		if (x != null)
+		{
+			ReleaseChipSettingsImpl(x);
+			delete((void*)x);
+		}
+	}
+
+	/// <summary>
+	/// Scalar-delete helper: it always runs the member cleanup, but frees the memory only when bit
+	/// 0 of __flags is set. With __flags 0 the object is destroyed in place and its storage stays
+	/// with the caller.
+	/// </summary>
+	internal static unsafe void* ChipStatusScalarDelete(alohacom.AlohaComChipStatus* a, uint __flags)
+	{
+		edf(a);
+		if ((__flags & 1U) != 0U)
+		{
+			delete(((void*)a));
+		}
+		// The pointer is returned even after it has been freed when bit 0 was set, so callers must
+		// not dereference the result in that case.
+		return ((void*)a);
+	}
+
+	/// <summary>
+	/// Same flag rule as ChipStatusScalarDelete: bit 0 of __flags decides whether the storage is
+	/// freed after the count is released.
+	/// </summary>
+	internal static unsafe void* ChipSettingsScalarDelete(alohacom.AlohaComChipSettings* a, uint __flags)
+	{
+		ReleaseChipSettingsImpl(a);
+		if ((__flags & 1U) != 0U)
+		{
+			delete(((void*)a));
+		}
+		return ((void*)a);
+	}
+
+	internal static unsafe alohacom.AlohaComChipFactory* AssignChipFactory(alohacom.AlohaComChipFactory* a, alohacom.AlohaComChipFactory* A_0)
+	{
+		// Only the shared-pointer pair starting at offset 4 is assigned, and drf handles it. The
+		// first four bytes of the factory are left as they are.
+		drf((boost.aax*)((byte*)a + 4), (boost.aax*)((byte*)A_0 + 4));
+		return a;
+	}
+
+	/// <summary>
+	/// The pair is laid out as object pointer at offset 0 and count pointer at offset 4. Only a
+	/// non-zero count pointer is released, so an empty pointer is a no-op.
+	/// </summary>
+	internal static unsafe void ReleaseChipFactoryImplPtr(boost.aax* a)
+	{
+		uint num = (uint)(*(int*)((byte*)a + 4));
+		if (num != 0U)
+		{
+			csc(num);
+		}
+	}
+
+	/// <summary>
+	/// Both words are zeroed, giving the empty state that the release helpers skip.
+	/// </summary>
+	internal static unsafe boost.aax* InitChipFactoryImplPtr(boost.aax* a)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		return a;
+	}
+
+	internal static unsafe alohacom.AlohaComChipFactoryImpl* GetChipFactoryImpl(boost.aax* a)
+	{
+		return (alohacom.AlohaComChipFactoryImpl*)(*(int*)a);
+	}
+
+	/// <summary>
+	/// Swaps both halves of two shared-pointer pairs. The object pointers and count pointers must
+	/// move together, or an object would end up paired with another object's count.
+	/// </summary>
+	internal static unsafe void SwapChipFactoryImplPtr(boost.aax* a, boost.aax* other)
+	{
+		boost.detail.sp_counted_base* d;
+		alohacom.AlohaComChipFactoryImpl* f = (alohacom.AlohaComChipFactoryImpl*)(*(int*)a);
+		*(int*)a = *(int*)other;
+		*(int*)other = (int)f;
+		// The count pointers are swapped by hand the same way as the object pointers. No reference
+		// counts change, because ownership simply trades places.
+		d = (boost.detail.sp_counted_base*)(*(int*)((byte*)other + 4));
+		*(int*)((byte*)other + 4) = *(int*)((byte*)a + 4);
+		*(int*)((byte*)a + 4) = (int)d;
+	}
+
+	/// <summary>
+	/// Swaps only raw pointers. No reference counts are touched.
+	/// </summary>
+	internal static unsafe void SwapChipFactoryImplPointers(alohacom.AlohaComChipFactoryImpl** _Left, alohacom.AlohaComChipFactoryImpl** _Right)
+	{
+		alohacom.AlohaComChipFactoryImpl* left = *_Left;
+		*_Left = *_Right;
+		*_Right = left;
+	}
+
+	internal static unsafe alohacom.AlohaComChipFactoryImpl** ForwardChipFactoryImplPointer(alohacom.AlohaComChipFactoryImpl** _Arg)
+	{
+		return _Arg;
+	}
+
+	/// <summary>
+	/// Returns __result untouched. A_0 is never read.
+	/// </summary>
+	internal static unsafe boost.detail.sp_any_pointer* ChipFactoryImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.aax* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* ChipFactoryImplAnyPointer(boost.detail.sp_any_pointer* __result, alohacom.AlohaComChipFactoryImpl* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe void* AbaGetDeleter(boost.detail.aba* a, type_info* A_0)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AbaGetUntypedDeleter(boost.detail.aba* a)
+	{
+		return null;
+	}
+
+	/// <summary>
+	/// Allocates a handle whose target is null, so the slot holds a valid handle before any object
+	/// is set. The handle must later be released by FreeChipFactoryRoot, or it leaks.
+	/// </summary>
+	[SecuritySafeCritical]
+	[DebuggerStepThrough]
+	internal static unsafe abf* InitChipFactoryRoot(abf* a)
+	{
+		// The handle is stored as a 32-bit int, so this layout assumes a 32-bit process. ToInt32
+		// throws if the pointer does not fit.
+		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+		*(int*)a = pointer.ToInt32();
+		return a;
+	}
+
+	/// <summary>
+	/// Frees the handle and zeroes the slot. Calling this again afterwards would pass a zero handle
+	/// to FromIntPtr, which throws.
+	/// </summary>
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static unsafe void FreeChipFactoryRoot(abf* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		gCHandle.Free();
+		*(int*)a = 0;
+	}
+
+	/// <summary>
+	/// Changes the target of the existing handle instead of allocating a new one. The slot must
+	/// already have been set up by InitChipFactoryRoot.
+	/// </summary>
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static unsafe abf* SetChipFactoryRoot(abf* a, Fusion.IChipFactory t)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		gCHandle.Target = t;
+		return a;
+	}
+
+	/// <summary>
+	/// Returns null while no target has been set. A target that is not an IChipFactory makes the
+	/// cast throw.
+	/// </summary>
+	[SecuritySafeCritical]
+	internal static unsafe Fusion.IChipFactory GetChipFactory(abf* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		return (Fusion.IChipFactory)gCHandle.Target;
+	}
+
+	/// <summary>
+	/// Each Init*Root overload that takes an object allocates a new handle. Every one needs a
+	/// matching Free*Root call.
+	/// </summary>
+	internal static unsafe abe* InitCommunicationDeviceRoot(abe* __result, Fusion.ICommunicationDevice t)
+	{
+		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
+		*(int*)__result = pointer.ToInt32();
+		return __result;
+	}
+
+	/// <summary>
+	/// Copy initialisation allocates a second, independent handle to the same target. Each copy
+	/// therefore owns its handle and must be freed on its own, and freeing one leaves the other
+	/// valid.
+	/// </summary>
+	[SpecialName]
+	internal static unsafe abe* InitCommunicationDeviceRoot(abe* __result, abe* r)
+	{
+		IntPtr pointer = new IntPtr(*(int*)r);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		IntPtr pointer2 = GCHandle.ToIntPtr(GCHandle.Alloc(gCHandle.Target));
+		*(int*)__result = pointer2.ToInt32();
+		return __result;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe void FreeCommunicationDeviceRoot(abe* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		gCHandle.Free();
+		*(int*)a = 0;
+	}
+
+	/// <summary>
+	/// Zeroes both words, giving an empty shared pointer with no object and no count.
+	/// </summary>
+	internal static unsafe boost.tw* InitCommunicationDeviceImplPtr(boost.tw* a)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		return a;
+	}
+
+	internal static unsafe abd* InitChipRoot(abd* __result, Fusion.IChip t)
+	{
+		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
+		*(int*)__result = pointer.ToInt32();
+		return __result;
+	}
+
+	[SpecialName]
+	internal static unsafe abd* InitChipRoot(abd* __result, abd* r)
+	{
+		IntPtr pointer = new IntPtr(*(int*)r);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		IntPtr pointer2 = GCHandle.ToIntPtr(GCHandle.Alloc(gCHandle.Target));
+		*(int*)__result = pointer2.ToInt32();
+		return __result;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe void FreeChipRoot(abd* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		gCHandle.Free();
+		*(int*)a = 0;
+	}
+
+	internal static unsafe boost.tn* InitChipImplPtr(boost.tn* a)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		return a;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* ChipImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.tn* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* ChipImplAnyPointer(boost.detail.sp_any_pointer* __result, alohacom.AlohaComChipImpl* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* CommunicationDeviceImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.tw* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* CommunicationDeviceImplAnyPointer(boost.detail.sp_any_pointer* __result, alohacom.AlohaComCommunicationDeviceImpl* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe void* AbhGetDeleter(boost.detail.abh* a, type_info* A_0)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AbhGetUntypedDeleter(boost.detail.abh* a)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AbiGetDeleter(boost.detail.abi* a, type_info* A_0)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AbiGetUntypedDeleter(boost.detail.abi* a)
+	{
+		return null;
+	}
+
+	/// <summary>
+	/// Destroys the list through cxq, reinterpreting the QStringList as its underlying ov data.
+	/// </summary>
+	internal static unsafe void DestroyStringList(QStringList* a)
+	{
+		cxq((ov*)a);
+	}
+
+	/// <summary>
+	/// Releases the count at offset 4 only when it is non-zero, so an empty effect pointer needs no
+	/// release.
+	/// </summary>
+	internal static unsafe void ReleaseEffectPtr(boost.nu* a)
+	{
+		uint num = (uint)(*(int*)((byte*)a + 4));
+		if (num != 0U)
+		{
+			csc(num);
+		}
+	}
+
+	internal static unsafe alohacom.AlohaComChipFunctionalityImpl* GetChipFunctionalityImpl(boost.hm* a)
+	{
+		return (alohacom.AlohaComChipFunctionalityImpl*)(*(int*)a);
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* EffectPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.nu* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* EffectAnyPointer(boost.detail.sp_any_pointer* __result, alohacom.AlohaComEffect* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe void* AboGetDeleter(boost.detail.abo* a, type_info* A_0)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AboGetUntypedDeleter(boost.detail.abo* a)
+	{
+		return null;
+	}
+
+	/// <summary>
+	/// The assignment is delegated to dvn. b is returned so that assignments can be chained.
+	/// </summary>
+	internal static unsafe QStringList* AssignStringList(QStringList* b, QStringList* A_0)
+	{
+		dvn((ov*)b, (ov*)A_0);
+		return b;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Fusion.IChipFunctionality GetChipFunctionality(oq* __result)
+	{
+		IntPtr pointer = new IntPtr(*(int*)__result);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		return (Fusion.IChipFunctionality)gCHandle.Target;
+	}
+
+	[DebuggerStepThrough]
+	[SecuritySafeCritical]
+	internal static unsafe abt* InitEffectRoot(abt* a)
+	{
+		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+		*(int*)a = pointer.ToInt32();
+		return a;
+	}
+
+	[SpecialName]
+	internal static unsafe abt* InitEffectRoot(abt* a, abt* r)
+	{
+		IntPtr pointer = new IntPtr(*(int*)r);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		IntPtr pointer2 = GCHandle.ToIntPtr(GCHandle.Alloc(gCHandle.Target));
+		*(int*)a = pointer2.ToInt32();
+		return a;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe void FreeEffectRoot(abt* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		gCHandle.Free();
+		*(int*)a = 0;
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static unsafe abt* SetEffectRoot(abt* a, Fusion.Effects.IEffect t)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		gCHandle.Target = t;
+		return a;
+	}
+
+	/// <summary>
+	/// Swaps only the shared data pointers, so no list contents are copied and no reference counts
+	/// change.
+	/// </summary>
+	internal static unsafe void SwapStringListData(ov* a, ov* other)
+	{
+		QListData.Data* ptr = (QListData.Data*)(*(int*)a);
+		*(int*)a = *(int*)other;
+		*(int*)other = (int)ptr;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* EffectImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.qq* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* EffectImplAnyPointer(boost.detail.sp_any_pointer* __result, alohacom.AlohaComEffectImpl* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe void* AbvGetDeleter(boost.detail.abv* a, type_info* A_0)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AbvGetUntypedDeleter(boost.detail.abv* a)
+	{
+		return null;
+	}
+
+	[SecuritySafeCritical]
+	[DebuggerStepThrough]
+	internal static unsafe abe* InitCommunicationDeviceRoot(abe* __result)
+	{
+		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+		*(int*)__result = pointer.ToInt32();
+		return __result;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Fusion.ICommunicationDevice GetCommunicationDevice(abe* __result)
+	{
+		IntPtr pointer = new IntPtr(*(int*)__result);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		return (Fusion.ICommunicationDevice)gCHandle.Target;
+	}
+
+	internal static unsafe alohacom.AlohaComCommunicationDeviceImpl* GetCommunicationDeviceImpl(boost.tw* a)
+	{
+		return (alohacom.AlohaComCommunicationDeviceImpl*)(*(int*)a);
+	}
+
+	/// <summary>
+	/// Unlike most roots, this one has no matching copy or free helper here, so whoever owns the
+	/// slot must release the handle.
+	/// </summary>
+	internal static unsafe op* InitAccousticsRoot(op* __result, Fusion.IAccoustics t)
+	{
+		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
+		*(int*)__result = pointer.ToInt32();
+		return __result;
+	}
+
+	internal static unsafe abz* InitGeneralPurposeRoot(abz* __result, Fusion.IGeneralPurpose t)
+	{
+		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
+		*(int*)__result = pointer.ToInt32();
+		return __result;
+	}
+
+	[SpecialName]
+	internal static unsafe abz* InitGeneralPurposeRoot(abz* __result, abz* r)
+	{
+		IntPtr pointer = new IntPtr(*(int*)r);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		IntPtr pointer2 = GCHandle.ToIntPtr(GCHandle.Alloc(gCHandle.Target));
+		*(int*)__result = pointer2.ToInt32();
+		return __result;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe void FreeGeneralPurposeRoot(abz* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		gCHandle.Free();
+		*(int*)a = 0;
+	}
+
+	internal static unsafe aca* InitChipStatusRoot(aca* __result, Fusion.IChipStatus t)
+	{
+		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
+		*(int*)__result = pointer.ToInt32();
+		return __result;
+	}
+
+	[SpecialName]
+	internal static unsafe aca* InitChipStatusRoot(aca* __result, aca* r)
+	{
+		IntPtr pointer = new IntPtr(*(int*)r);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		IntPtr pointer2 = GCHandle.ToIntPtr(GCHandle.Alloc(gCHandle.Target));
+		*(int*)__result = pointer2.ToInt32();
+		return __result;
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static unsafe void FreeChipStatusRoot(aca* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		gCHandle.Free();
+		*(int*)a = 0;
+	}
+
+	internal static unsafe acb* InitDataRecordingRoot(acb* __result, Fusion.IDataRecording t)
+	{
+		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
+		*(int*)__result = pointer.ToInt32();
+		return __result;
+	}
+
+	[SpecialName]
+	internal static unsafe acb* InitDataRecordingRoot(acb* __result, acb* r)
+	{
+		IntPtr pointer = new IntPtr(*(int*)r);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		IntPtr pointer2 = GCHandle.ToIntPtr(GCHandle.Alloc(gCHandle.Target));
+		*(int*)__result = pointer2.ToInt32();
+		return __result;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe void FreeDataRecordingRoot(acb* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		gCHandle.Free();
+		*(int*)a = 0;
+	}
+
+	internal static unsafe acd* InitSnapShootLayoutRoot(acd* __result, Fusion.SnapShootLayout t)
+	{
+		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
+		*(int*)__result = pointer.ToInt32();
+		return __result;
+	}
+
+	[SpecialName]
+	internal static unsafe acd* InitSnapShootLayoutRoot(acd* __result, acd* r)
+	{
+		IntPtr pointer = new IntPtr(*(int*)r);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		IntPtr pointer2 = GCHandle.ToIntPtr(GCHandle.Alloc(gCHandle.Target));
+		*(int*)__result = pointer2.ToInt32();
+		return __result;
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static unsafe void FreeSnapShootLayoutRoot(acd* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		gCHandle.Free();
+		*(int*)a = 0;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Fusion.SnapShootLayout GetSnapShootLayout(acd* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		return (Fusion.SnapShootLayout)gCHandle.Target;
+	}
+
+	internal static unsafe acc* InitChipSettingsRoot(acc* __result, Fusion.IChipSettings t)
+	{
+		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
+		*(int*)__result = pointer.ToInt32();
+		return __result;
+	}
+
+	[SpecialName]
+	internal static unsafe acc* InitChipSettingsRoot(acc* __result, acc* r)
+	{
+		IntPtr pointer = new IntPtr(*(int*)r);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		IntPtr pointer2 = GCHandle.ToIntPtr(GCHandle.Alloc(gCHandle.Target));
+		*(int*)__result = pointer2.ToInt32();
+		return __result;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe void FreeChipSettingsRoot(acc* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		gCHandle.Free();
+		*(int*)a = 0;
+	}
+
+	/// <summary>
+	/// GetChip and GetChipTarget do the same thing. Both return null when the handle's target is
+	/// unset.
+	/// </summary>
+	[SecuritySafeCritical]
+	internal static unsafe Fusion.IChip GetChip(abd* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		return (Fusion.IChip)gCHandle.Target;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Fusion.IChip GetChipTarget(abd* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		return (Fusion.IChip)gCHandle.Target;
+	}
+
+	/// <summary>
+	/// The handle allocated here must be freed by whoever owns the slot, since no free helper
+	/// exists for it here.
+	/// </summary>
+	internal static unsafe rt* InitAllProgramsRoot(rt* __result, Fusion.IAllPrograms t)
+	{
+		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
+		*(int*)__result = pointer.ToInt32();
+		return __result;
+	}
+
+	/// <summary>
+	/// Empty state: both words are zero, and HasCommunicationDevice returns false for it.
+	/// </summary>
+	internal static unsafe boost.up* InitCommunicationDevicePtr(boost.up* __result)
+	{
+		*(int*)__result = 0;
+		*(int*)((byte*)__result + 4) = 0;
+		return __result;
+	}
+
+	internal static unsafe alohacom.AlohaComCommunicationDevice* GetNativeCommunicationDevice(boost.up* a)
+	{
+		return (alohacom.AlohaComCommunicationDevice*)(*(int*)a);
+	}
+
+	/// <summary>
+	/// Only the object pointer at offset 0 is checked. The count pointer at offset 4 plays no part
+	/// in the result.
+	/// </summary>
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool HasCommunicationDevice(boost.up* a)
+	{
+		int num;
+		if (*(int*)a != 0)
+		{
+			num = 1;
+		}
+		else
+		{
+			num = 0;
+		}
+		return (byte)num != 0;
+	}
+
+	internal static unsafe boost.qs* InitAllProgramsImplPtr(boost.qs* a)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		return a;
+	}
+
+	internal static unsafe boost.uc* InitGeneralPurposeImplPtr(boost.uc* a)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		return a;
+	}
+
+	internal static unsafe boost.hn* InitAccousticsImplPtr(boost.hn* a)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		return a;
+	}
+
+	internal static unsafe boost.ud* InitChipStatusImplPtr(boost.ud* a)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		return a;
+	}
+
+	internal static unsafe boost.ue* InitDataRecordingImplPtr(boost.ue* a)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		return a;
+	}
+
+	internal static unsafe boost.uh* InitChipSettingsImplPtr(boost.uh* a)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		return a;
+	}
+
+	internal static unsafe boost.uf* InitSnapShootLayoutImplPtr(boost.uf* a)
+	{
+		*(int*)a = 0;
+		*(int*)((byte*)a + 4) = 0;
+		return a;
+	}
+
+	internal static unsafe alohacom.AlohaComSnapShootLayoutImpl* GetSnapShootLayoutImpl(boost.uf* __result)
+	{
+		return (alohacom.AlohaComSnapShootLayoutImpl*)(*(int*)__result);
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* AllProgramsImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.qs* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* AllProgramsImplAnyPointer(boost.detail.sp_any_pointer* __result, alohacom.AlohaComAllProgramsImpl* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* GeneralPurposeImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.uc* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* GeneralPurposeImplAnyPointer(boost.detail.sp_any_pointer* __result, alohacom.AlohaComGeneralPurposeImpl* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* AccousticsImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.hn* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* AccousticsImplAnyPointer(boost.detail.sp_any_pointer* __result, alohacom.AlohaComAccousticsImpl* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* ChipStatusImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.ud* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* ChipStatusImplAnyPointer(boost.detail.sp_any_pointer* __result, alohacom.AlohaComChipStatusImpl* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* DataRecordingImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.ue* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* DataRecordingImplAnyPointer(boost.detail.sp_any_pointer* __result, alohacom.AlohaComDataRecordingImpl* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* ChipSettingsImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.uh* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* ChipSettingsImplAnyPointer(boost.detail.sp_any_pointer* __result, alohacom.AlohaComChipSettingsImpl* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* SnapShootLayoutImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.uf* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe boost.detail.sp_any_pointer* SnapShootLayoutImplAnyPointer(boost.detail.sp_any_pointer* __result, alohacom.AlohaComSnapShootLayoutImpl* A_0)
+	{
+		return __result;
+	}
+
+	internal static unsafe void* AcfGetDeleter(boost.detail.acf* a, type_info* A_0)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AcfGetUntypedDeleter(boost.detail.acf* a)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AcgGetDeleter(boost.detail.acg* a, type_info* A_0)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AcgGetUntypedDeleter(boost.detail.acg* a)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AchGetDeleter(boost.detail.ach* a, type_info* A_0)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AchGetUntypedDeleter(boost.detail.ach* a)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AciGetDeleter(boost.detail.aci* a, type_info* A_0)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AciGetUntypedDeleter(boost.detail.aci* a)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AcjGetDeleter(boost.detail.acj* a, type_info* A_0)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AcjGetUntypedDeleter(boost.detail.acj* a)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AckGetDeleter(boost.detail.ack* a, type_info* A_0)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AckGetUntypedDeleter(boost.detail.ack* a)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AclGetDeleter(boost.detail.acl* a, type_info* A_0)
+	{
+		return null;
+	}
+
+	internal static unsafe void* AclGetUntypedDeleter(boost.detail.acl* a)
+	{
+		return null;
+	}
+
+	/// <summary>
+	/// Releases only the shared count at offset 4. The settings object itself is not freed here, so
+	/// callers free it separately, as DeleteChipSettings does.
+	/// </summary>
+	internal static unsafe void ReleaseChipSettingsImpl(alohacom.AlohaComChipSettings* a)
+	{
+		uint num = (uint)(*(int*)((byte*)a + 4));
+		if (num != 0U)
+		{
+			csc(num);
+		}
+	}
+
+	internal static unsafe alohacom.AlohaComChipSettingsImpl* GetChipSettingsImpl(boost.uh* a)
+	{
+		return (alohacom.AlohaComChipSettingsImpl*)(*(int*)a);
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Fusion.IChipSettings GetChipSettings(acc* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		return (Fusion.IChipSettings)gCHandle.Target;
+	}
+
+	/// <summary>
+	/// The four Invoke helpers pass the int stored at offset 4 to different native calls. They do
+	/// no null check, so a must point to a live status object.
+	/// </summary>
+	internal static unsafe void ChipStatusInvokeFirst(alohacom.AlohaComChipStatus* a)
+	{
+		ees(*(int*)((byte*)a + 4));
+	}
+
+	internal static unsafe void ChipStatusInvokeSecond(alohacom.AlohaComChipStatus* a)
+	{
+		eet(*(int*)((byte*)a + 4));
+	}
+
+	internal static unsafe void ChipStatusInvokeThird(alohacom.AlohaComChipStatus* a)
+	{
+		eeu(*(int*)((byte*)a + 4));
+	}
+
+	internal static unsafe void ChipStatusInvokeFourth(alohacom.AlohaComChipStatus* a)
+	{
+		eev(*(int*)((byte*)a + 4));
+	}
+
+	internal static unsafe alohacom.AlohaComChipStatusImpl* GetChipStatusImpl(boost.ud* a)
+	{
+		return (alohacom.AlohaComChipStatusImpl*)(*(int*)a);
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Fusion.IChipStatus GetChipStatus(aca* __result)
+	{
+		IntPtr pointer = new IntPtr(*(int*)__result);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		return (Fusion.IChipStatus)gCHandle.Target;
+	}
+
+	/// <summary>
+	/// Same flag rule as the other scalar-delete helpers: cleanup always runs, and the memory is
+	/// freed only when bit 0 is set.
+	/// </summary>
+	internal static unsafe void* WirelessChipInfoScalarDelete(alohacom.AlohaComWirelessChipInfo* a, uint __flags)
+	{
+		fbg(a);
+		if ((__flags & 1U) != 0U)
+		{
+			delete(((void*)a));
+		}
+		return ((void*)a);
+	}
+
+	internal static unsafe void* ProgMediumInfoScalarDelete(alohacom.AlohaComProgMediumInfo* a, uint __flags)
+	{
+		ewh(a);
+		if ((__flags & 1U) != 0U)
+		{
+			delete(((void*)a));
+		}
+		return ((void*)a);
+	}
+
+	/// <summary>
+	/// Returns egw's verdict for the medium, marshalled as a one-byte bool.
+	/// </summary>
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool CheckProgMedium(alohacom.PrgMedium medium)
+	{
+		return egw(medium);
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Fusion.ICommunicationDevice GetCommunicationDeviceTarget(abe* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		return (Fusion.ICommunicationDevice)gCHandle.Target;
+	}
+
+	/// <summary>
+	/// Only the word at offset 4 is copied. The first word of the target is kept.
+	/// </summary>
+	internal static unsafe alohacom.AlohaComCpp* AssignCpp(alohacom.AlohaComCpp* a, alohacom.AlohaComCpp* x)
+	{
+		*(int*)((byte*)a + 4) = *(int*)((byte*)x + 4);
+		return a;
+	}
+
+	[DebuggerStepThrough]
+	[SecuritySafeCritical]
+	internal static unsafe adn* InitAdnRoot(adn* a)
+	{
+		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+		*(int*)a = pointer.ToInt32();
+		return a;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe void FreeAdnRoot(adn* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		gCHandle.Free();
+		*(int*)a = 0;
+	}
+
+	[DebuggerStepThrough]
+	[SecuritySafeCritical]
+	internal static unsafe ado* InitIdentificationRoot(ado* a)
+	{
+		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+		*(int*)a = pointer.ToInt32();
+		return a;
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static unsafe void FreeIdentificationRoot(ado* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		gCHandle.Free();
+		*(int*)a = 0;
+	}
+
+	/// <summary>
+	/// The target is replaced in place, so the slot must have been set up by InitIdentificationRoot
+	/// and not yet freed.
+	/// </summary>
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static unsafe ado* SetIdentificationRoot(ado* a, Fusion.HIIdentification t)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		gCHandle.Target = t;
+		return a;
+	}
+
+	[DebuggerStepThrough]
+	[SecuritySafeCritical]
+	internal static unsafe adp* InitAdpRoot(adp* a)
+	{
+		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+		*(int*)a = pointer.ToInt32();
+		return a;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe void FreeAdpRoot(adp* a)
+	{
+		IntPtr pointer = new IntPtr(*(int*)a);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		gCHandle.Free();
+		*(int*)a = 0;
+	}
+
+	internal static unsafe alohacom.AlohaComDataRecordingImpl* GetDataRecordingImpl(boost.ue* a)
+	{
+		return (alohacom.AlohaComDataRecordingImpl*)(*(int*)a);
+	}
+
+	internal static void NoOperation()
+	{
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Fusion.IDataRecording GetDataRecording(acb* __result)
+	{
+		IntPtr pointer = new IntPtr(*(int*)__result);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		return (Fusion.IDataRecording)gCHandle.Target;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Fusion.IDataRecording GetDataRecordingTarget(acb* __result)
+	{
+		IntPtr pointer = new IntPtr(*(int*)__result);
+		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
+		return (Fusion.IDataRecording)gCHandle.Target;
+	}
+
+	/// <summary>
+	/// The serial number is stored as a signed int at offset 4 and read back as uint, so values
+	/// above int.MaxValue pass through unchanged. For example, 0xFFFFFFFF is stored as -1 and read
+	/// back as 4294967295.
+	/// </summary>
+	internal static unsafe uint GetSerialNumber(alohacom.AlohaComDeviceInfo* __result)
+	{
+		return (uint)(*(int*)((byte*)__result + 4));
+	}
+
+	internal static unsafe void SetSerialNumber(alohacom.AlohaComDeviceInfo* __result, uint serialNumber)
+	{
+		*(int*)((byte*)__result + 4) = (int)serialNumber;
+	}
+
+	internal static unsafe void ReleaseAeePtr(boost.aee* a)
+	{
+		uint num = (uint)(*(int*)((byte*)a + 4));
+		if (num != 0U)
+		{
+			csc(num);
+		}
+	}
+
+	/// <summary>
+	/// Writes its result into the caller's buffer b and returns that same pointer, so b must point
+	/// to writable storage.
+	/// </summary>
+	internal static unsafe alohacom.RegionType* GetRegionType(alohacom.AlohaComEffect* a, alohacom.RegionType* b)
+	{
+		emg(*(int*)((byte*)a + 4), b);
+		return b;
+	}
+
+	/// <summary>
+	/// Returns emk's result for the native effect at offset 4, marshalled as a one-byte bool.
+	/// </summary>
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool QueryEffectState(alohacom.AlohaComEffect* a)
+	{
+		return emk(*(int*)((byte*)a + 4));
+	}
+}

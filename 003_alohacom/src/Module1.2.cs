@@ -1,0 +1,886 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Security;
+using Fusion;
+using Fusion.Effects;
+using alohacom;
+
+internal partial class Module1 {
+    internal static unsafe AlohaComEffectImpl* GetEffectImpl(boost.qq* sharedPointer) {
+        return *(AlohaComEffectImpl**)sharedPointer;
+    }
+    internal static unsafe AlohaComEffect* GetEffect(boost.nu* sharedPointer) {
+        return *(AlohaComEffect**)sharedPointer;
+    }
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.aee* source) {
+        return anyPointer;
+    }
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, AlohaComEffectState* source) {
+        return anyPointer;
+    }
+    internal static unsafe void* GetDeleter(boost.detail.aey* counter, type_info* type) {
+        return null;
+    }
+    internal static unsafe void* GetUntypedDeleter(boost.detail.aey* counter) {
+        return null;
+    }
+    [SecuritySafeCritical]
+    internal static unsafe IEffect GetTarget(abt* root) {
+        // The first word holds the handle; the cast throws if the target does not implement
+        // IEffect.
+        @IntPtr @value = new @IntPtr(*(int*)root);
+        @GCHandle @object = (@GCHandle)@value;
+        return (IEffect)@object.Target;
+    }
+    [SecuritySafeCritical]
+    internal static unsafe IEffect GetTargetValue(abt* root) {
+        @IntPtr @value = new @IntPtr(*(int*)root);
+        @GCHandle @object = (@GCHandle)@value;
+        return (IEffect)@object.Target;
+    }
+    /// <summary>
+    /// The handle is stored as a 32-bit int in the root's first word, so this only fits a 32-bit
+    /// process. Every root must later be passed to FreeGcRoot, or the handle leaks.
+    /// </summary>
+    internal static unsafe afc* InitGcRoot(afc* root, IEffectState target) {
+        @IntPtr @object = @GCHandle.ToIntPtr(@GCHandle.Alloc(target));
+        *(int*)root = @object.ToInt32();
+        return root;
+    }
+    [SpecialName]
+    internal static unsafe afc* InitGcRoot(afc* root, afc* other) {
+        @IntPtr @value = new @IntPtr(*(int*)other);
+        @IntPtr @item;
+        @GCHandle @handle = (@GCHandle)@value;
+        @item = @GCHandle.ToIntPtr(@GCHandle.Alloc(@handle.Target));
+        *(int*)root = @item.ToInt32();
+        return root;
+    }
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe void FreeGcRoot(afc* root) {
+        @IntPtr @value = new @IntPtr(*(int*)root);
+        @GCHandle @object = (@GCHandle)@value;
+        @object.Free();
+        *(int*)root = 0;
+    }
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe afc* AssignGcRoot(afc* root, IEffectState target) {
+        @IntPtr @value = new @IntPtr(*(int*)root);
+        @GCHandle @object = (@GCHandle)@value;
+        @object.Target = target;
+        return root;
+    }
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.ub* source) {
+        return anyPointer;
+    }
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, AlohaComEffectStateImpl* source) {
+        return anyPointer;
+    }
+    internal static unsafe void* GetDeleter(boost.detail.afe* counter, type_info* type) {
+        return null;
+    }
+    internal static unsafe void* GetUntypedDeleter(boost.detail.afe* counter) {
+        return null;
+    }
+    /// <summary>
+    /// The native effect-state object lives at offset 4. All EffectState helpers forward that word
+    /// unchanged to the native call.
+    /// </summary>
+    internal static unsafe void EffectStateCall1(AlohaComEffectState* state) {
+        eoj(*(int*)((int)state + 4));
+    }
+    internal static unsafe int EffectStateCallWithSettings(AlohaComEffectState* state, QString* settings, MemoryType memoryType) {
+        return eok(*(int*)((int)state + 4), settings, memoryType);
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool EffectStateQuery(AlohaComEffectState* state) {
+        return eom(*(int*)((int)state + 4));
+    }
+    internal static unsafe void EffectStateCall2(AlohaComEffectState* state) {
+        eon(*(int*)((int)state + 4));
+    }
+    internal static unsafe void EffectStateCall3(AlohaComEffectState* state) {
+        eoo(*(int*)((int)state + 4));
+    }
+    internal static unsafe void EffectStateCall4(AlohaComEffectState* state) {
+        eop(*(int*)((int)state + 4));
+    }
+    internal static unsafe void EffectStateCall5(AlohaComEffectState* state) {
+        eoq(*(int*)((int)state + 4));
+    }
+    internal static unsafe void EffectStateCallWithLayout(AlohaComEffectState* state, MemoryType sourceLayout) {
+        eor(*(int*)((int)state + 4), sourceLayout);
+    }
+    internal static unsafe AlohaComEffectStateImpl* GetEffectStateImpl(boost.ub* sharedPointer) {
+        return *(AlohaComEffectStateImpl**)sharedPointer;
+    }
+    [SecuritySafeCritical]
+    internal static unsafe IEffectState GetTarget(afc* root) {
+        @IntPtr @value = new @IntPtr(*(int*)root);
+        @GCHandle @object = (@GCHandle)@value;
+        return (IEffectState)@object.Target;
+    }
+    internal static void DoNothing1() {
+    }
+    [SecuritySafeCritical]
+    internal static unsafe IEnvironment GetTarget(sw* root) {
+        @IntPtr @value = new @IntPtr(*(int*)root);
+        @GCHandle @object = (@GCHandle)@value;
+        return (IEnvironment)@object.Target;
+    }
+    /// <summary>
+    /// A shared pointer here is two words: the object address at offset 0 and the counter at offset
+    /// 4. Only a non-zero counter is released.
+    /// </summary>
+    internal static unsafe void ReleaseSharedPointer(boost.afv* sharedPointer) {
+        uint num = (uint)*(int*)((int)sharedPointer + 4);
+        if (num != 0) {
+            csc(num);
+        }
+    }
+    internal static unsafe void ReleaseSharedPointer(boost.rm* sharedPointer) {
+        uint num = (uint)*(int*)((int)sharedPointer + 4);
+        if (num != 0) {
+            csc(num);
+        }
+    }
+    internal static unsafe AlohaComGainTableImpl* GetGainTableImpl(boost.afv* sharedPointer) {
+        return *(AlohaComGainTableImpl**)sharedPointer;
+    }
+    internal static unsafe AlohaComGainTable* GetGainTable(boost.rm* sharedPointer) {
+        return *(AlohaComGainTable**)sharedPointer;
+    }
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.rm* source) {
+        return anyPointer;
+    }
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, AlohaComGainTable* source) {
+        return anyPointer;
+    }
+    internal static unsafe void* GetDeleter(boost.detail.afw* counter, type_info* type) {
+        return null;
+    }
+    internal static unsafe void* GetUntypedDeleter(boost.detail.afw* counter) {
+        return null;
+    }
+    internal static unsafe agb* InitGcRoot(agb* root, IGainTable target) {
+        @IntPtr @object = @GCHandle.ToIntPtr(@GCHandle.Alloc(target));
+        *(int*)root = @object.ToInt32();
+        return root;
+    }
+    [SpecialName]
+    internal static unsafe agb* InitGcRoot(agb* root, agb* other) {
+        @IntPtr @value = new @IntPtr(*(int*)other);
+        @IntPtr @item;
+        @GCHandle @handle = (@GCHandle)@value;
+        @item = @GCHandle.ToIntPtr(@GCHandle.Alloc(@handle.Target));
+        *(int*)root = @item.ToInt32();
+        return root;
+    }
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe void FreeGcRoot(agb* root) {
+        @IntPtr @value = new @IntPtr(*(int*)root);
+        @GCHandle @object = (@GCHandle)@value;
+        @object.Free();
+        *(int*)root = 0;
+    }
+    [SecuritySafeCritical]
+    internal static unsafe IGainTable GetTarget(agb* root) {
+        @IntPtr @value = new @IntPtr(*(int*)root);
+        @GCHandle @object = (@GCHandle)@value;
+        return (IGainTable)@object.Target;
+    }
+    [SecuritySafeCritical]
+    internal static unsafe IGainTable GetTargetValue(agb* root) {
+        @IntPtr @value = new @IntPtr(*(int*)root);
+        @GCHandle @object = (@GCHandle)@value;
+        return (IGainTable)@object.Target;
+    }
+    /// <summary>
+    /// Zeroing both words gives the empty state that the release helpers skip and HasPointer
+    /// reports as false.
+    /// </summary>
+    internal static unsafe boost.afv* InitEmptySharedPointer(boost.afv* sharedPointer) {
+        *(int*)sharedPointer = 0;
+        *(int*)((int)sharedPointer + 4) = 0;
+        return sharedPointer;
+    }
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.afv* source) {
+        return anyPointer;
+    }
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, AlohaComGainTableImpl* source) {
+        return anyPointer;
+    }
+    internal static unsafe void* GetDeleter(boost.detail.agd* counter, type_info* type) {
+        return null;
+    }
+    internal static unsafe void* GetUntypedDeleter(boost.detail.agd* counter) {
+        return null;
+    }
+    internal static unsafe AlohaComGeneralPurposeImpl* GetGeneralPurposeImpl(boost.uc* sharedPointer) {
+        return *(AlohaComGeneralPurposeImpl**)sharedPointer;
+    }
+    internal static void DoNothing2() {
+    }
+    [SecuritySafeCritical]
+    internal static unsafe IGeneralPurpose GetTarget(abz* root) {
+        @IntPtr @value = new @IntPtr(*(int*)root);
+        @GCHandle @object = (@GCHandle)@value;
+        return (IGeneralPurpose)@object.Target;
+    }
+    [SecuritySafeCritical]
+    internal static unsafe IGeneralPurpose GetTargetValue(abz* root) {
+        @IntPtr @value = new @IntPtr(*(int*)root);
+        @GCHandle @object = (@GCHandle)@value;
+        return (IGeneralPurpose)@object.Target;
+    }
+    /// <summary>
+    /// Target name sits at offset 4, version at 8, manufacturer at 12, HI number at 16 and brand id
+    /// at 20. These offsets must match the native layout.
+    /// </summary>
+    internal static unsafe void SetTargetName(AlohaComHIIdentification* identification, QString* targetName) {
+        hsq((QString*)((int)identification + 4), targetName);
+    }
+    internal static unsafe int GetTargetVersion(AlohaComHIIdentification* identification) {
+        return *(int*)((int)identification + 8);
+    }
+    internal static unsafe void SetTargetVersion(AlohaComHIIdentification* identification, int targetVersion) {
+        *(int*)((int)identification + 8) = targetVersion;
+    }
+    internal static unsafe int GetManufacturer(AlohaComHIIdentification* identification) {
+        return *(int*)((int)identification + 12);
+    }
+    internal static unsafe void SetManufacturer(AlohaComHIIdentification* identification, int manifacturer) {
+        *(int*)((int)identification + 12) = manifacturer;
+    }
+    internal static unsafe int GetHINumber(AlohaComHIIdentification* identification) {
+        return *(int*)((int)identification + 16);
+    }
+    internal static unsafe void SetHINumber(AlohaComHIIdentification* identification, int HINumber) {
+        *(int*)((int)identification + 16) = HINumber;
+    }
+    internal static unsafe int GetBrandId(AlohaComHIIdentification* identification) {
+        return *(int*)((int)identification + 20);
+    }
+    internal static unsafe void SetBrandId(AlohaComHIIdentification* identification, int BrandID) {
+        *(int*)((int)identification + 20) = BrandID;
+    }
+    internal static unsafe int ListSize(ov* list) {
+        return htn((QListData*)list);
+    }
+    internal static unsafe void AppendToList(ov* list, QString* t) {
+        evv(list, t);
+    }
+    internal static unsafe void AppendToList(nz* list, int* t) {
+        evw(list, t);
+    }
+    internal static unsafe QString* ListAt(ov* list, int i) {
+        return (QString*)hto((QListData*)list, i);
+    }
+    internal static unsafe QString* NodeValue(ov.Node* node) {
+        return (QString*)node;
+    }
+    /// <summary>
+    /// nodePointer keeps the original address so that the finally block can free the node if the
+    /// copy throws. The flag is set only after a successful copy.
+    /// </summary>
+    internal static unsafe void ConstructNode(ov* list, ov.Node* n, QString* t) {
+        QString* nodePointer = (QString*)n;
+        bool flag = false;
+        try {
+            // For a null node the copy is skipped but still counts as success, so nothing is
+            // deleted.
+            if (n != null) {
+                hsm((QString*)n, t);
+            }
+            flag = true;
+        }
+        finally {
+            if (!flag) {
+                delete((void*)nodePointer, (void*)n);
+            }
+        }
+    }
+    internal static unsafe void DestructNode(ov* list, ov.Node* n) {
+        hsn((QString*)n);
+    }
+    /// <summary>
+    /// Nodes holding ints own nothing, so there is nothing to destroy.
+    /// </summary>
+    internal static unsafe void DestructNode(nz* list, nz.Node* n) {
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ProgMediumInfoEquals(AlohaComProgMediumInfo* info, AlohaComProgMediumInfo* other) {
+        bool result;
+        // Two infos are equal only when all three strings at offsets 4, 8 and 12 and the medium at
+        // offset 16 are equal. The && chain stops at the first mismatch.
+        if (htm((QString*)((int)info + 4), (QString*)((int)other + 4)) && htm((QString*)((int)info + 8), (QString*)((int)other + 8)) && htm((QString*)((int)info + 12), (QString*)((int)other + 12)) && gym((PrgMedium*)((int)info + 16), (PrgMedium*)((int)other + 16))) {
+            result = true;
+            return result;
+        }
+        result = false;
+        return result;
+    }
+    internal static unsafe void ReleaseSharedPointer(boost.rl* sharedPointer) {
+        uint num = (uint)*(int*)((int)sharedPointer + 4);
+        if (num != 0) {
+            csc(num);
+        }
+    }
+    internal static unsafe AlohaComProgramImpl* GetProgramImpl(boost.qw* sharedPointer) {
+        return *(AlohaComProgramImpl**)sharedPointer;
+    }
+    /// <summary>
+    /// Only the object word is tested. A pointer whose object word is zero reads as empty even if
+    /// its counter word is set.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool HasPointer(boost.qw* sharedPointer) {
+        bool result;
+        if (*(int*)sharedPointer == 0) {
+            result = false;
+            return result;
+        }
+        result = true;
+        return result;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool HasPointer(boost.rm* sharedPointer) {
+        bool result;
+        if (*(int*)sharedPointer == 0) {
+            result = false;
+            return result;
+        }
+        result = true;
+        return result;
+    }
+    internal static void DoNothing3() {
+    }
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.rl* source) {
+        return anyPointer;
+    }
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, AlohaComAutomatics* source) {
+        return anyPointer;
+    }
+    internal static unsafe void* GetDeleter(boost.detail.agt* counter, type_info* type) {
+        return null;
+    }
+    internal static unsafe void* GetUntypedDeleter(boost.detail.agt* counter) {
+        return null;
+    }
+    [SecuritySafeCritical]
+    internal static unsafe IProgram GetTarget(ru* root) {
+        @IntPtr @value = new @IntPtr(*(int*)root);
+        @GCHandle @object = (@GCHandle)@value;
+        return (IProgram)@object.Target;
+    }
+    [SecuritySafeCritical]
+    internal static unsafe IProgram GetTargetValue(ru* root) {
+        @IntPtr @value = new @IntPtr(*(int*)root);
+        @GCHandle @object = (@GCHandle)@value;
+        return (IProgram)@object.Target;
+    }
+    internal static unsafe sv* InitGcRoot(sv* root, IAutomatics target) {
+        @IntPtr @object = @GCHandle.ToIntPtr(@GCHandle.Alloc(target));
+        *(int*)root = @object.ToInt32();
+        return root;
+    }
+    internal static unsafe boost.qt* InitEmptySharedPointer(boost.qt* sharedPointer) {
+        *(int*)sharedPointer = 0;
+        *(int*)((int)sharedPointer + 4) = 0;
+        return sharedPointer;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool HasPointer(boost.afv* sharedPointer) {
+        bool result;
+        if (*(int*)sharedPointer == 0) {
+            result = false;
+            return result;
+        }
+        result = true;
+        return result;
+    }
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.qt* source) {
+        return anyPointer;
+    }
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, AlohaComAutomaticsImpl* source) {
+        return anyPointer;
+    }
+    internal static unsafe void* GetDeleter(boost.detail.agy* counter, type_info* type) {
+        return null;
+    }
+    internal static unsafe void* GetUntypedDeleter(boost.detail.agy* counter) {
+        return null;
+    }
+    /// <summary>
+    /// The layout number is read from offset 12 and the flag from the byte at 16. Any non-zero byte
+    /// reads as true.
+    /// </summary>
+    internal static unsafe int SnapShootLayoutNumber(AlohaComSnapShootLayout* layout) {
+        return *(int*)((int)layout + 12);
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool SnapShootLayoutFlag(AlohaComSnapShootLayout* layout) {
+        return *(byte*)((int)layout + 16) != 0;
+    }
+    internal static unsafe void ThreadInvokeDefault(AlohaComThread* thread) {
+        fao(thread, 0);
+    }
+    internal static unsafe void ThreadNoOp(AlohaComThread* thread) {
+    }
+    internal static unsafe void ThreadMessage1(AlohaComThread* thread, QString* methodName, QString* message) {
+    }
+    internal static unsafe void ThreadMessage2(AlohaComThread* thread, QString* methodName, QString* message) {
+    }
+    internal static unsafe void ThreadMessage3(AlohaComThread* thread, QString* methodName, QString* message) {
+    }
+    /// <summary>
+    /// The flag word is replaced outright, not merged. Compare AddTypeFlag, which ORs into the
+    /// existing bits.
+    /// </summary>
+    internal static unsafe ahg* InitProcessEventsFlags(ahg* flags, QEventLoop.ProcessEventsFlag f) {
+        *(int*)flags = (int)f;
+        return flags;
+    }
+    /// <summary>
+    /// The two values are the ints at offsets 4 and 8 of the chip info.
+    /// </summary>
+    internal static unsafe int WirelessChipFirstValue(AlohaComWirelessChipInfo* info) {
+        return *(int*)((int)info + 4);
+    }
+    internal static unsafe int WirelessChipSecondValue(AlohaComWirelessChipInfo* info) {
+        return *(int*)((int)info + 8);
+    }
+    internal static unsafe alohacom.Lego2mm2Controller* CopyController(alohacom.Lego2mm2Controller* controller, alohacom.Lego2mm2Controller* source) {
+        return controller;
+    }
+    internal static unsafe QFlag* InitFlag(QFlag* flag, int ai) {
+        *(int*)flag = ai;
+        return flag;
+    }
+    internal static unsafe int FlagValue(QFlag* flag) {
+        return *(int*)flag;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool UninitializeController() {
+        return Fusion.Lego2mm2Controller.Uninitialize();
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool InitializeController() {
+        return Fusion.Lego2mm2Controller.Initialize();
+    }
+    internal static int FirstIdentifier1() {
+        return fbw();
+    }
+    internal static int SecondIdentifier1() {
+        return fbx();
+    }
+    internal static int FirstIdentifier2() {
+        return fbw();
+    }
+    internal static int SecondIdentifier2() {
+        return fbx();
+    }
+    internal static unsafe void IgnoreValue1(int* _q_value) {
+    }
+    internal static unsafe void IgnoreValue2(int* _q_value) {
+    }
+    /// <summary>
+    /// Bits are ORed in, so flags accumulate and are never cleared. For example, 1 then 4 gives 5.
+    /// </summary>
+    internal static unsafe oc* AddTypeFlag(oc* flags, QMetaType.TypeFlag f) {
+        *(int*)flags = *(int*)flags | (int)f;
+        return flags;
+    }
+    internal static int FirstIdentifier3() {
+        return fbw();
+    }
+    internal static int SecondIdentifier3() {
+        return fbx();
+    }
+    internal static int FirstIdentifier4() {
+        return fbw();
+    }
+    /// <summary>
+    /// A null t is skipped entirely. Otherwise the counter is released before t itself is deleted,
+    /// because the counter is read out of t.
+    /// </summary>
+    internal static unsafe void DeleteSharedPointerUq(void* t) {
+        uint num;
+        if (t != null) {
+            num = (uint)*(int*)((int)t + 4);
+            if (num != 0) {
+                csc(num);
+            }
+            delete(t);
+        }
+    }
+    /// <summary>
+    /// Unlike DeleteSharedPointerUq, t is not checked for null and is not freed. Only the held
+    /// reference is dropped.
+    /// </summary>
+    internal static unsafe void DestructSharedPointerUq(void* t) {
+        uint num = (uint)*(int*)((int)t + 4);
+        if (num != 0) {
+            csc(num);
+        }
+    }
+    internal static unsafe QMetaObject* MetaObjectNone1() {
+        return null;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool AlwaysFalse1(int value) {
+        return false;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool AlwaysFalse2(int value) {
+        return false;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool AlwaysFalse3(int value) {
+        return false;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool AlwaysFalse4(int value) {
+        return false;
+    }
+    internal static int SecondIdentifier4() {
+        return fbx();
+    }
+    internal static unsafe void DeleteSharedPointerUr(void* t) {
+        uint num;
+        if (t != null) {
+            num = (uint)*(int*)((int)t + 4);
+            if (num != 0) {
+                csc(num);
+            }
+            delete(t);
+        }
+    }
+    internal static unsafe void DestructSharedPointerUr(void* t) {
+        uint num = (uint)*(int*)((int)t + 4);
+        if (num != 0) {
+            csc(num);
+        }
+    }
+    internal static unsafe QMetaObject* MetaObjectNone2() {
+        return null;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool AlwaysFalse5(int value) {
+        return false;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool AlwaysFalse6(int value) {
+        return false;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool AlwaysFalse7(int value) {
+        return false;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool AlwaysFalse8(int value) {
+        return false;
+    }
+    /// <summary>
+    /// Bit 0 of flags decides whether the shared pointer's own storage is freed after the count is
+    /// released. With the bit clear, only the reference is dropped and the memory stays with the
+    /// caller.
+    /// </summary>
+    internal static unsafe void* DestroySharedPointer(boost.uq* sharedPointer, uint flags) {
+        // The second word is the control-block counter. A zero counter means an empty pointer that
+        // owns nothing, so there is nothing to release.
+        uint num = (uint)*(int*)((int)sharedPointer + 4);
+        if (num != 0) {
+            csc(num);
+        }
+        // Release comes first because the counter is read from the pointer's own memory, which
+        // must not be freed yet.
+        if ((flags & 1u) != 0u) {
+            delete((void*)sharedPointer);
+        }
+        return (void*)sharedPointer;
+    }
+    internal static unsafe void* DestroySharedPointer(boost.ur* sharedPointer, uint flags) {
+        uint num = (uint)*(int*)((int)sharedPointer + 4);
+        if (num != 0) {
+            csc(num);
+        }
+        if ((flags & 1u) != 0u) {
+            delete((void*)sharedPointer);
+        }
+        return (void*)sharedPointer;
+    }
+    internal static unsafe boost.uq* InitEmptySharedPointer(boost.uq* sharedPointer) {
+        *(int*)sharedPointer = 0;
+        *(int*)((int)sharedPointer + 4) = 0;
+        return sharedPointer;
+    }
+    internal static unsafe boost.ur* InitEmptySharedPointer(boost.ur* sharedPointer) {
+        *(int*)sharedPointer = 0;
+        *(int*)((int)sharedPointer + 4) = 0;
+        return sharedPointer;
+    }
+    internal static unsafe void IgnoreValue3(int* value) {
+    }
+    internal static unsafe QLatin1Char* InitLatin1Char(QLatin1Char* latin1Char, sbyte c) {
+        *(sbyte*)latin1Char = c;
+        return latin1Char;
+    }
+    /// <summary>
+    /// The registry's contents are torn down by fet before the optional free. Bit 0 of flags
+    /// requests freeing the registry memory itself, as in DestroySharedPointer.
+    /// </summary>
+    internal static unsafe void* DestroyRegistry(ApplyChangesStrategy.Registry* registry, uint flags) {
+        fet(registry);
+        if ((flags & 1u) != 0u) {
+            delete((void*)registry);
+        }
+        return (void*)registry;
+    }
+    internal static unsafe ApplyChangesStrategy* InitStrategy(ApplyChangesStrategy* strategy, ApplyChangesStrategy.Id id) {
+        *(int*)strategy = (int)id;
+        return strategy;
+    }
+    internal static unsafe ApplyChangesStrategy* InitStrategy(ApplyChangesStrategy* strategy) {
+        *(int*)strategy = -1234567;
+        return strategy;
+    }
+    internal static unsafe ApplyChangesStrategy.Id* AssignStrategyId(ApplyChangesStrategy* strategy, ApplyChangesStrategy.Id* assign) {
+        *(int*)strategy = *(int*)assign;
+        return assign;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool IsStrategyValid(ApplyChangesStrategy* strategy) {
+        bool result;
+        // Only this marker fails. Any other stored integer counts as valid, because nothing here
+        // checks it against the declared identifiers.
+        if (*(int*)strategy == -1234567) {
+            result = false;
+            return result;
+        }
+        result = true;
+        return result;
+    }
+    internal static unsafe void SetStrategyId(ApplyChangesStrategy* strategy, ApplyChangesStrategy.Id id) {
+        *(int*)strategy = (int)id;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool StrategyEquals(ApplyChangesStrategy* strategy, ApplyChangesStrategy* compare) {
+        return *(int*)strategy == *(int*)compare;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool StrategyEquals(ApplyChangesStrategy* strategy, ApplyChangesStrategy.Id* id) {
+        return *(int*)strategy == *(int*)id;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool StrategyNotEquals(ApplyChangesStrategy* strategy, ApplyChangesStrategy* compare) {
+        bool result;
+        if (*(int*)strategy == *(int*)compare) {
+            result = false;
+            return result;
+        }
+        result = true;
+        return result;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool StrategyNotEquals(ApplyChangesStrategy* strategy, ApplyChangesStrategy.Id* id) {
+        bool result;
+        if (*(int*)strategy == *(int*)id) {
+            result = false;
+            return result;
+        }
+        result = true;
+        return result;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool StrategyLess(ApplyChangesStrategy* strategy, ApplyChangesStrategy* compare) {
+        return *(int*)strategy < *(int*)compare;
+    }
+    /// <summary>
+    /// Written as "not greater" rather than "less or equal". On plain ints the two agree, so the
+    /// ordering stays consistent with StrategyLess and StrategyGreater.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool StrategyLessOrEqual(ApplyChangesStrategy* strategy, ApplyChangesStrategy* compare) {
+        return !(*(int*)strategy > *(int*)compare);
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool StrategyGreater(ApplyChangesStrategy* strategy, ApplyChangesStrategy* compare) {
+        return *(int*)strategy > *(int*)compare;
+    }
+    /// <summary>
+    /// "Not less" is the same as greater-or-equal on ints. The four ordering operators all compare
+    /// the raw stored integer, so the -1234567 marker sorts before any larger identifier.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool StrategyGreaterOrEqual(ApplyChangesStrategy* strategy, ApplyChangesStrategy* compare) {
+        return !(*(int*)strategy < *(int*)compare);
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool IdEqualsStrategy(ApplyChangesStrategy.Id* id, ApplyChangesStrategy* value) {
+        return *(int*)value == *(int*)id;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool IdNotEqualsStrategy(ApplyChangesStrategy.Id* id, ApplyChangesStrategy* value) {
+        bool result;
+        if (*(int*)value == *(int*)id) {
+            result = false;
+            return result;
+        }
+        result = true;
+        return result;
+    }
+    /// <summary>
+    /// The item's identifier is the int at offset 12.
+    /// </summary>
+    internal static unsafe ApplyChangesStrategy.Id GetItemId(ApplyChangesStrategy.Item* item) {
+        return (ApplyChangesStrategy.Id)(*(int*)((int)item + 12));
+    }
+    /// <summary>
+    /// Hashing goes through fed. If equality here compares only the stored integer, the hash must
+    /// also depend only on it, or hashed containers will miss entries.
+    /// </summary>
+    internal static unsafe uint qHash(ApplyChangesStrategy* value) {
+        return (uint)fed(value);
+    }
+    internal static unsafe fw* InitAllocationOptions(fw* options, QArrayData.AllocationOption f) {
+        *(int*)options = (int)f;
+        return options;
+    }
+    internal static unsafe boost.aih* InitRegistryPointer(boost.aih* pointer, ApplyChangesStrategy.Registry* p) {
+        *(ApplyChangesStrategy.Registry**)pointer = p;
+        return pointer;
+    }
+    internal static unsafe ApplyChangesStrategy.Registry* GetRegistry(boost.aih* pointer) {
+        return *(ApplyChangesStrategy.Registry**)pointer;
+    }
+    /// <summary>
+    /// Unlike the const overload, ffw is called on the map first. Only the mutable iterators need
+    /// this, so iterators taken after it refer to the map data read on the next line.
+    /// </summary>
+    internal static unsafe aii.iterator* MapBegin(aii* map, aii.iterator* b) {
+        ffw(map);
+        // The map data is read after ffw, since that call may replace the data pointer stored in
+        // the map.
+        ain* mapData = *(ain**)map;
+        ail* nodePointer;
+        // A non-zero root at offset 12 means the tree has nodes, and the cached first node at
+        // offset 20 is used. An empty map begins at the header node at offset 8, so begin equals
+        // end.
+        if (*(int*)((int)mapData + 12) != 0) {
+            nodePointer = *(ail**)((int)mapData + 20);
+        }
+        else {
+            nodePointer = (ail*)((int)mapData + 8);
+        }
+        *(ail**)b = nodePointer;
+        return b;
+    }
+    internal static unsafe aii.const_iterator* MapBegin(aii* map, aii.const_iterator* b) {
+        ain* mapData = *(ain**)map;
+        ail* nodePointer;
+        if (*(int*)((int)mapData + 12) != 0) {
+            nodePointer = *(ail**)((int)mapData + 20);
+        }
+        else {
+            nodePointer = (ail*)((int)mapData + 8);
+        }
+        *(ail**)b = nodePointer;
+        return b;
+    }
+    /// <summary>
+    /// ffw runs here too, so that end is computed from the same map data that MapBegin used.
+    /// Comparing a begin and an end taken from different data would never match.
+    /// </summary>
+    internal static unsafe aii.iterator* MapEnd(aii* map, aii.iterator* b) {
+        ffw(map);
+        *(int*)b = *(int*)map + 8;
+        return b;
+    }
+    internal static unsafe aii.const_iterator* MapEnd(aii* map, aii.const_iterator* b) {
+        *(int*)b = *(int*)map + 8;
+        return b;
+    }
+    /// <summary>
+    /// A node's payload sits 16 bytes past its start. This is the address of the stored Item
+    /// pointer, not the Item itself.
+    /// </summary>
+    internal static unsafe ApplyChangesStrategy.Item** IteratorValue(aii.iterator* iterator) {
+        return (ApplyChangesStrategy.Item**)(*(int*)iterator + 16);
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool IteratorNotEquals(aii.iterator* iterator, aii.iterator* o) {
+        // Iterators are equal only when they hold the same node address. Iterators from different
+        // map data never compare equal.
+        bool result;
+        if (*(int*)iterator == *(int*)o) {
+            result = false;
+            return result;
+        }
+        result = true;
+        return result;
+    }
+    internal static unsafe ApplyChangesStrategy.Item** IteratorValue(aii.const_iterator* iterator) {
+        return (ApplyChangesStrategy.Item**)(*(int*)iterator + 16);
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool IteratorNotEquals(aii.const_iterator* iterator, aii.const_iterator* o) {
+        bool result;
+        if (*(int*)iterator == *(int*)o) {
+            result = false;
+            return result;
+        }
+        result = true;
+        return result;
+    }
+    internal static unsafe basetype.BfEnumItem** IteratorValue(aij.const_iterator* iterator) {
+        return (basetype.BfEnumItem**)(*(int*)iterator + 16);
+    }
+    internal static unsafe basetype.BfEnumItem** IteratorValue(aik.const_iterator* iterator) {
+        return (basetype.BfEnumItem**)(*(int*)iterator + 16);
+    }
+    internal static unsafe aii.iterator* InitIterator(aii.iterator* iterator, ail* node) {
+        *(ail**)iterator = node;
+        return iterator;
+    }
+    internal static unsafe aii.const_iterator* InitIterator(aii.const_iterator* iterator, ail* node) {
+        *(ail**)iterator = node;
+        return iterator;
+    }
+    internal static unsafe ail* MapEndNode(ain* mapData) {
+        return (ail*)((int)mapData + 8);
+    }
+    internal static unsafe ail* MapBeginNode(ain* mapData) {
+        if (*(int*)((int)mapData + 12) != 0) {
+            return *(ail**)((int)mapData + 20);
+        }
+        return (ail*)((int)mapData + 8);
+    }
+    /// <summary>
+    /// Nodes are freed only when a root exists. The root offset is read a second time for hve, so
+    /// fgp must not modify it.
+    /// </summary>
+    internal static unsafe void DestroyMapData(ain* mapData) {
+        int num = *(int*)((int)mapData + 12);
+        if (num != 0) {
+            fgp(num);
+            hve((QMapDataBase*)mapData, *(int*)((int)mapData + 12), 4);
+        }
+        // hvg runs whether or not the map has nodes, so an empty map's data is still released.
+        hvg((QMapDataBase*)mapData);
+    }
+    internal static unsafe ail* NextNode(ail* node) {
+        return (ail*)ibp((QMapNodeBase*)node);
+    }
+    internal static unsafe ail* PreviousNode(ail* node) {
+        return (ail*)huj((QMapNodeBase*)node);
+    }
+    internal static unsafe ail* MapRoot(ain* mapData) {
+        return *(ail**)((int)mapData + 12);
+    }
+}

@@ -1,0 +1,1213 @@
+using System.Runtime.InteropServices;
+
+internal partial class Module1
+{
+    /// <summary>
+    /// Looks up an exact key. The lower-bound node is the first node whose key is not less than the
+    /// key sought, so a match is confirmed by also checking that the key is not less than the
+    /// node's key. For example, with keys 3, 5 and 8, looking up 4 gives lower bound 5, 4 &lt; 5,
+    /// so the result is null.
+    /// </summary>
+    internal static unsafe ake* fvw(akg* a, alohacom.ConnectionType.Id* akey)
+    {
+        // The root pointer sits 12 bytes into the map data. A null root means an empty map, and an
+        // empty map always yields null.
+        ake* root = *(ake**)((byte*)a + 12);
+        if (root != null)
+        {
+            ake* lowerBound = fwd(root, akey);
+            if (lowerBound != null && !(*(int*)akey < *(int*)((byte*)lowerBound + 12)))
+            {
+                return lowerBound;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Deep-copies a subtree into the map data d. Each copy takes the key at offset 12 and the
+    /// value at offset 16, then gets its left and right children copied recursively. Recursion
+    /// depth equals the tree height.
+    /// </summary>
+    internal static unsafe ake* fvx(ake* a, akg* d)
+    {
+        ake* copy = fwb(d, (alohacom.ConnectionType.Id*)((byte*)a + 12), (alohacom.ConnectionType.Item**)((byte*)a + 16), null, false);
+        // Carries a per-node field from the source node to its copy before the children are
+        // linked.
+        hul((QMapNodeBase*)copy, huk((QMapNodeBase*)a));
+
+        ake* left = *(ake**)((byte*)a + 4);
+        if (left != null)
+        {
+            ake* leftCopy = fvx(left, d);
+            *(ake**)((byte*)copy + 4) = leftCopy;
+            // The child's parent link must point at the new copy, not at the source node, or the
+            // copied tree would point back into the old one.
+            hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
+        }
+        else
+        {
+            *(ake**)((byte*)copy + 4) = null;
+        }
+
+        ake* right = *(ake**)((byte*)a + 8);
+        if (right != null)
+        {
+            ake* rightCopy = fvx(right, d);
+            *(ake**)((byte*)copy + 8) = rightCopy;
+            hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
+        }
+        else
+        {
+            *(ake**)((byte*)copy + 8) = null;
+        }
+
+        return copy;
+    }
+
+    internal static unsafe void fvz(akb* a, alohacom.ConnectionType* from, alohacom.ConnectionType* to)
+    {
+    }
+
+    internal static unsafe akf* fwa(uint capacity, fw options)
+    {
+        return (akf*)hvh(4u, 4u, capacity, options);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fwc(alohacom.ConnectionType.Id* key1, alohacom.ConnectionType.Id* key2)
+    {
+        return *(int*)key1 < *(int*)key2;
+    }
+
+    /// <summary>
+    /// This is a lower-bound walk. It goes left and remembers the node whenever the node's key is
+    /// not less than the key sought, otherwise it goes right. With keys 3, 5 and 8, searching 5
+    /// returns 5, searching 6 returns 8, and searching 9 returns null.
+    /// </summary>
+    internal static unsafe ake* fwd(ake* a, alohacom.ConnectionType.Id* key)
+    {
+        ake* node = a;
+        ake* lastNode = null;
+        if (a != null)
+        {
+            int keyValue = *(int*)key;
+            do
+            {
+                // The node key is at offset 12, and the left and right child links are at offsets
+                // 4 and 8. This layout assumes 4-byte pointers.
+                if (!(*(int*)((byte*)node + 12) < keyValue))
+                {
+                    lastNode = node;
+                    node = *(ake**)((byte*)node + 4);
+                }
+                else
+                {
+                    node = *(ake**)((byte*)node + 8);
+                }
+            }
+            while (node != null);
+        }
+        return lastNode;
+    }
+
+    /// <summary>
+    /// Places the invalid-identifier value in every 4-byte slot from 'from' up to, but not
+    /// including, 'to'. A null slot pointer is skipped. If from equals to, nothing is written.
+    /// </summary>
+    internal static unsafe void fwe(akb* a, alohacom.ConnectionType* from, alohacom.ConnectionType* to)
+    {
+        if (from != to)
+        {
+            do
+            {
+                void* memory = from;
+                // Advances before the write, so the 'continue' used for a null slot still moves on
+                // and the loop ends.
+                from = (alohacom.ConnectionType*)((byte*)from + 4);
+                alohacom.ConnectionType* item = (alohacom.ConnectionType*)memory;
+                bool constructed = false;
+                try
+                {
+                    if (memory == null)
+                    {
+                        constructed = true;
+                        continue;
+                    }
+                    *(int*)memory = -1234567;
+                    constructed = true;
+                }
+                finally
+                {
+                    // This guard only releases memory when the write did not finish. Every path in
+                    // the try block sets 'constructed', so a normal pass never frees anything.
+                    if (!constructed)
+                    {
+                        delete((void*)item, memory);
+                    }
+                }
+            }
+            while (from != to);
+        }
+    }
+
+    /// <summary>
+    /// Runs the registry's destructor, then frees the memory only when bit 0 of flags is set. The
+    /// pointer is returned either way, so the caller must not use it after a freeing call.
+    /// </summary>
+    internal static unsafe void* fwf(alohacom.DataSource.Registry* a, uint flags)
+    {
+        fxa(a);
+        if ((flags & 1u) != 0u)
+        {
+            delete((void*)a);
+        }
+        return (void*)a;
+    }
+
+    internal static unsafe alohacom.DataSource* fwj(alohacom.DataSource* a, alohacom.DataSource.Id id)
+    {
+        *(int*)a = (int)id;
+        return a;
+    }
+
+    /// <summary>
+    /// The default constructor stores the sentinel value that fwn treats as "no identifier".
+    /// </summary>
+    internal static unsafe alohacom.DataSource* fwj(alohacom.DataSource* a)
+    {
+        *(int*)a = -1234567;
+        return a;
+    }
+
+    /// <summary>
+    /// Returns the source pointer, not the object that was assigned.
+    /// </summary>
+    internal static unsafe alohacom.DataSource.Id* dhh(alohacom.DataSource* a, alohacom.DataSource.Id* assign)
+    {
+        *(int*)a = *(int*)assign;
+        return assign;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fwn(alohacom.DataSource* a)
+    {
+        // True for any stored value except the sentinel written by the default constructor.
+        return *(int*)a != -1234567;
+    }
+
+    internal static unsafe void fwo(alohacom.DataSource* a, alohacom.DataSource.Id id)
+    {
+        *(int*)a = (int)id;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fwr(alohacom.DataSource* a, alohacom.DataSource* compare)
+    {
+        return *(int*)a == *(int*)compare;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fwr(alohacom.DataSource* a, alohacom.DataSource.Id* id)
+    {
+        return *(int*)a == *(int*)id;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fws(alohacom.DataSource* a, alohacom.DataSource* compare)
+    {
+        return *(int*)a != *(int*)compare;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fws(alohacom.DataSource* a, alohacom.DataSource.Id* id)
+    {
+        return *(int*)a != *(int*)id;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fwt(alohacom.DataSource* a, alohacom.DataSource* compare)
+    {
+        return *(int*)a < *(int*)compare;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fwu(alohacom.DataSource* a, alohacom.DataSource* compare)
+    {
+        // This is "less than or equal", written as the negation of "greater than".
+        return !(*(int*)a > *(int*)compare);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fwv(alohacom.DataSource* a, alohacom.DataSource* compare)
+    {
+        return *(int*)a > *(int*)compare;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fww(alohacom.DataSource* a, alohacom.DataSource* compare)
+    {
+        // This is "greater than or equal", written as the negation of "less than".
+        return !(*(int*)a < *(int*)compare);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool feq(alohacom.DataSource.Id* id, alohacom.DataSource* value)
+    {
+        return *(int*)value == *(int*)id;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fer(alohacom.DataSource.Id* id, alohacom.DataSource* value)
+    {
+        return *(int*)value != *(int*)id;
+    }
+
+    internal static unsafe alohacom.DataSource.Id fxk(alohacom.DataSource.Item* a)
+    {
+        // The identifier is read from offset 12 of the item.
+        return (alohacom.DataSource.Id)(*(int*)((byte*)a + 12));
+    }
+
+    internal static unsafe uint qHash(alohacom.DataSource* value)
+    {
+        return (uint)fwm(value);
+    }
+
+    internal static unsafe boost.akj* fxl(boost.akj* a, alohacom.DataSource.Registry* p)
+    {
+        *(alohacom.DataSource.Registry**)a = p;
+        return a;
+    }
+
+    internal static unsafe alohacom.DataSource.Registry* fxn(boost.akj* a)
+    {
+        return *(alohacom.DataSource.Registry**)a;
+    }
+
+    /// <summary>
+    /// Returns begin. The non-const form calls fya first, while the const form does not.
+    /// </summary>
+    internal static unsafe akk.iterator* fxq(akk* a, akk.iterator* b)
+    {
+        fya(a);
+        akn* data = *(akn**)a;
+
+        akl* first;
+        // When the count at offset 12 is non-zero, begin is the cached first node at offset 20.
+        // Otherwise it is the header at offset 8, which is also end, so an empty map gives begin
+        // == end.
+        if (*(int*)((byte*)data + 12) != 0)
+        {
+            first = *(akl**)((byte*)data + 20);
+        }
+        else
+        {
+            first = (akl*)((byte*)data + 8);
+        }
+        *(akl**)b = first;
+        return b;
+    }
+
+    internal static unsafe akk.const_iterator* fxq(akk* a, akk.const_iterator* b)
+    {
+        akn* data = *(akn**)a;
+
+        akl* first;
+        if (*(int*)((byte*)data + 12) != 0)
+        {
+            first = *(akl**)((byte*)data + 20);
+        }
+        else
+        {
+            first = (akl*)((byte*)data + 8);
+        }
+        *(akl**)b = first;
+        return b;
+    }
+
+    /// <summary>
+    /// End is always the header node embedded 8 bytes into the map data.
+    /// </summary>
+    internal static unsafe akk.iterator* fxr(akk* a, akk.iterator* b)
+    {
+        fya(a);
+        *(akl**)b = (akl*)((byte*)*(akn**)a + 8);
+        return b;
+    }
+
+    internal static unsafe akk.const_iterator* fxr(akk* a, akk.const_iterator* b)
+    {
+        *(akl**)b = (akl*)((byte*)*(akn**)a + 8);
+        return b;
+    }
+
+    /// <summary>
+    /// The mapped value sits 16 bytes into the node.
+    /// </summary>
+    internal static unsafe alohacom.DataSource.Item** fxs(akk.iterator* a)
+    {
+        return (alohacom.DataSource.Item**)((byte*)*(akl**)a + 16);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fxt(akk.iterator* a, akk.iterator* o)
+    {
+        // Iterators are compared by the node pointer they hold, read here as a 4-byte int.
+        return *(int*)a != *(int*)o;
+    }
+
+    internal static unsafe alohacom.DataSource.Item** fxv(akk.const_iterator* a)
+    {
+        return (alohacom.DataSource.Item**)((byte*)*(akl**)a + 16);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fxw(akk.const_iterator* a, akk.const_iterator* o)
+    {
+        return *(int*)a != *(int*)o;
+    }
+
+    internal static unsafe akk.iterator* fyb(akk.iterator* a, akl* node)
+    {
+        *(akl**)a = node;
+        return a;
+    }
+
+    internal static unsafe akk.const_iterator* fyc(akk.const_iterator* a, akl* node)
+    {
+        *(akl**)a = node;
+        return a;
+    }
+
+    internal static unsafe akl* fye(akn* a)
+    {
+        return (akl*)((byte*)a + 8);
+    }
+
+    internal static unsafe akl* fyf(akn* a)
+    {
+        if (*(int*)((byte*)a + 12) != 0)
+        {
+            return *(akl**)((byte*)a + 20);
+        }
+        return (akl*)((byte*)a + 8);
+    }
+
+    /// <summary>
+    /// Frees the whole tree when a root exists, then releases the map data itself. The order
+    /// matters: nodes are released through the data block before it goes away.
+    /// </summary>
+    internal static unsafe void fyg(akn* a)
+    {
+        akl* root = *(akl**)((byte*)a + 12);
+        if (root != null)
+        {
+            fyr(root);
+            hve((QMapDataBase*)a, (QMapNodeBase*)*(akl**)((byte*)a + 12), 4);
+        }
+        hvg((QMapDataBase*)a);
+    }
+
+    internal static unsafe akl* fyh(akl* a)
+    {
+        return (akl*)ibp((QMapNodeBase*)a);
+    }
+
+    internal static unsafe akl* ian(akl* a)
+    {
+        return (akl*)huj((QMapNodeBase*)a);
+    }
+
+    internal static unsafe akl* fyi(akn* a)
+    {
+        return *(akl**)((byte*)a + 12);
+    }
+
+    /// <summary>
+    /// Returns null when the key is absent, so a stored null value and a missing key look the same.
+    /// </summary>
+    internal static unsafe alohacom.DataSource.Item* fym(akk* a, alohacom.DataSource.Id* key)
+    {
+        akl* node = fzi(*(akn**)a, key);
+
+        alohacom.DataSource.Item* result;
+        if (node != null)
+        {
+            result = *(alohacom.DataSource.Item**)((byte*)node + 16);
+        }
+        else
+        {
+            result = null;
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Releases the array data with 4-byte elements and 4-byte alignment.
+    /// </summary>
+    internal static unsafe void fyp(aki* a, akm* d)
+    {
+        huf((QArrayData*)d);
+        huf((QArrayData*)d);
+        hvi((QArrayData*)d, 4u, 4u);
+    }
+
+    /// <summary>
+    /// Left subtrees are handled by recursion and right children by iteration, so the stack depth
+    /// grows only with left-hand nesting.
+    /// </summary>
+    internal static unsafe void fyr(akl* a)
+    {
+        while (true)
+        {
+            akl* left = *(akl**)((byte*)a + 4);
+            if (left != null)
+            {
+                fyr(left);
+            }
+            akl* right = *(akl**)((byte*)a + 8);
+            if (right == null) break;
+            a = right;
+        }
+    }
+
+    internal static unsafe alohacom.DataSource.Item** fyv(akk.iterator* a)
+    {
+        return (alohacom.DataSource.Item**)((byte*)*(akl**)a + 16);
+    }
+
+    internal static unsafe alohacom.DataSource* fyx(akm* a, alohacom.DataSource* unused)
+    {
+        return (alohacom.DataSource*)huf((QArrayData*)a);
+    }
+
+    /// <summary>
+    /// End is begin plus size times 4, with the size at offset 4 of the array header. For example,
+    /// a size of 3 gives begin + 12 bytes.
+    /// </summary>
+    internal static unsafe alohacom.DataSource* fyy(akm* a, alohacom.DataSource* unused)
+    {
+        alohacom.DataSource* begin = (alohacom.DataSource*)huf((QArrayData*)a);
+        return (alohacom.DataSource*)((byte*)begin + *(int*)((byte*)a + 4) * 4);
+    }
+
+    internal static unsafe void fyz(QArrayData* data)
+    {
+        hvi(data, 4u, 4u);
+    }
+
+    internal static unsafe akn* fza()
+    {
+        return (akn*)hvf();
+    }
+
+    internal static unsafe akl* fzb(akl* a)
+    {
+        return *(akl**)((byte*)a + 4);
+    }
+
+    internal static unsafe akl* fzc(akl* a)
+    {
+        return *(akl**)((byte*)a + 8);
+    }
+
+    internal static unsafe alohacom.DataSource* fzd(akm* a)
+    {
+        return (alohacom.DataSource*)huf((QArrayData*)a);
+    }
+
+    /// <summary>
+    /// Same lookup, but returns the caller's default when the key is absent. The default is only
+    /// read in that case.
+    /// </summary>
+    internal static unsafe alohacom.DataSource.Item* fzg(akk* a, alohacom.DataSource.Id* key, alohacom.DataSource.Item** defaultValue)
+    {
+        akl* node = fzi(*(akn**)a, key);
+
+        alohacom.DataSource.Item* result;
+        if (node != null)
+        {
+            result = *(alohacom.DataSource.Item**)((byte*)node + 16);
+        }
+        else
+        {
+            result = *defaultValue;
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Exact-key lookup for the data-source map. It follows the same rules as fvw: null for an
+    /// empty map or a missing key.
+    /// </summary>
+    internal static unsafe akl* fzi(akn* a, alohacom.DataSource.Id* akey)
+    {
+        akl* root = *(akl**)((byte*)a + 12);
+        if (root != null)
+        {
+            akl* lowerBound = fzp(root, akey);
+            if (lowerBound != null && !(*(int*)akey < *(int*)((byte*)lowerBound + 12)))
+            {
+                return lowerBound;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Deep copy for data-source nodes. Children are relinked to the copy exactly as in fvx.
+    /// </summary>
+    internal static unsafe akl* fzj(akl* a, akn* d)
+    {
+        akl* copy = fzn(d, (alohacom.DataSource.Id*)((byte*)a + 12), (alohacom.DataSource.Item**)((byte*)a + 16), null, false);
+        hul((QMapNodeBase*)copy, huk((QMapNodeBase*)a));
+
+        akl* left = *(akl**)((byte*)a + 4);
+        if (left != null)
+        {
+            akl* leftCopy = fzj(left, d);
+            *(akl**)((byte*)copy + 4) = leftCopy;
+            hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
+        }
+        else
+        {
+            *(akl**)((byte*)copy + 4) = null;
+        }
+
+        akl* right = *(akl**)((byte*)a + 8);
+        if (right != null)
+        {
+            akl* rightCopy = fzj(right, d);
+            *(akl**)((byte*)copy + 8) = rightCopy;
+            hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
+        }
+        else
+        {
+            *(akl**)((byte*)copy + 8) = null;
+        }
+
+        return copy;
+    }
+
+    internal static unsafe void fzl(aki* a, alohacom.DataSource* from, alohacom.DataSource* to)
+    {
+    }
+
+    internal static unsafe akm* fzm(uint capacity, fw options)
+    {
+        return (akm*)hvh(4u, 4u, capacity, options);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fzo(alohacom.DataSource.Id* key1, alohacom.DataSource.Id* key2)
+    {
+        return *(int*)key1 < *(int*)key2;
+    }
+
+    /// <summary>
+    /// Lower-bound walk for data-source keys. It returns the first node whose key is at least the
+    /// key sought, or null.
+    /// </summary>
+    internal static unsafe akl* fzp(akl* a, alohacom.DataSource.Id* key)
+    {
+        akl* node = a;
+        akl* lastNode = null;
+        if (a != null)
+        {
+            int keyValue = *(int*)key;
+            do
+            {
+                if (!(*(int*)((byte*)node + 12) < keyValue))
+                {
+                    lastNode = node;
+                    node = *(akl**)((byte*)node + 4);
+                }
+                else
+                {
+                    node = *(akl**)((byte*)node + 8);
+                }
+            }
+            while (node != null);
+        }
+        return lastNode;
+    }
+
+    /// <summary>
+    /// Fills each data-source slot in [from, to) with the sentinel identifier and skips null slots.
+    /// </summary>
+    internal static unsafe void fzq(aki* a, alohacom.DataSource* from, alohacom.DataSource* to)
+    {
+        if (from != to)
+        {
+            do
+            {
+                void* memory = from;
+                from = (alohacom.DataSource*)((byte*)from + 4);
+                alohacom.DataSource* item = (alohacom.DataSource*)memory;
+                bool constructed = false;
+                try
+                {
+                    if (memory == null)
+                    {
+                        constructed = true;
+                        continue;
+                    }
+                    *(int*)memory = -1234567;
+                    constructed = true;
+                }
+                finally
+                {
+                    if (!constructed)
+                    {
+                        delete((void*)item, memory);
+                    }
+                }
+            }
+            while (from != to);
+        }
+    }
+
+    /// <summary>
+    /// Destroys an effect-status registry, and frees it only when bit 0 of flags is set.
+    /// </summary>
+    internal static unsafe void* fzr(alohacom.EffectStatus.Registry* a, uint flags)
+    {
+        gam(a);
+        if ((flags & 1u) != 0u)
+        {
+            delete((void*)a);
+        }
+        return (void*)a;
+    }
+
+    internal static unsafe alohacom.EffectStatus* fzv(alohacom.EffectStatus* a, alohacom.EffectStatus.Id id)
+    {
+        *(int*)a = (int)id;
+        return a;
+    }
+
+    internal static unsafe alohacom.EffectStatus* fzv(alohacom.EffectStatus* a)
+    {
+        *(int*)a = -1234567;
+        return a;
+    }
+
+    /// <summary>
+    /// Returns the source pointer, not the target.
+    /// </summary>
+    internal static unsafe alohacom.EffectStatus.Id* eko(alohacom.EffectStatus* a, alohacom.EffectStatus.Id* assign)
+    {
+        *(int*)a = *(int*)assign;
+        return assign;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fzz(alohacom.EffectStatus* a)
+    {
+        // False only for the sentinel written by the default constructor.
+        return *(int*)a != -1234567;
+    }
+
+    internal static unsafe void gaa(alohacom.EffectStatus* a, alohacom.EffectStatus.Id id)
+    {
+        *(int*)a = (int)id;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gad(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
+    {
+        return *(int*)a == *(int*)compare;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gad(alohacom.EffectStatus* a, alohacom.EffectStatus.Id* id)
+    {
+        return *(int*)a == *(int*)id;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gae(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
+    {
+        return *(int*)a != *(int*)compare;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gae(alohacom.EffectStatus* a, alohacom.EffectStatus.Id* id)
+    {
+        return *(int*)a != *(int*)id;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gaf(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
+    {
+        return *(int*)a < *(int*)compare;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gag(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
+    {
+        return !(*(int*)a > *(int*)compare);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gah(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
+    {
+        return *(int*)a > *(int*)compare;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gai(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
+    {
+        return !(*(int*)a < *(int*)compare);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool feq(alohacom.EffectStatus.Id* id, alohacom.EffectStatus* value)
+    {
+        return *(int*)value == *(int*)id;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fer(alohacom.EffectStatus.Id* id, alohacom.EffectStatus* value)
+    {
+        return *(int*)value != *(int*)id;
+    }
+
+    internal static unsafe alohacom.EffectStatus.Id gaw(alohacom.EffectStatus.Item* a)
+    {
+        return (alohacom.EffectStatus.Id)(*(int*)((byte*)a + 12));
+    }
+
+    internal static unsafe uint qHash(alohacom.EffectStatus* value)
+    {
+        return (uint)fzy(value);
+    }
+
+    internal static unsafe boost.akq* gax(boost.akq* a, alohacom.EffectStatus.Registry* p)
+    {
+        *(alohacom.EffectStatus.Registry**)a = p;
+        return a;
+    }
+
+    internal static unsafe alohacom.EffectStatus.Registry* gaz(boost.akq* a)
+    {
+        return *(alohacom.EffectStatus.Registry**)a;
+    }
+
+    /// <summary>
+    /// Begin for the effect-status map is the cached first node at offset 20 when the count is
+    /// non-zero, otherwise the end header at offset 8.
+    /// </summary>
+    internal static unsafe akr.iterator* gbc(akr* a, akr.iterator* b)
+    {
+        gbm(a);
+        aku* data = *(aku**)a;
+
+        aks* first;
+        if (*(int*)((byte*)data + 12) != 0)
+        {
+            first = *(aks**)((byte*)data + 20);
+        }
+        else
+        {
+            first = (aks*)((byte*)data + 8);
+        }
+        *(aks**)b = first;
+        return b;
+    }
+
+    internal static unsafe akr.const_iterator* gbc(akr* a, akr.const_iterator* b)
+    {
+        aku* data = *(aku**)a;
+
+        aks* first;
+        if (*(int*)((byte*)data + 12) != 0)
+        {
+            first = *(aks**)((byte*)data + 20);
+        }
+        else
+        {
+            first = (aks*)((byte*)data + 8);
+        }
+        *(aks**)b = first;
+        return b;
+    }
+
+    internal static unsafe akr.iterator* gbd(akr* a, akr.iterator* b)
+    {
+        gbm(a);
+        *(aks**)b = (aks*)((byte*)*(aku**)a + 8);
+        return b;
+    }
+
+    internal static unsafe akr.const_iterator* gbd(akr* a, akr.const_iterator* b)
+    {
+        *(aks**)b = (aks*)((byte*)*(aku**)a + 8);
+        return b;
+    }
+
+    internal static unsafe alohacom.EffectStatus.Item** gbe(akr.iterator* a)
+    {
+        return (alohacom.EffectStatus.Item**)((byte*)*(aks**)a + 16);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gbf(akr.iterator* a, akr.iterator* o)
+    {
+        return *(int*)a != *(int*)o;
+    }
+
+    internal static unsafe alohacom.EffectStatus.Item** gbh(akr.const_iterator* a)
+    {
+        return (alohacom.EffectStatus.Item**)((byte*)*(aks**)a + 16);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gbi(akr.const_iterator* a, akr.const_iterator* o)
+    {
+        return *(int*)a != *(int*)o;
+    }
+
+    internal static unsafe akr.iterator* gbn(akr.iterator* a, aks* node)
+    {
+        *(aks**)a = node;
+        return a;
+    }
+
+    internal static unsafe akr.const_iterator* gbo(akr.const_iterator* a, aks* node)
+    {
+        *(aks**)a = node;
+        return a;
+    }
+
+    internal static unsafe aks* gbq(aku* a)
+    {
+        return (aks*)((byte*)a + 8);
+    }
+
+    internal static unsafe aks* gbr(aku* a)
+    {
+        if (*(int*)((byte*)a + 12) != 0)
+        {
+            return *(aks**)((byte*)a + 20);
+        }
+        return (aks*)((byte*)a + 8);
+    }
+
+    /// <summary>
+    /// Frees the tree, if there is one, before releasing the map data.
+    /// </summary>
+    internal static unsafe void gbs(aku* a)
+    {
+        aks* root = *(aks**)((byte*)a + 12);
+        if (root != null)
+        {
+            gcd(root);
+            hve((QMapDataBase*)a, (QMapNodeBase*)*(aks**)((byte*)a + 12), 4);
+        }
+        hvg((QMapDataBase*)a);
+    }
+
+    internal static unsafe aks* gbt(aks* a)
+    {
+        return (aks*)ibp((QMapNodeBase*)a);
+    }
+
+    internal static unsafe aks* iap(aks* a)
+    {
+        return (aks*)huj((QMapNodeBase*)a);
+    }
+
+    internal static unsafe aks* gbu(aku* a)
+    {
+        return *(aks**)((byte*)a + 12);
+    }
+
+    /// <summary>
+    /// Returns null when the key is missing.
+    /// </summary>
+    internal static unsafe alohacom.EffectStatus.Item* gby(akr* a, alohacom.EffectStatus.Id* key)
+    {
+        aks* node = gcu(*(aku**)a, key);
+
+        alohacom.EffectStatus.Item* result;
+        if (node != null)
+        {
+            result = *(alohacom.EffectStatus.Item**)((byte*)node + 16);
+        }
+        else
+        {
+            result = null;
+        }
+        return result;
+    }
+
+    internal static unsafe void gcb(akp* a, akt* d)
+    {
+        huf((QArrayData*)d);
+        huf((QArrayData*)d);
+        hvi((QArrayData*)d, 4u, 4u);
+    }
+
+    /// <summary>
+    /// Recurses on left children and loops down right children.
+    /// </summary>
+    internal static unsafe void gcd(aks* a)
+    {
+        while (true)
+        {
+            aks* left = *(aks**)((byte*)a + 4);
+            if (left != null)
+            {
+                gcd(left);
+            }
+            aks* right = *(aks**)((byte*)a + 8);
+            if (right == null) break;
+            a = right;
+        }
+    }
+
+    internal static unsafe alohacom.EffectStatus.Item** gch(akr.iterator* a)
+    {
+        return (alohacom.EffectStatus.Item**)((byte*)*(aks**)a + 16);
+    }
+
+    internal static unsafe alohacom.EffectStatus* gcj(akt* a, alohacom.EffectStatus* unused)
+    {
+        return (alohacom.EffectStatus*)huf((QArrayData*)a);
+    }
+
+    /// <summary>
+    /// End is begin + size * 4 bytes.
+    /// </summary>
+    internal static unsafe alohacom.EffectStatus* gck(akt* a, alohacom.EffectStatus* unused)
+    {
+        alohacom.EffectStatus* begin = (alohacom.EffectStatus*)huf((QArrayData*)a);
+        return (alohacom.EffectStatus*)((byte*)begin + *(int*)((byte*)a + 4) * 4);
+    }
+
+    internal static unsafe void gcl(QArrayData* data)
+    {
+        hvi(data, 4u, 4u);
+    }
+
+    internal static unsafe aku* gcm()
+    {
+        return (aku*)hvf();
+    }
+
+    internal static unsafe aks* gcn(aks* a)
+    {
+        return *(aks**)((byte*)a + 4);
+    }
+
+    internal static unsafe aks* gco(aks* a)
+    {
+        return *(aks**)((byte*)a + 8);
+    }
+
+    internal static unsafe alohacom.EffectStatus* gcp(akt* a)
+    {
+        return (alohacom.EffectStatus*)huf((QArrayData*)a);
+    }
+
+    /// <summary>
+    /// Returns the caller's default value for a missing key.
+    /// </summary>
+    internal static unsafe alohacom.EffectStatus.Item* gcs(akr* a, alohacom.EffectStatus.Id* key, alohacom.EffectStatus.Item** defaultValue)
+    {
+        aks* node = gcu(*(aku**)a, key);
+
+        alohacom.EffectStatus.Item* result;
+        if (node != null)
+        {
+            result = *(alohacom.EffectStatus.Item**)((byte*)node + 16);
+        }
+        else
+        {
+            result = *defaultValue;
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Exact-key lookup built on the lower bound from gdb. It confirms the match by checking that
+    /// the key is not less than the node's key.
+    /// </summary>
+    internal static unsafe aks* gcu(aku* a, alohacom.EffectStatus.Id* akey)
+    {
+        aks* root = *(aks**)((byte*)a + 12);
+        if (root != null)
+        {
+            aks* lowerBound = gdb(root, akey);
+            if (lowerBound != null && !(*(int*)akey < *(int*)((byte*)lowerBound + 12)))
+            {
+                return lowerBound;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Recursively copies effect-status nodes into d and points each child's parent link at its
+    /// copy.
+    /// </summary>
+    internal static unsafe aks* gcv(aks* a, aku* d)
+    {
+        aks* copy = gcz(d, (alohacom.EffectStatus.Id*)((byte*)a + 12), (alohacom.EffectStatus.Item**)((byte*)a + 16), null, false);
+        hul((QMapNodeBase*)copy, huk((QMapNodeBase*)a));
+
+        aks* left = *(aks**)((byte*)a + 4);
+        if (left != null)
+        {
+            aks* leftCopy = gcv(left, d);
+            *(aks**)((byte*)copy + 4) = leftCopy;
+            hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
+        }
+        else
+        {
+            *(aks**)((byte*)copy + 4) = null;
+        }
+
+        aks* right = *(aks**)((byte*)a + 8);
+        if (right != null)
+        {
+            aks* rightCopy = gcv(right, d);
+            *(aks**)((byte*)copy + 8) = rightCopy;
+            hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
+        }
+        else
+        {
+            *(aks**)((byte*)copy + 8) = null;
+        }
+
+        return copy;
+    }
+
+    internal static unsafe void gcx(akp* a, alohacom.EffectStatus* from, alohacom.EffectStatus* to)
+    {
+    }
+
+    internal static unsafe akt* gcy(uint capacity, fw options)
+    {
+        return (akt*)hvh(4u, 4u, capacity, options);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gda(alohacom.EffectStatus.Id* key1, alohacom.EffectStatus.Id* key2)
+    {
+        return *(int*)key1 < *(int*)key2;
+    }
+
+    /// <summary>
+    /// Lower bound: returns the leftmost node whose key is not less than the key sought.
+    /// </summary>
+    internal static unsafe aks* gdb(aks* a, alohacom.EffectStatus.Id* key)
+    {
+        aks* node = a;
+        aks* lastNode = null;
+        if (a != null)
+        {
+            int keyValue = *(int*)key;
+            do
+            {
+                if (!(*(int*)((byte*)node + 12) < keyValue))
+                {
+                    lastNode = node;
+                    node = *(aks**)((byte*)node + 4);
+                }
+                else
+                {
+                    node = *(aks**)((byte*)node + 8);
+                }
+            }
+            while (node != null);
+        }
+        return lastNode;
+    }
+
+    /// <summary>
+    /// Writes the sentinel identifier into each 4-byte effect-status slot in [from, to).
+    /// </summary>
+    internal static unsafe void gdc(akp* a, alohacom.EffectStatus* from, alohacom.EffectStatus* to)
+    {
+        if (from != to)
+        {
+            do
+            {
+                void* memory = from;
+                from = (alohacom.EffectStatus*)((byte*)from + 4);
+                alohacom.EffectStatus* item = (alohacom.EffectStatus*)memory;
+                bool constructed = false;
+                try
+                {
+                    if (memory == null)
+                    {
+                        constructed = true;
+                        continue;
+                    }
+                    *(int*)memory = -1234567;
+                    constructed = true;
+                }
+                finally
+                {
+                    if (!constructed)
+                    {
+                        delete((void*)item, memory);
+                    }
+                }
+            }
+            while (from != to);
+        }
+    }
+
+    /// <summary>
+    /// Destroys an environment-type registry, and frees it only when bit 0 of flags is set.
+    /// </summary>
+    internal static unsafe void* gdd(alohacom.EnvironmentType.Registry* a, uint flags)
+    {
+        gdy(a);
+        if ((flags & 1u) != 0u)
+        {
+            delete((void*)a);
+        }
+        return (void*)a;
+    }
+
+    internal static unsafe alohacom.EnvironmentType* gdh(alohacom.EnvironmentType* a, alohacom.EnvironmentType.Id id)
+    {
+        *(int*)a = (int)id;
+        return a;
+    }
+
+    /// <summary>
+    /// Marks the identifier as unset with the sentinel value.
+    /// </summary>
+    internal static unsafe alohacom.EnvironmentType* gdh(alohacom.EnvironmentType* a)
+    {
+        *(int*)a = -1234567;
+        return a;
+    }
+
+    /// <summary>
+    /// Returns the source pointer after copying its value.
+    /// </summary>
+    internal static unsafe alohacom.EnvironmentType.Id* dcw(alohacom.EnvironmentType* a, alohacom.EnvironmentType.Id* assign)
+    {
+        *(int*)a = *(int*)assign;
+        return assign;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gdl(alohacom.EnvironmentType* a)
+    {
+        // Any value other than the sentinel counts as a valid identifier.
+        return *(int*)a != -1234567;
+    }
+
+    internal static unsafe void gdm(alohacom.EnvironmentType* a, alohacom.EnvironmentType.Id id)
+    {
+        *(int*)a = (int)id;
+    }
+}

@@ -1,0 +1,1178 @@
+using System.Runtime.InteropServices;
+
+internal partial class Module1
+{
+    /// <summary>
+    /// All the comparisons read only the first 32-bit int of each value, so two values that differ
+    /// elsewhere still compare equal.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gdp(alohacom.EnvironmentType* self,
+        alohacom.EnvironmentType* compare)
+    {
+        bool result;
+        if (*(int*)self == *(int*)compare)
+            result = true;
+        else
+            result = false;
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gdp(alohacom.EnvironmentType* self,
+        alohacom.EnvironmentType.Id* id)
+    {
+        bool result;
+        if (*(int*)self == *(int*)id)
+            result = true;
+        else
+            result = false;
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gdq(alohacom.EnvironmentType* self,
+        alohacom.EnvironmentType* compare)
+    {
+        bool result;
+        if (*(int*)self == *(int*)compare)
+            result = false;
+        else
+            result = true;
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gdq(alohacom.EnvironmentType* self,
+        alohacom.EnvironmentType.Id* id)
+    {
+        bool result;
+        if (*(int*)self == *(int*)id)
+            result = false;
+        else
+            result = true;
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gdr(alohacom.EnvironmentType* self,
+        alohacom.EnvironmentType* compare)
+    {
+        return *(int*)self < *(int*)compare;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gds(alohacom.EnvironmentType* self,
+        alohacom.EnvironmentType* compare)
+    {
+        // "Not greater" written out as <=; gdu below is >= in the same way.
+        return !(*(int*)self > *(int*)compare);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gdt(alohacom.EnvironmentType* self,
+        alohacom.EnvironmentType* compare)
+    {
+        return *(int*)self > *(int*)compare;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gdu(alohacom.EnvironmentType* self,
+        alohacom.EnvironmentType* compare)
+    {
+        return !(*(int*)self < *(int*)compare);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool feq(alohacom.EnvironmentType.Id* id,
+        alohacom.EnvironmentType* value)
+    {
+        bool result;
+        if (*(int*)value == *(int*)id)
+            result = true;
+        else
+            result = false;
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fer(alohacom.EnvironmentType.Id* id,
+        alohacom.EnvironmentType* value)
+    {
+        bool result;
+        if (*(int*)value == *(int*)id)
+            result = false;
+        else
+            result = true;
+        return result;
+    }
+
+    /// <summary>
+    /// The item's id is the int stored at offset 12 of the item.
+    /// </summary>
+    internal static unsafe alohacom.EnvironmentType.Id gei(alohacom.EnvironmentType.Item* item)
+    {
+        return (alohacom.EnvironmentType.Id)(*(int*)((nint)item + 12));
+    }
+
+    internal static unsafe uint qHash(alohacom.EnvironmentType* value)
+    {
+        return (uint)gdk(value);
+    }
+
+    /// <summary>
+    /// Stores the raw registry pointer in the holder without taking or releasing any other
+    /// reference; gel reads it back unchanged.
+    /// </summary>
+    internal static unsafe boost.akx* gej(boost.akx* pointer, alohacom.EnvironmentType.Registry* p) {
+        *(alohacom.EnvironmentType.Registry**)pointer = p;
+        return pointer;
+    }
+
+    internal static unsafe alohacom.EnvironmentType.Registry* gel(boost.akx* pointer) {
+        return *(alohacom.EnvironmentType.Registry**)pointer;
+    }
+
+    internal static unsafe aky.iterator* geo(aky* map,
+        aky.iterator* iterator)
+    {
+        // Called before the begin node is read on the mutable overload only; the const overload
+        // below skips it and reads the shared data as is.
+        gez(map);
+        alb* data = *(alb**)map;
+        akz* node;
+        // A non-zero root field means the tree is non-empty and the cached leftmost node at offset
+        // 20 is the first element; an empty map starts at the header node, so begin equals end.
+        if (*(int*)((nint)data + 12) != 0)
+            node = *(akz**)((nint)data + 20);
+        else
+            node = (akz*)((nint)data + 8);
+        *(akz**)iterator = node;
+        return iterator;
+    }
+
+    internal static unsafe aky.const_iterator* geo(aky* map,
+        aky.const_iterator* iterator)
+    {
+        alb* data = *(alb**)map;
+        akz* node;
+        if (*(int*)((nint)data + 12) != 0)
+            node = *(akz**)((nint)data + 20);
+        else
+            node = (akz*)((nint)data + 8);
+        *(akz**)iterator = node;
+        return iterator;
+    }
+
+    internal static unsafe aky.iterator* gep(aky* map,
+        aky.iterator* iterator)
+    {
+        gez(map);
+        *(int*)iterator = *(int*)map + 8;
+        return iterator;
+    }
+
+    internal static unsafe aky.const_iterator* gep(aky* map,
+        aky.const_iterator* iterator)
+    {
+        *(int*)iterator = *(int*)map + 8;
+        return iterator;
+    }
+
+    internal static unsafe alohacom.EnvironmentType.Item** geq(aky.iterator* iterator)
+    {
+        // The node's value slot sits at offset 16, after the key at offset 12.
+        return (alohacom.EnvironmentType.Item**)(*(int*)iterator + 16);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ger(aky.iterator* iterator,
+        aky.iterator* o)
+    {
+        bool result;
+        if (*(int*)iterator == *(int*)o)
+            result = false;
+        else
+            result = true;
+        return result;
+    }
+
+    internal static unsafe alohacom.EnvironmentType.Item** geu(aky.const_iterator* iterator)
+    {
+        return (alohacom.EnvironmentType.Item**)(*(int*)iterator + 16);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gev(aky.const_iterator* iterator,
+        aky.const_iterator* o)
+    {
+        bool result;
+        if (*(int*)iterator == *(int*)o)
+            result = false;
+        else
+            result = true;
+        return result;
+    }
+
+    internal static unsafe aky.iterator* gfa(aky.iterator* iterator, akz* node) {
+        *(akz**)iterator = node;
+        return iterator;
+    }
+
+    internal static unsafe aky.const_iterator* gfb(aky.const_iterator* iterator,
+        akz* node) {
+        *(akz**)iterator = node;
+        return iterator;
+    }
+
+    internal static unsafe akz* gfd(alb* data) {
+        return (akz*)((nint)data + 8);
+    }
+
+    internal static unsafe akz* gfe(alb* data) {
+        if (*(int*)((nint)data + 12) != 0)
+            return *(akz**)((nint)data + 20);
+        return (akz*)((nint)data + 8);
+    }
+
+    /// <summary>
+    /// The node walk runs before the tree memory is handed back; reversing the order would read
+    /// nodes after they are released.
+    /// </summary>
+    internal static unsafe void gff(alb* data) {
+        int root = *(int*)((nint)data + 12);
+        if (root != 0)
+        {
+            gfq((akz*)root);
+            hve((QMapDataBase*)data, *(int*)((nint)data + 12), 4);
+        }
+        hvg((QMapDataBase*)data);
+    }
+
+    internal static unsafe akz* gfg(akz* node)
+    {
+        return (akz*)ibp((QMapNodeBase*)node);
+    }
+
+    internal static unsafe akz* iar(akz* node)
+    {
+        return (akz*)huj((QMapNodeBase*)node);
+    }
+
+    /// <summary>
+    /// Reads the root field; null means the tree is empty.
+    /// </summary>
+    internal static unsafe akz* gfh(alb* data) {
+        return *(akz**)((nint)data + 12);
+    }
+
+    internal static unsafe alohacom.EnvironmentType.Item* gfl(aky* map,
+        alohacom.EnvironmentType.Id* key)
+    {
+        // Returns the stored item pointer for an exact key match, or null when the key is absent,
+        // so null cannot tell a missing key from a stored null item.
+        akz* node = ggh(*(alb**)map, key);
+        alohacom.EnvironmentType.Item* result;
+        if (node != null)
+            result = *(alohacom.EnvironmentType.Item**)((nint)node + 16);
+        else
+            result = null;
+        return result;
+    }
+
+    /// <summary>
+    /// Drops the list's array data; the element size and alignment of 4 given to hvi must match the
+    /// 4-byte id element.
+    /// </summary>
+    internal static unsafe void gfo(akw* list, ala* d)
+    {
+        huf((QArrayData*)d);
+        huf((QArrayData*)d);
+        hvi((QArrayData*)d, 4u, 4u);
+    }
+
+    /// <summary>
+    /// Visits every node depth-first: it recurses on left children and loops on right children, so
+    /// stack depth follows left-chain length, not node count.
+    /// </summary>
+    internal static unsafe void gfq(akz* node) {
+        while (true)
+        {
+            uint left = (uint)(*(int*)((nint)node + 4));
+            if (left != 0u)
+                gfq((akz*)left);
+            uint right = (uint)(*(int*)((nint)node + 8));
+            if (right == 0u)
+                break;
+            node = (akz*)right;
+        }
+    }
+
+    internal static unsafe alohacom.EnvironmentType.Item** gfu(aky.iterator* iterator)
+    {
+        return (alohacom.EnvironmentType.Item**)(*(int*)iterator + 16);
+    }
+
+    internal static unsafe alohacom.EnvironmentType* gfw(ala* array,
+        alohacom.EnvironmentType* buffer)
+    {
+        return (alohacom.EnvironmentType*)huf((QArrayData*)array);
+    }
+
+    internal static unsafe alohacom.EnvironmentType* gfx(ala* array,
+        alohacom.EnvironmentType* buffer)
+    {
+        alohacom.EnvironmentType* begin = (alohacom.EnvironmentType*)huf((QArrayData*)array);
+        // End pointer = begin + size * 4 bytes; the size is read from offset 4 of the array
+        // header. For 3 elements and begin 0x1000 this gives 0x100C.
+        return (alohacom.EnvironmentType*)(*(int*)((nint)array + 4) * 4 + (nint)begin);
+    }
+
+    internal static unsafe void gfy(QArrayData* data)
+    {
+        hvi(data, 4u, 4u);
+    }
+
+    internal static unsafe alb* gfz()
+    {
+        return (alb*)hvf();
+    }
+
+    internal static unsafe akz* gga(akz* node)
+    {
+        return *(akz**)((nint)node + 4);
+    }
+
+    internal static unsafe akz* ggb(akz* node)
+    {
+        return *(akz**)((nint)node + 8);
+    }
+
+    internal static unsafe alohacom.EnvironmentType* ggc(ala* array)
+    {
+        return (alohacom.EnvironmentType*)huf((QArrayData*)array);
+    }
+
+    internal static unsafe alohacom.EnvironmentType.Item* ggf(aky* map, alohacom.EnvironmentType.Id* key,
+       alohacom.EnvironmentType.Item** defaultValue)
+    {
+        // Same lookup, but a missing key yields the caller's default; a present key whose stored
+        // item is null still returns null, not the default.
+        akz* node = ggh(*(alb**)map, key);
+        alohacom.EnvironmentType.Item* result;
+        if (node != null)
+            result = *(alohacom.EnvironmentType.Item**)((nint)node + 16);
+        else
+            result = *defaultValue;
+        return result;
+    }
+
+    /// <summary>
+    /// Exact lookup by id in the map data; null when the tree has no root or the id is absent.
+    /// </summary>
+    internal static unsafe akz* ggh(alb* data, alohacom.EnvironmentType.Id* akey) {
+        akz* root = *(akz**)((nint)data + 12);
+        if (root != null)
+        {
+            akz* node = ggo(root, akey);
+            // The lower bound can hold a larger key; the extra check "key is not less than node
+            // key" turns it into an exact match. For keys 3 and 7 and key 5, the lower bound is 7
+            // and null is returned.
+            if (node != null && !(*(int*)akey < *(int*)((nint)node + 12)))
+                return node;
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Deep copy of a subtree into data d. Child links are always written, either with a copy or
+    /// with 0, because the new node comes back with undefined links.
+    /// </summary>
+    internal static unsafe akz* ggi(akz* node, alb* d) {
+        akz* copy = ggm(d, (alohacom.EnvironmentType.Id*)((nint)node + 12),
+            (alohacom.EnvironmentType.Item**)((nint)node + 16), null, false);
+        // The flag copied from the source node has to be set before the children are attached.
+        hul((QMapNodeBase*)copy, huk((QMapNodeBase*)node));
+        uint left = (uint)(*(int*)((nint)node + 4));
+        if (left != 0u)
+        {
+            akz* leftCopy = ggi((akz*)left, d);
+            *(akz**)((nint)copy + 4) = leftCopy;
+            // Every copied child is re-pointed at its new parent copy, so no link back into the
+            // source tree is left.
+            hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
+        }
+        else
+        {
+            *(int*)((nint)copy + 4) = 0;
+        }
+        uint right = (uint)(*(int*)((nint)node + 8));
+        if (right != 0u)
+        {
+            akz* rightCopy = ggi((akz*)right, d);
+            *(akz**)((nint)copy + 8) = rightCopy;
+            hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
+        }
+        else
+        {
+            *(int*)((nint)copy + 8) = 0;
+        }
+        return copy;
+    }
+
+    internal static unsafe void ggk(akw* list,
+        alohacom.EnvironmentType* from,
+        alohacom.EnvironmentType* to)
+    {
+    }
+
+    internal static unsafe ala* ggl(uint capacity, fw options)
+    {
+        // Allocates array data for 4-byte elements with 4-byte alignment; capacity counts
+        // elements, not bytes.
+        return (ala*)hvh(4u, 4u, capacity, options);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ggn(alohacom.EnvironmentType.Id* key1,
+        alohacom.EnvironmentType.Id* key2)
+    {
+        return *(int*)key1 < *(int*)key2;
+    }
+
+    internal static unsafe akz* ggo(akz* root, alohacom.EnvironmentType.Id* key) {
+        akz* current = root;
+        akz* lastNode = null;
+        // Walks down from the root keeping the last node whose key is not less than the search
+        // key, so the result is the lower bound: the leftmost node with key >= key, or null when
+        // every key is smaller.
+        if (root != null)
+        {
+            int keyValue = *(int*)key;
+            do
+            {
+                // Going left on "not less" rather than stopping on equality keeps walking past a
+                // match, so with keys 3, 5, 5, 7 and key 5 the first 5 is returned.
+                if (!(*(int*)((nint)current + 12) < keyValue))
+                {
+                    lastNode = current;
+                    current = *(akz**)((nint)current + 4);
+                }
+                else
+                {
+                    current = *(akz**)((nint)current + 8);
+                }
+            }
+            while (current != null);
+        }
+        return lastNode;
+    }
+
+    /// <summary>
+    /// Marks each 4-byte slot in [from, to) with the sentinel -1234567, which the "is set" checks
+    /// read as "no value". from must reach to in steps of 4, or the loop does not stop.
+    /// </summary>
+    internal static unsafe void ggp(akw* list, alohacom.EnvironmentType* from,
+        alohacom.EnvironmentType* to)
+    {
+        if ((nint)from != (nint)to)
+        {
+            do
+            {
+                void* slot = (void*)from;
+                from = (alohacom.EnvironmentType*)((nint)from + 4);
+                alohacom.EnvironmentType* target = (alohacom.EnvironmentType*)slot;
+                bool constructed = false;
+                try
+                {
+                    // A null slot counts as constructed and is skipped, so the cleanup in finally
+                    // never runs for it.
+                    if (slot == null)
+                    {
+                        constructed = true;
+                        continue;
+                    }
+                    *(int*)slot = -1234567;
+                    constructed = true;
+                }
+                finally
+                {
+                    // Cleanup runs only when writing the slot threw before it was marked
+                    // constructed.
+                    if (!constructed)
+                        delete((void*)target, slot);
+                }
+            }
+            while ((nint)from != (nint)to);
+        }
+    }
+
+    /// <summary>
+    /// Clears the registry, then frees its memory only when bit 0 of flags is set; the pointer is
+    /// returned either way, and it dangles if the memory was freed.
+    /// </summary>
+    internal static unsafe void* ggr(alohacom.ErrorType.Registry* registry,
+        uint flags)
+    {
+        ghm(registry);
+        if ((flags & 1u) != 0u)
+            delete((void*)registry);
+        return (void*)registry;
+    }
+
+    internal static unsafe alohacom.ErrorType* ggv(alohacom.ErrorType* self,
+        alohacom.ErrorType.Id id)
+    {
+        *(int*)self = (int)id;
+        return self;
+    }
+
+    /// <summary>
+    /// With no id the value starts as -1234567, which ggz reads as "not set".
+    /// </summary>
+    internal static unsafe alohacom.ErrorType* ggv(alohacom.ErrorType* self)
+    {
+        *(int*)self = -1234567;
+        return self;
+    }
+
+    /// <summary>
+    /// Returns the assigned-from pointer, not self.
+    /// </summary>
+    internal static unsafe alohacom.ErrorType.Id* ggq(alohacom.ErrorType* self, alohacom.ErrorType.Id* assign) {
+        *(int*)self = *(int*)assign;
+        return assign;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ggz(alohacom.ErrorType* self) {
+        bool result;
+        if (*(int*)self == -1234567)
+            result = false;
+        else
+            result = true;
+        return result;
+    }
+
+    internal static unsafe void gha(alohacom.ErrorType* self,
+        alohacom.ErrorType.Id id)
+    {
+        *(int*)self = (int)id;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ghd(alohacom.ErrorType* self,
+        alohacom.ErrorType* compare)
+    {
+        bool result;
+        if (*(int*)self == *(int*)compare)
+            result = true;
+        else
+            result = false;
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ghd(alohacom.ErrorType* self,
+        alohacom.ErrorType.Id* id)
+    {
+        bool result;
+        if (*(int*)self == *(int*)id)
+            result = true;
+        else
+            result = false;
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ghe(alohacom.ErrorType* self,
+        alohacom.ErrorType* compare)
+    {
+        bool result;
+        if (*(int*)self == *(int*)compare)
+            result = false;
+        else
+            result = true;
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ghe(alohacom.ErrorType* self,
+        alohacom.ErrorType.Id* id)
+    {
+        bool result;
+        if (*(int*)self == *(int*)id)
+            result = false;
+        else
+            result = true;
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ghf(alohacom.ErrorType* self,
+        alohacom.ErrorType* compare)
+    {
+        return *(int*)self < *(int*)compare;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ghg(alohacom.ErrorType* self,
+        alohacom.ErrorType* compare)
+    {
+        return !(*(int*)self > *(int*)compare);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ghh(alohacom.ErrorType* self,
+        alohacom.ErrorType* compare)
+    {
+        return *(int*)self > *(int*)compare;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ghi(alohacom.ErrorType* self,
+        alohacom.ErrorType* compare)
+    {
+        return !(*(int*)self < *(int*)compare);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool feq(alohacom.ErrorType.Id* id, alohacom.ErrorType* value) {
+        bool result;
+        if (*(int*)value == *(int*)id)
+            result = true;
+        else
+            result = false;
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fer(alohacom.ErrorType.Id* id, alohacom.ErrorType* value) {
+        bool result;
+        if (*(int*)value == *(int*)id)
+            result = false;
+        else
+            result = true;
+        return result;
+    }
+
+    internal static unsafe alohacom.ErrorType.Id ghw(alohacom.ErrorType.Item* item) {
+        return (alohacom.ErrorType.Id)(*(int*)((nint)item + 12));
+    }
+
+    /// <summary>
+    /// The hash is the 32-bit value from ggy taken as unsigned, so negative values wrap around
+    /// rather than fail.
+    /// </summary>
+    internal static unsafe uint qHash(alohacom.ErrorType* value) {
+        return (uint)ggy(value);
+    }
+
+    internal static unsafe boost.alf* ghx(boost.alf* pointer, alohacom.ErrorType.Registry* p) {
+        *(alohacom.ErrorType.Registry**)pointer = p;
+        return pointer;
+    }
+
+    internal static unsafe alohacom.ErrorType.Registry* ghz(boost.alf* pointer) {
+        return *(alohacom.ErrorType.Registry**)pointer;
+    }
+
+    /// <summary>
+    /// Error-type map begin: same shape as geo, with the detach on the mutable overload only.
+    /// </summary>
+    internal static unsafe alg.iterator* gic(alg* map,
+        alg.iterator* iterator)
+    {
+        gim(map);
+        alj* data = *(alj**)map;
+        alh* node;
+        if (*(int*)((nint)data + 12) != 0)
+            node = *(alh**)((nint)data + 20);
+        else
+            node = (alh*)((nint)data + 8);
+        *(alh**)iterator = node;
+        return iterator;
+    }
+
+    internal static unsafe alg.const_iterator* gic(alg* map,
+        alg.const_iterator* iterator)
+    {
+        alj* data = *(alj**)map;
+        alh* node;
+        if (*(int*)((nint)data + 12) != 0)
+            node = *(alh**)((nint)data + 20);
+        else
+            node = (alh*)((nint)data + 8);
+        *(alh**)iterator = node;
+        return iterator;
+    }
+
+    internal static unsafe alg.iterator* gid(alg* map,
+        alg.iterator* iterator)
+    {
+        gim(map);
+        *(int*)iterator = *(int*)map + 8;
+        return iterator;
+    }
+
+    internal static unsafe alg.const_iterator* gid(alg* map,
+        alg.const_iterator* iterator)
+    {
+        *(int*)iterator = *(int*)map + 8;
+        return iterator;
+    }
+
+    internal static unsafe alohacom.ErrorType.Item** gie(alg.iterator* iterator)
+    {
+        return (alohacom.ErrorType.Item**)(*(int*)iterator + 16);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gif(alg.iterator* iterator,
+        alg.iterator* o)
+    {
+        bool result;
+        if (*(int*)iterator == *(int*)o)
+            result = false;
+        else
+            result = true;
+        return result;
+    }
+
+    internal static unsafe alohacom.ErrorType.Item** gih(alg.const_iterator* iterator)
+    {
+        return (alohacom.ErrorType.Item**)(*(int*)iterator + 16);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gii(alg.const_iterator* iterator,
+        alg.const_iterator* o)
+    {
+        bool result;
+        if (*(int*)iterator == *(int*)o)
+            result = false;
+        else
+            result = true;
+        return result;
+    }
+
+    internal static unsafe alg.iterator* gin(alg.iterator* iterator, alh* node) {
+        *(alh**)iterator = node;
+        return iterator;
+    }
+
+    internal static unsafe alg.const_iterator* gio(alg.const_iterator* iterator,
+        alh* node) {
+        *(alh**)iterator = node;
+        return iterator;
+    }
+
+    internal static unsafe alh* giq(alj* data) {
+        return (alh*)((nint)data + 8);
+    }
+
+    internal static unsafe alh* gir(alj* data) {
+        if (*(int*)((nint)data + 12) != 0)
+            return *(alh**)((nint)data + 20);
+        return (alh*)((nint)data + 8);
+    }
+
+    /// <summary>
+    /// Releases the nodes before the tree memory, the same order as gff.
+    /// </summary>
+    internal static unsafe void gis(alj* data) {
+        int root = *(int*)((nint)data + 12);
+        if (root != 0)
+        {
+            gjd((alh*)root);
+            hve((QMapDataBase*)data, *(int*)((nint)data + 12), 4);
+        }
+        hvg((QMapDataBase*)data);
+    }
+
+    internal static unsafe alh* git(alh* node)
+    {
+        return (alh*)ibp((QMapNodeBase*)node);
+    }
+
+    internal static unsafe alh* iat(alh* node)
+    {
+        return (alh*)huj((QMapNodeBase*)node);
+    }
+
+    internal static unsafe alh* giu(alj* data) {
+        return *(alh**)((nint)data + 12);
+    }
+
+    internal static unsafe alohacom.ErrorType.Item* giy(alg* map, alohacom.ErrorType.Id* key)
+    {
+        alh* node = gju(*(alj**)map, key);
+        alohacom.ErrorType.Item* result;
+        if (node != null)
+            result = *(alohacom.ErrorType.Item**)((nint)node + 16);
+        else
+            result = null;
+        return result;
+    }
+
+    internal static unsafe void gjb(ale* list, ali* d)
+    {
+        huf((QArrayData*)d);
+        huf((QArrayData*)d);
+        hvi((QArrayData*)d, 4u, 4u);
+    }
+
+    /// <summary>
+    /// Same traversal as gfq: recursion on the left child, a loop on the right.
+    /// </summary>
+    internal static unsafe void gjd(alh* node) {
+        while (true)
+        {
+            uint left = (uint)(*(int*)((nint)node + 4));
+            if (left != 0u)
+                gjd((alh*)left);
+            uint right = (uint)(*(int*)((nint)node + 8));
+            if (right == 0u)
+                break;
+            node = (alh*)right;
+        }
+    }
+
+    internal static unsafe alohacom.ErrorType.Item** gjh(alg.iterator* iterator)
+    {
+        return (alohacom.ErrorType.Item**)(*(int*)iterator + 16);
+    }
+
+    internal static unsafe alohacom.ErrorType* gjj(ali* array,
+        alohacom.ErrorType* buffer)
+    {
+        return (alohacom.ErrorType*)huf((QArrayData*)array);
+    }
+
+    internal static unsafe alohacom.ErrorType* gjk(ali* array,
+        alohacom.ErrorType* buffer)
+    {
+        alohacom.ErrorType* begin = (alohacom.ErrorType*)huf((QArrayData*)array);
+        return (alohacom.ErrorType*)(*(int*)((nint)array + 4) * 4 + (nint)begin);
+    }
+
+    internal static unsafe void gjl(QArrayData* data)
+    {
+        hvi(data, 4u, 4u);
+    }
+
+    internal static unsafe alj* gjm()
+    {
+        return (alj*)hvf();
+    }
+
+    internal static unsafe alh* gjn(alh* node)
+    {
+        return *(alh**)((nint)node + 4);
+    }
+
+    internal static unsafe alh* gjo(alh* node)
+    {
+        return *(alh**)((nint)node + 8);
+    }
+
+    internal static unsafe alohacom.ErrorType* gjp(ali* array)
+    {
+        return (alohacom.ErrorType*)huf((QArrayData*)array);
+    }
+
+    internal static unsafe alohacom.ErrorType.Item* gjs(alg* map, alohacom.ErrorType.Id* key,
+       alohacom.ErrorType.Item** defaultValue)
+    {
+        // A missing key yields *defaultValue; a present key returns its stored item even when that
+        // item is null.
+        alh* node = gju(*(alj**)map, key);
+        alohacom.ErrorType.Item* result;
+        if (node != null)
+            result = *(alohacom.ErrorType.Item**)((nint)node + 16);
+        else
+            result = *defaultValue;
+        return result;
+    }
+
+    internal static unsafe alh* gju(alj* data, alohacom.ErrorType.Id* akey) {
+        alh* root = *(alh**)((nint)data + 12);
+        if (root != null)
+        {
+            alh* node = gkb(root, akey);
+            // Turns the lower bound into an exact match; a larger key at the bound means the id is
+            // absent and null is returned.
+            if (node != null && !(*(int*)akey < *(int*)((nint)node + 12)))
+                return node;
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Error-type deep copy; child links are always written, with a copy or with 0, as in ggi.
+    /// </summary>
+    internal static unsafe alh* gjv(alh* node, alj* d) {
+        alh* copy = gjz(d, (alohacom.ErrorType.Id*)((nint)node + 12),
+            (alohacom.ErrorType.Item**)((nint)node + 16), null, false);
+        hul((QMapNodeBase*)copy, huk((QMapNodeBase*)node));
+        uint left = (uint)(*(int*)((nint)node + 4));
+        if (left != 0u)
+        {
+            alh* leftCopy = gjv((alh*)left, d);
+            *(alh**)((nint)copy + 4) = leftCopy;
+            hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
+        }
+        else
+        {
+            *(int*)((nint)copy + 4) = 0;
+        }
+        uint right = (uint)(*(int*)((nint)node + 8));
+        if (right != 0u)
+        {
+            alh* rightCopy = gjv((alh*)right, d);
+            *(alh**)((nint)copy + 8) = rightCopy;
+            hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
+        }
+        else
+        {
+            *(int*)((nint)copy + 8) = 0;
+        }
+        return copy;
+    }
+
+    internal static unsafe void gjx(ale* list,
+        alohacom.ErrorType* from,
+        alohacom.ErrorType* to)
+    {
+    }
+
+    internal static unsafe ali* gjy(uint capacity, fw options)
+    {
+        return (ali*)hvh(4u, 4u, capacity, options);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gka(alohacom.ErrorType.Id* key1,
+        alohacom.ErrorType.Id* key2)
+    {
+        return *(int*)key1 < *(int*)key2;
+    }
+
+    internal static unsafe alh* gkb(alh* root, alohacom.ErrorType.Id* key) {
+        alh* current = root;
+        alh* lastNode = null;
+        // Lower-bound search, the same as the EnvironmentType walk: returns the leftmost node
+        // whose key is >= key, or null.
+        if (root != null)
+        {
+            int keyValue = *(int*)key;
+            do
+            {
+                if (!(*(int*)((nint)current + 12) < keyValue))
+                {
+                    lastNode = current;
+                    current = *(alh**)((nint)current + 4);
+                }
+                else
+                {
+                    current = *(alh**)((nint)current + 8);
+                }
+            }
+            while (current != null);
+        }
+        return lastNode;
+    }
+
+    /// <summary>
+    /// Sentinel fill for error-type slots, with the same 4-byte stride and null-slot skip as ggp.
+    /// </summary>
+    internal static unsafe void gkc(ale* list, alohacom.ErrorType* from,
+        alohacom.ErrorType* to)
+    {
+        if ((nint)from != (nint)to)
+        {
+            do
+            {
+                void* slot = (void*)from;
+                from = (alohacom.ErrorType*)((nint)from + 4);
+                alohacom.ErrorType* target = (alohacom.ErrorType*)slot;
+                bool constructed = false;
+                try
+                {
+                    if (slot == null)
+                    {
+                        constructed = true;
+                        continue;
+                    }
+                    *(int*)slot = -1234567;
+                    constructed = true;
+                }
+                finally
+                {
+                    if (!constructed)
+                        delete((void*)target, slot);
+                }
+            }
+            while ((nint)from != (nint)to);
+        }
+    }
+
+    /// <summary>
+    /// Same contract as ggr: clear, then free only when bit 0 of flags is set.
+    /// </summary>
+    internal static unsafe void* gkd(alohacom.FittingMode.Registry* registry,
+        uint flags)
+    {
+        gky(registry);
+        if ((flags & 1u) != 0u)
+            delete((void*)registry);
+        return (void*)registry;
+    }
+
+    internal static unsafe alohacom.FittingMode* gkh(alohacom.FittingMode* self,
+        alohacom.FittingMode.Id id)
+    {
+        *(int*)self = (int)id;
+        return self;
+    }
+
+    /// <summary>
+    /// A FittingMode built with no id holds the sentinel -1234567 and gkl reports it as not set.
+    /// </summary>
+    internal static unsafe alohacom.FittingMode* gkh(alohacom.FittingMode* self)
+    {
+        *(int*)self = -1234567;
+        return self;
+    }
+
+    internal static unsafe alohacom.FittingMode.Id* dhg(alohacom.FittingMode* self,
+        alohacom.FittingMode.Id* assign) {
+        *(int*)self = *(int*)assign;
+        return assign;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gkl(alohacom.FittingMode* self) {
+        bool result;
+        if (*(int*)self == -1234567)
+            result = false;
+        else
+            result = true;
+        return result;
+    }
+
+    internal static unsafe void gkm(alohacom.FittingMode* self,
+        alohacom.FittingMode.Id id)
+    {
+        *(int*)self = (int)id;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gkp(alohacom.FittingMode* self,
+        alohacom.FittingMode* compare)
+    {
+        bool result;
+        if (*(int*)self == *(int*)compare)
+            result = true;
+        else
+            result = false;
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gkp(alohacom.FittingMode* self, alohacom.FittingMode.Id* id) {
+        bool result;
+        if (*(int*)self == *(int*)id)
+            result = true;
+        else
+            result = false;
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gkq(alohacom.FittingMode* self,
+        alohacom.FittingMode* compare)
+    {
+        bool result;
+        if (*(int*)self == *(int*)compare)
+            result = false;
+        else
+            result = true;
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gkq(alohacom.FittingMode* self, alohacom.FittingMode.Id* id) {
+        bool result;
+        if (*(int*)self == *(int*)id)
+            result = false;
+        else
+            result = true;
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gkr(alohacom.FittingMode* self,
+        alohacom.FittingMode* compare)
+    {
+        return *(int*)self < *(int*)compare;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gks(alohacom.FittingMode* self,
+        alohacom.FittingMode* compare)
+    {
+        return !(*(int*)self > *(int*)compare);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gkt(alohacom.FittingMode* self,
+        alohacom.FittingMode* compare)
+    {
+        return *(int*)self > *(int*)compare;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gku(alohacom.FittingMode* self,
+        alohacom.FittingMode* compare)
+    {
+        return !(*(int*)self < *(int*)compare);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool feq(alohacom.FittingMode.Id* id, alohacom.FittingMode* value) {
+        bool result;
+        if (*(int*)value == *(int*)id)
+            result = true;
+        else
+            result = false;
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fer(alohacom.FittingMode.Id* id, alohacom.FittingMode* value) {
+        bool result;
+        if (*(int*)value == *(int*)id)
+            result = false;
+        else
+            result = true;
+        return result;
+    }
+
+    internal static unsafe alohacom.FittingMode.Id gli(alohacom.FittingMode.Item* item) {
+        return (alohacom.FittingMode.Id)(*(int*)((nint)item + 12));
+    }
+
+    internal static unsafe uint qHash(alohacom.FittingMode* value) {
+        return (uint)gkk(value);
+    }
+
+    internal static unsafe boost.alv* glj(boost.alv* pointer, alohacom.FittingMode.Registry* p) {
+        *(alohacom.FittingMode.Registry**)pointer = p;
+        return pointer;
+    }
+
+    internal static unsafe alohacom.FittingMode.Registry* gll(boost.alv* pointer) {
+        return *(alohacom.FittingMode.Registry**)pointer;
+    }
+}

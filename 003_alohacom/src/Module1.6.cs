@@ -1,0 +1,737 @@
+using System;
+using System.Linq;
+
+using boost;
+using alohacom;
+
+internal partial class Module1 {
+	internal static unsafe alohacom.MemoryType* MemoryTypeArrayBegin(amm *a, alohacom.MemoryType *unused) {
+		return (alohacom.MemoryType*)Module1.huf((QArrayData*)a);
+	}
+	internal static unsafe alohacom.MemoryType* MemoryTypeArrayEnd(amm *a, alohacom.MemoryType *unused) {
+		alohacom.MemoryType* result = (alohacom.MemoryType*)Module1.huf((QArrayData*)a);
+		// The end pointer is the data start plus the element count read at offset 4 of the array
+		// header. Example: with 3 elements of 4 bytes each, the end lies 12 bytes past the start.
+		return result + *(System.Int32*)((IntPtr)(void*)a + 4);
+	}
+	internal static unsafe void MemoryTypeArrayDeallocate(QArrayData *data) {
+		// The size and alignment of 4 must match the values used when the array was allocated.
+		Module1.hvi(data, 4, 4);
+	}
+	internal static unsafe amn *CreateMemoryTypeMapData() {
+		return (amn*)Module1.hvf();
+	}
+	internal static unsafe aml *MemoryTypeNodeLeft(aml *a) {
+		return (aml*)(*(System.Int32*)((IntPtr)(void*)a + 4));
+	}
+	internal static unsafe aml *MemoryTypeNodeRight(aml *a) {
+		return (aml*)(*(System.Int32*)((IntPtr)(void*)a + 8));
+	}
+	internal static unsafe alohacom.MemoryType* MemoryTypeArrayData(amm *a) {
+		return (alohacom.MemoryType*)Module1.huf((QArrayData*)a);
+	}
+	/// <summary>
+	/// This returns the value pointer stored at offset 16 of the matching node. When the key is
+	/// absent, it returns the pointer held in defaultValue, and the map is not changed.
+	/// </summary>
+	internal static unsafe alohacom.MemoryType.Item* MemoryTypeMapValueOrDefault(amk *a, alohacom.MemoryType.Id *key, alohacom.MemoryType.Item **defaultValue) {
+		// The first word of the map object holds the pointer to its shared map data.
+		aml* node = Module1.MemoryTypeMapFindNode((amn*)(*(System.Int32*)a), key);
+		if (node != null) {
+			return (alohacom.MemoryType.Item*)(*(System.Int32*)((IntPtr)(void*)node + 16));
+		}
+		return (alohacom.MemoryType.Item*)(*(System.Int32*)defaultValue);
+	}
+	internal static unsafe aml *MemoryTypeMapFindNode(amn *a, alohacom.MemoryType.Id *akey) {
+		// An empty map has a zero root pointer at offset 12, and the search is skipped so the
+		// lower-bound walk never starts from null.
+		if (*(System.Int32*)((IntPtr)(void*)a + 12) != 0) {
+			aml* y = Module1.MemoryTypeNodeLowerBound((aml*)(*(System.Int32*)((IntPtr)(void*)a + 12)), akey);
+			// A node is a match only when its key is not greater than the searched key. The lower
+			// bound already guarantees the key is not smaller, so together this means equal.
+			// Example: with keys 3, 7, 9, searching 5 finds 7, and 5 < 7 rejects it.
+			if (y != null && !(*(System.Int32*)akey < *(System.Int32*)((IntPtr)(void*)y + 12))) {
+				return y;
+			}
+		}
+		return null;
+	}
+	/// <summary>
+	/// This copies a subtree node by node into map data d. Each copy takes the key at offset 12 and
+	/// the value pointer at offset 16. Child links are always rewritten, so a copy never keeps a
+	/// pointer into the source tree.
+	/// </summary>
+	internal static unsafe aml *MemoryTypeNodeCopy(aml *a, amn *d) {
+		aml* cur = Module1.guj(d, (alohacom.MemoryType.Id*)((IntPtr)(void*)a + 12), (alohacom.MemoryType.Item**)((IntPtr)(void*)a + 16), null, false);
+		// The copy takes over the source node's extra state before its children are attached.
+		Module1.hul((QMapNodeBase*)cur, Module1.huk((QMapNodeBase*)a));
+		if (*(System.UInt32*)((IntPtr)(void*)a + 4) != 0) {
+			aml* leftCopy = Module1.MemoryTypeNodeCopy((aml*)(*(System.UInt32*)((IntPtr)(void*)a + 4)), d);
+			*(System.Int32*)((IntPtr)(void*)cur + 4) = (System.Int32)leftCopy;
+			// The child's parent link is set to the new node, so walking upward stays inside the
+			// copied tree.
+			Module1.hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)cur);
+		} else {
+			*(System.Int32*)((IntPtr)(void*)cur + 4) = 0;
+		}
+		if (*(System.UInt32*)((IntPtr)(void*)a + 8) != 0) {
+			aml* rightCopy = Module1.MemoryTypeNodeCopy((aml*)(*(System.UInt32*)((IntPtr)(void*)a + 8)), d);
+			*(System.Int32*)((IntPtr)(void*)cur + 8) = (System.Int32)rightCopy;
+			Module1.hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)cur);
+		} else {
+			*(System.Int32*)((IntPtr)(void*)cur + 8) = 0;
+		}
+		return cur;
+	}
+	internal static unsafe void MemoryTypeRangeNoOp(ami *a, alohacom.MemoryType *from, alohacom.MemoryType *to) {
+	}
+	internal static unsafe amm *AllocateMemoryTypeArray(System.UInt32 capacity, fw options) {
+		// Elements are 4 bytes wide with 4-byte alignment, matching the single int each value type
+		// holds.
+		return (amm*)Module1.hvh(4, 4, capacity, options);
+	}
+	internal static unsafe System.Boolean MemoryTypeIdLess(alohacom.MemoryType.Id *key1, alohacom.MemoryType.Id *key2) {
+		return *(System.Int32*)key1 < *(System.Int32*)key2;
+	}
+	/// <summary>
+	/// This walks from the root and returns the leftmost node whose key is not less than the
+	/// searched key, or null if every key is smaller. Left children sit at offset 4, right children
+	/// at offset 8, and keys at offset 12. Example: with keys 3, 7, 9 and searching 8, the walk
+	/// passes 7 going right, then records 9, so 9 is returned.
+	/// </summary>
+	internal static unsafe aml *MemoryTypeNodeLowerBound(aml *a, alohacom.MemoryType.Id *key) {
+		aml* lastNode = a;
+		aml* near = null;
+		if (a != null) {
+			System.Int32 _key = *(System.Int32*)key;
+			do {
+				// A smaller key sends the walk right without recording the node. Only nodes at or
+				// above the key become candidates, so the last candidate recorded is the nearest
+				// one.
+				if (*(System.Int32*)((IntPtr)(void*)lastNode + 12) < _key) {
+					lastNode = (aml*)(*(System.Int32*)((IntPtr)(void*)lastNode + 8));
+				} else {
+					near = lastNode;
+					lastNode = (aml*)(*(System.Int32*)((IntPtr)(void*)lastNode + 4));
+				}
+			} while (lastNode != null);
+		}
+		return near;
+	}
+	/// <summary>
+	/// Each element in [from, to) is overwritten with the sentinel -1234567, so a destroyed slot
+	/// reads as invalid through the validity check. An empty range does nothing.
+	/// </summary>
+	internal static unsafe void DestructMemoryTypeRange(ami *a, alohacom.MemoryType *from, alohacom.MemoryType *to) {
+		if (from != to) {
+			do {
+				alohacom.MemoryType* tmp = from++;
+				alohacom.MemoryType* pp = null;
+				System.Boolean deleted = false;
+				try {
+					alohacom.MemoryType* _pp = tmp;
+					pp = _pp;
+					if (_pp == null) {
+						deleted = true;
+					} else {
+						*(System.Int32*)_pp = -1234567;
+						deleted = true;
+					}
+				} finally {
+					if (!deleted) {
+						Module1.delete(pp, tmp);
+					}
+				}
+			} while (from != to);
+		}
+	}
+	/// <summary>
+	/// The registry is always torn down. Its memory is released only when bit 0 of flags is set.
+	/// The pointer is returned in both cases, and after release it must not be dereferenced.
+	/// </summary>
+	internal static unsafe void* DeleteMiscErrorsRegistry(alohacom.MiscErrors.Registry *a, System.UInt32 flags) {
+		Module1.gvj(a);
+		if ((flags & 1) != 0) {
+			Module1.delete(a);
+		}
+		return a;
+	}
+	internal static unsafe alohacom.MiscErrors *InitMiscErrors(alohacom.MiscErrors *a, alohacom.MiscErrors.Id id) {
+		*(System.Int32*)a = (System.Int32)id;
+		return a;
+	}
+	internal static unsafe alohacom.MiscErrors *InitMiscErrors(alohacom.MiscErrors *a) {
+		*(System.Int32*)a = -1234567;
+		return a;
+	}
+	internal static unsafe alohacom.MiscErrors.Id *AssignMiscErrors(alohacom.MiscErrors *a, alohacom.MiscErrors.Id *assign) {
+		*(System.Int32*)a = *(System.Int32*)assign;
+		// This returns the source id pointer rather than the assigned object, so chained
+		// assignment yields the id.
+		return assign;
+	}
+	internal static unsafe System.Boolean IsMiscErrorsValid(alohacom.MiscErrors *a) {
+		// Any stored id other than -1234567 counts as valid, including zero and negative ids.
+		return !(*(System.Int32*)a == -1234567);
+	}
+	internal static unsafe void SetMiscErrors(alohacom.MiscErrors *a, alohacom.MiscErrors.Id id) {
+		*(System.Int32*)a = (System.Int32)id;
+	}
+	internal static unsafe System.Boolean MiscErrorsEquals(alohacom.MiscErrors *a, alohacom.MiscErrors *compare) {
+		return *(System.Int32*)a == *(System.Int32*)compare;
+	}
+	internal static unsafe System.Boolean MiscErrorsEquals(alohacom.MiscErrors *a, alohacom.MiscErrors.Id *id) {
+		return *(System.Int32*)a == *(System.Int32*)id;
+	}
+	internal static unsafe System.Boolean MiscErrorsNotEquals(alohacom.MiscErrors *a, alohacom.MiscErrors *compare) {
+		return *(System.Int32*)a != *(System.Int32*)compare;
+	}
+	internal static unsafe System.Boolean MiscErrorsNotEquals(alohacom.MiscErrors *a, alohacom.MiscErrors.Id *id) {
+		return *(System.Int32*)a != *(System.Int32*)id;
+	}
+	internal static unsafe System.Boolean MiscErrorsLess(alohacom.MiscErrors *a, alohacom.MiscErrors *compare) {
+		// The ordering is plain signed int order on the stored id. The sentinel -1234567 sorts
+		// before every larger id.
+		return *(System.Int32*)a < *(System.Int32*)compare;
+	}
+	internal static unsafe System.Boolean MiscErrorsLessOrEqual(alohacom.MiscErrors *a, alohacom.MiscErrors *compare) {
+		// This is written as not-greater, so it agrees with Less or Equal for every int value.
+		return !(*(System.Int32*)a > *(System.Int32*)compare);
+	}
+	internal static unsafe System.Boolean MiscErrorsGreater(alohacom.MiscErrors *a, alohacom.MiscErrors *compare) {
+		return *(System.Int32*)a > *(System.Int32*)compare;
+	}
+	internal static unsafe System.Boolean MiscErrorsGreaterOrEqual(alohacom.MiscErrors *a, alohacom.MiscErrors *compare) {
+		return !(*(System.Int32*)a < *(System.Int32*)compare);
+	}
+	internal static unsafe System.Boolean IdEquals(alohacom.MiscErrors.Id *id, alohacom.MiscErrors *value) {
+		// The argument order is reversed relative to MiscErrorsEquals, so the id can appear on the
+		// left of the comparison.
+		return *(System.Int32*)value == *(System.Int32*)id;
+	}
+	internal static unsafe System.Boolean IdNotEquals(alohacom.MiscErrors.Id *id, alohacom.MiscErrors *value) {
+		return *(System.Int32*)value != *(System.Int32*)id;
+	}
+	internal static unsafe alohacom.MiscErrors.Id MiscErrorsItemId(alohacom.MiscErrors.Item *a) {
+		// The id of an item is read from offset 12 of the item.
+		return (alohacom.MiscErrors.Id)(*(System.Int32*)((IntPtr)(void*)a + 12));
+	}
+	internal static unsafe uint qHash(alohacom.MiscErrors *value) {
+		return (System.UInt32)Module1.guv(value);
+	}
+	internal static unsafe boost.amr *InitMiscErrorsRegistryPtr(boost.amr *a, alohacom.MiscErrors.Registry *p) {
+		*(System.Int32*)a = (System.Int32)p;
+		return a;
+	}
+	internal static unsafe alohacom.MiscErrors.Registry *GetMiscErrorsRegistry(boost.amr *a) {
+		return *(alohacom.MiscErrors.Registry**)a;
+	}
+	internal static unsafe ams.iterator *MiscErrorsMapBegin(ams *a, ams.iterator *b) {
+		// The non-const overload calls this first and the const overload does not, so the two can
+		// differ when the data is shared.
+		Module1.gwj(a);
+		amt* d;
+		// Offset 12 of the map data is the root. When the root is zero, begin is the header at
+		// offset 8, which equals end, so iteration over an empty map runs zero times.
+		if (*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 12) != 0) {
+			// Offset 20 caches the first node in order, so begin costs no tree walk.
+			d = (amt*)(*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 20));
+		} else {
+			d = (amt*)((IntPtr)(void*)*(System.Int32*)a + 8);
+		}
+		*(System.Int32*)b = (System.Int32)d;
+		return b;
+	}
+	internal static unsafe ams.const_iterator *MiscErrorsMapBegin(ams *a, ams.const_iterator *b) {
+		amt* d;
+		if (*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 12) != 0) {
+			d = (amt*)(*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 20));
+		} else {
+			d = (amt*)((IntPtr)(void*)*(System.Int32*)a + 8);
+		}
+		*(System.Int32*)b = (System.Int32)d;
+		return b;
+	}
+	internal static unsafe ams.iterator *MiscErrorsMapEnd(ams *a, ams.iterator *b) {
+		Module1.gwj(a);
+		*(System.Int32*)b = *(System.Int32*)a + 8;
+		return b;
+	}
+	internal static unsafe ams.const_iterator *MiscErrorsMapEnd(ams *a, ams.const_iterator *b) {
+		*(System.Int32*)b = *(System.Int32*)a + 8;
+		return b;
+	}
+	internal static unsafe alohacom.MiscErrors.Item **MiscErrorsIteratorValue(ams.iterator *a) {
+		// The value pointer of the node sits at offset 16. The address of that slot is returned so
+		// callers can read or replace it.
+		return (alohacom.MiscErrors.Item**)(*(System.Int32*)a + 16);
+	}
+	internal static unsafe System.Boolean MiscErrorsIteratorNotEquals(ams.iterator *a, ams.iterator *o) {
+		// Iterators are equal exactly when they point to the same node, so iterators from
+		// different maps never compare equal.
+		return *(System.Int32*)a != *(System.Int32*)o;
+	}
+	internal static unsafe alohacom.MiscErrors.Item **MiscErrorsConstIteratorValue(ams.const_iterator *a) {
+		return (alohacom.MiscErrors.Item**)(*(System.Int32*)a + 16);
+	}
+	internal static unsafe System.Boolean MiscErrorsConstIteratorNotEquals(ams.const_iterator *a, ams.const_iterator *o) {
+		return *(System.Int32*)a != *(System.Int32*)o;
+	}
+	internal static unsafe ams.iterator *InitMiscErrorsIterator(ams.iterator *a, amt *node) {
+		*(System.Int32*)a = (System.Int32)node;
+		return a;
+	}
+	internal static unsafe ams.const_iterator *InitMiscErrorsConstIterator(ams.const_iterator *a, amt *node) {
+		*(System.Int32*)a = (System.Int32)node;
+		return a;
+	}
+	internal static unsafe amt *MiscErrorsMapDataEnd(amv *a) {
+		return (amt*)((IntPtr)(void*)a + 8);
+	}
+	internal static unsafe amt *MiscErrorsMapDataBegin(amv *a) {
+		if (*(System.Int32*)((IntPtr)(void*)a + 12) != 0) {
+			return (amt*)(*(System.Int32*)((IntPtr)(void*)a + 20));
+		} else {
+			return (amt*)((IntPtr)(void*)a + 8);
+		}
+	}
+	internal static unsafe void DestroyMiscErrorsMapData(amv *a) {
+		// The root is read before anything is released. A zero root skips the tree teardown, and
+		// the final call on the map data still runs.
+		System.Int32 deleteNode = *(System.Int32*)((IntPtr)(void*)a + 12);
+		if (deleteNode != 0) {
+			Module1.DestroyMiscErrorsSubTree((amt*)deleteNode);
+			Module1.hve((QMapDataBase*)a, (QMapNodeBase*)(*(System.Int32*)((IntPtr)(void*)a + 12)), 4);
+		}
+		Module1.hvg((QMapDataBase*)a);
+	}
+	internal static unsafe amt *MiscErrorsNodeNext(amt *a) {
+		return (amt*)Module1.ibp((QMapNodeBase*)a);
+	}
+	internal static unsafe amt *MiscErrorsNodePrevious(amt *a) {
+		return (amt*)Module1.huj((QMapNodeBase*)a);
+	}
+	internal static unsafe amt *MiscErrorsMapDataRoot(amv *a) {
+		return (amt*)(*(System.Int32*)((IntPtr)(void*)a + 12));
+	}
+	/// <summary>
+	/// A missing key yields null rather than inserting an entry.
+	/// </summary>
+	internal static unsafe alohacom.MiscErrors.Item *MiscErrorsMapValue(ams *a, alohacom.MiscErrors.Id *key) {
+		amt* node = Module1.MiscErrorsMapFindNode((amv*)(*(System.Int32*)a), key);
+		if (node != null) {
+			return (alohacom.MiscErrors.Item*)(*(System.Int32*)((IntPtr)(void*)node + 16));
+		}
+		return null;
+	}
+	internal static unsafe void FreeMiscErrorsVectorData(amq *a, amu *d) {
+		Module1.huf((QArrayData*)d);
+		Module1.huf((QArrayData*)d);
+		Module1.hvi((QArrayData*)d, 4, 4);
+	}
+	/// <summary>
+	/// This visits the left subtree recursively and loops down the right side, so recursion depth
+	/// follows left links only.
+	/// </summary>
+	internal static unsafe void DestroyMiscErrorsSubTree(amt *a) {
+		while (true) {
+			System.UInt32 left = *(System.UInt32*)((IntPtr)(void*)a + 4);
+			if (left != 0) {
+				Module1.DestroyMiscErrorsSubTree((amt*)left);
+			}
+			System.UInt32 right = *(System.UInt32*)((IntPtr)(void*)a + 8);
+			if (right == 0) {
+				break;
+			}
+			a = (amt*)right;
+		}
+	}
+	internal static unsafe alohacom.MiscErrors.Item **MiscErrorsIteratorDereference(ams.iterator *a) {
+		return (alohacom.MiscErrors.Item**)(*(System.Int32*)a + 16);
+	}
+	internal static unsafe alohacom.MiscErrors *MiscErrorsArrayBegin(amu *a, alohacom.MiscErrors *unused) {
+		return (alohacom.MiscErrors*)Module1.huf((QArrayData*)a);
+	}
+	internal static unsafe alohacom.MiscErrors *MiscErrorsArrayEnd(amu *a, alohacom.MiscErrors *unused) {
+		alohacom.MiscErrors* result = (alohacom.MiscErrors*)Module1.huf((QArrayData*)a);
+		return result + *(System.Int32*)((IntPtr)(void*)a + 4);
+	}
+	internal static unsafe void MiscErrorsArrayDeallocate(QArrayData *data) {
+		Module1.hvi(data, 4, 4);
+	}
+	internal static unsafe amv *CreateMiscErrorsMapData() {
+		return (amv*)Module1.hvf();
+	}
+	internal static unsafe amt *MiscErrorsNodeLeft(amt *a) {
+		return (amt*)(*(System.Int32*)((IntPtr)(void*)a + 4));
+	}
+	internal static unsafe amt *MiscErrorsNodeRight(amt *a) {
+		return (amt*)(*(System.Int32*)((IntPtr)(void*)a + 8));
+	}
+	internal static unsafe alohacom.MiscErrors *MiscErrorsArrayData(amu *a) {
+		return (alohacom.MiscErrors*)Module1.huf((QArrayData*)a);
+	}
+	internal static unsafe alohacom.MiscErrors.Item *MiscErrorsMapValueOrDefault(ams *a, alohacom.MiscErrors.Id *key, alohacom.MiscErrors.Item **defaultValue) {
+		amt* node = Module1.MiscErrorsMapFindNode((amv*)(*(System.Int32*)a), key);
+		if (node != null) {
+			return (alohacom.MiscErrors.Item*)(*(System.Int32*)((IntPtr)(void*)node + 16));
+		}
+		return (alohacom.MiscErrors.Item*)(*(System.Int32*)defaultValue);
+	}
+	internal static unsafe amt *MiscErrorsMapFindNode(amv *a, alohacom.MiscErrors.Id *akey) {
+		if (*(System.Int32*)((IntPtr)(void*)a + 12) != 0) {
+			amt* y = Module1.MiscErrorsNodeLowerBound((amt*)(*(System.Int32*)((IntPtr)(void*)a + 12)), akey);
+			if (y != null && !(*(System.Int32*)akey < *(System.Int32*)((IntPtr)(void*)y + 12))) {
+				return y;
+			}
+		}
+		return null;
+	}
+	internal static unsafe amt *MiscErrorsNodeCopy(amt *a, amv *d) {
+		amt* cur = Module1.gxw(d, (alohacom.MiscErrors.Id*)((IntPtr)(void*)a + 12), (alohacom.MiscErrors.Item**)((IntPtr)(void*)a + 16), null, false);
+		Module1.hul((QMapNodeBase*)cur, Module1.huk((QMapNodeBase*)a));
+		if (*(System.UInt32*)((IntPtr)(void*)a + 4) != 0) {
+			amt* leftCopy = Module1.MiscErrorsNodeCopy((amt*)(*(System.UInt32*)((IntPtr)(void*)a + 4)), d);
+			*(System.Int32*)((IntPtr)(void*)cur + 4) = (System.Int32)leftCopy;
+			Module1.hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)cur);
+		} else {
+			*(System.Int32*)((IntPtr)(void*)cur + 4) = 0;
+		}
+		if (*(System.UInt32*)((IntPtr)(void*)a + 8) != 0) {
+			amt* rightCopy = Module1.MiscErrorsNodeCopy((amt*)(*(System.UInt32*)((IntPtr)(void*)a + 8)), d);
+			*(System.Int32*)((IntPtr)(void*)cur + 8) = (System.Int32)rightCopy;
+			Module1.hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)cur);
+		} else {
+			*(System.Int32*)((IntPtr)(void*)cur + 8) = 0;
+		}
+		return cur;
+	}
+	internal static unsafe void MiscErrorsRangeNoOp(amq *a, alohacom.MiscErrors *from, alohacom.MiscErrors *to) {
+	}
+	internal static unsafe amu *AllocateMiscErrorsArray(System.UInt32 capacity, fw options) {
+		return (amu*)Module1.hvh(4, 4, capacity, options);
+	}
+	internal static unsafe System.Boolean MiscErrorsIdLess(alohacom.MiscErrors.Id *key1, alohacom.MiscErrors.Id *key2) {
+		return *(System.Int32*)key1 < *(System.Int32*)key2;
+	}
+	internal static unsafe amt *MiscErrorsNodeLowerBound(amt *a, alohacom.MiscErrors.Id *key) {
+		amt* lastNode = a;
+		amt* near = null;
+		if (a != null) {
+			System.Int32 _key = *(System.Int32*)key;
+			do {
+				if (*(System.Int32*)((IntPtr)(void*)lastNode + 12) < _key) {
+					lastNode = (amt*)(*(System.Int32*)((IntPtr)(void*)lastNode + 8));
+				} else {
+					near = lastNode;
+					lastNode = (amt*)(*(System.Int32*)((IntPtr)(void*)lastNode + 4));
+				}
+			} while (lastNode != null);
+		}
+		return near;
+	}
+	internal static unsafe void DestructMiscErrorsRange(amq *a, alohacom.MiscErrors *from, alohacom.MiscErrors *to) {
+		if (from != to) {
+			do {
+				alohacom.MiscErrors* tmp = from++;
+				alohacom.MiscErrors* pp = null;
+				System.Boolean deleted = false;
+				try {
+					alohacom.MiscErrors* _pp = tmp;
+					pp = _pp;
+					if (_pp == null) {
+						deleted = true;
+					} else {
+						*(System.Int32*)_pp = -1234567;
+						deleted = true;
+					}
+				} finally {
+					if (!deleted) {
+						Module1.delete(pp, tmp);
+					}
+				}
+			} while (from != to);
+		}
+	}
+	internal static unsafe void* DeletePrgMediumRegistry(alohacom.PrgMedium.Registry *a, System.UInt32 flags) {
+		// The registry is always torn down, and freed only when bit 0 of flags is set. The same
+		// pointer is returned either way.
+		Module1.gyv(a);
+		if ((flags & 1) != 0) {
+			Module1.delete(a);
+		}
+		return a;
+	}
+	internal static unsafe alohacom.PrgMedium *InitPrgMedium(alohacom.PrgMedium *a, alohacom.PrgMedium.Id id) {
+		*(System.Int32*)a = (System.Int32)id;
+		return a;
+	}
+	internal static unsafe alohacom.PrgMedium *InitPrgMedium(alohacom.PrgMedium *a) {
+		*(System.Int32*)a = -1234567;
+		return a;
+	}
+	internal static unsafe alohacom.PrgMedium.Id *AssignPrgMedium(alohacom.PrgMedium *a, alohacom.PrgMedium.Id *assign) {
+		*(System.Int32*)a = *(System.Int32*)assign;
+		return assign;
+	}
+	internal static unsafe System.Boolean IsPrgMediumValid(alohacom.PrgMedium *a) {
+		return !(*(System.Int32*)a == -1234567);
+	}
+	internal static unsafe void SetPrgMedium(alohacom.PrgMedium *a, alohacom.PrgMedium.Id id) {
+		*(System.Int32*)a = (System.Int32)id;
+	}
+	internal static unsafe System.Boolean PrgMediumEquals(alohacom.PrgMedium *a, alohacom.PrgMedium *compare) {
+		return *(System.Int32*)a == *(System.Int32*)compare;
+	}
+	internal static unsafe System.Boolean PrgMediumEquals(alohacom.PrgMedium *a, alohacom.PrgMedium.Id *id) {
+		return *(System.Int32*)a == *(System.Int32*)id;
+	}
+	internal static unsafe System.Boolean PrgMediumNotEquals(alohacom.PrgMedium *a, alohacom.PrgMedium *compare) {
+		return *(System.Int32*)a != *(System.Int32*)compare;
+	}
+	internal static unsafe System.Boolean PrgMediumNotEquals(alohacom.PrgMedium *a, alohacom.PrgMedium.Id *id) {
+		return *(System.Int32*)a != *(System.Int32*)id;
+	}
+	internal static unsafe System.Boolean PrgMediumLess(alohacom.PrgMedium *a, alohacom.PrgMedium *compare) {
+		return *(System.Int32*)a < *(System.Int32*)compare;
+	}
+	internal static unsafe System.Boolean PrgMediumLessOrEqual(alohacom.PrgMedium *a, alohacom.PrgMedium *compare) {
+		return !(*(System.Int32*)a > *(System.Int32*)compare);
+	}
+	internal static unsafe System.Boolean PrgMediumGreater(alohacom.PrgMedium *a, alohacom.PrgMedium *compare) {
+		return *(System.Int32*)a > *(System.Int32*)compare;
+	}
+	internal static unsafe System.Boolean PrgMediumGreaterOrEqual(alohacom.PrgMedium *a, alohacom.PrgMedium *compare) {
+		return !(*(System.Int32*)a < *(System.Int32*)compare);
+	}
+	internal static unsafe System.Boolean IdEquals(alohacom.PrgMedium.Id *id, alohacom.PrgMedium *value) {
+		return *(System.Int32*)value == *(System.Int32*)id;
+	}
+	internal static unsafe System.Boolean IdNotEquals(alohacom.PrgMedium.Id *id, alohacom.PrgMedium *value) {
+		return *(System.Int32*)value != *(System.Int32*)id;
+	}
+	internal static unsafe alohacom.PrgMedium.Id PrgMediumItemId(alohacom.PrgMedium.Item *a) {
+		return (alohacom.PrgMedium.Id)(*(System.Int32*)((IntPtr)(void*)a + 12));
+	}
+	internal static unsafe uint qHash(alohacom.PrgMedium *value) {
+		return (System.UInt32)Module1.gyh(value);
+	}
+	internal static unsafe boost.ani *InitPrgMediumRegistryPtr(boost.ani *a, alohacom.PrgMedium.Registry *p) {
+		*(System.Int32*)a = (System.Int32)p;
+		return a;
+	}
+	internal static unsafe alohacom.PrgMedium.Registry *GetPrgMediumRegistry(boost.ani *a) {
+		return *(alohacom.PrgMedium.Registry**)a;
+	}
+	internal static unsafe anj.iterator *PrgMediumMapBegin(anj *a, anj.iterator *b) {
+		// The non-const overload calls this first and the const overload does not, so the two can
+		// differ when the data is shared.
+		Module1.gzv(a);
+		ank* d;
+		// The begin node is taken from offset 20 when the root at offset 12 is non-zero, and
+		// otherwise from the header at offset 8, so an empty map yields begin equal to end.
+		if (*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 12) != 0) {
+			d = (ank*)(*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 20));
+		} else {
+			d = (ank*)((IntPtr)(void*)*(System.Int32*)a + 8);
+		}
+		*(System.Int32*)b = (System.Int32)d;
+		return b;
+	}
+	internal static unsafe anj.const_iterator *PrgMediumMapBegin(anj *a, anj.const_iterator *b) {
+		ank* d;
+		if (*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 12) != 0) {
+			d = (ank*)(*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 20));
+		} else {
+			d = (ank*)((IntPtr)(void*)*(System.Int32*)a + 8);
+		}
+		*(System.Int32*)b = (System.Int32)d;
+		return b;
+	}
+	internal static unsafe anj.iterator *PrgMediumMapEnd(anj *a, anj.iterator *b) {
+		Module1.gzv(a);
+		*(System.Int32*)b = *(System.Int32*)a + 8;
+		return b;
+	}
+	internal static unsafe anj.const_iterator *PrgMediumMapEnd(anj *a, anj.const_iterator *b) {
+		*(System.Int32*)b = *(System.Int32*)a + 8;
+		return b;
+	}
+	internal static unsafe alohacom.PrgMedium.Item **PrgMediumIteratorValue(anj.iterator *a) {
+		return (alohacom.PrgMedium.Item**)(*(System.Int32*)a + 16);
+	}
+	internal static unsafe System.Boolean PrgMediumIteratorNotEquals(anj.iterator *a, anj.iterator *o) {
+		return *(System.Int32*)a != *(System.Int32*)o;
+	}
+	internal static unsafe alohacom.PrgMedium.Item **PrgMediumConstIteratorValue(anj.const_iterator *a) {
+		return (alohacom.PrgMedium.Item**)(*(System.Int32*)a + 16);
+	}
+	internal static unsafe System.Boolean PrgMediumConstIteratorNotEquals(anj.const_iterator *a, anj.const_iterator *o) {
+		return *(System.Int32*)a != *(System.Int32*)o;
+	}
+	internal static unsafe anj.iterator *InitPrgMediumIterator(anj.iterator *a, ank *node) {
+		*(System.Int32*)a = (System.Int32)node;
+		return a;
+	}
+	internal static unsafe anj.const_iterator *InitPrgMediumConstIterator(anj.const_iterator *a, ank *node) {
+		*(System.Int32*)a = (System.Int32)node;
+		return a;
+	}
+	internal static unsafe ank *PrgMediumMapDataEnd(anm *a) {
+		return (ank*)((IntPtr)(void*)a + 8);
+	}
+	internal static unsafe ank *PrgMediumMapDataBegin(anm *a) {
+		if (*(System.Int32*)((IntPtr)(void*)a + 12) != 0) {
+			return (ank*)(*(System.Int32*)((IntPtr)(void*)a + 20));
+		} else {
+			return (ank*)((IntPtr)(void*)a + 8);
+		}
+	}
+	internal static unsafe void DestroyPrgMediumMapData(anm *a) {
+		// The root is captured first. An empty tree skips node teardown, and the map data is still
+		// handed on at the end.
+		System.Int32 deleteNode = *(System.Int32*)((IntPtr)(void*)a + 12);
+		if (deleteNode != 0) {
+			Module1.DestroyPrgMediumSubTree((ank*)deleteNode);
+			Module1.hve((QMapDataBase*)a, (QMapNodeBase*)(*(System.Int32*)((IntPtr)(void*)a + 12)), 4);
+		}
+		Module1.hvg((QMapDataBase*)a);
+	}
+	internal static unsafe ank *PrgMediumNodeNext(ank *a) {
+		return (ank*)Module1.ibp((QMapNodeBase*)a);
+	}
+	internal static unsafe ank *PrgMediumNodePrevious(ank *a) {
+		return (ank*)Module1.huj((QMapNodeBase*)a);
+	}
+	internal static unsafe ank *PrgMediumMapDataRoot(anm *a) {
+		return (ank*)(*(System.Int32*)((IntPtr)(void*)a + 12));
+	}
+	internal static unsafe alohacom.PrgMedium.Item *PrgMediumMapValue(anj *a, alohacom.PrgMedium.Id *key) {
+		ank* node = Module1.PrgMediumMapFindNode((anm*)(*(System.Int32*)a), key);
+		if (node != null) {
+			return (alohacom.PrgMedium.Item*)(*(System.Int32*)((IntPtr)(void*)node + 16));
+		}
+		return null;
+	}
+	internal static unsafe void FreePrgMediumVectorData(anh *a, anl *d) {
+		Module1.huf((QArrayData*)d);
+		Module1.huf((QArrayData*)d);
+		Module1.hvi((QArrayData*)d, 4, 4);
+	}
+	/// <summary>
+	/// Recursion goes left only, and the right spine is followed in the loop.
+	/// </summary>
+	internal static unsafe void DestroyPrgMediumSubTree(ank *a) {
+		while (true) {
+			System.UInt32 left = *(System.UInt32*)((IntPtr)(void*)a + 4);
+			if (left != 0) {
+				Module1.DestroyPrgMediumSubTree((ank*)left);
+			}
+			System.UInt32 right = *(System.UInt32*)((IntPtr)(void*)a + 8);
+			if (right == 0) {
+				break;
+			}
+			a = (ank*)right;
+		}
+	}
+	internal static unsafe alohacom.PrgMedium.Item **PrgMediumIteratorDereference(anj.iterator *a) {
+		return (alohacom.PrgMedium.Item**)(*(System.Int32*)a + 16);
+	}
+	internal static unsafe alohacom.PrgMedium *PrgMediumArrayBegin(anl *a, alohacom.PrgMedium *unused) {
+		return (alohacom.PrgMedium*)Module1.huf((QArrayData*)a);
+	}
+	internal static unsafe alohacom.PrgMedium *PrgMediumArrayEnd(anl *a, alohacom.PrgMedium *unused) {
+		alohacom.PrgMedium* result = (alohacom.PrgMedium*)Module1.huf((QArrayData*)a);
+		// The end pointer is the start plus the count at offset 4. Example: with 5 elements the
+		// end lies 20 bytes past the start.
+		return result + *(System.Int32*)((IntPtr)(void*)a + 4);
+	}
+	internal static unsafe void PrgMediumArrayDeallocate(QArrayData *data) {
+		Module1.hvi(data, 4, 4);
+	}
+	internal static unsafe anm *CreatePrgMediumMapData() {
+		return (anm*)Module1.hvf();
+	}
+	internal static unsafe ank *PrgMediumNodeLeft(ank *a) {
+		return (ank*)(*(System.Int32*)((IntPtr)(void*)a + 4));
+	}
+	internal static unsafe ank *PrgMediumNodeRight(ank *a) {
+		return (ank*)(*(System.Int32*)((IntPtr)(void*)a + 8));
+	}
+	internal static unsafe alohacom.PrgMedium *PrgMediumArrayData(anl *a) {
+		return (alohacom.PrgMedium*)Module1.huf((QArrayData*)a);
+	}
+	internal static unsafe alohacom.PrgMedium.Item *PrgMediumMapValueOrDefault(anj *a, alohacom.PrgMedium.Id *key, alohacom.PrgMedium.Item **defaultValue) {
+		ank* node = Module1.PrgMediumMapFindNode((anm*)(*(System.Int32*)a), key);
+		if (node != null) {
+			return (alohacom.PrgMedium.Item*)(*(System.Int32*)((IntPtr)(void*)node + 16));
+		}
+		// A missing key returns the caller's default pointer and leaves the map unchanged.
+		return (alohacom.PrgMedium.Item*)(*(System.Int32*)defaultValue);
+	}
+	internal static unsafe ank *PrgMediumMapFindNode(anm *a, alohacom.PrgMedium.Id *akey) {
+		if (*(System.Int32*)((IntPtr)(void*)a + 12) != 0) {
+			ank* y = Module1.PrgMediumNodeLowerBound((ank*)(*(System.Int32*)((IntPtr)(void*)a + 12)), akey);
+			// The lower bound is a match only if the searched key is not less than the node key,
+			// which means the keys are equal.
+			if (y != null && !(*(System.Int32*)akey < *(System.Int32*)((IntPtr)(void*)y + 12))) {
+				return y;
+			}
+		}
+		return null;
+	}
+	/// <summary>
+	/// This copies a subtree into map data d, rewriting both child links of every copy, so the copy
+	/// never links to the source tree.
+	/// </summary>
+	internal static unsafe ank *PrgMediumNodeCopy(ank *a, anm *d) {
+		ank* cur = Module1.hbi(d, (alohacom.PrgMedium.Id*)((IntPtr)(void*)a + 12), (alohacom.PrgMedium.Item**)((IntPtr)(void*)a + 16), null, false);
+		Module1.hul((QMapNodeBase*)cur, Module1.huk((QMapNodeBase*)a));
+		if (*(System.UInt32*)((IntPtr)(void*)a + 4) != 0) {
+			ank* leftCopy = Module1.PrgMediumNodeCopy((ank*)(*(System.UInt32*)((IntPtr)(void*)a + 4)), d);
+			*(System.Int32*)((IntPtr)(void*)cur + 4) = (System.Int32)leftCopy;
+			// The parent link of the copied child is pointed at the new node.
+			Module1.hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)cur);
+		} else {
+			*(System.Int32*)((IntPtr)(void*)cur + 4) = 0;
+		}
+		if (*(System.UInt32*)((IntPtr)(void*)a + 8) != 0) {
+			ank* rightCopy = Module1.PrgMediumNodeCopy((ank*)(*(System.UInt32*)((IntPtr)(void*)a + 8)), d);
+			*(System.Int32*)((IntPtr)(void*)cur + 8) = (System.Int32)rightCopy;
+			Module1.hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)cur);
+		} else {
+			*(System.Int32*)((IntPtr)(void*)cur + 8) = 0;
+		}
+		return cur;
+	}
+	internal static unsafe void PrgMediumRangeNoOp(anh *a, alohacom.PrgMedium *from, alohacom.PrgMedium *to) {
+	}
+	internal static unsafe anl *AllocatePrgMediumArray(System.UInt32 capacity, fw options) {
+		// This allocates room for capacity elements of 4 bytes with 4-byte alignment. Example: a
+		// capacity of 10 gives 40 bytes of element space.
+		return (anl*)Module1.hvh(4, 4, capacity, options);
+	}
+	internal static unsafe System.Boolean PrgMediumIdLess(alohacom.PrgMedium.Id *key1, alohacom.PrgMedium.Id *key2) {
+		return *(System.Int32*)key1 < *(System.Int32*)key2;
+	}
+	/// <summary>
+	/// This returns the leftmost node whose key is at least the searched key, or null when all keys
+	/// are smaller or the tree is empty.
+	/// </summary>
+	internal static unsafe ank *PrgMediumNodeLowerBound(ank *a, alohacom.PrgMedium.Id *key) {
+		ank* lastNode = a;
+		ank* near = null;
+		if (a != null) {
+			System.Int32 _key = *(System.Int32*)key;
+			do {
+				if (*(System.Int32*)((IntPtr)(void*)lastNode + 12) < _key) {
+					lastNode = (ank*)(*(System.Int32*)((IntPtr)(void*)lastNode + 8));
+				} else {
+					near = lastNode;
+					lastNode = (ank*)(*(System.Int32*)((IntPtr)(void*)lastNode + 4));
+				}
+			} while (lastNode != null);
+		}
+		return near;
+	}
+}

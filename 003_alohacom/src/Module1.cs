@@ -1,0 +1,1158 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Diagnostics;
+using System.Security;
+
+internal unsafe partial class Module1
+{
+    /// <summary>
+    /// Always returns null, whatever type is asked for.
+    /// </summary>
+    internal static unsafe void* dcm(boost.detail.rw* a, type_info* A_0)
+    {
+        return null;
+    }
+
+    internal static unsafe void* dcn(boost.detail.rw* a)
+    {
+        return null;
+    }
+
+    /// <summary>
+    /// Copies the two members at offsets 4 and 12, in that order. Nothing before offset 4 is
+    /// touched.
+    /// </summary>
+    internal static unsafe alohacom.AlohaComEnvironment* dcs(alohacom.AlohaComEnvironment* a, alohacom.AlohaComEnvironment* A_0)
+    {
+        cth((boost.hm*)((byte*)a + 4), (boost.hm*)((byte*)A_0 + 4));
+        ddi((boost.se*)((byte*)a + 12), (boost.se*)((byte*)A_0 + 12));
+        return a;
+    }
+
+    /// <summary>
+    /// Runs the destructor first and calls delete only when bit 0 of A_0 is set. After that delete,
+    /// the returned pointer no longer points to live memory and must not be dereferenced.
+    /// </summary>
+    internal static unsafe void* dct(alohacom.AlohaComEnvironment* a, uint A_0)
+    {
+        epc(a);
+        if ((A_0 & 1) != 0)
+        {
+            delete((void*)a);
+        }
+        return a;
+    }
+
+    /// <summary>
+    /// Calls csc only when the word at offset 4 is nonzero. An empty holder is left alone.
+    /// </summary>
+    internal static unsafe void dcv(boost.se* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    internal static unsafe void dda(boost.rp* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    /// <summary>
+    /// Reads the raw pointer at offset 0 without changing any count.
+    /// </summary>
+    internal static unsafe alohacom.AlohaComAutomaticsImpl* ddg(boost.qt* a)
+    {
+        return *(alohacom.AlohaComAutomaticsImpl**)a;
+    }
+
+    /// <summary>
+    /// The object pointer at offset 0 and the count pointer at offset 4 are swapped together, so
+    /// each holder keeps a matching pair. Swapping only one of them would mismatch the object and
+    /// its count.
+    /// </summary>
+    internal static unsafe void ddl(boost.se* a, boost.se* other)
+    {
+        alohacom.AlohaComEnvironmentImpl* tmp_px = *(alohacom.AlohaComEnvironmentImpl**)a;
+        *(alohacom.AlohaComEnvironmentImpl**)a = *(alohacom.AlohaComEnvironmentImpl**)other;
+        *(alohacom.AlohaComEnvironmentImpl**)other = tmp_px;
+
+        boost.detail.sp_counted_base* tmp_pi_ = *(boost.detail.sp_counted_base**)((byte*)other + 4);
+        *(boost.detail.sp_counted_base**)((byte*)other + 4) = *(boost.detail.sp_counted_base**)((byte*)a + 4);
+        *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
+    }
+
+    internal static unsafe void ddr(alohacom.AlohaComEnvironmentImpl** _Left, alohacom.AlohaComEnvironmentImpl** _Right)
+    {
+        alohacom.AlohaComEnvironmentImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
+    }
+
+    internal static unsafe void ddx(rn* a, QListData.Data* d)
+    {
+        // Node slots are 4 bytes wide and start 16 bytes into the block; the ints at offsets 8 and
+        // 12 are the begin and end indices. For example, begin 2 and end 5 give slots at d+24,
+        // d+28 and d+32, so three nodes are deleted.
+        rn.Node* end = (rn.Node*)((byte*)d + 16 + *(int*)((byte*)d + 12) * 4);
+        rn.Node* begin = (rn.Node*)((byte*)d + 16 + *(int*)((byte*)d + 8) * 4);
+        // Walks backwards from end to begin, deleting the object each slot points to. When begin
+        // equals end, nothing is deleted and only the block is released.
+        while (end != begin)
+        {
+            end = (rn.Node*)((byte*)end - 4);
+            delete(*(void**)end);
+        }
+        // The block is released only after every node it holds has been deleted, because the loop
+        // reads the slots that live inside it.
+        hss(d);
+    }
+
+    /// <summary>
+    /// An identity function that returns its argument unchanged.
+    /// </summary>
+    internal static unsafe alohacom.AlohaComEnvironmentImpl** dea(alohacom.AlohaComEnvironmentImpl** _Arg)
+    {
+        return (_Arg);
+    }
+
+    /// <summary>
+    /// Deletes the objects in the half-open slot range [from, to), last slot first. When from
+    /// equals to, the loop body never runs.
+    /// </summary>
+    internal static unsafe void deb(rn* a, rn.Node* from, rn.Node* to)
+    {
+        if (from != to)
+        {
+            do
+            {
+                // The step comes before the delete because 'to' points one slot past the last live
+                // node.
+                to = (rn.Node*)((byte*)to - 4);
+                delete(*(void**)to);
+            } while (to != from);
+        }
+    }
+
+    /// <summary>
+    /// Returns the first argument unchanged; the second argument is ignored.
+    /// </summary>
+    internal static unsafe boost.detail.sp_any_pointer* ded(boost.detail.sp_any_pointer* a, boost.rp* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dee(boost.detail.sp_any_pointer* a, alohacom.AlohaComEnvironment* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe void* deh(boost.detail.sq* a, type_info* A_0)
+    {
+        return null;
+    }
+
+    internal static unsafe void* dei(boost.detail.sq* a)
+    {
+        return null;
+    }
+
+    /// <summary>
+    /// Returns true for any count other than 1 or 0, so counts above 1 and negative counts are both
+    /// treated as shared.
+    /// </summary>
+    internal static unsafe bool dem(QtPrivate.RefCount* a)
+    {
+        int count = *(int*)a;
+        return count != 1 && count != 0;
+    }
+
+    internal static unsafe sv* dey(sv* a, sv* r)
+    {
+        // The copy allocates a second GCHandle to the same target instead of sharing the source
+        // handle. Each holder then owns and frees its own handle, and freeing one leaves the other
+        // valid.
+        IntPtr pin = new IntPtr(*(void**)r);
+        GCHandle pinableHolder = (GCHandle)pin;
+        *(void**)a = GCHandle.ToIntPtr(GCHandle.Alloc(pinableHolder.Target)).ToPointer();
+        return a;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe void dez(sv* a)
+    {
+        // Frees the handle and clears the stored pointer. Calling this again on a cleared holder
+        // converts a zero IntPtr to GCHandle, which throws InvalidOperationException.
+        IntPtr pin = new IntPtr(*(void**)a);
+        GCHandle pinableHolder = (GCHandle)pin;
+        pinableHolder.Free();
+        *(void**)a = null;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe Fusion.IAutomatics dfa(sv* a)
+    {
+        // Returns the handle's current target. A null target gives null, and a target that does
+        // not implement IAutomatics throws InvalidCastException.
+        IntPtr pin = new IntPtr(*(void**)a);
+        GCHandle pinableHolder = (GCHandle)pin;
+        return (Fusion.IAutomatics)pinableHolder.Target;
+    }
+
+    /// <summary>
+    /// A default-constructed holder always gets a real handle, even though its target is null. The
+    /// copy, free and retarget operations can therefore assume a valid handle.
+    /// </summary>
+    [DebuggerStepThrough]
+    [SecuritySafeCritical]
+    internal static unsafe sw* dfb(sw* a)
+    {
+        *(void**)a = GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToPointer();
+        return a;
+    }
+
+    /// <summary>
+    /// This works the same way as the copy above: the new holder gets its own handle to the same
+    /// target.
+    /// </summary>
+    internal static unsafe sw* dfb(sw* a, sw* r)
+    {
+        IntPtr pin = new IntPtr(*(void**)r);
+        GCHandle pinableHolder = (GCHandle)pin;
+        *(void**)a = GCHandle.ToIntPtr(GCHandle.Alloc(pinableHolder.Target)).ToPointer();
+        return a;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe void dfc(sw* a)
+    {
+        // The handle is freed and the slot is nulled, so a second call throws just as the other
+        // free does.
+        IntPtr pin = new IntPtr(*(void**)a);
+        GCHandle pinableHolder = (GCHandle)pin;
+        pinableHolder.Free();
+        *(void**)a = null;
+    }
+
+    /// <summary>
+    /// Swaps the target inside the existing handle without allocating a new one. Any other holder
+    /// copied from this one keeps its own handle and the old target.
+    /// </summary>
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe sw* dfd(sw* a, Fusion.IEnvironment t)
+    {
+        IntPtr pin = new IntPtr(*(void**)a);
+        GCHandle pinableHolder = (GCHandle)pin;
+        pinableHolder.Target = t;
+        return a;
+    }
+
+    /// <summary>
+    /// Swaps only the data-block pointers, so no nodes are copied and no counts change.
+    /// </summary>
+    internal static unsafe rn* dfe(rn* a, rn* other)
+    {
+        QListData.Data* tmp_d = *(QListData.Data**)a;
+        *(QListData.Data**)a = *(QListData.Data**)other;
+        *(QListData.Data**)other = tmp_d;
+        return a;
+    }
+
+    internal static unsafe void dfm(sy* a)
+    {
+        ddp((rn*)a);
+    }
+
+    internal static unsafe void dfn(rn* a, alohacom.EnvironmentType* t)
+    {
+        dfz(a, t);
+    }
+
+    /// <summary>
+    /// Two iterators are compared only by the node address they hold.
+    /// </summary>
+    internal static unsafe bool dfq(rn.const_iterator* a, rn.const_iterator* o)
+    {
+        return *(void**)a != *(void**)o;
+    }
+
+    /// <summary>
+    /// Advances by 4 bytes, which is one node slot as used by the list release above.
+    /// </summary>
+    internal static unsafe rn.const_iterator* dfr(rn.const_iterator* a)
+    {
+        *(byte**)a = *(byte**)a + 4;
+        return a;
+    }
+
+    internal static unsafe rn.const_iterator* dfs(rn* a, rn.const_iterator* b)
+    {
+        *(void**)b = hso((QListData*)a);
+        return b;
+    }
+
+    internal static unsafe rn.const_iterator* dft(rn* a, rn.const_iterator* b)
+    {
+        *(void**)b = hsp((QListData*)a);
+        return b;
+    }
+
+    /// <summary>
+    /// A node slot holds a pointer to the element, not the element itself.
+    /// </summary>
+    internal static unsafe alohacom.EnvironmentType* dfu(rn.Node* a)
+    {
+        return *(alohacom.EnvironmentType**)a;
+    }
+
+    internal static unsafe rn.const_iterator* dfv(rn.const_iterator* a, rn.Node* n)
+    {
+        *(rn.Node**)a = n;
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dgb(boost.detail.sp_any_pointer* a, boost.se* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dgc(boost.detail.sp_any_pointer* a, alohacom.AlohaComEnvironmentImpl* A_0)
+    {
+        return a;
+    }
+
+    /// <summary>
+    /// Deletes only the pointed-to element; the slot itself is not cleared.
+    /// </summary>
+    internal static unsafe void deb(rn* a, rn.Node* n)
+    {
+        delete(*(void**)n);
+    }
+
+    internal static unsafe void* dgh(boost.detail.sz* a, type_info* A_0)
+    {
+        return null;
+    }
+
+    internal static unsafe void* dgi(boost.detail.sz* a)
+    {
+        return null;
+    }
+
+    /// <summary>
+    /// Performs a plain store of the value with no atomic operation.
+    /// </summary>
+    internal static unsafe QAtomicInt* dgm(QAtomicInt* a, int value)
+    {
+        *(int*)a = value;
+        return a;
+    }
+
+    internal static unsafe alohacom.AlohaComChip* dgq(alohacom.AlohaComChip* a, alohacom.AlohaComChip* A_0)
+    {
+        dkb((boost.tn*)((byte*)a + 4), (boost.tn*)((byte*)A_0 + 4));
+        return a;
+    }
+
+    internal static unsafe void dgt(boost.tn* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    internal static unsafe alohacom.AlohaComCommunicationDevice* dha(alohacom.AlohaComCommunicationDevice* a, alohacom.AlohaComCommunicationDevice* A_0)
+    {
+        dkh((boost.tw*)((byte*)a + 4), (boost.tw*)((byte*)A_0 + 4));
+        return a;
+    }
+
+    /// <summary>
+    /// Runs the destructor, then calls delete only when bit 0 is set. The returned pointer must not
+    /// be used after a delete.
+    /// </summary>
+    internal static unsafe void* dhb(alohacom.AlohaComCommunicationDevice* a, uint A_0)
+    {
+        efn(a);
+        if ((A_0 & 1) != 0)
+        {
+            delete((void*)a);
+        }
+        return a;
+    }
+
+    internal static unsafe void dhd(boost.tw* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    internal static unsafe alohacom.AlohaComEffect* dhj(alohacom.AlohaComEffect* a, alohacom.AlohaComEffect* A_0)
+    {
+        dkj((boost.qq*)((byte*)a + 4), (boost.qq*)((byte*)A_0 + 4));
+        return a;
+    }
+
+    /// <summary>
+    /// Runs the destructor, then calls delete only when bit 0 is set. The returned pointer must not
+    /// be used after a delete.
+    /// </summary>
+    internal static unsafe void* dhk(alohacom.AlohaComEffect* a, uint A_0)
+    {
+        ekp(a);
+        if ((A_0 & 1) != 0)
+        {
+            delete((void*)a);
+        }
+        return a;
+    }
+
+    internal static unsafe void dhm(boost.qq* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    internal static unsafe alohacom.AlohaComEffectState* dho(alohacom.AlohaComEffectState* a, alohacom.AlohaComEffectState* A_0)
+    {
+        dkl((boost.ub*)((byte*)a + 4), (boost.ub*)((byte*)A_0 + 4));
+        return a;
+    }
+
+    /// <summary>
+    /// Runs the destructor, then calls delete only when bit 0 is set. The returned pointer must not
+    /// be used after a delete.
+    /// </summary>
+    internal static unsafe void* dhp(alohacom.AlohaComEffectState* a, uint A_0)
+    {
+        enk(a);
+        if ((A_0 & 1) != 0)
+        {
+            delete((void*)a);
+        }
+        return a;
+    }
+
+    internal static unsafe void dhr(boost.ub* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    /// <summary>
+    /// Copies the member at offset 4 first and then the member at offset 12, the same layout as the
+    /// environment copy.
+    /// </summary>
+    internal static unsafe alohacom.AlohaComGeneralPurpose* dht(alohacom.AlohaComGeneralPurpose* a, alohacom.AlohaComGeneralPurpose* A_0)
+    {
+        cth((boost.hm*)((byte*)a + 4), (boost.hm*)((byte*)A_0 + 4));
+        dkn((boost.uc*)((byte*)a + 12), (boost.uc*)((byte*)A_0 + 12));
+        return a;
+    }
+
+    /// <summary>
+    /// Runs the destructor, then calls delete only when bit 0 is set. The returned pointer must not
+    /// be used after a delete.
+    /// </summary>
+    internal static unsafe void* dhu(alohacom.AlohaComGeneralPurpose* a, uint A_0)
+    {
+        etb(a);
+        if ((A_0 & 1) != 0)
+        {
+            delete((void*)a);
+        }
+        return a;
+    }
+
+    internal static unsafe void dhw(boost.uc* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    internal static unsafe alohacom.AlohaComChipStatus* dhy(alohacom.AlohaComChipStatus* a, alohacom.AlohaComChipStatus* A_0)
+    {
+        dkp((boost.ud*)((byte*)a + 4), (boost.ud*)((byte*)A_0 + 4));
+        return a;
+    }
+
+    internal static unsafe void dhz(boost.ud* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    /// <summary>
+    /// Copies the member at offset 4 first and then the member at offset 12.
+    /// </summary>
+    internal static unsafe alohacom.AlohaComDataRecording* dib(alohacom.AlohaComDataRecording* a, alohacom.AlohaComDataRecording* A_0)
+    {
+        cth((boost.hm*)((byte*)a + 4), (boost.hm*)((byte*)A_0 + 4));
+        dkr((boost.ue*)((byte*)a + 12), (boost.ue*)((byte*)A_0 + 12));
+        return a;
+    }
+
+    /// <summary>
+    /// Runs the destructor, then calls delete only when bit 0 is set. The returned pointer must not
+    /// be used after a delete.
+    /// </summary>
+    internal static unsafe void* dic(alohacom.AlohaComDataRecording* a, uint A_0)
+    {
+        ejb(a);
+        if ((A_0 & 1) != 0)
+        {
+            delete((void*)a);
+        }
+        return a;
+    }
+
+    internal static unsafe void die(boost.ue* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    /// <summary>
+    /// Copies the shared member at offset 4, then the int at offset 12 and the single byte at
+    /// offset 16. Any padding after offset 16 is not copied.
+    /// </summary>
+    internal static unsafe alohacom.AlohaComSnapShootLayout* dig(alohacom.AlohaComSnapShootLayout* a, alohacom.AlohaComSnapShootLayout* A_0)
+    {
+        dkt((boost.uf*)((byte*)a + 4), (boost.uf*)((byte*)A_0 + 4));
+        *(int*)((byte*)a + 12) = *(int*)((byte*)A_0 + 12);
+        *((byte*)a + 16) = *((byte*)A_0 + 16);
+        return a;
+    }
+
+    /// <summary>
+    /// Runs the destructor, then calls delete only when bit 0 is set. The returned pointer must not
+    /// be used after a delete.
+    /// </summary>
+    internal static unsafe void* dih(alohacom.AlohaComSnapShootLayout* a, uint A_0)
+    {
+        ezl(a);
+        if ((A_0 & 1) != 0)
+        {
+            delete((void*)a);
+        }
+        return a;
+    }
+
+    internal static unsafe void dij(boost.uf* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    /// <summary>
+    /// The shared member starts at offset 0 here, unlike the other wrappers, which keep it at
+    /// offset 4.
+    /// </summary>
+    internal static unsafe alohacom.AlohaComChipSettings* dil(alohacom.AlohaComChipSettings* a, alohacom.AlohaComChipSettings* A_0)
+    {
+        dkx((boost.uh*)a, (boost.uh*)A_0);
+        return a;
+    }
+
+    internal static unsafe void dim(boost.uh* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    /// <summary>
+    /// Every chip command reads the impl pointer at offset 4 and forwards to it. The chip must
+    /// therefore hold a non-null impl.
+    /// </summary>
+    internal static unsafe void dis(alohacom.AlohaComChip* a, bool connected)
+    {
+        dwt(*(alohacom.AlohaComChipImpl**)((byte*)a + 4), connected);
+    }
+
+    internal static unsafe bool dit(alohacom.AlohaComChip* a)
+    {
+        return dwu(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
+    }
+
+    internal static unsafe void diu(alohacom.AlohaComChip* a)
+    {
+        dwv(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
+    }
+
+    internal static unsafe void diw(boost.uj* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    internal static unsafe void diy(boost.uk* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    internal static unsafe void dja(boost.ul* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    internal static unsafe void djc(boost.um* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    internal static unsafe void dje(boost.un* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    internal static unsafe void djg(boost.uo* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    internal static unsafe void dji(boost.up* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    internal static unsafe void djl(boost.uq* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    internal static unsafe void djm(alohacom.AlohaComChip* a)
+    {
+        dwz(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
+    }
+
+    internal static unsafe void djn(alohacom.AlohaComChip* a)
+    {
+        dxa(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
+    }
+
+    internal static unsafe void djo(alohacom.AlohaComChip* a)
+    {
+        dxb(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
+    }
+
+    internal static unsafe void djp(alohacom.AlohaComChip* a)
+    {
+        dxc(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
+    }
+
+    internal static unsafe void djq(alohacom.AlohaComChip* a)
+    {
+        dxd(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
+    }
+
+    internal static unsafe void djr(alohacom.AlohaComChip* a, alohacom.ApplyChangesStrategy changeStrategy)
+    {
+        dxe(*(alohacom.AlohaComChipImpl**)((byte*)a + 4), changeStrategy);
+    }
+
+    /// <summary>
+    /// programNumber is passed through without any range check here.
+    /// </summary>
+    internal static unsafe void djs(alohacom.AlohaComChip* a, int programNumber, bool makeAudible)
+    {
+        dxf(*(alohacom.AlohaComChipImpl**)((byte*)a + 4), programNumber, makeAudible);
+    }
+
+    internal static unsafe int djt(alohacom.AlohaComChip* a)
+    {
+        return dxg(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
+    }
+
+    internal static unsafe void djw(boost.ur* a)
+    {
+        uint counter = *(uint*)((byte*)a + 4);
+        if (counter != 0)
+        {
+            csc(counter);
+        }
+    }
+
+    /// <summary>
+    /// Performs a plain store of the int and returns the same object so calls can be chained.
+    /// </summary>
+    internal static unsafe ix* djz(ix* a, int value)
+    {
+        *(int*)a = value;
+        return a;
+    }
+
+    internal static unsafe alohacom.AlohaComChipImpl* dkc(boost.tn* a)
+    {
+        return *(alohacom.AlohaComChipImpl**)a;
+    }
+
+    internal static unsafe alohacom.AlohaComChip* dke(boost.uq* a)
+    {
+        return *(alohacom.AlohaComChip**)a;
+    }
+
+    /// <summary>
+    /// Returns true when the stored chip pointer is non-null; the count pointer is not checked.
+    /// </summary>
+    internal static unsafe bool dkf(boost.uq* a)
+    {
+        return *(void**)a != null;
+    }
+
+    internal static unsafe alohacom.AlohaComSnapShootLayout* dkv(boost.ur* a)
+    {
+        return *(alohacom.AlohaComSnapShootLayout**)a;
+    }
+
+    internal static unsafe alohacom.AlohaComAllPrograms* dkz(boost.uj* a)
+    {
+        return *(alohacom.AlohaComAllPrograms**)a;
+    }
+
+    internal static unsafe alohacom.AlohaComChipStatus* dle(boost.un* a)
+    {
+        return *(alohacom.AlohaComChipStatus**)a;
+    }
+
+    /// <summary>
+    /// Swaps the object pointer and the count pointer as a pair, keeping both holders consistent.
+    /// </summary>
+    internal static unsafe void dlh(boost.tn* a, boost.tn* other)
+    {
+        alohacom.AlohaComChipImpl* tmp_px = *(alohacom.AlohaComChipImpl**)a;
+        *(alohacom.AlohaComChipImpl**)a = *(alohacom.AlohaComChipImpl**)other;
+        *(alohacom.AlohaComChipImpl**)other = tmp_px;
+
+        boost.detail.sp_counted_base* tmp_pi_ = *(boost.detail.sp_counted_base**)((byte*)other + 4);
+        *(boost.detail.sp_counted_base**)((byte*)other + 4) = *(boost.detail.sp_counted_base**)((byte*)a + 4);
+        *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
+    }
+
+    internal static unsafe void dli(boost.tw* a, boost.tw* other)
+    {
+        alohacom.AlohaComCommunicationDeviceImpl* tmp_px = *(alohacom.AlohaComCommunicationDeviceImpl**)a;
+        *(alohacom.AlohaComCommunicationDeviceImpl**)a = *(alohacom.AlohaComCommunicationDeviceImpl**)other;
+        *(alohacom.AlohaComCommunicationDeviceImpl**)other = tmp_px;
+
+        boost.detail.sp_counted_base* tmp_pi_ = *(boost.detail.sp_counted_base**)((byte*)other + 4);
+        *(boost.detail.sp_counted_base**)((byte*)other + 4) = *(boost.detail.sp_counted_base**)((byte*)a + 4);
+        *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
+    }
+
+    internal static unsafe void dlj(boost.qq* a, boost.qq* other)
+    {
+        alohacom.AlohaComEffectImpl* tmp_px = *(alohacom.AlohaComEffectImpl**)a;
+        *(alohacom.AlohaComEffectImpl**)a = *(alohacom.AlohaComEffectImpl**)other;
+        *(alohacom.AlohaComEffectImpl**)other = tmp_px;
+
+        boost.detail.sp_counted_base* tmp_pi_ = *(boost.detail.sp_counted_base**)((byte*)other + 4);
+        *(boost.detail.sp_counted_base**)((byte*)other + 4) = *(boost.detail.sp_counted_base**)((byte*)a + 4);
+        *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
+    }
+
+    internal static unsafe void dlk(boost.ub* a, boost.ub* other)
+    {
+        alohacom.AlohaComEffectStateImpl* tmp_px = *(alohacom.AlohaComEffectStateImpl**)a;
+        *(alohacom.AlohaComEffectStateImpl**)a = *(alohacom.AlohaComEffectStateImpl**)other;
+        *(alohacom.AlohaComEffectStateImpl**)other = tmp_px;
+
+        boost.detail.sp_counted_base* tmp_pi_ = *(boost.detail.sp_counted_base**)((byte*)other + 4);
+        *(boost.detail.sp_counted_base**)((byte*)other + 4) = *(boost.detail.sp_counted_base**)((byte*)a + 4);
+        *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
+    }
+
+    internal static unsafe void dll(boost.uc* a, boost.uc* other)
+    {
+        alohacom.AlohaComGeneralPurposeImpl* tmp_px = *(alohacom.AlohaComGeneralPurposeImpl**)a;
+        *(alohacom.AlohaComGeneralPurposeImpl**)a = *(alohacom.AlohaComGeneralPurposeImpl**)other;
+        *(alohacom.AlohaComGeneralPurposeImpl**)other = tmp_px;
+
+        boost.detail.sp_counted_base* tmp_pi_ = *(boost.detail.sp_counted_base**)((byte*)other + 4);
+        *(boost.detail.sp_counted_base**)((byte*)other + 4) = *(boost.detail.sp_counted_base**)((byte*)a + 4);
+        *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
+    }
+
+    internal static unsafe void dlm(boost.ud* a, boost.ud* other)
+    {
+        alohacom.AlohaComChipStatusImpl* tmp_px = *(alohacom.AlohaComChipStatusImpl**)a;
+        *(alohacom.AlohaComChipStatusImpl**)a = *(alohacom.AlohaComChipStatusImpl**)other;
+        *(alohacom.AlohaComChipStatusImpl**)other = tmp_px;
+
+        boost.detail.sp_counted_base* tmp_pi_ = *(boost.detail.sp_counted_base**)((byte*)other + 4);
+        *(boost.detail.sp_counted_base**)((byte*)other + 4) = *(boost.detail.sp_counted_base**)((byte*)a + 4);
+        *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
+    }
+
+    internal static unsafe void dln(boost.ue* a, boost.ue* other)
+    {
+        alohacom.AlohaComDataRecordingImpl* tmp_px = *(alohacom.AlohaComDataRecordingImpl**)a;
+        *(alohacom.AlohaComDataRecordingImpl**)a = *(alohacom.AlohaComDataRecordingImpl**)other;
+        *(alohacom.AlohaComDataRecordingImpl**)other = tmp_px;
+
+        boost.detail.sp_counted_base* tmp_pi_ = *(boost.detail.sp_counted_base**)((byte*)other + 4);
+        *(boost.detail.sp_counted_base**)((byte*)other + 4) = *(boost.detail.sp_counted_base**)((byte*)a + 4);
+        *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
+    }
+
+    internal static unsafe void dlo(boost.uf* a, boost.uf* other)
+    {
+        alohacom.AlohaComSnapShootLayoutImpl* tmp_px = *(alohacom.AlohaComSnapShootLayoutImpl**)a;
+        *(alohacom.AlohaComSnapShootLayoutImpl**)a = *(alohacom.AlohaComSnapShootLayoutImpl**)other;
+        *(alohacom.AlohaComSnapShootLayoutImpl**)other = tmp_px;
+
+        boost.detail.sp_counted_base* tmp_pi_ = *(boost.detail.sp_counted_base**)((byte*)other + 4);
+        *(boost.detail.sp_counted_base**)((byte*)other + 4) = *(boost.detail.sp_counted_base**)((byte*)a + 4);
+        *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
+    }
+
+    internal static unsafe void dlp(boost.uh* a, boost.uh* other)
+    {
+        alohacom.AlohaComChipSettingsImpl* tmp_px = *(alohacom.AlohaComChipSettingsImpl**)a;
+        *(alohacom.AlohaComChipSettingsImpl**)a = *(alohacom.AlohaComChipSettingsImpl**)other;
+        *(alohacom.AlohaComChipSettingsImpl**)other = tmp_px;
+
+        boost.detail.sp_counted_base* tmp_pi_ = *(boost.detail.sp_counted_base**)((byte*)other + 4);
+        *(boost.detail.sp_counted_base**)((byte*)other + 4) = *(boost.detail.sp_counted_base**)((byte*)a + 4);
+        *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
+    }
+
+    internal static unsafe void dmc(alohacom.AlohaComChipImpl** _Left, alohacom.AlohaComChipImpl** _Right)
+    {
+        alohacom.AlohaComChipImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
+    }
+
+    internal static unsafe void dmd(alohacom.AlohaComCommunicationDeviceImpl** _Left, alohacom.AlohaComCommunicationDeviceImpl** _Right)
+    {
+        alohacom.AlohaComCommunicationDeviceImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
+    }
+
+    internal static unsafe void dme(alohacom.AlohaComEffectImpl** _Left, alohacom.AlohaComEffectImpl** _Right)
+    {
+        alohacom.AlohaComEffectImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
+    }
+
+    internal static unsafe void dmf(alohacom.AlohaComEffectStateImpl** _Left, alohacom.AlohaComEffectStateImpl** _Right)
+    {
+        alohacom.AlohaComEffectStateImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
+    }
+
+    internal static unsafe void dmg(alohacom.AlohaComGeneralPurposeImpl** _Left, alohacom.AlohaComGeneralPurposeImpl** _Right)
+    {
+        alohacom.AlohaComGeneralPurposeImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
+    }
+
+    internal static unsafe void dmh(alohacom.AlohaComChipStatusImpl** _Left, alohacom.AlohaComChipStatusImpl** _Right)
+    {
+        alohacom.AlohaComChipStatusImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
+    }
+
+    internal static unsafe void dmi(alohacom.AlohaComDataRecordingImpl** _Left, alohacom.AlohaComDataRecordingImpl** _Right)
+    {
+        alohacom.AlohaComDataRecordingImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
+    }
+
+    internal static unsafe void dmj(alohacom.AlohaComSnapShootLayoutImpl** _Left, alohacom.AlohaComSnapShootLayoutImpl** _Right)
+    {
+        alohacom.AlohaComSnapShootLayoutImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
+    }
+
+    internal static unsafe void dmk(alohacom.AlohaComChipSettingsImpl** _Left, alohacom.AlohaComChipSettingsImpl** _Right)
+    {
+        alohacom.AlohaComChipSettingsImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
+    }
+
+    internal static unsafe alohacom.AlohaComChipImpl** dmz(alohacom.AlohaComChipImpl** _Arg)
+    {
+        return (_Arg);
+    }
+
+    internal static unsafe alohacom.AlohaComCommunicationDeviceImpl** dna(alohacom.AlohaComCommunicationDeviceImpl** _Arg)
+    {
+        return (_Arg);
+    }
+
+    internal static unsafe alohacom.AlohaComEffectImpl** dnb(alohacom.AlohaComEffectImpl** _Arg)
+    {
+        return (_Arg);
+    }
+
+    internal static unsafe alohacom.AlohaComEffectStateImpl** dnc(alohacom.AlohaComEffectStateImpl** _Arg)
+    {
+        return (_Arg);
+    }
+
+    internal static unsafe alohacom.AlohaComGeneralPurposeImpl** dnd(alohacom.AlohaComGeneralPurposeImpl** _Arg)
+    {
+        return (_Arg);
+    }
+
+    internal static unsafe alohacom.AlohaComChipStatusImpl** dne(alohacom.AlohaComChipStatusImpl** _Arg)
+    {
+        return (_Arg);
+    }
+
+    internal static unsafe alohacom.AlohaComDataRecordingImpl** dnf(alohacom.AlohaComDataRecordingImpl** _Arg)
+    {
+        return (_Arg);
+    }
+
+    internal static unsafe alohacom.AlohaComSnapShootLayoutImpl** dng(alohacom.AlohaComSnapShootLayoutImpl** _Arg)
+    {
+        return (_Arg);
+    }
+
+    internal static unsafe alohacom.AlohaComChipSettingsImpl** dnh(alohacom.AlohaComChipSettingsImpl** _Arg)
+    {
+        return (_Arg);
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dnj(boost.detail.sp_any_pointer* a, boost.uj* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dnk(boost.detail.sp_any_pointer* a, alohacom.AlohaComAllPrograms* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dnm(boost.detail.sp_any_pointer* a, boost.uk* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dnn(boost.detail.sp_any_pointer* a, alohacom.AlohaComGeneralPurpose* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dnp(boost.detail.sp_any_pointer* a, boost.ul* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dnq(boost.detail.sp_any_pointer* a, alohacom.AlohaComDataRecording* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dns(boost.detail.sp_any_pointer* a, boost.um* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dnt(boost.detail.sp_any_pointer* a, alohacom.AlohaComAccoustics* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dnv(boost.detail.sp_any_pointer* a, boost.un* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dnw(boost.detail.sp_any_pointer* a, alohacom.AlohaComChipStatus* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dny(boost.detail.sp_any_pointer* a, boost.uo* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dnz(boost.detail.sp_any_pointer* a, alohacom.AlohaComChipSettings* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dob(boost.detail.sp_any_pointer* a, boost.up* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* doc(boost.detail.sp_any_pointer* a, alohacom.AlohaComCommunicationDevice* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* doe(boost.detail.sp_any_pointer* a, boost.uq* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* dof(boost.detail.sp_any_pointer* a, alohacom.AlohaComChip* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* doh(boost.detail.sp_any_pointer* a, boost.ur* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe boost.detail.sp_any_pointer* doi(boost.detail.sp_any_pointer* a, alohacom.AlohaComSnapShootLayout* A_0)
+    {
+        return a;
+    }
+
+    internal static unsafe void* dol(boost.detail.aad* a, type_info* A_0)
+    {
+        return null;
+    }
+
+    internal static unsafe void* dom(boost.detail.aad* a)
+    {
+        return null;
+    }
+
+    internal static unsafe void* dop(boost.detail.aae* a, type_info* A_0)
+    {
+        return null;
+    }
+
+    internal static unsafe void* doq(boost.detail.aae* a)
+    {
+        return null;
+    }
+
+    internal static unsafe void* dot(boost.detail.aaf* a, type_info* A_0)
+    {
+        return null;
+    }
+
+    internal static unsafe void* dou(boost.detail.aaf* a)
+    {
+        return null;
+    }
+
+    internal static unsafe void* dox(boost.detail.aag* a, type_info* A_0)
+    {
+        return null;
+    }
+
+    internal static unsafe void* doy(boost.detail.aag* a)
+    {
+        return null;
+    }
+
+    /// <summary>
+    /// Passes the pointer stored at offset 12 to dqp.
+    /// </summary>
+    internal static unsafe void dpa(boost.detail.aah* a)
+    {
+        dqp(*(void**)((byte*)a + 12));
+    }
+
+    internal static unsafe void* dpb(boost.detail.aah* a, type_info* A_0)
+    {
+        return null;
+    }
+
+    internal static unsafe void* dpc(boost.detail.aah* a)
+    {
+        return null;
+    }
+
+    /// <summary>
+    /// Passes the pointer stored at offset 12 to dqq.
+    /// </summary>
+    internal static unsafe void dpe(boost.detail.aai* a)
+    {
+        dqq(*(void**)((byte*)a + 12));
+    }
+
+    internal static unsafe void* dpf(boost.detail.aai* a, type_info* A_0)
+    {
+        return null;
+    }
+
+    internal static unsafe void* dpg(boost.detail.aai* a)
+    {
+        return null;
+    }
+
+    internal static unsafe void* dpj(boost.detail.aaj* a, type_info* A_0)
+    {
+        return null;
+    }
+
+    internal static unsafe void* dpk(boost.detail.aaj* a)
+    {
+        return null;
+    }
+
+    internal static unsafe void* dpn(boost.detail.aak* a, type_info* A_0)
+    {
+        return null;
+    }
+
+    internal static unsafe void* dpo(boost.detail.aak* a)
+    {
+        return null;
+    }
+}
