@@ -15,7 +15,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
       internal AudiogramData(
          SessionNode session, 
          AudiogramSource source, 
-         Common.Side side)
+         Side side)
          : base( session, source, side ) {
             // sign up for change events
             switch( source ) {

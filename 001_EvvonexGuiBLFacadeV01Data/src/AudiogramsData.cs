@@ -29,7 +29,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
 
       public bool IsAvailable => !AvailableSides.IsEmpty;
 
-      public Common.Sides AvailableSides => GetAvailableSides( Source );
+      public Sides AvailableSides => GetAvailableSides( Source );
 
       /// <summary>
       /// Returns an empty string when neither side has an audiogram, so the editor is never asked
@@ -43,13 +43,13 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
       /// <summary>
       /// Get the sides for which there actually are audiograms.
       /// </summary>
-      private Common.Sides GetAvailableSides( AudiogramSource audiogramSource) {
+      private Sides GetAvailableSides( AudiogramSource audiogramSource) {
          // Stays None when the editor cannot be obtained, which makes IsAvailable false.
-         Common.Sides sides = Sides.None;
+         Sides sides = Sides.None;
          var audiogramSourceEditor = BlAudiogramSourceEditor;
 
          if( audiogramSourceEditor != null ) { 
-            var testSides = Common.Sides.Both;
+            var testSides = Sides.Both;
             // Checks each single side of Both and merges the found sides into the flag set.
             foreach( var testSide in testSides ) {
                if( audiogramSourceEditor.HasAudiogram(audiogramSource, testSide ) ) {

@@ -169,7 +169,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
 			}
 			set
 			{
-				BasetypeE.EAudiogramSource trans = GetCurrentAudiogramSource();
+				AudiogramSource trans = GetCurrentAudiogramSource();
 				// The index is positional in the list rebuilt from the business layer on each
 				// call; an index outside it throws ArgumentOutOfRangeException from the list
 				// indexer.
@@ -186,7 +186,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
 			return GetBlMeasurementTransducers( audiogramSource ).IndexOf( BlAudiogramSourceEditor.GetMeasurementTransducer( audiogramSource ) );
 		}
 		
-		private IList<AudiometryG.EMeasurementTransducer> GetBlMeasurementTransducers( BasetypeE.EAudiogramSource audiogramSource )
+		private IList<AudiometryG.EMeasurementTransducer> GetBlMeasurementTransducers( AudiogramSource audiogramSource )
 		{
 			List<AudiometryG.EMeasurementTransducer> retVal = new List<AudiometryG.EMeasurementTransducer>();
 			// The count is read once, so the list is a snapshot; an index into it is only valid

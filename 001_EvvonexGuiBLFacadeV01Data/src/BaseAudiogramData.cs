@@ -16,7 +16,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
       protected BaseAudiogramData(
          SessionNode session,
          AudiogramSource source,
-         Common.Side side)
+         Side side)
          : base( session ) {
          _source = source;
          _side = side;
@@ -41,7 +41,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
       protected BaseAudiogramData(
          SessionNode session,
          AudiogramSource source,
-         Common.Side side,
+         Side side,
          IBaseAudiometryEditorDataInternal audiometryEditorData)
          : this( session, source, side ) {
          _audiometryEditorData = audiometryEditorData;
@@ -64,7 +64,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
 
       public virtual AudiogramSource Source => _source;
 
-      public Common.Side Side => _side;
+      public Side Side => _side;
 
       public bool IsValid => BlAudiogramView.GetState() != EAudiogramState.Invalid;
 
@@ -126,7 +126,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
       private readonly IList<double> _playableFrequencies = new List<double> { 125, 250, 500, 750, 1000, 1500, 2000, 3000, 4000, 6000, 8000 };
       private IAudiogramView _blAudiogramView;
       private readonly AudiogramSource _source;
-      private readonly Common.Side _side;
+      private readonly Side _side;
       private readonly IBaseAudiometryEditorDataInternal _audiometryEditorData;
       private readonly CurveData _maximumInstrumentLevelCurve;
       private readonly CurveData _minimumInstrumentLevelCurve;

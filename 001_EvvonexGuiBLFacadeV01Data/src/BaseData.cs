@@ -1,6 +1,7 @@
 using Evvonex.Bl.Clientdataeditor;
 using Evvonex.Bl.Fitting.Slotconceptcontrol;
 using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.Common;
 
 namespace Evvonex.Gui.BLFacade.V01.Data {
    /// <summary>
@@ -11,6 +12,10 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
       #region Constructors
       #region Public Methods
       #endregion Public Methods
+
+      protected BaseData( GetIDisposable getUpdaterDelegate ):base( getUpdaterDelegate ) {
+         _sessionData = this as SessionData;
+      }
 
       protected BaseData( SessionNode session ):base( session.GetUpdaterDelegate ) {
          // Session.Data must be a SessionData, or this cast throws and no data object can be

@@ -50,7 +50,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
                         var encoding = System.Text.Encoding.GetEncoding(0);
                         try
                         {
-                            byte[] rawBytes = Convert.FromBase64String(value);
+                            byte[] rawBytes = System.Convert.FromBase64String(value);
                             string base64Decoded = encoding.GetString(rawBytes);
                             // The value is replaced only when the decoded text ends with a NUL
                             // character. Any other valid base64, such as a plain word made of

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Diagnostics;
+using Evvonex.Common;
 using Evvonex.Bl.Fitting.Slotconceptcontrol;
 using Evvonex.Bl.Fitting.Slotconceptcontrol.Featurescontrol;
 

@@ -15,7 +15,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
     internal class EndSessionFlowController : FlowController
     {
         private readonly Token _edToken;
-        public EndSessionFlowController(SessionData sessionData, IFlowController disposableFlowController, IEndSessionFlow endSessionFlow)
+        public EndSessionFlowController(SessionData sessionData, Evvonex.Flowcontroller.IFlowController disposableFlowController, IEndSessionFlow endSessionFlow)
             : base(sessionData, disposableFlowController)
         {
             // The expiry date is read and formatted once here, so the text stays fixed for the

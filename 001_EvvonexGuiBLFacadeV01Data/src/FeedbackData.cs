@@ -21,10 +21,10 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 
         private readonly SlotsData _slotsData;
         private readonly Dictionary<Sides, IFlowControl> _blFlowControls = new Dictionary<Sides, IFlowControl>();
-        private readonly Dictionary<Sides, Flowcontroller.IFlowController> _flowControllers = new Dictionary<Sides, Flowcontroller.IFlowController>();
+        private readonly Dictionary<Sides, IFlowController> _flowControllers = new Dictionary<Sides, IFlowController>();
 
         private readonly Dictionary<Sides, IFlowControl> _blEasyFitFlowControls = new Dictionary<Sides, IFlowControl>();
-        private readonly Dictionary<Sides, Flowcontroller.IFlowController> _easyFitFlowControllers = new Dictionary<Sides, Flowcontroller.IFlowController>();
+        private readonly Dictionary<Sides, IFlowController> _easyFitFlowControllers = new Dictionary<Sides, IFlowController>();
         #endregion
         
         internal FeedbackData(SessionNode session, SlotId slotId)
@@ -123,7 +123,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             return GetBlFlowControl(sides).HasFlowController();
         }
 
-        public Flowcontroller.IFlowController GetDisposableFlowController(Sides sides)
+        public IFlowController GetDisposableFlowController(Sides sides)
         {
             // A new controller replaces a missing or disposed one, so a caller that disposes its
             // controller gets a fresh one on the next call.
@@ -134,7 +134,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             return _flowControllers[sides];
         }
 
-        public Flowcontroller.IFlowController GetDisposableEasyFitFlowController(Sides sides)
+        public IFlowController GetDisposableEasyFitFlowController(Sides sides)
         {
             if (!_easyFitFlowControllers.ContainsKey(sides) || _easyFitFlowControllers[sides].IsDisposed)
             {

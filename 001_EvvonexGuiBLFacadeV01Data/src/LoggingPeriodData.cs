@@ -41,7 +41,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 		{
 			_sideDatas = new Dictionary<Sides, LoggingPeriodSidesData>();
 
-			_wearingPeriod = wearingPeriod;
+			_wearingPeriod = (EWearingPeriod)wearingPeriod;
 			// With no side logged for this period, the object disposes itself at once. Members
 			// that check for disposal then throw.
 			if (BlDataLogging.GetAvailableSides(_wearingPeriod) == ESides.NONE)

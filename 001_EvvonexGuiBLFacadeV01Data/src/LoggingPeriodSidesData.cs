@@ -92,7 +92,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
         private readonly ESides _blSides;
         private LoggingSlotData.ChartData _usageDurationHistogram;
         private IList<LoggingSlotData> _loggingSlotDatas;
-        private ILoggingData _blLoggingData;
+        private Evvonex.Bl.Fitting.Datalogging.ILoggingData _blLoggingData;
         #endregion
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             {
                 throw new ArgumentOutOfRangeException("sides", sides, "LoggingPeriodSidesData(): Must specify Left, Right, or Both!");
             }
-            _wearingPeriod = wearingPeriod;
+            _wearingPeriod = (EWearingPeriod)wearingPeriod;
             var blSides = BlDataLogging.GetAvailableSides(_wearingPeriod);
             _slotsData = ((SlotsData)session.Fitting.Slots.Data);
             // The handler is detached again in DoDisposeManagedResources; both steps must stay
@@ -590,7 +590,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             get { return GetSlots(index => SlotDatas[index].InputDependentVCHistogram != null); }
         }
 
-        private ILoggingData BlLoggingData
+        private Evvonex.Bl.Fitting.Datalogging.ILoggingData BlLoggingData
         {
             [System.Diagnostics.DebuggerStepThrough]
             get

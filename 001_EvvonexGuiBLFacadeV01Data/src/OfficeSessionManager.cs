@@ -26,12 +26,9 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 
 
         internal OfficeSessionManager(SessionNode session)
-            : base((GetIDisposable)null)
+            : base(session)
         {
             _sessionData = (SessionData)session.Data;
-            // The object disposes itself straight after construction, passing a null disposable
-            // getter to the base, so this facade holds no disposable resource of its own.
-            this.Dispose();
         }
 
 

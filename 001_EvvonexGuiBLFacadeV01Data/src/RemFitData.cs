@@ -15,7 +15,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 	/// and graph views, and raises Changed whenever the BL reports an option, start-ability or
 	/// status change.
 	/// </summary>
-	internal class RemFitData : BaseData, IRemFitDataInternal
+	internal class RemFitData : BaseData, IRemFitDataInternal, IGraphViewProviderDataInternal
 	{
 		private const string ReugSignalTypeId = "ID_REMF_I_REUG_SIGNAL";
 		private const string ReagSignalTypeId = "ID_REMF_I_REAG_SIGNAL";
@@ -81,7 +81,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 			{
 				return _flowController.ReugModifiedDates[side];
 			}
-			return Convert.Date( DateTime.Now );
+			return V01.Convert.Date( DateTime.Now );
 		}
 
 		public IList<Token> CalculationModelList
@@ -362,7 +362,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 							Group group = band.Group as Group;
 							if ( group != null )
 							{
-								string date = Convert.Date( _blRemFit.GetModifiedDate( this.Side ) );
+								string date = V01.Convert.Date( _blRemFit.GetModifiedDate( this.Side ) );
 								// Both REUG and REAG bands write to the same per-side entry, so
 								// the later band wins.
 								_reugModifiedDates[Side] = date;
@@ -412,7 +412,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 				};
 			private readonly List<Token> _inputSignalLevels = new List<Token>();
 
-			public RemFitFlowController( SessionData sessionData, IFlowController disposableFlowController, IRemFit blRemFit )
+			public RemFitFlowController( SessionData sessionData, Evvonex.Flowcontroller.IFlowController disposableFlowController, IRemFit blRemFit )
 				: base( sessionData, disposableFlowController )
 			{
 				_blRemFit = blRemFit;

@@ -504,14 +504,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
         {
             // A single mandatory, non-exclusive group is wrapped in a one-element list to match
             // the band list shape used for styles and features.
-            var group = new Group(
-                GroupId: groupId,
-                Label: null,
-                Exclusive: false,
-                AvailableItemIds: itemIds,
-                IsMandatory: true,
-                IsConfirmable: false,
-                ConfirmableItemId: null);
+            var group = new Group(groupId, null, false, itemIds, true, false, null);
 
             var band = new SingleGroupBand(group);
             // The current choice is set after the band is built; an unmapped or null id leaves no

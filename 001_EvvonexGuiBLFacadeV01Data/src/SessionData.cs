@@ -2,34 +2,36 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 
-using Bf.Bl.Acousticoptionseditor;
-using Bf.Bl.Clientdataeditor;
-using Bf.Bl.Connectioncontroller;
-using Bf.Bl.Datalearning;
-using Bf.Bl.Datalogging;
-using Bf.Bl.Finetuning;
-using Bf.Bl.Fittinghelper;
-using Bf.Bl.Fittinghelper.Clientinteractive;
-using Bf.Bl.Fittinghelper.Hisystemtransfer;
-using Bf.Bl.Fittinghelper.Remfit;
-using Bf.Bl.Fittingmodulenavigator;
-using Bf.Bl.Fitting.Datalearning;
-using Bf.Bl.Fitting.Datalogging;
-using Bf.Bl.Fitting.Finetuning;
-using Bf.Bl.Fitting.Graphviewprovider;
-using Bf.Bl.Fitting.Slotconceptcontrol;
-using Bf.Bl.Fitting.Slotconceptmodel;
-using Bf.Bl.Hidetection;
-using Bf.Bl.Hiselection;
-using Bf.Bl.Officesessionmanager;
-using Bf.Bl.Sessionmanager;
-using Bf.Bl.Reportmanager;
-using Bf.Basetype;
-using Bf.Common;
+using Evvonex.Bl.Acousticoptionseditor;
+using Evvonex.Bl.Clientdataeditor;
+using Evvonex.Bl.Connectioncontroller;
+using Evvonex.Bl.Datalearning;
+using Evvonex.Bl.Datalogging;
+using Evvonex.Bl.Finetuning;
+using Evvonex.Bl.Fittinghelper;
+using Evvonex.Bl.Fittinghelper.Clientinteractive;
+using Evvonex.Bl.Fittinghelper.Hisystemtransfer;
+using Evvonex.Bl.Fittinghelper.Remfit;
+using Evvonex.Bl.Fittingmodulenavigator;
+using Evvonex.Bl.Fitting.Datalearning;
+using Evvonex.Bl.Fitting.Datalogging;
+using Evvonex.Bl.Fitting.Finetuning;
+using Evvonex.Bl.Fitting.Graphviewprovider;
+using Evvonex.Bl.Fitting.Slotconceptcontrol;
+using Evvonex.Bl.Fitting.Slotconceptmodel;
+using Evvonex.Bl.Hidetection;
+using Evvonex.Bl.Hiselection;
+using Evvonex.Bl.Officesessionmanager;
+using Evvonex.Bl.Sessionmanager;
+using Evvonex.Bl.Reportmanager;
+using Evvonex.Basetype;
+using Evvonex.Common;
 using Bsc = Evvonex.Gui.BLFacade;
-using Bf.Localization;
+using Evvonex.Localization;
 using Evvonex.Gui.BLFacade;
-using IFlowService = Bf.Flowcontroller.IFlowService;
+using Bf = Evvonex;
+using Evvonex.Service.Componentmanager;
+using IFlowService = Evvonex.Flowcontroller.IFlowService;
 
 namespace Evvonex.Gui.BLFacade.V01.Data
 {
@@ -352,11 +354,11 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 			public IEndSessionControl                                          EndSessionControl;
 			public IEndSessionFlow                                             EndSessionFlow;
 			public IFineTuning                                                 FineTuning;
-			public IFittingModuleNavigator                                     FittingModuleNavigator;
+			public Evvonex.Bl.Fittingmodulenavigator.IFittingModuleNavigator                                     FittingModuleNavigator;
 			public IGraphViewProvider                                          GraphViewProvider;
-			public readonly IDictionary<Side, IHearingInstrument>              HearingInstruments = new Dictionary<Side, IHearingInstrument>();
+			public readonly IDictionary<Side, Evvonex.Bl.Fitting.Slotconceptmodel.IHearingInstrument>              HearingInstruments = new Dictionary<Side, Evvonex.Bl.Fitting.Slotconceptmodel.IHearingInstrument>();
 			public IHIDetection                                                HIDetection;
-			public IOfficeSessionManager                                       OfficeSessionManager;
+			public Evvonex.Bl.Officesessionmanager.IOfficeSessionManager                                       OfficeSessionManager;
 			public IRemFit                                                     RemFit;
 			public IReportManager                                              ReportManager;
 			public IHITransferMachine                                          HITransferMachine;
@@ -1031,7 +1033,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 		private EndSessionFlowController _endSessionFlowController;
 		private bool _sessionFrozen = false;
 
-		internal IOfficeSessionManager BlOfficeSessionManager
+		internal Evvonex.Bl.Officesessionmanager.IOfficeSessionManager BlOfficeSessionManager
 		{
 			[System.Diagnostics.DebuggerStepThrough]
 
@@ -1059,7 +1061,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 			}
 		}
 
-		internal IFittingModuleNavigator BlFittingModuleNavigator
+		internal Evvonex.Bl.Fittingmodulenavigator.IFittingModuleNavigator BlFittingModuleNavigator
 		{
 			[System.Diagnostics.DebuggerStepThrough]
 
@@ -1489,7 +1491,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 
 		[System.Diagnostics.DebuggerStepThrough]
 
-		internal IHearingInstrument GetBlHearingInstrument(Side side)
+		internal Evvonex.Bl.Fitting.Slotconceptmodel.IHearingInstrument GetBlHearingInstrument(Side side)
 		{
 			// SetUp guarantees both sides are keys, so the final indexer returns null, not an
 			// exception, for a side without an instrument.

@@ -30,7 +30,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             Sides availableSides = SessionData.AvailableSides;
             _blSlotManagers = new Dictionary<Side, ISlotManager>();
             foreach ( Side side in availableSides ) {
-                IHearingInstrument hi = SessionData.GetBlHearingInstrument( side );
+                Evvonex.Bl.Fitting.Slotconceptmodel.IHearingInstrument hi = SessionData.GetBlHearingInstrument( side );
                 _blSlotManagers[ side ] = hi.GetSlotManager();
                 _blSlotManagers[ side ].ActiveSlotChanged += SlotManager_ActiveSlotChanged;
                 availableSlotIdLists[ side ] = _blSlotManagers[ side ].GetSlotIdList();

@@ -58,7 +58,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
         // return null and the .Item2 access throws.
         itemIds [i] = _transferIdMap.Find (t => t.Item1 == blId).Item2;
       }
-      var groupComposition = new Group (groupId, null, false, itemIds, isCircular: true, keepHistory: false, selectedItemId: null);
+      var groupComposition = new Group (groupId, null, false, itemIds, true, false, null);
       var fittingSingleGroupBand = new SingleGroupBand (groupComposition);
       fittingSingleGroupBand.Group.SelectedItemId = SelectedItemId;
       return new List<ISingleGroupBand> {fittingSingleGroupBand};

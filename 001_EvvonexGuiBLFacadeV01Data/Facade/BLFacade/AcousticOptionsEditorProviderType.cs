@@ -1,0 +1,4 @@
+namespace Evvonex.Gui.BLFacade
+{
+   public enum AcousticOptionsEditorProviderType { FittingSelection, PatientDetection, RecommendedFittingSelection }
+}

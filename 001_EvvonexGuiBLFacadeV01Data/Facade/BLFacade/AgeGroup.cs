@@ -1,0 +1,4 @@
+namespace Evvonex.Gui.BLFacade
+{
+   public enum AgeGroup { Adult, Child, Senior }
+}

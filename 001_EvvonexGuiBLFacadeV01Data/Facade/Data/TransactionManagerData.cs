@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Evvonex.Bl.Sessionmanager;
+using Evvonex.Gui.Common;
+
+namespace Evvonex.Gui.BLFacade.V01.Data
+{
+   /// <summary>
+   /// Undo and redo of the session's changes over the business layer's transaction manager. Each
+   /// list entry is a transaction by the action id it was started with.
+   /// </summary>
+   internal class TransactionManagerData : BaseData, ITransactionManagerData
+   {
+      private class Transaction : ITransaction
+      {
+         public Transaction(string actionId) { ActionId = actionId; }
+         public string ActionId { get; }
+         public override string ToString() => ActionId;
+      }
+
+      internal TransactionManagerData(SessionNode session) : base(session)
+      {
+         BlTransactionManager.Changed += BlTransactionManager_Changed;
+      }
+
+      private ITransactionManager BlTransactionManager => SessionData.BlTransactionManager;
+
+      public void StartTransaction(string actionId) => BlTransactionManager.StartTransaction(actionId);
+      public void EndTransaction() => BlTransactionManager.EndTransaction();
+      public void TakeIntermediateSnapshot() => BlTransactionManager.TakeIntermediateSnapshot();
+      public bool CanUndo => BlTransactionManager.CanUndo();
+      public bool CanRedo => BlTransactionManager.CanRedo();
+
+      public void Undo(int count)
+      {
+         using (GetUpdater())
+         {
+            BlTransactionManager.Undo(count);
+         }
+      }
+
+      public void Redo(int count)
+      {
+         using (GetUpdater())
+         {
+            BlTransactionManager.Redo(count);
+         }
+      }
+
+      public void Reset() => BlTransactionManager.Reset();
+      public IList<ITransaction> UndoList => BlTransactionManager.GetUndoList().Cast<string>().Select(id => (ITransaction)new Transaction(id)).ToList();
+      public IList<ITransaction> RedoList => BlTransactionManager.GetRedoList().Cast<string>().Select(id => (ITransaction)new Transaction(id)).ToList();
+
+      public string ActiveUndoGroupId
+      {
+         get { return BlTransactionManager.GetActiveUndoGroupId(); }
+         set { BlTransactionManager.SetActiveUndoGroupId(value); }
+      }
+
+      private void BlTransactionManager_Changed(object sender, EventArgs e) => RaiseChanged();
+
+      protected override void DoDisposeManagedResources()
+      {
+         if (!SessionData.IsDisposed)
+         {
+            BlTransactionManager.Changed -= BlTransactionManager_Changed;
+         }
+         base.DoDisposeManagedResources();
+      }
+   }
+}

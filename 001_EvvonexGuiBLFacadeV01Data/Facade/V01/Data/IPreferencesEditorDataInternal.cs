@@ -1,0 +1,4 @@
+namespace Evvonex.Gui.BLFacade.V01.Data
+{
+   public interface IPreferencesEditorDataInternal : IPreferencesEditorData { }
+}

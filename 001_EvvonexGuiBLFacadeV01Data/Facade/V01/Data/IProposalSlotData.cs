@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using Evvonex.Common;
+using Evvonex.Localization;
+using Evvonex.Gui.Common;
+
+namespace Evvonex.Gui.BLFacade.V01.Data
+{
+   /// <summary>The facade of ProposalSlotData, as the presenters read it.</summary>
+   public interface IProposalSlotData : IBaseData
+   {
+      SlotId SlotId { get; }
+      bool CanApply { get; }
+      bool Apply();
+   }
+}

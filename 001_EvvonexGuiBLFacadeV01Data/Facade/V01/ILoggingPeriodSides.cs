@@ -1,0 +1,8 @@
+namespace Evvonex.Gui.BLFacade.V01
+{
+   public interface ILoggingPeriodSides
+   {
+      bool HasData { get; }
+      Data.ILoggingPeriodSidesData Data { get; }
+   }
+}

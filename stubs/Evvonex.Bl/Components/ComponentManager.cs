@@ -1,0 +1,25 @@
+// Stand-in for the business layer's component manager (Evvonex.Bl): gives the business-layer
+// components by the names the facade asks for.
+using System;
+using System.Collections.Generic;
+using Evvonex.Service.Componentmanager;
+
+namespace Evvonex.Bl
+{
+   public class ComponentManager : IComponentManager
+   {
+      private static readonly Dictionary<string, Func<IComponent>> _components = new Dictionary<string, Func<IComponent>>();
+
+      /// <summary>Registers how a component is made; the instrument half registers its own.</summary>
+      public static void Register(string name, Func<IComponent> create) => _components[name] = create;
+
+      public object GetComponent(string name)
+      {
+         return _components.TryGetValue(name, out var create) ? create() : null;
+      }
+
+      public void Dispose()
+      {
+      }
+   }
+}
