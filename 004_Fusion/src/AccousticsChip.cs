@@ -39,6 +39,7 @@ namespace Fusion
         MODE,
         MISC,
         ENV,
+        GLOB,
     }
 } // Fusion
 

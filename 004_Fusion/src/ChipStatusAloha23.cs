@@ -108,7 +108,7 @@ namespace Fusion
 
                         // The raw preset number is mapped through the chip, since the memory-map
                         // numbering is chip specific.
-                        global::Belverio.MemoryMaps.ePST_GROUP currentPST = _alohaChip.RemapMemoryMapSpecificPSTNumber((int)IRam.Fixed.Mcs_internal.Progctrl_internal.Current_pst_number.RawValue.Scalar);
+                        ePST_GROUP currentPST = _alohaChip.RemapMemoryMapSpecificPSTNumber((int)IRam.Fixed.Mcs_internal.Progctrl_internal.Current_pst_number.RawValue.Scalar);
 
                         _chipStatusValues._currentPST = currentPST;
 
@@ -118,7 +118,7 @@ namespace Fusion
                         if (p == 0 || p > ((AllPrograms)_fusionChip.IAllPrograms).MaxProgramNumber)
                         {
                             string msg = String.Format("Invalid prog nbr. \"{0}\" in \"{1}\" chip status", p, _fusionChip.SideText);
-                            throw new MiscChipException(msg, MiscChipException.eMISC_ERRORS.INVALID_PROG_NBR_IN_STATUS);
+                            throw new MiscChipException(msg, eMISC_ERRORS.INVALID_PROG_NBR_IN_STATUS);
                         }
                         _chipStatusValues._program = p;
 

@@ -2017,7 +2017,7 @@ namespace Fusion
 
                 MediumService.Initialize(false);
                 List<Medium> mediumDescriptions = new List<Medium>();
-                uint beforeScan = (uint)Environment.TickCount;
+                uint beforeScan = (uint)System.Environment.TickCount;
                 // Unsigned subtraction keeps the elapsed time right across TickCount wraparound;
                 // e.g. 5 − 4294967290 gives 11 ms.
                 uint scanPeriod = beforeScan - _persistence.LastScanningStamp;

@@ -930,9 +930,9 @@ namespace Fusion
         #endregion
 
         #region Memory access
-        internal void WriteRam(LogicalRamLayout ram, bool all)
+        internal void WriteRam(LogicalRamLayout ram, bool bWriteUntilAccess)
         {
-            WriteToRam(ram, all);
+            WriteToRam(ram, bWriteUntilAccess);
         }
 
         internal void ReadRAMAttributes(AttributeList attributes)
@@ -972,7 +972,7 @@ namespace Fusion
 			}
 	    }
 
-        internal void ReadEEPROMAttributesList(IEnumerable attributes, IEnumerable simulAttributes)
+        internal void ReadEEPROMAttributesList(IEnumerable attributes, IEnumerable simulAttributes = null)
         {
             ReadAttributesListFromEeprom(attributes);
             if (simulAttributes != null)

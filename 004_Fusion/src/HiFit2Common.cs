@@ -24,6 +24,7 @@ namespace Fusion
         PERSISTENT_AUDIBLE,
         PERSISTENT_ONLY,
         AUDIBLE_ONLY,
+        NEVER_AUDIBLE,
     };
 
     /// <summary>
@@ -41,6 +42,7 @@ namespace Fusion
     public enum ePST_GROUP
     {
         NORMAL,
+        PST_NORMAL = NORMAL, OMNIDIRECTIONAL = NORMAL, NO_PST = NORMAL,
         FACTORY,
         ANALOG_SHOE,
         DIGITAL_SHOE,
@@ -110,6 +112,8 @@ namespace Fusion
         /// Bit 16 is the highest used, so the whole set fits in an int.
         /// </summary>
         PROG_FORCE_MODE_CHANGE = 1 << 16,
+        VALUE = 1 << 17, CONTROL = 1 << 18, AUDIBLE_PROG_INDEPENDENT_VALUE = 1 << 19, AUDIBLE_PROGRAM_UPDATABLE = 1 << 20, AUDIBLE_MODE_UPDATABLE = 1 << 21,
+        TABLE = PST_TABLE, GAIN_VALUE = AUDIBLE_GAIN, NOT_AUDIBLE_PROG_CONTROL = PROG_CONTROL, NOT_AUDIBLE_MODE_CONTROL = MODE_CONTROL,
     };
 
     /// <summary>
@@ -308,6 +312,12 @@ namespace Fusion
         PIF_COMMAND = (1 << 5),
         DEBUG_APPLY_CHANGES = (1 << 6),
         DEBUG_GENERAL = (1 << 7),
+        HARDWARE = (1 << 8), COMMUNICATION = (1 << 9), CONSTRUCTORS_DESTRUCTORS = (1 << 10), SMART_READ = (1 << 11),
+        CHIP_INSTANTIATION = (1 << 12), FITTING = (1 << 13), EXCHANGE_SETTINGS_INFO = (1 << 14), EffectBasic = (1 << 15),
+        DETAILSTRACE = (1 << 16), HearingInstrument = (1 << 17), CHANGE_HANDLER = (1 << 18),
+        CHANGES = DEBUG_APPLY_CHANGES, GENERAL = DEBUG_GENERAL, PIF_COMMANDS = PIF_COMMAND, FUSION_PIF = PIF_COMMAND,
+        COMMUNICATION_READ = READ_RAM, COMMUNICATION_WRITE = WRITE_RAM, EEPROM_READ = READ_EPROM, EEPROM_WRITE = WRITE_EEPROM,
+        CHIPINSTANTIATE = CHIP_INSTANTIATION, COMMUNICATIONTRACE = COMMUNICATION, CONSTRUCTOR_DESTRUCTOR_MESSAGES = CONSTRUCTORS_DESTRUCTORS,
     };
 
     /// <summary>

@@ -6,6 +6,8 @@ using Evvonex.Common;
 using Fusion.Effects;
 using Belverio.MemoryMaps.ALOHA01;
 using Attribute = Belmerex.Lego2mm2.Attribute;
+using LogicalEepromLayout = Belverio.MemoryMaps.ALOHA01.LogicalEepromLayout;
+using LogicalRamLayout = Belverio.MemoryMaps.ALOHA01.LogicalRamLayout;
 
 namespace Fusion.Aloha01
 {
@@ -94,7 +96,7 @@ namespace Fusion.Aloha01
         {
             Attribute attr = null;
 
-            RegionPst_fixed.ProgCtrl_fixedWindow pstRegion;
+            Belverio.MemoryMaps.ALOHA01.RegionPst_fixed.ProgCtrl_fixedWindow pstRegion;
             if (memory_type == eMEMORY_TYPE.RAM)
             {
                 pstRegion = _RamRead.Fixed.Pst_fixed.WindowProgCtrl_fixed;

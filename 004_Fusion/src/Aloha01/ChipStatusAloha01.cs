@@ -4,6 +4,7 @@ using Belverio.MemoryMaps.ALOHA01;
 using Belmerex.Lego2mm2;
 using Belmerex.BaseTypes.Chips.Aloha01;
 using Belmerex.Lego2mm2.CommunicationBase;
+using LogicalRamLayout = Belverio.MemoryMaps.ALOHA01.LogicalRamLayout;
 
 namespace Fusion.Aloha01
 {

@@ -62,11 +62,11 @@ namespace Fusion.Aloha01
                         {
                             this.m_fusionChip.WriteEeprom(eeprom, true, true, true);
                         }
-                        catch (Belmerex.Lego2mm2.CommunicationException ce)
+                        catch (CommunicationException ce)
                         {
                             // A communication failure on one state is swallowed, and the loop
                             // continues with the remaining states.
-                            string MsgStr = ce.CommunicationError;
+                            string MsgStr = ce.CommunicationError.ToString();
                         }
                     }
                 }

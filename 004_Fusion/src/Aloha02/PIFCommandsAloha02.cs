@@ -22,8 +22,8 @@ namespace Fusion.Aloha02
 		public PIFCommandsAloha02(FusionChip fusionChip) : base(fusionChip)
 		{
 			_alohaChip = (Aloha02Chip) fusionChip;
-			PifCommandStatusAttributes = new Belmerex.Lego2mm2.AttributeList();
-			PifCommandSpecialStatusAttributes =	new Belmerex.Lego2mm2.AttributeList();
+			PifCommandStatusAttributes = new AttributeList();
+			PifCommandSpecialStatusAttributes =	new AttributeList();
 			_PIFRam = new LogicalRamLayout();
 		}
 
@@ -182,7 +182,7 @@ namespace Fusion.Aloha02
 							throw new MiscChipException(errorMessage, eMISC_ERRORS.LEGO2MM2_ERROR, (int) e.ErrorType, e);
 						}
 					}
-					catch (Evvonex.Common.CommunicationException e)
+					catch (CommunicationException e)
 					{
 						if (e.CommunicationError == eCOMMUNICATION_ERRORS.ERR_READ_RAM)
 						{

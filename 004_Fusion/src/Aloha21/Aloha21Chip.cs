@@ -5,7 +5,6 @@ using System.Threading;
 using System.Diagnostics;
 using Evvonex.Common;
 using Belmerex.Lego2mm2;
-using EffectAccessWrapper = Fusion.Effects.EffectAccessWrapper;
 using Fusion.Effects;
 using Belverio.MemoryMaps.ALOHA21;
 using Fusion.ChipLibrary;

@@ -186,7 +186,7 @@ namespace Fusion.Aloha21
                 }
                 _previousChipStatusValues.CopyFrom(_chipStatusValues);
             } // try
-            catch (Oticon.Lego2mm2.Lego2Exception)
+            catch (Belmerex.Lego2mm2.Lego2Exception)
             {
                 // Error detected on communication. Stores this information. and throws the exception to the calling methode
                 (_alohaChip.CommunicationDevice as CommunicationDevice).HasCommunicationError(true);

@@ -4,6 +4,7 @@ using System.Reflection;
 
 namespace Fusion.Effects
 {
+#if STALE_EFFECTS_AUDIBILITY // a stale copy of Fusion.eAUDIBILITY / eAUDIBLE_CONDITION; the Fusion pair is built
     public enum eAUDIBILITY {
         ALWAYS,
         CONDITIONAL
@@ -14,6 +15,7 @@ namespace Fusion.Effects
         CURRENT_REGION,
         PROGRAM
     }
+#endif
 
     /// <summary>
     /// Maps effect names to EffectInfo, filled by a target-specific class chosen from the
@@ -123,7 +125,7 @@ namespace Fusion.Effects
         }
 
         public EffectInfo(eCHIP_FUNCTIONALITY chipFunctionality, int effectIndex, eAUDIBILITY audiblility,
-            eAUDIBLE_CONDITION audibleCondition)
+            eAUDIBLE_CONDITION audibleCondition = eAUDIBLE_CONDITION.NONE)
         {
             _chipFunctionality = chipFunctionality;
             _effectIndex = effectIndex;

@@ -687,7 +687,7 @@ namespace Fusion.Effects
         {
             // Debug output is built only when both debug logging and the effect flag are on, which
             // avoids formatting the chip details on every read.
-            if (Log.IsDebugEnabled && (Globals.LogFlags & LogFlags.EffectBasic) > 0)
+            if (Log.IsDebugEnabled && (Globals.LogFlags & eLOG_FLAGS.EffectBasic) > 0)
             {
                 Log.DebugFlow("Read state settings. Effect {0} {1}_{2}", OwnerEffect.EffectName.ToString(),OwnerEffect.OwnerChipFunctionality.ParentFusionChip.SideText,OwnerEffect.OwnerChipFunctionality.ParentFusionChip.InstanceID.ToString());
             }
@@ -730,7 +730,7 @@ namespace Fusion.Effects
         /// </summary>
         public void MakeStateAudible()
         {
-            if (Log.IsDebugEnabled && (Globals.LogFlags & LogFlags.EffectBasic) > 0)
+            if (Log.IsDebugEnabled && (Globals.LogFlags & eLOG_FLAGS.EffectBasic) > 0)
             {
                 Log.DebugFlow("Make State audible. Effect:{0} State:{1} {2}_{3}", OwnerEffect.EffectName.ToString(), _stateName,OwnerEffect.OwnerChipFunctionality.ParentFusionChip.SideText, OwnerEffect.OwnerChipFunctionality.ParentFusionChip.InstanceID.ToString());
             }
@@ -743,7 +743,7 @@ namespace Fusion.Effects
 
         public void MakeStateAudibleOnly()
         {
-            if (Log.IsDebugEnabled && (Globals.LogFlags & LogFlags.EffectBasic) > 0)
+            if (Log.IsDebugEnabled && (Globals.LogFlags & eLOG_FLAGS.EffectBasic) > 0)
             {
                 Log.DebugFlow("Make State audible only. Effect:{0} State:{1} {2}_{3}", OwnerEffect.EffectName.ToString(), _stateName, OwnerEffect.OwnerChipFunctionality.ParentFusionChip.SideText, OwnerEffect.OwnerChipFunctionality.ParentFusionChip.InstanceID.ToString());
             }

@@ -1,0 +1,11 @@
+namespace Fusion.Effects
+{
+  // The generated half of EffectRegionsALOHA23: the chip's effect regions, read from EffectRegionsALOHA23.xml.
+  public partial class EffectRegionsALOHA23
+  {
+    public override int Initialize(Belmerex.Lego2mm2.LogicalRamLayout _ramLayout, Belmerex.Lego2mm2.LogicalRamLayout _ramWriteLayout, Belmerex.Lego2mm2.LogicalEepromLayout _eepromLayout, Belmerex.Lego2mm2.LogicalEepromLayout _eepromSimulLayout, Belmerex.Lego2mm2.LogicalEepromLayout _eepromCompareLayout)
+    {
+      return EffectRegionData.Load("EffectRegionsALOHA23.xml", m_regionDictionary, _ramLayout, _ramWriteLayout, _eepromLayout, _eepromSimulLayout, _eepromCompareLayout);
+    }
+  }
+}

@@ -1,0 +1,7 @@
+namespace Fusion
+{
+    /// <summary>The accoustics functionality of a chip.</summary>
+    public interface IAccoustics : IChipFunctionality
+    {
+    }
+}

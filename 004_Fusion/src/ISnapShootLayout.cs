@@ -1,0 +1,8 @@
+namespace Fusion
+{
+    /// <summary>A snapshot of a chip's simulation layout.</summary>
+    public interface ISnapShootLayout
+    {
+        int InstanceNumber { get; }
+    }
+}
