@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Bf.Localization;
-using Bf.Common;
-using Bf.Vcl.Common;
-using Bf.Vcl.Common.Dynamic;
+using Evvonex.Localization;
+using Evvonex.Common;
+using Evvonex.Vcl.Common;
+using Evvonex.Vcl.Common.Dynamic;
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Common.Dynamic;
 using Evvonex.Gui.Views.V01.Types;
@@ -54,7 +54,7 @@ namespace Evvonex.Gui.Presenters.V01
             base.OnDeactivate();
         }
 
-        protected override Band CreateBand(IBand blBand, Bf.Vcl.Common.Dynamic.Group group, object bandSetKey)
+        protected override Band CreateBand(IBand blBand, Evvonex.Vcl.Common.Dynamic.Group group, object bandSetKey)
         {
             if (blBand is ISidesBand)
                 return new SidesBand(blBand as ISidesBand, group);

@@ -1,4 +1,5 @@
 using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.Common;
 using Evvonex.Vcl.Common;
 using Evvonex.Vcl.InputDevices.Common_v1;
 using Evvonex.Common;

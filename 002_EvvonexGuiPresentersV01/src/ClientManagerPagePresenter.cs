@@ -9,7 +9,7 @@ using Evvonex.Gui.Presenters.Common;
 using Evvonex.Gui.Reports;
 using Evvonex.Gui.Views.V01;
 using Evvonex.Gui.Views.V01.Types;
-using Evvonex.Gui.Common.Constants;
+using static Evvonex.Gui.Common.Constants;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Vcl.Common;
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Evvonex.Gui.Common;
 
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade;

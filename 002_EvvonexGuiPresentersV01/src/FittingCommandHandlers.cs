@@ -20,7 +20,7 @@ namespace Evvonex.Gui.Presenters.V01
     using System;
     using System.Collections.Generic;
 
-    public partial class FittingCommandHandlers : Evvonex.Gui.Presenters.PrefittingCommandHandlers
+    public partial class FittingCommandHandlers : PrefittingCommandHandlers
     {
         private SelectOneCommand _fittingCalculationModelCommand;
         private SelectOneCommand _responseTypeCommand;

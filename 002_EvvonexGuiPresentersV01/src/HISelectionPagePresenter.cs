@@ -5,7 +5,7 @@ using Evvonex.Common;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Common.Constants;
+using static Evvonex.Gui.Common.Constants;
 using Evvonex.Gui.Common.Dynamic;
 using Evvonex.Gui.Presenters.V01;
 using Evvonex.Localization;
@@ -181,7 +181,7 @@ namespace Evvonex.Gui.Presenters.V01
         /// </summary>
         /// <param name="blBand">The Business layer band, or null if a container band is to be created.</param>
         /// <param name="group">The vcl group, or null of a container band is to be created</param>
-        protected override Band CreateBand(IBand blBand, Group group, object bandSetKey)
+        protected override Band CreateBand(IBand blBand, Evvonex.Vcl.Common.Dynamic.Group group, object bandSetKey)
         {
             // Only single-group bands are supported here; any other band type, including a null
             // container band, yields null.
@@ -193,7 +193,7 @@ namespace Evvonex.Gui.Presenters.V01
         /// <summary>
         /// Process a change of a dynamic control.
         /// </summary>
-        protected override void OnDynamicControlChanged(IControl control, Band band, Group group)
+        protected override void OnDynamicControlChanged(IControl control, Band band, Evvonex.Gui.Common.Dynamic.Group group)
         {
             // Exit if dynamic controls are currently created.
             if (this.CreatingDynamicControls)

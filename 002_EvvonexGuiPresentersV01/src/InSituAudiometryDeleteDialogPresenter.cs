@@ -1,4 +1,5 @@
 using Evvonex.Vcl.Common;
+using Evvonex.Gui.Common;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.BLFacade.V01.Data;

@@ -421,7 +421,7 @@ namespace Evvonex.Gui.Presenters.V01
             // ignored.
             if (_audiometryEditor.Data.ActiveSide != activeSide)
             {
-                if (Evvonex.Gui.BLFacade.Session.Client.Audiometry.Editors.InSitu.Data.AvailableSides.HasBoth)
+                if (Session.Client.Audiometry.Editors.InSitu.Data.AvailableSides.HasBoth)
                 {
                     _audiometryEditor.Data.ActiveSide = activeSide;
                     _activeCurveType = _audiometryEditor.Data.ActiveCurveType;

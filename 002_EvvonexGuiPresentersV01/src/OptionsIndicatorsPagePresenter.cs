@@ -3,7 +3,9 @@
 using System;
 using Evvonex.Common;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Common.Constants;
+using Evvonex.Gui.Common.Dynamic;
+using Evvonex.Gui.BLFacade.V01.Data;
+using static Evvonex.Gui.Common.Constants;
 using Evvonex.Localization;
 using Evvonex.Vcl.Common;
 using Evvonex.Gui.Views.V01.Types;

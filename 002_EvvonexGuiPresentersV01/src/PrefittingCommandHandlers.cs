@@ -1,7 +1,7 @@
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Common.Constants;
+using static Evvonex.Gui.Common.Constants;
 using Evvonex.Gui.Common.WinForms;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.BLFacade.V01.Data;

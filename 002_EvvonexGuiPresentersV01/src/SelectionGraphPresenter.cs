@@ -1,4 +1,6 @@
 using System;
+using Evvonex.Common;
+using Evvonex.Gui.BLFacade.V01.Data;
 
 using Evvonex.AudioGraph.Common;
 using Evvonex.Gui.BLFacade;

@@ -64,7 +64,7 @@ namespace Evvonex.Gui.Presenters.V01
 
         //%#3255 Problem with audiogram editor result handling and the stand alone audiogram view from
         //Var settings. ViewOwner is set to nothing in flowcontrol mode
-        using (var dialog = PresenterProvider.CreateAndInitializePresenter<App.AudiogramEditorDialogPresenter>("AudiogramEditorDialogPresenter", Context))
+        using (var dialog = PresenterProvider.CreateAndInitializePresenter<AudiogramEditorDialogPresenter>("AudiogramEditorDialogPresenter", Context))
         {
           dialog.View.Token = Tokens.DLT_AUDIOGRAM;
           // Ties the dialog to this page's view; in flow control mode the owner would otherwise be

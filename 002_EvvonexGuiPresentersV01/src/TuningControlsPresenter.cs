@@ -17,7 +17,7 @@ namespace Evvonex.Gui.Presenters.V01
     /// or disabled) returned from the backend.<br/>
     /// TrigLeftDown / TrigLeftUp etc. ? responsible for only chaging the gain for a distinct side.
     /// </summary>
-    public class TuningControlsPresenter : BasePresenter
+    public partial class TuningControlsPresenter : BasePresenter
     {
         public IBool boolSidesAreCoupled;
         public ITrigger trigCommonUp;
