@@ -128,7 +128,7 @@ internal partial class Module1 {
     }
     [SecuritySafeCritical]
     internal static unsafe IEnvironment GetTarget(sw* root) {
-        @IntPtr @value = new @IntPtr(*(int*)root);
+        @IntPtr @value = new @IntPtr(*(void**)root);
         @GCHandle @object = (@GCHandle)@value;
         return (IEnvironment)@object.Target;
     }
@@ -318,7 +318,7 @@ internal partial class Module1 {
         bool result;
         // Two infos are equal only when all three strings at offsets 4, 8 and 12 and the medium at
         // offset 16 are equal. The && chain stops at the first mismatch.
-        if (htm((QString*)((int)info + 4), (QString*)((int)other + 4)) && htm((QString*)((int)info + 8), (QString*)((int)other + 8)) && htm((QString*)((int)info + 12), (QString*)((int)other + 12)) && gym((PrgMedium*)((int)info + 16), (PrgMedium*)((int)other + 16))) {
+        if (htm((QString*)((int)info + 4), (QString*)((int)other + 4)) && htm((QString*)((int)info + 8), (QString*)((int)other + 8)) && htm((QString*)((int)info + 12), (QString*)((int)other + 12)) && PrgMediumEquals((PrgMedium*)((int)info + 16), (PrgMedium*)((int)other + 16))) {
             result = true;
             return result;
         }
@@ -386,7 +386,7 @@ internal partial class Module1 {
     }
     internal static unsafe sv* InitGcRoot(sv* root, IAutomatics target) {
         @IntPtr @object = @GCHandle.ToIntPtr(@GCHandle.Alloc(target));
-        *(int*)root = @object.ToInt32();
+        *(void**)root = @object.ToPointer();
         return root;
     }
     internal static unsafe boost.qt* InitEmptySharedPointer(boost.qt* sharedPointer) {
@@ -868,7 +868,7 @@ internal partial class Module1 {
     internal static unsafe void DestroyMapData(ain* mapData) {
         int num = *(int*)((int)mapData + 12);
         if (num != 0) {
-            fgp(num);
+            ApplyChangesMapNodeDestroySubTree((ApplyChangesMapNode*)num);
             hve((QMapDataBase*)mapData, *(int*)((int)mapData + 12), 4);
         }
         // hvg runs whether or not the map has nodes, so an empty map's data is still released.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace alohacom
 {
-    public class ConnectionErrors
+    public partial class ConnectionErrors
     {
         public enum Id
         {

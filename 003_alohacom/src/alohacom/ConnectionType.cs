@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace alohacom
 {
-    public class ConnectionType
+    public partial class ConnectionType
     {
         /// <summary>
         /// The ordering operators use these numeric values, so LOCALHOST sorts before HARDWIRE.

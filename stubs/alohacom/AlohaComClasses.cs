@@ -1,0 +1,50 @@
+// Stands in for the native classes of the alohacom library (alohacom::AlohaCom* and their pimpl
+// *Impl classes) in their 32-bit layouts: each public class holds a vtable pointer and a
+// boost::shared_ptr to its Impl; each Impl holds the gcroot of the Fusion object it wraps.
+using System.Runtime.InteropServices;
+
+namespace alohacom
+{
+    internal struct AlohaComChip { public int vptr; public boost.tn impl; }
+    internal struct AlohaComChipFactory { public int vptr; public boost.aax impl; }
+    internal struct AlohaComChipStatus { public int vptr; public boost.ud impl; }
+    internal struct AlohaComCommunicationDevice { public int vptr; public boost.tw impl; }
+    internal struct AlohaComEffect { public int vptr; public boost.qq impl; }
+    internal struct AlohaComEffectState { public int vptr; public boost.ub impl; }
+    internal struct AlohaComChipSettings { public boost.uh impl; }
+    internal struct AlohaComEnvironment { public int vptr; public boost.hm functionality; public boost.se impl; }
+    internal struct AlohaComGeneralPurpose { public int vptr; public boost.hm functionality; public boost.uc impl; }
+    internal struct AlohaComDataRecording { public int vptr; public boost.hm functionality; public boost.ue impl; }
+    internal struct AlohaComSnapShootLayout { public int vptr; public boost.uf impl; public int number; public byte flag; }
+    internal struct AlohaComHIIdentification { public int vptr; public QString targetName; public int targetVersion, manufacturer, HINumber, brandId; }
+    internal struct AlohaComProgMediumInfo { public int vptr; public QString name, port, description; public PrgMedium medium; }
+    internal struct AlohaComWirelessChipInfo { public int vptr, first, second; }
+    internal struct AlohaComDeviceInfo { public int vptr; public uint serialNumber; }
+    internal struct AlohaComCpp { public int vptr, value; }
+    internal struct AlohaComAccoustics { public int vptr; public boost.hn impl; }
+    internal struct AlohaComAllPrograms { public int vptr; public boost.qs impl; }
+    internal struct AlohaComAutomatics { public int vptr; public boost.qt impl; }
+    internal struct AlohaComGainTable { public int vptr; public boost.afv impl; }
+    /// <summary>A QThread of the library, only ever passed by pointer.</summary>
+    internal struct AlohaComThread { }
+    internal struct Lego2mm2Controller { }
+    internal struct RegionType { public int id; }
+
+    internal struct AlohaComChipImpl { public abd chip; }
+    internal struct AlohaComChipFactoryImpl { public abf factory; }
+    internal struct AlohaComChipStatusImpl { public aca status; }
+    internal struct AlohaComCommunicationDeviceImpl { public abe device; }
+    internal struct AlohaComEffectImpl { public abt effect; }
+    internal struct AlohaComEffectStateImpl { public afc state; }
+    internal struct AlohaComChipSettingsImpl { public acc settings; }
+    internal struct AlohaComChipFunctionalityImpl { public oq functionality; }
+    internal struct AlohaComEnvironmentImpl { public sw environment; }
+    internal struct AlohaComGeneralPurposeImpl { public abz generalPurpose; }
+    internal struct AlohaComDataRecordingImpl { public acb dataRecording; }
+    internal struct AlohaComSnapShootLayoutImpl { public acd layout; }
+    internal struct AlohaComAccousticsImpl { public op accoustics; }
+    internal struct AlohaComAllProgramsImpl { public rt allPrograms; }
+    internal struct AlohaComAutomaticsImpl { public sv automatics; }
+    internal struct AlohaComGainTableImpl { public agb gainTable; }
+    internal struct AlohaComProgramImpl { public ru program; }
+}

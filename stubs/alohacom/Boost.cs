@@ -1,0 +1,88 @@
+// Stands in for the Boost headers the native half of the bridge was built with: boost::shared_ptr<T>
+// (object pointer px at 0, control block pn at 4), boost::scoped_ptr (one pointer) and the
+// boost::detail control blocks, all in their 32-bit layouts. The short names are the decompiler's.
+namespace boost
+{
+    /// <summary>shared_ptr&lt;T&gt;: px@0, pn@4.</summary>
+    internal struct aax { public int px, pn; }
+    internal struct tn { public int px, pn; }
+    internal struct tw { public int px, pn; }
+    internal struct qq { public int px, pn; }
+    internal struct ub { public int px, pn; }
+    internal struct hm { public int px, pn; }
+    internal struct ud { public int px, pn; }
+    internal struct ue { public int px, pn; }
+    internal struct uh { public int px, pn; }
+    internal struct uf { public int px, pn; }
+    internal struct uc { public int px, pn; }
+    internal struct hn { public int px, pn; }
+    internal struct qs { public int px, pn; }
+    internal struct se { public int px, pn; }
+    internal struct qt { public int px, pn; }
+    internal struct qw { public int px, pn; }
+    internal struct afv { public int px, pn; }
+    internal struct nu { public int px, pn; }
+    internal struct aee { public int px, pn; }
+    internal struct up { public int px, pn; }
+    internal struct rp { public int px, pn; }
+    internal struct rl { public int px, pn; }
+    internal struct rm { public int px, pn; }
+    internal struct uj { public int px, pn; }
+    internal struct uk { public int px, pn; }
+    internal struct ul { public int px, pn; }
+    internal struct um { public int px, pn; }
+    internal struct un { public int px, pn; }
+    internal struct uo { public int px, pn; }
+    internal struct uq { public int px, pn; }
+    internal struct ur { public int px, pn; }
+    /// <summary>scoped_ptr&lt;X::Registry&gt;: one pointer.</summary>
+    internal struct aih { public int px; }
+    internal struct akj { public int px; }
+    internal struct akq { public int px; }
+    internal struct akx { public int px; }
+    internal struct alf { public int px; }
+    internal struct alv { public int px; }
+    internal struct amr { public int px; }
+    internal struct ani { public int px; }
+    internal struct CommunicationErrorsRegistryPtr { public int px; }
+    internal struct ConnectionErrorsRegistryPtr { public int px; }
+}
+
+namespace boost.detail
+{
+    /// <summary>sp_counted_base: vtable@0, use count@4, weak count@8.</summary>
+    internal struct sp_counted_base { public int vptr, use_count, weak_count; }
+    /// <summary>The untyped pointer a control block hands out.</summary>
+    internal struct sp_any_pointer { }
+    /// <summary>sp_counted_impl_p&lt;T&gt;: the base, then the owned pointer px@12.</summary>
+    internal struct rw { public sp_counted_base counted; public int px; }
+    internal struct sq { public sp_counted_base counted; public int px; }
+    internal struct sz { public sp_counted_base counted; public int px; }
+    internal struct aad { public sp_counted_base counted; public int px; }
+    internal struct aae { public sp_counted_base counted; public int px; }
+    internal struct aaf { public sp_counted_base counted; public int px; }
+    internal struct aag { public sp_counted_base counted; public int px; }
+    internal struct aah { public sp_counted_base counted; public int px; }
+    internal struct aai { public sp_counted_base counted; public int px; }
+    internal struct aaj { public sp_counted_base counted; public int px; }
+    internal struct aak { public sp_counted_base counted; public int px; }
+    internal struct aal { public sp_counted_base counted; public int px; }
+    internal struct aba { public sp_counted_base counted; public int px; }
+    internal struct abh { public sp_counted_base counted; public int px; }
+    internal struct abi { public sp_counted_base counted; public int px; }
+    internal struct abo { public sp_counted_base counted; public int px; }
+    internal struct abv { public sp_counted_base counted; public int px; }
+    internal struct acf { public sp_counted_base counted; public int px; }
+    internal struct acg { public sp_counted_base counted; public int px; }
+    internal struct ach { public sp_counted_base counted; public int px; }
+    internal struct aci { public sp_counted_base counted; public int px; }
+    internal struct acj { public sp_counted_base counted; public int px; }
+    internal struct ack { public sp_counted_base counted; public int px; }
+    internal struct acl { public sp_counted_base counted; public int px; }
+    internal struct aey { public sp_counted_base counted; public int px; }
+    internal struct afe { public sp_counted_base counted; public int px; }
+    internal struct afw { public sp_counted_base counted; public int px; }
+    internal struct agd { public sp_counted_base counted; public int px; }
+    internal struct agt { public sp_counted_base counted; public int px; }
+    internal struct agy { public sp_counted_base counted; public int px; }
+}

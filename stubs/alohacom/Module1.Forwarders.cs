@@ -1,0 +1,43 @@
+// Stands in for the out-of-line methods of the native alohacom *Impl classes that the bridge's
+// chip, chip-status, effect and effect-state wrappers call: each takes the Fusion object out of the
+// Impl's gcroot and calls the matching member of Fusion's public interface. Impl pointers arrive as
+// 32-bit ints, so these run only in a 32-bit process.
+using Fusion;
+using Fusion.Effects;
+
+internal unsafe partial class Module1
+{
+    private static IChip ChipOf(alohacom.AlohaComChipImpl* impl) => GetChip(&impl->chip);
+    private static IChipStatus StatusOf(int impl) => GetChipStatus(&((alohacom.AlohaComChipStatusImpl*)impl)->status);
+    private static IEffect EffectOf(int impl) => GetTarget(&((alohacom.AlohaComEffectImpl*)impl)->effect);
+    private static IEffectState StateOf(int impl) => GetTarget(&((alohacom.AlohaComEffectStateImpl*)impl)->state);
+
+    internal static void dwt(alohacom.AlohaComChipImpl* impl, bool connected) => ChipOf(impl).CheckIdentification(connected);
+    internal static bool dwu(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).ReadEeprom();
+    internal static void dwv(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).WriteEeprom();
+    internal static void dwz(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).ApplyAsOriginalSettings();
+    internal static void dxa(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).RestoreOriginalSettings();
+    internal static void dxb(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).InvalidateSettings();
+    internal static void dxc(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).InitializeFittingSession();
+    internal static void dxd(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).CloseFittingSession();
+    internal static void dxe(alohacom.AlohaComChipImpl* impl, alohacom.ApplyChangesStrategy changeStrategy) => ChipOf(impl).ApplyChanges((eAPPLY_CHANGES_STRATEGY)changeStrategy.id);
+    internal static void dxf(alohacom.AlohaComChipImpl* impl, int programNumber, bool makeAudible) => ChipOf(impl).ApplyProgramChanges(programNumber, makeAudible);
+    internal static int dxg(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).ApplyNextChanges();
+
+    internal static void ees(int impl) => StatusOf(impl).ReadChipStatus();
+    internal static void eet(int impl) => StatusOf(impl).ForceReconnection();
+    internal static void eeu(int impl) => StatusOf(impl).StartAsyncStatusRead();
+    internal static void eev(int impl) => StatusOf(impl).StopAsyncStatusRead();
+
+    internal static void emg(int impl, alohacom.RegionType* type) => type->id = (int)EffectOf(impl).EffectType;
+    internal static bool emk(int impl) => EffectOf(impl).IsFormula;
+
+    internal static void eoj(int impl) => StateOf(impl).SetEffectSate();
+    internal static int eok(int impl, QString* settings, alohacom.MemoryType memoryType) => StateOf(impl).SetStateSettings(QStringText(settings), (eMEMORY_TYPE)memoryType.id);
+    internal static bool eom(int impl) => StateOf(impl).IsCurrentState();
+    internal static void eon(int impl) => StateOf(impl).MakeStateAudible();
+    internal static void eoo(int impl) => StateOf(impl).MakeStateAudibleOnly();
+    internal static void eop(int impl) => StateOf(impl).ReadStateSettings();
+    internal static void eoq(int impl) => StateOf(impl).ReadAudibleStateSettings();
+    internal static void eor(int impl, alohacom.MemoryType sourceLayout) => StateOf(impl).WriteAudibleStateSettings((eMEMORY_TYPE)sourceLayout.id);
+}

@@ -1,0 +1,425 @@
+// Stands in for the native code the bridge's helpers call: the C++ runtime (operator delete),
+// boost's shared_ptr (release, assignment, checked_delete), QtCore's out-of-line container code
+// (QArrayData, QMapDataBase, QMapNodeBase, QListData, QString), the QMap/QList template members that
+// were not inlined, and the destructors of the native alohacom classes. Memory comes from the
+// process heap (Marshal.AllocHGlobal); every layout is the 32-bit one the helpers read, so these run
+// only in a 32-bit process.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+internal unsafe partial class Module1
+{
+    // ---- C++ runtime ----
+
+    /// <summary>operator new: zeroed storage from the process heap.</summary>
+    internal static void* New(int size)
+    {
+        byte* p = (byte*)Marshal.AllocHGlobal(size);
+        for (int i = 0; i < size; i++) p[i] = 0;
+        return p;
+    }
+
+    internal static void delete(void* p)
+    {
+        if (p != null) Marshal.FreeHGlobal((IntPtr)p);
+    }
+
+    /// <summary>Placement delete: the storage belongs to the caller, so nothing is freed.</summary>
+    internal static void delete(void* p, void* place)
+    {
+    }
+
+    // ---- boost::shared_ptr ----
+
+    /// <summary>
+    /// sp_counted_base::release: the last owner disposes of the object, the last weak owner destroys
+    /// the control block. Both go through the block's vtable (slot 1 dispose, slot 2 destroy).
+    /// </summary>
+    internal static void csc(uint pn)
+    {
+        boost.detail.sp_counted_base* b = (boost.detail.sp_counted_base*)pn;
+        if (--b->use_count != 0) return;
+        ((delegate*<void*, void>)(IntPtr)((int*)b->vptr)[1])(b);
+        if (--b->weak_count == 0) ((delegate*<void*, void>)(IntPtr)((int*)b->vptr)[2])(b);
+    }
+
+    /// <summary>shared_ptr::operator=: shares the source's object and count, releases the old ones.</summary>
+    private static void AssignShared(int* dst, int* src)
+    {
+        if (src[1] != 0) ((boost.detail.sp_counted_base*)src[1])->use_count++;
+        uint old = (uint)dst[1];
+        dst[0] = src[0];
+        dst[1] = src[1];
+        if (old != 0) csc(old);
+    }
+
+    private static void ReleaseShared(void* sp)
+    {
+        uint pn = *(uint*)((byte*)sp + 4);
+        if (pn != 0) csc(pn);
+    }
+
+    internal static void cth(boost.hm* a, boost.hm* r) => AssignShared((int*)a, (int*)r);
+    internal static void ddi(boost.se* a, boost.se* r) => AssignShared((int*)a, (int*)r);
+    internal static void dkb(boost.tn* a, boost.tn* r) => AssignShared((int*)a, (int*)r);
+    internal static void dkh(boost.tw* a, boost.tw* r) => AssignShared((int*)a, (int*)r);
+    internal static void dkj(boost.qq* a, boost.qq* r) => AssignShared((int*)a, (int*)r);
+    internal static void dkl(boost.ub* a, boost.ub* r) => AssignShared((int*)a, (int*)r);
+    internal static void dkn(boost.uc* a, boost.uc* r) => AssignShared((int*)a, (int*)r);
+    internal static void dkp(boost.ud* a, boost.ud* r) => AssignShared((int*)a, (int*)r);
+    internal static void dkr(boost.ue* a, boost.ue* r) => AssignShared((int*)a, (int*)r);
+    internal static void dkt(boost.uf* a, boost.uf* r) => AssignShared((int*)a, (int*)r);
+    internal static void dkx(boost.uh* a, boost.uh* r) => AssignShared((int*)a, (int*)r);
+    internal static void drf(boost.aax* a, boost.aax* r) => AssignShared((int*)a, (int*)r);
+
+    /// <summary>boost::checked_delete of the object a control block owns.</summary>
+    internal static void dqp(void* px) => delete(px);
+    internal static void dqq(void* px) => delete(px);
+
+    // ---- destructors of the native alohacom classes: they release what they hold ----
+
+    internal static void edf(alohacom.AlohaComChipStatus* a) => ReleaseShared(&a->impl);
+    internal static void efn(alohacom.AlohaComCommunicationDevice* a) => ReleaseShared(&a->impl);
+    internal static void ekp(alohacom.AlohaComEffect* a) => ReleaseShared(&a->impl);
+    internal static void enk(alohacom.AlohaComEffectState* a) => ReleaseShared(&a->impl);
+    internal static void ezl(alohacom.AlohaComSnapShootLayout* a) => ReleaseShared(&a->impl);
+    internal static void epc(alohacom.AlohaComEnvironment* a) { ReleaseShared(&a->impl); ReleaseShared(&a->functionality); }
+    internal static void etb(alohacom.AlohaComGeneralPurpose* a) { ReleaseShared(&a->impl); ReleaseShared(&a->functionality); }
+    internal static void ejb(alohacom.AlohaComDataRecording* a) { ReleaseShared(&a->impl); ReleaseShared(&a->functionality); }
+    internal static void fbg(alohacom.AlohaComWirelessChipInfo* a) { }
+    internal static void ewh(alohacom.AlohaComProgMediumInfo* a) { hsn(&a->description); hsn(&a->port); hsn(&a->name); }
+
+    /// <summary>PrgMedium::isValid, taking the medium by value.</summary>
+    internal static bool egw(alohacom.PrgMedium medium) => IsPrgMediumValid(&medium);
+
+    // ---- QThread / QMetaType ----
+
+    /// <summary>QThread::exit(returnCode): no event loop runs in a library thread here, so there is nothing to stop.</summary>
+    internal static void fao(alohacom.AlohaComThread* thread, int returnCode)
+    {
+    }
+
+    private static readonly Dictionary<string, int> metaTypes = new Dictionary<string, int>();
+
+    /// <summary>qMetaTypeId: user types are numbered from QMetaType::User (1024) as they are first asked for.</summary>
+    private static int MetaTypeId(string name)
+    {
+        lock (metaTypes)
+        {
+            if (!metaTypes.TryGetValue(name, out int id)) metaTypes[name] = id = 1024 + metaTypes.Count;
+            return id;
+        }
+    }
+
+    internal static int fbw() => MetaTypeId("boost::shared_ptr<alohacom::AlohaComChip>");
+    internal static int fbx() => MetaTypeId("boost::shared_ptr<alohacom::SnapShootLayout>");
+
+    // ---- QArrayData ----
+
+    internal static void* ArrayDataPointer(QArrayData* d) => (byte*)d + d->offset;
+
+    internal static QArrayData* ArrayDataAllocate(uint objectSize, uint alignment, uint capacity, fw options)
+    {
+        QArrayData* d = (QArrayData*)New(16 + (int)(objectSize * capacity));
+        d->@ref = 1;
+        d->alloc = capacity | ((options.i & (int)QArrayData.AllocationOption.CapacityReserved) != 0 ? 0x80000000u : 0);
+        d->offset = 16;
+        return d;
+    }
+
+    /// <summary>The static shared data (ref -1) is never freed.</summary>
+    internal static void ArrayDataDeallocate(QArrayData* d, uint objectSize, uint alignment)
+    {
+        if (d->@ref != -1) delete(d);
+    }
+
+    internal static void* huf(QArrayData* d) => ArrayDataPointer(d);
+    internal static QArrayData* hvh(uint objectSize, uint alignment, uint capacity, fw options) => ArrayDataAllocate(objectSize, alignment, capacity, options);
+    internal static void hvi(QArrayData* d, uint objectSize, uint alignment) => ArrayDataDeallocate(d, objectSize, alignment);
+
+    // ---- QMapDataBase / QMapNodeBase ----
+
+    internal static QMapDataBase* MapDataCreate()
+    {
+        QMapDataBase* d = (QMapDataBase*)New(sizeof(QMapDataBase));
+        d->@ref = 1;
+        d->mostLeftNode = (int)&d->header;
+        return d;
+    }
+
+    internal static void MapDataFreeData(QMapDataBase* d) => delete(d);
+
+    internal static void MapDataFreeTree(QMapDataBase* d, QMapNodeBase* root, int alignment)
+    {
+        if (root->left != 0) MapDataFreeTree(d, (QMapNodeBase*)root->left, alignment);
+        if (root->right != 0) MapDataFreeTree(d, (QMapNodeBase*)root->right, alignment);
+        delete(root);
+    }
+
+    internal static QMapNodeBase* NodeNext(QMapNodeBase* n)
+    {
+        if (n->right != 0)
+        {
+            n = (QMapNodeBase*)n->right;
+            while (n->left != 0) n = (QMapNodeBase*)n->left;
+            return n;
+        }
+        QMapNodeBase* y = (QMapNodeBase*)(n->p & ~3);
+        while (y != null && (int)n == y->right) { n = y; y = (QMapNodeBase*)(n->p & ~3); }
+        return y;
+    }
+
+    internal static QMapNodeBase* NodePrevious(QMapNodeBase* n)
+    {
+        if (n->left != 0)
+        {
+            n = (QMapNodeBase*)n->left;
+            while (n->right != 0) n = (QMapNodeBase*)n->right;
+            return n;
+        }
+        QMapNodeBase* y = (QMapNodeBase*)(n->p & ~3);
+        while (y != null && (int)n == y->left) { n = y; y = (QMapNodeBase*)(n->p & ~3); }
+        return y;
+    }
+
+    internal static int NodeColor(QMapNodeBase* n) => n->p & 1;
+    internal static void NodeSetColor(QMapNodeBase* n, int color) => n->p = (n->p & ~1) | color;
+    internal static void NodeSetParent(QMapNodeBase* n, QMapNodeBase* parent) => n->p = (n->p & 3) | (int)parent;
+
+    internal static void hvg(QMapDataBase* d) => MapDataFreeData(d);
+    internal static QMapDataBase* hvf() => MapDataCreate();
+    internal static void hve(QMapDataBase* d, QMapNodeBase* root, int alignment) => MapDataFreeTree(d, root, alignment);
+    internal static void hve(QMapDataBase* d, int root, int alignment) => MapDataFreeTree(d, (QMapNodeBase*)root, alignment);
+    internal static QMapNodeBase* ibp(QMapNodeBase* n) => NodeNext(n);
+    internal static QMapNodeBase* huj(QMapNodeBase* n) => NodePrevious(n);
+    internal static int huk(QMapNodeBase* n) => NodeColor(n);
+    internal static void hul(QMapNodeBase* n, int color) => NodeSetColor(n, color);
+    internal static void hum(QMapNodeBase* n, QMapNodeBase* parent) => NodeSetParent(n, parent);
+
+    /// <summary>
+    /// QMapData::createNode: a 20-byte node holding key and value; under a parent it becomes that
+    /// parent's left or right child. The trees here are only ever copied node by node, so no
+    /// rebalancing is done.
+    /// </summary>
+    private static void* CreateMapNode(void* data, void* key, void* value, void* parent, bool left)
+    {
+        QMapDataBase* d = (QMapDataBase*)data;
+        QMapNodeBase* n = (QMapNodeBase*)New(20);
+        ((int*)n)[3] = *(int*)key;
+        ((int*)n)[4] = *(int*)value;
+        d->size++;
+        if (parent != null)
+        {
+            QMapNodeBase* p = (QMapNodeBase*)parent;
+            if (left)
+            {
+                p->left = (int)n;
+                if (d->mostLeftNode == (int)p) d->mostLeftNode = (int)n;
+            }
+            else p->right = (int)n;
+            NodeSetParent(n, p);
+        }
+        return n;
+    }
+
+    internal static ApplyChangesMapNode* ApplyChangesMapDataCreateNode(ApplyChangesMapData* d, alohacom.ApplyChangesStrategy.Id* k, alohacom.ApplyChangesStrategy.Item** v, ApplyChangesMapNode* parent, bool left) => (ApplyChangesMapNode*)CreateMapNode(d, k, v, parent, left);
+    internal static CommunicationErrorsMapNode* CommunicationErrorsMapDataCreateNode(CommunicationErrorsMapData* d, alohacom.CommunicationErrors.Id* k, alohacom.CommunicationErrors.Item** v, CommunicationErrorsMapNode* parent, bool left) => (CommunicationErrorsMapNode*)CreateMapNode(d, k, v, parent, left);
+    internal static ake* fwb(akg* d, alohacom.ConnectionType.Id* k, alohacom.ConnectionType.Item** v, ake* parent, bool left) => (ake*)CreateMapNode(d, k, v, parent, left);
+    internal static akl* fzn(akn* d, alohacom.DataSource.Id* k, alohacom.DataSource.Item** v, akl* parent, bool left) => (akl*)CreateMapNode(d, k, v, parent, left);
+    internal static aks* gcz(aku* d, alohacom.EffectStatus.Id* k, alohacom.EffectStatus.Item** v, aks* parent, bool left) => (aks*)CreateMapNode(d, k, v, parent, left);
+    internal static akz* ggm(alb* d, alohacom.EnvironmentType.Id* k, alohacom.EnvironmentType.Item** v, akz* parent, bool left) => (akz*)CreateMapNode(d, k, v, parent, left);
+    internal static alh* gjz(alj* d, alohacom.ErrorType.Id* k, alohacom.ErrorType.Item** v, alh* parent, bool left) => (alh*)CreateMapNode(d, k, v, parent, left);
+    internal static aml* guj(amn* d, alohacom.MemoryType.Id* k, alohacom.MemoryType.Item** v, aml* parent, bool left) => (aml*)CreateMapNode(d, k, v, parent, left);
+    internal static amt* gxw(amv* d, alohacom.MiscErrors.Id* k, alohacom.MiscErrors.Item** v, amt* parent, bool left) => (amt*)CreateMapNode(d, k, v, parent, left);
+    internal static ank* hbi(anm* d, alohacom.PrgMedium.Id* k, alohacom.PrgMedium.Item** v, ank* parent, bool left) => (ank*)CreateMapNode(d, k, v, parent, left);
+
+    private static QMapNodeBase* CopyTree(QMapNodeBase* n, QMapDataBase* d)
+    {
+        QMapNodeBase* c = (QMapNodeBase*)CreateMapNode(d, (int*)n + 3, (int*)n + 4, null, false);
+        NodeSetColor(c, NodeColor(n));
+        if (n->left != 0) { c->left = (int)CopyTree((QMapNodeBase*)n->left, d); NodeSetParent((QMapNodeBase*)c->left, c); }
+        if (n->right != 0) { c->right = (int)CopyTree((QMapNodeBase*)n->right, d); NodeSetParent((QMapNodeBase*)c->right, c); }
+        return c;
+    }
+
+    /// <summary>Frees a map's data once its last owner lets go; the static shared data (ref -1) stays.</summary>
+    private static void ReleaseMapData(QMapDataBase* d)
+    {
+        if (d == null || d->@ref == -1 || --d->@ref != 0) return;
+        if (d->header.left != 0) MapDataFreeTree(d, (QMapNodeBase*)d->header.left, 4);
+        MapDataFreeData(d);
+    }
+
+    /// <summary>QMap::detach: a map whose data is shared gets its own deep copy before it is changed.</summary>
+    private static void DetachMap(void* map)
+    {
+        QMapDataBase* d = *(QMapDataBase**)map;
+        if (d != null && (d->@ref == 1 || d->@ref == 0)) return;
+        QMapDataBase* x = MapDataCreate();
+        if (d != null && d->header.left != 0)
+        {
+            x->header.left = (int)CopyTree((QMapNodeBase*)d->header.left, x);
+            NodeSetParent((QMapNodeBase*)x->header.left, &x->header);
+            QMapNodeBase* m = (QMapNodeBase*)x->header.left;
+            while (m->left != 0) m = (QMapNodeBase*)m->left;
+            x->mostLeftNode = (int)m;
+        }
+        ReleaseMapData(d);
+        *(QMapDataBase**)map = x;
+    }
+
+    internal static void ffw(aii* m) => DetachMap(m);
+    internal static void CommunicationErrorsMapDetach(CommunicationErrorsMap* m) => DetachMap(m);
+    internal static void ConnectionErrorsMapDetach(ConnectionErrorsMap* m) => DetachMap(m);
+    internal static void fya(akk* m) => DetachMap(m);
+    internal static void gbm(akr* m) => DetachMap(m);
+    internal static void gez(aky* m) => DetachMap(m);
+    internal static void gim(alg* m) => DetachMap(m);
+    internal static void gwj(ams* m) => DetachMap(m);
+    internal static void gzv(anj* m) => DetachMap(m);
+
+    // ---- the registries of the value types: each holds the QMap of its items ----
+
+    internal static void fet(alohacom.ApplyChangesStrategy.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void CommunicationErrorsRegistryDestruct(alohacom.CommunicationErrors.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void ConnectionErrorsRegistryDestruct(alohacom.ConnectionErrors.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void fxa(alohacom.DataSource.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void gam(alohacom.EffectStatus.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void gdy(alohacom.EnvironmentType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void ghm(alohacom.ErrorType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void gky(alohacom.FittingMode.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void gvj(alohacom.MiscErrors.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void gyv(alohacom.PrgMedium.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+
+    // ---- value(): the id a value type holds ----
+
+    internal static int fed(alohacom.ApplyChangesStrategy* v) => v->id;
+    internal static int CommunicationErrorsValue(alohacom.CommunicationErrors* v) => *(int*)v;
+    internal static int ConnectionErrorsValue(alohacom.ConnectionErrors* v) => *(int*)v;
+    internal static int fwm(alohacom.DataSource* v) => v->id;
+    internal static int fzy(alohacom.EffectStatus* v) => v->id;
+    internal static int gdk(alohacom.EnvironmentType* v) => v->id;
+    internal static int ggy(alohacom.ErrorType* v) => v->id;
+    internal static int gkk(alohacom.FittingMode* v) => v->id;
+    internal static int guv(alohacom.MiscErrors* v) => v->id;
+    internal static int gyh(alohacom.PrgMedium* v) => v->id;
+
+    // ---- QString: d points to a QArrayData of UTF-16 units ----
+
+    internal static void hsm(QString* a, QString* other)
+    {
+        a->d = other->d;
+        if (a->d != 0 && ((QArrayData*)a->d)->@ref != -1) ((QArrayData*)a->d)->@ref++;
+    }
+
+    internal static void hsn(QString* a)
+    {
+        QArrayData* d = (QArrayData*)a->d;
+        if (d != null && d->@ref != -1 && --d->@ref == 0) ArrayDataDeallocate(d, 2, 4);
+    }
+
+    internal static QString* hsq(QString* a, QString* other)
+    {
+        QString old = *a;
+        hsm(a, other);
+        hsn(&old);
+        return a;
+    }
+
+    private static string QStringText(QString* s)
+    {
+        QArrayData* d = (QArrayData*)s->d;
+        return d == null ? "" : new string((char*)ArrayDataPointer(d), 0, d->size);
+    }
+
+    /// <summary>A new QString holding text, terminated by a 0 unit as Qt keeps it.</summary>
+    internal static QString NewQString(string text)
+    {
+        QArrayData* d = ArrayDataAllocate(2, 4, (uint)text.Length + 1, default);
+        d->size = text.Length;
+        char* c = (char*)ArrayDataPointer(d);
+        for (int i = 0; i < text.Length; i++) c[i] = text[i];
+        return new QString { d = (int)d };
+    }
+
+    internal static bool htm(QString* a, QString* b) => QStringText(a) == QStringText(b);
+    internal static bool QStringLess(QString* a, QString* b) => string.CompareOrdinal(QStringText(a), QStringText(b)) < 0;
+
+    // ---- QListData: ref@0, alloc@4, begin@8, end@12, 4-byte slots from 16 ----
+
+    internal static void** hso(QListData* l) => (void**)(&((QListData.Data*)l->d)->array + ((QListData.Data*)l->d)->begin);
+    internal static void** hsp(QListData* l) => (void**)(&((QListData.Data*)l->d)->array + ((QListData.Data*)l->d)->end);
+    internal static void hss(QListData.Data* d) => delete(d);
+    internal static int htn(QListData* l) => l->d == 0 ? 0 : ((QListData.Data*)l->d)->end - ((QListData.Data*)l->d)->begin;
+    internal static void** hto(QListData* l, int i) => (void**)((int*)hso(l) + i);
+
+    /// <summary>
+    /// QList::append: the list gets its own, larger block when the block is shared or full (a shared
+    /// block's slots are copied with copySlot), and the new last slot is returned.
+    /// </summary>
+    private static int* ListAppend(int* list, delegate*<int, int> copySlot)
+    {
+        QListData.Data* d = (QListData.Data*)*list;
+        int n = d == null ? 0 : d->end - d->begin;
+        if (d == null || d->@ref != 1 || d->end == d->alloc)
+        {
+            QListData.Data* x = (QListData.Data*)New(16 + 4 * (2 * n + 4));
+            x->@ref = 1;
+            x->alloc = 2 * n + 4;
+            x->end = n;
+            for (int i = 0; i < n; i++)
+                (&x->array)[i] = d->@ref == 1 ? (&d->array)[d->begin + i] : copySlot((&d->array)[d->begin + i]);
+            if (d != null && d->@ref == 1) hss(d);
+            else if (d != null && d->@ref != -1) d->@ref--;
+            *list = (int)x;
+            d = x;
+        }
+        return &d->array + d->end++;
+    }
+
+    private static int SameSlot(int slot) => slot;
+
+    private static int CopyQStringSlot(int slot)
+    {
+        QString copy;
+        hsm(&copy, (QString*)&slot);
+        return copy.d;
+    }
+
+    private static int CopyEnvironmentTypeSlot(int slot)
+    {
+        int* copy = (int*)New(4);
+        *copy = *(int*)slot;
+        return (int)copy;
+    }
+
+    /// <summary>QList&lt;QString&gt;::~QList: the last owner destroys the strings and frees the block.</summary>
+    internal static void cxq(ov* a)
+    {
+        QListData.Data* d = (QListData.Data*)a->d;
+        if (d == null || d->@ref == -1 || --d->@ref != 0) return;
+        for (int i = d->end; i-- > d->begin;) hsn((QString*)(&d->array + i));
+        hss(d);
+    }
+
+    internal static ov* dvn(ov* a, ov* other)
+    {
+        if (other->d != 0 && ((QListData.Data*)other->d)->@ref != -1) ((QListData.Data*)other->d)->@ref++;
+        cxq(a);
+        a->d = other->d;
+        return a;
+    }
+
+    internal static void evv(ov* list, QString* t) => hsm((QString*)ListAppend(&list->d, &CopyQStringSlot), t);
+    internal static void evw(nz* list, int* t) => *ListAppend(&list->d, &SameSlot) = *t;
+
+    /// <summary>QList&lt;EnvironmentType&gt;::~QList: the last owner deletes the elements and the block (ddx).</summary>
+    internal static void ddp(rn* a)
+    {
+        QListData.Data* d = (QListData.Data*)a->d;
+        if (d != null && d->@ref != -1 && --d->@ref == 0) ddx(a, d);
+    }
+
+    internal static void dfz(rn* list, alohacom.EnvironmentType* t) => *ListAppend(&list->d, &CopyEnvironmentTypeSlot) = CopyEnvironmentTypeSlot((int)t);
+}

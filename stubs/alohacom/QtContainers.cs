@@ -1,0 +1,128 @@
+// Stands in for the Qt 5 container templates the native half of the bridge instantiated: per value
+// type X of alohacom, QMap<X::Id, X::Item*> (map, node, data) and QVector<X> (vector, array data), plus
+// QMap<QString, BfEnumItem*> and QMap<int, BfEnumItem*>, all in their 32-bit layouts. The short names
+// are the decompiler's; the long ones are the names one slice gave the same types.
+
+global using ApplyChangesMap = aii;
+global using ApplyChangesMapNode = ail;
+global using ApplyChangesMapData = ain;
+global using StringKeyMap = aij;
+global using IntKeyMap = aik;
+global using QArrayDataAllocationOptions = fw;
+
+/// <summary>QMap&lt;alohacom::ApplyChangesStrategy::Id, alohacom::ApplyChangesStrategy::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
+internal struct aii { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+/// <summary>QMapNode&lt;alohacom::ApplyChangesStrategy::Id, alohacom::ApplyChangesStrategy::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
+internal struct ail { public QMapNodeBase b; public int key, value; }
+/// <summary>QMapData&lt;alohacom::ApplyChangesStrategy::Id, alohacom::ApplyChangesStrategy::Item*&gt;: a QMapDataBase.</summary>
+internal struct ain { public QMapDataBase b; }
+/// <summary>QVector&lt;alohacom::ApplyChangesStrategy&gt;: one pointer to its array data.</summary>
+internal struct ApplyChangesVector { public int d; }
+/// <summary>QTypedArrayData&lt;alohacom::ApplyChangesStrategy&gt;: a QArrayData header, 4-byte elements.</summary>
+internal struct ApplyChangesVectorData { public QArrayData header; }
+/// <summary>QMap&lt;alohacom::CommunicationErrors::Id, alohacom::CommunicationErrors::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
+internal struct CommunicationErrorsMap { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+/// <summary>QMapNode&lt;alohacom::CommunicationErrors::Id, alohacom::CommunicationErrors::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
+internal struct CommunicationErrorsMapNode { public QMapNodeBase b; public int key, value; }
+/// <summary>QMapData&lt;alohacom::CommunicationErrors::Id, alohacom::CommunicationErrors::Item*&gt;: a QMapDataBase.</summary>
+internal struct CommunicationErrorsMapData { public QMapDataBase b; }
+/// <summary>QVector&lt;alohacom::CommunicationErrors&gt;: one pointer to its array data.</summary>
+internal struct CommunicationErrorsVector { public int d; }
+/// <summary>QTypedArrayData&lt;alohacom::CommunicationErrors&gt;: a QArrayData header, 4-byte elements.</summary>
+internal struct CommunicationErrorsVectorData { public QArrayData header; }
+/// <summary>QMap&lt;alohacom::ConnectionErrors::Id, alohacom::ConnectionErrors::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
+internal struct ConnectionErrorsMap { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+/// <summary>QMapNode&lt;alohacom::ConnectionErrors::Id, alohacom::ConnectionErrors::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
+internal struct ConnectionErrorsMapNode { public QMapNodeBase b; public int key, value; }
+/// <summary>QMapData&lt;alohacom::ConnectionErrors::Id, alohacom::ConnectionErrors::Item*&gt;: a QMapDataBase.</summary>
+internal struct ConnectionErrorsMapData { public QMapDataBase b; }
+/// <summary>QMapNode&lt;alohacom::ConnectionType::Id, alohacom::ConnectionType::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
+internal struct ake { public QMapNodeBase b; public int key, value; }
+/// <summary>QMapData&lt;alohacom::ConnectionType::Id, alohacom::ConnectionType::Item*&gt;: a QMapDataBase.</summary>
+internal struct akg { public QMapDataBase b; }
+/// <summary>QVector&lt;alohacom::ConnectionType&gt;: one pointer to its array data.</summary>
+internal struct akb { public int d; }
+/// <summary>QTypedArrayData&lt;alohacom::ConnectionType&gt;: a QArrayData header, 4-byte elements.</summary>
+internal struct akf { public QArrayData header; }
+/// <summary>QMap&lt;alohacom::DataSource::Id, alohacom::DataSource::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
+internal struct akk { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+/// <summary>QMapNode&lt;alohacom::DataSource::Id, alohacom::DataSource::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
+internal struct akl { public QMapNodeBase b; public int key, value; }
+/// <summary>QMapData&lt;alohacom::DataSource::Id, alohacom::DataSource::Item*&gt;: a QMapDataBase.</summary>
+internal struct akn { public QMapDataBase b; }
+/// <summary>QVector&lt;alohacom::DataSource&gt;: one pointer to its array data.</summary>
+internal struct aki { public int d; }
+/// <summary>QTypedArrayData&lt;alohacom::DataSource&gt;: a QArrayData header, 4-byte elements.</summary>
+internal struct akm { public QArrayData header; }
+/// <summary>QMap&lt;alohacom::EffectStatus::Id, alohacom::EffectStatus::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
+internal struct akr { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+/// <summary>QMapNode&lt;alohacom::EffectStatus::Id, alohacom::EffectStatus::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
+internal struct aks { public QMapNodeBase b; public int key, value; }
+/// <summary>QMapData&lt;alohacom::EffectStatus::Id, alohacom::EffectStatus::Item*&gt;: a QMapDataBase.</summary>
+internal struct aku { public QMapDataBase b; }
+/// <summary>QVector&lt;alohacom::EffectStatus&gt;: one pointer to its array data.</summary>
+internal struct akp { public int d; }
+/// <summary>QTypedArrayData&lt;alohacom::EffectStatus&gt;: a QArrayData header, 4-byte elements.</summary>
+internal struct akt { public QArrayData header; }
+/// <summary>QMap&lt;alohacom::EnvironmentType::Id, alohacom::EnvironmentType::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
+internal struct aky { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+/// <summary>QMapNode&lt;alohacom::EnvironmentType::Id, alohacom::EnvironmentType::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
+internal struct akz { public QMapNodeBase b; public int key, value; }
+/// <summary>QMapData&lt;alohacom::EnvironmentType::Id, alohacom::EnvironmentType::Item*&gt;: a QMapDataBase.</summary>
+internal struct alb { public QMapDataBase b; }
+/// <summary>QVector&lt;alohacom::EnvironmentType&gt;: one pointer to its array data.</summary>
+internal struct akw { public int d; }
+/// <summary>QTypedArrayData&lt;alohacom::EnvironmentType&gt;: a QArrayData header, 4-byte elements.</summary>
+internal struct ala { public QArrayData header; }
+/// <summary>QMap&lt;alohacom::ErrorType::Id, alohacom::ErrorType::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
+internal struct alg { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+/// <summary>QMapNode&lt;alohacom::ErrorType::Id, alohacom::ErrorType::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
+internal struct alh { public QMapNodeBase b; public int key, value; }
+/// <summary>QMapData&lt;alohacom::ErrorType::Id, alohacom::ErrorType::Item*&gt;: a QMapDataBase.</summary>
+internal struct alj { public QMapDataBase b; }
+/// <summary>QVector&lt;alohacom::ErrorType&gt;: one pointer to its array data.</summary>
+internal struct ale { public int d; }
+/// <summary>QTypedArrayData&lt;alohacom::ErrorType&gt;: a QArrayData header, 4-byte elements.</summary>
+internal struct ali { public QArrayData header; }
+/// <summary>QMap&lt;alohacom::MemoryType::Id, alohacom::MemoryType::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
+internal struct amk { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+/// <summary>QMapNode&lt;alohacom::MemoryType::Id, alohacom::MemoryType::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
+internal struct aml { public QMapNodeBase b; public int key, value; }
+/// <summary>QMapData&lt;alohacom::MemoryType::Id, alohacom::MemoryType::Item*&gt;: a QMapDataBase.</summary>
+internal struct amn { public QMapDataBase b; }
+/// <summary>QVector&lt;alohacom::MemoryType&gt;: one pointer to its array data.</summary>
+internal struct ami { public int d; }
+/// <summary>QTypedArrayData&lt;alohacom::MemoryType&gt;: a QArrayData header, 4-byte elements.</summary>
+internal struct amm { public QArrayData header; }
+/// <summary>QMap&lt;alohacom::MiscErrors::Id, alohacom::MiscErrors::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
+internal struct ams { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+/// <summary>QMapNode&lt;alohacom::MiscErrors::Id, alohacom::MiscErrors::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
+internal struct amt { public QMapNodeBase b; public int key, value; }
+/// <summary>QMapData&lt;alohacom::MiscErrors::Id, alohacom::MiscErrors::Item*&gt;: a QMapDataBase.</summary>
+internal struct amv { public QMapDataBase b; }
+/// <summary>QVector&lt;alohacom::MiscErrors&gt;: one pointer to its array data.</summary>
+internal struct amq { public int d; }
+/// <summary>QTypedArrayData&lt;alohacom::MiscErrors&gt;: a QArrayData header, 4-byte elements.</summary>
+internal struct amu { public QArrayData header; }
+/// <summary>QMap&lt;alohacom::PrgMedium::Id, alohacom::PrgMedium::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
+internal struct anj { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+/// <summary>QMapNode&lt;alohacom::PrgMedium::Id, alohacom::PrgMedium::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
+internal struct ank { public QMapNodeBase b; public int key, value; }
+/// <summary>QMapData&lt;alohacom::PrgMedium::Id, alohacom::PrgMedium::Item*&gt;: a QMapDataBase.</summary>
+internal struct anm { public QMapDataBase b; }
+/// <summary>QVector&lt;alohacom::PrgMedium&gt;: one pointer to its array data.</summary>
+internal struct anh { public int d; }
+/// <summary>QTypedArrayData&lt;alohacom::PrgMedium&gt;: a QArrayData header, 4-byte elements.</summary>
+internal struct anl { public QArrayData header; }
+/// <summary>QMap&lt;QString, basetype::BfEnumItem*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
+internal struct aij { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+/// <summary>QMapNode&lt;QString, basetype::BfEnumItem*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
+internal struct StringKeyMapNode { public QMapNodeBase b; public int key, value; }
+/// <summary>QMapData&lt;QString, basetype::BfEnumItem*&gt;: a QMapDataBase.</summary>
+internal struct StringKeyMapData { public QMapDataBase b; }
+/// <summary>QMap&lt;int, basetype::BfEnumItem*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
+internal struct aik { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+/// <summary>QMapNode&lt;int, basetype::BfEnumItem*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
+internal struct IntKeyMapNode { public QMapNodeBase b; public int key, value; }
+/// <summary>QMapData&lt;int, basetype::BfEnumItem*&gt;: a QMapDataBase.</summary>
+internal struct IntKeyMapData { public QMapDataBase b; }
