@@ -333,16 +333,6 @@ internal unsafe partial class Module1
         return d == null ? "" : new string((char*)ArrayDataPointer(d), 0, d->size);
     }
 
-    /// <summary>A new QString holding text, terminated by a 0 unit as Qt keeps it.</summary>
-    internal static QString NewQString(string text)
-    {
-        QArrayData* d = ArrayDataAllocate(2, 4, (uint)text.Length + 1, default);
-        d->size = text.Length;
-        char* c = (char*)ArrayDataPointer(d);
-        for (int i = 0; i < text.Length; i++) c[i] = text[i];
-        return new QString { d = (int)d };
-    }
-
     internal static bool htm(QString* a, QString* b) => QStringText(a) == QStringText(b);
     internal static bool QStringLess(QString* a, QString* b) => string.CompareOrdinal(QStringText(a), QStringText(b)) < 0;
 
