@@ -118,18 +118,38 @@ namespace Fusion
             return xmlSettings.SettingsToXmlString(true);
         }
 
-        /// <summary>Reads the memory from the chip, then gives the settings under the path.</summary>
+        /// <summary>Reads the region of the path from the chip, then gives the settings under the path.</summary>
         public string ReadXMLSettings(string Settings, eMEMORY_TYPE memoryType)
         {
+            string regionName = Settings.Split('/', '\\')[0];
             if (memoryType == eMEMORY_TYPE.RAM)
             {
-                _fusionChip.ReadRam();
+                _fusionChip.ReadRAMAttributes(RegionAttributes(_fusionChip.Ram, regionName));
             }
             else
             {
-                _fusionChip.ReadEeprom();
+                _fusionChip.ReadEEPROMAttributesList(RegionAttributes(_fusionChip.Eeprom, regionName), RegionAttributes(_fusionChip.EepromSimul, regionName));
             }
             return GetXMLSettings(Settings, memoryType);
+        }
+
+        static AttributeList RegionAttributes(LogicalChipLayout layout, string regionName)
+        {
+            AttributeList attributes = new AttributeList();
+            foreach (Region region in layout)
+            {
+                if (region.L2PRegion.Name.ToLowerInvariant() == regionName.ToLowerInvariant())
+                {
+                    foreach (Window window in region)
+                    {
+                        foreach (Belmerex.Lego2mm2.Attribute attribute in window)
+                        {
+                            attributes.Add(attribute);
+                        }
+                    }
+                }
+            }
+            return attributes;
         }
 
         /// <summary>Sets the given settings into the simulation EEPROM or the RAM to write; returns how many values were set.</summary>

@@ -127,25 +127,25 @@ namespace Belmerex.Lego2mm2
             }
         }
 
-        static void Write(Dictionary<string, uint[,]> memory, IEnumerable items, bool all)
+        /// <summary>Writes the valid values of the attributes; the force variants write them even where the chip holds them already.</summary>
+        static void Write(Dictionary<string, uint[,]> memory, IEnumerable items)
         {
             foreach (Attribute a in AttributesOf(items))
             {
-                if (!all && !a.RawValue.IsValid()) continue;
                 if (!memory.TryGetValue(a.Key, out uint[,] stored) || stored.GetLength(0) != a.RowCount || stored.GetLength(1) != a.ColumnCount)
                     memory[a.Key] = stored = new uint[a.RowCount, a.ColumnCount];
                 for (int r = 0; r < a.RowCount; r++)
                     for (int c = 0; c < a.ColumnCount; c++)
-                        if (all || a.RawValue.IsValid(r, c)) stored[r, c] = a.RawValue[r, c];
+                        if (a.RawValue.IsValid(r, c)) stored[r, c] = a.RawValue[r, c];
             }
         }
 
         public void ReadEEPROM(IEnumerable items) { var i = Instrument; lock (i) Read(i.Eeprom, items); }
-        public void WriteEEPROM(IEnumerable items) { var i = Instrument; lock (i) Write(i.Eeprom, items, false); }
-        public void WriteEEPROMForce(IEnumerable items) { var i = Instrument; lock (i) Write(i.Eeprom, items, true); }
+        public void WriteEEPROM(IEnumerable items) { var i = Instrument; lock (i) Write(i.Eeprom, items); }
+        public void WriteEEPROMForce(IEnumerable items) { var i = Instrument; lock (i) Write(i.Eeprom, items); }
         public void ReadRAM(IEnumerable items) { var i = Instrument; lock (i) Read(i.Ram, items); }
-        public void WriteRAM(IEnumerable items) { var i = Instrument; lock (i) Write(i.Ram, items, false); }
-        public void WriteRAMForce(IEnumerable items) { var i = Instrument; lock (i) Write(i.Ram, items, true); }
+        public void WriteRAM(IEnumerable items) { var i = Instrument; lock (i) Write(i.Ram, items); }
+        public void WriteRAMForce(IEnumerable items) { var i = Instrument; lock (i) Write(i.Ram, items); }
 
         /// <summary>Reads the control vectors (program and mode to region mapping) of a layout.</summary>
         public void ReadStructure(LogicalEepromLayout layout)
@@ -179,7 +179,7 @@ namespace Belmerex.Lego2mm2
             lock (i) foreach (Attribute a in AttributesOf(layout)) if (i.Eeprom.TryGetValue(a.Key, out uint[,] v) && i.Ram.ContainsKey(a.Key)) i.Ram[a.Key] = (uint[,])v.Clone();
         }
 
-        public void Reset() { var i = Instrument; lock (i) i.Ram.Clear(); }
+        public void Reset() { var i = Instrument; lock (i) i.Reset(); }
         public void ReadImage(CoreImage image) { var i = Instrument; lock (i) image.SetData((byte[])i.Image.Clone()); }
         public void WriteImage(CoreImage image) { var i = Instrument; lock (i) i.Image = (byte[])image.Data.Clone(); }
 

@@ -2,7 +2,7 @@
 // image are held in memory and keep what was written. Which chip sits on which side is a setting:
 // environment variable LEGO2MM2_LEFT / LEGO2MM2_RIGHT, else app setting "Lego2mm2.Left" / "Lego2mm2.Right", as
 // "TARGET:version:revision:manufacturer:HInumber" (default left "ALOHA23:1:0:1:100", right "ALOHA04:1:0:1:200");
-// "NONE" leaves that side empty.
+// "NONE" leaves that side empty; a trailing ":noack" gives an instrument whose firmware never acknowledges a PIF command.
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -37,6 +37,7 @@ namespace Belmerex.Lego2mm2
             SetEeprom("Family_id_b1", (uint)((hiNumber >> 8) & 0x7));
             uint serial = (uint)(side == StrictSide.Left ? 1001 : 1002);
             for (int b = 0; b < 4; b++) SetEeprom("Serial_number_b" + b, (serial >> (8 * b)) & 0xff);
+            Reset();
             for (int i = 0; i < 32; i++) SetEeprom(string.Format("Core_{0:00}_target", i + 3), i < Target.Length ? Target[i] : 0u);
         }
 
@@ -85,18 +86,60 @@ namespace Belmerex.Lego2mm2
             }
         }
 
-        /// <summary>Runs a PIF command: acts on the RAM as the command asks and sets its bit in the command status.</summary>
+        const string ProgramKey = "Fixed/Mcs_internal/WindowMcsp_internal/Current_program";
+        const string ModeKey = "Miscellaneous/System/WindowControl_current/Mode";
+        const string MuteKey = PifWindow + "Button_mute_activated";
+
+        /// <summary>
+        /// Runs a PIF command as the firmware does: the command acts on the RAM and its bit is set in the command status
+        /// (force mode 0x01, program 0x02, indicator 0x04, recorded data 0x08, mode cache 0x10, region to RAM 0x20,
+        /// reset 0x40, reset streaming 0x40000); mute toggles the mute flag the special status shows.
+        /// </summary>
         internal void Function(byte command, byte[] data)
         {
-            uint status = Read(Ram, PifWindow + "Pif_command_status");
-            Ram[PifWindow + "Pif_command_status"] = new uint[,] { { status | (1u << (command & 31)) } };
-            Ram[PifWindow + "Pif_command_error"] = new uint[,] { { 0 } };
-            LastCommand = command;
-            LastCommandData = data;
+            uint ack = 0;
+            switch (command)
+            {
+                case 10: ack = Reset(); break;                                          // RESET
+                case 20: Ram[ProgramKey] = new uint[,] { { ProgramAt(data[0]) } }; ack = 0x02; break; // CHANGE_PROGRAM
+                case 31: if (data[0] == 0x21) ack = 0x40000; break;                      // PLATFORM_CMD: RESET_STREAMING
+                case 30:                                                                 // APPLICATION_CMD
+                    switch (data[0])
+                    {
+                        case 0x25: Ram[ModeKey] = new uint[,] { { data[1] } }; ack = 0x01; break;
+                        case 0x27: Ram[MuteKey] = new uint[,] { { Read(Ram, MuteKey) == 0 ? 1u : 0u } }; break;
+                        case 0x01: ack = Reset(); break;
+                        case 0x1A: case 0x24: ack = 0x04; break;
+                        case 0x30: ack = 0x08; break;
+                        case 0x2D: ack = 0x10; break;
+                        case 0x2C: foreach (var e in Eeprom) if (Ram.ContainsKey(e.Key)) Ram[e.Key] = (uint[,])e.Value.Clone(); ack = 0x20; break;
+                    }
+                    break;
+            }
+            if (AcknowledgesCommands)
+            {
+                Ram[PifWindow + "Pif_command_status"] = new uint[,] { { Read(Ram, PifWindow + "Pif_command_status") | ack } };
+            }
         }
 
-        internal byte LastCommand { get; private set; }
-        internal byte[] LastCommandData { get; private set; }
+        /// <summary>The program that plays at a logical program (a place of the current PST list): the one listed there, else that number.</summary>
+        uint ProgramAt(int logical)
+        {
+            Ram.TryGetValue("Fixed/Mcs_internal/WindowProgctrl_internal/Current_pst", out uint[,] pst);
+            return pst != null && logical >= 1 && logical <= pst.GetLength(1) && pst[0, logical - 1] != 0 ? pst[0, logical - 1] : (uint)logical;
+        }
+
+        /// <summary>A restart: the RAM starts again from program 1, unmuted, with a full battery.</summary>
+        internal uint Reset()
+        {
+            Ram.Clear();
+            Ram[ProgramKey] = new uint[,] { { 1 } };
+            Ram["Miscellaneous/System/WindowBattery_status/Bat_level"] = new uint[,] { { 60 } };
+            return 0x40;
+        }
+
+        /// <summary>False for an instrument set up with ":noack" after its identity: its firmware never acknowledges a PIF command.</summary>
+        bool AcknowledgesCommands => !_setting.EndsWith(":noack", StringComparison.OrdinalIgnoreCase);
 
         internal static uint Read(Dictionary<string, uint[,]> memory, string key) => memory.TryGetValue(key, out uint[,] v) ? v[0, 0] : 0;
     }
