@@ -1,4 +1,5 @@
 // Stand-in for Evvonex.Vcl.Common.Item of the GUI framework (Evvonex.Vcl): an entry of a selection control, with an id and a text token.
+using System.Collections.Generic;
 using Evvonex.Localization;
 
 namespace Evvonex.Vcl.Common
@@ -6,6 +7,9 @@ namespace Evvonex.Vcl.Common
 	public class Item : ISelectItem, ITranslateable
 	{
 		public Item(string id, Token? token) { Id = id; Token = token; Enabled = true; Visible = true; }
+		/// <summary>An entry that shows a plain text (its id).</summary>
+		public Item(string text) : this(text, text == null ? (Token?)null : new Token(text)) { }
+		public Item(Token token) : this(token.Id, token) { }
 		public Item(string id, Token? token, object tag) : this(id, token) { Tag = tag; }
 		public string Id { get; }
 		public Token? Token { get; set; }
@@ -14,6 +18,8 @@ namespace Evvonex.Vcl.Common
 		public bool Visible { get; set; }
 		public bool Selected { get; set; }
 		public bool IsDefault { get; set; }
+		/// <summary>The further columns of the entry in a list with columns.</summary>
+		public IList<Item> SubItems { get; } = new List<Item>();
 		public override string ToString() => Token.HasValue ? Token.Value.Text : Id;
 	}
 }

@@ -1,0 +1,274 @@
+// Stand-in for Evvonex.Gui.Presenters.Presenter of the GUI framework: the base of all presenters.
+// A presenter is made by the PresenterProvider under an owner and a view name; Initialize makes its
+// view, binds its public control fields to the view's controls of the same name (or of their
+// [View("name")]), then runs DoInitialize and DoInitializeAfterView. Show puts the view in its
+// owner's view under the view name (or in a dialog window) and activates it; child presenters
+// follow their owner's activation and disposal.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Evvonex.Common;
+using Evvonex.Gui.Common;
+using Evvonex.Gui.Views;
+using Evvonex.Vcl.Common;
+
+namespace Evvonex.Gui.Presenters
+{
+	public abstract partial class Presenter : IPresenter
+	{
+		private ISessionBase _session;
+		private readonly List<Presenter> _children = new List<Presenter>();
+		private IDialogViewContainer _viewContainer;
+		private int _layoutLocks;
+
+		/// <summary>Makes the view of a presenter; the program sets it (the views live in the program).</summary>
+		public static Func<Presenter, IView> ViewFactory { get; set; }
+
+		/// <summary>The main presenter of the program.</summary>
+		public static BaseMainPresenter MainPresenter { get; internal set; }
+
+		public string Name { get; internal set; }
+		public Presenter Owner { get; internal set; }
+		/// <summary>The name of the place in the owner's view where this presenter's view goes.</summary>
+		public string ViewName { get; set; }
+		public SapphireContext Context { get; internal set; }
+		public IView View { get; private set; }
+		public bool HasView => View != null;
+		public bool IsInitialized { get; private set; }
+		public bool IsDisposed { get; private set; }
+		public bool IsActive { get; private set; }
+		public IReadOnlyList<Presenter> Children => _children;
+		public IViewContainer ViewContainer => _viewContainer;
+		public PresenterProvider.Instance PresenterProvider => Presenters.PresenterProvider.Instance.Default;
+
+		// ----- session -----
+
+		protected ISessionBase Session => _session ?? (_session = CreateActiveSessionClone());
+		public bool HasSessionClone => _session != null;
+
+		protected virtual ISessionBase CreateActiveSessionClone() => Context.GetActiveSession<ISessionBase>();
+
+		/// <summary>Drops the session handle; the next use of Session takes a new one.</summary>
+		public void DiscardSession()
+		{
+			var session = _session;
+			_session = null;
+			session?.Dispose();
+		}
+
+		// ----- lifecycle -----
+
+		internal void Attach(string name, Presenter owner, SapphireContext context, string viewName)
+		{
+			Name = name;
+			Owner = owner;
+			Context = context ?? owner?.Context;
+			ViewName = viewName;
+			owner?._children.Add(this);
+		}
+
+		/// <summary>Called when a child presenter has been made under this one.</summary>
+		internal void OnChildCreated(Presenter child) => OnCustomControlPresenterInitializing(child);
+
+		public void Initialize()
+		{
+			if (IsInitialized) return;
+			View = ViewFactory != null ? ViewFactory(this) : throw new InvalidOperationException("Presenter.ViewFactory is not set");
+			BindControls();
+			IsInitialized = true;
+			DoInitialize();
+			InitializeView();
+			DoInitializeAfterView();
+			if (!string.IsNullOrEmpty(ViewName) && Owner != null && Owner.HasView) PlaceInOwner();
+		}
+
+		protected virtual void DoInitialize() { }
+		protected virtual void InitializeView() { }
+		protected virtual void DoInitializeAfterView() { }
+		protected virtual void DoActivateAfterView() { }
+		protected virtual void OnActivate() { }
+		protected virtual void OnDeactivate() { }
+		protected virtual void DoRefresh() { }
+		protected virtual void DoDisposeManagedResources() { }
+		protected virtual bool MayActivate(IPresenter presenter) => true;
+		protected virtual IDisposable GetActivationContext() => null;
+		protected virtual void OnCustomControlPresenterInitializing(Presenter presenter) { }
+		public virtual bool CanClose => true;
+
+		/// <summary>True when the presenter is shown as a modal dialog in this container.</summary>
+		public virtual bool IsModalDialog(IViewContainer viewContainer) => false;
+
+		/// <summary>Shows the view: in a dialog window for a dialog presenter, else in its owner's view; then activates.</summary>
+		public virtual void Show()
+		{
+			if (!IsInitialized) Initialize();
+			if (IsDialog)
+			{
+				var container = _viewContainer as DialogViewContainer ?? (DialogViewContainer)CreateDialogViewContainer();
+				container.Text = View.Token?.Text ?? View.Text ?? Name;
+				Activate();
+				if (IsModalDialog(container))
+				{
+						container.ShowDialog(DialogOwnerWindow);
+					Deactivate();
+				}
+				else container.Show(DialogOwnerWindow);
+				return;
+			}
+			PlaceInOwner();
+			View.Control.Visible = true;
+			Activate();
+		}
+
+		/// <summary>A presenter without a view name of its own is shown in a dialog window.</summary>
+		protected bool IsDialog => string.IsNullOrEmpty(ViewName);
+
+		/// <summary>The view whose window owns this presenter's dialog; else the main window.</summary>
+		public IView ViewOwner { get; set; }
+
+		private IWin32Window DialogOwnerWindow =>
+			(IWin32Window)ViewOwner?.Control.FindForm() ?? Owner?.View?.Control.FindForm() ?? MainPresenter?.MainWindow;
+
+		/// <summary>Asked when the user closes the dialog window; false keeps it open.</summary>
+		internal virtual bool MayCloseDialog() => CanClose;
+
+		public IDialogViewContainer CreateDialogViewContainer()
+		{
+			if (!IsInitialized) Initialize();
+			if (_viewContainer == null)
+			{
+				var container = new DialogViewContainer(View);
+				container.FormClosing += (s, e) => { if (e.CloseReason == CloseReason.UserClosing && !MayCloseDialog()) e.Cancel = true; };
+				container.FormClosed += (s, e) => { Deactivate(); _viewContainer = null; };
+				_viewContainer = container;
+			}
+			return _viewContainer;
+		}
+
+		private void PlaceInOwner()
+		{
+			if (Owner == null || !Owner.HasView || View == null) return;
+			Control host = Owner.View.GetHost(string.IsNullOrEmpty(ViewName) ? Name : ViewName);
+			if (View.Control.Parent == host) return;
+			host.SuspendLayout();
+			foreach (Control other in host.Controls.Cast<Control>().ToArray()) other.Visible = false;
+			host.Controls.Add(View.Control);
+			host.ResumeLayout();
+		}
+
+		public void Hide()
+		{
+			Deactivate();
+			if (HasView) View.Control.Visible = false;
+		}
+
+		public virtual void Close()
+		{
+			if (!CanClose) return;
+			if (_viewContainer is Form form) form.Close();
+			else Hide();
+		}
+
+		public void Activate()
+		{
+			if (IsActive || IsDisposed) return;
+			if (!IsInitialized) Initialize();
+			if (Owner != null && !Owner.MayActivate(this)) return;
+			using (GetActivationContext())
+			{
+				IsActive = true;
+				OnActivate();
+				foreach (var child in _children.ToArray())
+					if (!string.IsNullOrEmpty(child.ViewName) && child.IsInitialized) child.Activate();
+				DoActivateAfterView();
+			}
+		}
+
+		public void Deactivate()
+		{
+			if (!IsActive) return;
+			foreach (var child in _children.ToArray()) child.Deactivate();
+			IsActive = false;
+			OnDeactivate();
+		}
+
+		public void Refresh() => DoRefresh();
+
+		public void Dispose()
+		{
+			if (IsDisposed) return;
+			Deactivate();
+			IsDisposed = true;
+			DoDisposeManagedResources();
+			foreach (var child in _children.ToArray()) child.Dispose();
+			Owner?._children.Remove(this);
+			if (_viewContainer is Form form) { form.Close(); form.Dispose(); }
+			if (View != null) View.Control.Dispose();
+			DiscardSession();
+		}
+
+		public static void DisposeSafely<T>(ref T disposable) where T : class, IDisposable
+		{
+			var value = disposable;
+			disposable = null;
+			value?.Dispose();
+		}
+
+		// ----- layout -----
+
+		public void CalculateLayout() { if (HasView) View.CalculateLayout(); }
+		public void SuspendLayoutRecursively() { if (_layoutLocks++ == 0 && HasView) View.Control.SuspendLayout(); }
+		public void ResumeLayoutRecursively() { if (_layoutLocks > 0 && --_layoutLocks == 0 && HasView) View.Control.ResumeLayout(); }
+
+		/// <summary>Holds the layout of a presenter's view while it is changed.</summary>
+		public class LayoutLock : IDisposable
+		{
+			private Presenter _presenter;
+			public LayoutLock(Presenter presenter) { _presenter = presenter; presenter.SuspendLayoutRecursively(); }
+			public void Dispose() { _presenter?.ResumeLayoutRecursively(); _presenter = null; }
+		}
+
+		/// <summary>Sets the texts of the bound controls again from their tokens.</summary>
+		public void ChangeLanguage()
+		{
+			foreach (var field in ControlFields(GetType()))
+				{
+				object control = field.Field.GetValue(this);
+				if (control is ILabel label) label.Token = label.Token;
+				else if (control is ITrigger trigger) trigger.Token = trigger.Token;
+				else if (control is IBool check) check.Token = check.Token;
+			}
+		}
+
+		// ----- binding -----
+
+		/// <summary>A public field of a presenter that a view control is bound to.</summary>
+		public sealed class ControlField
+		{
+			public FieldInfo Field;
+			public string ViewName;
+		}
+
+		/// <summary>The public interface fields of a presenter type that are bound to view controls.</summary>
+		public static IEnumerable<ControlField> ControlFields(Type presenterType)
+		{
+			foreach (FieldInfo field in presenterType.GetFields(BindingFlags.Public | BindingFlags.Instance))
+			{
+				if (!field.FieldType.IsInterface || typeof(IPresenter).IsAssignableFrom(field.FieldType)) continue;
+				var view = field.GetCustomAttribute<ViewAttribute>();
+				yield return new ControlField { Field = field, ViewName = view?.Name ?? field.Name };
+			}
+		}
+
+		private void BindControls()
+		{
+			foreach (var field in ControlFields(GetType()))
+			{
+				object control = View.FindControl(field.ViewName);
+				if (control != null && field.Field.FieldType.IsInstanceOfType(control)) field.Field.SetValue(this, control);
+			}
+		}
+	}
+}

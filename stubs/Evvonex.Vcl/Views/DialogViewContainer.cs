@@ -1,0 +1,36 @@
+// Stand-in for the dialog window of the GUI framework of the GUI framework: a WinForms form around a view, shown modal or not; its caption is the view's title.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Evvonex.Gui.Views
+{
+	public class DialogViewContainer : Form, IDialogViewContainer
+	{
+		public DialogViewContainer(IView view)
+		{
+			View = view;
+			AutoSize = true;
+			AutoSizeMode = AutoSizeMode.GrowAndShrink;
+			StartPosition = FormStartPosition.CenterParent;
+			MinimizeBox = false;
+			view.Control.Dock = DockStyle.Fill;
+			Controls.Add(view.Control);
+			Text = view.Token?.Text ?? view.Text ?? "";
+			FormClosed += (s, e) => DialogClosed?.Invoke(this, EventArgs.Empty);
+		}
+
+		public IView View { get; }
+		public event EventHandler DialogClosed;
+
+		public void LockMinimumSize() { MinimumSize = Size; }
+		public void LocateAtMousePointer() { StartPosition = FormStartPosition.Manual; Location = Cursor.Position; }
+
+		/// <summary>Takes the view back out, so that closing the window does not dispose it.</summary>
+		protected override void OnFormClosed(FormClosedEventArgs e)
+		{
+			Controls.Remove(View.Control);
+			base.OnFormClosed(e);
+		}
+	}
+}
