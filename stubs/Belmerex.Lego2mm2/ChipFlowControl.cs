@@ -100,7 +100,7 @@ namespace Belmerex.Lego2mm2
             {
                 if (!MediumService.IsLoggedInSide(_side))
                     throw new Lego2Exception("Medium not logged in on " + _side, ErrorTypeCode.MEDIUM, 0, Core.LayerCode.CHIPFLOW);
-                return SimulatedInstrument.On(_side) ?? throw new Lego2Exception("No chip on " + _side, ErrorTypeCode.COMMUNICATION, 0, Core.LayerCode.CHIPFLOW);
+                return MediumService.InstrumentOf(_side) ?? throw new Lego2Exception("No chip on " + _side, ErrorTypeCode.COMMUNICATION, 0, Core.LayerCode.CHIPFLOW);
             }
         }
 
@@ -172,12 +172,8 @@ namespace Belmerex.Lego2mm2
             }
         }
 
-        /// <summary>Makes the instrument run the EEPROM settings: its RAM takes the EEPROM values of the same names.</summary>
-        public void ApplySettings(LogicalEepromLayout layout)
-        {
-            var i = Instrument;
-            lock (i) foreach (Attribute a in AttributesOf(layout)) if (i.Eeprom.TryGetValue(a.Key, out uint[,] v) && i.Ram.ContainsKey(a.Key)) i.Ram[a.Key] = (uint[,])v.Clone();
-        }
+        /// <summary>Makes the instrument run its EEPROM settings: its RAM takes them.</summary>
+        public void ApplySettings(LogicalEepromLayout layout) { var i = Instrument; lock (i) i.LoadRamFromEeprom(); }
 
         public void Reset() { var i = Instrument; lock (i) i.Reset(); }
         public void ReadImage(CoreImage image) { var i = Instrument; lock (i) image.SetData((byte[])i.Image.Clone()); }

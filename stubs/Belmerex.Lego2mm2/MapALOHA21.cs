@@ -421,12 +421,12 @@ namespace Belverio.MemoryMaps.ALOHA21
     }
     public class Modes : ModesContainer
     {
-        public Modes(LogicalChipLayout layout) : base(8, i => new Mode(layout, i)) { }
+        public Modes(LogicalChipLayout layout) : base(40, i => new Mode(layout, i)) { }
         public new Mode this[int index] => (Mode)base[index];
     }
     public class PhysicalPrograms : PhysicalProgramsContainer
     {
-        public PhysicalPrograms(LogicalChipLayout layout) : base(8, i => new Program(layout, i)) { }
+        public PhysicalPrograms(LogicalChipLayout layout) : base(50, i => new Program(layout, i)) { }
         public new Program this[int index] => (Program)base[index];
     }
     public class LogicalEepromLayout : Belmerex.Lego2mm2.LogicalEepromLayout

@@ -77,6 +77,7 @@ namespace Belmerex.Lego2mm2.MediumDescriptions
     {
         static MediumService _instance;
         readonly Dictionary<StrictSide, bool> _loggedIn = new Dictionary<StrictSide, bool>();
+        readonly Dictionary<StrictSide, long> _wirelessDevice = new Dictionary<StrictSide, long>();
         MediumDescription _description;
 
         public static MediumService Instance => _instance ?? (_instance = new MediumService());
@@ -135,6 +136,7 @@ namespace Belmerex.Lego2mm2.MediumDescriptions
                 throw new Lego2Exception("No programming device found", ErrorTypeCode.MEDIUM, 0, Core.LayerCode.CHIPFLOW);
             }
             if (!TurnOffEvents) MediumLoggingIn?.Invoke(this, new MediumServiceEventArgs(side));
+            _wirelessDevice[side] = description.Medium?.NearLinkDeviceID ?? 0;
             _loggedIn[side] = true;
             if (!TurnOffEvents) MediumLoggedIn?.Invoke(this, new MediumServiceEventArgs(side));
         }
@@ -163,5 +165,21 @@ namespace Belmerex.Lego2mm2.MediumDescriptions
         }
 
         internal static bool IsLoggedInSide(StrictSide side) => _instance != null && _instance.IsLoggedIn(side);
+
+        /// <summary>The instrument a logged-in side talks to: over a wireless medium the one whose serial number the side was
+        /// logged in with, else the one plugged on that side.</summary>
+        internal static SimulatedInstrument InstrumentOf(StrictSide side)
+        {
+            if (_instance != null && _instance._wirelessDevice.TryGetValue(side, out long deviceId) && deviceId != 0)
+            {
+                foreach (StrictSide s in StrictSide.Sides)
+                {
+                    SimulatedInstrument instrument = SimulatedInstrument.On(s);
+                    if (instrument != null && instrument.SerialNumber == deviceId) return instrument;
+                }
+                return null;
+            }
+            return SimulatedInstrument.On(side);
+        }
     }
 }

@@ -112,13 +112,23 @@ namespace Belmerex.Lego2mm2
                         case 0x1A: case 0x24: ack = 0x04; break;
                         case 0x30: ack = 0x08; break;
                         case 0x2D: ack = 0x10; break;
-                        case 0x2C: foreach (var e in Eeprom) if (Ram.ContainsKey(e.Key)) Ram[e.Key] = (uint[,])e.Value.Clone(); ack = 0x20; break;
+                        case 0x2C: LoadRamFromEeprom(); ack = 0x20; break;
                     }
                     break;
             }
             if (AcknowledgesCommands)
             {
                 Ram[PifWindow + "Pif_command_status"] = new uint[,] { { Read(Ram, PifWindow + "Pif_command_status") | ack } };
+            }
+        }
+
+        /// <summary>The RAM takes the settings held in EEPROM; the status the firmware keeps (system status, program, PIF and mute flags) stays.</summary>
+        internal void LoadRamFromEeprom()
+        {
+            foreach (var e in Eeprom)
+            {
+                bool status = e.Key.StartsWith("Miscellaneous/System/") || e.Key.StartsWith(PifWindow) || e.Key == ProgramKey;
+                if (!status && Ram.ContainsKey(e.Key)) Ram[e.Key] = (uint[,])e.Value.Clone();
             }
         }
 

@@ -26,6 +26,7 @@ namespace Evvonex.Tests.Fusion
 		{
 			IChip chip = new ChipFactory().CreateChip(id, new List<int> { 1, 2, 3 });
 			chip.CommunicationDevice = Device;
+			chip.InitializeFittingSession();
 			chip.ReadEeprom();
 			return chip;
 		}
@@ -182,6 +183,112 @@ namespace Evvonex.Tests.Fusion
 		{
 			Assert.True(Lego2mm2Controller.Initialize());
 			Assert.True(Lego2mm2Controller.Uninitialize());
+		}
+	
+		[Fact]
+		public void F2_WirelessChipsAreListedAndGivenSides()
+		{
+			ICommunicationDevice device = new ChipFactory().CreateCommunicationDevice();
+			Assert.Equal(2, device.DetectWirelessChips(ePRG_MEDIUM.CONNECTLINK));
+			WirelessChipInfo first = device.GetWirelessChipInfo(0), second = device.GetWirelessChipInfo(1);
+			Assert.Equal(eSIDE.LEFT, first.Side);
+			device.SetWirelessChipSides(second.WirelessChipID, first.WirelessChipID);
+			Assert.True(device.ConnectHI(ePRG_MEDIUM.CONNECTLINK, eSIDE.BOTH));
+			try { Assert.Equal("ALOHA04", device.GetLeftChipID().TargetName); }
+			finally { device.DisconnectHI(); }
+		}
+
+		[Fact]
+		public void F8_EffectStateIsAppliedReadBackAndReplicated()
+		{
+			using (var hi = new Instruments())
+			{
+				Assert.Equal(eEFFECT_STATUS.OK, hi.Left.IGeneralPurpose.GetIEffect("IndicatorsGlobal").SetEffectState("Global_Beeps_Disabled"));
+				hi.Left.ApplyChanges(eAPPLY_CHANGES_STRATEGY.AUTO_EVALUATE);
+				hi.Right.ReplicateEffectsFrom(hi.Left);
+				Assert.Equal("Global_Beeps_Disabled", hi.Right.IGeneralPurpose.GetIEffect("IndicatorsGlobal").GetCurrentState());
+			}
+			using (var hi = new Instruments())
+			{
+				hi.Left.IChipSettings.ReadXMLSettings("software_fitting", eMEMORY_TYPE.EEPROM);
+				Assert.Equal("Global_Beeps_Disabled", hi.Left.IGeneralPurpose.GetIEffect("IndicatorsGlobal").GetCurrentState());
+			}
+		}
+
+		[Fact]
+		public void F10_StatusPollerReportsProgramModeAndMute()
+		{
+			using (var hi = new Instruments())
+			{
+				hi.Right.IChipStatus.PollingPeriod = 50;
+				hi.Right.IChipStatus.StartAsyncStatusRead();
+				hi.Right.IChipSettings.WriteXMLSettings("<s><region name=\"mcs_internal\"><window name=\"mcsp_internal\"><register name=\"current_program\">3</register></window></region>"
+					+ "<region name=\"system\"><window name=\"control_current\"><register name=\"mode\">2</register></window></region>" + MuteXml(1).Replace("memory_settings", "x") + "</s>", eMEMORY_TYPE.RAM);
+				System.Threading.Thread.Sleep(400);
+				hi.Right.IChipStatus.StopAsyncStatusRead();
+				Assert.Equal(3, hi.Right.IChipStatus.Program);
+				Assert.Equal(2, hi.Right.IChipStatus.Mode);
+				Assert.True(hi.Right.IChipStatus.Mute);
+			}
+		}
+
+		[Fact]
+		public void F14_EmulatorStaysOffWithoutItsClient()
+		{
+			using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Belverio\ChipEmulation"))
+			{
+				key.SetValue("ChipEmulator", "1");
+			}
+			try
+			{
+				using (var hi = new Instruments())
+				{
+					Assert.Equal("ALOHA23", hi.Left.HIIdentification.TargetName);
+				}
+			}
+			finally { Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Belverio"); }
+		}
+
+		static void WithInstrument(string name, string setting, Action action)
+		{
+			System.Environment.SetEnvironmentVariable("LEGO2MM2_" + name, setting);
+			try { action(); }
+			finally { System.Environment.SetEnvironmentVariable("LEGO2MM2_" + name, null); }
+		}
+
+		[Fact]
+		public void ChipWithUnknownTargetName_IsNotMade()
+		{
+			WithInstrument("LEFT", "ALOHA99:1:0:1:100", () =>
+			{
+				ICommunicationDevice device = new ChipFactory().CreateCommunicationDevice();
+				device.ConnectHI(ePRG_MEDIUM.HIPRO, eSIDE.LEFT);
+				try { Assert.ThrowsAny<Exception>(() => new ChipFactory().CreateChip(device.GetLeftChipID(), new List<int> { 1 })); }
+				finally { device.DisconnectHI(); }
+			});
+		}
+
+		[Fact]
+		public void PifCommandNeverAcknowledged_TimesOut()
+		{
+			WithInstrument("LEFT", "ALOHA23:1:0:1:100:noack", () =>
+			{
+				using (var hi = new Instruments())
+				{
+					Assert.Throws<MiscChipException>(() => hi.Left.IGeneralPurpose.DemonstrateAudibleIndicator(eAUDIBLE_INDICATOR.SIDE_ASSIGNMENT));
+				}
+			});
+		}
+
+		[Fact]
+		public void NoProgrammingDevice_IsNotFoundAndDoesNotConnect()
+		{
+			WithInstrument("DEVICE", "NONE", () =>
+			{
+				ICommunicationDevice device = new ChipFactory().CreateCommunicationDevice();
+				Assert.Equal(0, device.DetectProgMedium());
+				Assert.False(device.ConnectHI(ePRG_MEDIUM.HIPRO, eSIDE.BOTH));
+			});
 		}
 	}
 }
