@@ -9,7 +9,7 @@ using Xunit;
 namespace Evvonex.Tests.Fusion
 {
 	/// <summary>Two simulated instruments on the stand-in programming device: ALOHA23 left, ALOHA04 right.</summary>
-	public sealed class Instruments : IDisposable
+	internal sealed class Instruments : IDisposable
 	{
 		public readonly ICommunicationDevice Device = new ChipFactory().CreateCommunicationDevice();
 		public readonly IChip Left, Right;
@@ -64,6 +64,13 @@ namespace Evvonex.Tests.Fusion
 		static string VcRangeXml(int value) => "<memory_settings><region name=\"software_audiology\"><window name=\"miscellaneous\"><register name=\"vcrange\">" + value + "</register></window></region></memory_settings>";
 		const string Mute = "software_fixed/windowmcx_fixed_mmi/button_mute_activated";
 		static string MuteXml(int value) => "<memory_settings><region name=\"software_fixed\"><window name=\"mcx_fixed_mmi\"><register name=\"button_mute_activated\">" + value + "</register></window></region></memory_settings>";
+
+		static int Value(string settings)
+		{
+			var document = new System.Xml.XmlDocument();
+			document.LoadXml(settings);
+			return int.Parse(document.SelectSingleNode("//register").InnerText);
+		}
 
 		[Fact]
 		public void F4_EepromWriteIsReadBack_RamWriteShows_OriginalSettingsRestore()
@@ -145,8 +152,10 @@ namespace Evvonex.Tests.Fusion
 		{
 			using (var hi = new Instruments())
 			{
+				const string masterId = "software_fixed/windowdata_log_fixed/datarecording_master_id";
+				int before = Value(hi.Left.IChipSettings.ReadXMLSettings(masterId, eMEMORY_TYPE.EEPROM));
 				hi.Left.IDataRecording.ClearAllRecordedData(true);
-				hi.Right.IDataRecording.ClearAllRecordedData(true);
+				Assert.Equal(before + 1, Value(hi.Left.IChipSettings.ReadXMLSettings(masterId, eMEMORY_TYPE.EEPROM)));
 			}
 		}
 
@@ -174,6 +183,8 @@ namespace Evvonex.Tests.Fusion
 				hi.Right.IChipSettings.SetXMLSettings(VcRangeXml(8), eMEMORY_TYPE.EEPROM);
 				hi.Right.IChipSettings.LoadSettings(file, eDATA_SOURCE.FULLPATH_FILE);
 				Assert.Contains(">4<", hi.Right.IChipSettings.GetXMLSettings(VcRange, eMEMORY_TYPE.EEPROM));
+				hi.Right.IChipSettings.LoadOffChipSettings("SW_FittingSide_Right.xml", eDATA_SOURCE.RESOURCE);
+				Assert.Equal("Right", hi.Right.IGeneralPurpose.GetIEffect("SW_FittingSide").GetCurrentState());
 			}
 			System.IO.File.Delete(file);
 		}
