@@ -301,5 +301,31 @@ namespace Evvonex.Tests.Fusion
 				Assert.False(device.ConnectHI(ePRG_MEDIUM.HIPRO, eSIDE.BOTH));
 			});
 		}
+	
+		[Theory]
+		[InlineData("ALOHA01")]
+		[InlineData("ALOHA02")]
+		[InlineData("ALOHA21")]
+		[InlineData("ALOHA22")]
+		public void OtherFamilies_MuteProgramGainAndSnapshotRun(string family)
+		{
+			WithInstrument("LEFT", family + ":1:0:1:100", () =>
+			{
+				using (var hi = new Instruments())
+				{
+					hi.Left.IGeneralPurpose.Mute(true);
+					Assert.True(hi.Left.IChipStatus.Mute);
+					hi.Left.IAllPrograms.SetActiveProgram(2);
+					Assert.Equal(2, hi.Left.IAllPrograms.GetActiveProgram());
+					IProgram program = hi.Left.IAllPrograms.GetIProgram(1);
+					IGainTable table = program.GetGain(0);
+					table.SetValue(1, 1, 17);
+					program.SetGain(0, table);
+					Assert.Equal(17, program.GetGain(0).GetValue(1, 1));
+					hi.Left.CopySimulationLayoutFromSnapShoot(hi.Left.GetSimulationSnapShoot());
+					hi.Left.IChipSettings.LoadSettings(hi.Left.IChipSettings.GetSettingsAsXML(true), eDATA_SOURCE.STRING);
+				}
+			});
+		}
 	}
 }
