@@ -4,8 +4,6 @@ using System;
 
 namespace ChipEmulationCln
 {
-    public enum eSIDE { left, right }
-
     public class ChipEmulationClient
     {
         public static bool EmulationIsRunning() => System.Environment.GetEnvironmentVariable("CHIP_EMULATION_RUNNING") == "1";

@@ -1,5 +1,4 @@
-// Stand-in for Belmerex.Lego2mm2.Connection: the medium service's event arguments, the NOAH link connection states
-// and the store of the programming devices last found.
+// Stand-in for Belmerex.Lego2mm2.Connection.CommunicationDevicePersistence, part of the connection types of the programming device library (medium service events, device persistence).
 using System;
 using System.Collections.Generic;
 using Belmerex.BaseTypes;
@@ -7,18 +6,6 @@ using Belmerex.Lego2mm2.MediumDescriptions;
 
 namespace Belmerex.Lego2mm2.Connection
 {
-    public enum ConnectStatus { NO, YES_FOR_NOAH4, YES_NOT_FOR_NOAH4, YES_YES_FOR_NOAH4 }
-
-    public class MediumServiceEventArgs : EventArgs
-    {
-        public MediumServiceEventArgs(StrictSide side) { Side = side; }
-        public StrictSide Side { get; }
-    }
-    public class PowerOffEventArgs : MediumServiceEventArgs { public PowerOffEventArgs(StrictSide side) : base(side) { } }
-    public class BatteryLowEventArgs : MediumServiceEventArgs { public BatteryLowEventArgs(StrictSide side) : base(side) { } }
-    public class MediumChannelErrorEventArgs : MediumServiceEventArgs { public MediumChannelErrorEventArgs(StrictSide side) : base(side) { } }
-    public class MediumSysErrorEventArgs : MediumServiceEventArgs { public MediumSysErrorEventArgs(StrictSide side) : base(side) { } }
-
     public class CommunicationDevicePersistence
     {
         static readonly CommunicationDevicePersistence _instance = new CommunicationDevicePersistence();

@@ -1,15 +1,7 @@
-// Stand-in for Belmerex.Lego2mm2.Core: the chip identification and device information that the programming device
-// reads from an instrument, and the layers that report errors.
+// Stand-in for Belmerex.Lego2mm2.Core.DeviceInformation, part of the core types of the programming device library (chip identification, device information, error layers).
+
 namespace Belmerex.Lego2mm2.Core
 {
-    public enum LayerCode { CHIPFLOW, FLASHTARGCFG, MEDIUM }
-
-    public class ChipID
-    {
-        public int ChipFamily { get; set; }
-        public int IDSegmentNumber { get; set; }
-    }
-
     public class DeviceInformation
     {
         public string CoreTarget { get; set; }

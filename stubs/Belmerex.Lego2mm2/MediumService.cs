@@ -1,5 +1,5 @@
-// Stand-in for Belmerex.Lego2mm2.MediumDescriptions: the descriptions of programming devices (media) and the chip
-// interfaces they drive, and the medium service that finds the one simulated programming device and logs its sides in.
+// Stand-in for Belmerex.Lego2mm2.MediumDescriptions.MediumService: the medium service of the programming device library,
+// which finds the one simulated programming device and logs its sides in.
 using System;
 using System.Collections.Generic;
 using Belmerex.BaseTypes;
@@ -7,68 +7,6 @@ using Belmerex.Lego2mm2.Connection;
 
 namespace Belmerex.Lego2mm2.MediumDescriptions
 {
-    public enum ProgrammingMedium { HIPRO = 1, NOAH, HIIF, SIMUL, EXPRESSLINK, CONNECT_LINK, USB_HIPRO, HiProCable, HiProLink, HiProUsb, HiProWam, HiProWireless }
-    public enum ProgrammingChip { DA30x, DA34x }
-    public enum Impedance { Ohm_12k, Ohm_35k, Ohm_37k }
-
-    public class Chip
-    {
-        public bool Enable50MilliampBattery { get; set; }
-        public virtual Chip Clone() => (Chip)MemberwiseClone();
-    }
-    public class DetectIIC : Chip { }
-    public class PinLevel { public Impedance PullUpDownImpedance { get; set; } }
-    public class OutputPin { public PinLevel HighLevel { get; } = new PinLevel(); public PinLevel DataInput { get; } = new PinLevel(); }
-    public class FusionIIC : Chip
-    {
-        public enum eClockSpeed { Hipro2MHz, Hipro4MHz, UsbHipro2MHz }
-        public OutputPin OutputPin3 { get; } = new OutputPin();
-        public OutputPin OutputPin4 { get; } = new OutputPin();
-        public int HiproProgrammingSpeed { get; set; }
-    }
-    public class FusionnEARLink : Chip { public int DetectVendorId { get; set; } }
-
-    public class Medium
-    {
-        public Medium(ProgrammingMedium type) { Type = type; Name = type.ToString(); }
-        public ProgrammingMedium Type { get; }
-        public string Name { get; set; }
-        public string SerialNumber { get; set; }
-        public long NearLinkDeviceID { get; set; }
-        public int NearLinkVendorID { get; set; }
-        public virtual Medium Clone() => (Medium)MemberwiseClone();
-    }
-    public class HiPro : Medium { public HiPro() : base(ProgrammingMedium.HIPRO) { } }
-    public class NOAHLink : Medium { public NOAHLink() : base(ProgrammingMedium.NOAH) { } public ConnectStatus ConnectionStatus { get; set; } }
-    public class FittingLink : Medium { public FittingLink() : base(ProgrammingMedium.CONNECT_LINK) { } }
-    public class WAM : Medium
-    {
-        public WAM() : base(ProgrammingMedium.HiProWam) { }
-        public int NearLinkMaxRetransmissions { get; set; }
-        public int NearLinkTimeOut { get; set; }
-    }
-
-    public class MediumDescription
-    {
-        public Chip Chip { get; private set; }
-        public Medium Medium { get; private set; }
-        public static MediumDescription Create(Chip chip, Medium medium) => new MediumDescription { Chip = chip, Medium = medium };
-        public static MediumDescription Create(ProgrammingChip chip, ProgrammingMedium medium) =>
-            Create(chip == ProgrammingChip.DA34x ? (Chip)new FusionnEARLink() : new FusionIIC(), medium == ProgrammingMedium.CONNECT_LINK ? new FittingLink() : new Medium(medium));
-        public MediumDescription Clone() => Create(Chip?.Clone(), Medium?.Clone());
-    }
-
-    public class MediumVersionInfo
-    {
-        public string Medium { get; set; }
-        public string TransportName { get; set; }
-        public string SerialNo { get; set; }
-        public string FirmwareVersion { get; set; }
-        public string DllVersion { get; set; }
-        public string DongleSerialNo { get; set; }
-        public string DongleFirmwareVersion { get; set; }
-    }
-
     /// <summary>
     /// The simulated programming device. Setting LEGO2MM2_DEVICE (or app setting "Lego2mm2.Device") names its type,
     /// HIPRO by default; NONE means that no programming device is connected.

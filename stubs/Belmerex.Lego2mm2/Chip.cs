@@ -1,0 +1,14 @@
+// Stand-in for Belmerex.Lego2mm2.MediumDescriptions.Chip, part of the medium descriptions of the programming device library (programming devices and chip interfaces).
+using System;
+using System.Collections.Generic;
+using Belmerex.BaseTypes;
+using Belmerex.Lego2mm2.Connection;
+
+namespace Belmerex.Lego2mm2.MediumDescriptions
+{
+    public class Chip
+    {
+        public bool Enable50MilliampBattery { get; set; }
+        public virtual Chip Clone() => (Chip)MemberwiseClone();
+    }
+}

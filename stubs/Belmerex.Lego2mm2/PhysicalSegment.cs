@@ -1,0 +1,12 @@
+// Stand-in for Belmerex.Lego2mm2.PhysicalSegment, part of the programming device library (errors, wireless addresses, physical layouts, images).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using Belmerex.BaseTypes;
+using Belmerex.Lego2mm2.MediumDescriptions;
+
+namespace Belmerex.Lego2mm2
+{
+    public class PhysicalSegment : List<PhysicalRegister> { }
+}

@@ -1,0 +1,15 @@
+// Stand-in for Belmerex.Lego2mm2.MediumDescriptions.WAM, part of the medium descriptions of the programming device library (programming devices and chip interfaces).
+using System;
+using System.Collections.Generic;
+using Belmerex.BaseTypes;
+using Belmerex.Lego2mm2.Connection;
+
+namespace Belmerex.Lego2mm2.MediumDescriptions
+{
+    public class WAM : Medium
+    {
+        public WAM() : base(ProgrammingMedium.HiProWam) { }
+        public int NearLinkMaxRetransmissions { get; set; }
+        public int NearLinkTimeOut { get; set; }
+    }
+}

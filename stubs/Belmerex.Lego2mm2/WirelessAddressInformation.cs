@@ -1,0 +1,17 @@
+// Stand-in for Belmerex.Lego2mm2.WirelessAddressInformation, part of the programming device library (errors, wireless addresses, physical layouts, images).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using Belmerex.BaseTypes;
+using Belmerex.Lego2mm2.MediumDescriptions;
+
+namespace Belmerex.Lego2mm2
+{
+    public class WirelessAddressInformation
+    {
+        public long DeviceId { get; set; }
+        public int VendorId { get; set; }
+        public DetectionSide Side { get; set; }
+    }
+}
