@@ -9,80 +9,6 @@ using Belmerex.Lego2mm2.MediumDescriptions;
 
 namespace Belmerex.Lego2mm2
 {
-    public enum ErrorTypeCode
-    {
-        SYSTEM, MEDIUM, COMMUNICATION, CHIP, PHYSICAL, PLATFORM, MMA, SYNCERR, BAD_CHIP_STATUS, INVALID_CHIP_TYPE,
-        READ_PROTOCOL_TIMEOUT, CRC_ERROR, CrcError = CRC_ERROR, WRONG_CRC = CRC_ERROR, CheckSumError = CRC_ERROR
-    }
-
-    public enum DetectionSide { LEFT, RIGHT, Left = LEFT, Right = RIGHT }
-
-    public class Lego2Exception : Exception
-    {
-        public Lego2Exception(string message, ErrorTypeCode type, int code, Core.LayerCode layer) : base(message) { ErrorType = type; ErrorCode = code; Layer = layer; }
-        public ErrorTypeCode ErrorType { get; }
-        public int ErrorCode { get; }
-        public Core.LayerCode Layer { get; }
-    }
-
-    public class CommunicationException : Exception
-    {
-        public CommunicationException(string message) : base(message) { CommunicationError = message; }
-        public string CommunicationError { get; }
-    }
-
-    public class WirelessAddressInformation
-    {
-        public long DeviceId { get; set; }
-        public int VendorId { get; set; }
-        public DetectionSide Side { get; set; }
-    }
-
-    public class PhysicalRegister { public int Address { get; set; } public uint Value { get; set; } }
-    public class PhysicalSegment : List<PhysicalRegister> { }
-    /// <summary>A chip memory as segments of registers.</summary>
-    public class PhysicalLayout
-    {
-        readonly Dictionary<int, PhysicalSegment> _segments = new Dictionary<int, PhysicalSegment>();
-        public PhysicalSegment this[int segment] { get { if (!_segments.TryGetValue(segment, out PhysicalSegment s)) _segments[segment] = s = new PhysicalSegment(); return s; } }
-    }
-
-    /// <summary>A raw memory image of a chip, read from or written to a file.</summary>
-    public class CoreImage
-    {
-        public CoreImage() { }
-        public CoreImage(int coreVersion, int bytesPerCrc) { }
-        public int ChipVersion { get; set; }
-        public byte[] Data { get; private set; } = new byte[0];
-        public void SetData(byte[] data) => Data = data;
-        public void Import(string fileName) => Data = File.ReadAllBytes(fileName);
-        public void ExportToFile(string fileName) => File.WriteAllBytes(fileName, Data);
-    }
-
-    public static class CoreImageMerge
-    {
-        /// <summary>The image holds no logical map in this stand-in, so the layout keeps its values.</summary>
-        public static void Merge(LogicalEepromLayout layout, CoreImage image) { }
-    }
-
-    public class Settings { }
-
-    /// <summary>The logical to physical mapping of a chip.</summary>
-    public class L2PMapping
-    {
-        public int CoreVersion { get; internal set; }
-        public int ChipVersion { get; internal set; }
-        public uint BytesPerCRC => 2;
-        /// <summary>Puts the valid attributes of a logical layout into segment 3, one register each.</summary>
-        public void Logical2Physical(LogicalChipLayout logical, PhysicalLayout physical)
-        {
-            PhysicalSegment segment = physical[3];
-            segment.Clear();
-            foreach (Attribute a in ChipFlowControl.AttributesOf(logical))
-                if (a.RawValue.IsValid()) segment.Add(new PhysicalRegister { Address = segment.Count, Value = a.RawValue.Scalar });
-        }
-    }
-
     public class ChipFlowControl
     {
         readonly StrictSide _side;
@@ -100,7 +26,7 @@ namespace Belmerex.Lego2mm2
             {
                 if (!MediumService.IsLoggedInSide(_side))
                     throw new Lego2Exception("Medium not logged in on " + _side, ErrorTypeCode.MEDIUM, 0, Core.LayerCode.CHIPFLOW);
-                return SimulatedInstrument.On(_side) ?? throw new Lego2Exception("No chip on " + _side, ErrorTypeCode.COMMUNICATION, 0, Core.LayerCode.CHIPFLOW);
+                return MediumService.InstrumentOf(_side) ?? throw new Lego2Exception("No chip on " + _side, ErrorTypeCode.COMMUNICATION, 0, Core.LayerCode.CHIPFLOW);
             }
         }
 
@@ -172,12 +98,8 @@ namespace Belmerex.Lego2mm2
             }
         }
 
-        /// <summary>Makes the instrument run the EEPROM settings: its RAM takes the EEPROM values of the same names.</summary>
-        public void ApplySettings(LogicalEepromLayout layout)
-        {
-            var i = Instrument;
-            lock (i) foreach (Attribute a in AttributesOf(layout)) if (i.Eeprom.TryGetValue(a.Key, out uint[,] v) && i.Ram.ContainsKey(a.Key)) i.Ram[a.Key] = (uint[,])v.Clone();
-        }
+        /// <summary>Makes the instrument run its EEPROM settings: its RAM takes them.</summary>
+        public void ApplySettings(LogicalEepromLayout layout) { var i = Instrument; lock (i) i.LoadRamFromEeprom(); }
 
         public void Reset() { var i = Instrument; lock (i) i.Reset(); }
         public void ReadImage(CoreImage image) { var i = Instrument; lock (i) image.SetData((byte[])i.Image.Clone()); }
