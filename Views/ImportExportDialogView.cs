@@ -1,0 +1,29 @@
+// The view of the client import and export dialogs: the generic view plus what the presenter asks of it.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using Evvonex.AudioGraph.Common;
+using Evvonex.Common;
+using Evvonex.Gui.Common;
+using Evvonex.Gui.Presenters;
+using Evvonex.Gui.Views.V01.Types;
+using Evvonex.Localization;
+using Evvonex.Vcl.Common;
+using Evvonex.Vcl.WinForms;
+
+namespace Evvonex.Gui.Views.V01
+{
+	public class ImportExportDialogView : GenericView, IBaseImportExportDialogView
+	{
+		public ImportExportDialogView(Presenter presenter) : base(presenter) { }
+		/// <summary>The file the user picked last; BrowseForFile asks for it.</summary>
+		public string FileName { get; set; }
+		public void SetupViewContainer() { }
+		public void BrowseForFile()
+		{
+			using (var dialog = new OpenFileDialog { Filter = "NHA|*.nha|*|*.*", CheckFileExists = false })
+				if (dialog.ShowDialog(FindForm()) == System.Windows.Forms.DialogResult.OK) FileName = dialog.FileName;
+		}
+	}
+}

@@ -1,0 +1,18 @@
+// A view that holds the views of its pages (a type of the views the presenters use).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Evvonex.AudioGraph.Common;
+using Evvonex.Common;
+using Evvonex.Gui.Common;
+using Evvonex.Gui.Views;
+using Evvonex.Localization;
+using Evvonex.Vcl.Common;
+
+namespace Evvonex.Gui.Views.V01.Types
+{
+	public interface IFrame
+	{
+		void RemoveChild(IView child);
+	}
+}

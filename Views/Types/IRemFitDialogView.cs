@@ -1,0 +1,20 @@
+// The view of the REM-fit wizard (a type of the views the presenters use).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Evvonex.AudioGraph.Common;
+using Evvonex.Common;
+using Evvonex.Gui.Common;
+using Evvonex.Gui.Views;
+using Evvonex.Localization;
+using Evvonex.Vcl.Common;
+
+namespace Evvonex.Gui.Views.V01.Types
+{
+	public interface IRemFitDialogView
+	{
+		WizardState WizardState { get; set; }
+		bool HasError { get; set; }
+		void Configure(params object[] arguments);
+	}
+}

@@ -1,0 +1,19 @@
+// The view of the soft-noise management of a side (a type of the views the presenters use).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Evvonex.AudioGraph.Common;
+using Evvonex.Common;
+using Evvonex.Gui.Common;
+using Evvonex.Gui.Views;
+using Evvonex.Localization;
+using Evvonex.Vcl.Common;
+
+namespace Evvonex.Gui.Views.V01.Types
+{
+	public interface ISoftNoiseManagement
+	{
+		Side Side { get; set; }
+		bool Visible { get; set; }
+	}
+}

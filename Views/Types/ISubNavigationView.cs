@@ -1,0 +1,21 @@
+// The tabs of a state's pages (a type of the views the presenters use).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Evvonex.AudioGraph.Common;
+using Evvonex.Common;
+using Evvonex.Gui.Common;
+using Evvonex.Gui.Views;
+using Evvonex.Localization;
+using Evvonex.Vcl.Common;
+
+namespace Evvonex.Gui.Views.V01.Types
+{
+	public interface ISubNavigationView
+	{
+		bool Enabled { get; set; }
+		void AddPage(Token title, Token? toolTip);
+		void RemovePage(Token title);
+		void ConfirmPageChanged();
+	}
+}

@@ -1,0 +1,19 @@
+// The side coupling switched on or off (a type of the views the presenters use).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Evvonex.AudioGraph.Common;
+using Evvonex.Common;
+using Evvonex.Gui.Common;
+using Evvonex.Gui.Views;
+using Evvonex.Localization;
+using Evvonex.Vcl.Common;
+
+namespace Evvonex.Gui.Views.V01.Types
+{
+	public class SideCouplingEventArgs : EventArgs
+	{
+		public SideCouplingEventArgs(bool isChecked) { IsChecked = isChecked; }
+		public bool IsChecked { get; }
+	}
+}

@@ -1,0 +1,20 @@
+// The fitting module the user asked to start (a type of the views the presenters use).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Evvonex.AudioGraph.Common;
+using Evvonex.Common;
+using Evvonex.Gui.Common;
+using Evvonex.Gui.Views;
+using Evvonex.Localization;
+using Evvonex.Vcl.Common;
+
+namespace Evvonex.Gui.Views.V01.Types
+{
+	public class StartFittingModuleEventArgs : EventArgs
+	{
+		public StartFittingModuleEventArgs(object fittingModule, bool handled) { FittingModule = fittingModule; Handled = handled; }
+		public dynamic FittingModule { get; }
+		public bool Handled { get; set; }
+	}
+}
