@@ -1,8 +1,8 @@
-// Stand-in for Evvonex.Gui.Common.ITransaction of the GUI framework: an entry of the undo or redo list, made by the action with this id.
+// Stand-in for Evvonex.Gui.Common.ITransaction of the GUI framework: one entry of an undo or redo list.
 namespace Evvonex.Gui.Common
 {
 	public interface ITransaction
 	{
-		int ActionId { get; }
+		string ActionId { get; }
 	}
 }

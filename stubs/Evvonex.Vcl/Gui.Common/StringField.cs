@@ -18,5 +18,6 @@ namespace Evvonex.Gui.Common
 		}
 
 		public override string ToString() => Value;
+		public static implicit operator string(StringField field) => field?.Value;
 	}
 }

@@ -10,7 +10,7 @@ namespace Evvonex.Vcl.Common
 	public class ActionManager
 	{
 		private readonly Dictionary<string, BaseCommand> _commands = new Dictionary<string, BaseCommand>();
-		private readonly Dictionary<int, BaseAction> _executedActions = new Dictionary<int, BaseAction>();
+		private readonly Dictionary<string, BaseAction> _executedActions = new Dictionary<string, BaseAction>();
 		private int _lastActionId;
 		private int _undoLocks;
 		private int _openUndoableActions;
@@ -42,7 +42,7 @@ namespace Evvonex.Vcl.Common
 			return created;
 		}
 
-		public BaseAction GetExecutedAction(int actionId) => _executedActions.TryGetValue(actionId, out BaseAction action) ? action : null;
+		public BaseAction GetExecutedAction(string actionId) => actionId != null && _executedActions.TryGetValue(actionId, out BaseAction action) ? action : null;
 
 		public bool IsUndoAllowed => _undoLocks == 0;
 
@@ -65,7 +65,7 @@ namespace Evvonex.Vcl.Common
 
 		internal BaseAction Register(BaseAction action)
 		{
-			action.Id = ++_lastActionId;
+			action.Id = (++_lastActionId).ToString();
 			_executedActions[action.Id] = action;
 			return action;
 		}

@@ -6,7 +6,8 @@ namespace Evvonex.Vcl.Common
 	public abstract class BaseAction
 	{
 		protected BaseAction(BaseCommand command) { BaseCommand = command; }
-		public int Id { get; internal set; }
+		/// <summary>The id of the action (its number, as text).</summary>
+		public string Id { get; internal set; }
 		public BaseCommand BaseCommand { get; }
 		public Token? Description { get; set; }
 		public bool IsCancelled { get; private set; }
