@@ -38,7 +38,7 @@ namespace Evvonex.Gui.Presenters
 			Initialize();
 			if (HasNeedForMainView)
 			{
-				MainWindow = new Form { Text = "Evvonex", Size = new Size(1024, 768), StartPosition = FormStartPosition.CenterScreen };
+				MainWindow = new Form { Text = "Evvonex", Size = new Size(1024, 768), StartPosition = FormStartPosition.Manual, Location = Point.Empty };
 				View.Control.Dock = DockStyle.Fill;
 				MainWindow.Controls.Add(View.Control);
 				MainWindow.FormClosing += (s, e) => { if (e.CloseReason == CloseReason.UserClosing && StateMachine.ActiveState != null && !StateMachine.ActiveState.CanClose) e.Cancel = true; };
