@@ -39,8 +39,8 @@ namespace Evvonex.AudioGraph.Common
 		public bool IsTestBoxMeasurement { get; set; }
 		public bool IsGraphMessageVisible { get; set; }
 		public GraphSelection GraphSelection { get; set; }
-		public CurveData FrequencyCompressionSourceData { get; set; }
-		public CurveData FrequencyCompressionTargetData { get; set; }
+		public double[] FrequencyCompressionSourceData { get; set; }
+		public double[] FrequencyCompressionTargetData { get; set; }
 		public Token? GraphTitleToken { get; set; }
 		public Token? SubTitleToken { get; set; }
 		public Token? GraphMessageToken { get; set; }

@@ -20,8 +20,10 @@ namespace Evvonex.AudioGraph.Common
 		bool IsTestBoxMeasurement { get; set; }
 		bool IsGraphMessageVisible { get; set; }
 		GraphSelection GraphSelection { get; set; }
-		CurveData FrequencyCompressionSourceData { get; set; }
-		CurveData FrequencyCompressionTargetData { get; set; }
+		/// <summary>The source band of frequency compression (start and end frequency).</summary>
+		double[] FrequencyCompressionSourceData { get; set; }
+		/// <summary>The target band of frequency compression (start, end frequency and the target's number).</summary>
+		double[] FrequencyCompressionTargetData { get; set; }
 		Token? GraphTitleToken { get; set; }
 		Token? SubTitleToken { get; set; }
 		Token? GraphMessageToken { get; set; }

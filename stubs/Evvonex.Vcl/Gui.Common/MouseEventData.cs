@@ -1,10 +1,13 @@
-// Stand-in for Evvonex.Gui.Common.MouseEventData of the GUI framework: a mouse button event on a control.
+// Stand-in for Evvonex.Gui.Common.MouseEventData of the GUI framework: a mouse button pressed or released on a control, where.
+using System.Windows.Forms;
+
 namespace Evvonex.Gui.Common
 {
 	public class MouseEventData
 	{
-		public MouseEventData(string controlId, bool isLeftButton) { ControlId = controlId; IsLeftButton = isLeftButton; }
-		public string ControlId { get; }
-		public bool IsLeftButton { get; }
+		public MouseEventData(MouseButtons button, int x, int y) { Button = button; X = x; Y = y; }
+		public MouseButtons Button { get; }
+		public int X { get; }
+		public int Y { get; }
 	}
 }

@@ -6,6 +6,7 @@ namespace Evvonex.Vcl.Common
 {
 	public interface IBool : IControl
 	{
+		string Id { get; }
 		Token? Token { get; set; }
 		bool Selected { get; set; }
 		/// <summary>Sets the state without raising SelectionChanged.</summary>

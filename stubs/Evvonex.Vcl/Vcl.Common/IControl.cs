@@ -1,9 +1,8 @@
-// Stand-in for Evvonex.Vcl.Common.IControl of the GUI framework (Evvonex.Vcl): a control with an id and a tag.
+// Stand-in for Evvonex.Vcl.Common.IControl of the GUI framework (Evvonex.Vcl): a control with a tag.
 namespace Evvonex.Vcl.Common
 {
 	public interface IControl : IControlBase
 	{
-		string Id { get; }
 		object Tag { get; set; }
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for Evvonex.Vcl.Common.ITrigger of the GUI framework (Evvonex.Vcl): a button.
 using System;
-using System.Windows.Forms;
+using Evvonex.Common;
+using Evvonex.Gui.Common;
 using Evvonex.Localization;
 
 namespace Evvonex.Vcl.Common
@@ -11,8 +12,8 @@ namespace Evvonex.Vcl.Common
 		string Text { get; set; }
 		string Role { get; set; }
 		event EventHandler Click;
-		event MouseEventHandler MouseDown;
-		event MouseEventHandler MouseUp;
+		event EventHandler<EventArgs<MouseEventData>> MouseDown;
+		event EventHandler<EventArgs<MouseEventData>> MouseUp;
 		event EventHandler MouseEnter;
 		event EventHandler MouseLeave;
 		bool Focus();
