@@ -20,9 +20,9 @@ namespace Evvonex.Gui.BLFacade.V01.Data
                 // Post_500 maps to Tuning2 and Post_1000 to Tuning1; the class numbers do not
                 // follow the enum order, so check the TuningType property before swapping these.
                 case TuningType.Post_500:
-                    return _tuning1;
-                case TuningType.Post_1000:
                     return _tuning2;
+                case TuningType.Post_1000:
+                    return _tuning1;
                 case TuningType.Post_2000:
                     return _tuning3;
                 case TuningType.EasyFit:

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade.V01.Data;
@@ -43,13 +44,68 @@ namespace Evvonex.Gui.BLFacade.V01
    /// <summary>Session.Client.Audiometry.Editors: the office and in-situ audiogram editors.</summary>
    public class EditorsNode : Node
    {
-      private DataNode<IOfficeAudiometryEditorDataInternal> _office;
-      private DataNode<IInSituAudiometryEditorDataInternal> _inSitu;
+      private AudiometryEditorNode<IOfficeAudiometryEditorDataInternal> _office;
+      private AudiometryEditorNode<IInSituAudiometryEditorDataInternal> _inSitu;
 
       internal EditorsNode(SessionNode session) : base(session) { }
 
-      public DataNode<IOfficeAudiometryEditorDataInternal> Office => Child(ref _office, () => new DataNode<IOfficeAudiometryEditorDataInternal>(Session, () => SessionNode.Factory.CreateOfficeAudiometryEditorData(Session)));
-      public DataNode<IInSituAudiometryEditorDataInternal> InSitu => Child(ref _inSitu, () => new DataNode<IInSituAudiometryEditorDataInternal>(Session, () => SessionNode.Factory.CreateInSituAudiometryEditorData(Session)));
+      public AudiometryEditorNode<IOfficeAudiometryEditorDataInternal> Office => Child(ref _office, () => new AudiometryEditorNode<IOfficeAudiometryEditorDataInternal>(Session, () => SessionNode.Factory.CreateOfficeAudiometryEditorData(Session)));
+      public AudiometryEditorNode<IInSituAudiometryEditorDataInternal> InSitu => Child(ref _inSitu, () => new AudiometryEditorNode<IInSituAudiometryEditorDataInternal>(Session, () => SessionNode.Factory.CreateInSituAudiometryEditorData(Session)));
+
+      /// <summary>The editor of an audiogram source: the in-situ one, or the office one for any other.</summary>
+      public IBaseAudiometryEditor this[AudiogramSource source] => source == AudiogramSource.InSitu ? (IBaseAudiometryEditor)InSitu : Office;
+
+      /// <summary>The audiogram of one side as the office editor holds it (with what is not applied yet).</summary>
+      public IAudiogramData OfficeAudiogram(Side side) => SessionNode.Factory.CreateOfficeAudiogramData(Session, side);
+
+      /// <summary>The audiogram of one side as the in-situ editor holds it.</summary>
+      public IAudiogramData InSituAudiogram(Side side) => SessionNode.Factory.CreateInSituAudiogramData(Session, side);
+   }
+
+   /// <summary>An audiogram editor node: its data, and the editor's cursor (and in-situ) events.</summary>
+   public interface IBaseAudiometryEditor
+   {
+      IBaseAudiometryEditorData Data { get; }
+      event EventHandler NodeChanged;
+      event EventHandler CursorChanged;
+   }
+
+   /// <summary>Session.Client.Audiometry.Editors.Office / .InSitu.</summary>
+   public class AudiometryEditorNode<T> : DataNode<T>, IBaseAudiometryEditor where T : class, IBaseAudiometryEditorData
+   {
+      internal AudiometryEditorNode(SessionNode session, Func<T> create) : base(session, create) { }
+
+      IBaseAudiometryEditorData IBaseAudiometryEditor.Data => Data;
+
+      public event EventHandler CursorChanged
+      {
+         add { Data.CursorChanged += value; }
+         remove { Data.CursorChanged -= value; }
+      }
+
+      public event EventHandler ToneIsPlayingChanged
+      {
+         add { if (Data is IInSituAudiometryEditorDataInternal inSitu) inSitu.ToneIsPlayingChanged += value; }
+         remove { if (Data is IInSituAudiometryEditorDataInternal inSitu) inSitu.ToneIsPlayingChanged -= value; }
+      }
+
+      public event EventHandler TalkOverBusyChanged
+      {
+         add { if (Data is IInSituAudiometryEditorDataInternal inSitu) inSitu.TalkOverBusyChanged += value; }
+         remove { if (Data is IInSituAudiometryEditorDataInternal inSitu) inSitu.TalkOverBusyChanged -= value; }
+      }
+
+      public event EventHandler HasConnectionErrorChanged
+      {
+         add { if (Data is IInSituAudiometryEditorDataInternal inSitu) inSitu.HasConnectionErrorChanged += value; }
+         remove { if (Data is IInSituAudiometryEditorDataInternal inSitu) inSitu.HasConnectionErrorChanged -= value; }
+      }
+
+      public event EventHandler CanPrintChanged
+      {
+         add { if (Data is IInSituAudiometryEditorDataInternal inSitu) inSitu.CanPrintChanged += value; }
+         remove { if (Data is IInSituAudiometryEditorDataInternal inSitu) inSitu.CanPrintChanged -= value; }
+      }
    }
 
    /// <summary>Session.Client.RemData: the REM data, and per type and side its values.</summary>

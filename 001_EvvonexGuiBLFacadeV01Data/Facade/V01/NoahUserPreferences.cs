@@ -36,17 +36,26 @@ namespace Evvonex.Gui.BLFacade.V01
          }
       }
 
-      public bool HasAutoFit => BlPreferencesManager.GetCategoryIdList().Contains("ID_PREFERENCE_CATEGORY_AUTOFIT");
+      private bool? _hasAutoFit;
+      private bool? _hasHcpContactDetails;
 
-      public bool HasHcpContactDetails => BlPreferencesManager.GetCategoryIdList().Contains("ID_PREFERENCE_CATEGORY_ORDER_FORM");
+      /// <summary>Whether the preferences have an auto-fit category.</summary>
+      public bool HasAutoFit => (_hasAutoFit ?? (_hasAutoFit = BlPreferencesManager.GetCategoryIdList().Contains("ID_PREFERENCE_CATEGORY_AUTOFIT"))).Value;
 
-      /// <summary>Drops the manager, so the next read sees the store as it is now.</summary>
+      /// <summary>Whether the preferences have the order form (the care professional's contact details).</summary>
+      public bool HasHcpContactDetails => (_hasHcpContactDetails ?? (_hasHcpContactDetails = BlPreferencesManager.GetCategoryIdList().Contains("ID_PREFERENCE_CATEGORY_ORDER_FORM"))).Value;
+
+      /// <summary>Forgets what was read of the preferences, so the next read asks the business layer again.</summary>
       public void ClearCache()
+      {
+         _hasAutoFit = null;
+         _hasHcpContactDetails = null;
+      }
+
+      public void Dispose()
       {
          _blPreferencesManager?.Dispose();
          _blPreferencesManager = null;
       }
-
-      public void Dispose() => ClearCache();
    }
 }

@@ -8,9 +8,21 @@ namespace Evvonex.Bl
 {
    public class ComponentManager : IComponentManager
    {
-      private static readonly Dictionary<string, Func<IComponent>> _components = new Dictionary<string, Func<IComponent>>();
+      private static readonly Dictionary<string, Func<IComponent>> _components = new Dictionary<string, Func<IComponent>>
+      {
+         { "SessionManager", () => new Sessionmanager.PublicSessionManager() },
+         { "OfficeSessionManager", () => new Officesessionmanager.OfficeSessionManagerComponent() },
+         { "ClientDataEditor", () => new Clientdataeditor.ClientDataEditorComponent() },
+         { "PreferencesManager", () => new Preferencesmanager.PreferencesManagerComponent() },
+         { "ReportManager", () => new Reportmanager.ReportManagerComponent() },
+      };
 
-      /// <summary>Registers how a component is made; the instrument half registers its own.</summary>
+      /// <summary>
+      /// Registers how a component is made. The instrument half (ConnectionController, HIDetection,
+      /// HISelection, SlotConceptModel, SlotConceptControl, FittingHelper, DataLogging,
+      /// GraphViewProvider, AcousticOptionsEditor, FittingModuleNavigator, SessionInstruments)
+      /// registers its own.
+      /// </summary>
       public static void Register(string name, Func<IComponent> create) => _components[name] = create;
 
       public object GetComponent(string name)

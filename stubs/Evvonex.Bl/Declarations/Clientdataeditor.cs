@@ -126,6 +126,12 @@ namespace Evvonex.Bl.Clientdataeditor
 namespace Evvonex.Bl.Clientdataeditor
 {
    /// <summary>An audiogram editor that measures through the instruments (in-situ audiometry).</summary>
-   public interface IInSituAudiogramEditor : IAudiogramEditor { IInSituAudiogramView GetInSituAudiogramView(Side side); }
+   public interface IInSituAudiogramEditor : IAudiogramEditor
+   {
+      IInSituAudiogramView GetInSituAudiogramView(Side side);
+      void SetStimulus(bool pressed); void SetTalkOver(bool pressed); bool IsTonePlaying(); bool IsTalkOverBusy(); bool HasConnectionError(); bool CanPrint();
+      void Standby(); void Resume();
+      event EventHandler TonePlayingChanged; event EventHandler TalkOverBusyChanged; event EventHandler ConnectionErrorChanged; event EventHandler CanPrintChanged;
+   }
    public interface IInSituAudiogramView : IDisposable { ICurve GetMaximumInstrumentLevel(); ICurve GetMinimumInstrumentLevel(); }
 }

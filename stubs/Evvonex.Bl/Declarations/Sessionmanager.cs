@@ -40,3 +40,17 @@ namespace Evvonex.Bl.Sessionmanager
       event EventHandler Changed;
    }
 }
+
+namespace Evvonex.Bl.Sessionmanager
+{
+   /// <summary>
+   /// What a session needs of the instruments: the instrument half of the business layer registers
+   /// it as the component "SessionInstruments". Without it no instrument is connected.
+   /// </summary>
+   public interface ISessionInstrumentsComponent : IComponent
+   {
+      Evvonex.Common.Sides GetConnectedSides(); string GetSelection(Evvonex.Common.Side side);
+      bool CanStartFitting(); bool StartFitting(); bool WriteToInstruments(); bool RestoreInstruments();
+      int GetMaxPasswordLength(); bool HasPasswordExpirationDate(); DateTime GetPasswordExpirationDate(); bool SetPassword(string password);
+   }
+}

@@ -1,0 +1,101 @@
+// Stand-in for the business layer's client data editor (Evvonex.Bl.Clientdataeditor): the selected
+// client's personal data, audiograms, REM data and lifestyle, kept in the office database.
+using System;
+using System.Collections.Specialized;
+using System.Linq;
+using Evvonex.Bl.Office;
+using Evvonex.Bl.Sessionmanager;
+using Evvonex.Common;
+using Evvonex.Gui.BLFacade;
+
+namespace Evvonex.Bl.Clientdataeditor
+{
+   public class ClientDataEditor : IClientDataEditor
+   {
+      private readonly PublicSession _session;
+      private OfficeDatabase _database = OfficeDatabase.Acquire();
+
+      public ClientDataEditor(PublicSession session)
+      {
+         _session = session;
+         _database.CurrentChanged += Database_CurrentChanged;
+      }
+
+      internal OfficeDatabase Database => _database;
+
+      internal ClientRecord Client => _database.Current;
+
+      internal PublicSession Session => _session;
+
+      public IPublicPersonalDataEditor CreatePublicPersonalDataEditor() => new PublicPersonalDataEditor(Client);
+
+      /// <summary>Takes the edited personal data into the client and saves the client.</summary>
+      public void SetPublicPersonalDataEditor(IPublicPersonalDataEditor editor)
+      {
+         ((PublicPersonalDataEditor)editor).CopyTo(Client);
+         _database.SaveCurrent();
+      }
+
+      public IPrivatePersonalDataEditor GetPrivatePersonalDataEditor() => new PrivatePersonalDataEditor(this);
+
+      /// <summary>Hints for the fitting, from what the client's data lacks or says.</summary>
+      public StringCollection GetFittingHints()
+      {
+         var hints = new StringCollection();
+         if (!Client.Audiograms.Any(a => a.Source == AudiogramSource.BaseData && a.Type == AudiogramMeasurement.AirConduction && a.Points.Count > 0))
+         {
+            hints.Add("ID_FITTING_HINT_NO_AUDIOGRAM");
+         }
+         if (Client.ExperienceLevel == EExperienceLevel.FirstTimeUser)
+         {
+            hints.Add("ID_FITTING_HINT_FIRST_TIME_USER");
+         }
+         if (Client.AgeGroup == EAgeGroup.Child && Client.FittingRationale != EFittingRationalId.DslV5)
+         {
+            hints.Add("ID_FITTING_HINT_CHILD_RATIONALE");
+         }
+         return hints;
+      }
+
+      public IAudiogramSourceEditor GetAudiogramSourceEditor() => new AudiogramSourceEditor(this);
+
+      public IAudiogramView GetAudiogramView(AudiogramSource source, Side side) => new AudiogramView(() => Client.Audiograms, source, side);
+
+      public IAudiogramEditor CreateAudiogramEditor() => new AudiogramEditor(this);
+
+      /// <summary>Takes the edited audiogram into the client (the session's and the office's) and saves the client.</summary>
+      public void SetAudiogramEditor(IAudiogramEditor editor)
+      {
+         ((AudiogramEditor)editor).CopyTo(Client);
+         _database.SaveCurrent();
+         OfficeAudiometryChanged?.Invoke(this, EventArgs.Empty);
+      }
+
+      public bool HasLifestyleEditor() => LifestyleEditor.Definitions != null;
+
+      public ILifestyleEditor GetLifestyleEditor() => HasLifestyleEditor() ? new LifestyleEditor(this) : null;
+
+      public IRemDataEditor GetRemDataEditor() => new RemDataEditor(this);
+
+      public event EventHandler OfficeAudiometryChanged;
+      public event EventHandler InSituAudiometryChanged;
+      public event EventHandler CanPerformInSituAudiometryChanged;
+
+      private void Database_CurrentChanged(object sender, EventArgs e)
+      {
+         OfficeAudiometryChanged?.Invoke(this, EventArgs.Empty);
+         InSituAudiometryChanged?.Invoke(this, EventArgs.Empty);
+         CanPerformInSituAudiometryChanged?.Invoke(this, EventArgs.Empty);
+      }
+
+      public void Dispose()
+      {
+         if (_database != null)
+         {
+            _database.CurrentChanged -= Database_CurrentChanged;
+            _database = null;
+            OfficeDatabase.Release();
+         }
+      }
+   }
+}

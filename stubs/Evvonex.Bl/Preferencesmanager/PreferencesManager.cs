@@ -1,0 +1,99 @@
+// Stand-in for the business layer's preferences manager (Evvonex.Bl.Preferencesmanager): the user's
+// preferences by category. Which preferences there are, their values and defaults, is read from
+// Preferences.xml beside the program; the values the user chose are kept in preferences.xml in
+// the data folder. An editor works on a copy that Apply writes back.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Evvonex.Bl.Office;
+
+namespace Evvonex.Bl.Preferencesmanager
+{
+   public class PreferencesManager : IPreferencesManager
+   {
+      private readonly bool _isEditor;
+      private readonly XElement _definitions;
+      private Dictionary<string, string> _values;
+      private readonly Dictionary<string, Preference> _preferences = new Dictionary<string, Preference>();
+
+      public PreferencesManager(bool isEditor)
+      {
+         _isEditor = isEditor;
+         string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Preferences.xml");
+         _definitions = File.Exists(path) ? XElement.Load(path) : new XElement("Preferences");
+         Update();
+      }
+
+      public static string StorePath => DataFolder.File("preferences.xml");
+
+      /// <summary>The values the user chose, as stored.</summary>
+      public static Dictionary<string, string> ReadStore()
+      {
+         if (!File.Exists(StorePath))
+         {
+            return new Dictionary<string, string>();
+         }
+         return XElement.Load(StorePath).Elements("Preference").ToDictionary(e => (string)e.Attribute("id"), e => (string)e.Attribute("value"));
+      }
+
+      /// <summary>Reads the stored values again; an editor's changes not applied are dropped.</summary>
+      public void Update()
+      {
+         _values = ReadStore();
+         foreach (var preference in _preferences.Values)
+         {
+            preference.RaiseValueChanged();
+         }
+      }
+
+      /// <summary>Writes the editor's values to the store.</summary>
+      public void Apply()
+      {
+         new XElement("Preferences", _values.Select(v => new XElement("Preference", new XAttribute("id", v.Key), new XAttribute("value", v.Value)))).Save(StorePath);
+      }
+
+      internal bool IsEditor => _isEditor;
+
+      internal string GetValue(XElement definition)
+      {
+         string id = (string)definition.Attribute("id");
+         return _values.TryGetValue(id, out var value) ? value : (string)definition.Attribute("default");
+      }
+
+      internal void SetValue(XElement definition, string value) => _values[(string)definition.Attribute("id")] = value;
+
+      public StringCollection GetCategoryIdList()
+      {
+         var ids = new StringCollection();
+         ids.AddRange(_definitions.Elements("Category").Select(c => (string)c.Attribute("id")).ToArray());
+         return ids;
+      }
+
+      public IPreferenceCategory GetCategory(string id)
+      {
+         var category = _definitions.Elements("Category").FirstOrDefault(c => (string)c.Attribute("id") == id);
+         return category == null ? null : new PreferenceCategory(this, category);
+      }
+
+      internal Preference GetPreference(XElement definition)
+      {
+         string id = (string)definition.Attribute("id");
+         if (!_preferences.TryGetValue(id, out var preference))
+         {
+            _preferences[id] = preference = new Preference(this, definition);
+         }
+         return preference;
+      }
+
+      /// <summary>A programming device that the user has not chosen in the communication preferences yet.</summary>
+      public bool HasNewProgrammingDevice() => false;
+
+      public void Dispose()
+      {
+         _preferences.Clear();
+      }
+   }
+}
