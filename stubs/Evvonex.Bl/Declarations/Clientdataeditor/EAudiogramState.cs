@@ -1,0 +1,14 @@
+// Stand-in for the business layer's client data editor (Evvonex.Bl.Clientdataeditor): personal data,
+// audiograms per source and side with their curves and cursor, REM data and the lifestyle profile.
+using System;
+using System.Collections.Specialized;
+using Evvonex.Basetype;
+using Evvonex.Common;
+using Evvonex.Gui.BLFacade;
+using Evvonex.Service.Componentmanager;
+using Evvonex.Bl.Sessionmanager;
+
+namespace Evvonex.Bl.Clientdataeditor
+{
+   public enum EAudiogramState { Invalid, Valid }
+}

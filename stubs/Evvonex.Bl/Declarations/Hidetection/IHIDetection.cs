@@ -1,0 +1,24 @@
+// Stand-in for the instrument half of the business layer (connection controller, detection,
+// selection, acoustic options, graph views, HI transfer, client interactive, REM fit, module
+// navigator): declarations only. The working stand-in reaches the instruments through Fusion.
+using System;
+using System.Collections.Specialized;
+using Evvonex.Basetype;
+using Evvonex.Common;
+using Evvonex.Flowcontroller;
+using Evvonex.Gui.BLFacade;
+using Evvonex.Gui.BLFacade.V01.Data;
+using Evvonex.Service.Componentmanager;
+using Evvonex.Bl.Sessionmanager;
+
+namespace Evvonex.Bl.Hidetection
+{
+   public interface IHIDetection : IFlowService
+   {
+      bool IsObjectValid(); bool Start(); string GetStatus(); event EventHandler StatusChanged;
+      LockState GetLockState(Side side); int GetMaxPasswordLength(); bool SetPasswordToCheck(Side side, string password); string GetSerialNumber(Side side);
+      Evvonex.Bl.Acousticoptionseditor.IAcousticOptionsEditor GetAcousticOptionsEditor(Side side);
+      Evvonex.Bl.Fitting.Graphviewprovider.IGraphView GetGraphView(string graphType, Side side);
+      Evvonex.Bl.Fittinghelper.Hisystemtransfer.IHITransferResult GetHITransferResult();
+   }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the business layer's office session manager (Evvonex.Bl.Officesessionmanager): the
+// office database of clients and their sessions, with .nha import / export.
+using System;
+using System.Collections.Specialized;
+using Evvonex.Basetype;
+using Evvonex.Service.Componentmanager;
+
+namespace Evvonex.Bl.Officesessionmanager
+{
+   public interface IClientOverview : IDisposable
+   {
+      string GetClientID(); string GetFirstName(); string GetLastName(); DateTime GetBirthDate();
+      int GetSessionCount(); ISessionOverview GetSessionOverview(int index); void SetSelectedSession(int index); void DeleteSession(int index);
+      int GetSelectedSessionDependencyCount(); ISessionOverview GetSelectedSessionDependency(int index);
+   }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the business layer's report manager (Evvonex.Bl.Reportmanager): the tree of report
+// elements of the current session.
+using System;
+using System.Collections.Specialized;
+using Evvonex.Service.Componentmanager;
+
+namespace Evvonex.Bl.Reportmanager
+{
+   public interface IReportManagerComponent : IComponent { IReportManager GetReportManager(Evvonex.Bl.Sessionmanager.IPublicSession session); }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the business layer's base type libraries (Evvonex.Basetype, Evvonex.Audiology,
+// Evvonex.Service.Componentmanager, Evvonex.Bl.Base): the types the facade (part 001) names.
+using System;
+using System.Collections.Specialized;
+using Evvonex.Common;
+
+namespace Evvonex.Service.Componentmanager
+{
+   /// <summary>A business-layer component, found by name through the component manager.</summary>
+   public interface IComponent : IDisposable { }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the business layer's session manager (Evvonex.Bl.Sessionmanager): the public session,
+// its state, the end-session control and flow, product info and the transaction manager (undo / redo).
+using System;
+using System.Collections.Specialized;
+using Evvonex.Service.Componentmanager;
+
+namespace Evvonex.Bl.Sessionmanager
+{
+   public interface IPublicSessionManager : IComponent
+   {
+      IPublicSession CreateSession(); void DestroySession(IPublicSession session); void FreezeSession(IPublicSession session); bool NextSessionHasContent();
+   }
+}
