@@ -80,7 +80,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             {
                 case Side.Left:
                 case Side.Right:
-                    using (ISlot slot = _slotsData.GetSlotManager(side).GetSlot(_slotsData.ActiveSlotName))
+                    using (Evvonex.Bl.Fitting.Slotconceptmodel.ISlot slot = _slotsData.GetSlotManager(side).GetSlot(_slotsData.ActiveSlotName))
                         return slot.CanMinimizeFeedback();
                 case Side.Binaural:
                     // Binaural is possible only when both ears are possible, checked one ear at a
@@ -103,7 +103,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
                 {
                     case Side.Left:
                     case Side.Right:
-                        using (ISlot slot = _slotsData.GetSlotManager(side).GetSlot(_slotsData.ActiveSlotName))
+                        using (Evvonex.Bl.Fitting.Slotconceptmodel.ISlot slot = _slotsData.GetSlotManager(side).GetSlot(_slotsData.ActiveSlotName))
                             result = slot.MinimizeFeedback();
                         break;
                     case Side.Binaural:

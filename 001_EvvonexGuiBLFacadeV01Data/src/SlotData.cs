@@ -557,7 +557,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             // For Active no effect map is fetched here, because the active slot can change later.
             if( this._slotId != SlotId.Active )
             { 
-                using( ISlot blSlot = this._slotsData.GetSlotManager( side ).GetSlot( this._slotsData.GetSlotName( this.SlotId ) ) )
+                using( Evvonex.Bl.Fitting.Slotconceptmodel.ISlot blSlot = this._slotsData.GetSlotManager( side ).GetSlot( this._slotsData.GetSlotName( this.SlotId ) ) )
                 {
                     blEffectMap = blSlot.GetEffectMap();
                 }

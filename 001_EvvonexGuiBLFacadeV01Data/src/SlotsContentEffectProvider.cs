@@ -30,7 +30,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 			// a missing map.
 			if( this._slotsData.GetSides( slotId ).Contains( side ) )
 			{
-				using( ISlot blSlot = this._slotsData.GetSlotManager( side ).GetSlot( this._slotsData.GetSlotName( slotId ) ) )
+				using( Evvonex.Bl.Fitting.Slotconceptmodel.ISlot blSlot = this._slotsData.GetSlotManager( side ).GetSlot( this._slotsData.GetSlotName( slotId ) ) )
 				{
 					using( ISlotContent blSlotContent = blSlot.GetContent() )
 					{

@@ -50,7 +50,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
                 // A slot is read from the preferred side's manager when that side lists it,
                 // otherwise from the other side. Its meta information is assumed to be the same on
                 // both sides.
-                using ( ISlot blSlot = GetSlotManager( availableSlotIdLists[ side1 ].Contains( slotName ) ? side1 : side2 ).GetSlot( slotName ) )
+                using ( Evvonex.Bl.Fitting.Slotconceptmodel.ISlot blSlot = GetSlotManager( availableSlotIdLists[ side1 ].Contains( slotName ) ? side1 : side2 ).GetSlot( slotName ) )
                 using ( ISlotMetaInformation blSlotMetaInformation = blSlot.GetMetaInformation() ) {
                     string slotType = blSlotMetaInformation.GetType();
                     SlotId slotId;
@@ -781,7 +781,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             // Any side holding the slot is used, so both sides are assumed to share the content.
             // The slot is disposed here, but the returned content is owned by the caller.
             Side side = _sidesBySlotId[ slotId ].GetEither();
-            using ( ISlot blSlot = GetSlotManager( side ).GetSlot( _slotNameByIdMap[ slotId ] ) ) {
+            using ( Evvonex.Bl.Fitting.Slotconceptmodel.ISlot blSlot = GetSlotManager( side ).GetSlot( _slotNameByIdMap[ slotId ] ) ) {
                 BaseData.ThrowIfBLReturnsNull( blSlot, "Slot", "({0}, {1})", side, slotId );
 
                 ISlotContent blSlotContent = blSlot.GetContent();

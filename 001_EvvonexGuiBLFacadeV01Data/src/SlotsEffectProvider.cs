@@ -100,7 +100,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 
 			// The slot is disposed after its effect map is returned, and the caller disposes the
 			// map.
-			using( ISlot blSlot = this._slotsData.GetSlotManager( side ).GetSlot( this._slotsData.GetSlotName( slotId ) ) )
+			using( Evvonex.Bl.Fitting.Slotconceptmodel.ISlot blSlot = this._slotsData.GetSlotManager( side ).GetSlot( this._slotsData.GetSlotName( slotId ) ) )
 			{
 				return blSlot.GetEffectMap();
 			}

@@ -28,7 +28,5 @@ namespace Evvonex.Gui.BLFacade.V01
             return _data;
          }
       }
-
-      public bool IsAvailable => Data != null;
    }
 }

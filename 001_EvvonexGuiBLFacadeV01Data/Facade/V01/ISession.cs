@@ -1,5 +1,6 @@
 using System;
 using Evvonex.Common;
+using Evvonex.Gui.BLFacade.V01.Data;
 
 namespace Evvonex.Gui.BLFacade.V01
 {
@@ -8,26 +9,38 @@ namespace Evvonex.Gui.BLFacade.V01
    {
       ISessionData Data { get; }
       ClientNode Client { get; }
-      DataNode<Data.IConnectionData> Connection { get; }
-      DataNode<Data.IDetectionData> Detection { get; }
-      DataNode<Data.ISelectionData> Selection { get; }
+      ConnectionNode Connection { get; }
+      ISessionLight<IDetectionData> Detection { get; }
+      ISessionLight<ISelectionData> Selection { get; }
       FittingNode Fitting { get; }
-      Data.IOfficeSessionManager OfficeSessionManager { get; }
+      IOfficeSessionManager OfficeSessionManager { get; }
       Data.IFittingModuleNavigator FittingModuleNavigator { get; }
-      DataNode<Data.ITransactionManagerData> TransactionManager { get; }
-      DataNode<Data.IRemFitData> RemFit { get; }
+      DataNode<ITransactionManagerData> TransactionManager { get; }
+      RemFitNode RemFit { get; }
       PreferencesNode Preferences { get; }
-      DataNode<Data.IReportingData> Reporting { get; }
-      DataNode<Data.ITestboxData> Testbox { get; }
+      DataNode<IReportingData> Reporting { get; }
+      DataNode<ITestboxData> Testbox { get; }
+      DataNode<IInstrumentDataInternal> Settings { get; }
+      ISessionSide this[Side side] { get; }
       SessionState SessionState { get; }
       Sides AvailableSides { get; }
       Sides ConnectedSides { get; }
       Sides WritableSides { get; }
       Side PreferredSide { get; }
+      bool HasLeft { get; }
+      bool HasRight { get; }
+      bool HasBoth { get; }
+      bool HasNone { get; }
+      bool IsEmpty { get; }
+      bool Contains(Side side);
+      Side GetEither();
       event EventHandler SessionStateChanged;
+      event EventHandler NodeChanged;
+      event EventHandler ChildChanged;
       IDisposable GetUpdater();
       void FreezeBlSession();
       void UnfreezeBlSession();
+      string Dump();
       bool IsDisposed { get; }
    }
 }

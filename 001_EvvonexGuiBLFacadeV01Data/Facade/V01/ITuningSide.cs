@@ -1,10 +1,18 @@
-using Evvonex.Gui.BLFacade.V01.Data;
+using System;
 
 namespace Evvonex.Gui.BLFacade.V01
 {
-   /// <summary>One side (or both) of a tuning screen: its combined tuning control.</summary>
+   /// <summary>One side (or both) of a tuning screen: its grids and controls.</summary>
    public interface ITuningSide
    {
-      DataNode<ITuningControlData> TuningControl { get; }
+      ITuning Parent { get; }
+      ITuningControl TuningControl { get; }
+      ITuningGrid ResponseGrid { get; }
+      ITuningGrid MpoGrid { get; }
+      ITuningControl Volume { get; }
+      ITuningControl Sound { get; }
+      ITuningControl OwnVoice { get; }
+      ITuningControl Mpo { get; }
+      ITuningControl this[string controlName] { get; }
    }
 }

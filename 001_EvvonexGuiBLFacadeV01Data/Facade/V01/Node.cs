@@ -2,7 +2,10 @@ using System;
 
 namespace Evvonex.Gui.BLFacade.V01
 {
-   /// <summary>A node of the session tree; it tells when its data changed.</summary>
+   /// <summary>
+   /// A node of the session tree. It tells when its data changed (NodeChanged) and when a node
+   /// below it did (ChildChanged).
+   /// </summary>
    public class Node
    {
       internal Node(SessionNode session)
@@ -14,9 +17,22 @@ namespace Evvonex.Gui.BLFacade.V01
 
       public event EventHandler NodeChanged;
 
+      public event EventHandler ChildChanged;
+
       protected void RaiseNodeChanged(object sender, EventArgs e) => NodeChanged?.Invoke(this, e);
 
-      /// <summary>Gives the child node, made on first use.</summary>
-      protected T Child<T>(ref T field, Func<T> make) where T : class => field ?? (field = make());
+      private void RaiseChildChanged(object sender, EventArgs e) => ChildChanged?.Invoke(this, e);
+
+      /// <summary>Gives the child node, made on first use; its changes are passed on as ChildChanged.</summary>
+      protected T Child<T>(ref T field, Func<T> make) where T : Node
+      {
+         if (field == null)
+         {
+            field = make();
+            field.NodeChanged += RaiseChildChanged;
+            field.ChildChanged += RaiseChildChanged;
+         }
+         return field;
+      }
    }
 }

@@ -1,6 +1,7 @@
 using System;
 using Evvonex.Common;
 using Evvonex.Gui.Common;
+using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01.Data;
 
 namespace Evvonex.Gui.BLFacade.V01
@@ -15,13 +16,15 @@ namespace Evvonex.Gui.BLFacade.V01
 
       private ISessionDataInternal _data;
       private int _updateDepth;
+      private readonly RootNode _root;
+      private readonly SideNodes<SessionSideNode> _sides;
       private ClientNode _client;
-      private DataNode<IConnectionData> _connection;
-      private DataNode<IDetectionData> _detection;
-      private DataNode<ISelectionData> _selection;
+      private ConnectionNode _connection;
+      private SessionLightNode<IDetectionData> _detection;
+      private SessionLightNode<ISelectionData> _selection;
       private FittingNode _fitting;
       private DataNode<ITransactionManagerData> _transactionManager;
-      private DataNode<IRemFitData> _remFit;
+      private RemFitNode _remFit;
       private PreferencesNode _preferences;
       private DataNode<IReportingData> _reporting;
       private DataNode<ITestboxData> _testbox;
@@ -29,6 +32,8 @@ namespace Evvonex.Gui.BLFacade.V01
       public SessionNode()
       {
          GetUpdaterDelegate = () => new UpdateScope(this);
+         _root = new RootNode(this);
+         _sides = new SideNodes<SessionSideNode>(side => _root.Add(new SessionSideNode(this, side)));
       }
 
       /// <summary>The updater: nested scopes; Updated is raised when the outermost one ends.</summary>
@@ -38,20 +43,40 @@ namespace Evvonex.Gui.BLFacade.V01
 
       public IDisposable GetUpdater() => GetUpdaterDelegate();
 
-      public ISessionData Data => _data ?? (_data = Factory.CreateNewSessionData(this));
+      public ISessionData Data
+      {
+         get
+         {
+            if (_data == null)
+            {
+               _data = Factory.CreateNewSessionData(this);
+               _data.Changed += (sender, e) => NodeChanged?.Invoke(this, e);
+            }
+            return _data;
+         }
+      }
 
-      public ClientNode Client => _client ?? (_client = new ClientNode(this));
-      public DataNode<IConnectionData> Connection => _connection ?? (_connection = new DataNode<IConnectionData>(this, () => Factory.CreateConnectionData(this)));
-      public DataNode<IDetectionData> Detection => _detection ?? (_detection = new DataNode<IDetectionData>(this, () => Factory.CreateDetectionData(this)));
-      public DataNode<ISelectionData> Selection => _selection ?? (_selection = new DataNode<ISelectionData>(this, () => Factory.CreateSelectionData(this)));
-      public FittingNode Fitting => _fitting ?? (_fitting = new FittingNode(this));
+      public event EventHandler NodeChanged;
+
+      public event EventHandler ChildChanged { add { _root.ChildChanged += value; } remove { _root.ChildChanged -= value; } }
+
+      public ClientNode Client => _client ?? (_client = _root.Add(new ClientNode(this)));
+      public ConnectionNode Connection => _connection ?? (_connection = _root.Add(new ConnectionNode(this)));
+      public ISessionLight<IDetectionData> Detection => _detection ?? (_detection = _root.Add(new SessionLightNode<IDetectionData>(this, () => Factory.CreateDetectionData(this), d => d.AvailableSides, AcousticOptionsEditorProviderType.PatientDetection, GraphViewProviderType.Detection)));
+      public ISessionLight<ISelectionData> Selection => _selection ?? (_selection = _root.Add(new SessionLightNode<ISelectionData>(this, () => Factory.CreateSelectionData(this), d => d.AvailableSides, AcousticOptionsEditorProviderType.FittingSelection, GraphViewProviderType.Selection)));
+      public FittingNode Fitting => _fitting ?? (_fitting = _root.Add(new FittingNode(this)));
       public IOfficeSessionManager OfficeSessionManager => Factory.CreateOfficeSessionManager(this);
       public IFittingModuleNavigator FittingModuleNavigator => Factory.CreateFittingModuleNavigator(this);
-      public DataNode<ITransactionManagerData> TransactionManager => _transactionManager ?? (_transactionManager = new DataNode<ITransactionManagerData>(this, () => Factory.CreateTransactionManagerData(this)));
-      public DataNode<IRemFitData> RemFit => _remFit ?? (_remFit = new DataNode<IRemFitData>(this, () => Factory.CreateRemFitData(this)));
-      public PreferencesNode Preferences => _preferences ?? (_preferences = new PreferencesNode(this));
-      public DataNode<IReportingData> Reporting => _reporting ?? (_reporting = new DataNode<IReportingData>(this, () => Factory.CreateReportingData(this)));
-      public DataNode<ITestboxData> Testbox => _testbox ?? (_testbox = new DataNode<ITestboxData>(this, () => Factory.CreateTestboxData(this)));
+      public DataNode<ITransactionManagerData> TransactionManager => _transactionManager ?? (_transactionManager = _root.Add(new DataNode<ITransactionManagerData>(this, () => Factory.CreateTransactionManagerData(this))));
+      public RemFitNode RemFit => _remFit ?? (_remFit = _root.Add(new RemFitNode(this)));
+      public PreferencesNode Preferences => _preferences ?? (_preferences = _root.Add(new PreferencesNode(this)));
+      public DataNode<IReportingData> Reporting => _reporting ?? (_reporting = _root.Add(new DataNode<IReportingData>(this, () => Factory.CreateReportingData(this))));
+      public DataNode<ITestboxData> Testbox => _testbox ?? (_testbox = _root.Add(new DataNode<ITestboxData>(this, () => Factory.CreateTestboxData(this))));
+
+      /// <summary>The instrument settings of the preferred side.</summary>
+      public DataNode<IInstrumentDataInternal> Settings => this[PreferredSide].Instrument;
+
+      public ISessionSide this[Side side] => _sides[side];
 
       public SessionState SessionState => Data.SessionState;
       public Sides AvailableSides => Data.AvailableSides;
@@ -65,6 +90,17 @@ namespace Evvonex.Gui.BLFacade.V01
          remove { Data.SessionStateChanged -= value; }
       }
 
+      public bool HasLeft => AvailableSides.HasLeft;
+      public bool HasRight => AvailableSides.HasRight;
+      public bool HasBoth => AvailableSides.HasBoth;
+      public bool HasNone => AvailableSides.HasNone;
+      public bool IsEmpty => AvailableSides.IsEmpty;
+      public bool Contains(Side side) => AvailableSides.Contains(side);
+      public Side GetEither() => AvailableSides.GetEither();
+
+      /// <summary>A line about the session's state, for logs.</summary>
+      public string Dump() => string.Format("Session: {0}, available {1}, connected {2}, preferred {3}", SessionState, AvailableSides, ConnectedSides, PreferredSide);
+
       public void FreezeBlSession() => Data.FreezeBlSession();
       public void UnfreezeBlSession() => Data.UnfreezeBlSession();
 
@@ -76,6 +112,18 @@ namespace Evvonex.Gui.BLFacade.V01
          {
             IsDisposed = true;
             _data?.Dispose();
+         }
+      }
+
+      /// <summary>The parent of the session's top nodes, so their changes reach ChildChanged.</summary>
+      private sealed class RootNode : Node
+      {
+         public RootNode(SessionNode session) : base(session) { }
+
+         public T Add<T>(T node) where T : Node
+         {
+            T field = null;
+            return Child(ref field, () => node);
          }
       }
 

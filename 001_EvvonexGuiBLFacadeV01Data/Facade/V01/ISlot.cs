@@ -1,0 +1,26 @@
+using System;
+using Evvonex.Common;
+using Evvonex.Gui.Common;
+using Evvonex.Gui.BLFacade.V01.Data;
+
+namespace Evvonex.Gui.BLFacade.V01
+{
+   /// <summary>Session.Fitting.Slots[id]: one slot's data, features, feedback and tuning screens.</summary>
+   public interface ISlot
+   {
+      ISlotData Data { get; }
+      Sides AvailableSides { get; }
+      DataNode<Data.IDynamicData> Features { get; }
+      DataNode<Data.IDynamicData> FeaturesEasy { get; }
+      DataNode<Data.IDynamicData> FrequencyCompression { get; }
+      DataNode<Data.IDynamicData> ExternalRemMode { get; }
+      DataNode<IFeedbackData> Feedback { get; }
+      ITuning Tuning1 { get; }
+      ITuning Tuning2 { get; }
+      ITuning Tuning3 { get; }
+      ITuning TuningEasyFit { get; }
+      ISlotSide this[Side side] { get; }
+      ITuning this[TuningType tuningType] { get; }
+      event EventHandler NodeChanged;
+   }
+}

@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using Evvonex.Gui.BLFacade.V01.Data;
+
+namespace Evvonex.Gui.BLFacade.V01
+{
+   /// <summary>Session.Fitting.Slots: the slots data, the active and the audible slot, and each slot by id.</summary>
+   public class SlotsNode : DataNode<ISlotsData>
+   {
+      private readonly Dictionary<SlotId, SlotNode> _slots = new Dictionary<SlotId, SlotNode>();
+      private DataNode<IAudibleSlotData> _audible;
+
+      internal SlotsNode(SessionNode session) : base(session, () => SessionNode.Factory.CreateSlotsData(session)) { }
+
+      public DataNode<IAudibleSlotData> Audible => Child(ref _audible, () => new DataNode<IAudibleSlotData>(Session, () => SessionNode.Factory.CreateAudibleSlotData(Session)));
+
+      public SlotNode Active => this[SlotId.ACTIVE];
+
+      public SlotNode this[SlotId slotId]
+      {
+         get
+         {
+            if (!_slots.TryGetValue(slotId, out var node))
+            {
+               SlotNode made = null;
+               _slots[slotId] = node = Child(ref made, () => new SlotNode(Session, slotId));
+            }
+            return node;
+         }
+      }
+   }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using Evvonex.Common;
+using Evvonex.Gui.Common;
+using Evvonex.Gui.BLFacade.V01.Data;
+
+namespace Evvonex.Gui.BLFacade.V01
+{
+   public class TuningSideNode : Node, ITuningSide
+   {
+      private readonly SlotId _slotId;
+      private readonly Sides _sides;
+      private readonly TuningType _tuningType;
+      private readonly Dictionary<string, TuningControlNode> _controls = new Dictionary<string, TuningControlNode>();
+      private TuningControlNode _combo;
+      private TuningGridNode _responseGrid;
+      private TuningGridNode _mpoGrid;
+
+      internal TuningSideNode(SessionNode session, ITuning parent, SlotId slotId, Sides sides, TuningType tuningType) : base(session)
+      {
+         Parent = parent;
+         _slotId = slotId;
+         _sides = sides;
+         _tuningType = tuningType;
+      }
+
+      public ITuning Parent { get; }
+
+      /// <summary>The combined control (response and MPO together).</summary>
+      public ITuningControl TuningControl => Child(ref _combo, () => new TuningControlNode(Session, () => SessionNode.Factory.CreateTuningControlComboData(Session, _slotId, _sides, _tuningType)));
+
+      public ITuningGrid ResponseGrid => Child(ref _responseGrid, () => Grid("ResponseGrid"));
+      public ITuningGrid MpoGrid => Child(ref _mpoGrid, () => Grid("MpoGrid"));
+
+      private TuningGridNode Grid(string name) => new TuningGridNode(Session, this, () => SessionNode.Factory.CreateTuningGridData(Session, _slotId, _sides.ToSide(), _tuningType, name));
+
+      public ITuningControl Volume => this["Volume"];
+      public ITuningControl Sound => this["Sound"];
+      public ITuningControl OwnVoice => this["OwnVoice"];
+      public ITuningControl Mpo => this["MPO"];
+
+      /// <summary>A control of this side by its business-layer name.</summary>
+      public ITuningControl this[string controlName]
+      {
+         get
+         {
+            if (!_controls.TryGetValue(controlName, out var node))
+            {
+               TuningControlNode made = null;
+               _controls[controlName] = node = Child(ref made, () => new TuningControlNode(Session, () => SessionNode.Factory.CreateTuningControlData(Session, _slotId, _sides, _tuningType, controlName)));
+            }
+            return node;
+         }
+      }
+   }
+}
