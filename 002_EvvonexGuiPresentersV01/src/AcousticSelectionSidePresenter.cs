@@ -5,7 +5,6 @@ using System.Collections.Specialized;
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
-using Evvonex.Gui.Views.V01.Safe;
 using Evvonex.Gui.Views.V01.Types;
 using Evvonex.Localization;
 using Evvonex.Vcl.Common;

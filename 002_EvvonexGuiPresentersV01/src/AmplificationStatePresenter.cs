@@ -4,7 +4,6 @@ using Evvonex.Common;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Presenters;
 using Evvonex.Vcl.Common;
-using Evvonex.Vcl.InputDevices.Common_v1;
 using Evvonex.Gui.Common;
 using Evvonex.Localization;
 using Evvonex.Gui.BLFacade.V01.Data;

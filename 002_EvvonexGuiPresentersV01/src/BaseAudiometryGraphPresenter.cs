@@ -3,7 +3,6 @@ using Evvonex.AudioGraph.Common;
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Views.V01.Safe;
 using Evvonex.Localization;
 
 using CurveType = Evvonex.AudioGraph.Common.CurveType;

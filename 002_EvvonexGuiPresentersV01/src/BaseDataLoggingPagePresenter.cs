@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Presenters.Common;
 using Evvonex.Gui.Views.V01.Types;
 using Evvonex.Vcl.Common;
 using Evvonex.Localization;

@@ -1,7 +1,6 @@
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Common;
 using Evvonex.Vcl.Common;
-using Evvonex.Vcl.InputDevices.Common_v1;
 using Evvonex.Common;
 
 namespace Evvonex.Gui.Presenters.V01

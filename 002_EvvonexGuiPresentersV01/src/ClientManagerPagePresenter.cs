@@ -4,8 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Common.WinForms;
-using Evvonex.Gui.Patterns.MVP;
-using Evvonex.Gui.Presenters.Common;
 using Evvonex.Gui.Reports;
 using Evvonex.Gui.Views.V01;
 using Evvonex.Gui.Views.V01.Types;

@@ -2,7 +2,6 @@ using System;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
-using Evvonex.Vcl.InputDevices.Common_v1;
 using Evvonex.Vcl.Common;
 using Evvonex.Localization;
 

@@ -1,11 +1,9 @@
 using System;
 
 using Evvonex.Common;
-using Evvonex.Common.Serialization;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Common.WinForms;
-using Evvonex.Gui.Views.V01.CommonDialog;
 using Evvonex.Vcl.Common;
 
 namespace Evvonex.Gui.Presenters.V01

@@ -1,11 +1,8 @@
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Presenters.V01.DataLoggingPagePresenters;
 using Evvonex.Gui.Views.V01.Types;
 using Evvonex.Localization;
-using Evvonex.Logging;
-using State;
 using Tokens = Evvonex.Gui.Common.Tokens;
 
 namespace Evvonex.Gui.Presenters.V01

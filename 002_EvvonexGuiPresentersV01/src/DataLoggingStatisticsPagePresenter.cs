@@ -1,8 +1,5 @@
 using Evvonex.Common;
-using Evvonex.Gui.BLFacade.V01.Fitting.Datalogging;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Presenters.Session;
-using Evvonex.Gui.Presenters.V01.Widgets;
 using Evvonex.Gui.Views.V01.Types;
 using Evvonex.Localization;
 using Evvonex.Vcl.Common;

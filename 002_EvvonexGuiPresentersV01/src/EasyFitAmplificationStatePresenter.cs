@@ -1,6 +1,5 @@
 using Evvonex.Gui.Common;
 using Evvonex.Common;
-using Evvonex.Vcl.InputDevices.Common_v1;
 
 namespace Evvonex.Gui.Presenters.V01
 {

@@ -2,7 +2,7 @@ using System;
 
 using Evvonex.Common;
 using Evvonex.Localization;
-using Evvonex.Vcl.Common.ActionManager;
+using static Evvonex.Vcl.Common.ActionManager;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Vcl.Common;

@@ -1,11 +1,7 @@
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01.Data;
-using Evvonex.Gui.BLFacade.V01.Fitting.Datalogging;
-using Evvonex.Gui.BLFacade.V01.Presenting;
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Presenters;
-using Evvonex.Gui.Presenters.Session;
-using Evvonex.Gui.Presenters.V01.Inputs;
 using Evvonex.Gui.Views.V01.Types;
 using Evvonex.Localization;
 using Evvonex.Vcl.Common;

@@ -1,11 +1,8 @@
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade.V01;
-using Evvonex.Gui.BLFacade.V01.Common.FlowControllers.EndSessionController;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Presenters.Interfaces;
 using Evvonex.Gui.Views;
-using Evvonex.Gui.Views.Interfaces;
 using Evvonex.Localization;
 using Evvonex.Vcl.Common;
 using Tokens = Evvonex.Gui.Common.Tokens;

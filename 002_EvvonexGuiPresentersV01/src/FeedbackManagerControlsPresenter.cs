@@ -1,15 +1,10 @@
 using System;
 
 using Evvonex.Common;
-using Evvonex.Common.ExceptionHandling;
-using Evvonex.Common.Exceptions;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Common.ExceptionHandling;
 using Evvonex.Gui.Presenters;
 using Evvonex.Gui.Views.V01.Types;
-using Evvonex.Lib.Localization;
-using Evvonex.Vcl.Win.Common;
 
 namespace Evvonex.Gui.Presenters.V01
 {

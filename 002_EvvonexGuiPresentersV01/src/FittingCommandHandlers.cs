@@ -1,21 +1,14 @@
 namespace Evvonex.Gui.Presenters.V01
 {
     using Evvonex.Common;
-    using Evvonex.BLFacade.BeltLib;
-    using Evvonex.Common.License;
     using Evvonex.Gui;
     using Evvonex.Gui.BLFacade.V01;
     using Evvonex.Gui.Common;
-    using Evvonex.Gui.Common.Data;
     using Evvonex.Gui.Presenters;
-    using Evvonex.Gui.Presenters.Wizards.V01;
     using Evvonex.Gui.BLFacade;
     using Evvonex.Gui.BLFacade.V01.Data;
-    using Evvonex.Gui.BLFacade.V01.Reporting;
-    using Evvonex.Gui.Common.ExportImport;
     using Localization;
     using Vcl.Common;
-    using Vcl.Common.StateHandling;
     using Views.V01;
     using System;
     using System.Collections.Generic;

@@ -2,7 +2,6 @@ using Evvonex.Common;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Presenters.General;
 using Evvonex.Gui.Views.V01.Types;
 using Evvonex.Vcl.Common;
 using System;

@@ -2,7 +2,6 @@
 
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
-using Evvonex.Lib.Localization;
 using Evvonex.Vcl.Common;
 
 #endregion

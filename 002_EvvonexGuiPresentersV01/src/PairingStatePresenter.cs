@@ -4,8 +4,6 @@ using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Views;
 using Evvonex.Gui.Views.V01.Types;
-using Evvonex.Logging;
-using Evvonex.Logging.Prefixes;
 using Tokens = Evvonex.Gui.Common.Tokens;
 
 namespace Evvonex.Gui.Presenters.V01

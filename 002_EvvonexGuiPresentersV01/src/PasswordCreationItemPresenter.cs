@@ -4,7 +4,6 @@ using Evvonex.Common;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Model;
 using Evvonex.Localization;
 using Evvonex.Vcl.Common;
 

@@ -2,7 +2,6 @@ using Evvonex.Common;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Presenters.Flow;
 using Evvonex.Localization;
 using Evvonex.Vcl.Common;
 using System;

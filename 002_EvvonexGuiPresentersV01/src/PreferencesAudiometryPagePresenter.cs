@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Common.Session.V01.Audiometry;
 using Evvonex.Gui.Presenters;
 using Evvonex.Gui.Views;
 using Evvonex.Gui.Views.V01.Types;

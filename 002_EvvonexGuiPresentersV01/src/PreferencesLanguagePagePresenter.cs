@@ -1,9 +1,7 @@
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Presenters;
-using Evvonex.Gui.Views.V01.Generated;
 using Evvonex.Gui.Views.V01.Types;
 using Evvonex.Localization;
-using Evvonex.Logging;
 using Evvonex.Vcl.Common;
 
 namespace Evvonex.Gui.Presenters.V01

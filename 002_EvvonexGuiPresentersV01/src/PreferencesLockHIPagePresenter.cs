@@ -4,8 +4,6 @@ namespace Evvonex.Gui.Presenters.V01 {
 	using Evvonex.Gui.BLFacade.V01.Data;
 	using Evvonex.Gui.Common;
 	using Evvonex.Gui.Common.Dynamic;
-	using Evvonex.Gui.Common.UiMessages;
-	using Evvonex.Gui.Common.Utility;
 	using Evvonex.Vcl.Common.Dynamic;
 	using Evvonex.Common;
 	using Evvonex.Gui.BLFacade;

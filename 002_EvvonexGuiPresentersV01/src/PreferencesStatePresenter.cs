@@ -2,13 +2,9 @@ using System;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Navigation;
 using Evvonex.Gui.Views;
 using Evvonex.Gui.Views.V01.Types;
 using Evvonex.Vcl.Common;
-using Mvp.Presenter;
-using State;
-using VclHelper;
 using Tokens = Evvonex.Gui.Common.Tokens;
 
 namespace Evvonex.Gui.Presenters.V01

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01.Data;
-using Evvonex.Gui.Provider.BLFacade;
 using Evvonex.Gui.Views.V01.Types;
 using Evvonex.Gui.Common;
 using Evvonex.Localization;

@@ -6,11 +6,9 @@ using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Presenters;
 using Evvonex.Gui.Presenters.V01;
-using Evvonex.Gui.Provider.Presenters;
 using Evvonex.Gui.Views.V01.Types;
 using Evvonex.Localization;
 using Evvonex.Vcl.Common;
-using Evvonex.Audiogram.General;
 using Evvonex.Common;
 
 namespace Evvonex.Gui.Presenters.V01

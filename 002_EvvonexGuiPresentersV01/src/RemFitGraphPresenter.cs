@@ -1,7 +1,6 @@
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.BLFacade.V01.Data;
-using Evvonex.Gui.Provider.BLFacade;
 using Evvonex.AudioGraph.Common;
 using Evvonex.Localization;
 namespace Evvonex.Gui.Presenters.V01

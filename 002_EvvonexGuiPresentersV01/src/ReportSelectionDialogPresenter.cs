@@ -6,7 +6,6 @@ using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Common.Reports;
 using Evvonex.Gui.Presenters;
 using Evvonex.Gui.Reports.V01;
 using Evvonex.Vcl;

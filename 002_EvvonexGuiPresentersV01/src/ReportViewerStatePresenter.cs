@@ -1,8 +1,6 @@
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Design;
-using Evvonex.Gui.Localization;
 using Evvonex.Gui.Reports.V01;
 using Evvonex.Localization;
 

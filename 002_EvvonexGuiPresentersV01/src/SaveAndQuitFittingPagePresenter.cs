@@ -6,10 +6,10 @@ using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Common;
 using Evvonex.Localization;
-using Vcl = Evvonex.Vcl.Common;
 
 namespace Evvonex.Gui.Presenters.V01
 {
+  using Vcl = Evvonex.Vcl.Common;
   public class SaveAndQuitFittingPagePresenter : Gui.Presenters.V01.SaveAndQuitPrefittingPagePresenter
   {
     #region Public Fields

@@ -1,8 +1,8 @@
 using Evvonex.Gui.Common;
-using Vcl = Evvonex.Vcl.Common;
 
 namespace Evvonex.Gui.Presenters.V01
 {
+  using Vcl = Evvonex.Vcl.Common;
   /// <summary>
   /// Save-and-quit page shown before fitting: the save trigger follows the session's ability to
   /// start the save flow.

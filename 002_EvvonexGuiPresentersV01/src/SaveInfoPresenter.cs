@@ -1,18 +1,11 @@
 using System;
 
 using Evvonex.Common;
-using Evvonex.Common.Exceptions;
-using Evvonex.Common.Performance;
-using Evvonex.Common.Security;
-using Evvonex.Common.Utils;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Common.ExceptionHandling;
 using Evvonex.Gui.Presenters;
 using Evvonex.Gui.Views;
 using Evvonex.Gui.Views.V01.Types;
-using Evvonex.Gui.WinForms;
-using Evvonex.Lib.Localization;
 using Evvonex.Vcl.Common;
 
 namespace Evvonex.Gui.Presenters.V01

@@ -5,11 +5,9 @@ using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.AudioGraph.Common;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Common.Exceptions;
 using Evvonex.Gui.Presenters;
 using Evvonex.Gui.Views;
 using Evvonex.Gui.Views.V01.Types;
-using Evvonex.Lib.Localization;
 
 namespace Evvonex.Gui.Presenters.V01
 {

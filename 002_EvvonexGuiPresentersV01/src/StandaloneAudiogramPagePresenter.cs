@@ -1,6 +1,5 @@
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
-using Evvonex.Gui.Presenters.App;
 using Evvonex.Gui.Reports.V01;
 using Evvonex.Vcl.Common;
 using System;

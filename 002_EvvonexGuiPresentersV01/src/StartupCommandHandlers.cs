@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Evvonex.Common;
-using Evvonex.Fmi.Interop.OasCom;
-using Evvonex.DataTypes;
 using Evvonex.Gui;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
@@ -10,15 +8,11 @@ using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Common.WinForms;
 using Evvonex.Gui.Presenters;
-using Evvonex.Gui.Presenters.V01.WinFormControllers;
 using Evvonex.Gui.Reports.V01;
 using Evvonex.Gui.Presenters.V01;
-using Evvonex.Gui.Presenters.V01.MatrixMixer;
 using Evvonex.Gui.Views;
 using Evvonex.Gui.Views.V01;
-using Evvonex.Gui.Views.V01.MatrixMixer;
 using Evvonex.Localization;
-using Evvonex.Lib.AudioGraph.Common;
 using Evvonex.Vcl.Common;
 
 namespace Evvonex.Gui.Presenters.V01

@@ -1,4 +1,3 @@
-using Evvonex.Gui.Presenters.Flow;
 using Evvonex.Vcl.Common;
 using Evvonex.Localization;
 

@@ -1,11 +1,9 @@
-using Evvonex.Gui.Presenters.Interfaces;
 using Evvonex.Gui.Views;
 using System;
 using System.Collections.Generic;
 using Evvonex.Vcl.Common;
 using Evvonex.Localization;
 using Evvonex.Gui.Presenters;
-using Evvonex.Gui.Views.Interfaces;
 
 
 namespace Evvonex.Gui.Presenters.V01
