@@ -17,6 +17,8 @@ namespace Evvonex.Bl
          { "ReportManager", () => new Reportmanager.ReportManagerComponent() },
       };
 
+      static ComponentManager() => InstrumentComponents.Register();
+
       /// <summary>
       /// Registers how a component is made. The instrument half (ConnectionController, HIDetection,
       /// HISelection, SlotConceptModel, SlotConceptControl, FittingHelper, DataLogging,

@@ -1,0 +1,186 @@
+// Stand-in for the business layer's fitting helpers (Evvonex.Bl.Fittinghelper, .Clientinteractive,
+// .Hisystemtransfer, .Remfit): the client-interactive tree of problems and solutions from the data file that
+// step the gains, the transfer of one side's settings to the other, and the REM fit with its calculation model.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+using System.Xml.Linq;
+using Evvonex.Bl.Fitting.Graphviewprovider;
+using Evvonex.Bl.Fitting.Slotconceptcontrol.Tuningcontrol;
+using Evvonex.Bl.Fittinghelper;
+using Evvonex.Bl.Fittinghelper.Clientinteractive;
+using Evvonex.Bl.Fittinghelper.Hisystemtransfer;
+using Evvonex.Bl.Fittinghelper.Remfit;
+using Evvonex.Bl.Instruments;
+using Evvonex.Bl.Sessionmanager;
+using Evvonex.Common;
+using Evvonex.Flowcontroller;
+using Evvonex.Gui.BLFacade;
+
+namespace Evvonex.Bl.Fitting
+{
+   internal class FittingHelperComponent : IFittingHelperComponent
+   {
+      public IClientInteractive GetClientInteractive(IPublicSession session) => new ClientInteractive(InstrumentSession.Of(session).Fitting);
+      public IHITransferMachine GetHITransferMachine(IPublicSession session) => new HITransferMachine(InstrumentSession.Of(session).Fitting);
+      public IRemFit GetRemFit(IPublicSession session) => new RemFit(InstrumentSession.Of(session));
+      public void Dispose() { }
+   }
+
+   internal class ClientInteractive : IClientInteractive, ICITreeComposite
+   {
+      readonly FittingModel _model;
+      readonly XElement _element;
+      public ClientInteractive(FittingModel model, XElement element = null) { _model = model; _element = element; }
+
+      IEnumerable<XElement> Children => _element == null ? Catalog.Named("Problem") : _element.Elements("Solution");
+      public void EnterClientInteractive() { }
+      public void ExitClientInteractive() { }
+      public ICITreeComposite GetTreeRoot() => this;
+      public string GetTitleId() => _element == null ? "ClientInteractive" : Catalog.Attr(_element, "id");
+      public bool IsEnabled(StringCollection slotIds) => _model.Sides.Count > 0;
+      public bool IsVisible(StringCollection slotIds) => true;
+      public int GetChildrenCount() => Children.Count();
+      public ICITreeElementBase GetChild(int index)
+      {
+         XElement child = Children.ElementAt(index);
+         return child.Name == "Problem" ? new ClientInteractive(_model, child) : (ICITreeElementBase)new Solution(_model, child);
+      }
+      public void Dispose() { }
+      public event EventHandler ElementChanged { add { _model.Changed += value; } remove { _model.Changed -= value; } }
+   }
+
+   /// <summary>A solution steps the gain of its levels and frequencies on the chosen sides and slots.</summary>
+   internal class Solution : ICITreeLeaf
+   {
+      readonly FittingModel _model;
+      readonly XElement _element;
+      readonly int[] _levels, _frequencies;
+      readonly int _step;
+
+      public Solution(FittingModel model, XElement element)
+      {
+         _model = model; _element = element;
+         _levels = Catalog.Attr(element, "levels").Split(',').Select(int.Parse).ToArray();
+         _frequencies = Catalog.Attr(element, "frequencies").Split(',').Select(int.Parse).ToArray();
+         _step = int.Parse(Catalog.Attr(element, "step"));
+      }
+
+      IEnumerable<int[,]> Gains(bool left, bool right, StringCollection slotIds) =>
+         from side in _model.Sides.Keys where side == Side.Left ? left : right from string slot in slotIds select _model.Sides[side].Gains[slot];
+
+      public string GetTitleId() => Catalog.Attr(_element, "id");
+      public bool IsEnabled(StringCollection slotIds) => true;
+      public bool IsVisible(StringCollection slotIds) => true;
+      public bool CanApply(bool left, bool right, StringCollection slotIds) =>
+         Gains(left, right, slotIds).Any() && Gains(left, right, slotIds).All(g => _levels.All(l => _frequencies.All(f => g[l, f] + _step >= 0 && g[l, f] + _step <= FittingModel.MaxGain)));
+      public bool Apply(bool left, bool right, StringCollection slotIds)
+      {
+         if (!CanApply(left, right, slotIds)) return false;
+         foreach (var g in Gains(left, right, slotIds)) foreach (int l in _levels) foreach (int f in _frequencies) g[l, f] += _step;
+         _model.RaiseChanged();
+         return true;
+      }
+      public StringCollection GetApplicableSlotIds(Side side) => _model.Sides.ContainsKey(side) ? Catalog.List(_model.SlotIds.Where(_model.IsAssigned)) : new StringCollection();
+      public IBooleanMatrix GetGainSelection(Side side, string slotId)
+      {
+         var m = new Matrix(FittingModel.Levels, FittingModel.Frequencies, false);
+         foreach (int l in _levels) foreach (int f in _frequencies) m.SetValue(l, f, true);
+         return m;
+      }
+      public IBooleanMatrix GetMpoSelection(Side side, string slotId) => new Matrix(1, FittingModel.Frequencies, false);
+      public void Dispose() { }
+      public event EventHandler ElementChanged { add { _model.Changed += value; } remove { _model.Changed -= value; } }
+   }
+
+   /// <summary>Copies the gains, the features or both of the source side to the other side.</summary>
+   internal class HITransferMachine : IHITransferMachine
+   {
+      readonly FittingModel _model;
+      public HITransferMachine(FittingModel model) { _model = model; }
+
+      public IHITransferConfiguration GetConfiguration(Side side) => new Configuration(side);
+      public IHITransferResult TransferFrom(IHITransferConfiguration configuration)
+      {
+         var c = (Configuration)configuration;
+         Side target = Sides.Other(c.GetSourceSide());
+         if (!_model.Sides.ContainsKey(c.GetSourceSide()) || !_model.Sides.ContainsKey(target) || c.GetSelectedItem() == null)
+            return new HITransferResult(new List<Side>(), "Nothing transferred");
+         var from = _model.Sides[c.GetSourceSide()];
+         var to = _model.Sides[target];
+         foreach (string slot in _model.SlotIds)
+         {
+            if (c.GetSelectedItem() != "FeaturesOnly") to.Gains[slot] = (int[,])from.Gains[slot].Clone();
+            if (c.GetSelectedItem() != "GainOnly") to.Features[slot] = new Dictionary<string, int>(from.Features[slot]);
+         }
+         _model.RaiseChanged();
+         return new HITransferResult(new List<Side> { target }, c.GetSourceSide() + " > " + target + ": " + c.GetSelectedItem());
+      }
+      public void Dispose() { }
+
+      class Configuration : IHITransferConfiguration
+      {
+         readonly Side _source;
+         string _selected;
+         public Configuration(Side source) { _source = source; }
+         public Side GetSourceSide() => _source;
+         public StringCollection GetSelectableItemList() => Catalog.Ids("TransferChoice");
+         public string GetSelectedItem() => _selected;
+         public bool SetSelectedItem(string itemId, bool notify) { if (!GetSelectableItemList().Contains(itemId)) return false; _selected = itemId; return true; }
+         public void Dispose() { }
+      }
+   }
+
+   internal class HITransferResult : IHITransferResult
+   {
+      readonly List<Side> _transferred;
+      readonly string _summary;
+      public HITransferResult(List<Side> transferred, string summary) { _transferred = transferred; _summary = summary; }
+      public bool IsSuccessful() => true;
+      public bool AnyItemTransferred(Side side) => _transferred.Contains(side);
+      public string GetDetails() => _summary;
+      public string GetSummary() => _summary;
+      public void Dispose() { }
+   }
+
+   /// <summary>The REM fit: a flow that, once run, marks the detected sides fitted by the chosen calculation model.</summary>
+   internal class RemFit : IRemFit
+   {
+      static readonly Dictionary<Side, DateTime> _fitted = new Dictionary<Side, DateTime>();
+      static string _option;
+      readonly InstrumentSession _session;
+      readonly InstrumentFlow _flow = new InstrumentFlow("Ready");
+
+      public RemFit(InstrumentSession session)
+      {
+         _session = session;
+         _flow.Status = () => _flow.State;
+         _flow.Action("Fit", () => { foreach (Side side in _session.Sides) _fitted[side] = DateTime.Now; _flow.State = "Finished"; StatusChanged?.Invoke(this, EventArgs.Empty); return true; });
+         _flow.Action("Cancel", () => { _flow.RaiseCanceled(); return true; });
+      }
+
+      public StringCollection GetCalculationModelOptions() => Catalog.Ids("CalculationModel");
+      public string GetCalculationModelOption() => _option ?? GetCalculationModelOptions()[0];
+      public bool CanSetCalculationModelOption(string option) => GetCalculationModelOptions().Contains(option);
+      public ECalculationModelConflict SetCalculationModelOption(string option, CalculationModelConflictResolution resolution)
+      {
+         if (!CanSetCalculationModelOption(option)) return ECalculationModelConflict.Unresolved;
+         _option = option;
+         CalculationModelOptionChanged?.Invoke(this, EventArgs.Empty);
+         return ECalculationModelConflict.Resolved;
+      }
+      public bool HasStartRemFit() => true;
+      public bool CanStartRemFit() => _session.Detected;
+      public bool StartRemFit() { if (!CanStartRemFit()) return false; _flow.State = "Measuring"; return true; }
+      public DateTime GetModifiedDate(Side side) => _fitted.TryGetValue(side, out DateTime d) ? d : DateTime.MinValue;
+      public IGraphView GetGraphView(string graphType, Side side) => new GraphView(_session, graphType, side, null);
+      public bool HasFlowController() => true;
+      public IFlowController GetFlowController() => _flow;
+      public string GetStatusInformation() => _flow.State;
+      public void Dispose() { }
+      public event EventHandler CalculationModelOptionChanged;
+      public event EventHandler CanStartRemFitChanged { add { } remove { } }
+      public event EventHandler StatusChanged;
+   }
+}

@@ -1,0 +1,104 @@
+// Stand-in for the business layer's instrument selection (Evvonex.Bl.Hiselection): families, styles, features
+// and instruments to choose from (the data file), the instrument chosen per side, apply / cancel into the
+// session, and the HI-transfer choices when a chosen instrument takes the place of another.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+using Evvonex.Bl.Acousticoptionseditor;
+using Evvonex.Bl.Fitting;
+using Evvonex.Bl.Fitting.Graphviewprovider;
+using Evvonex.Bl.Fittinghelper.Hisystemtransfer;
+using Evvonex.Bl.Hiselection;
+using Evvonex.Bl.Sessionmanager;
+using Evvonex.Common;
+
+namespace Evvonex.Bl.Instruments
+{
+   internal class HISelectionComponent : IHISelectionComponent
+   {
+      static HITransferResult _lastResult;
+
+      public IHISelection CreateHISelection(IPublicSession session) => new HISelection(InstrumentSession.Of(session));
+
+      /// <summary>The chosen instruments become the session's; a side whose instrument changed takes over what its transfer choice says.</summary>
+      public bool ApplyHISelection(IHISelection selection)
+      {
+         var s = (HISelection)selection;
+         if (!s.IsValid()) return false;
+         var transferred = new List<Side>();
+         foreach (Side side in Sides.Both)
+         {
+            string before = s.Session.HiId(side), chosen = s.Get(side);
+            if (chosen == null) { s.Session.HiIds.Remove(side); continue; }
+            if (before != null && before != chosen && s.GetSelectedHITransferChoice(side) != null)
+            {
+               s.Session.TransferChoices[side] = s.GetSelectedHITransferChoice(side);
+               transferred.Add(side);
+            }
+            s.Session.HiIds[side] = chosen;
+         }
+         s.Session.Detected = false;
+         _lastResult = new HITransferResult(transferred, string.Join(", ", transferred.Select(side => side + ": " + s.Session.TransferChoices[side])));
+         return true;
+      }
+
+      public bool CancelHISelection(IHISelection selection) { ((HISelection)selection).Chosen.Clear(); return true; }
+      public IHITransferResult GetHITransferResult() => _lastResult;
+      public bool MustShowHITransferResult(IHISelection selection, Side side) => _lastResult != null && _lastResult.AnyItemTransferred(side);
+      public void Dispose() { }
+   }
+
+   internal class HISelection : IHISelection
+   {
+      internal readonly InstrumentSession Session;
+      internal readonly Dictionary<Side, string> Chosen = new Dictionary<Side, string>();
+      readonly Dictionary<Side, string> _choices = new Dictionary<Side, string>();
+      readonly Dictionary<Side, string> _items = new Dictionary<Side, string>();
+      bool _disposed;
+
+      public HISelection(InstrumentSession session)
+      {
+         Session = session;
+         foreach (var pair in session.HiIds) Chosen[pair.Key] = pair.Value;
+      }
+
+      public bool IsObjectValid() => !_disposed;
+      public string GetFamilyId() => Catalog.FamilyOf(Get(Side.Left) ?? Get(Side.Right)) is string f && f != "" ? f : null;
+      public StringCollection GetFamilyIdList() => Catalog.Families;
+      public StringCollection GetStyleIdList() => Catalog.List(Catalog.Instruments.Select(i => Catalog.Attr(i, "style")));
+      public StringCollection GetFeatureIdList() => Catalog.List(Catalog.Instruments.SelectMany(i => Catalog.Attr(i, "features").Split(',')));
+
+      /// <summary>The instruments of the families, styles and features given; an empty or null list does not filter.</summary>
+      public StringCollection GetHearingInstrumentIdList(StringCollection familyIds, StringCollection styleIds, StringCollection featureIds)
+      {
+         bool In(StringCollection list, string value) => list == null || list.Count == 0 || list.Contains(value);
+         return Catalog.List(Catalog.Instruments
+            .Where(i => In(familyIds, Catalog.Attr(i.Parent, "id")) && In(styleIds, Catalog.Attr(i, "style"))
+                        && (featureIds == null || featureIds.Cast<string>().All(f => Catalog.Split(Catalog.Attr(i, "features")).Contains(f))))
+            .Select(i => Catalog.Attr(i, "id")));
+      }
+
+      public bool IsSet(Side side) => Get(side) != null;
+      public string Get(Side side) => Chosen.TryGetValue(side, out string id) ? id : null;
+      public bool Set(Side side, string hiId) { if (Catalog.Instrument(hiId) == null) return false; Chosen[side] = hiId; return true; }
+      public void Clear(Side side) => Chosen.Remove(side);
+      public bool IsValid() => Chosen.Count > 0 && (Chosen.Count == 1 || IsBinauralCompatible(Get(Side.Left), Get(Side.Right)));
+      public bool IsBinauralCompatible(string hiId1, string hiId2) => Catalog.FamilyOf(hiId1) == Catalog.FamilyOf(hiId2);
+
+      /// <summary>A transfer is offered where the side had another instrument than the one chosen now.</summary>
+      public bool MustShowHITransferChoice(Side side) => Session.HiId(side) != null && Get(side) != null && Session.HiId(side) != Get(side);
+      public string GetHITransferChoiceText(Side side) => Session.HiId(side) + " > " + Get(side);
+      public StringCollection GetAvailableHITransferChoices(Side side) => Catalog.Ids("TransferChoice");
+      public string GetSelectedHITransferChoice(Side side) => _choices.TryGetValue(side, out string c) ? c : null;
+      public void SelectHITransferChoice(Side side, string choiceId) => _choices[side] = choiceId;
+      public bool MustShowHITransferSelectableItems(Side side) => MustShowHITransferChoice(side);
+      public StringCollection GetAvailableHITransferSelectableItems(Side side) => Catalog.Ids("Slot");
+      public string GetSelectedHITransferSelectableItem(Side side) => _items.TryGetValue(side, out string i) ? i : null;
+      public void SelectHITransferSelectableItem(Side side, string itemId) => _items[side] = itemId;
+
+      public IAcousticOptionsEditor GetAcousticOptionsEditor(Side side) => new AcousticOptionsEditor(Session, side);
+      public IGraphView GetGraphView(string graphType, Side side) => new Fitting.GraphView(Session, graphType, side, null);
+      public void Dispose() => _disposed = true;
+   }
+}
