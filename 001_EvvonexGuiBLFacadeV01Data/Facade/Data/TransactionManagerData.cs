@@ -14,9 +14,9 @@ namespace Evvonex.Gui.BLFacade.V01.Data
    {
       private class Transaction : ITransaction
       {
-         public Transaction(string actionId) { ActionId = int.Parse(actionId); }
-         public int ActionId { get; }
-         public override string ToString() => ActionId.ToString();
+         public Transaction(string actionId) { ActionId = actionId; }
+         public string ActionId { get; }
+         public override string ToString() => ActionId;
       }
 
       internal TransactionManagerData(SessionNode session) : base(session)

@@ -1,0 +1,166 @@
+// Stand-in for the business layer's data logging, data learning and fine-tuning proposals
+// (Evvonex.Bl.Fitting.Datalogging, .Datalearning, .Finetuning): logging and learning are switched on per session
+// (switching logging on clears the chip's recorded data through Fusion); the logged period runs from then, the
+// program statistics follow the audible slot; learned data and proposals come only from what was logged.
+using System;
+using System.Collections.Specialized;
+using System.Linq;
+using Evvonex.Basetype;
+using Evvonex.Bl.Fitting.Datalearning;
+using Evvonex.Bl.Fitting.Datalogging;
+using Evvonex.Bl.Fitting.Finetuning;
+using Evvonex.Bl.Fitting.Slotconceptcontrol.Tuningcontrol;
+using Evvonex.Bl.Instruments;
+using Evvonex.Bl.Sessionmanager;
+using Evvonex.Common;
+using Evvonex.Gui.BLFacade;
+using Evvonex.Gui.BLFacade.V01.Data;
+
+namespace Evvonex.Bl.Fitting
+{
+   internal class DataLoggingComponent : IDataLoggingComponent
+   {
+      public IDataLogging CreateDataLogging(IPublicSession session) => new DataLogging(InstrumentSession.Of(session));
+      public IDataLoggingControl CreateDataLoggingControl(IPublicSession session) => new DataLogging(InstrumentSession.Of(session));
+      public IDataLearning CreateDataLearning(IPublicSession session) => new DataLogging(InstrumentSession.Of(session));
+      public IFineTuning CreateFineTuning(IPublicSession session) => new DataLogging(InstrumentSession.Of(session));
+      public bool ApplyDataLearning(IDataLearning learning) => ((DataLogging)learning).Decide(true);
+      public bool RejectDataLearning(IDataLearning learning) => ((DataLogging)learning).Decide(false);
+      public bool IsDataLearningApplied(IDataLearning learning) => ((DataLogging)learning).Model.LearningApplied;
+      public bool IsDataLearningRejected(IDataLearning learning) => ((DataLogging)learning).Model.LearningRejected;
+      public void Dispose() { }
+   }
+
+   internal class SideSet : ISides
+   {
+      readonly Sides _sides;
+      public SideSet(Sides sides) { _sides = sides; }
+      public bool Contains(Side side) => _sides.Contains(side);
+      public Sides ToSides() => _sides;
+      public void Dispose() { }
+   }
+
+   internal class DataLogging : IDataLogging, IDataLoggingControl, IDataLearning, ILearnedDataControl, IFineTuning, ILoggingData
+   {
+      readonly InstrumentSession _session;
+      Sides _selectedSides;
+      internal FittingModel Model => _session.Fitting;
+
+      public DataLogging(InstrumentSession session) { _session = session; _selectedSides = session.Sides; }
+
+      Sides All => _session.Sides;
+      internal bool Decide(bool apply)
+      {
+         if (!IsPending()) return false;
+         if (apply) Model.LearningApplied = true; else Model.LearningRejected = true;
+         return true;
+      }
+
+      public bool IsObjectValid() => true;
+      public void Dispose() { }
+
+      // Control
+      public bool CanShowDataLogging() => _session.Detected;
+      public bool CanEnableDataLogging() => _session.Detected;
+      public bool IsDataLoggingEnabled() => Model.LoggingEnabled;
+      public bool EnableDataLogging(bool enable)
+      {
+         if (!CanEnableDataLogging()) return false;
+         if (enable && !Model.LoggingEnabled)
+         {
+            foreach (Side side in All) HiSystem.Chip(side).IDataRecording.ClearAllRecordedData(true);
+            Model.LoggingSince = DateTime.Now;
+         }
+         Model.LoggingEnabled = enable;
+         return true;
+      }
+      public string GetDataLoggingInfo() => Model.LoggingEnabled ? Model.LoggingSince.ToString("d") : "";
+      public bool CanShowDataLearning() => _session.Detected;
+      public bool CanShowDataLearningSide(Side side) => _session.Detected && All.Contains(side);
+      public bool CanEnableDataLearning() => Model.LoggingEnabled;
+      public bool IsDataLearningEnabled() => Model.LearningEnabled;
+      public bool EnableDataLearning(bool enable) { if (enable && !CanEnableDataLearning()) return false; Model.LearningEnabled = enable; return true; }
+      public string GetDataLearningInfo() => Model.LearningEnabled ? Model.LoggingSince.ToString("d") : "";
+
+      // Logging
+      public ESides GetAvailableSides(EWearingPeriod period) => !Model.LoggingEnabled ? ESides.ENone : All.HasBoth ? ESides.EBoth : All.HasLeft ? ESides.ELeft : ESides.ERight;
+      public LoggingAvailability GetLoggingAvailability(EWearingPeriod period, ESides sides) =>
+         !_session.Detected ? LoggingAvailability.NotAvailable : Model.LoggingEnabled ? LoggingAvailability.Available : LoggingAvailability.NotEnabled;
+      public ILoggingData GetLoggingData(EWearingPeriod period, ESides sides) => GetLoggingAvailability(period, sides) == LoggingAvailability.Available ? this : null;
+      public bool GetDisplayVCAdjustButtonVisible() => false;
+      public bool GetDisplayFeedbackRiskButtonVisible() => false;
+      public bool GetDisplayFineTuningProposalButtonVisible() => true;
+      public bool GetDisplayInputDependentVCButtonVisible() => false;
+      public bool GetDisplayLoopGainFeedbackButtonVisible() => false;
+      public bool GetDisplayUsageDurationButtonVisible() => false;
+
+      // Logged data: the period since logging was switched on
+      public DateTime GetStartDate() => Model.LoggingSince;
+      public DateTime GetEndDate() => DateTime.Now;
+      public double GetTotalWearingTime() => (GetEndDate() - GetStartDate()).TotalHours;
+      public double GetAvgWearingTimePerDay() => GetTotalWearingTime() / Math.Max(1, (GetEndDate() - GetStartDate()).TotalDays);
+      public double GetRebootsPerDay() => 0;
+      public double GetProgramChangesPerDay() => 0;
+      public double GetVCChangesPerDay() => 0;
+      public string GetReasonForNoVCAdjust() => "NoVolumeControlChanges";
+      public StringCollection GetSlotIdList() => Catalog.List(Model.SlotIds.Where(Model.IsAssigned));
+      public bool HasProgramStatistic(string slotId) => Model.IsAssigned(slotId);
+      public IProgramStatistic GetProgramStatistic(string slotId) => HasProgramStatistic(slotId) ? new ProgramStatistic(Model, slotId) : null;
+      public bool HasUsageDurationHistogram() => false;
+      public IHistogram GetUsageDurationHistogram() => null;
+      public bool GetDisplayProgramChangeStatsVisible() => true;
+      public bool GetDisplayProgramChangeStatsEnabled() => true;
+      public bool GetDisplayVCAdjustStatsVisible() => false;
+      public bool GetDisplayVCAdjustStatsEnabled() => false;
+      public bool GetDisplayVCAdjustsGraphsVisible() => false;
+
+      class ProgramStatistic : IProgramStatistic
+      {
+         readonly FittingModel _model;
+         readonly string _slot;
+         public ProgramStatistic(FittingModel model, string slot) { _model = model; _slot = slot; }
+         public string GetProgramTemplateId() => _model.Contents[_slot];
+         public int GetProgramUsagePercent() => _model.AudibleSlot == _slot ? 100 : 0;
+         public bool HasProgramData() => false;
+         public IProgramData GetProgramData() => null;
+         public void Dispose() { }
+      }
+
+      // Learning: nothing is learned without logged volume changes
+      public bool IsPending() => Model.LearningEnabled && !Model.LearningApplied && !Model.LearningRejected;
+      public ISides GetAvailableSides(LearningType type) => new SideSet(Model.LearningEnabled ? All : Sides.None);
+      public StringCollection GetSlotIdList(Side side) => All.Contains(side) ? GetSlotIdList() : new StringCollection();
+      public string GetReasonForNoLearnedData(LearningType type, Side side) => Model.LearningEnabled ? "NoVolumeControlChanges" : "LearningNotEnabled";
+      public ILearnedDataControl GetLearnedDataControl(LearningType type) => this;
+      public ISides GetSelectableSides() => new SideSet(All);
+      public ISides GetSelectedSides() => new SideSet(_selectedSides);
+      public bool SelectSide(Side side) { if (!All.Contains(side)) return false; _selectedSides = side; return true; }
+      public bool SelectBothSides() { if (!All.HasBoth) return false; _selectedSides = Sides.Both; return true; }
+      public bool IsSlotSelected(string slotId, Side side) => _selectedSides.Contains(side) && Model.IsAssigned(slotId);
+      public bool SelectSlot(string slotId, Side side, bool select) => false;
+
+      // Fine-tuning proposals come from logged feedback and volume data, of which there is none
+      ISides IFineTuning.GetAvailableSides() => new SideSet(All);
+      public StringCollection GetAvailableSlotIds() => GetSlotIdList();
+      public bool HasFineTuningProposals1(Side side) => false;
+      public string GetReasonForNoFineTuningProposals1(Side side) => Model.LoggingEnabled ? "NoLoggedData" : "LoggingNotEnabled";
+      public bool HasFineTuningProposals2(Side side, string slotId) => false;
+      public string GetReasonForNoFineTuningProposals2(Side side, string slotId) => GetReasonForNoFineTuningProposals1(side);
+      public int GetFineTuningProposalCount(Side side, string slotId) => 0;
+      public IFineTuningProposal GetFineTuningProposal(Side side, string slotId, int index) => null;
+      public IFineTuningProposalOverviewControl GetFineTuningProposalOverviewControl(Side side, string slotId) => new NoProposals();
+
+      class NoProposals : IFineTuningProposalOverviewControl
+      {
+         public bool IsApplicable() => false;
+         public bool Apply() => false;
+         public StringCollection GetEffectChangeMessages() => new StringCollection();
+         public IIntegerMatrix GetGainChangeMatrix() => new Matrix(FittingModel.Levels, FittingModel.Frequencies, (l, f) => 0);
+         public IIntegerMatrix GetMpoChangeMatrix() => new Matrix(1, FittingModel.Frequencies, (l, f) => 0);
+         public void Dispose() { }
+         public event EventHandler ChangeMessagesChanged { add { } remove { } }
+         public event EventHandler GainChangeMatrixChanged { add { } remove { } }
+         public event EventHandler MpoChangeMatrixChanged { add { } remove { } }
+      }
+   }
+}

@@ -1,0 +1,91 @@
+// Stand-in for the business layer's fitting (Evvonex.Bl.Fitting): what a session's fitting holds per side and
+// slot: slot contents, feature states, the gain ([level, frequency], read from the chip at connect) and MPO,
+// pairing, data logging and learning settings; saving writes the gains to the instruments through Fusion.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Evvonex.Bl.Instruments;
+using Evvonex.Common;
+
+namespace Evvonex.Bl.Fitting
+{
+   internal class FittingModel
+   {
+      public const int Levels = 4, Frequencies = 8, MaxGain = 60, MaxMpo = 130;
+
+      internal class SideModel
+      {
+         public readonly Dictionary<string, int[,]> Gains = new Dictionary<string, int[,]>();
+         public readonly Dictionary<string, int[,]> InitialGains = new Dictionary<string, int[,]>();
+         public readonly Dictionary<string, int[,]> Mpo = new Dictionary<string, int[,]>();
+         public readonly Dictionary<string, Dictionary<string, int>> Features = new Dictionary<string, Dictionary<string, int>>();
+         public string PairedDevice;
+      }
+
+      readonly InstrumentSession _session;
+      public readonly Dictionary<Side, SideModel> Sides = new Dictionary<Side, SideModel>();
+      public readonly List<string> SlotIds;
+      public readonly Dictionary<string, string> Contents = new Dictionary<string, string>();
+      public readonly Dictionary<string, string> Descriptions = new Dictionary<string, string>();
+      public string AudibleSlot;
+      public bool SideCoupling = true;
+      public bool LoggingEnabled, LearningEnabled, LearningApplied, LearningRejected;
+      public DateTime LoggingSince = DateTime.Now;
+
+      public event EventHandler Changed;
+      public void RaiseChanged() => Changed?.Invoke(this, EventArgs.Empty);
+
+      public FittingModel(InstrumentSession session)
+      {
+         _session = session;
+         SlotIds = Catalog.Ids("Slot").Cast<string>().ToList();
+         foreach (var slot in Catalog.Named("Slot")) Contents[Catalog.Attr(slot, "id")] = Catalog.Attr(slot, "content");
+         AudibleSlot = SlotIds.FirstOrDefault();
+         foreach (Side side in session.Sides)
+         {
+            var model = Sides[side] = new SideModel();
+            for (int i = 0; i < SlotIds.Count; i++)
+            {
+               string slot = SlotIds[i];
+               int[,] gains = new int[Levels, Frequencies];
+               int[,] chip = session.Detected ? HiSystem.Gains(side, i + 1) : null;
+               for (int l = 0; l < Levels; l++)
+                  for (int f = 0; f < Frequencies; f++) gains[l, f] = chip != null && f < chip.GetLength(0) && l < chip.GetLength(1) ? chip[f, l] : 0;
+               model.Gains[slot] = gains;
+               model.InitialGains[slot] = (int[,])gains.Clone();
+               model.Mpo[slot] = new int[1, Frequencies];
+               model.Features[slot] = Catalog.Named("Feature").ToDictionary(e => Catalog.Attr(e, "id"), e => int.Parse(Catalog.Attr(e, "active")));
+            }
+         }
+      }
+
+      public bool IsAssigned(string slot) => Contents.TryGetValue(slot, out string c) && c != "";
+      public int Program(string slot) => SlotIds.IndexOf(slot) + 1;
+
+      /// <summary>The gains of every assigned slot go to its program on each detected side.</summary>
+      public void Save()
+      {
+         foreach (var pair in Sides)
+         {
+            var programs = new Dictionary<int, int[,]>();
+            foreach (string slot in SlotIds.Where(IsAssigned))
+            {
+               int[,] g = pair.Value.Gains[slot], table = new int[Frequencies, Levels];
+               for (int l = 0; l < Levels; l++) for (int f = 0; f < Frequencies; f++) table[f, l] = g[l, f];
+               programs[Program(slot)] = table;
+            }
+            HiSystem.Write(pair.Key, programs);
+         }
+      }
+
+      /// <summary>Plays a slot: the active program of the detected instruments follows.</summary>
+      public bool MakeAudible(string slot)
+      {
+         if (!IsAssigned(slot)) return false;
+         AudibleSlot = slot;
+         if (_session.Detected) foreach (Side side in Sides.Keys) HiSystem.ActivateProgram(side, Program(slot));
+         RaiseChanged();
+         return true;
+      }
+   }
+}

@@ -1,0 +1,185 @@
+// Stand-in for the business layer's slot concept control (Evvonex.Bl.Fitting.Slotconceptcontrol): controls and
+// views made for a target (sides and slots): features, tuning controls with their selection, the response, MPO
+// and level views, slot content assignment, external device pairing and flow controls, over the fitting held.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+using Evvonex.Bl.Fitting.Slotconceptcontrol;
+using Evvonex.Bl.Fitting.Slotconceptcontrol.Externaldevicecontrol;
+using Evvonex.Bl.Fitting.Slotconceptcontrol.Featurescontrol;
+using Evvonex.Bl.Fitting.Slotconceptcontrol.Flowcontrol;
+using Evvonex.Bl.Fitting.Slotconceptcontrol.Slotcontentassignment;
+using Evvonex.Bl.Fitting.Slotconceptcontrol.Tuningcontrol;
+using Evvonex.Bl.Instruments;
+using Evvonex.Bl.Sessionmanager;
+using Evvonex.Common;
+using Evvonex.Flowcontroller;
+
+namespace Evvonex.Bl.Fitting
+{
+   internal class SlotConceptControlComponent : ISlotConceptControlComponent
+   {
+      public IControlFactory GetControlFactory(IPublicSession session) => new ControlFactory(InstrumentSession.Of(session).Fitting);
+      public IViewFactory GetViewFactory(IPublicSession session) => new ControlFactory(InstrumentSession.Of(session).Fitting);
+      public void Dispose() { }
+   }
+
+   internal class Target : IControlTarget
+   {
+      public Sides Sides;
+      public List<string> Slots;
+      public void Dispose() { }
+   }
+
+   internal class ControlFactory : IControlFactory, IViewFactory
+   {
+      readonly FittingModel _model;
+      public ControlFactory(FittingModel model) { _model = model; }
+
+      static List<string> Names(StringCollection names) => names.Cast<string>().ToList();
+      public IControlTarget CreateMonauralTarget(Side side, string slotName) => new Target { Sides = side, Slots = new List<string> { slotName } };
+      public IControlTarget CreateBinauralTarget(string slotName) => new Target { Sides = Sides.Both, Slots = new List<string> { slotName } };
+      public IControlTarget CreateMonauralTarget(Side side, StringCollection slotNames) => new Target { Sides = side, Slots = Names(slotNames) };
+      public IControlTarget CreateBinauralTarget(StringCollection slotNames) => new Target { Sides = Sides.Both, Slots = Names(slotNames) };
+
+      public bool CanCreateControl(string name, IControlTarget target) => CreateControl(name, target) != null;
+
+      public IControl CreateControl(string name, IControlTarget target)
+      {
+         var t = (Target)target;
+         t.Sides &= _model.Sides.Keys.Aggregate(Sides.None, (s, side) => s | side);
+         if (t.Sides.IsEmpty) return null;
+         if (name == "SlotContentAssignmentControl") return new SlotContentAssignmentControl(_model);
+         if (name == "ExternalDeviceControl") return new ExternalDeviceControl(_model, t.Sides.GetEither());
+         if (name.EndsWith("Control") && name.StartsWith("Tuning")) return new TuningControlManager(_model, t);
+         if (name == "DemonstrationModeControl" || name.Contains("Feedback")) return new FlowControl(_model, t, name);
+         var features = Catalog.Ids("Feature").Cast<string>().Where(id => name == id + "Control" || !Catalog.Ids("Feature").Cast<string>().Any(f => name == f + "Control")).ToList();
+         return features.Count == 0 || t.Slots.Any(s => !_model.SlotIds.Contains(s)) ? null : new FeaturesControl(_model, t, features);
+      }
+
+      public object CreateView(string name, Side side, string slotName)
+      {
+         if (!_model.Sides.ContainsKey(side) || !_model.SlotIds.Contains(slotName)) return null;
+         if (name.EndsWith("MPOView")) return new GainView(_model, side, slotName, true);
+         if (name.EndsWith("ResponseView")) return new GainView(_model, side, slotName, false);
+         if (name == "SoftSounds" || name == "LoudSounds" || name == "OverallVolume") return new LevelView(_model, side, slotName, name);
+         return null;
+      }
+
+      public void Dispose() { }
+   }
+
+   /// <summary>The features of the target's slots and sides; a coupled binaural feature sets both sides.</summary>
+   internal class FeaturesControl : IFeaturesControl
+   {
+      readonly FittingModel _model;
+      readonly Target _target;
+      readonly List<string> _features;
+      public FeaturesControl(FittingModel model, Target target, List<string> features) { _model = model; _target = target; _features = features; }
+
+      public bool IsObjectValid() => true;
+      public StringCollection GetFeatureIdList() => Catalog.List(_features);
+      public bool HasBinauralFeature(string id) => _target.Sides.HasBoth && _features.Contains(id);
+      public IFeature GetBinauralFeature(string id) => HasBinauralFeature(id) ? new Feature(_model, _target.Sides, _target.Slots, id, this) : null;
+      public bool HasMonauralFeature(string id, Side side) => _target.Sides.Contains(side) && _features.Contains(id);
+      public IFeature GetMonauralFeature(string id, Side side) => HasMonauralFeature(id, side) ? new Feature(_model, side, _target.Slots, id, this) : null;
+      public bool HasSideCoupling() => _target.Sides.HasBoth;
+      public bool CanSetSideCoupling() => _target.Sides.HasBoth;
+      public bool GetSideCoupling() => _model.SideCoupling;
+      public bool SetSideCoupling(bool coupled) { _model.SideCoupling = coupled; SideCouplingChanged?.Invoke(this, EventArgs.Empty); return true; }
+      internal void RaiseFeaturesChanged() => FeaturesChanged?.Invoke(this, EventArgs.Empty);
+      public void Dispose() { }
+      public event EventHandler FeatureListChanged { add { } remove { } }
+      public event EventHandler FeaturesChanged;
+      public event EventHandler SideCouplingChanged;
+   }
+
+   internal class Feature : IFeature
+   {
+      readonly FittingModel _model;
+      readonly Sides _sides;
+      readonly List<string> _slots;
+      readonly string _id;
+      readonly FeaturesControl _control;
+      readonly string[] _states;
+
+      public Feature(FittingModel model, Sides sides, List<string> slots, string id, FeaturesControl control)
+      {
+         _model = model; _sides = sides; _slots = slots; _id = id; _control = control;
+         _states = Catalog.Attr(Catalog.Find("Feature", id), "states").Split(',');
+      }
+
+      public bool IsObjectValid() => true;
+      public string GetInfo() => _id;
+      public string GetSuffix() => "";
+      public bool IsEnabled() => true;
+      public int GetStateCount() => _states.Length;
+      public IFeatureState GetState(int index) => new State(_states[index]);
+      public int GetActiveStateIndex() => _model.Sides[_sides.GetEither()].Features[_slots[0]][_id];
+      public bool SetActiveState(int index)
+      {
+         if (index < 0 || index >= _states.Length) return false;
+         foreach (Side side in _sides) foreach (string slot in _slots) _model.Sides[side].Features[slot][_id] = index;
+         ActiveStateChanged?.Invoke(this, EventArgs.Empty);
+         _control.RaiseFeaturesChanged();
+         _model.RaiseChanged();
+         return true;
+      }
+      public bool CanDoAction() => false;
+      public bool DoAction() => false;
+      public void Dispose() { }
+      public event EventHandler ActiveStateChanged;
+      public event EventHandler EnabledChanged { add { } remove { } }
+      public event EventHandler StateEnabledChanged { add { } remove { } }
+
+      class State : IFeatureState
+      {
+         readonly string _id;
+         public State(string id) { _id = id; }
+         public string GetId() => _id;
+         public string GetInfo() => _id;
+         public bool IsEnabled() => true;
+         public void Dispose() { }
+      }
+   }
+
+   /// <summary>A flow (demonstration mode, feedback measurement) that runs on the target's slots.</summary>
+   internal class FlowControl : IFlowControl
+   {
+      readonly InstrumentFlow _flow = new InstrumentFlow("Ready");
+      public FlowControl(FittingModel model, Target target, string name)
+      {
+         _flow.Status = () => name + " " + _flow.State;
+         _flow.Action("Start", () =>
+         {
+            if (name.Contains("Feedback")) foreach (Side side in target.Sides) foreach (string slot in target.Slots) new Slot(model, side, slot).MinimizeFeedback();
+            _flow.State = "Finished";
+            return true;
+         });
+         _flow.Action("Cancel", () => { _flow.RaiseCanceled(); return true; });
+      }
+      public bool IsObjectValid() => true;
+      public bool HasFlowController() => true;
+      public IFlowController GetFlowController() => _flow;
+      public string GetStatusInformation() => _flow.Status();
+      public void Dispose() { }
+      public event EventHandler HasFlowControllerChanged { add { } remove { } }
+   }
+
+   internal class ExternalDeviceControl : IExternalDeviceControl
+   {
+      readonly FittingModel _model;
+      readonly Side _side;
+      public ExternalDeviceControl(FittingModel model, Side side) { _model = model; _side = side; }
+      FittingModel.SideModel Side => _model.Sides[_side];
+      public bool HasPairing() => Catalog.Named("ExternalDevice").Any();
+      public bool IsPaired() => Side.PairedDevice != null;
+      public bool CanPair() => HasPairing() && !IsPaired();
+      public string GetExternalDeviceCode() => IsPaired() ? HiSystem.SerialNumber(_side) + "-" + Side.PairedDevice : "";
+      public string GetExternalDeviceType() => Side.PairedDevice ?? "";
+      public StringCollection GetPairableExternalDeviceTypes(Side side) => Catalog.Ids("ExternalDevice", "type");
+      public bool RemovePairing() { bool was = IsPaired(); Side.PairedDevice = null; return was; }
+      public void Dispose() { }
+   }
+}

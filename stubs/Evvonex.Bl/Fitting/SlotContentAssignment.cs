@@ -1,0 +1,91 @@
+// Stand-in for the business layer's slot content assignment (Evvonex.Bl.Fitting.Slotconceptcontrol.Slotcontentassignment):
+// a manager works on a copy of the slots' contents (set, copy, swap, empty) that applying puts into the fitting.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+using Evvonex.Bl.Fitting.Slotconceptcontrol.Slotcontentassignment;
+using Evvonex.Bl.Instruments;
+
+namespace Evvonex.Bl.Fitting
+{
+   internal class SlotContentAssignmentControl : ISlotContentAssignmentControl
+   {
+      readonly FittingModel _model;
+      public SlotContentAssignmentControl(FittingModel model) { _model = model; }
+
+      public ISlotContentAssignmentManager CreateSlotContentAssignmentManager() => new SlotContentAssignmentManager(_model);
+      public bool ApplySlotContentAssignment(ISlotContentAssignmentManager manager)
+      {
+         var m = (SlotContentAssignmentManager)manager;
+         for (int i = 0; i < _model.SlotIds.Count; i++)
+         {
+            _model.Contents[_model.SlotIds[i]] = m.Contents[i];
+            _model.Descriptions[_model.SlotIds[i]] = m.Descriptions[i];
+         }
+         if (!_model.IsAssigned(_model.AudibleSlot)) _model.AudibleSlot = _model.SlotIds.FirstOrDefault(_model.IsAssigned);
+         _model.RaiseChanged();
+         SlotContentAssignmentManagersBecameObsolete?.Invoke(this, EventArgs.Empty);
+         return true;
+      }
+      public void Dispose() { }
+      public event EventHandler SlotContentAssignmentManagersBecameObsolete;
+   }
+
+   internal class SlotContentAssignmentManager : ISlotContentAssignmentManager
+   {
+      internal readonly List<string> Contents, Descriptions;
+      public SlotContentAssignmentManager(FittingModel model)
+      {
+         Contents = model.SlotIds.Select(s => model.Contents[s]).ToList();
+         Descriptions = model.SlotIds.Select(s => model.Descriptions.TryGetValue(s, out string d) ? d : "").ToList();
+      }
+
+      void Changed() => SlotContentAssignmentListChanged?.Invoke(this, EventArgs.Empty);
+      int Assigned => Contents.Count(c => c != "");
+      IList<int> Others(int index) => Enumerable.Range(0, Contents.Count).Where(i => i != index).ToList();
+
+      public int GetSlotContentAssignmentCount() => Contents.Count;
+      public ISlotContentAssignment GetSlotContentAssignment(int index) => new Assignment(this, index);
+      public StringCollection GetAssignableSlotContentTemplateIdList(int index) => Catalog.Ids("Content");
+      public bool CanCopy() => Assigned > 0;
+      public bool CanSwap() => Contents.Count > 1;
+      public bool CanDelete() => Assigned > 1;
+      public bool CanEmptyAssignment(int index) => Contents[index] != "" && Assigned > 1;
+      public bool MustAskForConfirmationToEmptyAssignment(int index) => Contents[index] != "";
+      public bool EmptyAssignment(int index) { if (!CanEmptyAssignment(index)) return false; Contents[index] = ""; Descriptions[index] = ""; Changed(); return true; }
+      public IList<int> GetPossibleCopyTargetList(int index) => Contents[index] == "" ? new List<int>() : Others(index);
+      public bool MustAskForConfirmationToCopy(int source, int target) => Contents[target] != "";
+      public bool Copy(int source, int target) { if (!GetPossibleCopyTargetList(source).Contains(target)) return false; Contents[target] = Contents[source]; Descriptions[target] = Descriptions[source]; Changed(); return true; }
+      public IList<int> GetPossibleSwapTargetList(int index) => Others(index);
+      public bool Swap(int source, int target)
+      {
+         (Contents[source], Contents[target]) = (Contents[target], Contents[source]);
+         (Descriptions[source], Descriptions[target]) = (Descriptions[target], Descriptions[source]);
+         Changed();
+         return true;
+      }
+      public bool MustShowAmplificationTargetChoices(int index, string templateId) => false;
+      public StringCollection GetAmplificationTargetChoices(int index, string templateId) => new StringCollection();
+      public void Dispose() { }
+      public event EventHandler SlotContentAssignmentListChanged;
+
+      class Assignment : ISlotContentAssignment, IAssignedSlotContent
+      {
+         const int MaxDescription = 32;
+         readonly SlotContentAssignmentManager _m;
+         readonly int _i;
+         public Assignment(SlotContentAssignmentManager m, int i) { _m = m; _i = i; }
+         public bool IsEmpty() => _m.Contents[_i] == "";
+         public IAssignedSlotContent GetAssignedSlotContent() => IsEmpty() ? null : this;
+         public bool CanSetContent(string templateId) => Catalog.Ids("Content").Contains(templateId);
+         public bool MustAskForConfirmationToSetContent(string templateId) => !IsEmpty() && _m.Contents[_i] != templateId;
+         public bool SetContent(string templateId) { if (!CanSetContent(templateId)) return false; _m.Contents[_i] = templateId; _m.Changed(); return true; }
+         public void SetAmplificationTargetChoice(string choiceId) { }
+         public string GetUserDescription() => _m.Descriptions[_i];
+         public bool SetUserDescription(string description) { if (description.Length > MaxDescription) return false; _m.Descriptions[_i] = description; return true; }
+         public int GetUserDescriptionMaxLength() => MaxDescription;
+         public void Dispose() { }
+      }
+   }
+}

@@ -1,0 +1,72 @@
+// Stand-in for the business layer's per-session instrument state (Evvonex.Bl): which instrument a session fits on
+// each side (detected through Fusion, or chosen in the selection), the transfer choices and acoustic options
+// made, and the fitting that is kept for it.
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Evvonex.Bl.Sessionmanager;
+using Evvonex.Common;
+
+namespace Evvonex.Bl.Instruments
+{
+   public class InstrumentSession
+   {
+      static readonly ConditionalWeakTable<object, InstrumentSession> _sessions = new ConditionalWeakTable<object, InstrumentSession>();
+      static readonly object _noSession = new object();
+
+      /// <summary>The instrument state of a business-layer session; the session asked for last is the current one.</summary>
+      public static InstrumentSession Of(IPublicSession session) => Current = _sessions.GetValue(session ?? _noSession, s => new InstrumentSession());
+
+      public static InstrumentSession Current { get; private set; } = new InstrumentSession();
+
+      /// <summary>The instrument id per side the session fits.</summary>
+      public readonly Dictionary<Side, string> HiIds = new Dictionary<Side, string>();
+      public readonly Dictionary<Side, string> TransferChoices = new Dictionary<Side, string>();
+      public readonly Dictionary<Side, Dictionary<string, int>> AcousticOptions = new Dictionary<Side, Dictionary<string, int>>();
+      public bool Detected;
+      Fitting.FittingModel _fitting;
+
+
+      public Sides Sides { get { Sides s = Sides.None; foreach (var side in HiIds.Keys) s |= side; return s; } }
+      public string HiId(Side side) => HiIds.TryGetValue(side, out string id) ? id : null;
+
+      /// <summary>The slots, features, tuning and logging of the instruments of this session.</summary>
+      internal Fitting.FittingModel Fitting => _fitting ?? (_fitting = new Fitting.FittingModel(this));
+
+      /// <summary>The instruments detected through Fusion take the place of any before; an open side joins the session.</summary>
+      public void TakeDetected()
+      {
+         HiIds.Clear();
+         _fitting = null;
+         Detected = true;
+         foreach (Side side in HiSystem.Found)
+         {
+            if (HiSystem.IsOpen(side)) HiIds[side] = Catalog.Identify(HiSystem.ChipFamily(side), HiSystem.HiNumber(side));
+         }
+      }
+
+      /// <summary>Writes the fitting into the detected instruments through Fusion ("save to instruments").</summary>
+      public bool SaveToInstruments() => Detected && HiSystem.TryWrite(Fitting.Save);
+
+      /// <summary>Writes back what the detected instruments held when they were connected.</summary>
+      public bool RestoreInstruments() => Detected && HiSystem.TryWrite(() => { foreach (Side side in Sides) HiSystem.Restore(side); });
+
+      /// <summary>A new fitting for the session's instruments, read again from the detected chips.</summary>
+      public bool StartFitting()
+      {
+         if (HiIds.Count == 0) return false;
+         _fitting = null;
+         return Fitting != null;
+      }
+
+      /// <summary>The acoustic option states of a side: what was chosen, else what the data file recommends.</summary>
+      public Dictionary<string, int> Acoustics(Side side)
+      {
+         if (!AcousticOptions.TryGetValue(side, out var options))
+         {
+            AcousticOptions[side] = options = new Dictionary<string, int>();
+            foreach (var option in Catalog.Named("AcousticOption")) options[Catalog.Attr(option, "type")] = int.Parse(Catalog.Attr(option, "recommended"));
+         }
+         return options;
+      }
+   }
+}
