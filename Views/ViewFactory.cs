@@ -11,6 +11,11 @@ namespace Evvonex.Gui.Views.V01
 		private static readonly Dictionary<string, Func<Presenter, GenericView>> _typedViews = new Dictionary<string, Func<Presenter, GenericView>>
 		{
 			{ "MessageBoxDialogPresenter", p => new MessageBoxDialogView(p) },
+			{ "ConnectionPresenter", p => new ConnectionView(p) },
+			{ "ImagePresenter", p => new ImageView(p) },
+			{ "ImportDialogPresenter", p => new ImportDialogView(p) },
+			{ "InSituAudiometryDialogPresenter", p => new InSituAudiometryDialogView(p) },
+			{ "AcousticSelectionSidePresenter", p => new AcousticSelectionSideView(p) },
 			{ "AudiogramEditorDeleteDialogPresenter", p => new AudiogramEditorDeleteDialogView(p) },
 			{ "AudiogramEditorDialogPresenter", p => new AudiogramEditorDialogView(p) },
 			{ "BaseDataLoggingPagePresenter", p => new DataLoggingPageView(p) },

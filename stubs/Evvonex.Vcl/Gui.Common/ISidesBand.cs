@@ -8,6 +8,8 @@ namespace Evvonex.Gui.Common
 	public interface ISidesBand : IBand
 	{
 		IDictionary<Sides, IGroup> Groups { get; }
+		/// <summary>The group that holds this side.</summary>
+		IGroup this[Side side] { get; }
 		bool IsBinaural { get; }
 		bool SideCouplingVisible { get; }
 		bool SideCouplingEnabled { get; }

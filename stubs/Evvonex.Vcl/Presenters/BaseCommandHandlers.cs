@@ -12,7 +12,7 @@ namespace Evvonex.Gui.Presenters
 
 		public Presenter Owner { get; }
 		public SapphireContext Context => Owner.Context;
-		public PresenterProvider.Instance PresenterProvider => Presenters.PresenterProvider.Instance.Default;
+		public PresenterProvider PresenterProvider => Presenters.PresenterProvider.Default;
 		public bool IsInitialized { get; private set; }
 		public bool IsDisposed { get; private set; }
 

@@ -41,7 +41,7 @@ namespace Evvonex.Gui.Presenters
 		public bool IsActive { get; private set; }
 		public IReadOnlyList<Presenter> Children => _children;
 		public IViewContainer ViewContainer => _viewContainer;
-		public PresenterProvider.Instance PresenterProvider => Presenters.PresenterProvider.Instance.Default;
+		public PresenterProvider PresenterProvider => Presenters.PresenterProvider.Default;
 
 		// ----- session -----
 

@@ -14,12 +14,14 @@ namespace Evvonex.Gui.Presenters
 		public static T CreatePresenter<T>(string name, IPresenter owner) where T : class => Create<T>(name, owner, null, null);
 		public static T CreatePresenter<T>(string name, IPresenter owner, string viewName) where T : class => Create<T>(name, owner, null, viewName);
 		public static T CreatePresenter<T>(string name, SapphireContext context) where T : class => Create<T>(name, null, context, null);
+		public static T CreatePresenter<T>(Type presenterType, IPresenter owner, string viewName) where T : class => Create<T>(presenterType.FullName, owner, null, viewName);
 
 		public static T CreateAndInitializePresenter<T>(IPresenter owner) where T : class => Initialized(CreatePresenter<T>(owner, null));
 		public static T CreateAndInitializePresenter<T>(IPresenter owner, string viewName) where T : class => Initialized(CreatePresenter<T>(owner, viewName));
 		public static T CreateAndInitializePresenter<T>(string name, IPresenter owner) where T : class => Initialized(CreatePresenter<T>(name, owner));
 		public static T CreateAndInitializePresenter<T>(string name, IPresenter owner, string viewName) where T : class => Initialized(CreatePresenter<T>(name, owner, viewName));
 		public static T CreateAndInitializePresenter<T>(string name, SapphireContext context) where T : class => Initialized(CreatePresenter<T>(name, context));
+		public static T CreateAndInitializePresenter<T>(Type presenterType, IPresenter owner, string viewName) where T : class => Initialized(CreatePresenter<T>(presenterType, owner, viewName));
 
 		/// <summary>Shows a presenter in the place of this name in the owner's view.</summary>
 		public static void ShowPresenter(IPresenter presenter, IPresenter owner, string viewName)
@@ -65,20 +67,7 @@ namespace Evvonex.Gui.Presenters
 			}
 		}
 
-		/// <summary>The provider as presenters hold it (Presenter.PresenterProvider).</summary>
-		public sealed class Instance
-		{
-			public static Instance Default { get; } = new Instance();
-			public T CreatePresenter<T>(IPresenter owner, string viewName) where T : class => PresenterProvider.CreatePresenter<T>(owner, viewName);
-			public T CreatePresenter<T>(string name, IPresenter owner) where T : class => PresenterProvider.CreatePresenter<T>(name, owner);
-			public T CreatePresenter<T>(string name, IPresenter owner, string viewName) where T : class => PresenterProvider.CreatePresenter<T>(name, owner, viewName);
-			public T CreatePresenter<T>(string name, SapphireContext context) where T : class => PresenterProvider.CreatePresenter<T>(name, context);
-			public T CreateAndInitializePresenter<T>(IPresenter owner) where T : class => PresenterProvider.CreateAndInitializePresenter<T>(owner);
-			public T CreateAndInitializePresenter<T>(IPresenter owner, string viewName) where T : class => PresenterProvider.CreateAndInitializePresenter<T>(owner, viewName);
-			public T CreateAndInitializePresenter<T>(string name, IPresenter owner) where T : class => PresenterProvider.CreateAndInitializePresenter<T>(name, owner);
-			public T CreateAndInitializePresenter<T>(string name, IPresenter owner, string viewName) where T : class => PresenterProvider.CreateAndInitializePresenter<T>(name, owner, viewName);
-			public T CreateAndInitializePresenter<T>(string name, SapphireContext context) where T : class => PresenterProvider.CreateAndInitializePresenter<T>(name, context);
-			public void ShowPresenter(IPresenter presenter, IPresenter owner, string viewName) => PresenterProvider.ShowPresenter(presenter, owner, viewName);
-		}
+		/// <summary>The provider as presenters hold it (Presenter.PresenterProvider); its methods are the static ones.</summary>
+		public static PresenterProvider Default { get; } = new PresenterProvider();
 	}
 }

@@ -5,6 +5,6 @@ namespace Evvonex.Vcl.Common
 	{
 		int Minimum { get; set; }
 		int Maximum { get; set; }
-		int Value { get; set; }
+		double Value { get; set; }
 	}
 }

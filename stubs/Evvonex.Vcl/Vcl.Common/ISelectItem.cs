@@ -5,7 +5,7 @@ namespace Evvonex.Vcl.Common
 {
 	public interface ISelectItem
 	{
-		string Id { get; }
+		string Id { get; set; }
 		Token? Token { get; set; }
 		object Tag { get; set; }
 		bool Enabled { get; set; }

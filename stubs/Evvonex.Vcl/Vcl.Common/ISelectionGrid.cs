@@ -8,7 +8,7 @@ namespace Evvonex.Vcl.Common
 		object DataSource { get; set; }
 		string DataMember { get; set; }
 		/// <summary>The data row of the selected line (a DataRow), or null.</summary>
-		object SelectedRow { get; }
+		object SelectedRow { get; set; }
 		event EventHandler SelectedRowChanged;
 		event EventHandler PerformAction;
 	}

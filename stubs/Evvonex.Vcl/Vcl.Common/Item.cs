@@ -11,7 +11,7 @@ namespace Evvonex.Vcl.Common
 		public Item(string text) : this(text, text == null ? (Token?)null : new Token(text)) { }
 		public Item(Token token) : this(token.Id, token) { }
 		public Item(string id, Token? token, object tag) : this(id, token) { Tag = tag; }
-		public string Id { get; }
+		public string Id { get; set; }
 		public Token? Token { get; set; }
 		public object Tag { get; set; }
 		public bool Enabled { get; set; }

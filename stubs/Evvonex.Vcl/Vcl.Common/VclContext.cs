@@ -58,12 +58,13 @@ namespace Evvonex.Vcl.Common
 			if (show) RunWhenIdle(() => ShowWaitCursor(false));
 		}
 
-		public void ShowExceptionDialog(Exception exception)
+		/// <summary>Shows an exception with a message to the user (after logging it).</summary>
+		public Action<Exception, string> ShowExceptionDialog { get; set; } = (exception, message) =>
 		{
-			Log.Error(exception);
-			MessageBox.Show(exception.Message + Environment.NewLine + Environment.NewLine + exception, exception.GetType().Name,
+			Log.Error(exception, message ?? "");
+			MessageBox.Show((message ?? exception.Message) + Environment.NewLine + Environment.NewLine + exception, exception.GetType().Name,
 				MessageBoxButtons.OK, MessageBoxIcon.Error);
-		}
+		};
 
 		/// <summary>Runs the action when the message loop is next idle.</summary>
 		public void RunWhenIdle(Action action)

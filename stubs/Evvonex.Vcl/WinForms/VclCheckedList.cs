@@ -1,4 +1,4 @@
-// Part of the GUI framework stand-in (stands in for the framework's WinForms controls): a CheckedListBox behind ISelectMany, ITrigOne and IDropDownMenu.
+// Part of the GUI framework stand-in (stands in for the framework's WinForms controls): a CheckedListBox behind ISelectMany and ITrigOne.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -8,7 +8,7 @@ using Evvonex.Vcl.Common;
 
 namespace Evvonex.Vcl.WinForms
 {
-	public class VclCheckedList : CheckedListBox, ISelectMany, ITrigOne, IDropDownMenu
+	public class VclCheckedList : CheckedListBox, ISelectMany, ITrigOne
 	{
 		private readonly ItemList _items;
 
@@ -23,15 +23,13 @@ namespace Evvonex.Vcl.WinForms
 				if (e.Index >= 0 && e.Index < _items.Count) _items[e.Index].Selected = GetItemChecked(e.Index);
 				SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(e.Index >= 0 && e.Index < _items.Count ? _items[e.Index] : null));
 			});
-			Enter += (s, e) => DroppingDown?.Invoke(this, EventArgs.Empty);
 		}
 
 		public string Id => Name;
 		public new IList<ISelectItem> Items => _items;
 		public bool AllowAllUp { get; set; }
-		public IList<ISelectItem> SelectedItems => _items.Where(i => i.Selected).ToList();
+		public ReadOnlyCollection<ISelectItem> SelectedItems => _items.Where(i => i.Selected).ToList().AsReadOnly();
 		public event EventHandler<SelectionChangedEventArgs> SelectionChanged;
-		public event EventHandler DroppingDown;
 
 		public void SelectAll() { for (int i = 0; i < _items.Count; i++) SetItemChecked(i, true); }
 		public void SelectNone() { for (int i = 0; i < _items.Count; i++) SetItemChecked(i, false); }

@@ -17,7 +17,8 @@ namespace Evvonex.Vcl.WinForms
 				controlInterface == typeof(IText) ? new VclTextBox() :
 				controlInterface == typeof(IBool) ? new VclCheckBox() :
 				controlInterface == typeof(ISelectOne) ? new VclComboBox() :
-				controlInterface == typeof(ISelectMany) || controlInterface == typeof(ITrigOne) || controlInterface == typeof(IDropDownMenu) ? new VclCheckedList() :
+				controlInterface == typeof(ISelectMany) || controlInterface == typeof(ITrigOne) ? new VclCheckedList() :
+				controlInterface == typeof(IDropDownMenu) ? new VclDropDownMenu() :
 				controlInterface == typeof(IPicture) ? new VclPictureBox() :
 				controlInterface == typeof(IProgress) || controlInterface == typeof(IEasyFitLevelBar) ? new VclProgressBar() :
 				controlInterface == typeof(IDate) ? new VclDatePicker() :

@@ -10,6 +10,7 @@ namespace Evvonex.Vcl.WinForms
 		public VclProgressBar() { Width = 200; }
 		public string Id => Name;
 		public new int Value { get { return base.Value; } set { base.Value = System.Math.Max(Minimum, System.Math.Min(Maximum, value)); } }
+		double IProgress.Value { get { return Value; } set { Value = (int)System.Math.Round(value); } }
 		public int Target { get { return _target; } set { _target = value; Invalidate(); } }
 	}
 }

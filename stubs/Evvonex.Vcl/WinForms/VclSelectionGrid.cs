@@ -21,6 +21,20 @@ namespace Evvonex.Vcl.WinForms
 		public event EventHandler SelectedRowChanged;
 		public event EventHandler PerformAction;
 
-		public object SelectedRow => CurrentRow?.DataBoundItem is DataRowView view ? view.Row : CurrentRow?.DataBoundItem;
+		public object SelectedRow
+		{
+			get { return CurrentRow?.DataBoundItem is DataRowView view ? view.Row : CurrentRow?.DataBoundItem; }
+			set
+			{
+				foreach (DataGridViewRow row in Rows)
+				{
+					object item = row.DataBoundItem is DataRowView view ? view.Row : row.DataBoundItem;
+					if (!Equals(item, value)) continue;
+					CurrentCell = row.Cells.Count > 0 ? row.Cells[0] : null;
+					return;
+				}
+				ClearSelection();
+			}
+		}
 	}
 }

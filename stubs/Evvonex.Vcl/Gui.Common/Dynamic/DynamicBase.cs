@@ -59,6 +59,8 @@ namespace Evvonex.Gui.Common.Dynamic
 			}
 		}
 
+		public IGroup this[Side side] => SideDynamics.TryGetValue(side, out DynamicBase child) ? child : Sides.Contains(side) ? this : null;
+
 		public void Dispose()
 		{
 			if (IsDisposed) return;

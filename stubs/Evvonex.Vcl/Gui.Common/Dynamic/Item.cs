@@ -10,6 +10,7 @@ namespace Evvonex.Gui.Common.Dynamic
 		public string Id { get; }
 		public Token? Name { get; }
 		public string OnValue { get; }
+		public bool IsEnabled { get; set; } = true;
 		public IControl Control { get; internal set; }
 	}
 }

@@ -1,0 +1,15 @@
+// The view of the client import (a type of the views the presenters use).
+using System;
+using System.Collections.Generic;
+using Evvonex.AudioGraph.Common;
+using Evvonex.Common;
+using Evvonex.Localization;
+using Evvonex.Vcl.Common;
+
+namespace Evvonex.Gui.Views.V01.Types
+{
+	public interface IImportDialogView : IBaseImportExportDialogView
+	{
+		void MarkLastItemAsConflict();
+	}
+}
