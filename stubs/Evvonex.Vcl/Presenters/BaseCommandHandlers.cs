@@ -48,6 +48,6 @@ namespace Evvonex.Gui.Presenters
 			DiscardSession();
 		}
 
-		public static void DisposeSafely<T>(ref T disposable) where T : class, IDisposable => Presenter.DisposeSafely(ref disposable);
+		public static void DisposeSafely<T>(ref T disposable) where T : class => Presenter.DisposeSafely(ref disposable);
 	}
 }

@@ -1,7 +1,11 @@
-// Stand-in for Evvonex.Gui.Presenters.BaseImagePresenter of the GUI framework: a presenter of the main window's image area.
+// Stand-in for Evvonex.Gui.Presenters.BaseImagePresenter of the GUI framework: a presenter of the main window's picture of one side's instrument.
+using Evvonex.Common;
+
 namespace Evvonex.Gui.Presenters
 {
 	public abstract class BaseImagePresenter : Presenter
 	{
+		/// <summary>The side whose instrument the presenter shows.</summary>
+		public Side Side { get; set; }
 	}
 }

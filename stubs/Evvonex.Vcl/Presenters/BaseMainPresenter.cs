@@ -86,6 +86,21 @@ namespace Evvonex.Gui.Presenters
 				ToolBarPresenter = _toolBar;
 				_toolBar.Show();
 			}
+			DisposeSafely(ref _connection);
+			foreach (var image in _images) image.Dispose();
+			_images.Clear();
+			if (!string.IsNullOrEmpty(StateMachine.ConnectionPresenterName))
+			{
+				_connection = PresenterProvider.CreatePresenter<Presenter>(StateMachine.ConnectionPresenterName, this, "Connection");
+				_connection.Show();
+			}
+			foreach (var image in StateMachine.ImagePresenters)
+			{
+				var presenter = PresenterProvider.CreatePresenter<BaseImagePresenter>(image.Value, this, "Image" + image.Key);
+				presenter.Side = image.Key;
+				_images.Add(presenter);
+				presenter.Show();
+			}
 			if (!string.IsNullOrEmpty(StateMachine.NavigationPresenterName))
 			{
 				_navigation = PresenterProvider.CreatePresenter<BaseNavigationPresenter>(StateMachine.NavigationPresenterName, this, "Navigation");
@@ -94,6 +109,8 @@ namespace Evvonex.Gui.Presenters
 			}
 		}
 
+		private Presenter _connection;
+		private readonly System.Collections.Generic.List<BaseImagePresenter> _images = new System.Collections.Generic.List<BaseImagePresenter>();
 		private BaseToolBarPresenter _toolBar;
 		private BaseNavigationPresenter _navigation;
 

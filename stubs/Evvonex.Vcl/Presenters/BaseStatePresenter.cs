@@ -9,7 +9,7 @@ namespace Evvonex.Gui.Presenters
 	public abstract class BaseStatePresenter : Presenter
 	{
 		/// <summary>The id of the state in its state machine; empty for a state shown on its own.</summary>
-		public string StateId { get; internal set; }
+		public string StateId { get; protected internal set; }
 
 		public virtual bool AllChildrenUseSameUndoStack => false;
 		public virtual bool HasUncommittedChanges => false;

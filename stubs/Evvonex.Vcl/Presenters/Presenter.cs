@@ -6,6 +6,7 @@
 // follow their owner's activation and disposal.
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -16,7 +17,7 @@ using Evvonex.Vcl.Common;
 
 namespace Evvonex.Gui.Presenters
 {
-	public abstract partial class Presenter : IPresenter
+	public abstract partial class Presenter : IPresenter, INotifyPropertyChanged
 	{
 		private ISessionBase _session;
 		private readonly List<Presenter> _children = new List<Presenter>();
@@ -209,12 +210,17 @@ namespace Evvonex.Gui.Presenters
 			DiscardSession();
 		}
 
-		public static void DisposeSafely<T>(ref T disposable) where T : class, IDisposable
+		/// <summary>Disposes the object, when it is disposable, and clears the reference.</summary>
+		public static void DisposeSafely<T>(ref T disposable) where T : class
 		{
-			var value = disposable;
+			var value = disposable as IDisposable;
 			disposable = null;
 			value?.Dispose();
 		}
+
+		public event PropertyChangedEventHandler PropertyChanged;
+
+		protected void OnPropertyChanged(string propertyName) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 
 		// ----- layout -----
 

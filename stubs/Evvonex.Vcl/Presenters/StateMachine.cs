@@ -1,7 +1,8 @@
 // Stand-in for the state machine of the GUI framework of the GUI framework: read from a StateMachine.*.xml file beside the program, it lists the states (id, state presenter, navigation text), the toolbar and navigation presenters and the toolbar commands; it shows one state at a time in the main view's "StateView".
 // Format:
-// <StateMachine initial="stateId" toolbar="ToolBarPresenter" navigation="NavigationPresenter">
+// <StateMachine initial="stateId" toolbar="ToolBarPresenter" navigation="NavigationPresenter" connection="ConnectionPresenter">
 //   <Command id="Save"/>                                     toolbar buttons, in order (optional)
+//   <Image presenter="ImagePresenter" side="Right"/>         an instrument picture of a side (optional)
 //   <State id="stateId" presenter="XStatePresenter" token="NAV_X" navigation="true|false"/>
 // </StateMachine>
 using System;
@@ -34,6 +35,9 @@ namespace Evvonex.Gui.Presenters
 		public IList<string> ToolBarCommands { get; private set; } = new List<string>();
 		public string ToolBarPresenterName { get; private set; }
 		public string NavigationPresenterName { get; private set; }
+		public string ConnectionPresenterName { get; private set; }
+		/// <summary>The image presenters by side.</summary>
+		public IList<KeyValuePair<Side, string>> ImagePresenters { get; private set; } = new List<KeyValuePair<Side, string>>();
 		public string InitialStateId { get; private set; }
 		public string ActiveStateId { get; private set; }
 		public BaseStatePresenter ActiveState => ActiveStateId != null && _presenters.TryGetValue(ActiveStateId, out var p) ? p : null;
@@ -64,6 +68,9 @@ namespace Evvonex.Gui.Presenters
 				ToolBarCommands = root.Elements("Command").Select(e => (string)e.Attribute("id")).ToList();
 				ToolBarPresenterName = (string)root.Attribute("toolbar");
 				NavigationPresenterName = (string)root.Attribute("navigation");
+				ConnectionPresenterName = (string)root.Attribute("connection");
+				ImagePresenters = root.Elements("Image").Select(e => new KeyValuePair<Side, string>(
+					(Side)Enum.Parse(typeof(Side), (string)e.Attribute("side")), (string)e.Attribute("presenter"))).ToList();
 				InitialStateId = (string)root.Attribute("initial") ?? states.FirstOrDefault()?.Id;
 				Loaded?.Invoke(this, EventArgs.Empty);
 				string initial = _main.GetInitialStateId(previous);

@@ -54,9 +54,12 @@ namespace Evvonex.Vcl.Common
 		}
 
 		/// <summary>Everything done until the scope is disposed is one undoable action with this description.</summary>
-		public UndoableActionScope GetUndoableActionScope(Token description)
+		public UndoableActionScope GetUndoableActionScope(Token description) => GetUndoableActionScope(description, 0);
+
+		/// <summary>The same, with the time (ms) within which following changes join the same undo entry.</summary>
+		public UndoableActionScope GetUndoableActionScope(Token description, int timeoutInMiliseconds)
 		{
-			var command = GetCommand<SimpleCommand>("UndoableActionScope");
+			var command = new SimpleCommand { CommandId = "UndoableActionScope", ActionManager = this, TimeoutInMiliseconds = timeoutInMiliseconds };
 			var action = new SimpleAction(command) { Description = description };
 			return new UndoableActionScope(this, Register(action));
 		}
