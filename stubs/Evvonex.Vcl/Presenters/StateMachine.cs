@@ -3,7 +3,10 @@
 // <StateMachine initial="stateId" toolbar="ToolBarPresenter" navigation="NavigationPresenter" connection="ConnectionPresenter">
 //   <Command id="Save"/>                                     toolbar buttons, in order (optional)
 //   <Image presenter="ImagePresenter" side="Right"/>         an instrument picture of a side (optional)
-//   <State id="stateId" presenter="XStatePresenter" token="NAV_X" navigation="true|false"/>
+//   <State id="stateId" presenter="XStatePresenter" token="NAV_X" navigation="true|false">
+//     <Page presenter="XPagePresenter"/>                     pages shown in the state (optional)
+//   </State>
+// A state without a presenter is a plain state that shows its pages.
 // </StateMachine>
 using System;
 using System.Collections.Generic;
@@ -23,6 +26,7 @@ namespace Evvonex.Gui.Presenters
 			public string PresenterName;
 			public Token Token;
 			public bool InNavigation;
+			public List<string> Pages = new List<string>();
 		}
 
 		private readonly BaseMainPresenter _main;
@@ -58,6 +62,7 @@ namespace Evvonex.Gui.Presenters
 				PresenterName = (string)e.Attribute("presenter"),
 				Token = new Token((string)e.Attribute("token") ?? (string)e.Attribute("id")),
 				InNavigation = (bool?)e.Attribute("navigation") ?? true,
+				Pages = e.Elements("Page").Select(p => (string)p.Attribute("presenter")).ToList(),
 			}).ToList();
 			using (Log.GetIndenter("StateMachine.Load({0}): {1} states", fileName, states.Count))
 			{
@@ -92,8 +97,9 @@ namespace Evvonex.Gui.Presenters
 			}
 			if (!_presenters.TryGetValue(stateId, out BaseStatePresenter presenter))
 			{
-				presenter = PresenterProvider.CreatePresenter<BaseStatePresenter>(state.PresenterName, _main, "StateView");
+				presenter = PresenterProvider.CreatePresenter<BaseStatePresenter>(state.PresenterName ?? typeof(PlainStatePresenter).FullName, _main, "StateView");
 				presenter.StateId = stateId;
+				for (int i = 0; i < state.Pages.Count; i++) PresenterProvider.CreatePresenter<Presenter>(state.Pages[i], presenter, "Page" + i);
 				_presenters[stateId] = presenter;
 			}
 			string oldId = ActiveStateId;

@@ -25,14 +25,20 @@ namespace Evvonex.Vcl.Common
 
 		internal override BaseAction CreateAction() => new ToggleAction(this);
 
+		/// <summary>Sets the state and executes.</summary>
+		public bool Execute(bool isChecked)
+		{
+			_checked = isChecked;
+			RaiseChanged();
+			return Execute();
+		}
+
 		/// <summary>Sets the state and executes; an exception of a handler is logged, not thrown.</summary>
 		public bool ExecuteSafely(bool isChecked)
 		{
 			try
 			{
-				_checked = isChecked;
-				RaiseChanged();
-				return Execute();
+				return Execute(isChecked);
 			}
 			catch (Exception ex)
 			{
