@@ -28,7 +28,7 @@ namespace Evvonex.Gui.Views.V01
 			foreach (var field in Presenter.ControlFields(presenter.GetType()))
 			{
 				if (_flow.Controls.ContainsKey(field.ViewName)) continue;
-				Control control = CreateControl(field.Field.FieldType, field.ViewName);
+				Control control = CreateControl(field.Type, field.ViewName);
 				if (control != null) _flow.Controls.Add(control);
 			}
 		}

@@ -3,7 +3,7 @@ using System;
 
 namespace Evvonex.Gui.Common
 {
-	[AttributeUsage(AttributeTargets.Field)]
+	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
 	public class ViewAttribute : Attribute
 	{
 		public ViewAttribute(string name) { Name = name; }

@@ -241,7 +241,7 @@ namespace Evvonex.Gui.Presenters
 		{
 			foreach (var field in ControlFields(GetType()))
 				{
-				object control = field.Field.GetValue(this);
+				object control = field.GetValue(this);
 				if (control is ILabel label) label.Token = label.Token;
 				else if (control is ITrigger trigger) trigger.Token = trigger.Token;
 				else if (control is IBool check) check.Token = check.Token;
@@ -250,30 +250,37 @@ namespace Evvonex.Gui.Presenters
 
 		// ----- binding -----
 
-		/// <summary>A public field of a presenter that a view control is bound to.</summary>
+		/// <summary>A public field (or settable property) of a presenter that a view control is bound to.</summary>
 		public sealed class ControlField
 		{
-			public FieldInfo Field;
+			public string Name;
+			public Type Type;
 			public string ViewName;
+			public Action<object, object> SetValue;
+			public Func<object, object> GetValue;
 		}
 
-		/// <summary>The public interface fields of a presenter type that are bound to view controls.</summary>
+		/// <summary>The public control-interface fields and settable properties of a presenter type, bound to view controls.</summary>
 		public static IEnumerable<ControlField> ControlFields(Type presenterType)
 		{
 			foreach (FieldInfo field in presenterType.GetFields(BindingFlags.Public | BindingFlags.Instance))
-			{
-				if (!field.FieldType.IsInterface || typeof(IPresenter).IsAssignableFrom(field.FieldType)) continue;
-				var view = field.GetCustomAttribute<ViewAttribute>();
-				yield return new ControlField { Field = field, ViewName = view?.Name ?? field.Name };
-			}
+				if (IsControlType(field.FieldType))
+					yield return new ControlField { Name = field.Name, Type = field.FieldType, ViewName = field.GetCustomAttribute<ViewAttribute>()?.Name ?? field.Name,
+						SetValue = field.SetValue, GetValue = field.GetValue };
+			foreach (PropertyInfo property in presenterType.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+				if (IsControlType(property.PropertyType) && property.GetSetMethod() != null && property.GetIndexParameters().Length == 0)
+					yield return new ControlField { Name = property.Name, Type = property.PropertyType, ViewName = property.GetCustomAttribute<ViewAttribute>()?.Name ?? property.Name,
+						SetValue = property.SetValue, GetValue = o => property.GetGetMethod() != null ? property.GetValue(o) : null };
 		}
+
+		private static bool IsControlType(Type type) => type.IsInterface && typeof(IControlBase).IsAssignableFrom(type);
 
 		private void BindControls()
 		{
 			foreach (var field in ControlFields(GetType()))
 			{
 				object control = View.FindControl(field.ViewName);
-				if (control != null && field.Field.FieldType.IsInstanceOfType(control)) field.Field.SetValue(this, control);
+				if (control != null && field.Type.IsInstanceOfType(control)) field.SetValue(this, control);
 			}
 		}
 	}
