@@ -38,12 +38,7 @@ namespace Evvonex.Gui.Presenters
 			Initialize();
 			if (HasNeedForMainView)
 			{
-				MainWindow = new Form { Text = "Evvonex", Size = new Size(1024, 768), StartPosition = FormStartPosition.Manual, Location = Point.Empty };
-				View.Control.Dock = DockStyle.Fill;
-				MainWindow.Controls.Add(View.Control);
-				MainWindow.FormClosing += (s, e) => { if (e.CloseReason == CloseReason.UserClosing && StateMachine.ActiveState != null && !StateMachine.ActiveState.CanClose) e.Cancel = true; };
-				MainWindow.FormClosed += (s, e) => Dispose();
-				Activate();
+				CreateMainWindow();
 				InitializeAfterMainView();
 			}
 			else InitializeWithoutMainView();
@@ -66,13 +61,19 @@ namespace Evvonex.Gui.Presenters
 
 		private void LoadStateMachine(ComplexAction action)
 		{
+			if (MainWindow == null && HasView) CreateMainWindow();
 			StateMachine.Load((string)action.Command.CommandOptions);
-			if (MainWindow == null && HasView)
-			{
-				MainWindow = new Form { Text = "Evvonex", Size = new Size(1024, 768) };
-				View.Control.Dock = DockStyle.Fill;
-				MainWindow.Controls.Add(View.Control);
-			}
+		}
+
+		/// <summary>The main window: the main view, with the toolbar, navigation and the active state.</summary>
+		private void CreateMainWindow()
+		{
+			MainWindow = new Form { Text = "Evvonex", Size = new Size(1024, 768), StartPosition = FormStartPosition.Manual, Location = Point.Empty };
+			View.Control.Dock = DockStyle.Fill;
+			MainWindow.Controls.Add(View.Control);
+			MainWindow.FormClosing += (s, e) => { if (e.CloseReason == CloseReason.UserClosing && StateMachine.ActiveState != null && !StateMachine.ActiveState.CanClose) e.Cancel = true; };
+			MainWindow.FormClosed += (s, e) => Dispose();
+			Activate();
 		}
 
 		private void CreateShellPresenters()
