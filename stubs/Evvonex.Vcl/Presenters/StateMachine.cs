@@ -1,8 +1,12 @@
 // Stand-in for the state machine of the GUI framework of the GUI framework: read from a StateMachine.*.xml file beside the program, it lists the states (id, state presenter, navigation text), the toolbar and navigation presenters and the toolbar commands; it shows one state at a time in the main view's "StateView".
 // Format:
-// <StateMachine initial="stateId" toolbar="ToolBarPresenter" navigation="NavigationPresenter">
+// <StateMachine initial="stateId" toolbar="ToolBarPresenter" navigation="NavigationPresenter" connection="ConnectionPresenter">
 //   <Command id="Save"/>                                     toolbar buttons, in order (optional)
-//   <State id="stateId" presenter="XStatePresenter" token="NAV_X" navigation="true|false"/>
+//   <Image presenter="ImagePresenter" side="Right"/>         an instrument picture of a side (optional)
+//   <State id="stateId" presenter="XStatePresenter" token="NAV_X" navigation="true|false">
+//     <Page presenter="XPagePresenter"/>                     pages shown in the state (optional)
+//   </State>
+// A state without a presenter is a plain state that shows its pages.
 // </StateMachine>
 using System;
 using System.Collections.Generic;
@@ -22,6 +26,7 @@ namespace Evvonex.Gui.Presenters
 			public string PresenterName;
 			public Token Token;
 			public bool InNavigation;
+			public List<string> Pages = new List<string>();
 		}
 
 		private readonly BaseMainPresenter _main;
@@ -34,6 +39,9 @@ namespace Evvonex.Gui.Presenters
 		public IList<string> ToolBarCommands { get; private set; } = new List<string>();
 		public string ToolBarPresenterName { get; private set; }
 		public string NavigationPresenterName { get; private set; }
+		public string ConnectionPresenterName { get; private set; }
+		/// <summary>The image presenters by side.</summary>
+		public IList<KeyValuePair<Side, string>> ImagePresenters { get; private set; } = new List<KeyValuePair<Side, string>>();
 		public string InitialStateId { get; private set; }
 		public string ActiveStateId { get; private set; }
 		public BaseStatePresenter ActiveState => ActiveStateId != null && _presenters.TryGetValue(ActiveStateId, out var p) ? p : null;
@@ -54,6 +62,7 @@ namespace Evvonex.Gui.Presenters
 				PresenterName = (string)e.Attribute("presenter"),
 				Token = new Token((string)e.Attribute("token") ?? (string)e.Attribute("id")),
 				InNavigation = (bool?)e.Attribute("navigation") ?? true,
+				Pages = e.Elements("Page").Select(p => (string)p.Attribute("presenter")).ToList(),
 			}).ToList();
 			using (Log.GetIndenter("StateMachine.Load({0}): {1} states", fileName, states.Count))
 			{
@@ -64,6 +73,9 @@ namespace Evvonex.Gui.Presenters
 				ToolBarCommands = root.Elements("Command").Select(e => (string)e.Attribute("id")).ToList();
 				ToolBarPresenterName = (string)root.Attribute("toolbar");
 				NavigationPresenterName = (string)root.Attribute("navigation");
+				ConnectionPresenterName = (string)root.Attribute("connection");
+				ImagePresenters = root.Elements("Image").Select(e => new KeyValuePair<Side, string>(
+					(Side)Enum.Parse(typeof(Side), (string)e.Attribute("side")), (string)e.Attribute("presenter"))).ToList();
 				InitialStateId = (string)root.Attribute("initial") ?? states.FirstOrDefault()?.Id;
 				Loaded?.Invoke(this, EventArgs.Empty);
 				string initial = _main.GetInitialStateId(previous);
@@ -85,8 +97,9 @@ namespace Evvonex.Gui.Presenters
 			}
 			if (!_presenters.TryGetValue(stateId, out BaseStatePresenter presenter))
 			{
-				presenter = PresenterProvider.CreatePresenter<BaseStatePresenter>(state.PresenterName, _main, "StateView");
+				presenter = PresenterProvider.CreatePresenter<BaseStatePresenter>(state.PresenterName ?? typeof(PlainStatePresenter).FullName, _main, "StateView");
 				presenter.StateId = stateId;
+				for (int i = 0; i < state.Pages.Count; i++) PresenterProvider.CreatePresenter<Presenter>(state.Pages[i], presenter, "Page" + i);
 				_presenters[stateId] = presenter;
 			}
 			string oldId = ActiveStateId;
