@@ -78,5 +78,22 @@ namespace Evvonex.Tests.Facade
 				Assert.Equal("ID_PREFERENCE_VALUE_UI_MODE_EASYFIT", session.Preferences.Data.GetPreferenceById("ID_PREFERENCE_UI_MODE").Group.SelectedItemId);
 			}
 		}
-	}
+	
+		[Fact]
+		public void NoahUserPreferencesEditor_WritesTheStore_WhichItselfIsReadOnly()
+		{
+			using (var editor = FacadeV01.GetDisposableNoahUserPreferencesEditor())
+			{
+				editor.HcpCompany1 = "Hearing Care Lund";
+				editor.SetAbrCorrections(new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<int, int>> { new System.Collections.Generic.KeyValuePair<int, int>(1000, 12) });
+			}
+
+			using (var store = FacadeV01.GetDisposableNoahUserPreferencesStore())
+			{
+				Assert.Equal("Hearing Care Lund", store.HcpCompany1);
+				Assert.Equal(12, store.GetAbrCorrections().Single(c => c.Key == 1000).Value);
+				Assert.Throws<InvalidOperationException>(() => store.HcpCompany1 = "x");
+			}
+		}
+}
 }

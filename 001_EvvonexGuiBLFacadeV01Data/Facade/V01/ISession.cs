@@ -14,7 +14,7 @@ namespace Evvonex.Gui.BLFacade.V01
       ISessionLight<ISelectionData> Selection { get; }
       FittingNode Fitting { get; }
       IOfficeSessionManager OfficeSessionManager { get; }
-      Data.IFittingModuleNavigator FittingModuleNavigator { get; }
+      IFittingModuleNavigator FittingModuleNavigator { get; }
       DataNode<ITransactionManagerData> TransactionManager { get; }
       RemFitNode RemFit { get; }
       PreferencesNode Preferences { get; }

@@ -1,17 +1,23 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Evvonex.Bl.Preferencesmanager;
 
 namespace Evvonex.Gui.BLFacade.V01
 {
    /// <summary>
-   /// The user preferences store (as read by the client) or its editor (changed, then applied to
-   /// the store), reached through the business layer's preferences manager.
+   /// The user preferences store (as read by the client), its editor (whose changes are written to
+   /// the store), or the defaults, reached through the business layer's preferences manager.
    /// </summary>
    public class NoahUserPreferences : IDisposable
    {
-      public enum PreferencesType { Client, Editor }
+      public enum PreferencesType { Client, Editor, Default }
+
+      private const string AbrCorrectionsId = "ID_PREFERENCE_CATEGORY_ABR_NHL_CORRECTION";
 
       private IPreferencesManager _blPreferencesManager;
+      private bool? _hasAutoFit;
+      private bool? _hasHcpContactDetails;
 
       public NoahUserPreferences(PreferencesType type)
       {
@@ -29,21 +35,82 @@ namespace Evvonex.Gui.BLFacade.V01
                using (var componentManager = FacadeV01.GetDisposableComponentManager())
                {
                   var component = (IPreferencesManagerComponent)componentManager.GetComponent("PreferencesManager");
-                  _blPreferencesManager = component.CreatePreferencesManager(Type == PreferencesType.Editor);
+                  _blPreferencesManager = component.CreatePreferencesManager(Type != PreferencesType.Client);
+               }
+               if (Type == PreferencesType.Default)
+               {
+                  foreach (var preference in AllPreferences())
+                  {
+                     preference.SetToDefault();
+                  }
                }
             }
             return _blPreferencesManager;
          }
       }
 
-      private bool? _hasAutoFit;
-      private bool? _hasHcpContactDetails;
+      private IEnumerable<IPreference> AllPreferences()
+      {
+         foreach (string categoryId in BlPreferencesManager.GetCategoryIdList())
+         {
+            var category = BlPreferencesManager.GetCategory(categoryId);
+            foreach (string id in category.GetPreferenceIdList())
+            {
+               yield return category.GetPreference(id);
+            }
+         }
+      }
+
+      private IPreference Find(string id) => AllPreferences().FirstOrDefault(p => p.GetId() == id);
+
+      private string Get(string id) => Find(id)?.GetValue() ?? "";
+
+      /// <summary>An editor writes a value to the store at once; the store and the defaults are read only.</summary>
+      private void Set(string id, string value)
+      {
+         if (Type != PreferencesType.Editor)
+         {
+            throw new InvalidOperationException("NoahUserPreferences: only the editor changes preferences!");
+         }
+         var preference = Find(id);
+         if (preference != null && preference.SetValue(value ?? ""))
+         {
+            BlPreferencesManager.Apply();
+         }
+      }
 
       /// <summary>Whether the preferences have an auto-fit category.</summary>
       public bool HasAutoFit => (_hasAutoFit ?? (_hasAutoFit = BlPreferencesManager.GetCategoryIdList().Contains("ID_PREFERENCE_CATEGORY_AUTOFIT"))).Value;
 
       /// <summary>Whether the preferences have the order form (the care professional's contact details).</summary>
       public bool HasHcpContactDetails => (_hasHcpContactDetails ?? (_hasHcpContactDetails = BlPreferencesManager.GetCategoryIdList().Contains("ID_PREFERENCE_CATEGORY_ORDER_FORM"))).Value;
+
+      public bool HasNewProgrammingDevice => BlPreferencesManager.HasNewProgrammingDevice();
+
+      public string Language { get => Get("ID_PREFERENCE_LANGUAGE"); set => Set("ID_PREFERENCE_LANGUAGE", value); }
+
+      public string HcpCompany1 { get => Get("ID_PREFERENCE_HCP_COMPANY1"); set => Set("ID_PREFERENCE_HCP_COMPANY1", value); }
+      public string HcpAddress1 { get => Get("ID_PREFERENCE_HCP_ADDRESS1"); set => Set("ID_PREFERENCE_HCP_ADDRESS1", value); }
+      public string HcpAddress2 { get => Get("ID_PREFERENCE_HCP_ADDRESS2"); set => Set("ID_PREFERENCE_HCP_ADDRESS2", value); }
+      public string HcpCityTown { get => Get("ID_PREFERENCE_HCP_CITY_TOWN"); set => Set("ID_PREFERENCE_HCP_CITY_TOWN", value); }
+      public string HcpZipPostalCode { get => Get("ID_PREFERENCE_HCP_ZIP_POSTAL_CODE"); set => Set("ID_PREFERENCE_HCP_ZIP_POSTAL_CODE", value); }
+      public string HcpTelephone { get => Get("ID_PREFERENCE_HCP_TELEPHONE"); set => Set("ID_PREFERENCE_HCP_TELEPHONE", value); }
+      public string HcpFax { get => Get("ID_PREFERENCE_HCP_FAX"); set => Set("ID_PREFERENCE_HCP_FAX", value); }
+      public string HcpEmail { get => Get("ID_PREFERENCE_HCP_EMAIL"); set => Set("ID_PREFERENCE_HCP_EMAIL", value); }
+
+      /// <summary>The ABR corrections as (frequency, correction) pairs, stored as "frequency:correction;...".</summary>
+      public List<KeyValuePair<int, int>> GetAbrCorrections()
+      {
+         return Get(AbrCorrectionsId).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+                                     .Select(pair => pair.Split(':'))
+                                     .Select(pair => new KeyValuePair<int, int>(int.Parse(pair[0]), int.Parse(pair[1])))
+                                     .ToList();
+      }
+
+      public void SetAbrCorrections(List<KeyValuePair<int, int>> corrections)
+      {
+         Set(AbrCorrectionsId, string.Join(";", corrections.Select(c => c.Key + ":" + c.Value)));
+      }
 
       /// <summary>Forgets what was read of the preferences, so the next read asks the business layer again.</summary>
       public void ClearCache()

@@ -3,15 +3,22 @@
 // navigator): declarations only. The working stand-in reaches the instruments through Fusion.
 using System;
 using System.Collections.Specialized;
-using Evvonex.Basetype;
 using Evvonex.Common;
-using Evvonex.Flowcontroller;
-using Evvonex.Gui.BLFacade;
-using Evvonex.Gui.BLFacade.V01.Data;
-using Evvonex.Service.Componentmanager;
-using Evvonex.Bl.Sessionmanager;
 
 namespace Evvonex.Bl.Fittingmodulenavigator
 {
-   public interface IFittingModuleNavigator : IDisposable { }
+   /// <summary>
+   /// Finds which group of instruments is connected on which programming channel, and so which
+   /// fitting module (by its id: None, Client, Dsl, EasyFit, Prefitting, BlockModuleWithInvalidData) to start.
+   /// </summary>
+   public interface IFittingModuleNavigator : IDisposable
+   {
+      StringCollection GetAvailableProgrammingChannels(); string GetSelectedProgrammingChannel(); bool SetSelectedProgrammingChannel(string channel);
+      bool CanStartDetection(); bool StartDetection(); void CancelDetection(); int GetDetectionProgress();
+      void Initialize(); bool HasStartConflict(); void SetStartNewFitting(); string GetEvaluatedModuleToStart();
+      StringCollection GetGroupIdList(); int GetGroupCategory(string groupId); string GetGroupType(string groupId); string GetGroupModule(string groupId);
+      void SetSelectedGroup(string groupId); string GetDetectedGroupId(Side side);
+      event EventHandler ProgrammingChannelConfigurationChanged; event EventHandler DetectionStarted; event EventHandler DetectionProgress;
+      event EventHandler DetectionCompleted; event EventHandler DetectionAborted;
+   }
 }

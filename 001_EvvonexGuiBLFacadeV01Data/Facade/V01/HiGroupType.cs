@@ -1,0 +1,4 @@
+namespace Evvonex.Gui.BLFacade.V01
+{
+   public enum HiGroupType { Other, AuthorModelParameter, LifeStyleYearly }
+}
