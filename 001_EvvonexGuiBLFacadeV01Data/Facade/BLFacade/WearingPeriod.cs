@@ -1,4 +1,4 @@
 namespace Evvonex.Gui.BLFacade
 {
-   public enum WearingPeriod { SinceLastSession, SinceFirstFitting }
+   public enum WearingPeriod { Fitting, FinalWearing, FullDay, Day, Night }
 }

@@ -96,7 +96,7 @@ namespace Evvonex.Bl.Clientdataeditor
          resolution == EAudiometryDataEditingResolution.TakeCurrentAudiogram || ImportNewestOfficeAudiogram();
 
       public bool ApplyResolution(AudiometryDataEditingResolution resolution) =>
-         ApplyResolution(resolution == AudiometryDataEditingResolution.TakeCurrentAudiogram ? EAudiometryDataEditingResolution.TakeCurrentAudiogram : EAudiometryDataEditingResolution.TakeNewestOfficeAudiogram);
+         resolution == AudiometryDataEditingResolution.ApplyInstantly && ApplyResolution(EAudiometryDataEditingResolution.TakeCurrentAudiogram);
 
       private void Editor_AudiometryChanged(object sender, EventArgs e) => AvailableAudiogramSourcesChanged?.Invoke(this, EventArgs.Empty);
 

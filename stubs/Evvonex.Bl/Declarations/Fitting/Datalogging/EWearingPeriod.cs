@@ -13,5 +13,5 @@ using Evvonex.Bl.Sessionmanager;
 
 namespace Evvonex.Bl.Fitting.Datalogging
 {
-   public enum EWearingPeriod { SinceLastSession, SinceFirstFitting }
+   public enum EWearingPeriod { Fitting, FinalWearing, FullDay, Day, Night }
 }

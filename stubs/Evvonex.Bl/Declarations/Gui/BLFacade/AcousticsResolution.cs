@@ -4,5 +4,5 @@
 
 namespace Evvonex.Gui.BLFacade
 {
-   public enum AcousticsResolution { Keep, Discard }
+   public enum AcousticsResolution { Keep, Discard, Neutral }
 }

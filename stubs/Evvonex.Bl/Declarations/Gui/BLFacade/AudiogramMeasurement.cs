@@ -4,5 +4,5 @@
 
 namespace Evvonex.Gui.BLFacade
 {
-   public enum AudiogramMeasurement { AirConduction, BoneConduction, UncomfortableLevel, MostComfortableLevel, Htl = AirConduction, HTL = AirConduction, Bcl = BoneConduction, BCL = BoneConduction, Ucl = UncomfortableLevel }
+   public enum AudiogramMeasurement { AirConduction, BoneConduction, UncomfortableLevel, MostComfortableLevel, EarReceiverLevelThreshold, FreeFieldLeft, Htl = AirConduction, HTL = AirConduction, ObservedThresholdAudiogram = AirConduction, Bcl = BoneConduction, BCL = BoneConduction, ObservedBoneConductionThresholdAudiogram = BoneConduction, Ucl = UncomfortableLevel, UCL = UncomfortableLevel, UncomfortableLevelCurve = UncomfortableLevel, UncomfortableLoudnessThreshold = UncomfortableLevel }
 }

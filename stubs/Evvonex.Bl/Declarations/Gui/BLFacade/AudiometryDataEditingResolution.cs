@@ -4,5 +4,5 @@
 
 namespace Evvonex.Gui.BLFacade
 {
-   public enum AudiometryDataEditingResolution { TakeCurrentAudiogram, TakeNewestOfficeAudiogram }
+   public enum AudiometryDataEditingResolution { ApplyInstantly, DoNotApply }
 }

@@ -4,5 +4,5 @@
 
 namespace Evvonex.Gui.BLFacade
 {
-   public enum ConnectionState { ConnectionState_Unknown = 1, ConnectionState_NoHiAvailable, ConnectionState_Connected, ConnectionState_Disconnected, CONNECTED = ConnectionState_Connected }
+   public enum ConnectionState { ConnectionState_Unknown = 1, ConnectionState_NoHiAvailable, ConnectionState_Connected, ConnectionState_Disconnected, Real, Simulation, Auxiliary, Programming, CONNECTED = ConnectionState_Connected }
 }

@@ -4,5 +4,5 @@
 
 namespace Evvonex.Gui.BLFacade
 {
-   public enum LearningType { Volume, Program, Environment }
+   public enum LearningType { Volume, Manual, DisplayLearning }
 }

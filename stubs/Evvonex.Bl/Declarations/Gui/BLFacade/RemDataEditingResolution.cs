@@ -4,5 +4,5 @@
 
 namespace Evvonex.Gui.BLFacade
 {
-   public enum RemDataEditingResolution { KeepChanges, DiscardChanges }
+   public enum RemDataEditingResolution { ApplyInstantly, DoNotApply }
 }

@@ -4,5 +4,5 @@
 
 namespace Evvonex.Gui.BLFacade
 {
-   public enum RemDataSource { Predicted, ClientSpecific }
+   public enum RemDataSource { Predicted, ClientSpecific, PREDICTED = Predicted, CLIENT_INSITU = ClientSpecific }
 }

@@ -4,5 +4,5 @@
 
 namespace Evvonex.Gui.BLFacade
 {
-   public enum RemDataType { REUG, REAG, RECD }
+   public enum RemDataType { UG, FIT, FIT_REF_CLIENT }
 }
