@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Evvonex.Bl.Fittingmodulenavigator;
 using Evvonex.Common;
 using Evvonex.Gui.Common;
 using Evvonex.Localization;
@@ -13,18 +14,19 @@ namespace Evvonex.Gui.BLFacade.V01.Data
    /// </summary>
    internal class FittingModuleNavigator : BaseData, IFittingModuleNavigator
    {
-      private Evvonex.Bl.Fittingmodulenavigator.IFittingModuleNavigator _subscribed;
+      private IModuleDetection _subscribed;
 
       internal FittingModuleNavigator(SessionNode session) : base(session)
       {
       }
 
-      private Evvonex.Bl.Fittingmodulenavigator.IFittingModuleNavigator Bl
+      /// <summary>The business layer's detection, or null when its navigator offers none.</summary>
+      private IModuleDetection Bl
       {
          get
          {
-            var bl = SessionData.BlFittingModuleNavigator;
-            if (bl != _subscribed)
+            var bl = SessionData.BlFittingModuleNavigator as IModuleDetection;
+            if (bl != null && bl != _subscribed)
             {
                bl.ProgrammingChannelConfigurationChanged += (s, e) => ProgrammingChannelConfigurationChanged?.Invoke(this, e);
                bl.DetectionStarted += (s, e) => DetectionStarted?.Invoke(this, e);
@@ -38,28 +40,28 @@ namespace Evvonex.Gui.BLFacade.V01.Data
       }
 
       private static ProgrammingChannel ToChannel(string name) =>
-         Enum.TryParse(name, out ProgrammingChannel channel) ? channel : ProgrammingChannel.Undefined;
+         Enum.TryParse(name ?? "", out ProgrammingChannel channel) ? channel : ProgrammingChannel.Undefined;
 
-      public IList<ProgrammingChannel> AvailableProgrammingChannels => Bl.GetAvailableProgrammingChannels().Cast<string>().Select(ToChannel).ToList();
+      public IList<ProgrammingChannel> AvailableProgrammingChannels => Bl == null ? new List<ProgrammingChannel>() : Bl.GetAvailableProgrammingChannels().Cast<string>().Select(ToChannel).ToList();
 
       public ProgrammingChannel SelectedProgrammingChannel
       {
-         get { return ToChannel(Bl.GetSelectedProgrammingChannel()); }
-         set { Bl.SetSelectedProgrammingChannel(value.ToString()); }
+         get { return ToChannel(Bl?.GetSelectedProgrammingChannel()); }
+         set { Bl?.SetSelectedProgrammingChannel(value.ToString()); }
       }
 
-      public Token SelectedProgrammingChannelName => TranslationHelper.GetToken(Bl.GetSelectedProgrammingChannel());
+      public Token SelectedProgrammingChannelName => TranslationHelper.GetToken(Bl?.GetSelectedProgrammingChannel() ?? "");
 
-      public bool CanStartDetection() => Bl.CanStartDetection();
-      public bool StartDetection() => Bl.StartDetection();
-      public void CancelDetection() => Bl.CancelDetection();
-      public void Initialize() => Bl.Initialize();
-      public bool HasStartConflict() => Bl.HasStartConflict();
-      public void SetStartNewFitting() => Bl.SetStartNewFitting();
+      public bool CanStartDetection() => Bl?.CanStartDetection() ?? false;
+      public bool StartDetection() => Bl?.StartDetection() ?? false;
+      public void CancelDetection() => Bl?.CancelDetection();
+      public void Initialize() => Bl?.Initialize();
+      public bool HasStartConflict() => Bl?.HasStartConflict() ?? false;
+      public void SetStartNewFitting() => Bl?.SetStartNewFitting();
 
-      private static FittingModule ToModule(string id) => Enum.TryParse(id, out FittingModule module) ? module : FittingModule.None;
+      private static FittingModule ToModule(string id) => Enum.TryParse(id ?? "", out FittingModule module) ? module : FittingModule.None;
 
-      public FittingModule GetEvaluatedModuleToStart() => ToModule(Bl.GetEvaluatedModuleToStart());
+      public FittingModule GetEvaluatedModuleToStart() => ToModule(Bl?.GetEvaluatedModuleToStart());
 
       private HiGroup Group(string id)
       {
@@ -67,14 +69,14 @@ namespace Evvonex.Gui.BLFacade.V01.Data
          return new HiGroup(id, Bl.GetGroupCategory(id), type, ToModule(Bl.GetGroupModule(id)));
       }
 
-      public List<HiGroup> AllGroups() => Bl.GetGroupIdList().Cast<string>().Select(Group).ToList();
+      public List<HiGroup> AllGroups() => Bl == null ? new List<HiGroup>() : Bl.GetGroupIdList().Cast<string>().Select(Group).ToList();
 
-      public void SetSelectedGroup(HiGroup group) => Bl.SetSelectedGroup(group.Id);
+      public void SetSelectedGroup(HiGroup group) => Bl?.SetSelectedGroup(group.Id);
 
       /// <summary>The group detected on the side, or null when none was.</summary>
       public DetectedGroup GetDisposableDetectedGroup(Side side)
       {
-         string id = Bl.GetDetectedGroupId(side);
+         string id = Bl?.GetDetectedGroupId(side);
          return string.IsNullOrEmpty(id) ? null : new DetectedGroup(Group(id));
       }
 

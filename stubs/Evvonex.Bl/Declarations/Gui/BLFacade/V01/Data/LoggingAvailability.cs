@@ -4,5 +4,5 @@
 
 namespace Evvonex.Gui.BLFacade.V01.Data
 {
-   public enum LoggingAvailability { VALID, DISABLED, NOT_ENOUGH_USAGE_TIME, READ_ERROR_DATA_OVERFLOW }
+   public enum LoggingAvailability { VALID, DISABLED, NOT_ENOUGH_USAGE_TIME, READ_ERROR_DATA_OVERFLOW, NotAvailable, Available = VALID, NotEnabled = DISABLED }
 }
