@@ -95,5 +95,23 @@ namespace Evvonex.Tests.Facade
 				Assert.Throws<InvalidOperationException>(() => store.HcpCompany1 = "x");
 			}
 		}
+
+		[Fact]
+		public void EndSession_SavedToTheOfficeDatabase_AddsTheSessionWithItsComment()
+		{
+			using (var session = FacadeV01.CreateSession())
+			{
+				var client = session.OfficeSessionManager.NewClient();
+				session.OfficeSessionManager.SaveClient();
+				Assert.False(session.Data.CanSaveToHIs);
+				session.Data.Comment = "first visit";
+
+				session.Data.StartSaveFlow();
+
+				var row = session.OfficeSessionManager.ClientList.Client.FindByClientId(client.ClientId.Value);
+				Assert.Equal("first visit", row.GetSessionRows().Single().Comment);
+				Assert.True(session.OfficeSessionManager.CanStartFollowUp(client.ClientId.Value));
+			}
+		}
 }
 }
