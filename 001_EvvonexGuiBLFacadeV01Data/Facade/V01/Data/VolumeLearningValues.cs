@@ -1,10 +1,13 @@
+using System.Collections.Generic;
+
 namespace Evvonex.Gui.BLFacade.V01.Data
 {
-   /// <summary>The learned volume of one slot side and its limits.</summary>
+   /// <summary>The learned volume changes of one side: per slot the change, its limits, and since when it was learned.</summary>
    public class VolumeLearningValues
    {
-      public double Value { get; set; }
-      public double Lower { get; set; }
-      public double Upper { get; set; }
+      public IList<double> Deltas { get; } = new List<double>();
+      public double Min { get; set; }
+      public double Max { get; set; }
+      public string StartDate { get; set; }
    }
 }
