@@ -17,7 +17,7 @@ namespace Evvonex.Bl.Clientdataeditor
       private AudiogramMeasurement _activeCurveType = AudiogramMeasurement.AirConduction;
       private bool _valid = true;
 
-      internal AudiogramEditor(ClientDataEditor editor)
+      protected internal AudiogramEditor(ClientDataEditor editor)
       {
          _audiograms = editor.Client.Audiograms.Where(a => a.Source == AudiogramSource.BaseData)
                              .Select(a => new ClientRecord.Audiogram { Source = a.Source, Side = a.Side, Type = a.Type, Date = a.Date, Points = a.Points.Select(p => new ClientRecord.Point { Frequency = p.Frequency, Level = p.Level }).ToList() })

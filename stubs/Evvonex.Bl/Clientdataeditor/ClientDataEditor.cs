@@ -61,7 +61,16 @@ namespace Evvonex.Bl.Clientdataeditor
 
       public IAudiogramView GetAudiogramView(AudiogramSource source, Side side) => new AudiogramView(() => Client.Audiograms, source, side);
 
-      public IAudiogramEditor CreateAudiogramEditor() => new AudiogramEditor(this);
+      /// <summary>
+      /// The audiogram editor. With the instrument half's "InSituAudiometry" component it is one that
+      /// also measures in situ through the connected instruments (the component gives none when it
+      /// cannot); otherwise the plain editor of the session's audiogram.
+      /// </summary>
+      public IAudiogramEditor CreateAudiogramEditor()
+      {
+         var inSitu = new ComponentManager().GetComponent("InSituAudiometry") as IInSituAudiometryComponent;
+         return (IAudiogramEditor)inSitu?.CreateInSituAudiogramEditor(this) ?? new AudiogramEditor(this);
+      }
 
       /// <summary>Takes the edited audiogram into the client (the session's and the office's) and saves the client.</summary>
       public void SetAudiogramEditor(IAudiogramEditor editor)
