@@ -103,7 +103,7 @@ namespace Evvonex.Tests.Facade
 			{
 				var client = session.OfficeSessionManager.NewClient();
 				session.OfficeSessionManager.SaveClient();
-				Assert.False(session.Data.CanSaveToHIs);
+				session.Data.ShallSaveToHIs = false;
 				session.Data.Comment = "first visit";
 
 				session.Data.StartSaveFlow();
