@@ -78,5 +78,40 @@ namespace Evvonex.Tests.Facade
 				Assert.Equal("ID_PREFERENCE_VALUE_UI_MODE_EASYFIT", session.Preferences.Data.GetPreferenceById("ID_PREFERENCE_UI_MODE").Group.SelectedItemId);
 			}
 		}
-	}
+	
+		[Fact]
+		public void NoahUserPreferencesEditor_WritesTheStore_WhichItselfIsReadOnly()
+		{
+			using (var editor = FacadeV01.GetDisposableNoahUserPreferencesEditor())
+			{
+				editor.HcpCompany1 = "Hearing Care Lund";
+				editor.SetAbrCorrections(new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<int, int>> { new System.Collections.Generic.KeyValuePair<int, int>(1000, 12) });
+			}
+
+			using (var store = FacadeV01.GetDisposableNoahUserPreferencesStore())
+			{
+				Assert.Equal("Hearing Care Lund", store.HcpCompany1);
+				Assert.Equal(12, store.GetAbrCorrections().Single(c => c.Key == 1000).Value);
+				Assert.Throws<InvalidOperationException>(() => store.HcpCompany1 = "x");
+			}
+		}
+
+		[Fact]
+		public void EndSession_SavedToTheOfficeDatabase_AddsTheSessionWithItsComment()
+		{
+			using (var session = FacadeV01.CreateSession())
+			{
+				var client = session.OfficeSessionManager.NewClient();
+				session.OfficeSessionManager.SaveClient();
+				session.Data.ShallSaveToHIs = false;
+				session.Data.Comment = "first visit";
+
+				session.Data.StartSaveFlow();
+
+				var row = session.OfficeSessionManager.ClientList.Client.FindByClientId(client.ClientId.Value);
+				Assert.Equal("first visit", row.GetSessionRows().Single().Comment);
+				Assert.True(session.OfficeSessionManager.CanStartFollowUp(client.ClientId.Value));
+			}
+		}
+}
 }

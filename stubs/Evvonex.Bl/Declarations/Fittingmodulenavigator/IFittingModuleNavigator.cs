@@ -3,15 +3,10 @@
 // navigator): declarations only. The working stand-in reaches the instruments through Fusion.
 using System;
 using System.Collections.Specialized;
-using Evvonex.Basetype;
 using Evvonex.Common;
-using Evvonex.Flowcontroller;
-using Evvonex.Gui.BLFacade;
-using Evvonex.Gui.BLFacade.V01.Data;
-using Evvonex.Service.Componentmanager;
-using Evvonex.Bl.Sessionmanager;
 
 namespace Evvonex.Bl.Fittingmodulenavigator
 {
+   /// <summary>The business layer's fitting module navigator; what it finds is offered by IModuleDetection.</summary>
    public interface IFittingModuleNavigator : IDisposable { }
 }
