@@ -27,6 +27,9 @@ namespace Evvonex.Bl.Instruments
       static CommunicationState _communication = CommunicationState.Idle;
 
       public const int MaxPasswordLength = 8;
+
+      /// <summary>The EEPROM region of the programs' gains, which the chip's smart read leaves out.</summary>
+      public const string GainRegion = "gain_prog";
       public static event EventHandler Changed;
       public static event EventHandler CommunicationChanged;
       public static event EventHandler WritingFailed;
@@ -97,6 +100,7 @@ namespace Evvonex.Bl.Instruments
                IChip chip = new ChipFactory().CreateChip(id, new List<int> { 1, 2, 3, 4, 5 });
                chip.CommunicationDevice = Device;
                chip.ReadEeprom();
+               chip.IChipSettings.ReadXMLSettings(GainRegion, eMEMORY_TYPE.EEPROM);
                chip.ApplyAsOriginalSettings();
                _chips[side] = chip;
             }

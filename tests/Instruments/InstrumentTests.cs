@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using Evvonex.Common;
+using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.BLFacade.V01.Data;
+using Evvonex.Gui.Common;
+using Evvonex.Tests.Facade;
+using Fusion;
+using Xunit;
+
+namespace Evvonex.Tests.Instruments
+{
+	/// <summary>Issue 8: the instruments through the facade session, the business-layer stand-in and Fusion, on the simulated device.</summary>
+	public class InstrumentTests : IDisposable
+	{
+		private readonly FacadeTestData _data = new FacadeTestData();
+		private readonly ISession _session = FacadeV01.CreateSession();
+
+		public void Dispose()
+		{
+			_session.Dispose();
+			_data.Dispose();
+		}
+
+		private IDetectionData Detect()
+		{
+			_session.OfficeSessionManager.NewClient();
+			_session.OfficeSessionManager.SaveClient();
+			var detection = _session.Detection.Data;
+			Assert.True(detection.Start(ProgrammingChannel.Undefined));
+			detection.CreateFlowController();
+			return detection;
+		}
+
+		private static IDetectionFlowSideInformation Found(IDetectionData detection, Side side) => detection.FlowController.GetDisposableStateSideInformation(side);
+
+		/// <summary>The chip Fusion reads from the instrument on a side (with the programs' gains), through its own connection.</summary>
+		private static IChip ReadChip(Side side)
+		{
+			ICommunicationDevice device = new ChipFactory().CreateCommunicationDevice();
+			device.DetectProgMedium();
+			device.ConnectHI(ePRG_MEDIUM.HIPRO, eSIDE.BOTH);
+			IChip chip = new ChipFactory().CreateChip(side == Side.Left ? device.GetLeftChipID() : device.GetRightChipID(), new List<int> { 1 });
+			chip.CommunicationDevice = device;
+			chip.ReadEeprom();
+			chip.IChipSettings.ReadXMLSettings("gain_prog", eMEMORY_TYPE.EEPROM);
+			return chip;
+		}
+
+		[Fact]
+		public void G5_Detection_FindsBothSimulatedInstruments_IdentifiedByTheirChipFamilies()
+		{
+			var detection = Detect();
+
+			Assert.Equal(Sides.Both, detection.AvailableSides);
+			Assert.Equal("Pharos_RIC", Found(detection, Side.Left).HINameId);   // ALOHA23, HI number 100
+			Assert.Equal("Pharos_BTE", Found(detection, Side.Right).HINameId);  // ALOHA04, HI number 200
+			Assert.Equal("Pharos", Found(detection, Side.Right).HIFamilyId);
+		}
+
+		[Fact]
+		public void G15_G30_TuningChangeSavedToTheInstruments_IsInTheChipsMemory()
+		{
+			Detect();
+			Assert.True(_session.Data.StartFitting());
+			int before = ReadChip(Side.Left).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(2, 0);
+
+			var soft = _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["SoftSounds"].Data;
+			soft.Increase();
+			soft.Increase();
+			_session.Data.ShallSaveToHIs = true;
+			_session.Data.StartSaveFlow();
+
+			Assert.Equal(before + 2, ReadChip(Side.Left).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(2, 0));
+		}
+
+		[Fact]
+		public void G29_MuteReachesTheChip_AndUnmuteClearsIt()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var mute = _session[Side.Right].Instrument.Data.Effects["Mute"];
+
+			Assert.True(mute.SetState("Muting"));
+			Assert.Contains(">1<", ReadChip(Side.Right).IChipSettings.ReadXMLSettings(MuteFlag, eMEMORY_TYPE.RAM));
+			Assert.True(mute.SetState("Off"));
+			Assert.Contains(">0<", ReadChip(Side.Right).IChipSettings.ReadXMLSettings(MuteFlag, eMEMORY_TYPE.RAM));
+		}
+
+		private const string MuteFlag = "software_fixed/windowmcx_fixed_mmi/button_mute_activated";
+
+		[Fact]
+		public void G5_LockedInstrument_RefusesAWrongPassword_AndOpensWithItsOwn()
+		{
+			System.Environment.SetEnvironmentVariable("EVVONEX_HI_PASSWORD_LEFT", "4711");
+			try
+			{
+				var detection = Detect();
+				var left = Found(detection, Side.Left);
+				Assert.Equal(LockState.Locked, left.LockState);
+				Assert.Equal(Sides.Right, _session.AvailableSides);
+
+				left.PasswordToCheck = "1234";
+				Assert.Equal(LockState.Locked, left.LockState);
+
+				left.PasswordToCheck = "4711";
+				Assert.Equal(LockState.Unlocked, left.LockState);
+				Assert.Equal(LockState.Unlocked, Found(detection, Side.Right).LockState);
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("EVVONEX_HI_PASSWORD_LEFT", null);
+			}
+		}
+	}
+}
