@@ -55,7 +55,25 @@ namespace Evvonex.Tests.Instruments
 			Assert.Equal(Sides.Both, detection.AvailableSides);
 			Assert.Equal("Pharos_RIC", Found(detection, Side.Left).HINameId);   // ALOHA23, HI number 100
 			Assert.Equal("Pharos_BTE", Found(detection, Side.Right).HINameId);  // ALOHA04, HI number 200
-			Assert.Equal("Pharos", Found(detection, Side.Right).HIFamilyId);
+			Assert.Equal("PHAROS", Found(detection, Side.Right).HIFamilyId);
+		}
+
+		[Fact]
+		public void G6_InstrumentsChosenInTheSelection_BecomeTheSessions()
+		{
+			_session.OfficeSessionManager.NewClient();
+			_session.OfficeSessionManager.SaveClient();
+			var selection = _session.Selection.Data;
+			selection.PresetFamily("Flex");
+			Assert.Equal(1 + 3, selection.HearingInstruments.Count);   // "no instrument" and the family's three
+
+			Assert.True(selection.SetHIIndex(Side.Left, 1));
+			Assert.True(selection.SetHIIndex(Side.Right, 1));
+			Assert.True(selection.ApplySelection());
+
+			Assert.Equal(Sides.Both, _session.AvailableSides);
+			Assert.Equal(Sides.None, _session.ConnectedSides);
+			Assert.True(_session.Data.StartFitting());
 		}
 
 		[Fact]
@@ -85,6 +103,19 @@ namespace Evvonex.Tests.Instruments
 			Assert.Contains(">1<", ReadChip(Side.Right).IChipSettings.ReadXMLSettings(MuteFlag, eMEMORY_TYPE.RAM));
 			Assert.True(mute.SetState("Off"));
 			Assert.Contains(">0<", ReadChip(Side.Right).IChipSettings.ReadXMLSettings(MuteFlag, eMEMORY_TYPE.RAM));
+		}
+
+		[Fact]
+		public void G17_ActiveSlotChosen_PlaysItsProgramOnTheChip()
+		{
+			Detect();
+			_session.Data.StartFitting();
+
+			_session.Fitting.Slots.Data.ActiveSlot = SlotId.S2;
+
+			IChip chip = ReadChip(Side.Left);
+			chip.IChipStatus.ReadChipStatus();
+			Assert.Equal(2, chip.IChipStatus.Program);
 		}
 
 		private const string MuteFlag = "software_fixed/windowmcx_fixed_mmi/button_mute_activated";

@@ -106,7 +106,7 @@ namespace Evvonex.Bl.Fitting
          var c = (Configuration)configuration;
          Side target = Sides.Other(c.GetSourceSide());
          if (!_model.Sides.ContainsKey(c.GetSourceSide()) || !_model.Sides.ContainsKey(target) || c.GetSelectedItem() == null)
-            return new HITransferResult(new List<Side>(), "Nothing transferred");
+            return new HITransferResult(Sides.None, Sides.None);
          var from = _model.Sides[c.GetSourceSide()];
          var to = _model.Sides[target];
          foreach (string slot in _model.SlotIds)
@@ -115,7 +115,7 @@ namespace Evvonex.Bl.Fitting
             if (c.GetSelectedItem() != "GainOnly") to.Features[slot] = new Dictionary<string, int>(from.Features[slot]);
          }
          _model.RaiseChanged();
-         return new HITransferResult(new List<Side> { target }, c.GetSourceSide() + " > " + target + ": " + c.GetSelectedItem());
+         return HITransferResult.Of(new Dictionary<Side, string> { { target, c.GetSelectedItem() } });
       }
       public void Dispose() { }
 
@@ -132,15 +132,29 @@ namespace Evvonex.Bl.Fitting
       }
    }
 
+   /// <summary>What a transfer took over, per side, in the report form the facade reads (InfoTree / WhatToTransfer).</summary>
    internal class HITransferResult : IHITransferResult
    {
-      readonly List<Side> _transferred;
-      readonly string _summary;
-      public HITransferResult(List<Side> transferred, string summary) { _transferred = transferred; _summary = summary; }
+      readonly Sides _gain, _features;
+      public HITransferResult(Sides gain, Sides features) { _gain = gain; _features = features; }
+
+      /// <summary>The sides that take over the gain, the features or both, by the transfer choice of each side.</summary>
+      public static HITransferResult Of(IDictionary<Side, string> choices)
+      {
+         Sides gain = Sides.None, features = Sides.None;
+         foreach (var pair in choices)
+         {
+            if (pair.Value != "FeaturesOnly") gain |= pair.Key;
+            if (pair.Value != "GainOnly") features |= pair.Key;
+         }
+         return new HITransferResult(gain, features);
+      }
+
+      static string Attributes(Sides sides) => string.Format("left=\"{0}\" right=\"{1}\"", sides.HasLeft ? 1 : 0, sides.HasRight ? 1 : 0);
       public bool IsSuccessful() => true;
-      public bool AnyItemTransferred(Side side) => _transferred.Contains(side);
-      public string GetDetails() => _summary;
-      public string GetSummary() => _summary;
+      public bool AnyItemTransferred(Side side) => (_gain | _features).Contains(side);
+      public string GetDetails() => GetSummary();
+      public string GetSummary() => "<InfoTree><WhatToTransfer><Gain " + Attributes(_gain) + " /><Features " + Attributes(_features) + " /></WhatToTransfer></InfoTree>";
       public void Dispose() { }
    }
 

@@ -59,6 +59,17 @@ namespace Evvonex.Bl.Fitting
          }
       }
 
+      /// <summary>A side takes over the gains, the features or both (the transfer choice) of the fitting before.</summary>
+      public void TakeOver(FittingModel before, Side side, string choice)
+      {
+         if (before == null || !before.Sides.ContainsKey(side) || !Sides.ContainsKey(side)) return;
+         foreach (string slot in SlotIds.Where(before.SlotIds.Contains))
+         {
+            if (choice != "FeaturesOnly") Sides[side].Gains[slot] = (int[,])before.Sides[side].Gains[slot].Clone();
+            if (choice != "GainOnly") Sides[side].Features[slot] = new Dictionary<string, int>(before.Sides[side].Features[slot]);
+         }
+      }
+
       public bool IsAssigned(string slot) => Contents.TryGetValue(slot, out string c) && c != "";
       public int Program(string slot) => SlotIds.IndexOf(slot) + 1;
 

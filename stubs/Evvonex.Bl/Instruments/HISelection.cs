@@ -26,7 +26,7 @@ namespace Evvonex.Bl.Instruments
       {
          var s = (HISelection)selection;
          if (!s.IsValid()) return false;
-         var transferred = new List<Side>();
+         var fittingBefore = s.Session.HiIds.Count > 0 ? s.Session.Fitting : null;
          foreach (Side side in Sides.Both)
          {
             string before = s.Session.HiId(side), chosen = s.Get(side);
@@ -34,12 +34,12 @@ namespace Evvonex.Bl.Instruments
             if (before != null && before != chosen && s.GetSelectedHITransferChoice(side) != null)
             {
                s.Session.TransferChoices[side] = s.GetSelectedHITransferChoice(side);
-               transferred.Add(side);
             }
             s.Session.HiIds[side] = chosen;
          }
          s.Session.Detected = false;
-         _lastResult = new HITransferResult(transferred, string.Join(", ", transferred.Select(side => side + ": " + s.Session.TransferChoices[side])));
+         _lastResult = HITransferResult.Of(s.Session.TransferChoices);
+         s.Session.NewFitting(fittingBefore);
          return true;
       }
 

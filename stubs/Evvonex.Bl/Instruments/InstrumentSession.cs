@@ -24,7 +24,7 @@ namespace Evvonex.Bl.Instruments
       public readonly Dictionary<Side, Dictionary<string, int>> AcousticOptions = new Dictionary<Side, Dictionary<string, int>>();
       public bool Detected;
       Fitting.FittingModel _fitting;
-
+      bool _started;
 
       public Sides Sides { get { Sides s = Sides.None; foreach (var side in HiIds.Keys) s |= side; return s; } }
       public string HiId(Side side) => HiIds.TryGetValue(side, out string id) ? id : null;
@@ -32,11 +32,21 @@ namespace Evvonex.Bl.Instruments
       /// <summary>The slots, features, tuning and logging of the instruments of this session.</summary>
       internal Fitting.FittingModel Fitting => _fitting ?? (_fitting = new Fitting.FittingModel(this));
 
+      /// <summary>A new fitting for the instruments chosen; a side with a transfer choice takes that over from the fitting before.</summary>
+      internal void NewFitting(Fitting.FittingModel before)
+      {
+         _fitting = new Fitting.FittingModel(this);
+         _started = false;
+         foreach (var pair in TransferChoices) _fitting.TakeOver(before, pair.Key, pair.Value);
+         TransferChoices.Clear();
+      }
+
       /// <summary>The instruments detected through Fusion take the place of any before; an open side joins the session.</summary>
       public void TakeDetected()
       {
          HiIds.Clear();
          _fitting = null;
+         _started = false;
          Detected = true;
          foreach (Side side in HiSystem.Found)
          {
@@ -50,11 +60,13 @@ namespace Evvonex.Bl.Instruments
       /// <summary>Writes back what the detected instruments held when they were connected.</summary>
       public bool RestoreInstruments() => Detected && HiSystem.TryWrite(() => { foreach (Side side in Sides) HiSystem.Restore(side); });
 
-      /// <summary>A new fitting for the session's instruments, read again from the detected chips.</summary>
+      /// <summary>Starts the fitting of the session's instruments: the first start takes the fitting made at detection or
+      /// selection, a later one (re-initialising) begins again from what the instruments hold.</summary>
       public bool StartFitting()
       {
          if (HiIds.Count == 0) return false;
-         _fitting = null;
+         if (_started) _fitting = null;
+         _started = true;
          return Fitting != null;
       }
 
