@@ -123,7 +123,7 @@ namespace Evvonex.Bl.Fitting
       {
          readonly Side _source;
          string _selected;
-         public Configuration(Side source) { _source = source; }
+         public Configuration(Side source) { _source = source; _selected = GetSelectableItemList()[0]; }
          public Side GetSourceSide() => _source;
          public StringCollection GetSelectableItemList() => Catalog.Ids("TransferChoice");
          public string GetSelectedItem() => _selected;

@@ -54,8 +54,9 @@ namespace Evvonex.Bl.Fitting
                model.Gains[slot] = gains;
                model.InitialGains[slot] = (int[,])gains.Clone();
                model.Mpo[slot] = new int[1, Frequencies];
-               model.Features[slot] = Catalog.Named("Feature").ToDictionary(e => Catalog.Attr(e, "id"), e => int.Parse(Catalog.Attr(e, "active")));
+               model.Features[slot] = InitialFeatures();
             }
+            model.Features[InstrumentWide] = InitialFeatures();
          }
       }
 
@@ -69,6 +70,11 @@ namespace Evvonex.Bl.Fitting
             if (choice != "GainOnly") Sides[side].Features[slot] = new Dictionary<string, int>(before.Sides[side].Features[slot]);
          }
       }
+
+      /// <summary>The key of the features of the instrument itself, not of a slot.</summary>
+      public const string InstrumentWide = "";
+
+      static Dictionary<string, int> InitialFeatures() => Catalog.Named("Feature").ToDictionary(e => Catalog.Attr(e, "id"), e => int.Parse(Catalog.Attr(e, "active")));
 
       public bool IsAssigned(string slot) => Contents.TryGetValue(slot, out string c) && c != "";
       public int Program(string slot) => SlotIds.IndexOf(slot) + 1;

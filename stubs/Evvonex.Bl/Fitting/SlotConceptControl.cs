@@ -52,10 +52,12 @@ namespace Evvonex.Bl.Fitting
          if (t.Sides.IsEmpty) return null;
          if (name == "SlotContentAssignmentControl") return new SlotContentAssignmentControl(_model);
          if (name == "ExternalDeviceControl") return new ExternalDeviceControl(_model, t.Sides.GetEither());
-         if (name.EndsWith("Control") && name.StartsWith("Tuning")) return new TuningControlManager(_model, t);
-         if (name == "DemonstrationModeControl" || name.Contains("Feedback")) return new FlowControl(_model, t, name);
-         var features = Catalog.Ids("Feature").Cast<string>().Where(id => name == id + "Control" || !Catalog.Ids("Feature").Cast<string>().Any(f => name == f + "Control")).ToList();
-         return features.Count == 0 || t.Slots.Any(s => !_model.SlotIds.Contains(s)) ? null : new FeaturesControl(_model, t, features);
+         if (name == "Tuning1Control" || name == "Tuning2Control" || name == "Tuning3Control" || name == "EasyFitAmplificationControl") return new TuningControlManager(_model, t);
+         if (name == "ExternalDevicePairingControl") return new PairingFlowControl(_model, t.Sides.GetEither());
+         if (name == "DemonstrationModeControl" || name == "FeedbackMeasurementControl" || name == "EasyReduceFeedbackControl") return new FlowControl(_model, t, name);
+         var features = Catalog.Named("Feature").Where(e => Catalog.Split(Catalog.Attr(e, "controls")).Contains(name)).Select(e => Catalog.Attr(e, "id")).ToList();
+         if (t.Slots.Count == 0) t.Slots.Add(FittingModel.InstrumentWide);
+         return features.Count == 0 || t.Slots.Any(s => !_model.Sides[t.Sides.GetEither()].Features.ContainsKey(s)) ? null : new FeaturesControl(_model, t, features);
       }
 
       public object CreateView(string name, Side side, string slotName)
@@ -153,10 +155,31 @@ namespace Evvonex.Bl.Fitting
          _flow.Status = () => name + " " + _flow.State;
          _flow.Action("Start", () =>
          {
-            if (name.Contains("Feedback")) foreach (Side side in target.Sides) foreach (string slot in target.Slots) new Slot(model, side, slot).MinimizeFeedback();
+            if (name != "DemonstrationModeControl") foreach (Side side in target.Sides) foreach (string slot in target.Slots) new Slot(model, side, slot).MinimizeFeedback();
             _flow.State = "Finished";
             return true;
          });
+         _flow.Action("Cancel", () => { _flow.RaiseCanceled(); return true; });
+      }
+      public bool IsObjectValid() => true;
+      public bool HasFlowController() => true;
+      public IFlowController GetFlowController() => _flow;
+      public string GetStatusInformation() => _flow.Status();
+      public void Dispose() { }
+      public event EventHandler HasFlowControllerChanged { add { } remove { } }
+   }
+
+   /// <summary>Pairs the side's instrument with an external device: one action per pairable device type.</summary>
+   internal class PairingFlowControl : IFlowControl
+   {
+      readonly InstrumentFlow _flow = new InstrumentFlow("Ready");
+      public PairingFlowControl(FittingModel model, Side side)
+      {
+         _flow.Status = () => model.Sides[side].PairedDevice ?? "";
+         foreach (string type in Catalog.Ids("ExternalDevice", "type"))
+         {
+            _flow.Action(type, () => { model.Sides[side].PairedDevice = type; _flow.State = "Finished"; return true; });
+         }
          _flow.Action("Cancel", () => { _flow.RaiseCanceled(); return true; });
       }
       public bool IsObjectValid() => true;

@@ -74,13 +74,13 @@ namespace Evvonex.Bl.Fitting
 
       public Slot(FittingModel model, Side side, string slot) { _model = model; _side = side; _slot = slot; }
 
-      public ISlotContent GetContent() => _model.IsAssigned(_slot) ? this : null;
+      public ISlotContent GetContent() => this;
       public IEffectMap GetEffectMap() => new EffectMap(_model.Sides[_side].Features[_slot].Keys.ToDictionary(id => id, id => (Effect)new FeatureEffect(_model, _side, _slot, id)));
       public ISlotMetaInformation GetMetaInformation() => this;
       public new string GetType() => "Standard";
 
       /// <summary>Feedback is minimized by bringing the slot's gain down to what the feedback canceller allows.</summary>
-      public bool CanMinimizeFeedback() => _model.Sides[_side].Features[_slot].ContainsKey("FeedbackCanceller");
+      public bool CanMinimizeFeedback() => _model.Sides[_side].Features[_slot].ContainsKey("AdaptiveFeedbackCanceler");
       public bool MinimizeFeedback()
       {
          int[,] g = _model.Sides[_side].Gains[_slot];
@@ -89,7 +89,8 @@ namespace Evvonex.Bl.Fitting
          return true;
       }
 
-      public ISlotContentTemplate GetSlotContentTemplate() => this;
+      /// <summary>An empty slot has content without a template.</summary>
+      public ISlotContentTemplate GetSlotContentTemplate() => _model.IsAssigned(_slot) ? this : null;
       public string GetSlotContentTemplateId() => _model.Contents[_slot];
       public StringCollection GetLanguages() => Catalog.List(new[] { "en" });
       public string GetLanguageProperty(string language, ELanguagePropertyType type) =>

@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Configuration;
+using System.Linq;
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01.Data;
@@ -23,6 +24,8 @@ namespace Evvonex.Bl.Instruments
       static readonly HashSet<Side> _unlocked = new HashSet<Side>();
       static ICommunicationDevice _device;
       static string _selectedChannel;
+      static ePRG_MEDIUM _medium;
+      static StringCollection _channels;
 
       static CommunicationState _communication = CommunicationState.Idle;
 
@@ -65,16 +68,17 @@ namespace Evvonex.Bl.Instruments
 
       static ICommunicationDevice Device => _device ?? (_device = new ChipFactory().CreateCommunicationDevice());
 
-      /// <summary>The programming channels of the devices found.</summary>
+      /// <summary>The programming channels of the devices found; looking for devices again would drop the instruments connected.</summary>
       public static StringCollection Channels()
       {
-         var result = new StringCollection();
+         if (_channels != null && Found.Any(IsConnected)) return _channels;
+         _channels = new StringCollection();
          int count = Device.DetectProgMedium();
          for (int i = 0; i < count; i++)
          {
-            if (_channelNames.TryGetValue(Device.GetProgMediumInfo(i).MediumType, out string name) && !result.Contains(name)) result.Add(name);
+            if (_channelNames.TryGetValue(Device.GetProgMediumInfo(i).MediumType, out string name) && !_channels.Contains(name)) _channels.Add(name);
          }
-         return result;
+         return _channels;
       }
 
       public static string SelectedChannel
@@ -83,15 +87,17 @@ namespace Evvonex.Bl.Instruments
          set { _selectedChannel = value; Changed?.Invoke(null, EventArgs.Empty); }
       }
 
-      public static string ActiveChannel => Device.ConnectionStatus == eCONNECTION_STATUS.NOT_CONECTED ? "Undefined" : _channelNames[Device.Medium];
+      /// <summary>The channel the instruments found are connected on.</summary>
+      public static string ActiveChannel => Found.Any(IsConnected) ? _channelNames[_medium] : "Undefined";
 
       /// <summary>Connects the instruments on the selected channel, identifies each side's chip and reads it.</summary>
       public static Sides Detect()
       {
          Disconnect();
-         ePRG_MEDIUM medium = ePRG_MEDIUM.HIPRO;
-         foreach (var pair in _channelNames) if (pair.Value == SelectedChannel) medium = pair.Key;
-         if (Device.DetectProgMedium() > 0 && Device.ConnectHI(medium, eSIDE.BOTH))
+         var channels = Channels();   // the devices are looked for again once nothing is connected
+         string channel = channels.Contains(SelectedChannel) ? SelectedChannel : channels.Count > 0 ? channels[0] : null;
+         _medium = _channelNames.FirstOrDefault(pair => pair.Value == channel).Key;
+         if (channel != null && Device.ConnectHI(_medium, eSIDE.BOTH))
          {
             foreach (Side side in Sides.Both)
             {
