@@ -135,7 +135,7 @@ namespace Evvonex.Gui.Presenters.V01
                                 {
                                     // In a SelectManyController, each control item drives its own
                                     // data group, matched by Id.
-                                    foreach (Item item in group.Items)
+                                    foreach (Evvonex.Gui.Common.Dynamic.Item item in group.Items)
                                     {
                                         if (item.Id == dynamicDataGroup.Id)
                                         {
