@@ -35,7 +35,7 @@ namespace Evvonex.Gui.Views.V01
 
 		/// <summary>The control for a field of this type; the views' own control interfaces first, then the framework's.</summary>
 		protected virtual Control CreateControl(System.Type controlInterface, string name) =>
-			controlInterface == typeof(Types.ISelectOneLanguage) ? new SelectOneLanguageControl { Name = name } : VclControls.Create(controlInterface, name);
+			controlInterface == typeof(Evvonex.Vcl.Common.ISelectOneLanguage) ? new SelectOneLanguageControl { Name = name } : VclControls.Create(controlInterface, name);
 
 		public Control Control => this;
 		public Token? Token { get { return _token; } set { _token = value; Text = value?.Text; } }

@@ -51,14 +51,15 @@ namespace Evvonex.Tests.Facade
 
 				Assert.True(editor.SetPoint(1000, 40));
 				editor.SavePoint();
-				Assert.Equal(40, left.GetCurve(AudiogramMeasurement.AirConduction).Points.Single(p => p.X == 1000).Y);
+				var curve = left.GetCurve(AudiogramMeasurement.AirConduction);
+				Assert.Equal(40, curve.YValues[Array.IndexOf(curve.XValues, 1000.0)]);
 
 				Assert.True(editor.SetPoint(1000, 55));
 				editor.SavePoint();
-				Assert.Equal(55, left.GetCurve(AudiogramMeasurement.AirConduction).Points.Single().Y);
+				Assert.Equal(55, left.GetCurve(AudiogramMeasurement.AirConduction).YValues.Single());
 
 				Assert.True(editor.DeleteActivePoint());
-				Assert.Empty(left.GetCurve(AudiogramMeasurement.AirConduction).Points);
+				Assert.Empty(left.GetCurve(AudiogramMeasurement.AirConduction).YValues);
 				Assert.False(editor.SetPoint(1100, 40));
 			}
 		}

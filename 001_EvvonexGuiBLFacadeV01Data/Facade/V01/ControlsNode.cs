@@ -7,10 +7,10 @@ namespace Evvonex.Gui.BLFacade.V01
    /// <summary>Session.Fitting.Controls: the instrument controls and their pairing.</summary>
    public class ControlsNode : DataNode<IControlsData>
    {
-      private DataNode<IPairingData> _pairing;
+      private PairingNode _pairing;
 
       internal ControlsNode(SessionNode session, string controlName) : base(session, () => SessionNode.Factory.CreateControlsData(session, controlName)) { }
 
-      public DataNode<IPairingData> Pairing => Child(ref _pairing, () => new DataNode<IPairingData>(Session, () => SessionNode.Factory.CreatePairingData(Session)));
+      public PairingNode Pairing => Child(ref _pairing, () => new PairingNode(Session));
    }
 }

@@ -37,15 +37,15 @@ namespace Evvonex.Gui.BLFacade.V01
 
       public static CurveData Curve(ICurve curve)
       {
-         var points = new List<PointD>();
-         if (curve != null)
+         int count = curve?.Count() ?? 0;
+         var frequencies = new double[count];
+         var values = new double[count];
+         for (int i = 0; i < count; i++)
          {
-            for (int i = 0; i < curve.Count(); i++)
-            {
-               points.Add(new PointD(curve.GetFrequency(i), curve.GetValue(i)));
-            }
+            frequencies[i] = curve.GetFrequency(i);
+            values[i] = curve.GetValue(i);
          }
-         return new CurveData(points);
+         return new CurveData(frequencies, values);
       }
 
       public static Matrix<bool> BooleanMatrix(IBooleanMatrix matrix)

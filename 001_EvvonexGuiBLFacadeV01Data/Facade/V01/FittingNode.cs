@@ -15,6 +15,7 @@ namespace Evvonex.Gui.BLFacade.V01
       private DataNode<Data.IDynamicData> _features;
       private DataNode<ITransferData> _transfer;
       private DataNode<IClientInteractiveDataInternal> _clientInteractive;
+      private readonly System.Collections.Generic.Dictionary<string, IndicatorsNode> _indicators = new System.Collections.Generic.Dictionary<string, IndicatorsNode>();
 
       internal FittingNode(SessionNode session) : base(session, () => SessionNode.Factory.CreateFittingData(session)) { }
 
@@ -26,6 +27,20 @@ namespace Evvonex.Gui.BLFacade.V01
       public DataNode<Data.IDynamicData> Features => Child(ref _features, () => new DataNode<Data.IDynamicData>(Session, () => SessionNode.Factory.CreateDynamicData(Session, "Features")));
       public DataNode<ITransferData> Transfer => Child(ref _transfer, () => new DataNode<ITransferData>(Session, () => SessionNode.Factory.CreateTransferData(Session)));
       public DataNode<IClientInteractiveDataInternal> ClientInteractive => Child(ref _clientInteractive, () => new DataNode<IClientInteractiveDataInternal>(Session, () => SessionNode.Factory.CreateClientInteractiveData(Session)));
+
+      /// <summary>A node of the fitting by its name in the business layer's model: the indicators ("AudibleIndicators", "VisualIndicators").</summary>
+      public Node this[string name]
+      {
+         get
+         {
+            if (!_indicators.TryGetValue(name, out var node))
+            {
+               IndicatorsNode made = null;
+               _indicators[name] = node = Child(ref made, () => new IndicatorsNode(Session, name));
+            }
+            return node;
+         }
+      }
 
       /// <summary>A scope in which the fitting's changes are batched (the session's updater).</summary>
       public IDisposable GetUpdateLock() => Session.GetUpdater();

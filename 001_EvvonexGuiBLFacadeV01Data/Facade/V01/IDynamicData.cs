@@ -1,7 +1,7 @@
 namespace Evvonex.Gui.BLFacade.V01
 {
    /// <summary>Dynamic data that is set up on demand (the external REM mode controls).</summary>
-   public interface IDynamicData : Data.IDynamicData
+   internal interface IDynamicData : Data.IDynamicData
    {
    }
 }

@@ -5,9 +5,8 @@ using Evvonex.Gui.BLFacade.V01.Data;
 namespace Evvonex.Gui.BLFacade.V01
 {
    /// <summary>One side of the detection or selection: the acoustics and graph of the instrument found or chosen.</summary>
-   public interface ISelectionSide
+   public interface ISelectionSide : ISessionSide
    {
-      IAcoustics Acoustics { get; }
       IResponseGraph Graph { get; }
    }
 }

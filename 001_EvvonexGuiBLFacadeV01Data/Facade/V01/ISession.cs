@@ -1,17 +1,18 @@
 using System;
 using Evvonex.Common;
+using Evvonex.Gui.Common;
 using Evvonex.Gui.BLFacade.V01.Data;
 
 namespace Evvonex.Gui.BLFacade.V01
 {
    /// <summary>The root of the facade session tree: the session data and the node branches below it.</summary>
-   public interface ISession : IDisposable
+   public interface ISession : ISessionBase, ISessionLight
    {
       ISessionData Data { get; }
       ClientNode Client { get; }
       ConnectionNode Connection { get; }
-      ISessionLight<IDetectionData> Detection { get; }
-      ISessionLight<ISelectionData> Selection { get; }
+      IDetection Detection { get; }
+      ISelection Selection { get; }
       FittingNode Fitting { get; }
       IOfficeSessionManager OfficeSessionManager { get; }
       IFittingModuleNavigator FittingModuleNavigator { get; }
@@ -20,10 +21,8 @@ namespace Evvonex.Gui.BLFacade.V01
       PreferencesNode Preferences { get; }
       DataNode<IReportingData> Reporting { get; }
       DataNode<ITestboxData> Testbox { get; }
-      DataNode<IInstrumentDataInternal> Settings { get; }
-      ISessionSide this[Side side] { get; }
+      InstrumentNode Settings { get; }
       SessionState SessionState { get; }
-      Sides AvailableSides { get; }
       Sides ConnectedSides { get; }
       Sides WritableSides { get; }
       Side PreferredSide { get; }
@@ -35,12 +34,10 @@ namespace Evvonex.Gui.BLFacade.V01
       bool Contains(Side side);
       Side GetEither();
       event EventHandler SessionStateChanged;
-      event EventHandler NodeChanged;
       event EventHandler ChildChanged;
       IDisposable GetUpdater();
       void FreezeBlSession();
       void UnfreezeBlSession();
       string Dump();
-      bool IsDisposed { get; }
    }
 }

@@ -1,15 +1,13 @@
 using System;
 using Evvonex.Common;
-using Evvonex.Gui.BLFacade.V01.Data;
 
 namespace Evvonex.Gui.BLFacade.V01
 {
-   /// <summary>Session.Detection / Session.Selection: the flow's data, its sides, and per side its acoustics.</summary>
-   public interface ISessionLight<T> where T : class, IBaseData
+   /// <summary>A session or one of its flows (detection, selection) as the graphs and pages see it: its sides and per side the instrument and acoustics.</summary>
+   public interface ISessionLight
    {
-      T Data { get; }
       Sides AvailableSides { get; }
-      ISelectionSide this[Side side] { get; }
+      ISessionSide this[Side side] { get; }
       event EventHandler NodeChanged;
    }
 }

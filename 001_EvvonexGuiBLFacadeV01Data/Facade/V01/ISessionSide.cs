@@ -7,7 +7,7 @@ namespace Evvonex.Gui.BLFacade.V01
    /// <summary>Session[side]: the instrument of that side and its acoustics.</summary>
    public interface ISessionSide
    {
-      DataNode<IInstrumentDataInternal> Instrument { get; }
+      InstrumentNode Instrument { get; }
       IAcoustics Acoustics { get; }
       event EventHandler NodeChanged;
    }

@@ -14,7 +14,7 @@ namespace Evvonex.Gui.BLFacade.V01
       DataNode<Data.IDynamicData> FeaturesEasy { get; }
       DataNode<Data.IDynamicData> FrequencyCompression { get; }
       DataNode<Data.IDynamicData> ExternalRemMode { get; }
-      DataNode<IFeedbackData> Feedback { get; }
+      FeedbackNode Feedback { get; }
       ITuning Tuning1 { get; }
       ITuning Tuning2 { get; }
       ITuning Tuning3 { get; }

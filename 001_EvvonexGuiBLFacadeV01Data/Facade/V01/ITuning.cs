@@ -9,6 +9,7 @@ namespace Evvonex.Gui.BLFacade.V01
    {
       ITuningData Data { get; }
       ITuningSide Both { get; }
+      ITuningSide this[Sides sides] { get; }
       event EventHandler NodeChanged;
       event EventHandler ChildChanged;
    }

@@ -3,16 +3,11 @@ using System;
 namespace Evvonex.Gui.BLFacade.V01
 {
    /// <summary>One side (or both) of a tuning screen: its grids and controls.</summary>
-   public interface ITuningSide
+   public interface ITuningSide : ITuning1Side
    {
       ITuning Parent { get; }
       ITuningControl TuningControl { get; }
       ITuningGrid ResponseGrid { get; }
       ITuningGrid MpoGrid { get; }
-      ITuningControl Volume { get; }
-      ITuningControl Sound { get; }
-      ITuningControl OwnVoice { get; }
-      ITuningControl Mpo { get; }
-      ITuningControl this[string controlName] { get; }
    }
 }

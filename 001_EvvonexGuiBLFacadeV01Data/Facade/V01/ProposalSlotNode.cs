@@ -14,5 +14,8 @@ namespace Evvonex.Gui.BLFacade.V01
       }
 
       public IProposalSlotSide this[Side side] => _sides[side];
+
+      /// <summary>Whether either side has proposals.</summary>
+      public bool HasData => this[Side.Left].HasData || this[Side.Right].HasData;
    }
 }

@@ -5,7 +5,7 @@ using Evvonex.Gui.BLFacade.V01.Data;
 namespace Evvonex.Gui.BLFacade.V01
 {
    /// <summary>Session.Fitting.Logging.Proposals: the fine-tuning proposals, [slot] per slot and [slot][side] per side.</summary>
-   public class ProposalsNode : DataNode<IProposalsData>
+   public class ProposalsNode : DataNode<IProposalsData>, IProposals
    {
       private readonly Dictionary<SlotId, ProposalSlotNode> _slots = new Dictionary<SlotId, ProposalSlotNode>();
 

@@ -20,6 +20,9 @@ namespace Evvonex.Gui.BLFacade.V01
          _side = side;
       }
 
+      /// <summary>The instrument of this side in the session.</summary>
+      public InstrumentNode Instrument => Session[_side].Instrument;
+
       public IAcoustics Acoustics => Child(ref _acoustics, () => new AcousticsNode(Session, _provider, _graphProvider, _side));
       public IResponseGraph Graph => Child(ref _graph, () => new ResponseGraphNode(Session, () => SessionNode.Factory.CreateResponseGraphData(Session, _graphProvider, _side, "Selection")));
    }

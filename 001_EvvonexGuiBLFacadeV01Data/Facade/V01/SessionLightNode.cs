@@ -20,5 +20,7 @@ namespace Evvonex.Gui.BLFacade.V01
       public Sides AvailableSides => _sides(Data);
 
       public ISelectionSide this[Side side] => _sideNodes[side];
+
+      ISessionSide ISessionLight.this[Side side] => this[side];
    }
 }

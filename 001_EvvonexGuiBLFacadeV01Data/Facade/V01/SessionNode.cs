@@ -20,8 +20,8 @@ namespace Evvonex.Gui.BLFacade.V01
       private readonly SideNodes<SessionSideNode> _sides;
       private ClientNode _client;
       private ConnectionNode _connection;
-      private SessionLightNode<IDetectionData> _detection;
-      private SessionLightNode<ISelectionData> _selection;
+      private DetectionNode _detection;
+      private SelectionNode _selection;
       private FittingNode _fitting;
       private DataNode<ITransactionManagerData> _transactionManager;
       private RemFitNode _remFit;
@@ -62,8 +62,8 @@ namespace Evvonex.Gui.BLFacade.V01
 
       public ClientNode Client => _client ?? (_client = _root.Add(new ClientNode(this)));
       public ConnectionNode Connection => _connection ?? (_connection = _root.Add(new ConnectionNode(this)));
-      public ISessionLight<IDetectionData> Detection => _detection ?? (_detection = _root.Add(new SessionLightNode<IDetectionData>(this, () => Factory.CreateDetectionData(this), d => d.AvailableSides, AcousticOptionsEditorProviderType.PatientDetection, GraphViewProviderType.Detection)));
-      public ISessionLight<ISelectionData> Selection => _selection ?? (_selection = _root.Add(new SessionLightNode<ISelectionData>(this, () => Factory.CreateSelectionData(this), d => d.AvailableSides, AcousticOptionsEditorProviderType.FittingSelection, GraphViewProviderType.Selection)));
+      public IDetection Detection => _detection ?? (_detection = _root.Add(new DetectionNode(this)));
+      public ISelection Selection => _selection ?? (_selection = _root.Add(new SelectionNode(this)));
       public FittingNode Fitting => _fitting ?? (_fitting = _root.Add(new FittingNode(this)));
       public IOfficeSessionManager OfficeSessionManager => Factory.CreateOfficeSessionManager(this);
       public IFittingModuleNavigator FittingModuleNavigator => Factory.CreateFittingModuleNavigator(this);
@@ -74,7 +74,7 @@ namespace Evvonex.Gui.BLFacade.V01
       public DataNode<ITestboxData> Testbox => _testbox ?? (_testbox = _root.Add(new DataNode<ITestboxData>(this, () => Factory.CreateTestboxData(this))));
 
       /// <summary>The instrument settings of the preferred side.</summary>
-      public DataNode<IInstrumentDataInternal> Settings => this[PreferredSide].Instrument;
+      public InstrumentNode Settings => this[PreferredSide].Instrument;
 
       public ISessionSide this[Side side] => _sides[side];
 
@@ -105,6 +105,9 @@ namespace Evvonex.Gui.BLFacade.V01
       public void UnfreezeBlSession() => Data.UnfreezeBlSession();
 
       public bool IsDisposed { get; private set; }
+
+      /// <summary>Another handle on this session, disposed on its own.</summary>
+      public ISessionBase Clone() => new SessionHandle(this);
 
       public void Dispose()
       {

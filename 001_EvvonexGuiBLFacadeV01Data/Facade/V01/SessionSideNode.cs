@@ -8,7 +8,7 @@ namespace Evvonex.Gui.BLFacade.V01
    public class SessionSideNode : Node, ISessionSide
    {
       private readonly Side _side;
-      private DataNode<IInstrumentDataInternal> _instrument;
+      private InstrumentNode _instrument;
       private AcousticsNode _acoustics;
 
       internal SessionSideNode(SessionNode session, Side side) : base(session)
@@ -16,7 +16,7 @@ namespace Evvonex.Gui.BLFacade.V01
          _side = side;
       }
 
-      public DataNode<IInstrumentDataInternal> Instrument => Child(ref _instrument, () => new DataNode<IInstrumentDataInternal>(Session, () => SessionNode.Factory.CreateInstrumentData(Session, _side)));
+      public InstrumentNode Instrument => Child(ref _instrument, () => new InstrumentNode(Session, _side));
       public IAcoustics Acoustics => Child(ref _acoustics, () => new AcousticsNode(Session, Evvonex.Gui.BLFacade.AcousticOptionsEditorProviderType.FittingSelection, GraphViewProviderType.Session, _side));
    }
 }

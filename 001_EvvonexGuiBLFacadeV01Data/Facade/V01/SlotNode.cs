@@ -11,7 +11,7 @@ namespace Evvonex.Gui.BLFacade.V01
       private readonly SlotId _slotId;
       private readonly Dictionary<TuningType, TuningNode> _tunings = new Dictionary<TuningType, TuningNode>();
       private readonly SideNodes<SlotSideNode> _sides;
-      private DataNode<IFeedbackData> _feedback;
+      private FeedbackNode _feedback;
       private DataNode<Data.IDynamicData> _features;
       private DataNode<Data.IDynamicData> _featuresEasy;
       private DataNode<Data.IDynamicData> _frequencyCompression;
@@ -24,7 +24,7 @@ namespace Evvonex.Gui.BLFacade.V01
       }
 
       public Sides AvailableSides => Data.AvailableSides;
-      public DataNode<IFeedbackData> Feedback => Child(ref _feedback, () => new DataNode<IFeedbackData>(Session, () => SessionNode.Factory.CreateFeedbackData(Session, _slotId)));
+      public FeedbackNode Feedback => Child(ref _feedback, () => new FeedbackNode(Session, _slotId));
       public DataNode<Data.IDynamicData> Features => Child(ref _features, () => Dynamic("Features"));
       public DataNode<Data.IDynamicData> FeaturesEasy => Child(ref _featuresEasy, () => Dynamic("FeaturesEasy"));
       public DataNode<Data.IDynamicData> FrequencyCompression => Child(ref _frequencyCompression, () => Dynamic("FrequencyCompressionControl"));

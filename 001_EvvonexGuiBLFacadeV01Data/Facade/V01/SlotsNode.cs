@@ -5,14 +5,16 @@ using Evvonex.Gui.BLFacade.V01.Data;
 namespace Evvonex.Gui.BLFacade.V01
 {
    /// <summary>Session.Fitting.Slots: the slots data, the active and the audible slot, and each slot by id.</summary>
-   public class SlotsNode : DataNode<ISlotsData>
+   public class SlotsNode : DataNode<ISlotsData>, ISlots
    {
       private readonly Dictionary<SlotId, SlotNode> _slots = new Dictionary<SlotId, SlotNode>();
-      private DataNode<IAudibleSlotData> _audible;
+      private AudibleSlotNode _audible;
 
       internal SlotsNode(SessionNode session) : base(session, () => SessionNode.Factory.CreateSlotsData(session)) { }
 
-      public DataNode<IAudibleSlotData> Audible => Child(ref _audible, () => new DataNode<IAudibleSlotData>(Session, () => SessionNode.Factory.CreateAudibleSlotData(Session)));
+      public AudibleSlotNode Audible => Child(ref _audible, () => new AudibleSlotNode(Session));
+
+      IAudibleSlot ISlots.Audible => Audible;
 
       public SlotNode Active => this[SlotId.ACTIVE];
 

@@ -34,5 +34,7 @@ namespace Evvonex.Gui.BLFacade.V01
       public ITuningSide Both => this[Sides.Both];
 
       ITuningSide ISideProvider<ITuningSide>.this[Side side] => this[(Sides)side];
+
+      ITuningSide ITuning.this[Sides sides] => this[sides];
    }
 }

@@ -6,7 +6,7 @@ using Evvonex.Gui.BLFacade.V01.Data;
 
 namespace Evvonex.Gui.BLFacade.V01
 {
-   public class TuningSideNode : Node, ITuningSide
+   public class TuningSideNode : Node, ITuningEasyFitSide
    {
       private readonly SlotId _slotId;
       private readonly Sides _sides;

@@ -1,15 +1,9 @@
-// A language choice with a short list of the client's languages (a type of the views the presenters use).
+// Stand-in for Evvonex.Vcl.Common.ISelectOneLanguage of the GUI framework: a language choice with a short list of the client's languages.
 using System;
 using System.Collections.Generic;
-using System.Drawing;
-using Evvonex.AudioGraph.Common;
-using Evvonex.Common;
-using Evvonex.Gui.Common;
-using Evvonex.Gui.Views;
 using Evvonex.Localization;
-using Evvonex.Vcl.Common;
 
-namespace Evvonex.Gui.Views.V01.Types
+namespace Evvonex.Vcl.Common
 {
 	public interface ISelectOneLanguage : ISelectOne
 	{

@@ -1,0 +1,12 @@
+using Evvonex.Gui.BLFacade.V01.Data;
+
+namespace Evvonex.Gui.BLFacade.V01
+{
+   public class SelectionNode : SessionLightNode<ISelectionData>, ISelection
+   {
+      internal SelectionNode(SessionNode session)
+         : base(session, () => SessionNode.Factory.CreateSelectionData(session), d => d.AvailableSides, AcousticOptionsEditorProviderType.FittingSelection, GraphViewProviderType.Selection)
+      {
+      }
+   }
+}
