@@ -103,6 +103,17 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
 		}
 		
 		public abstract bool Apply();
+
+		// In-situ audiometry: the office editor plays no tones; the in-situ editor overrides these.
+		public virtual bool CanPerformInSituAudiometry => false;
+		public virtual bool StimulusPress { set { } }
+		public virtual bool TalkOverPress { set { } }
+		public virtual bool ToneIsPlaying => false;
+		public virtual bool IsTalkOverBusy => false;
+		public virtual bool HasConnectionError => false;
+		public virtual bool CanPrint => false;
+		public virtual void Standby() { }
+		public virtual void Resume() { }
 			
 		public virtual AudiogramMeasurement ActiveCurveType {
 			get

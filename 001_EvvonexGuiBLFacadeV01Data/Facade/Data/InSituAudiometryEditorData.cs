@@ -10,17 +10,22 @@ namespace Evvonex.Gui.BLFacade.V01.Data
    /// </summary>
    internal class InSituAudiometryEditorData : BaseAudiometryEditorData, IInSituAudiometryEditorDataInternal
    {
+      private readonly SessionNode _session;
       private IInSituAudiogramEditor _subscribed;
 
       internal InSituAudiometryEditorData(SessionNode session) : base(session, AudiogramSource.InSitu)
       {
+         _session = session;
          BlClientDataEditor.CanPerformInSituAudiometryChanged += BlClientDataEditor_Changed;
       }
 
       /// <summary>The sides with a connected instrument.</summary>
       public override Sides AvailableSides => SessionData.ConnectedSides;
 
-      public bool CanPerformInSituAudiometry => !AvailableSides.IsEmpty && BlInSituAudiogramEditor_ReadOnly != null;
+      /// <summary>Whether to warn that the client has no office audiogram to start the in-situ one from.</summary>
+      public bool ShouldShowAudiogramWarning => !_session.Client.Audiometry.Data.HasAudiogram(AudiogramSource.Office);
+
+      public override bool CanPerformInSituAudiometry => !AvailableSides.IsEmpty && BlInSituAudiogramEditor_ReadOnly != null;
 
       internal IInSituAudiogramEditor BlInSituAudiogramEditor_ReadOnly
       {
@@ -39,14 +44,14 @@ namespace Evvonex.Gui.BLFacade.V01.Data
          }
       }
 
-      public bool StimulusPress { set { BlInSituAudiogramEditor_ReadOnly?.SetStimulus(value); } }
-      public bool TalkOverPress { set { BlInSituAudiogramEditor_ReadOnly?.SetTalkOver(value); } }
-      public bool ToneIsPlaying => BlInSituAudiogramEditor_ReadOnly?.IsTonePlaying() ?? false;
-      public bool IsTalkOverBusy => BlInSituAudiogramEditor_ReadOnly?.IsTalkOverBusy() ?? false;
-      public bool HasConnectionError => BlInSituAudiogramEditor_ReadOnly?.HasConnectionError() ?? false;
-      public bool CanPrint => BlInSituAudiogramEditor_ReadOnly?.CanPrint() ?? false;
-      public void Standby() => BlInSituAudiogramEditor_ReadOnly?.Standby();
-      public void Resume() => BlInSituAudiogramEditor_ReadOnly?.Resume();
+      public override bool StimulusPress { set { BlInSituAudiogramEditor_ReadOnly?.SetStimulus(value); } }
+      public override bool TalkOverPress { set { BlInSituAudiogramEditor_ReadOnly?.SetTalkOver(value); } }
+      public override bool ToneIsPlaying => BlInSituAudiogramEditor_ReadOnly?.IsTonePlaying() ?? false;
+      public override bool IsTalkOverBusy => BlInSituAudiogramEditor_ReadOnly?.IsTalkOverBusy() ?? false;
+      public override bool HasConnectionError => BlInSituAudiogramEditor_ReadOnly?.HasConnectionError() ?? false;
+      public override bool CanPrint => BlInSituAudiogramEditor_ReadOnly?.CanPrint() ?? false;
+      public override void Standby() => BlInSituAudiogramEditor_ReadOnly?.Standby();
+      public override void Resume() => BlInSituAudiogramEditor_ReadOnly?.Resume();
 
       public event EventHandler ToneIsPlayingChanged;
       public event EventHandler TalkOverBusyChanged;

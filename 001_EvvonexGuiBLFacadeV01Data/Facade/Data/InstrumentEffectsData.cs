@@ -20,6 +20,10 @@ namespace Evvonex.Gui.BLFacade.V01.Data
          _side = side;
       }
 
+      private MuteEffect _mute;
+
+      public IMuteEffect Mute => _mute ?? (_mute = new MuteEffect(this));
+
       public bool Has(string effectName) => _blEffectMap != null && _blEffectMap.HasEffect(effectName);
 
       public IEffectInternal this[string effectName]

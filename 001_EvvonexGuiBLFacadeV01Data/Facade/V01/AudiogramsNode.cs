@@ -16,5 +16,7 @@ namespace Evvonex.Gui.BLFacade.V01
       }
 
       public IAudiogram this[Side side] => _sides[side];
+
+      public Sides AvailableSides => Data.AvailableSides;
    }
 }

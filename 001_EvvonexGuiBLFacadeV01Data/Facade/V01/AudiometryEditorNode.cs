@@ -7,7 +7,17 @@ namespace Evvonex.Gui.BLFacade.V01
    /// <summary>Session.Client.Audiometry.Editors.Office / .InSitu.</summary>
    public class AudiometryEditorNode<T> : DataNode<T>, IBaseAudiometryEditor where T : class, IBaseAudiometryEditorData
    {
-      internal AudiometryEditorNode(SessionNode session, Func<T> create) : base(session, create) { }
+      private readonly SideNodes<AudiogramNode> _audiograms;
+
+      internal AudiometryEditorNode(SessionNode session, Func<T> create) : base(session, create)
+      {
+         _audiograms = new SideNodes<AudiogramNode>(side => new AudiogramNode(session, () => typeof(T) == typeof(IInSituAudiometryEditorDataInternal)
+            ? SessionNode.Factory.CreateInSituAudiogramData(session, side)
+            : SessionNode.Factory.CreateOfficeAudiogramData(session, side)));
+      }
+
+      /// <summary>The audiogram of one side as this editor holds it (with what is not applied yet).</summary>
+      public IAudiogram this[Side side] => _audiograms[side];
 
       IBaseAudiometryEditorData IBaseAudiometryEditor.Data => Data;
 

@@ -12,9 +12,9 @@ namespace Evvonex.Gui.BLFacade.V01
       private ControlsNode _controls;
       private ControlsNode _controlsEasy;
       private ControlsNode _controlsEasyReadOnly;
-      private DataNode<Data.IDynamicData> _features;
+      private DynamicNode _features;
       private DataNode<ITransferData> _transfer;
-      private DataNode<IClientInteractiveDataInternal> _clientInteractive;
+      private ClientInteractiveNode _clientInteractive;
       private readonly System.Collections.Generic.Dictionary<string, IndicatorsNode> _indicators = new System.Collections.Generic.Dictionary<string, IndicatorsNode>();
 
       internal FittingNode(SessionNode session) : base(session, () => SessionNode.Factory.CreateFittingData(session)) { }
@@ -24,9 +24,9 @@ namespace Evvonex.Gui.BLFacade.V01
       public ControlsNode Controls => Child(ref _controls, () => new ControlsNode(Session, "Controls"));
       public ControlsNode ControlsEasy => Child(ref _controlsEasy, () => new ControlsNode(Session, "ControlsEasy"));
       public ControlsNode ControlsEasyReadOnly => Child(ref _controlsEasyReadOnly, () => new ControlsNode(Session, "ControlsEasyReadOnly"));
-      public DataNode<Data.IDynamicData> Features => Child(ref _features, () => new DataNode<Data.IDynamicData>(Session, () => SessionNode.Factory.CreateDynamicData(Session, "Features")));
+      public DynamicNode Features => Child(ref _features, () => new DynamicNode(Session, () => SessionNode.Factory.CreateDynamicData(Session, "Features")));
       public DataNode<ITransferData> Transfer => Child(ref _transfer, () => new DataNode<ITransferData>(Session, () => SessionNode.Factory.CreateTransferData(Session)));
-      public DataNode<IClientInteractiveDataInternal> ClientInteractive => Child(ref _clientInteractive, () => new DataNode<IClientInteractiveDataInternal>(Session, () => SessionNode.Factory.CreateClientInteractiveData(Session)));
+      public ClientInteractiveNode ClientInteractive => Child(ref _clientInteractive, () => new ClientInteractiveNode(Session));
 
       /// <summary>A node of the fitting by its name in the business layer's model: the indicators ("AudibleIndicators", "VisualIndicators").</summary>
       public Node this[string name]
@@ -44,5 +44,8 @@ namespace Evvonex.Gui.BLFacade.V01
 
       /// <summary>A scope in which the fitting's changes are batched (the session's updater).</summary>
       public IDisposable GetUpdateLock() => Session.GetUpdater();
+
+      /// <summary>An observer of the update lock that calls <paramref name="unlocked"/> when the outermost update ends; the owner is not used here.</summary>
+      public UpdateLockObserver GetUpdateLockModalObserver(object owner, Action unlocked) => new UpdateLockObserver(Session, unlocked);
    }
 }

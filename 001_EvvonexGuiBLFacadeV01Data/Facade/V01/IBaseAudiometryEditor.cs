@@ -8,6 +8,7 @@ namespace Evvonex.Gui.BLFacade.V01
    public interface IBaseAudiometryEditor
    {
       IBaseAudiometryEditorData Data { get; }
+      IAudiogram this[Side side] { get; }
       event EventHandler NodeChanged;
       event EventHandler CursorChanged;
       event EventHandler ToneIsPlayingChanged;

@@ -4,5 +4,6 @@ namespace Evvonex.Gui.BLFacade.V01
    {
       bool HasData { get; }
       Data.ILoggingPeriodSidesData Data { get; }
+      Data.LoggingAvailability Availability { get; }
    }
 }

@@ -39,5 +39,6 @@ namespace Evvonex.Gui.BLFacade.V01
       void FreezeBlSession();
       void UnfreezeBlSession();
       string Dump();
+      string Dump(Type type);
    }
 }

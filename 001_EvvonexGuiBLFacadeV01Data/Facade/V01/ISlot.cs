@@ -10,10 +10,10 @@ namespace Evvonex.Gui.BLFacade.V01
    {
       ISlotData Data { get; }
       Sides AvailableSides { get; }
-      DataNode<Data.IDynamicData> Features { get; }
-      DataNode<Data.IDynamicData> FeaturesEasy { get; }
-      DataNode<Data.IDynamicData> FrequencyCompression { get; }
-      DataNode<Data.IDynamicData> ExternalRemMode { get; }
+      DynamicNode Features { get; }
+      DynamicNode FeaturesEasy { get; }
+      DynamicNode FrequencyCompression { get; }
+      DynamicNode ExternalRemMode { get; }
       FeedbackNode Feedback { get; }
       ITuning Tuning1 { get; }
       ITuning Tuning2 { get; }

@@ -10,6 +10,7 @@ namespace Evvonex.Gui.BLFacade.V01
       SlotNode Active { get; }
       IAudibleSlot Audible { get; }
       SlotNode this[SlotId slotId] { get; }
+      bool SessionIsDisposed { get; }
       event EventHandler NodeChanged;
       event EventHandler ChildChanged;
    }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Evvonex.Bl.Preferencesmanager;
+using Evvonex.Gui.Common;
 
 namespace Evvonex.Gui.BLFacade.V01
 {
@@ -14,6 +15,39 @@ namespace Evvonex.Gui.BLFacade.V01
       public enum PreferencesType { Client, Editor, Default }
 
       private const string AbrCorrectionsId = "ID_PREFERENCE_CATEGORY_ABR_NHL_CORRECTION";
+      private const string UIModeId = "ID_PREFERENCE_UI_MODE";
+      private const string UIModeEasyFit = "ID_PREFERENCE_VALUE_UI_MODE_EASYFIT";
+      private const string UIModeStandard = "ID_PREFERENCE_VALUE_UI_MODE_STANDARD";
+      private const string On = "ID_PREFERENCE_VALUE_ON";
+      private const string Off = "ID_PREFERENCE_VALUE_OFF";
+
+      /// <summary>The preferences of the screens themselves; they are written to the store from any instance.</summary>
+      public class GuiPreferences
+      {
+         private const string ShowTooltipsId = "ID_PREFERENCE_SHOW_TOOLTIPS_IN_FAMILY_SELECTOR";
+         private readonly NoahUserPreferences _owner;
+
+         internal GuiPreferences(NoahUserPreferences owner)
+         {
+            _owner = owner;
+         }
+
+         public bool ShowTooltipsInFamilySelector
+         {
+            get => _owner.Get(ShowTooltipsId) != Off;
+            set
+            {
+               using (var editor = new NoahUserPreferences(PreferencesType.Editor))
+               {
+                  editor.Set(ShowTooltipsId, value ? On : Off);
+               }
+               _owner._blPreferencesManager?.Dispose();
+               _owner._blPreferencesManager = null;
+            }
+         }
+      }
+
+      private GuiPreferences _guiSpecificPreferences;
 
       private IPreferencesManager _blPreferencesManager;
       private bool? _hasAutoFit;
@@ -86,6 +120,21 @@ namespace Evvonex.Gui.BLFacade.V01
       public bool HasHcpContactDetails => (_hasHcpContactDetails ?? (_hasHcpContactDetails = BlPreferencesManager.GetCategoryIdList().Contains("ID_PREFERENCE_CATEGORY_ORDER_FORM"))).Value;
 
       public bool HasNewProgrammingDevice => BlPreferencesManager.HasNewProgrammingDevice();
+
+      public GuiPreferences GuiSpecificPreferences => _guiSpecificPreferences ?? (_guiSpecificPreferences = new GuiPreferences(this));
+
+      /// <summary>The user interface the fitting starts with: easy fit, or the standard (expert) one.</summary>
+      public UIMode UIMode
+      {
+         get => Get(UIModeId) == UIModeEasyFit ? UIMode.EasyFit : UIMode.Expert;
+         set => Set(UIModeId, value == UIMode.EasyFit ? UIModeEasyFit : UIModeStandard);
+      }
+
+      /// <summary>Sets a preference to its default (written only by an editor's apply).</summary>
+      public void ResetToDefault(string id)
+      {
+         Find(id)?.SetToDefault();
+      }
 
       public string Language { get => Get("ID_PREFERENCE_LANGUAGE"); set => Set("ID_PREFERENCE_LANGUAGE", value); }
 

@@ -60,5 +60,6 @@ namespace Evvonex.Gui.BLFacade.V01
       public void FreezeBlSession() => _session.FreezeBlSession();
       public void UnfreezeBlSession() => _session.UnfreezeBlSession();
       public string Dump() => _session.Dump();
+      public string Dump(Type type) => _session.Dump(type);
    }
 }

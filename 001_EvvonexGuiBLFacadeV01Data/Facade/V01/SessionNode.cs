@@ -41,6 +41,9 @@ namespace Evvonex.Gui.BLFacade.V01
 
       public event EventHandler Updated;
 
+      /// <summary>Whether an update scope is open.</summary>
+      internal bool IsUpdating => _updateDepth > 0;
+
       public IDisposable GetUpdater() => GetUpdaterDelegate();
 
       public ISessionData Data
@@ -99,6 +102,8 @@ namespace Evvonex.Gui.BLFacade.V01
       public Side GetEither() => AvailableSides.GetEither();
 
       /// <summary>A line about the session's state, for logs.</summary>
+      public string Dump(Type type) => type.Name + " " + Dump();
+
       public string Dump() => string.Format("Session: {0}, available {1}, connected {2}, preferred {3}", SessionState, AvailableSides, ConnectedSides, PreferredSide);
 
       public void FreezeBlSession() => Data.FreezeBlSession();

@@ -12,10 +12,10 @@ namespace Evvonex.Gui.BLFacade.V01
       private readonly Dictionary<TuningType, TuningNode> _tunings = new Dictionary<TuningType, TuningNode>();
       private readonly SideNodes<SlotSideNode> _sides;
       private FeedbackNode _feedback;
-      private DataNode<Data.IDynamicData> _features;
-      private DataNode<Data.IDynamicData> _featuresEasy;
-      private DataNode<Data.IDynamicData> _frequencyCompression;
-      private DataNode<Data.IDynamicData> _externalRemMode;
+      private DynamicNode _features;
+      private DynamicNode _featuresEasy;
+      private DynamicNode _frequencyCompression;
+      private DynamicNode _externalRemMode;
 
       internal SlotNode(SessionNode session, SlotId slotId) : base(session, () => SessionNode.Factory.CreateSlotData(session, slotId))
       {
@@ -25,12 +25,12 @@ namespace Evvonex.Gui.BLFacade.V01
 
       public Sides AvailableSides => Data.AvailableSides;
       public FeedbackNode Feedback => Child(ref _feedback, () => new FeedbackNode(Session, _slotId));
-      public DataNode<Data.IDynamicData> Features => Child(ref _features, () => Dynamic("Features"));
-      public DataNode<Data.IDynamicData> FeaturesEasy => Child(ref _featuresEasy, () => Dynamic("FeaturesEasy"));
-      public DataNode<Data.IDynamicData> FrequencyCompression => Child(ref _frequencyCompression, () => Dynamic("FrequencyCompressionControl"));
-      public DataNode<Data.IDynamicData> ExternalRemMode => Child(ref _externalRemMode, () => new DataNode<Data.IDynamicData>(Session, () => SessionNode.Factory.CreateExternalRemModeDynamicData(Session, _slotId)));
+      public DynamicNode Features => Child(ref _features, () => Dynamic("Features"));
+      public DynamicNode FeaturesEasy => Child(ref _featuresEasy, () => Dynamic("FeaturesEasy"));
+      public DynamicNode FrequencyCompression => Child(ref _frequencyCompression, () => Dynamic("FrequencyCompressionControl"));
+      public DynamicNode ExternalRemMode => Child(ref _externalRemMode, () => new DynamicNode(Session, () => SessionNode.Factory.CreateExternalRemModeDynamicData(Session, _slotId)));
 
-      private DataNode<Data.IDynamicData> Dynamic(string controlName) => new DataNode<Data.IDynamicData>(Session, () => SessionNode.Factory.CreateDynamicData(Session, _slotId, controlName));
+      private DynamicNode Dynamic(string controlName) => new DynamicNode(Session, () => SessionNode.Factory.CreateDynamicData(Session, _slotId, controlName));
 
       /// <summary>The tuning screens: Tuning1 is the Post_1000 one, Tuning2 Post_500 and Tuning3 Post_2000 (as their classes report).</summary>
       public ITuning Tuning1 => this[TuningType.Post_1000];

@@ -16,6 +16,8 @@ namespace Evvonex.Gui.BLFacade.V01
 
       IAudibleSlot ISlots.Audible => Audible;
 
+      public bool SessionIsDisposed => Session.IsDisposed;
+
       public SlotNode Active => this[SlotId.ACTIVE];
 
       public SlotNode this[SlotId slotId]

@@ -24,7 +24,7 @@ namespace Evvonex.Bl.Clientdataeditor
 
       private ClientRecord Client => _editor.Client;
 
-      private static RemDataType[] Types => (RemDataType[])Enum.GetValues(typeof(RemDataType));
+      private static RemDataType[] Types => ((RemDataType[])Enum.GetValues(typeof(RemDataType))).Distinct().ToArray();
 
       private static ERemCondition[] Conditions => (ERemCondition[])Enum.GetValues(typeof(ERemCondition));
 

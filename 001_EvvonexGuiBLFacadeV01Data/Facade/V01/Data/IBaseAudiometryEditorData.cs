@@ -37,6 +37,15 @@ namespace Evvonex.Gui.BLFacade.V01.Data
       bool CanApply { get; }
       bool Cancel();
       Dictionary<Side, IAudiogramData> AudiogramDatas { get; }
+      bool CanPerformInSituAudiometry { get; }
+      bool StimulusPress { set; }
+      bool TalkOverPress { set; }
+      bool ToneIsPlaying { get; }
+      bool IsTalkOverBusy { get; }
+      bool HasConnectionError { get; }
+      bool CanPrint { get; }
+      void Standby();
+      void Resume();
       event EventHandler CursorChanged;
    }
 }

@@ -8,7 +8,7 @@ using Evvonex.Gui.Common;
 namespace Evvonex.Gui.BLFacade.V01.Data
 {
    /// <summary>The facade of FlowController, as the presenters read it.</summary>
-   public interface IFlowController : IActionManager
+   public interface IFlowController : IActionManager, IDisposable
    {
       void Dispose();
       bool ActionExists(string action);

@@ -1,4 +1,7 @@
 namespace Evvonex.Gui.BLFacade.V01.Data
 {
-   public interface IInstrumentEffectsData : IEffectsData { }
+   public interface IInstrumentEffectsData : IEffectsData
+   {
+      IMuteEffect Mute { get; }
+   }
 }

@@ -6,6 +6,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
    public interface ITreeNode
    {
       string Id { get; }
+      string Text { get; }
       bool Selected { get; set; }
       IList<ITreeNode> Nodes { get; }
       IList<ITreeNode> Solutions { get; }

@@ -12,7 +12,6 @@ namespace Evvonex.Gui.BLFacade.V01.Data
    {
       string Id { get; }
       ITreeNode Other { get; set; }
-      string Text { get; }
       bool Selected { get; set; }
       bool Enabled { get; set; }
       bool Visible { get; set; }

@@ -4,5 +4,10 @@
 
 namespace Evvonex.Gui.BLFacade
 {
-   public enum RemDataType { UG, FIT, FIT_REF_CLIENT }
+   public enum RemDataType
+   {
+      UG, FIT, FIT_REF_CLIENT,
+      // the presenters' names: real-ear unaided gain (not client specific), real-ear to coupler difference (client specific)
+      RealEar = UG, NonSpecific = UG, Simulated = FIT, Specific = FIT
+   }
 }
