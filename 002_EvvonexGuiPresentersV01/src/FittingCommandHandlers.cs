@@ -462,7 +462,7 @@ namespace Evvonex.Gui.Presenters.V01
         /// </summary>
         private void CommandHandler_LearningDialog(SimpleAction action)
         {
-            using (var presenter = Evvonex.Gui.Presenters.V01.PresenterProvider.CreatePresenter<LearningDialogPresenter>("LearningDialogPresenter", Context))
+            using (var presenter = Evvonex.Gui.Presenters.PresenterProvider.CreatePresenter<LearningDialogPresenter>("LearningDialogPresenter", Context))
             {
                 ((ITranslateable)presenter.View).Token = Tokens.NAV_SUB_LEARNING;
                 presenter.ViewOwner = this.Owner.View;

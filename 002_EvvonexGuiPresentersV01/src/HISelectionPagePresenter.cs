@@ -20,7 +20,7 @@ namespace Evvonex.Gui.Presenters.V01
   /// <summary>
   /// Explicit wizard page to select individual hearing instrument(s) from within a selected family.
   /// </summary>
-    public class HISelectionPagePresenter : BaseHIAndGraphPagePresenter, IWizardPagePresenter
+    public partial class HISelectionPagePresenter : BaseHIAndGraphPagePresenter, IWizardPagePresenter
     {
         #region SubClasses
 

@@ -1,6 +1,7 @@
 #region Using Directives
 
 using Evvonex.Common;
+using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Common;
 using Evvonex.Localization;

@@ -16,7 +16,7 @@ namespace Evvonex.Gui.Presenters.V01
     /// <summary>
     /// Dialog to perform an in-situ audiometric test.
     /// </summary>
-    public class InSituAudiometryDialogPresenter : BaseAudiometryDialogPresenter
+    public partial class InSituAudiometryDialogPresenter : BaseAudiometryDialogPresenter
     {
         #region constructors
         #endregion constructors

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Evvonex.Common;
+using Evvonex.AudioGraph.Common;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;

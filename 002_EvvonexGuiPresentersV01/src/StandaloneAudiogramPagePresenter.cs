@@ -46,8 +46,8 @@ namespace Evvonex.Gui.Presenters.V01
 
     protected override void DoDisposeManagedResources()
     {
-      Evvonex.Gui.Presenters.BasePresenter.DisposeSafely(ref graphLeft);
-      Evvonex.Gui.Presenters.BasePresenter.DisposeSafely(ref graphRight);
+      Evvonex.Gui.Presenters.V01.BasePresenter.DisposeSafely(ref graphLeft);
+      Evvonex.Gui.Presenters.V01.BasePresenter.DisposeSafely(ref graphRight);
       base.DoDisposeManagedResources();
     }
 
