@@ -55,6 +55,8 @@ namespace Evvonex.Gui.Views.V01
 			return host;
 		}
 
+		public void RemoveChild(IView child) => child?.Control.Parent?.Controls.Remove(child.Control);
+
 		public void CalculateLayout() => PerformLayout();
 	}
 }

@@ -15,6 +15,7 @@ namespace Evvonex.Gui.Views.V01
 			{ "ImagePresenter", p => new ImageView(p) },
 			{ "ImportDialogPresenter", p => new ImportDialogView(p) },
 			{ "InSituAudiometryDialogPresenter", p => new InSituAudiometryDialogView(p) },
+			{ "InSituAudiometryDeleteDialogPresenter", p => new InSituAudiometryDeleteDialogView(p) },
 			{ "AcousticSelectionSidePresenter", p => new AcousticSelectionSideView(p) },
 			{ "AudiogramEditorDeleteDialogPresenter", p => new AudiogramEditorDeleteDialogView(p) },
 			{ "AudiogramEditorDialogPresenter", p => new AudiogramEditorDialogView(p) },

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using Evvonex.AudioGraph.Common;
 using Evvonex.Common;
+using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Views;
 using Evvonex.Localization;
@@ -13,7 +14,7 @@ namespace Evvonex.Gui.Views.V01.Types
 {
 	public class GroupSelectionEventArgs : EventArgs
 	{
-		public GroupSelectionEventArgs(object hiGroup) { HiGroup = hiGroup; }
-		public dynamic HiGroup { get; }
+		public GroupSelectionEventArgs(HiGroup hiGroup) { HiGroup = hiGroup; }
+		public HiGroup HiGroup { get; }
 	}
 }

@@ -13,7 +13,7 @@ namespace Evvonex.Gui.Views.V01.Types
 {
 	public interface IFamilySelectionPageView
 	{
-		ProgrammingChannel SelectedProgramingChannel { get; set; }
+		ProgrammingChannel? SelectedProgramingChannel { get; set; }
 		event EventHandler DetectClicked;
 		event EventHandler CancelDetection;
 		event EventHandler<GroupSelectionEventArgs> HiGroupSelectionChanged;
@@ -21,7 +21,7 @@ namespace Evvonex.Gui.Views.V01.Types
 		event EventHandler<VisibleEventArgs> InfoSelectionChanged;
 		event EventHandler<SelectedEventArgs> UseEasyFitChanged;
 		event EventHandler<StartFittingModuleEventArgs> StartFittingModule;
-		void UpdateDetectButton();
+		void UpdateDetectButton(bool canChooseChannel, Token channelName);
 		void GroupDetection_DetectionStarted(object sender, EventArgs e);
 		void GroupDetection_DetectionProgress(object sender, EventArgs e);
 		void GroupDetection_DetectionCompleted(object sender, EventArgs e);

@@ -9,12 +9,14 @@ using Evvonex.Gui.Views;
 using Evvonex.Localization;
 using Evvonex.Vcl.Common;
 
+using Evvonex.Gui.BLFacade.V01;
+
 namespace Evvonex.Gui.Views.V01.Types
 {
 	public class StartFittingModuleEventArgs : EventArgs
 	{
-		public StartFittingModuleEventArgs(object fittingModule, bool handled) { FittingModule = fittingModule; Handled = handled; }
-		public dynamic FittingModule { get; }
+		public StartFittingModuleEventArgs(FittingModule fittingModule, bool handled) { FittingModule = fittingModule; Handled = handled; }
+		public FittingModule FittingModule { get; }
 		public bool Handled { get; set; }
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Evvonex.Bl.Sessionmanager;
+using Evvonex.Common;
 using Evvonex.Gui.Common;
 
 namespace Evvonex.Gui.BLFacade.V01.Data
@@ -27,6 +28,13 @@ namespace Evvonex.Gui.BLFacade.V01.Data
       private ITransactionManager BlTransactionManager => SessionData.BlTransactionManager;
 
       public void StartTransaction(string actionId) => BlTransactionManager.StartTransaction(actionId);
+
+      /// <summary>A transaction for a user action; the framework already joins actions that follow within the timeout into one.</summary>
+      public void StartTransaction(string description, string actionId, int timeoutInMiliseconds)
+      {
+         Log.DebugFlow("TransactionManagerData.StartTransaction({0}, {1}, {2} ms)", description, actionId, timeoutInMiliseconds);
+         BlTransactionManager.StartTransaction(actionId);
+      }
       public void EndTransaction() => BlTransactionManager.EndTransaction();
       public void TakeIntermediateSnapshot() => BlTransactionManager.TakeIntermediateSnapshot();
       public bool CanUndo => BlTransactionManager.CanUndo();

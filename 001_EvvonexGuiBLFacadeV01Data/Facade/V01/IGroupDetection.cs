@@ -18,6 +18,7 @@ namespace Evvonex.Gui.BLFacade.V01
       ProgrammingChannel SelectedProgrammingChannel { get; set; }
       Token SelectedProgrammingChannelName { get; }
       FittingModule FittingModule { get; }
+      List<HiGroup> Groups { get; }
       bool ShowTooltips { get; set; }
       bool UseEasyFit { get; set; }
       bool StartDetection();

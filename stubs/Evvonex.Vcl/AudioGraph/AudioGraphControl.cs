@@ -13,7 +13,14 @@ namespace Evvonex.AudioGraph.Common
 	public class AudioGraphControl : UserControl, IAudioGraph
 	{
 		private const double MinFrequency = 125, MaxFrequency = 8000;
-		private readonly List<KeyValuePair<CurveAttributes, CurveData>> _curves = new List<KeyValuePair<CurveAttributes, CurveData>>();
+		private readonly List<AudioCurve> _curves = new List<AudioCurve>();
+
+		private sealed class AudioCurve : IAudioCurve
+		{
+			public CurveAttributes Attributes { get; set; }
+			public CurveData Data { get; set; }
+			public bool Visible { get; set; } = true;
+		}
 		private PointF? _crosshairs;
 		private double _minY = -10, _maxY = 120;
 
@@ -59,17 +66,19 @@ namespace Evvonex.AudioGraph.Common
 		public new event EventHandler<MouseMovePresenterEventArgs> MouseMove;
 
 		/// <summary>The curves shown, in the order they were added.</summary>
-		public IEnumerable<KeyValuePair<CurveAttributes, CurveData>> Curves => _curves;
+		public IEnumerable<IAudioCurve> Curves => _curves;
 
-		public void AddCurve(CurveAttributes attributes, double[] xValues, double[] yValues, bool interactive = false, float offset = 0f)
+		public IAudioCurve AddCurve(CurveAttributes attributes, double[] xValues, double[] yValues, bool interactive = false, float offset = 0f)
 		{
 			RemoveCurve(attributes);
 			double[] y = (yValues ?? new double[0]).Select(v => v + offset).ToArray();
-			_curves.Add(new KeyValuePair<CurveAttributes, CurveData>(attributes, new CurveData(xValues, y)));
+			var curve = new AudioCurve { Attributes = attributes, Data = new CurveData(xValues, y) };
+			_curves.Add(curve);
 			Invalidate();
+			return curve;
 		}
 
-		public void RemoveCurve(CurveAttributes attributes) { _curves.RemoveAll(c => c.Key == attributes); Invalidate(); }
+		public void RemoveCurve(CurveAttributes attributes) { _curves.RemoveAll(c => c.Attributes == attributes); Invalidate(); }
 		public void RemoveAllCurves() { _curves.Clear(); Invalidate(); }
 		public void InitializeCrosshairs(float frequency, float level) => MoveCrosshairsTo(frequency, level);
 		public void MoveCrosshairsTo(double frequency, double level) { _crosshairs = new PointF((float)frequency, (float)level); Invalidate(); }
@@ -103,13 +112,13 @@ namespace Evvonex.AudioGraph.Common
 			if (IsGraphMessageVisible) g.DrawString(GraphMessageToken?.Text ?? "", Font, Brushes.DarkRed, area.Left + 4, area.Top + 4);
 			var colors = new[] { System.Drawing.Color.Red, System.Drawing.Color.Blue, System.Drawing.Color.Green, System.Drawing.Color.DarkOrange, System.Drawing.Color.Purple };
 			int index = 0;
-			foreach (var curve in _curves)
+			foreach (var curve in _curves.Where(c => c.Visible))
 			{
 				using (var pen = new Pen(colors[index++ % colors.Length], 2))
 				{
-					var points = curve.Value.XValues.Zip(curve.Value.YValues, (x, y) => new PointF(ToX(x), ToY(y))).ToArray();
+					var points = curve.Data.XValues.Zip(curve.Data.YValues, (x, y) => new PointF(ToX(x), ToY(y))).ToArray();
 					if (points.Length > 1) g.DrawLines(pen, points);
-					if (curve.Key.Symbol != AudioSymbol.None || points.Length == 1)
+					if (curve.Attributes.Symbol != AudioSymbol.None || points.Length == 1)
 						foreach (var p in points) g.DrawEllipse(pen, p.X - 3, p.Y - 3, 6, 6);
 				}
 			}

@@ -40,7 +40,7 @@ namespace Evvonex.AudioGraph.Common
 		Token? FrequencyRegion2ToolTipToken { get; set; }
 		event EventHandler<MouseClickPresenterEventArgs> Click;
 		event EventHandler<MouseMovePresenterEventArgs> MouseMove;
-		void AddCurve(CurveAttributes attributes, double[] xValues, double[] yValues, bool interactive = false, float offset = 0f);
+		IAudioCurve AddCurve(CurveAttributes attributes, double[] xValues, double[] yValues, bool interactive = false, float offset = 0f);
 		void RemoveCurve(CurveAttributes attributes);
 		void RemoveAllCurves();
 		void InitializeCrosshairs(float frequency, float level);

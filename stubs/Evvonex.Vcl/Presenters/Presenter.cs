@@ -85,6 +85,13 @@ namespace Evvonex.Gui.Presenters
 			if (!string.IsNullOrEmpty(ViewName) && Owner != null && Owner.HasView) PlaceInOwner();
 		}
 
+		/// <summary>Initializes a presenter made without a context (a child made before its owner had one) in this context.</summary>
+		public void Initialize(SapphireContext context)
+		{
+			if (Context == null) Context = context;
+			Initialize();
+		}
+
 		protected virtual void DoInitialize() { }
 		protected virtual void InitializeView() { }
 		protected virtual void DoInitializeAfterView() { }

@@ -56,8 +56,13 @@ namespace Evvonex.Vcl.Common
 		/// <summary>Everything done until the scope is disposed is one undoable action with this description.</summary>
 		public UndoableActionScope GetUndoableActionScope(Token description) => GetUndoableActionScope(description, 0);
 
+		/// <summary>The same; without a description the action has none.</summary>
+		public UndoableActionScope GetUndoableActionScope(Token? description) => GetUndoableActionScope(description, 0);
+
 		/// <summary>The same, with the time (ms) within which following changes join the same undo entry.</summary>
-		public UndoableActionScope GetUndoableActionScope(Token description, int timeoutInMiliseconds)
+		public UndoableActionScope GetUndoableActionScope(Token description, int timeoutInMiliseconds) => GetUndoableActionScope((Token?)description, timeoutInMiliseconds);
+
+		private UndoableActionScope GetUndoableActionScope(Token? description, int timeoutInMiliseconds)
 		{
 			var command = new SimpleCommand { CommandId = "UndoableActionScope", ActionManager = this, TimeoutInMiliseconds = timeoutInMiliseconds };
 			var action = new SimpleAction(command) { Description = description };

@@ -18,6 +18,8 @@ namespace Evvonex.Gui.Views
 		object FindControl(string name);
 		/// <summary>The place (made on first use) where the view of a child presenter with this view name goes.</summary>
 		Control GetHost(string viewName);
+		/// <summary>Takes the view of a child presenter out of this view.</summary>
+		void RemoveChild(IView child);
 		void CalculateLayout();
 	}
 }

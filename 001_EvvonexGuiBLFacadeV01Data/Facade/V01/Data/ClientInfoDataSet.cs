@@ -69,6 +69,8 @@ namespace Evvonex.Gui.BLFacade.V01.Data
          public string RightHI { get => this["RightHI"] as string; set => this["RightHI"] = value; }
          public string LeftHI { get => this["LeftHI"] as string; set => this["LeftHI"] = value; }
          public bool IsBirthDateNull() => IsNull("BirthDate");
+         public bool IsLastNameNull() => IsNull("LastName");
+         public bool IsFirstNameNull() => IsNull("FirstName");
          public void SetBirthDateNull() => this["BirthDate"] = DBNull.Value;
          public void SetLastSessionNull() => this["LastSession"] = DBNull.Value;
          public void SetRightHINull() => this["RightHI"] = DBNull.Value;

@@ -7,6 +7,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
    public interface ITransactionManagerData : IBaseData
    {
       void StartTransaction(string actionId);
+      void StartTransaction(string description, string actionId, int timeoutInMiliseconds);
       void EndTransaction();
       void TakeIntermediateSnapshot();
       bool CanUndo { get; }
