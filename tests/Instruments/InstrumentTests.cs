@@ -59,6 +59,18 @@ namespace Evvonex.Tests.Instruments
 		}
 
 		[Fact]
+		public void G4_GroupDetection_FindsThePharosGroup_AndItsFittingModule()
+		{
+			var navigator = _session.FittingModuleNavigator;
+			Assert.True(navigator.StartDetection());
+
+			Assert.Equal(FittingModule.Prefitting, navigator.GetDisposableDetectedGroup(Side.Left).FittingModule);
+			Assert.Equal("PHAROS", navigator.GetDisposableDetectedGroup(Side.Right).Group.Id);
+			navigator.Initialize();
+			Assert.Equal(FittingModule.Prefitting, navigator.GetEvaluatedModuleToStart());
+		}
+
+		[Fact]
 		public void G6_InstrumentsChosenInTheSelection_BecomeTheSessions()
 		{
 			_session.OfficeSessionManager.NewClient();

@@ -100,7 +100,7 @@ namespace Evvonex.Bl.Fitting
       {
          if (!IsAssigned(slot)) return false;
          AudibleSlot = slot;
-         if (_session.Detected) foreach (Side side in Sides.Keys) HiSystem.ActivateProgram(side, Program(slot));
+         if (_session.Detected) HiSystem.TryWrite(() => { foreach (Side side in Sides.Keys) HiSystem.ActivateProgram(side, Program(slot)); });
          RaiseChanged();
          return true;
       }

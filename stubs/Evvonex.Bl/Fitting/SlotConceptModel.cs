@@ -123,9 +123,7 @@ namespace Evvonex.Bl.Fitting
       public override bool CanSetActiveState(string state) => _session.Detected && HiSystem.IsConnected(_side) && (state == "Muting" || state == "Off");
       public override bool SetActiveState(string state)
       {
-         if (!CanSetActiveState(state)) return false;
-         HiSystem.Mute(_side, state == "Muting");
-         return true;
+         return CanSetActiveState(state) && HiSystem.TryWrite(() => HiSystem.Mute(_side, state == "Muting"));
       }
    }
 
