@@ -9,7 +9,7 @@ using Evvonex.Common;
 
 namespace Evvonex.Bl.Instruments
 {
-   public static class Catalog
+   internal static class Catalog
    {
       static XElement _root;
 
@@ -44,6 +44,6 @@ namespace Evvonex.Bl.Instruments
 
       public static IEnumerable<XElement> Named(string element) => Root.Elements(element);
       public static StringCollection Ids(string element, string attribute = "id") => List(Named(element).Select(e => Attr(e, attribute)));
-      public static XElement Find(string element, string id, string attribute = "id") => Named(element).FirstOrDefault(e => Attr(e, attribute) == id);
+      public static XElement Find(string element, string id) => Named(element).FirstOrDefault(e => Attr(e, "id") == id);
    }
 }

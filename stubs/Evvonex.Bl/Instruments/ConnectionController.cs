@@ -46,9 +46,9 @@ namespace Evvonex.Bl.Instruments
       public string GetSelectedProgrammingChannel() => HiSystem.SelectedChannel;
       public bool SetSelectedProgrammingChannel(string channel) { HiSystem.SelectedChannel = channel; return true; }
       public bool IsHIAvailable(Side side) => _session.HiId(side) != null;
-      public bool IsHIAvailable(ESide side) => IsHIAvailable(side == ESide.Left ? Side.Left : Side.Right);
+      public bool IsHIAvailable(ESide side) => IsHIAvailable((Side)side);
       public IProductInfo GetProductInfo(Side side) => IsHIAvailable(side) ? new ProductInfo(_session.HiId(side), _session.Detected ? HiSystem.SerialNumber(side) : "") : null;
-      public IProductInfo GetProductInfo(ESide side) => GetProductInfo(side == ESide.Left ? Side.Left : Side.Right);
+      public IProductInfo GetProductInfo(ESide side) => GetProductInfo((Side)side);
       public bool HasPassword(Side side) => HiSystem.LockState(side) != Gui.BLFacade.V01.Data.LockState.Unlocked && HiSystem.LockState(side) != Gui.BLFacade.V01.Data.LockState.Invalid;
 
       public ConnectionState GetHIConnectionState(Side side) => !IsHIAvailable(side) ? ConnectionState.ConnectionState_NoHiAvailable

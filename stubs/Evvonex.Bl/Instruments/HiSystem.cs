@@ -16,7 +16,7 @@ using Fusion;
 
 namespace Evvonex.Bl.Instruments
 {
-   public static class HiSystem
+   internal static class HiSystem
    {
       static readonly Dictionary<ePRG_MEDIUM, string> _channelNames = new Dictionary<ePRG_MEDIUM, string> { { ePRG_MEDIUM.HIPRO, "HiPro" }, { ePRG_MEDIUM.NOAHLINK, "NoahLink" } };
       static readonly Dictionary<Side, IChip> _chips = new Dictionary<Side, IChip>();
@@ -115,7 +115,7 @@ namespace Evvonex.Bl.Instruments
          return Found;
       }
 
-      public static void Disconnect()
+      static void Disconnect()
       {
          if (_chips.Count > 0) Device.DisconnectHI();
          _chips.Clear();
@@ -193,9 +193,7 @@ namespace Evvonex.Bl.Instruments
       }
 
       public static void Mute(Side side, bool mute) => Open(side).IGeneralPurpose.Mute(mute);
-      public static bool IsMuted(Side side) => IsConnected(side) && Chip(side).IChipStatus.Mute;
       public static void ActivateProgram(Side side, int program) => Open(side).IAllPrograms.SetActiveProgram(program);
-      public static int ActiveProgram(Side side) => IsConnected(side) ? Chip(side).IAllPrograms.GetActiveProgram() : 0;
 
       /// <summary>The gain table of a program as the chip holds it: [frequency, level].</summary>
       public static int[,] Gains(Side side, int program)

@@ -8,7 +8,7 @@ using Evvonex.Common;
 
 namespace Evvonex.Bl.Instruments
 {
-   public class InstrumentSession
+   internal class InstrumentSession
    {
       static readonly ConditionalWeakTable<object, InstrumentSession> _sessions = new ConditionalWeakTable<object, InstrumentSession>();
       static readonly object _noSession = new object();

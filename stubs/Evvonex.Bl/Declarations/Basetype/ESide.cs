@@ -6,5 +6,6 @@ using Evvonex.Common;
 
 namespace Evvonex.Basetype
 {
-   public enum ESide { ESideLeft, ESideRight, Left = ESideLeft, Right = ESideRight }
+   /// <summary>The values are Side's: the facade casts a Side to an ESide.</summary>
+   public enum ESide { ESideLeft = 1, ESideRight = 2, Left = ESideLeft, Right = ESideRight }
 }
