@@ -130,6 +130,30 @@ namespace Evvonex.Tests.Instruments
 			Assert.Equal(2, chip.IChipStatus.Program);
 		}
 
+		[Fact]
+		public void G35_WriteToAnInstrumentThatIsGone_StartsTheFailedFlow_WhichRetriesOnceItIsBack()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var connection = _session.Connection.Data;
+			bool failed = false;
+			connection.WritingToHIFailed += (sender, e) => failed = true;
+			try
+			{
+				System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "NONE");
+				Assert.False(_session[Side.Right].Instrument.Data.Effects["Mute"].SetState("Muting"));
+				Assert.True(failed);
+				Assert.Equal("Failed", connection.Status);
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null);
+			}
+
+			Assert.True(connection.GetDisposableConnectionFailedFlowController().Retry());
+			Assert.Equal("Written", connection.Status);
+		}
+
 		private const string MuteFlag = "software_fixed/windowmcx_fixed_mmi/button_mute_activated";
 
 		[Fact]

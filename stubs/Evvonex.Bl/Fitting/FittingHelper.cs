@@ -170,8 +170,8 @@ namespace Evvonex.Bl.Fitting
       {
          _session = session;
          _flow.Status = () => _flow.State;
-         _flow.Action("Fit", () => { foreach (Side side in _session.Sides) _fitted[side] = DateTime.Now; _flow.State = "Finished"; StatusChanged?.Invoke(this, EventArgs.Empty); return true; });
-         _flow.Action("Cancel", () => { _flow.RaiseCanceled(); return true; });
+         _flow.Action("next", () => { foreach (Side side in _session.Sides) _fitted[side] = DateTime.Now; _flow.State = "Finished"; StatusChanged?.Invoke(this, EventArgs.Empty); return true; });
+         _flow.Action("abort", () => { _flow.RaiseCanceled(); return true; });
       }
 
       public StringCollection GetCalculationModelOptions() => Catalog.Ids("CalculationModel");

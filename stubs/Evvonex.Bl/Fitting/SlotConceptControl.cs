@@ -153,13 +153,13 @@ namespace Evvonex.Bl.Fitting
       public FlowControl(FittingModel model, Target target, string name)
       {
          _flow.Status = () => name + " " + _flow.State;
-         _flow.Action("Start", () =>
+         _flow.Action("next", () =>
          {
             if (name != "DemonstrationModeControl") foreach (Side side in target.Sides) foreach (string slot in target.Slots) new Slot(model, side, slot).MinimizeFeedback();
             _flow.State = "Finished";
             return true;
          });
-         _flow.Action("Cancel", () => { _flow.RaiseCanceled(); return true; });
+         _flow.Action("abort", () => { _flow.RaiseCanceled(); return true; });
       }
       public bool IsObjectValid() => true;
       public bool HasFlowController() => true;
@@ -180,7 +180,7 @@ namespace Evvonex.Bl.Fitting
          {
             _flow.Action(type, () => { model.Sides[side].PairedDevice = type; _flow.State = "Finished"; return true; });
          }
-         _flow.Action("Cancel", () => { _flow.RaiseCanceled(); return true; });
+         _flow.Action("abort", () => { _flow.RaiseCanceled(); return true; });
       }
       public bool IsObjectValid() => true;
       public bool HasFlowController() => true;

@@ -88,14 +88,15 @@ namespace Evvonex.Bl.Instruments
       {
          _reason = reason;
          _flow.Status = () => _reason;
-         _flow.Action("Retry", () =>
+         _flow.Action("retry", () =>
          {
+            HiSystem.Reconnect();
             if (!HiSystem.TryWrite(write)) { _flow.RaiseRetried(); return false; }
             SetStatus("Written");
             _flow.State = "Finished";
             return true;
          });
-         _flow.Action("Cancel", () => { SetStatus("Canceled"); _flow.RaiseCanceled(); _flow.State = "Finished"; return true; });
+         _flow.Action("abort", () => { SetStatus("Canceled"); _flow.RaiseCanceled(); _flow.State = "Finished"; return true; });
       }
 
       void SetStatus(string status) { _status = status; StatusChanged?.Invoke(this, EventArgs.Empty); }

@@ -31,9 +31,9 @@ namespace Evvonex.Bl.Instruments
          _session = session;
          _flow.Instrument = side => HiSystem.Chip(side) == null ? null : new[] { Catalog.FamilyOf(HiId(side)), HiId(side) };
          _flow.Status = () => _status;
-         _flow.Action("Retry", () => { Detect(); _flow.RaiseRetried(); return true; });
-         _flow.Action("Continue", () => { _session.TakeDetected(); _flow.State = "Finished"; return true; });
-         _flow.Action("Cancel", () => { _flow.RaiseCanceled(); return true; });
+         _flow.Action("retry", () => { Detect(); _flow.RaiseRetried(); return true; });
+         _flow.Action("accept", () => { _session.TakeDetected(); _flow.State = "Finished"; return true; });
+         _flow.Action("abort", () => { _flow.RaiseCanceled(); return true; });
       }
 
       static string HiId(Side side) => Catalog.Identify(HiSystem.ChipFamily(side), HiSystem.HiNumber(side));

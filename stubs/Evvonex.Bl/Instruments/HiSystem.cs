@@ -115,6 +115,12 @@ namespace Evvonex.Bl.Instruments
          return Found;
       }
 
+      /// <summary>Connects the device again to the instruments found, when one of them was lost (a failed write is retried so).</summary>
+      public static void Reconnect()
+      {
+         if (!_chips.Keys.All(IsConnected)) Device.ConnectHI(_medium, eSIDE.BOTH);
+      }
+
       static void Disconnect()
       {
          if (_chips.Count > 0) Device.DisconnectHI();

@@ -1,5 +1,6 @@
 // Stand-in for the flows of the business layer's instrument half (Evvonex.Flowcontroller): a flow with one state
-// at a time, actions that move it on, a status information and, per side, the instrument found there.
+// at a time, actions that move it on (the facade navigates by "next", "accept", "retry" and "abort"), a status
+// information and, per side, the instrument found there.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
