@@ -154,6 +154,59 @@ namespace Evvonex.Tests.Instruments
 			Assert.Equal("Written", connection.Status);
 		}
 
+		[Fact]
+		public void G16_ClientInteractiveSolution_RaisesTheSoftSoundsOfTheActiveSlot()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var clientInteractive = _session.Fitting.ClientInteractive.Data;
+			clientInteractive.SelectedProblem = clientInteractive.Problems[1];     // soft sounds too weak
+			clientInteractive.SelectedSolution = clientInteractive.Solutions[0];  // more soft sounds, +2 dB
+
+			Assert.True(clientInteractive.CanApply(Sides.Left));
+			clientInteractive.Apply(Sides.Left);
+
+			Assert.Equal(2, _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["SoftSounds"].Data.Level);
+		}
+
+		[Fact]
+		public void G21_PairingFlow_PairsBothInstruments_AndThePairingIsRemoved()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var pairing = _session.Fitting.Controls.Pairing.Data;
+			Assert.True(pairing.CanPair);
+
+			Assert.True(pairing.GetFlowController().ActionExecute("RemoteControl"));
+			Assert.True(pairing.IsPaired);
+			Assert.True(pairing.RemovePairing());
+			Assert.False(pairing.IsPaired);
+		}
+
+		[Fact]
+		public void G26_CopyLeftToRight_GivesTheRightSideTheLeftGains()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var slot = _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000];
+			slot[Sides.Left]["LoudSounds"].Data.Increase();
+			Assert.NotEqual(Cells(slot[Sides.Left].ResponseGrid.Data.Values), Cells(slot[Sides.Right].ResponseGrid.Data.Values));
+
+			var transfer = _session.Fitting.Transfer.Data;
+			transfer.SourceSide = Side.Left;
+			Assert.True(transfer.TransferFromSourceSide());
+
+			Assert.Equal(Cells(slot[Sides.Left].ResponseGrid.Data.Values), Cells(slot[Sides.Right].ResponseGrid.Data.Values));
+		}
+
+		private static List<int> Cells(Matrix<int> matrix)
+		{
+			var cells = new List<int>();
+			for (int row = 0; row < matrix.RowCount; row++)
+				for (int col = 0; col < matrix.ColCount; col++) cells.Add(matrix[row, col]);
+			return cells;
+		}
+
 		private const string MuteFlag = "software_fixed/windowmcx_fixed_mmi/button_mute_activated";
 
 		[Fact]

@@ -51,9 +51,9 @@ namespace Evvonex.Bl.Fitting
          t.Sides &= _model.Sides.Keys.Aggregate(Sides.None, (s, side) => s | side);
          if (t.Sides.IsEmpty) return null;
          if (name == "SlotContentAssignmentControl") return new SlotContentAssignmentControl(_model);
-         if (name == "ExternalDeviceControl") return new ExternalDeviceControl(_model, t.Sides.GetEither());
+         if (name == "ExternalDeviceControl") return new ExternalDeviceControl(_model, t.Sides);
          if (name == "Tuning1Control" || name == "Tuning2Control" || name == "Tuning3Control" || name == "EasyFitAmplificationControl") return new TuningControlManager(_model, t);
-         if (name == "ExternalDevicePairingControl") return new PairingFlowControl(_model, t.Sides.GetEither());
+         if (name == "ExternalDevicePairingControl") return new PairingFlowControl(_model, t.Sides);
          if (name == "DemonstrationModeControl" || name == "FeedbackMeasurementControl" || name == "EasyReduceFeedbackControl") return new FlowControl(_model, t, name);
          var features = Catalog.Named("Feature").Where(e => Catalog.Split(Catalog.Attr(e, "controls")).Contains(name)).Select(e => Catalog.Attr(e, "id")).ToList();
          if (t.Slots.Count == 0) t.Slots.Add(FittingModel.InstrumentWide);
@@ -169,16 +169,16 @@ namespace Evvonex.Bl.Fitting
       public event EventHandler HasFlowControllerChanged { add { } remove { } }
    }
 
-   /// <summary>Pairs the side's instrument with an external device: one action per pairable device type.</summary>
+   /// <summary>Pairs the target's instruments with an external device: one action per pairable device type.</summary>
    internal class PairingFlowControl : IFlowControl
    {
       readonly InstrumentFlow _flow = new InstrumentFlow("Ready");
-      public PairingFlowControl(FittingModel model, Side side)
+      public PairingFlowControl(FittingModel model, Sides sides)
       {
-         _flow.Status = () => model.Sides[side].PairedDevice ?? "";
+         _flow.Status = () => model.Sides[sides.GetEither()].PairedDevice ?? "";
          foreach (string type in Catalog.Ids("ExternalDevice", "type"))
          {
-            _flow.Action(type, () => { model.Sides[side].PairedDevice = type; _flow.State = "Finished"; return true; });
+            _flow.Action(type, () => { foreach (Side side in sides) model.Sides[side].PairedDevice = type; _flow.State = "Finished"; return true; });
          }
          _flow.Action("abort", () => { _flow.RaiseCanceled(); return true; });
       }
@@ -193,16 +193,21 @@ namespace Evvonex.Bl.Fitting
    internal class ExternalDeviceControl : IExternalDeviceControl
    {
       readonly FittingModel _model;
-      readonly Side _side;
-      public ExternalDeviceControl(FittingModel model, Side side) { _model = model; _side = side; }
-      FittingModel.SideModel Side => _model.Sides[_side];
+      readonly Sides _sides;
+      public ExternalDeviceControl(FittingModel model, Sides sides) { _model = model; _sides = sides; }
+      string Paired => _model.Sides[_sides.GetEither()].PairedDevice;
       public bool HasPairing() => Catalog.Named("ExternalDevice").Any();
-      public bool IsPaired() => Side.PairedDevice != null;
+      public bool IsPaired() => _sides.All(side => _model.Sides[side].PairedDevice != null);
       public bool CanPair() => HasPairing() && !IsPaired();
-      public string GetExternalDeviceCode() => IsPaired() ? HiSystem.SerialNumber(_side) + "-" + Side.PairedDevice : "";
-      public string GetExternalDeviceType() => Side.PairedDevice ?? "";
+      public string GetExternalDeviceCode() => IsPaired() ? HiSystem.SerialNumber(_sides.GetEither()) + "-" + Paired : "";
+      public string GetExternalDeviceType() => Paired ?? "";
       public StringCollection GetPairableExternalDeviceTypes(Side side) => Catalog.Ids("ExternalDevice", "type");
-      public bool RemovePairing() { bool was = IsPaired(); Side.PairedDevice = null; return was; }
+      public bool RemovePairing()
+      {
+         bool was = IsPaired();
+         foreach (Side side in _sides) _model.Sides[side].PairedDevice = null;
+         return was;
+      }
       public void Dispose() { }
    }
 }
