@@ -71,6 +71,26 @@ namespace Evvonex.Tests.Instruments
 		}
 
 		[Fact]
+		public void G5_PasswordMadeAtTheEndOfTheSession_LocksTheInstrumentsUntilItIsGiven()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			_session.Data.StartSaveFlow();
+			_session.Data.SetPassword("2468", "2468");
+
+			var detection = _session.Detection.Data;
+			detection.Start(ProgrammingChannel.Undefined);
+			detection.CreateFlowController();
+			foreach (Side side in Sides.Both)
+			{
+				Assert.Equal(LockState.Locked, Found(detection, side).LockState);
+				Found(detection, side).PasswordToCheck = "2468";
+				Assert.Equal(LockState.Unlocked, Found(detection, side).LockState);
+			}
+			_session.Data.SetPassword("", "");
+		}
+
+		[Fact]
 		public void G6_InstrumentsChosenInTheSelection_BecomeTheSessions()
 		{
 			_session.OfficeSessionManager.NewClient();

@@ -178,7 +178,7 @@ namespace Evvonex.Bl.Instruments
          return true;
       }
 
-      /// <summary>Gives the instruments found a new password (the lock of the end-session flow).</summary>
+      /// <summary>Gives the open instruments found a new password (the lock of the end-session flow); an empty one lifts the lock.</summary>
       public static bool CreatePassword(string password1, string password2)
       {
          if (password1 != password2 || password1 == null || password1.Length > MaxPasswordLength) return false;
@@ -186,7 +186,10 @@ namespace Evvonex.Bl.Instruments
          {
             if (!IsOpen(side)) return false;
          }
-         foreach (Side side in Found) _passwords[SerialNumber(side)] = password1;
+         foreach (Side side in Found)
+         {
+            if (password1 == "") _passwords.Remove(SerialNumber(side)); else _passwords[SerialNumber(side)] = password1;
+         }
          return true;
       }
 
