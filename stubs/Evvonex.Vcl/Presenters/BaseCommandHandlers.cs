@@ -12,7 +12,7 @@ namespace Evvonex.Gui.Presenters
 
 		public Presenter Owner { get; }
 		public SapphireContext Context => Owner.Context;
-		public PresenterProvider.Instance PresenterProvider => Presenters.PresenterProvider.Instance.Default;
+		public PresenterProvider PresenterProvider => Presenters.PresenterProvider.Default;
 		public bool IsInitialized { get; private set; }
 		public bool IsDisposed { get; private set; }
 
@@ -48,6 +48,6 @@ namespace Evvonex.Gui.Presenters
 			DiscardSession();
 		}
 
-		public static void DisposeSafely<T>(ref T disposable) where T : class, IDisposable => Presenter.DisposeSafely(ref disposable);
+		public static void DisposeSafely<T>(ref T disposable) where T : class => Presenter.DisposeSafely(ref disposable);
 	}
 }

@@ -38,12 +38,7 @@ namespace Evvonex.Gui.Presenters
 			Initialize();
 			if (HasNeedForMainView)
 			{
-				MainWindow = new Form { Text = "Evvonex", Size = new Size(1024, 768), StartPosition = FormStartPosition.Manual, Location = Point.Empty };
-				View.Control.Dock = DockStyle.Fill;
-				MainWindow.Controls.Add(View.Control);
-				MainWindow.FormClosing += (s, e) => { if (e.CloseReason == CloseReason.UserClosing && StateMachine.ActiveState != null && !StateMachine.ActiveState.CanClose) e.Cancel = true; };
-				MainWindow.FormClosed += (s, e) => Dispose();
-				Activate();
+				CreateMainWindow();
 				InitializeAfterMainView();
 			}
 			else InitializeWithoutMainView();
@@ -66,13 +61,19 @@ namespace Evvonex.Gui.Presenters
 
 		private void LoadStateMachine(ComplexAction action)
 		{
+			if (MainWindow == null && HasView) CreateMainWindow();
 			StateMachine.Load((string)action.Command.CommandOptions);
-			if (MainWindow == null && HasView)
-			{
-				MainWindow = new Form { Text = "Evvonex", Size = new Size(1024, 768) };
-				View.Control.Dock = DockStyle.Fill;
-				MainWindow.Controls.Add(View.Control);
-			}
+		}
+
+		/// <summary>The main window: the main view, with the toolbar, navigation and the active state.</summary>
+		private void CreateMainWindow()
+		{
+			MainWindow = new Form { Text = "Evvonex", Size = new Size(1024, 768), StartPosition = FormStartPosition.Manual, Location = Point.Empty };
+			View.Control.Dock = DockStyle.Fill;
+			MainWindow.Controls.Add(View.Control);
+			MainWindow.FormClosing += (s, e) => { if (e.CloseReason == CloseReason.UserClosing && StateMachine.ActiveState != null && !StateMachine.ActiveState.CanClose) e.Cancel = true; };
+			MainWindow.FormClosed += (s, e) => Dispose();
+			Activate();
 		}
 
 		private void CreateShellPresenters()
@@ -86,6 +87,21 @@ namespace Evvonex.Gui.Presenters
 				ToolBarPresenter = _toolBar;
 				_toolBar.Show();
 			}
+			DisposeSafely(ref _connection);
+			foreach (var image in _images) image.Dispose();
+			_images.Clear();
+			if (!string.IsNullOrEmpty(StateMachine.ConnectionPresenterName))
+			{
+				_connection = PresenterProvider.CreatePresenter<Presenter>(StateMachine.ConnectionPresenterName, this, "Connection");
+				_connection.Show();
+			}
+			foreach (var image in StateMachine.ImagePresenters)
+			{
+				var presenter = PresenterProvider.CreatePresenter<BaseImagePresenter>(image.Value, this, "Image" + image.Key);
+				presenter.Side = image.Key;
+				_images.Add(presenter);
+				presenter.Show();
+			}
 			if (!string.IsNullOrEmpty(StateMachine.NavigationPresenterName))
 			{
 				_navigation = PresenterProvider.CreatePresenter<BaseNavigationPresenter>(StateMachine.NavigationPresenterName, this, "Navigation");
@@ -94,6 +110,8 @@ namespace Evvonex.Gui.Presenters
 			}
 		}
 
+		private Presenter _connection;
+		private readonly System.Collections.Generic.List<BaseImagePresenter> _images = new System.Collections.Generic.List<BaseImagePresenter>();
 		private BaseToolBarPresenter _toolBar;
 		private BaseNavigationPresenter _navigation;
 
