@@ -64,7 +64,7 @@ namespace Evvonex.Bl.Instruments
       }
 
       public bool IsObjectValid() => !_disposed;
-      public string GetFamilyId() => Catalog.FamilyOf(Get(Side.Left) ?? Get(Side.Right)) is string f && f != "" ? f : null;
+      public string GetFamilyId() => Catalog.FamilyOf(Get(Side.Left) ?? Get(Side.Right));
       public StringCollection GetFamilyIdList() => Catalog.Families;
       public StringCollection GetStyleIdList() => Catalog.List(Catalog.Instruments.Select(i => Catalog.Attr(i, "style")));
       public StringCollection GetFeatureIdList() => Catalog.List(Catalog.Instruments.SelectMany(i => Catalog.Attr(i, "features").Split(',')));
