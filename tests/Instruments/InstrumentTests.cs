@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Evvonex.Common;
+using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
@@ -201,6 +202,20 @@ namespace Evvonex.Tests.Instruments
 			Assert.True(pairing.IsPaired);
 			Assert.True(pairing.RemovePairing());
 			Assert.False(pairing.IsPaired);
+		}
+
+		[Fact]
+		public void G22_DataLogging_HasLoggedDataOnceSwitchedOn()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var logging = _session.Fitting.Logging;
+			Assert.False(logging[WearingPeriod.Fitting][Sides.Both].HasData);
+
+			Assert.True(logging.Data.SetLoggingEnabled(true));
+
+			Assert.True(logging.Data.GetLoggingEnabled());
+			Assert.True(logging[WearingPeriod.Fitting][Sides.Both].HasData);
 		}
 
 		[Fact]
