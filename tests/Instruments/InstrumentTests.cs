@@ -110,6 +110,20 @@ namespace Evvonex.Tests.Instruments
 		}
 
 		[Fact]
+		public void G13_AcousticOptionChosen_IsKeptBesideTheRecommendation()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var acoustics = _session[Side.Left].Acoustics.Data;
+			Assert.Equal(1, acoustics.GetStateIndex("Vent"));   // recommended: small
+
+			Assert.True(acoustics.SetStateIndex("Vent", 3));
+
+			Assert.Equal(3, _session[Side.Left].Acoustics.Data.GetStateIndex("Vent"));
+			Assert.Equal(1, acoustics.GetRecommendedStateIndex("Vent"));
+		}
+
+		[Fact]
 		public void G15_G30_TuningChangeSavedToTheInstruments_IsInTheChipsMemory()
 		{
 			Detect();
@@ -188,6 +202,19 @@ namespace Evvonex.Tests.Instruments
 			clientInteractive.Apply(Sides.Left);
 
 			Assert.Equal(2, _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["SoftSounds"].Data.Level);
+		}
+
+		[Fact]
+		public void G18_ProgramFeatureStateSet_IsTheSlotsFeatureState()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var noiseReduction = _session.Fitting.Slots[SlotId.S1].Features.Data["NoiseReduction"];
+			Assert.Equal("Mild", noiseReduction[Side.Left].SelectedItemId);
+
+			noiseReduction[Side.Left].SelectedItemId = "Strong";
+
+			Assert.Equal("Strong", _session.Fitting.Slots[SlotId.S1].Features.Data["NoiseReduction"][Side.Right].SelectedItemId);
 		}
 
 		[Fact]
