@@ -1,20 +1,125 @@
-// The program's start: configuration, then the main window and the WinForms message loop.
+// The program's start: configuration, the facade session, the framework host with the views, and the main
+// presenter of the module the session is in, in the WinForms message loop. Each state machine file names
+// the main presenter of its module ("main"); when a command loads the file of another module, or opens
+// the selected client for fitting, that module's main presenter takes over the main window.
 using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Linq;
+using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.Common;
 using Evvonex.Gui.Configuration;
+using Evvonex.Gui.Presenters;
 using Evvonex.Localization;
+using Evvonex.Vcl.Common;
+using Commands = Evvonex.Gui.Common.Constants.Commands;
 
 namespace Evvonex.Start
 {
 	public static class Program
 	{
+		private static readonly ApplicationContext _application = new ApplicationContext();
+		private static string _pendingFile;
+
+		public static SapphireContext Context { get; private set; }
+		public static BaseMainPresenter MainPresenter { get; private set; }
+		public static Form MainWindow => _application.MainForm;
+
 		[STAThread]
 		public static void Main()
 		{
 			Application.EnableVisualStyles();
 			ConfigurationManager.Initialize();
-			using (var form = new Form { Text = "Evvonex", Font = FontConfiguration.GetFont("Default"), Width = 1024, Height = 768 })
-				Application.Run(form);
+			if (Start() != null) Application.Run(_application);
+		}
+
+		/// <summary>Joins the facade, the framework and the views and starts the startup module; returns the main window.</summary>
+		public static Form Start()
+		{
+			Evvonex.Gui.Views.V01.ViewFactory.Register();
+			Assembly presenters = Assembly.Load("Evvonex.Gui.Presenters.V01");
+			Context = new SapphireContext { SessionFactory = () => (ISessionBase)FacadeV01.CreateSession() };
+			Context.RegisterComplexCommand(Commands.StateMachineLoad, LoadStateMachine);
+			Context.RegisterComplexCommand(Commands.cmdLoadStateMachine, LoadStateMachine);
+			Context.RegisterSimpleCommand(Commands.GOTO_FITTING, OpenFitting);
+			Context.RegisterSimpleCommand(Commands.START_NEW_FITTING, OpenFitting);
+			Context.RegisterSimpleCommand(Commands.START_FOLLOW_UP, OpenFitting);
+			Context.RegisterSimpleCommand(Commands.cmdStartDetection, a => Context.ActionManager.GetCommand<SimpleCommand>(Commands.Detection.ToString()).Execute());
+			Context.RegisterSimpleCommand(Commands.cmdStartHeadsetSelectionTest, a => Context.ActionManager.GetCommand<SimpleCommand>(Commands.Selection.ToString()).Execute());
+			if (presenters.GetType("Evvonex.Gui.Presenters.V01.StartupMainPresenter") != null) StartModule("StartupMainPresenter", null, null);
+			// Part 002's startup presenter is not in the build yet: the plain main window.
+			else ShowWindow(new Form { Text = "Evvonex", Font = FontConfiguration.GetFont("Default"), Width = 1024, Height = 768 });
+			return MainWindow;
+		}
+
+		/// <summary>The main presenter a state machine file names.</summary>
+		private static string MainPresenterOf(string file)
+			=> (string)XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file)).Root.Attribute("main");
+
+		/// <summary>Runs first for a state machine file: a file of another module is loaded by that module's main presenter, once the running command is done.</summary>
+		private static void LoadStateMachine(ComplexAction action)
+		{
+			string file = (string)action.Command.CommandOptions;
+			if (MainPresenter == null || MainPresenterOf(file) == MainPresenter.GetType().Name) return;
+			action.Cancel();
+			_pendingFile = file;
+			Context.RunWhenIdle(SwitchModule);
+		}
+
+		/// <summary>The client manager opens the selected client: a new session of it in the startup module.</summary>
+		private static void OpenFitting(SimpleAction action)
+		{
+			Context.PushNewSession();
+			Context.PopPriorSession();
+			_pendingFile = null;
+			Context.RunWhenIdle(() => { string previous = Close(); StartModule("StartupMainPresenter", null, previous); });
+		}
+
+		private static void SwitchModule()
+		{
+			string file = _pendingFile;
+			_pendingFile = null;
+			if (file == null) return;
+			string previous = Close();
+			StartModule(MainPresenterOf(file), file, previous);
+		}
+
+		/// <summary>Disposes the running main presenter; returns its active state.</summary>
+		private static string Close()
+		{
+			string previous = MainPresenter.StateMachine.ActiveStateId;
+			MainPresenter.Dispose();
+			MainPresenter = null;
+			return previous;
+		}
+
+		/// <summary>Starts a module's main presenter, loads its state machine file when given, and shows its main window.</summary>
+		private static void StartModule(string mainPresenter, string file, string previousStateId)
+		{
+			MainPresenter = PresenterProvider.CreatePresenter<BaseMainPresenter>(mainPresenter, Context);
+			MainPresenter.Start();
+			if (file != null)
+			{
+				var load = Context.ActionManager.GetCommand<ComplexCommand>(Commands.StateMachineLoad.ToString());
+				load.CommandOptions = file;
+				load.Execute();
+				string initial = previousStateId == null ? null : MainPresenter.GetInitialStateId(previousStateId);
+				if (initial != null && initial != MainPresenter.StateMachine.ActiveStateId && MainPresenter.StateMachine.States.Any(s => s.Id == initial))
+					MainPresenter.StateMachine.ActivateState(initial);
+			}
+			if (MainPresenter.MainWindow != null) ShowWindow(MainPresenter.MainWindow);
+			while (_pendingFile != null && !Application.MessageLoop) SwitchModule();
+		}
+
+		private static void ShowWindow(Form window)
+		{
+			Form old = _application.MainForm;
+			if (old == window) return;
+			_application.MainForm = window;
+			if (Application.MessageLoop) window.Show();
+			old?.Close();
 		}
 	}
 }
