@@ -16,7 +16,7 @@ using Fusion;
 
 namespace Evvonex.Bl.Instruments
 {
-   public static class HiSystem
+   internal static class HiSystem
    {
       static readonly Dictionary<ePRG_MEDIUM, string> _channelNames = new Dictionary<ePRG_MEDIUM, string> { { ePRG_MEDIUM.HIPRO, "HiPro" }, { ePRG_MEDIUM.NOAHLINK, "NoahLink" } };
       static readonly Dictionary<Side, IChip> _chips = new Dictionary<Side, IChip>();
@@ -115,7 +115,13 @@ namespace Evvonex.Bl.Instruments
          return Found;
       }
 
-      public static void Disconnect()
+      /// <summary>Connects the device again to the instruments found, when one of them was lost (a failed write is retried so).</summary>
+      public static void Reconnect()
+      {
+         if (!_chips.Keys.All(IsConnected)) Device.ConnectHI(_medium, eSIDE.BOTH);
+      }
+
+      static void Disconnect()
       {
          if (_chips.Count > 0) Device.DisconnectHI();
          _chips.Clear();
@@ -172,7 +178,7 @@ namespace Evvonex.Bl.Instruments
          return true;
       }
 
-      /// <summary>Gives the instruments found a new password (the lock of the end-session flow).</summary>
+      /// <summary>Gives the open instruments found a new password (the lock of the end-session flow); an empty one lifts the lock.</summary>
       public static bool CreatePassword(string password1, string password2)
       {
          if (password1 != password2 || password1 == null || password1.Length > MaxPasswordLength) return false;
@@ -180,7 +186,10 @@ namespace Evvonex.Bl.Instruments
          {
             if (!IsOpen(side)) return false;
          }
-         foreach (Side side in Found) _passwords[SerialNumber(side)] = password1;
+         foreach (Side side in Found)
+         {
+            if (password1 == "") _passwords.Remove(SerialNumber(side)); else _passwords[SerialNumber(side)] = password1;
+         }
          return true;
       }
 
@@ -193,9 +202,7 @@ namespace Evvonex.Bl.Instruments
       }
 
       public static void Mute(Side side, bool mute) => Open(side).IGeneralPurpose.Mute(mute);
-      public static bool IsMuted(Side side) => IsConnected(side) && Chip(side).IChipStatus.Mute;
       public static void ActivateProgram(Side side, int program) => Open(side).IAllPrograms.SetActiveProgram(program);
-      public static int ActiveProgram(Side side) => IsConnected(side) ? Chip(side).IAllPrograms.GetActiveProgram() : 0;
 
       /// <summary>The gain table of a program as the chip holds it: [frequency, level].</summary>
       public static int[,] Gains(Side side, int program)
