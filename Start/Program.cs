@@ -31,16 +31,16 @@ namespace Evvonex.Start
 		public static void Main()
 		{
 			Application.EnableVisualStyles();
-			ConfigurationManager.Initialize();
 			if (Start() != null) Application.Run(_application);
 		}
 
-		/// <summary>Joins the facade, the framework and the views and starts the startup module; returns the main window.</summary>
+		/// <summary>Reads the configuration, joins the facade, the framework and the views and starts the startup module; returns the main window.</summary>
 		public static Form Start()
 		{
+			ConfigurationManager.Initialize();
 			Evvonex.Gui.Views.V01.ViewFactory.Register();
 			Assembly presenters = Assembly.Load("Evvonex.Gui.Presenters.V01");
-			Context = new SapphireContext { SessionFactory = () => (ISessionBase)FacadeV01.CreateSession() };
+			Context = new SapphireContext { SessionFactory = () => FacadeV01.CreateSession() };
 			Context.RegisterComplexCommand(Commands.StateMachineLoad, LoadStateMachine);
 			Context.RegisterComplexCommand(Commands.cmdLoadStateMachine, LoadStateMachine);
 			Context.RegisterSimpleCommand(Commands.GOTO_FITTING, OpenFitting);
