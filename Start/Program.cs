@@ -71,10 +71,14 @@ namespace Evvonex.Start
 		/// <summary>The client manager opens the selected client: a new session of it in the startup module.</summary>
 		private static void OpenFitting(SimpleAction action)
 		{
-			Context.PushNewSession();
-			Context.PopPriorSession();
 			_pendingFile = null;
-			Context.RunWhenIdle(() => { string previous = Close(); StartModule("StartupMainPresenter", null, previous); });
+			Context.RunWhenIdle(() =>
+			{
+				string previous = Close();
+				Context.PushNewSession();
+				Context.PopPriorSession();
+				StartModule("StartupMainPresenter", null, previous);
+			});
 		}
 
 		private static void SwitchModule()
