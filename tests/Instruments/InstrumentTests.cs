@@ -140,6 +140,21 @@ namespace Evvonex.Tests.Instruments
 		}
 
 		[Fact]
+		public void G30_RestoringTheInstruments_WritesBackWhatTheyHeldAtConnect()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			int atConnect = ReadChip(Side.Right).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(5, 3);
+			_session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Right]["LoudSounds"].Data.Increase();
+			_session.Data.StartSaveFlow();
+			Assert.Equal(atConnect + 1, ReadChip(Side.Right).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(5, 3));
+
+			_session.Data.StartRestoreFlow();
+
+			Assert.Equal(atConnect, ReadChip(Side.Right).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(5, 3));
+		}
+
+		[Fact]
 		public void G29_MuteReachesTheChip_AndUnmuteClearsIt()
 		{
 			Detect();

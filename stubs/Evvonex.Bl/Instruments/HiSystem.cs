@@ -228,7 +228,6 @@ namespace Evvonex.Bl.Instruments
             program.SetGain(0, table);
          }
          chip.WriteEeprom();
-         chip.ApplyAsOriginalSettings();
       }
 
       /// <summary>Writes back what the instrument held when it was connected.</summary>
