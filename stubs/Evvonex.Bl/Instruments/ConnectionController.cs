@@ -62,9 +62,11 @@ namespace Evvonex.Bl.Instruments
       public bool HasWritingToHIFailedFlow() => HiSystem.FailedWrite != null;
       public IWritingToHIFailedFlow GetWritingToHIFailedFlow() => HiSystem.FailedWrite;
 
+      /// <summary>The session's connection controller goes with the session.</summary>
       public void Dispose()
       {
          _disposed = true;
+         _session.End();
          HiSystem.Changed -= HiSystem_Changed;
          HiSystem.WritingFailed -= HiSystem_WritingFailed;
          HiSystem.CommunicationChanged -= HiSystem_CommunicationChanged;

@@ -18,6 +18,12 @@ namespace Evvonex.Bl.Instruments
 
       public static InstrumentSession Current { get; private set; } = new InstrumentSession();
 
+      /// <summary>The session's end: no instruments are the current session's any more.</summary>
+      public void End()
+      {
+         if (Current == this) Current = new InstrumentSession();
+      }
+
       /// <summary>The instrument id per side the session fits.</summary>
       public readonly Dictionary<Side, string> HiIds = new Dictionary<Side, string>();
       public readonly Dictionary<Side, string> TransferChoices = new Dictionary<Side, string>();
