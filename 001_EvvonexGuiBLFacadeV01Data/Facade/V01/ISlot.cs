@@ -10,11 +10,11 @@ namespace Evvonex.Gui.BLFacade.V01
    {
       ISlotData Data { get; }
       Sides AvailableSides { get; }
-      DataNode<Data.IDynamicData> Features { get; }
-      DataNode<Data.IDynamicData> FeaturesEasy { get; }
-      DataNode<Data.IDynamicData> FrequencyCompression { get; }
-      DataNode<Data.IDynamicData> ExternalRemMode { get; }
-      DataNode<IFeedbackData> Feedback { get; }
+      DynamicNode Features { get; }
+      DynamicNode FeaturesEasy { get; }
+      DynamicNode FrequencyCompression { get; }
+      DynamicNode ExternalRemMode { get; }
+      FeedbackNode Feedback { get; }
       ITuning Tuning1 { get; }
       ITuning Tuning2 { get; }
       ITuning Tuning3 { get; }
