@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Evvonex.Common;
+using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
@@ -59,6 +60,38 @@ namespace Evvonex.Tests.Instruments
 		}
 
 		[Fact]
+		public void G4_GroupDetection_FindsThePharosGroup_AndItsFittingModule()
+		{
+			var navigator = _session.FittingModuleNavigator;
+			Assert.True(navigator.StartDetection());
+
+			Assert.Equal(FittingModule.Prefitting, navigator.GetDisposableDetectedGroup(Side.Left).FittingModule);
+			Assert.Equal("PHAROS", navigator.GetDisposableDetectedGroup(Side.Right).Group.Id);
+			navigator.Initialize();
+			Assert.Equal(FittingModule.Prefitting, navigator.GetEvaluatedModuleToStart());
+		}
+
+		[Fact]
+		public void G5_PasswordMadeAtTheEndOfTheSession_LocksTheInstrumentsUntilItIsGiven()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			_session.Data.StartSaveFlow();
+			_session.Data.SetPassword("2468", "2468");
+
+			var detection = _session.Detection.Data;
+			detection.Start(ProgrammingChannel.Undefined);
+			detection.CreateFlowController();
+			foreach (Side side in Sides.Both)
+			{
+				Assert.Equal(LockState.Locked, Found(detection, side).LockState);
+				Found(detection, side).PasswordToCheck = "2468";
+				Assert.Equal(LockState.Unlocked, Found(detection, side).LockState);
+			}
+			_session.Data.SetPassword("", "");
+		}
+
+		[Fact]
 		public void G6_InstrumentsChosenInTheSelection_BecomeTheSessions()
 		{
 			_session.OfficeSessionManager.NewClient();
@@ -77,6 +110,20 @@ namespace Evvonex.Tests.Instruments
 		}
 
 		[Fact]
+		public void G13_AcousticOptionChosen_IsKeptBesideTheRecommendation()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var acoustics = _session[Side.Left].Acoustics.Data;
+			Assert.Equal(1, acoustics.GetStateIndex("Vent"));   // recommended: small
+
+			Assert.True(acoustics.SetStateIndex("Vent", 3));
+
+			Assert.Equal(3, _session[Side.Left].Acoustics.Data.GetStateIndex("Vent"));
+			Assert.Equal(1, acoustics.GetRecommendedStateIndex("Vent"));
+		}
+
+		[Fact]
 		public void G15_G30_TuningChangeSavedToTheInstruments_IsInTheChipsMemory()
 		{
 			Detect();
@@ -90,6 +137,21 @@ namespace Evvonex.Tests.Instruments
 			_session.Data.StartSaveFlow();
 
 			Assert.Equal(before + 2, ReadChip(Side.Left).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(2, 0));
+		}
+
+		[Fact]
+		public void G30_RestoringTheInstruments_WritesBackWhatTheyHeldAtConnect()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			int atConnect = ReadChip(Side.Right).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(5, 3);
+			_session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Right]["LoudSounds"].Data.Increase();
+			_session.Data.StartSaveFlow();
+			Assert.Equal(atConnect + 1, ReadChip(Side.Right).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(5, 3));
+
+			_session.Data.StartRestoreFlow();
+
+			Assert.Equal(atConnect, ReadChip(Side.Right).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(5, 3));
 		}
 
 		[Fact]
@@ -116,6 +178,110 @@ namespace Evvonex.Tests.Instruments
 			IChip chip = ReadChip(Side.Left);
 			chip.IChipStatus.ReadChipStatus();
 			Assert.Equal(2, chip.IChipStatus.Program);
+		}
+
+		[Fact]
+		public void G35_WriteToAnInstrumentThatIsGone_StartsTheFailedFlow_WhichRetriesOnceItIsBack()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var connection = _session.Connection.Data;
+			bool failed = false;
+			connection.WritingToHIFailed += (sender, e) => failed = true;
+			try
+			{
+				System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "NONE");
+				Assert.False(_session[Side.Right].Instrument.Data.Effects["Mute"].SetState("Muting"));
+				Assert.True(failed);
+				Assert.Equal("Failed", connection.Status);
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null);
+			}
+
+			Assert.True(connection.GetDisposableConnectionFailedFlowController().Retry());
+			Assert.Equal("Written", connection.Status);
+		}
+
+		[Fact]
+		public void G16_ClientInteractiveSolution_RaisesTheSoftSoundsOfTheActiveSlot()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var clientInteractive = _session.Fitting.ClientInteractive.Data;
+			clientInteractive.SelectedProblem = clientInteractive.Problems[1];     // soft sounds too weak
+			clientInteractive.SelectedSolution = clientInteractive.Solutions[0];  // more soft sounds, +2 dB
+
+			Assert.True(clientInteractive.CanApply(Sides.Left));
+			clientInteractive.Apply(Sides.Left);
+
+			Assert.Equal(2, _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["SoftSounds"].Data.Level);
+		}
+
+		[Fact]
+		public void G18_ProgramFeatureStateSet_IsTheSlotsFeatureState()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var noiseReduction = _session.Fitting.Slots[SlotId.S1].Features.Data["NoiseReduction"];
+			Assert.Equal("Mild", noiseReduction[Side.Left].SelectedItemId);
+
+			noiseReduction[Side.Left].SelectedItemId = "Strong";
+
+			Assert.Equal("Strong", _session.Fitting.Slots[SlotId.S1].Features.Data["NoiseReduction"][Side.Right].SelectedItemId);
+		}
+
+		[Fact]
+		public void G21_PairingFlow_PairsBothInstruments_AndThePairingIsRemoved()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var pairing = _session.Fitting.Controls.Pairing.Data;
+			Assert.True(pairing.CanPair);
+
+			Assert.True(pairing.GetFlowController().ActionExecute("RemoteControl"));
+			Assert.True(pairing.IsPaired);
+			Assert.True(pairing.RemovePairing());
+			Assert.False(pairing.IsPaired);
+		}
+
+		[Fact]
+		public void G22_DataLogging_HasLoggedDataOnceSwitchedOn()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var logging = _session.Fitting.Logging;
+			Assert.False(logging[WearingPeriod.Fitting][Sides.Both].HasData);
+
+			Assert.True(logging.Data.SetLoggingEnabled(true));
+
+			Assert.True(logging.Data.GetLoggingEnabled());
+			Assert.True(logging[WearingPeriod.Fitting][Sides.Both].HasData);
+		}
+
+		[Fact]
+		public void G26_CopyLeftToRight_GivesTheRightSideTheLeftGains()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var slot = _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000];
+			slot[Sides.Left]["LoudSounds"].Data.Increase();
+			Assert.NotEqual(Cells(slot[Sides.Left].ResponseGrid.Data.Values), Cells(slot[Sides.Right].ResponseGrid.Data.Values));
+
+			var transfer = _session.Fitting.Transfer.Data;
+			transfer.SourceSide = Side.Left;
+			Assert.True(transfer.TransferFromSourceSide());
+
+			Assert.Equal(Cells(slot[Sides.Left].ResponseGrid.Data.Values), Cells(slot[Sides.Right].ResponseGrid.Data.Values));
+		}
+
+		private static List<int> Cells(Matrix<int> matrix)
+		{
+			var cells = new List<int>();
+			for (int row = 0; row < matrix.RowCount; row++)
+				for (int col = 0; col < matrix.ColCount; col++) cells.Add(matrix[row, col]);
+			return cells;
 		}
 
 		private const string MuteFlag = "software_fixed/windowmcx_fixed_mmi/button_mute_activated";
