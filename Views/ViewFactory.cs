@@ -44,6 +44,7 @@ namespace Evvonex.Gui.Views.V01
 			{ "EasyFitProgramAssignmentPresenter", p => new ProgramAssignmentSlotView(p) },
 			{ "ProgramLinkingPresenter", p => new ProgramLinkingView(p) },
 			{ "RemFitDialogPresenter", p => new RemFitDialogView(p) },
+			{ "RemGridPresenter", p => new RemGridView(p) },
 			{ "BaseDynamicPagePresenter", p => new SideCouplingView(p) },
 			{ "SoftNoiseManagementPresenter", p => new SoftNoiseManagementView(p) },
 			{ "SubNavigationPresenter", p => new SubNavigationView(p) },

@@ -13,5 +13,9 @@ using Evvonex.Bl.Sessionmanager;
 
 namespace Evvonex.Bl.Fitting.Graphviewprovider
 {
-   public interface IGraphView : IDisposable { }
+   public interface IGraphView : IDisposable
+   {
+      /// <summary>A curve of the graph by its type name, at an input level (dB SPL) where the curve depends on it; empty when the graph has none.</summary>
+      Evvonex.Bl.Clientdataeditor.ICurve GetCurve(string curveType, int inputLevel);
+   }
 }
