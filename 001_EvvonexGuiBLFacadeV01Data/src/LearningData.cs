@@ -199,6 +199,19 @@ namespace Evvonex.Gui.BLFacade.V01.Data
         /// The result is limited to the sides available in the session, so learned data for a side
         /// not present is dropped.
         /// </summary>
+        /// <summary>
+        /// The learned values of a side: for volume learning the volume changes the instrument learned per slot.
+        /// The business layer reports none, so they stay empty until it does.
+        /// </summary>
+        public T GetLearningValues<T>(LearningType learningType, Side side) where T : class
+        {
+            ThrowIfDisposed();
+            if (learningType != LearningType.Volume) return null;
+            if (_volumeLearningValuesBySide == null) _volumeLearningValuesBySide = new Dictionary<Side, VolumeLearningValues>();
+            if (!_volumeLearningValuesBySide.ContainsKey(side)) _volumeLearningValuesBySide[side] = new VolumeLearningValues();
+            return _volumeLearningValuesBySide[side] as T;
+        }
+
         public Sides GetAvailableSides(LearningType learningType)
         {
             ThrowIfDisposed();

@@ -80,7 +80,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             }
         }
 
-        public IList<Token> GetPairableDeviceList(Sides sides)
+        public List<Token> GetPairableDeviceList(Sides sides)
         {
             List<Token> list;
             // For both sides, the shorter non-empty list wins, since a device has to be pairable

@@ -211,6 +211,18 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             }
         }
 
+        /// <summary>The slots of a group: the user programs are page 0, the technical ones pages 1 and 2.</summary>
+        public IList<SlotId> GetSlotList( SlotGroup group )
+        {
+            return group == SlotGroup.User ? GetSlotList( 0 ) : GetSlotList( 1 ).Concat( GetSlotList( 2 ) ).ToList();
+        }
+
+        /// <summary>The slots of all pages.</summary>
+        public IList<SlotId> GetSlotList()
+        {
+            return GetSlotList( SlotGroup.User ).Concat( GetSlotList( SlotGroup.Technical ) ).ToList();
+        }
+
         /// <inheritdoc />
         public IList<SlotId> GetSlotList( int pageIndex )
         {

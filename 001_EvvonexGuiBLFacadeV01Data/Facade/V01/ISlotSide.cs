@@ -9,5 +9,7 @@ namespace Evvonex.Gui.BLFacade.V01
    {
       ISlotSideData Data { get; }
       event EventHandler NodeChanged;
+      /// <summary>Whether and how the slot side can be reset may have changed.</summary>
+      event EventHandler ResetChanged;
    }
 }

@@ -9,5 +9,8 @@ namespace Evvonex.Gui.BLFacade.V01
       ITuningControl TuningControl { get; }
       ITuningGrid ResponseGrid { get; }
       ITuningGrid MpoGrid { get; }
+      ITuningControl LoudSounds { get; }
+      ITuningControl SoftSounds { get; }
+      ITuningControl OtherVoices { get; }
    }
 }

@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Evvonex.Gui.BLFacade.V01.Data;
 
 namespace Evvonex.Gui.BLFacade.V01
 {
    /// <summary>Session.Fitting.Slots: the slots data, the active and the audible slot, and each slot by id.</summary>
-   public class SlotsNode : DataNode<ISlotsData>, ISlots
+   public class SlotsNode : DataNode<ISlotsData>, ISlots, IEnumerable<ISlot>
    {
       private readonly Dictionary<SlotId, SlotNode> _slots = new Dictionary<SlotId, SlotNode>();
       private AudibleSlotNode _audible;
@@ -17,6 +18,11 @@ namespace Evvonex.Gui.BLFacade.V01
       IAudibleSlot ISlots.Audible => Audible;
 
       public bool SessionIsDisposed => Session.IsDisposed;
+
+      /// <summary>The slots of all pages.</summary>
+      public IEnumerator<ISlot> GetEnumerator() => Data.GetSlotList().Select(slotId => (ISlot)this[slotId]).GetEnumerator();
+
+      System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 
       public SlotNode Active => this[SlotId.ACTIVE];
 

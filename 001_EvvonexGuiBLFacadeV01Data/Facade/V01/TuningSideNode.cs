@@ -38,6 +38,9 @@ namespace Evvonex.Gui.BLFacade.V01
       public ITuningControl Sound => this["Sound"];
       public ITuningControl OwnVoice => this["OwnVoice"];
       public ITuningControl Mpo => this["MPO"];
+      public ITuningControl LoudSounds => this["LoudSounds"];
+      public ITuningControl SoftSounds => this["SoftSounds"];
+      public ITuningControl OtherVoices => this["OtherVoices"];
 
       /// <summary>A control of this side by its business-layer name.</summary>
       public ITuningControl this[string controlName]

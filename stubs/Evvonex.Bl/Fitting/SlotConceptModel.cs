@@ -75,7 +75,12 @@ namespace Evvonex.Bl.Fitting
       public Slot(FittingModel model, Side side, string slot) { _model = model; _side = side; _slot = slot; }
 
       public ISlotContent GetContent() => this;
-      public IEffectMap GetEffectMap() => new EffectMap(_model.Sides[_side].Features[_slot].Keys.ToDictionary(id => id, id => (Effect)new FeatureEffect(_model, _side, _slot, id)));
+      public IEffectMap GetEffectMap()
+      {
+         var effects = _model.Sides[_side].Features[_slot].Keys.ToDictionary(id => id, id => (Effect)new FeatureEffect(_model, _side, _slot, id));
+         effects["Reset"] = new ResetEffect(_model, _side, _slot);
+         return new EffectMap(effects);
+      }
       public ISlotMetaInformation GetMetaInformation() => this;
       public new string GetType() => "Standard";
 

@@ -22,6 +22,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
       List<ISingleGroupBand> GetSlotBandList(LearningType learningType);
       Token? GetReasonForNoDataAvailable(LearningType learningType, Side side);
       Sides GetAvailableSides(LearningType learningType);
+      T GetLearningValues<T>(LearningType learningType, Side side) where T : class;
       bool GetLearningEnabled();
       bool SetLearningEnabled(bool enable);
       ISidesBand LearningLimitLower { get; }

@@ -15,7 +15,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
       bool CanPair { get; }
       String Code { get; }
       Token? Type { get; }
-      IList<Token> GetPairableDeviceList(Sides sides);
+      List<Token> GetPairableDeviceList(Sides sides);
       IFlowController GetFlowController();
       bool RemovePairing();
    }

@@ -14,6 +14,8 @@ namespace Evvonex.Gui.BLFacade.V01.Data
       event EventHandler ActiveSlotChanged;
       int PageCount { get; }
       IList<SlotId> GetSlotList(int pageIndex);
+      IList<SlotId> GetSlotList(SlotGroup group);
+      IList<SlotId> GetSlotList();
       bool ProgramsAreLinked { get; set; }
       event EventHandler ProgramsAreLinkedChanged;
       IList<SlotId> AffectedSlotIds { get; }
