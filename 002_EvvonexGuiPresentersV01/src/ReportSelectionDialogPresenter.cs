@@ -18,7 +18,7 @@ namespace Evvonex.Gui.Presenters.V01
     /// Lets the user pick reports from the active report set and print or preview them together in
     /// one report container.
     /// </summary>
-    public class ReportSelectionDialogPresenter : BaseReportDialogPresenter
+    public partial class ReportSelectionDialogPresenter : BaseReportDialogPresenter
     {
         #region Components
 
