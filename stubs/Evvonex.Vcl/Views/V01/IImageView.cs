@@ -1,4 +1,4 @@
-// The view of an instrument's picture and state (a type of the views the presenters use).
+// Stand-in for the typed view of the GUI framework's image presenter (Evvonex.Gui.Views.V01.Types.IImageView): the picture of one side's instrument with its state.
 using System;
 using System.Collections.Generic;
 using Evvonex.AudioGraph.Common;

@@ -1,4 +1,4 @@
-// The communication state the connection view shows (a type of the views the presenters use).
+// Stand-in for Evvonex.Gui.Views.V01.Types.CommunicationState of the GUI framework: the state of the communication with the instruments as the connection view shows it.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

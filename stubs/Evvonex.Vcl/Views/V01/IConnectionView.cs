@@ -1,4 +1,4 @@
-// The view of the connection state of the instruments (a type of the views the presenters use).
+// Stand-in for the typed view of the GUI framework's connection presenter (Evvonex.Gui.Views.V01.Types.IConnectionView): the state of the communication and the batteries.
 using System;
 using System.Collections.Generic;
 using Evvonex.AudioGraph.Common;

@@ -1,4 +1,4 @@
-// A view told before and after its dynamic controls are refreshed (a type of the views the presenters use).
+// Stand-in for Evvonex.Gui.Views.IDynamicView of the GUI framework: a view told before and after its dynamic controls are made again.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -9,7 +9,7 @@ using Evvonex.Gui.Views;
 using Evvonex.Localization;
 using Evvonex.Vcl.Common;
 
-namespace Evvonex.Gui.Views.V01.Types
+namespace Evvonex.Gui.Views
 {
 	public interface IDynamicView
 	{
