@@ -17,7 +17,12 @@ namespace Evvonex.Gui.Views.V01
 	public class ProgramAssignmentSlotView : GenericView, IProgramAssignmentSlotView
 	{
 		public ProgramAssignmentSlotView(Presenter presenter) : base(presenter) { }
-		public string Comment { get; set; }
+		/// <summary>The comment as the user typed it in the slot's edit box (txbEdit).</summary>
+		public string Comment
+		{
+			get => (FindControl("txbEdit") as IText)?.Text;
+			set { if (FindControl("txbEdit") is IText text) text.Text = value; }
+		}
 		public bool IsExpanded { get; set; }
 		public event EventHandler<SelectionChangedEventArgs> HoverItemChanged;
 		/// <summary>Tells the presenter which entry the mouse is over.</summary>
