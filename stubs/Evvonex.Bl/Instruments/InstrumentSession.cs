@@ -8,7 +8,7 @@ using Evvonex.Common;
 
 namespace Evvonex.Bl.Instruments
 {
-   public class InstrumentSession
+   internal class InstrumentSession
    {
       static readonly ConditionalWeakTable<object, InstrumentSession> _sessions = new ConditionalWeakTable<object, InstrumentSession>();
       static readonly object _noSession = new object();
@@ -17,6 +17,12 @@ namespace Evvonex.Bl.Instruments
       public static InstrumentSession Of(IPublicSession session) => Current = _sessions.GetValue(session ?? _noSession, s => new InstrumentSession());
 
       public static InstrumentSession Current { get; private set; } = new InstrumentSession();
+
+      /// <summary>The session's end: no instruments are the current session's any more.</summary>
+      public void End()
+      {
+         if (Current == this) Current = new InstrumentSession();
+      }
 
       /// <summary>The instrument id per side the session fits.</summary>
       public readonly Dictionary<Side, string> HiIds = new Dictionary<Side, string>();
