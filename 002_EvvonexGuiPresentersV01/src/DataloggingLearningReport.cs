@@ -13,8 +13,9 @@ namespace Evvonex.Gui.Presenters.V01
             var logging = ReportSession.Fitting.Logging;
             foreach (var period in new[] { WearingPeriod.Fitting, WearingPeriod.FinalWearing })
             {
-                foreach (Sides sides in new[] { Sides.Left, Sides.Right })
+                foreach (Side side in ReportSession.AvailableSides)
                 {
+                    Sides sides = (Sides)side;
                     var periodSides = logging[period][sides];
                     section.Lines.Add(periodSides.HasData
                         ? string.Format("{0} {1}: {2} h, {3} h/day", period, sides, periodSides.Data.TotalWearingHours.Text, periodSides.Data.WearingHoursPerDay.Text)

@@ -12,7 +12,7 @@ namespace Evvonex.Gui.Presenters.V01
         {
             var section = document.AddSection("RPT_INSITU_AUDIOGRAM");
             var editors = ReportSession.Client.Audiometry.Editors;
-            foreach (Side side in new[] { Side.Left, Side.Right })
+            foreach (Side side in ReportSession.AvailableSides)
             {
                 var audiogram = editors.InSituAudiogram(side);
                 foreach (var measurement in new[] { AudiogramMeasurement.AirConduction, AudiogramMeasurement.UncomfortableLevel })

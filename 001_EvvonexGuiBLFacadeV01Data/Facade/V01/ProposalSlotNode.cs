@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade.V01.Data;
@@ -15,7 +16,7 @@ namespace Evvonex.Gui.BLFacade.V01
 
       public IProposalSlotSide this[Side side] => _sides[side];
 
-      /// <summary>Whether either side has proposals.</summary>
-      public bool HasData => this[Side.Left].HasData || this[Side.Right].HasData;
+      /// <summary>Whether a side of the session has proposals.</summary>
+      public bool HasData => Session.AvailableSides.Any(side => this[side].HasData);
    }
 }
