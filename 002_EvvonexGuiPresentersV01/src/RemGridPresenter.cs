@@ -18,6 +18,7 @@ namespace Evvonex.Gui.Presenters.V01
         private bool _readOnly;
         private int _maxChars;
         private string _validChars;
+        private bool _viewConfigured;
 
         /// <summary>
         /// Raised when the user has changed a cell.
@@ -53,13 +54,13 @@ namespace Evvonex.Gui.Presenters.V01
         public int MaxChars
         {
             get { return _maxChars; }
-            set { _maxChars = value; }
+            set { _maxChars = value; ConfigureView(); }
         }
 
         public string ValidChars
         {
             get { return _validChars; }
-            set { _validChars = value; }
+            set { _validChars = value; ConfigureView(); }
         }
 
         /// <summary>
@@ -76,7 +77,7 @@ namespace Evvonex.Gui.Presenters.V01
                 _values.Add(null);
                 _required.Add(false);
             }
-            Update();
+            ConfigureView();
         }
 
         /// <summary>
@@ -98,14 +99,32 @@ namespace Evvonex.Gui.Presenters.V01
         }
 
         /// <summary>
-        /// Shows the current frequencies, values and required flags.
+        /// Shows the current values and required flags.
         /// </summary>
         public void Update()
         {
             var view = View as IRemGridView;
             if (view != null)
             {
+                if (!_viewConfigured)
+                {
+                    ConfigureView();
+                    return;
+                }
+                view.Update(_values, _required);
+            }
+        }
+
+        /// <summary>
+        /// Lays out one cell per frequency, then shows the values.
+        /// </summary>
+        private void ConfigureView()
+        {
+            var view = View as IRemGridView;
+            if (view != null)
+            {
                 view.Configure(_frequencies, _readOnly, _maxChars, _validChars);
+                _viewConfigured = true;
                 view.Update(_values, _required);
             }
         }
