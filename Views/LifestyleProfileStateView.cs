@@ -17,7 +17,12 @@ namespace Evvonex.Gui.Views.V01
 	public class LifestyleProfileStateView : GenericView, ILifestyleProfileStateView
 	{
 		public LifestyleProfileStateView(Presenter presenter) : base(presenter) { }
-		public void Configure(params object[] arguments) { }
+		/// <summary>Sets up the picture list: one entry per lifestyle priority (the first argument, their count).</summary>
+		public void Configure(params object[] arguments)
+		{
+			if (arguments.Length == 0 || !(arguments[0] is int count) || !(FindControl("sel1LifestylePictures") is ISelectOne pictures)) return;
+			for (int index = pictures.Items.Count; index < count; index++) pictures.Items.Add(new Item("Picture" + index, null));
+		}
 		/// <summary>Shows the picture and texts of one lifestyle entry.</summary>
 		public void UpdatePictureListItem(int index, Image image, object description, object note)
 		{

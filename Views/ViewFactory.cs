@@ -38,6 +38,7 @@ namespace Evvonex.Gui.Views.V01
 			{ "InSituAudiometryGraphPresenter", p => new InSituAudiometryGraphView(p) },
 			{ "LearningPagePresenter", p => new LearningPageView(p) },
 			{ "LifestyleProfileStatePresenter", p => new LifestyleProfileStateView(p) },
+			{ "PersonalDataPagePresenter", p => new PersonalDataPageView(p) },
 			{ "ProgramAssignmentPagePresenter", p => new ProgramAssignmentPageView(p) },
 			{ "EasyFitProgramAssignmentPagePresenter", p => new ProgramAssignmentPageView(p) },
 			{ "ProgramAssignmentSlotPresenter", p => new ProgramAssignmentSlotView(p) },

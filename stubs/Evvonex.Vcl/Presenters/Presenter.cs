@@ -1,7 +1,8 @@
 // Stand-in for Evvonex.Gui.Presenters.Presenter of the GUI framework: the base of all presenters.
-// A presenter is made by the PresenterProvider under an owner and a view name; Initialize makes its
-// view, binds its public control fields to the view's controls of the same name (or of their
-// [View("name")]), then runs DoInitialize and DoInitializeAfterView. Show puts the view in its
+// A presenter is made by the PresenterProvider under an owner and a view name, with its view, and its
+// public control fields bound to the view's controls of the same name (or of their [View("name")]),
+// so an owner can set them up before it initializes the presenter; Initialize runs DoInitialize and
+// DoInitializeAfterView. Show puts the view in its
 // owner's view under the view name (or in a dialog window) and activates it; child presenters
 // follow their owner's activation and disposal.
 using System;
@@ -73,11 +74,19 @@ namespace Evvonex.Gui.Presenters
 		/// <summary>Called when a child presenter has been made under this one.</summary>
 		internal void OnChildCreated(Presenter child) => OnCustomControlPresenterInitializing(child);
 
+		/// <summary>Makes the view and binds the control fields to its controls (once); the provider does it as soon as it makes a presenter.</summary>
+		internal void CreateView()
+		{
+			if (View != null || ViewFactory == null) return;
+			View = ViewFactory(this);
+			BindControls();
+		}
+
 		public void Initialize()
 		{
 			if (IsInitialized) return;
-			View = ViewFactory != null ? ViewFactory(this) : throw new InvalidOperationException("Presenter.ViewFactory is not set");
-			BindControls();
+			if (ViewFactory == null && View == null) throw new InvalidOperationException("Presenter.ViewFactory is not set");
+			CreateView();
 			IsInitialized = true;
 			DoInitialize();
 			InitializeView();

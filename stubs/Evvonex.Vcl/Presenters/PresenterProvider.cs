@@ -46,6 +46,7 @@ namespace Evvonex.Gui.Presenters
 			var presenter = (Presenter)Activator.CreateInstance(type, true);
 			var ownerPresenter = owner as Presenter;
 			presenter.Attach(name ?? type.Name, ownerPresenter, context ?? ownerPresenter?.Context, viewName);
+			presenter.CreateView();
 			ownerPresenter?.OnChildCreated(presenter);
 			return (T)(object)presenter;
 		}
