@@ -16,7 +16,8 @@ namespace Evvonex.Gui.Views.V01
 {
 	public class FeedbackManagerSideView : GenericView, IFeedbackManagerSideView
 	{
-		public FeedbackManagerSideView(Presenter presenter) : base(presenter) { }
+		/// <summary>The threshold source choice holds the measured (first) and the predicted threshold.</summary>
+		public FeedbackManagerSideView(Presenter presenter) : base(presenter) { AddItems("sel1Threshold", "LBL_THRESHOLD_MEASURED", "LBL_THRESHOLD_PREDICTED"); }
 		public object AfcInfo { get { return Text; } set { Text = value?.ToString(); } }
 	}
 }

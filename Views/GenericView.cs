@@ -55,6 +55,13 @@ namespace Evvonex.Gui.Views.V01
 			return host;
 		}
 
+		/// <summary>Gives a choice the entries (by id, shown by their token) that the presenter expects it to hold from the start.</summary>
+		protected void AddItems(string name, params string[] ids)
+		{
+			if (FindControl(name) is Evvonex.Vcl.Common.ISelectBase choice)
+				foreach (string id in ids) choice.Items.Add(new Evvonex.Vcl.Common.Item(id, new Token(id)));
+		}
+
 		public void RemoveChild(IView child) => child?.Control.Parent?.Controls.Remove(child.Control);
 
 		public void CalculateLayout() => PerformLayout();

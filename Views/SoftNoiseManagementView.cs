@@ -16,7 +16,8 @@ namespace Evvonex.Gui.Views.V01
 {
 	public class SoftNoiseManagementView : GenericView, ISoftNoiseManagement
 	{
-		public SoftNoiseManagementView(Presenter presenter) : base(presenter) { }
+		/// <summary>The soft noise management choice holds three entries; the presenter gives them the states' ids and hides those it does not need.</summary>
+		public SoftNoiseManagementView(Presenter presenter) : base(presenter) { AddItems("sel1SoftNoiseManagement", "LBL_SNM_OFF", "LBL_SNM_MILD", "LBL_SNM_STRONG"); }
 		public Side Side { get; set; }
 	}
 }

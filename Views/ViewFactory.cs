@@ -19,6 +19,7 @@ namespace Evvonex.Gui.Views.V01
 			{ "AcousticSelectionSidePresenter", p => new AcousticSelectionSideView(p) },
 			{ "AudiogramEditorDeleteDialogPresenter", p => new AudiogramEditorDeleteDialogView(p) },
 			{ "AudiogramEditorDialogPresenter", p => new AudiogramEditorDialogView(p) },
+			{ "AudiogramNavigationPresenter", p => new AudiogramNavigationView(p) },
 			{ "BaseDataLoggingPagePresenter", p => new DataLoggingPageView(p) },
 			{ "DataLoggingVCAdjustPagePresenter", p => new DataLoggingVCAdjustPageView(p) },
 			{ "BaseImportExportDialogPresenter", p => new ImportExportDialogView(p) },
@@ -53,6 +54,7 @@ namespace Evvonex.Gui.Views.V01
 			{ "BaseToolBarPresenter", p => new ToolBarView(p) },
 			{ "TuningControlsPresenter", p => new TuningControlsView(p) },
 			{ "BaseGridPresenter", p => new TuningGridView(p) },
+			{ "BaseGraphPresenter", p => new GraphView(p) },
 			{ "BaseAdvancedTuningPagePresenter", p => new TuningGridView(p) },
 			{ "AmplificationStatePresenter", p => new TuningGridView(p) },
 		};

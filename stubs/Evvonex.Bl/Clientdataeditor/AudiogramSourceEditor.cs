@@ -79,8 +79,10 @@ namespace Evvonex.Bl.Clientdataeditor
       public EMeasurementTransducer GetMeasurementTransducer(AudiogramSource source) =>
          Client.Transducers.FirstOrDefault(t => t.Source == source)?.Value ?? Transducers(source).FirstOrDefault();
 
+      /// <summary>Sets the transducer an audiogram was measured with; only a change is announced.</summary>
       public void SetMeasurementTransducer(AudiogramSource source, EMeasurementTransducer value)
       {
+         if (Client.Transducers.Any(t => t.Source == source && t.Value.Equals(value))) return;
          Client.Transducers.RemoveAll(t => t.Source == source);
          Client.Transducers.Add(new ClientRecord.Transducer { Source = source, Value = value });
          MeasurementTransducerChanged?.Invoke(this, EventArgs.Empty);

@@ -83,7 +83,7 @@ namespace Evvonex.Gui.Presenters
 			}
 		}
 
-		/// <summary>Makes the state with this id the active one, after the active state agreed to close and committed.</summary>
+		/// <summary>Makes the state with this id the active one, after the active state agreed to close and committed what it had not committed.</summary>
 		public bool ActivateState(string stateId)
 		{
 			State state = States.FirstOrDefault(s => s.Id == stateId);
@@ -92,7 +92,7 @@ namespace Evvonex.Gui.Presenters
 			BaseStatePresenter old = ActiveState;
 			if (old != null)
 			{
-				if (!old.CanClose || !old.CommitChanges()) return false;
+				if (!old.CanClose || (old.HasUncommittedChanges && !old.CommitChanges())) return false;
 				old.Hide();
 			}
 			if (!_presenters.TryGetValue(stateId, out BaseStatePresenter presenter))
@@ -111,7 +111,7 @@ namespace Evvonex.Gui.Presenters
 		}
 
 		/// <summary>Commits the active state; false when it refused.</summary>
-		public bool CommitActiveState() => ActiveState == null || ActiveState.CommitChanges();
+		public bool CommitActiveState() => ActiveState == null || !ActiveState.HasUncommittedChanges || ActiveState.CommitChanges();
 
 		private void Clear()
 		{
