@@ -276,6 +276,52 @@ namespace Evvonex.Tests.Instruments
 			Assert.Equal(Cells(slot[Sides.Left].ResponseGrid.Data.Values), Cells(slot[Sides.Right].ResponseGrid.Data.Values));
 		}
 
+		[Fact]
+		public void G19_FeedbackMeasurement_RunsFromItsInformationThroughTheMeasurementToTheResult_AndAcceptHoldsTheGainsBelowTheMeasuredLimit()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			_session[Side.Left].Acoustics.Data.SetStateIndex("Vent", 3);       // open vent, power receiver: stable up to 40 - 2 dB a band
+			_session[Side.Left].Acoustics.Data.SetStateIndex("Receiver", 1);
+			var slot = _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000];
+			for (int i = 0; i < 30; i++) slot[Sides.Left]["LoudSounds"].Data.Increase();
+			_session.Data.ShallSaveToHIs = true;
+			_session.Data.StartSaveFlow();
+			var flow = _session.Fitting.Slots.Active.Feedback.Data.GetDisposableFlowController(Sides.Left);
+			var states = new List<string>();
+			flow.StateChanged += (sender, e) => states.Add(flow.StateId);
+			Assert.Equal("ID_FBM_ST_MEASUREINFO", flow.StateId);
+
+			Assert.True(flow.GoToNextState());
+			Assert.Equal(new[] { "ID_FBM_ST_MEASURE", "ID_FBM_ST_RESULT" }, states);
+			Assert.Equal("ID_FBM_INFO_FEEDBACK_RISK", flow.GetDisposableStateSideInformation(Side.Left).InformationIdList[0].Id);
+			Assert.True(flow.Apply());
+
+			var gains = slot[Sides.Left].ResponseGrid.Data.Values;
+			Assert.Equal(30, gains[0, 0]);
+			Assert.Equal(40 - 2 * 7, gains[0, 7]);
+		}
+
+		[Fact]
+		public void G19_FeedbackMeasurement_OfAnInstrumentThatIsGone_EndsInTheErrorState()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var flow = _session.Fitting.Slots.Active.Feedback.Data.GetDisposableFlowController(Sides.Right);
+			try
+			{
+				System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "NONE");
+				Assert.False(flow.GoToNextState());
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null);
+			}
+			Assert.Equal("ID_FBM_ST_ERROR", flow.StateId);
+			Assert.True(flow.CanRetry);
+			Assert.False(flow.CanApply);
+		}
+
 		private static List<int> Cells(Matrix<int> matrix)
 		{
 			var cells = new List<int>();

@@ -20,6 +20,8 @@ namespace Evvonex.Bl.Fitting
          public readonly Dictionary<string, int[,]> Mpo = new Dictionary<string, int[,]>();
          public readonly Dictionary<string, Dictionary<string, int>> Features = new Dictionary<string, Dictionary<string, int>>();
          public string PairedDevice;
+         /// <summary>The highest stable gain per band, as last measured (null before a measurement).</summary>
+         public int[] FeedbackLimit;
       }
 
       readonly InstrumentSession _session;
@@ -93,6 +95,27 @@ namespace Evvonex.Bl.Fitting
             }
             HiSystem.Write(pair.Key, programs);
          }
+      }
+
+      /// <summary>The ThresholdSource state that takes the measured feedback limit (states Predicted, Measured).</summary>
+      public const int Measured = 1;
+
+      /// <summary>
+      /// Measures the feedback path of a side: the instrument is muted while the slot's program is read from the chip;
+      /// the stable gain per band falls with the vent's openness and the receiver's power and towards the high bands.
+      /// Null when the instrument cannot be reached, else whether the program's gains on the chip exceed the limit.
+      /// </summary>
+      public bool? MeasureFeedback(Side side, string slot)
+      {
+         if (!_session.Detected || !HiSystem.IsConnected(side) || !HiSystem.IsOpen(side)) return null;
+         int[,] chip = null;
+         if (!HiSystem.TryWrite(() => { HiSystem.Mute(side, true); chip = HiSystem.Gains(side, Program(slot)); HiSystem.Mute(side, false); })) return null;
+         var acoustics = _session.Acoustics(side);
+         int[] limit = Sides[side].FeedbackLimit = new int[Frequencies];
+         for (int f = 0; f < Frequencies; f++) limit[f] = MaxGain - 5 * acoustics["Vent"] - 5 * acoustics["Receiver"] - 2 * f;
+         for (int f = 0; f < Frequencies && f < chip.GetLength(0); f++)
+            for (int l = 0; l < chip.GetLength(1); l++) if (chip[f, l] > limit[f]) return true;
+         return false;
       }
 
       /// <summary>Plays a slot: the active program of the detected instruments follows.</summary>

@@ -15,6 +15,7 @@ using Evvonex.Bl.Instruments;
 using Evvonex.Bl.Sessionmanager;
 using Evvonex.Common;
 using Evvonex.Flowcontroller;
+using Evvonex.Gui.BLFacade.V01.Data;
 
 namespace Evvonex.Bl.Fitting
 {
@@ -146,22 +147,76 @@ namespace Evvonex.Bl.Fitting
       }
    }
 
-   /// <summary>A flow (demonstration mode, feedback measurement) that runs on the target's slots.</summary>
+   /// <summary>A flow that runs on the target's slots: demonstration mode and easy feedback reduction finish at once;
+   /// the feedback measurement shows its information, measures the active slot's program on each side and shows the
+   /// result, which is taken over on accept (or the error when an instrument cannot be reached).</summary>
    internal class FlowControl : IFlowControl
    {
       readonly InstrumentFlow _flow = new InstrumentFlow("Ready");
       public FlowControl(FittingModel model, Target target, string name)
       {
          _flow.Status = () => name + " " + _flow.State;
+         _flow.Action("abort", () => { _flow.RaiseCanceled(); return true; });
+         if (name == "FeedbackMeasurementControl")
+         {
+            MeasureFeedback(model, target);
+            return;
+         }
          _flow.Action("next", () =>
          {
             if (name != "DemonstrationModeControl") foreach (Side side in target.Sides) foreach (string slot in target.Slots) new Slot(model, side, slot).MinimizeFeedback();
             _flow.State = "Finished";
             return true;
          });
-         _flow.Action("abort", () => { _flow.RaiseCanceled(); return true; });
       }
-      public bool IsObjectValid() => true;
+
+      void MeasureFeedback(FittingModel model, Target target)
+      {
+         var results = new Dictionary<Side, string>();
+         _flow.State = "ID_FBM_ST_MEASUREINFO";
+         _flow.InformationId = side => side == Side.None ? (_flow.State == "ID_FBM_ST_ERROR" ? "ID_FBM_INFO_NO_CONNECTION" : "ID_FBM_INFO_START")
+                                                        : results.TryGetValue(side, out string result) ? result : null;
+         _flow.InformationKind = id => id == "ID_FBM_INFO_NO_CONNECTION" ? InformationType.Error : id == "ID_FBM_INFO_FEEDBACK_RISK" ? InformationType.Warning : InformationType.Success;
+         var actions = new Dictionary<string, string[]>
+         {
+            { "ID_FBM_ST_MEASUREINFO", new[] { "next", "abort" } }, { "ID_FBM_ST_MEASURE", new[] { "abort" } },
+            { "ID_FBM_ST_RESULT", new[] { "accept", "retry", "abort" } }, { "ID_FBM_ST_ERROR", new[] { "retry", "abort" } },
+         };
+         _flow.Available = id => actions.TryGetValue(_flow.State, out string[] ids) && ids.Contains(id);
+         Func<bool> measure = () =>
+         {
+            results.Clear();
+            foreach (Side side in target.Sides) results[side] = "ID_FBM_INFO_MEASURING";
+            _flow.State = "ID_FBM_ST_MEASURE";
+            foreach (Side side in target.Sides)
+            {
+               bool? risk = model.MeasureFeedback(side, model.AudibleSlot);
+               if (risk == null)
+               {
+                  results.Clear();
+                  _flow.State = "ID_FBM_ST_ERROR";
+                  return false;
+               }
+               results[side] = risk.Value ? "ID_FBM_INFO_FEEDBACK_RISK" : "ID_FBM_INFO_NO_FEEDBACK_RISK";
+            }
+            _flow.State = "ID_FBM_ST_RESULT";
+            return true;
+         };
+         _flow.Action("next", measure);
+         _flow.Action("retry", measure);
+         _flow.Action("accept", () =>
+         {
+            foreach (Side side in target.Sides)
+            {
+               foreach (string slot in target.Slots) model.Sides[side].Features[slot]["ThresholdSource"] = FittingModel.Measured;
+               new Slot(model, side, model.AudibleSlot).MinimizeFeedback();
+            }
+            _flow.State = "Finished";
+            return true;
+         });
+      }
+
+      public bool IsObjectValid() => !_flow.IsDisposed;
       public bool HasFlowController() => true;
       public IFlowController GetFlowController() => _flow;
       public string GetStatusInformation() => _flow.Status();

@@ -84,12 +84,14 @@ namespace Evvonex.Bl.Fitting
       public ISlotMetaInformation GetMetaInformation() => this;
       public new string GetType() => "Standard";
 
-      /// <summary>Feedback is minimized by bringing the slot's gain down to what the feedback canceller allows.</summary>
+      /// <summary>Feedback is minimized by bringing the slot's gain down to what the feedback canceller allows, or to
+      /// the measured limit when the slot's threshold source is the measurement.</summary>
       public bool CanMinimizeFeedback() => _model.Sides[_side].Features[_slot].ContainsKey("AdaptiveFeedbackCanceler");
       public bool MinimizeFeedback()
       {
          int[,] g = _model.Sides[_side].Gains[_slot];
-         for (int l = 0; l < g.GetLength(0); l++) for (int f = 0; f < g.GetLength(1); f++) g[l, f] = Math.Min(g[l, f], FittingModel.MaxGain - 10);
+         int[] measured = _model.Sides[_side].Features[_slot].TryGetValue("ThresholdSource", out int source) && source == FittingModel.Measured ? _model.Sides[_side].FeedbackLimit : null;
+         for (int l = 0; l < g.GetLength(0); l++) for (int f = 0; f < g.GetLength(1); f++) g[l, f] = Math.Min(g[l, f], measured?[f] ?? FittingModel.MaxGain - 10);
          _model.RaiseChanged();
          return true;
       }

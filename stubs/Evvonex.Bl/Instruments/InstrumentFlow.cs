@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Linq;
 using Evvonex.Common;
 using Evvonex.Flowcontroller;
 using Evvonex.Gui.BLFacade.V01.Data;
@@ -20,6 +21,12 @@ namespace Evvonex.Bl.Instruments
       /// <summary>The side's instrument (null when none): its family and its instrument id.</summary>
       public Func<Side, string[]> Instrument = side => null;
       public Func<string> Status = () => "";
+      /// <summary>The information of the flow (Side.None) or of a side, and the kind of each information id.</summary>
+      public Func<Side, string> InformationId = side => "Status";
+      public Func<string, InformationType> InformationKind = id => InformationType.UnknownItem;
+
+      /// <summary>Whether an action of the flow can run in its present state.</summary>
+      public Func<string, bool> Available = id => true;
 
       public void Action(string id, Func<bool> run) => _actions[id] = run;
 
@@ -34,7 +41,7 @@ namespace Evvonex.Bl.Instruments
 
       public bool IsDisposed { get; private set; }
       public string GetState() => _state;
-      public bool CanExecute(string actionId) => _actions.ContainsKey(actionId);
+      public bool CanExecute(string actionId) => _actions.ContainsKey(actionId) && Available(actionId);
       public bool Execute(string actionId) => CanExecute(actionId) && _actions[actionId]();
       public StringCollection GetActionIdList() => Catalog.List(_actions.Keys);
       public bool HasAction(string actionId) => CanExecute(actionId);
@@ -70,8 +77,8 @@ namespace Evvonex.Bl.Instruments
          public bool DeselectChoiceId(string decisionId, string choiceId) => false;
          public bool IsChoiceIdSelected(string decisionId, string choiceId) => false;
          public bool IsMultiSelectionAllowed(string decisionId) => false;
-         public StringCollection GetInformationIdList() => Catalog.List(new[] { "Status" });
-         public InformationType GetInformationType(string informationId) => InformationType.UnknownItem;
+         public StringCollection GetInformationIdList() => Catalog.List(new[] { _flow.InformationId(_side) }.Where(id => id != null));
+         public InformationType GetInformationType(string informationId) => _flow.InformationKind(informationId);
          public string GetInformationValue(string informationId) => _side == Side.None ? _flow.Status() : GetHINameId() ?? "";
          public int GetProgressPercent() => _flow.State == "Finished" ? 100 : 0;
          public bool HasProgress() => false;
