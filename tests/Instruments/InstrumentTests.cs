@@ -322,6 +322,33 @@ namespace Evvonex.Tests.Instruments
 			Assert.False(flow.CanApply);
 		}
 
+		[Fact]
+		public void G9_InSituThreshold_IsPlayedOnTheTestedInstrument_WithTheOtherMuted_AndKeptForItsSide()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var inSitu = _session.Client.Audiometry.Editors.InSitu.Data;
+			Assert.True(inSitu.CanPerformInSituAudiometry);
+			inSitu.ActiveSide = Side.Left;
+			Assert.True(inSitu.SetPoint(1000, 50));
+
+			inSitu.StimulusPress = true;
+			Assert.True(inSitu.ToneIsPlaying);
+			Assert.Contains(">0<", ReadChip(Side.Left).IChipSettings.ReadXMLSettings(MuteFlag, eMEMORY_TYPE.RAM));
+			Assert.Contains(">1<", ReadChip(Side.Right).IChipSettings.ReadXMLSettings(MuteFlag, eMEMORY_TYPE.RAM));
+			inSitu.StimulusPress = false;
+			Assert.False(inSitu.ToneIsPlaying);
+			Assert.Contains(">0<", ReadChip(Side.Right).IChipSettings.ReadXMLSettings(MuteFlag, eMEMORY_TYPE.RAM));
+			inSitu.SavePoint();
+
+			var left = _session.Client.Audiometry.Editors.InSitu[Side.Left].Data;
+			Assert.Equal(50, left.GetCurve(AudiogramMeasurement.EarReceiverLevelThreshold).YValues[0]);
+			Assert.False(_session.Client.Audiometry.Editors.InSitu[Side.Right].Data.HasCurve(AudiogramMeasurement.EarReceiverLevelThreshold));
+			Assert.True(inSitu.SetPoint(1000, 120));   // above what the instrument can give
+			inSitu.StimulusPress = true;
+			Assert.False(inSitu.ToneIsPlaying);
+		}
+
 		private static List<int> Cells(Matrix<int> matrix)
 		{
 			var cells = new List<int>();

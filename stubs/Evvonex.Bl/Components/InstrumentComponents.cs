@@ -20,6 +20,7 @@ namespace Evvonex.Bl
          ComponentManager.Register("FittingHelper", () => new FittingHelperComponent());
          ComponentManager.Register("FittingModuleNavigator", () => new FittingModuleNavigatorComponent());
          ComponentManager.Register("SessionInstruments", () => new SessionInstruments());
+         ComponentManager.Register("InSituAudiometry", () => new InSituAudiometryComponent());
       }
    }
 }
