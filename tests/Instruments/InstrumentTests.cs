@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
@@ -347,6 +348,119 @@ namespace Evvonex.Tests.Instruments
 			Assert.True(inSitu.SetPoint(1000, 120));   // above what the instrument can give
 			inSitu.StimulusPress = true;
 			Assert.False(inSitu.ToneIsPlaying);
+		}
+
+		[Fact]
+		public void G12_HITypeInfo_ShowsTheSerialNumberTheProgrammingDeviceReportsForEachSide()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			Assert.Equal(ReadChip(Side.Left).CommunicationDevice.GetDeviceInfo(eSIDE.LEFT).SerialNumber.ToString(), _session[Side.Left].Instrument.Data.SerialNumber);
+			Assert.Equal(ReadChip(Side.Right).CommunicationDevice.GetDeviceInfo(eSIDE.RIGHT).SerialNumber.ToString(), _session[Side.Right].Instrument.Data.SerialNumber);
+			Assert.NotEqual(_session[Side.Left].Instrument.Data.SerialNumber, _session[Side.Right].Instrument.Data.SerialNumber);
+		}
+
+		[Fact]
+		public void G14_ReinitialisingTheFitting_BeginsAgainFromWhatTheInstrumentsHold()
+		{
+			Detect();
+			Assert.True(_session.Data.StartFitting());
+			var soft = _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["SoftSounds"];
+			soft.Data.Increase();
+			Assert.Equal(1, soft.Data.Level);
+
+			Assert.True(_session.Data.StartFitting());
+
+			Assert.Equal(0, _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["SoftSounds"].Data.Level);
+		}
+
+		[Fact]
+		public void G20_OptionsControlAndExternalDevice_AreKeptForTheInstruments_TheDeviceCodeNamingTheInstrument()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var controls = _session.Fitting.Controls.Data;
+			Assert.Contains("ProgramButton", controls.IdList.Cast<string>());
+			controls["ProgramButton"][Side.Left].SelectedItemId = "Off";
+			Assert.Equal("Off", _session.Fitting.Controls.Data["ProgramButton"][Side.Left].SelectedItemId);
+
+			var pairing = _session.Fitting.Controls.Pairing.Data;
+			var device = pairing.GetPairableDeviceList(Sides.Both)[0];
+			Assert.True(pairing.GetFlowController().ActionExecute(device.Id));
+			Assert.StartsWith(_session[Side.Left].Instrument.Data.SerialNumber + "-", pairing.Code);
+		}
+
+		[Fact]
+		public void G23_DataLearning_IsSwitchedOnOnlyWithDataLogging_AndKeepsItsLimits()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var learning = _session.Fitting.Logging.Learning.Data;
+			Assert.False(learning.SetLearningEnabled(true));   // nothing is learned without data logging
+			Assert.True(_session.Fitting.Logging.Data.SetLoggingEnabled(true));
+
+			Assert.True(learning.SetLearningEnabled(true));
+			learning.LearningLimitLower[Side.Left].SelectedItemId = "-6dB";
+
+			Assert.True(_session.Fitting.Logging.Learning.Data.GetLearningEnabled());
+			Assert.Equal("-6dB", _session.Fitting.Logging.Learning.Data.LearningLimitLower[Side.Left].SelectedItemId);
+		}
+
+		[Fact]
+		public void G25_ExternalRemMode_IsSwitchedOnForTheActiveSlot()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var externalRem = _session.Fitting.Slots.Active.ExternalRemMode.Data;
+			Assert.Equal("Off", externalRem["ExternalREM"][Side.Right].SelectedItemId);
+
+			externalRem["ExternalREM"][Side.Right].SelectedItemId = "On";
+
+			Assert.Equal("On", _session.Fitting.Slots.Active.ExternalRemMode.Data["ExternalREM"][Side.Right].SelectedItemId);
+		}
+
+		[Fact]
+		public void G27_Testbox_MeasuresOnlyWithAConnectedInstrument_AndShowsTheResponseOfTheAudibleSlot()
+		{
+			_session.OfficeSessionManager.NewClient();
+			_session.OfficeSessionManager.SaveClient();
+			Assert.False(_session.Testbox.Data.CanPerformMeasurement);
+			_session.Detection.Data.Start(ProgrammingChannel.Undefined);
+			_session.Data.StartFitting();
+			Assert.True(_session.Testbox.Data.CanPerformMeasurement);
+
+			var response = _session.Fitting.Slots.Audible[Side.Left].Graph.Data;
+			double before = response.GetResponseCurve(40).YValues[0];
+			_session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["SoftSounds"].Data.Increase();
+
+			Assert.Equal(before + 1, response.GetResponseCurve(40).YValues[0]);
+		}
+
+		[Fact]
+		public void G28_SoundGateDemo_FinishesWithItsFinishButton()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var demo = _session.Fitting.Slots.Audible.Data.GetDisposableDemonstrationModeFlowController();
+			bool finished = false;
+			demo.Finished += (sender, e) => finished = true;
+
+			Assert.True(demo.ActionExecute("next"));
+			Assert.True(finished);
+		}
+
+		[Fact]
+		public void G36_EasyFitFeedbackReduction_BringsTheGainsOfTheSlotsDown()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var slot = _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000];
+			for (int i = 0; i < 60; i++) slot[Sides.Left]["LoudSounds"].Data.Increase();
+			Assert.Equal(60, slot[Sides.Left].ResponseGrid.Data.Values[0, 0]);
+
+			Assert.True(_session.Fitting.Slots.Active.Feedback.Data.GetDisposableEasyFitFlowController(Sides.Both).GoToNextState());
+
+			Assert.Equal(50, slot[Sides.Left].ResponseGrid.Data.Values[0, 0]);
 		}
 
 		private static List<int> Cells(Matrix<int> matrix)

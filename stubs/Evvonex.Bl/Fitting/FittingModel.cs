@@ -73,6 +73,19 @@ namespace Evvonex.Bl.Fitting
          }
       }
 
+      /// <summary>Re-initialising: each side begins again from the gains and features the instruments hold, in this
+      /// model, which the controls and views made before keep.</summary>
+      public void Reinitialize()
+      {
+         var fresh = new FittingModel(_session);
+         foreach (Side side in Sides.Keys)
+         {
+            TakeOver(fresh, side, "");
+            foreach (string slot in SlotIds) Sides[side].InitialGains[slot] = fresh.Sides[side].InitialGains[slot];
+         }
+         RaiseChanged();
+      }
+
       /// <summary>The key of the features of the instrument itself, not of a slot.</summary>
       public const string InstrumentWide = "";
 

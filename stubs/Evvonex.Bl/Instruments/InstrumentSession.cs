@@ -71,7 +71,7 @@ namespace Evvonex.Bl.Instruments
       public bool StartFitting()
       {
          if (HiIds.Count == 0) return false;
-         if (_started) _fitting = null;
+         if (_started) _fitting?.Reinitialize();
          _started = true;
          return Fitting != null;
       }
