@@ -331,6 +331,7 @@ namespace Evvonex.Tests.Instruments
 			var inSitu = _session.Client.Audiometry.Editors.InSitu.Data;
 			Assert.True(inSitu.CanPerformInSituAudiometry);
 			inSitu.ActiveSide = Side.Left;
+			inSitu.ActiveCurveType = AudiogramMeasurement.EarReceiverLevelThreshold;   // the dialog's "HTL"
 			Assert.True(inSitu.SetPoint(1000, 50));
 
 			inSitu.StimulusPress = true;

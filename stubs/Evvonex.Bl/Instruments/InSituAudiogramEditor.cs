@@ -1,6 +1,7 @@
 // Stand-in for the business layer's in-situ audiometry (Evvonex.Bl.Clientdataeditor, instrument half), registered
 // as the component "InSituAudiometry": an audiogram editor whose tones are played through the session's detected
-// instruments (Fusion), the thresholds kept per side as the editor's curves (ear receiver level threshold first).
+// instruments (Fusion), the thresholds kept per side as the editor's curves (the in-situ dialog picks the ear
+// receiver level threshold or the uncomfortable level). The client data editor makes its office editor here too.
 using System;
 using System.Linq;
 using Evvonex.Bl.Clientdataeditor;
@@ -34,7 +35,6 @@ namespace Evvonex.Bl.Instruments
       {
          _session = session;
          SetActiveSide(session.Sides.Contains(Side.Right) ? Side.Right : Side.Left);
-         SetActiveCurveType(AudiogramMeasurement.EarReceiverLevelThreshold);
       }
 
       /// <summary>The gains of the audible program on a side's chip, per audiogram frequency: [frequency index] lowest, highest.</summary>
