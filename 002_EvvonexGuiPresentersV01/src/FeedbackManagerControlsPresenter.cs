@@ -2,6 +2,7 @@ using System;
 
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade;
+using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Presenters;
 using Evvonex.Gui.Views.V01.Types;
