@@ -16,6 +16,7 @@ namespace Evvonex.Gui.Presenters.V01
     /// </summary>
     public class AcousticSelectionSidePresenter : BasePresenter, ISideAware
     {
+        private new Evvonex.Gui.Views.V01.Types.IAcousticSelectionSideView View { get { return (Evvonex.Gui.Views.V01.Types.IAcousticSelectionSideView)base.View; } }
         #region Members
 
         // Maximum options used

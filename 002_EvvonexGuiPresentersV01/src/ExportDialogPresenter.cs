@@ -13,6 +13,7 @@ namespace Evvonex.Gui.Presenters.V01
 	/// </summary>
 	public class ExportDialogPresenter : BaseImportExportDialogPresenter
 	{
+		private new Evvonex.Gui.Views.V01.Types.IBaseImportExportDialogView View { get { return (Evvonex.Gui.Views.V01.Types.IBaseImportExportDialogView)base.View; } }
 		/// <summary>
 		///   The clients list.
 		/// </summary>

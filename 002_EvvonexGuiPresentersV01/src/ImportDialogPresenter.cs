@@ -13,6 +13,7 @@ namespace Evvonex.Gui.Presenters.V01
 	/// </summary>
 	public class ImportDialogPresenter : BaseImportExportDialogPresenter
 	{
+		private new Evvonex.Gui.Views.V01.Types.IImportDialogView View { get { return (Evvonex.Gui.Views.V01.Types.IImportDialogView)base.View; } }
 		/// <summary>
 		///   The clients list.
 		/// </summary>

@@ -15,6 +15,7 @@ namespace Evvonex.Gui.Presenters.V01
   /// </summary>
   public class InSituAudiometryDeleteDialogPresenter : BaseModalDialogPresenter
   {
+    private new Evvonex.Gui.Views.V01.Types.IInSituAudiometryDeleteDialogView View { get { return (Evvonex.Gui.Views.V01.Types.IInSituAudiometryDeleteDialogView)base.View; } }
     #region Public properties
 
     public ISelectOne sel1DeleteOptions;
