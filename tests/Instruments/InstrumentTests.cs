@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
@@ -274,6 +275,192 @@ namespace Evvonex.Tests.Instruments
 			Assert.True(transfer.TransferFromSourceSide());
 
 			Assert.Equal(Cells(slot[Sides.Left].ResponseGrid.Data.Values), Cells(slot[Sides.Right].ResponseGrid.Data.Values));
+		}
+
+		[Fact]
+		public void G19_FeedbackMeasurement_RunsFromItsInformationThroughTheMeasurementToTheResult_AndAcceptHoldsTheGainsBelowTheMeasuredLimit()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			_session[Side.Left].Acoustics.Data.SetStateIndex("Vent", 3);       // open vent, power receiver: stable up to 40 - 2 dB a band
+			_session[Side.Left].Acoustics.Data.SetStateIndex("Receiver", 1);
+			var slot = _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000];
+			for (int i = 0; i < 30; i++) slot[Sides.Left]["LoudSounds"].Data.Increase();
+			_session.Data.ShallSaveToHIs = true;
+			_session.Data.StartSaveFlow();
+			var flow = _session.Fitting.Slots.Active.Feedback.Data.GetDisposableFlowController(Sides.Left);
+			var states = new List<string>();
+			flow.StateChanged += (sender, e) => states.Add(flow.StateId);
+			Assert.Equal("ID_FBM_ST_MEASUREINFO", flow.StateId);
+
+			Assert.True(flow.GoToNextState());
+			Assert.Equal(new[] { "ID_FBM_ST_MEASURE", "ID_FBM_ST_RESULT" }, states);
+			Assert.Equal("ID_FBM_INFO_FEEDBACK_RISK", flow.GetDisposableStateSideInformation(Side.Left).InformationIdList[0].Id);
+			Assert.True(flow.Apply());
+
+			var gains = slot[Sides.Left].ResponseGrid.Data.Values;
+			Assert.Equal(30, gains[0, 0]);
+			Assert.Equal(40 - 2 * 7, gains[0, 7]);
+		}
+
+		[Fact]
+		public void G19_FeedbackMeasurement_OfAnInstrumentThatIsGone_EndsInTheErrorState()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var flow = _session.Fitting.Slots.Active.Feedback.Data.GetDisposableFlowController(Sides.Right);
+			try
+			{
+				System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "NONE");
+				Assert.False(flow.GoToNextState());
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null);
+			}
+			Assert.Equal("ID_FBM_ST_ERROR", flow.StateId);
+			Assert.True(flow.CanRetry);
+			Assert.False(flow.CanApply);
+		}
+
+		[Fact]
+		public void G9_InSituThreshold_IsPlayedOnTheTestedInstrument_WithTheOtherMuted_AndKeptForItsSide()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var inSitu = _session.Client.Audiometry.Editors.InSitu.Data;
+			Assert.True(inSitu.CanPerformInSituAudiometry);
+			inSitu.ActiveSide = Side.Left;
+			Assert.True(inSitu.SetPoint(1000, 50));
+
+			inSitu.StimulusPress = true;
+			Assert.True(inSitu.ToneIsPlaying);
+			Assert.Contains(">0<", ReadChip(Side.Left).IChipSettings.ReadXMLSettings(MuteFlag, eMEMORY_TYPE.RAM));
+			Assert.Contains(">1<", ReadChip(Side.Right).IChipSettings.ReadXMLSettings(MuteFlag, eMEMORY_TYPE.RAM));
+			inSitu.StimulusPress = false;
+			Assert.False(inSitu.ToneIsPlaying);
+			Assert.Contains(">0<", ReadChip(Side.Right).IChipSettings.ReadXMLSettings(MuteFlag, eMEMORY_TYPE.RAM));
+			inSitu.SavePoint();
+
+			var left = _session.Client.Audiometry.Editors.InSitu[Side.Left].Data;
+			Assert.Equal(50, left.GetCurve(AudiogramMeasurement.EarReceiverLevelThreshold).YValues[0]);
+			Assert.False(_session.Client.Audiometry.Editors.InSitu[Side.Right].Data.HasCurve(AudiogramMeasurement.EarReceiverLevelThreshold));
+			Assert.True(inSitu.SetPoint(1000, 120));   // above what the instrument can give
+			inSitu.StimulusPress = true;
+			Assert.False(inSitu.ToneIsPlaying);
+		}
+
+		[Fact]
+		public void G12_HITypeInfo_ShowsTheSerialNumberTheProgrammingDeviceReportsForEachSide()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			Assert.Equal(ReadChip(Side.Left).CommunicationDevice.GetDeviceInfo(eSIDE.LEFT).SerialNumber.ToString(), _session[Side.Left].Instrument.Data.SerialNumber);
+			Assert.Equal(ReadChip(Side.Right).CommunicationDevice.GetDeviceInfo(eSIDE.RIGHT).SerialNumber.ToString(), _session[Side.Right].Instrument.Data.SerialNumber);
+			Assert.NotEqual(_session[Side.Left].Instrument.Data.SerialNumber, _session[Side.Right].Instrument.Data.SerialNumber);
+		}
+
+		[Fact]
+		public void G14_ReinitialisingTheFitting_BeginsAgainFromWhatTheInstrumentsHold()
+		{
+			Detect();
+			Assert.True(_session.Data.StartFitting());
+			var soft = _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["SoftSounds"];
+			soft.Data.Increase();
+			Assert.Equal(1, soft.Data.Level);
+
+			Assert.True(_session.Data.StartFitting());
+
+			Assert.Equal(0, _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["SoftSounds"].Data.Level);
+		}
+
+		[Fact]
+		public void G20_OptionsControlAndExternalDevice_AreKeptForTheInstruments_TheDeviceCodeNamingTheInstrument()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var controls = _session.Fitting.Controls.Data;
+			Assert.Contains("ProgramButton", controls.IdList.Cast<string>());
+			controls["ProgramButton"][Side.Left].SelectedItemId = "Off";
+			Assert.Equal("Off", _session.Fitting.Controls.Data["ProgramButton"][Side.Left].SelectedItemId);
+
+			var pairing = _session.Fitting.Controls.Pairing.Data;
+			var device = pairing.GetPairableDeviceList(Sides.Both)[0];
+			Assert.True(pairing.GetFlowController().ActionExecute(device.Id));
+			Assert.StartsWith(_session[Side.Left].Instrument.Data.SerialNumber + "-", pairing.Code);
+		}
+
+		[Fact]
+		public void G23_DataLearning_IsSwitchedOnOnlyWithDataLogging_AndKeepsItsLimits()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var learning = _session.Fitting.Logging.Learning.Data;
+			Assert.False(learning.SetLearningEnabled(true));   // nothing is learned without data logging
+			Assert.True(_session.Fitting.Logging.Data.SetLoggingEnabled(true));
+
+			Assert.True(learning.SetLearningEnabled(true));
+			learning.LearningLimitLower[Side.Left].SelectedItemId = "-6dB";
+
+			Assert.True(_session.Fitting.Logging.Learning.Data.GetLearningEnabled());
+			Assert.Equal("-6dB", _session.Fitting.Logging.Learning.Data.LearningLimitLower[Side.Left].SelectedItemId);
+		}
+
+		[Fact]
+		public void G25_ExternalRemMode_IsSwitchedOnForTheActiveSlot()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var externalRem = _session.Fitting.Slots.Active.ExternalRemMode.Data;
+			Assert.Equal("Off", externalRem["ExternalREM"][Side.Right].SelectedItemId);
+
+			externalRem["ExternalREM"][Side.Right].SelectedItemId = "On";
+
+			Assert.Equal("On", _session.Fitting.Slots.Active.ExternalRemMode.Data["ExternalREM"][Side.Right].SelectedItemId);
+		}
+
+		[Fact]
+		public void G27_Testbox_MeasuresOnlyWithAConnectedInstrument_AndShowsTheResponseOfTheAudibleSlot()
+		{
+			_session.OfficeSessionManager.NewClient();
+			_session.OfficeSessionManager.SaveClient();
+			Assert.False(_session.Testbox.Data.CanPerformMeasurement);
+			_session.Detection.Data.Start(ProgrammingChannel.Undefined);
+			_session.Data.StartFitting();
+			Assert.True(_session.Testbox.Data.CanPerformMeasurement);
+
+			var response = _session.Fitting.Slots.Audible[Side.Left].Graph.Data;
+			double before = response.GetResponseCurve(40).YValues[0];
+			_session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["SoftSounds"].Data.Increase();
+
+			Assert.Equal(before + 1, response.GetResponseCurve(40).YValues[0]);
+		}
+
+		[Fact]
+		public void G28_SoundGateDemo_FinishesWithItsFinishButton()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var demo = _session.Fitting.Slots.Audible.Data.GetDisposableDemonstrationModeFlowController();
+			bool finished = false;
+			demo.Finished += (sender, e) => finished = true;
+
+			Assert.True(demo.ActionExecute("next"));
+			Assert.True(finished);
+		}
+
+		[Fact]
+		public void G36_EasyFitFeedbackReduction_BringsTheGainsOfTheSlotsDown()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var slot = _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000];
+			for (int i = 0; i < 60; i++) slot[Sides.Left]["LoudSounds"].Data.Increase();
+			Assert.Equal(60, slot[Sides.Left].ResponseGrid.Data.Values[0, 0]);
+
+			Assert.True(_session.Fitting.Slots.Active.Feedback.Data.GetDisposableEasyFitFlowController(Sides.Both).GoToNextState());
+
+			Assert.Equal(50, slot[Sides.Left].ResponseGrid.Data.Values[0, 0]);
 		}
 
 		private static List<int> Cells(Matrix<int> matrix)
