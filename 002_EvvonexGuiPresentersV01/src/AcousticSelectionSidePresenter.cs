@@ -261,7 +261,7 @@ namespace Evvonex.Gui.Presenters.V01
                             {
                                 Token state = _acoustics.Data.GetStates(key)[index2];
                                 options.Items.AddToken(state);
-                                AcousticRecommendationRating rating = _acoustics.Data.GetRating(_acoustics.Data.IdList.IndexOf(key), index2);
+                                AcousticsRating rating = _acoustics.Data.GetRating(_acoustics.Data.IdList.IndexOf(key), index2);
                                 View.SetRecommendationRating(index1, Side, index2, rating);
                             }
 
