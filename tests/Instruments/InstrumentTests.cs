@@ -233,17 +233,54 @@ namespace Evvonex.Tests.Instruments
 			Assert.Equal("Strong", _session.Fitting.Slots[SlotId.S1].Features.Data["NoiseReduction"][Side.Right].SelectedItemId);
 		}
 
+		/// <summary>Runs the pairing flow the way the pairing dialog's buttons do, and the states it went through.</summary>
+		private List<string> Pair(IPairingData pairing)
+		{
+			var flow = pairing.GetFlowController();
+			var states = new List<string> { flow.StateId };
+			flow.StateChanged += (sender, e) => states.Add(flow.StateId);
+			while (flow.GoToNextState()) { }
+			flow.Apply();
+			return states;
+		}
+
 		[Fact]
-		public void G21_PairingFlow_PairsBothInstruments_AndThePairingIsRemoved()
+		public void G21_PairingFlow_DetectsTheAccessoryOnEachInstrumentInTurn_AndPairsIt()
 		{
 			Detect();
 			_session.Data.StartFitting();
 			var pairing = _session.Fitting.Controls.Pairing.Data;
 			Assert.True(pairing.CanPair);
-
-			Assert.True(pairing.GetFlowController().ActionExecute("RemoteControl"));
+			System.Environment.SetEnvironmentVariable("EVVONEX_ACCESSORY", "LBL_SOUNDGATE");
+			try
+			{
+				Assert.Equal(new[] { "ID_EDPC_ST_INITIALIZE", "ID_EDPC_ST_DETECT_FIRST_TIME", "ID_EDPC_ST_DETECT_SECOND_TIME", "ID_EDPC_ST_DETECTION_OK", "Finished" }, Pair(pairing));
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("EVVONEX_ACCESSORY", null);
+			}
 			Assert.True(pairing.IsPaired);
+			Assert.Equal("LBL_SOUNDGATE", pairing.Type.Value.Id);
 			Assert.True(pairing.RemovePairing());
+			Assert.False(pairing.IsPaired);
+		}
+
+		[Fact]
+		public void G21_PairingWithAnInstrumentThatIsGone_EndsInTheErrorState()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var pairing = _session.Fitting.Controls.Pairing.Data;
+			try
+			{
+				System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "NONE");
+				Assert.Equal("ID_EDPC_ST_ERROR", Pair(pairing).Last());
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null);
+			}
 			Assert.False(pairing.IsPaired);
 		}
 
@@ -386,8 +423,7 @@ namespace Evvonex.Tests.Instruments
 			Assert.Equal("Off", _session.Fitting.Controls.Data["ProgramButton"][Side.Left].SelectedItemId);
 
 			var pairing = _session.Fitting.Controls.Pairing.Data;
-			var device = pairing.GetPairableDeviceList(Sides.Both)[0];
-			Assert.True(pairing.GetFlowController().ActionExecute(device.Id));
+			Pair(pairing);
 			Assert.StartsWith(_session[Side.Left].Instrument.Data.SerialNumber + "-", pairing.Code);
 		}
 

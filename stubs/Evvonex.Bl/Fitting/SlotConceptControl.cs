@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Xml.Linq;
 using Evvonex.Bl.Fitting.Slotconceptcontrol;
 using Evvonex.Bl.Fitting.Slotconceptcontrol.Externaldevicecontrol;
 using Evvonex.Bl.Fitting.Slotconceptcontrol.Featurescontrol;
@@ -224,20 +225,71 @@ namespace Evvonex.Bl.Fitting
       public event EventHandler HasFlowControllerChanged { add { } remove { } }
    }
 
-   /// <summary>Pairs the target's instruments with an external device: one action per pairable device type.</summary>
+   /// <summary>
+   /// Pairs the target's instruments with the accessory at hand: the flow shows the accessories the data file offers,
+   /// asks each instrument in turn (reached through Fusion) to detect the accessory, and pairs the one detected with
+   /// the volume control source chosen. The accessory is a device: the one at hand is named by the setting
+   /// EVVONEX_ACCESSORY (environment) or Instruments.Accessory (app settings), else the first offered.
+   /// </summary>
    internal class PairingFlowControl : IFlowControl
    {
-      readonly InstrumentFlow _flow = new InstrumentFlow("Ready");
+      const string Initialize = "ID_EDPC_ST_INITIALIZE", First = "ID_EDPC_ST_DETECT_FIRST_TIME", Second = "ID_EDPC_ST_DETECT_SECOND_TIME",
+                   Detected = "ID_EDPC_ST_DETECTION_OK", Error = "ID_EDPC_ST_ERROR", VolumeControlSource = "VolumeControlSource";
+      readonly InstrumentFlow _flow = new InstrumentFlow(Initialize);
+
       public PairingFlowControl(FittingModel model, Sides sides)
       {
+         var order = model.Sides.Keys.Where(side => sides.Contains(side)).ToList();
+         string found = null;
          _flow.Status = () => model.Sides[sides.GetEither()].PairedDevice ?? "";
-         foreach (string type in Catalog.Ids("ExternalDevice", "type"))
+         _flow.InformationIds = side => side != Side.None ? new string[0]
+            : _flow.State == First || _flow.State == Second ? Catalog.Named("ExternalDevice").Select(e => Catalog.Attr(e, "hint"))
+            : _flow.State == Detected ? new[] { Catalog.Attr(Device(found), "hint"), found }
+            : _flow.State == Error ? new[] { "ID_EDPC_INFO_NO_CONNECTION" } : new string[0];
+         _flow.InformationKind = id => id == "ID_EDPC_INFO_NO_CONNECTION" ? InformationType.Error : InformationType.Success;
+         _flow.Decisions = () => _flow.State != Detected ? new Dictionary<string, StringCollection>()
+            : new Dictionary<string, StringCollection> { { VolumeControlSource, Catalog.Ids(VolumeControlSource) } };
+         var actions = new Dictionary<string, string[]>
          {
-            _flow.Action(type, () => { foreach (Side side in sides) model.Sides[side].PairedDevice = type; _flow.State = "Finished"; return true; });
-         }
+            { Initialize, new[] { "next", "abort" } }, { First, new[] { "next", "abort" } }, { Second, new[] { "next", "abort" } },
+            { Detected, new[] { "accept", "abort" } }, { Error, new[] { "retry", "abort" } },
+         };
+         _flow.Available = id => actions.TryGetValue(_flow.State, out string[] ids) && ids.Contains(id);
+         _flow.Action("next", () =>
+         {
+            if (_flow.State == Initialize) { _flow.State = First; return true; }
+            Side side = order[_flow.State == First ? 0 : order.Count - 1];
+            if (!HiSystem.IsConnected(side) || !HiSystem.IsOpen(side) || !HiSystem.TryWrite(() => HiSystem.Reach(side))) { _flow.State = Error; return false; }
+            if (_flow.State == First && order.Count > 1) { _flow.State = Second; return true; }
+            found = AccessoryAtHand();
+            _flow.Selected[VolumeControlSource] = Catalog.Ids(VolumeControlSource)[0];
+            _flow.State = found == null ? Error : Detected;
+            return found != null;
+         });
+         _flow.Action("retry", () => { _flow.State = Initialize; _flow.RaiseRetried(); return true; });
+         _flow.Action("accept", () =>
+         {
+            foreach (Side side in order) model.Sides[side].PairedDevice = found;
+            _flow.State = "Finished";
+            return true;
+         });
          _flow.Action("abort", () => { _flow.RaiseCanceled(); return true; });
       }
-      public bool IsObjectValid() => true;
+
+      static XElement Device(string type) => Catalog.Named("ExternalDevice").FirstOrDefault(e => Catalog.Attr(e, "type") == type);
+
+      static string AccessoryAtHand()
+      {
+         string chosen = System.Environment.GetEnvironmentVariable("EVVONEX_ACCESSORY");
+         if (string.IsNullOrEmpty(chosen))
+         {
+            try { chosen = System.Configuration.ConfigurationManager.AppSettings["Instruments.Accessory"]; } catch (System.Configuration.ConfigurationErrorsException) { }
+         }
+         if (string.IsNullOrEmpty(chosen)) chosen = Catalog.Attr(Catalog.Named("ExternalDevice").FirstOrDefault(), "type");
+         return Device(chosen) == null ? null : chosen;
+      }
+
+      public bool IsObjectValid() => !_flow.IsDisposed;
       public bool HasFlowController() => true;
       public IFlowController GetFlowController() => _flow;
       public string GetStatusInformation() => _flow.Status();

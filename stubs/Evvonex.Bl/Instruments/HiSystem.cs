@@ -201,6 +201,8 @@ namespace Evvonex.Bl.Instruments
          return Chip(side);
       }
 
+      /// <summary>Reads the instrument's status, to tell whether it answers.</summary>
+      public static void Reach(Side side) => Open(side).IChipStatus.ReadChipStatus();
       public static void Mute(Side side, bool mute) => Open(side).IGeneralPurpose.Mute(mute);
       public static void ActivateProgram(Side side, int program) => Open(side).IAllPrograms.SetActiveProgram(program);
 

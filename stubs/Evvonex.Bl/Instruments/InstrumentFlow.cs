@@ -16,7 +16,7 @@ namespace Evvonex.Bl.Instruments
       readonly Dictionary<string, Func<bool>> _actions = new Dictionary<string, Func<bool>>();
       string _state;
 
-      public InstrumentFlow(string state) { _state = state; }
+      public InstrumentFlow(string state) { _state = state; InformationIds = side => new[] { InformationId(side) }; }
 
       /// <summary>The side's instrument (null when none): its family and its instrument id.</summary>
       public Func<Side, string[]> Instrument = side => null;
@@ -24,6 +24,11 @@ namespace Evvonex.Bl.Instruments
       /// <summary>The information of the flow (Side.None) or of a side, and the kind of each information id.</summary>
       public Func<Side, string> InformationId = side => "Status";
       public Func<string, InformationType> InformationKind = id => InformationType.UnknownItem;
+      /// <summary>All information ids of the flow or of a side, by default the one InformationId.</summary>
+      public Func<Side, IEnumerable<string>> InformationIds;
+      /// <summary>The decisions of the present state with their choices, and the choice selected in each.</summary>
+      public Func<IDictionary<string, StringCollection>> Decisions = () => new Dictionary<string, StringCollection>();
+      public readonly Dictionary<string, string> Selected = new Dictionary<string, string>();
 
       /// <summary>Whether an action of the flow can run in its present state.</summary>
       public Func<string, bool> Available = id => true;
@@ -56,6 +61,7 @@ namespace Evvonex.Bl.Instruments
       public event EventHandler Canceled;
       public event EventHandler Finished;
       public event EventHandler Retried;
+      EventHandler DecisionChanged;
 
       class Information : IFlowSideInformation
       {
@@ -70,14 +76,20 @@ namespace Evvonex.Bl.Instruments
          public bool Execute(string actionId) => _flow.Execute(actionId);
          public StringCollection GetActionIdList() => _flow.GetActionIdList();
          public bool HasAction(string actionId) => _flow.HasAction(actionId);
-         public StringCollection GetDecisionIdList() => new StringCollection();
-         public StringCollection GetChoiceIdList(string decisionId) => new StringCollection();
-         public bool CanSelectChoiceId(string decisionId, string choiceId) => false;
-         public bool SelectChoiceId(string decisionId, string choiceId) => false;
+         public StringCollection GetDecisionIdList() => Catalog.List(_flow.Decisions().Keys);
+         public StringCollection GetChoiceIdList(string decisionId) => _flow.Decisions().TryGetValue(decisionId, out var c) ? c : new StringCollection();
+         public bool CanSelectChoiceId(string decisionId, string choiceId) => GetChoiceIdList(decisionId).Contains(choiceId);
+         public bool SelectChoiceId(string decisionId, string choiceId)
+         {
+            if (!CanSelectChoiceId(decisionId, choiceId)) return false;
+            _flow.Selected[decisionId] = choiceId;
+            _flow.DecisionChanged?.Invoke(this, EventArgs.Empty);
+            return true;
+         }
          public bool DeselectChoiceId(string decisionId, string choiceId) => false;
-         public bool IsChoiceIdSelected(string decisionId, string choiceId) => false;
+         public bool IsChoiceIdSelected(string decisionId, string choiceId) => _flow.Selected.TryGetValue(decisionId, out string c) && c == choiceId;
          public bool IsMultiSelectionAllowed(string decisionId) => false;
-         public StringCollection GetInformationIdList() => Catalog.List(new[] { _flow.InformationId(_side) }.Where(id => id != null));
+         public StringCollection GetInformationIdList() => Catalog.List(_flow.InformationIds(_side).Where(id => id != null));
          public InformationType GetInformationType(string informationId) => _flow.InformationKind(informationId);
          public string GetInformationValue(string informationId) => _side == Side.None ? _flow.Status() : GetHINameId() ?? "";
          public int GetProgressPercent() => _flow.State == "Finished" ? 100 : 0;
@@ -85,7 +97,7 @@ namespace Evvonex.Bl.Instruments
          public bool IsReadOnly() => true;
          public void Dispose() { }
          public event EventHandler Changed { add { _flow.StateChanged += value; } remove { _flow.StateChanged -= value; } }
-         public event EventHandler DecisionChanged { add { } remove { } }
+         public event EventHandler DecisionChanged { add { _flow.DecisionChanged += value; } remove { _flow.DecisionChanged -= value; } }
          public event EventHandler InformationIdListChanged { add { } remove { } }
          public event EventHandler ProgressChanged { add { } remove { } }
          public event EventHandler HiChanged { add { _flow.StateChanged += value; } remove { _flow.StateChanged -= value; } }
