@@ -500,6 +500,63 @@ namespace Evvonex.Tests.Instruments
 			Assert.Equal(50, slot[Sides.Left].ResponseGrid.Data.Values[0, 0]);
 		}
 
+		[Fact]
+		public void G24_RemFit_CalibratesMeasuresTheUnaidedAndAidedEar_AndApplyingBringsTheActiveSlotToTheAudiogramsTarget()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var audiogram = _session.Client.Audiometry.Editors.Office.Data;
+			foreach (Side side in Sides.Both)
+			{
+				audiogram.ActiveSide = side;
+				audiogram.ActiveCurveType = AudiogramMeasurement.AirConduction;
+				Assert.True(audiogram.SetPoint(1000, 60));
+				audiogram.SavePoint();
+			}
+			Assert.True(audiogram.Apply());
+			var flow = _session.RemFit.Data.GetFlowController();
+			var states = new List<string> { flow.StateId };
+			flow.StateChanged += (sender, e) => states.Add(flow.StateId);
+
+			while (flow.GoToNextState()) { }
+			double aided60 = _session.RemFit[Side.Left].ReagGraph.Data.GetCurve(BLCurveType.RemFitMeasuredReag1Signal, 60).YValues[4];
+			Assert.True(flow.Apply());
+
+			Assert.Equal(new[] { "StTubeCalibration.Calibrate", "StTubeCalibration.Calibrating", "StReug.Measure", "StReug.Measuring", "StReag.Measure", "StReag.Measuring", "StApply", "Finished" }, states);
+			Assert.Equal(12 + ReadChip(Side.Left).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(4, 1), aided60);   // open ear at 2 kHz plus the chip's gain
+			var gains = _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left].ResponseGrid.Data.Values;
+			Assert.Equal(60 / 2, gains[3, 4]);           // soft sounds: half the threshold
+			Assert.Equal(60 / 2 - 3 * 3, gains[0, 4]);   // loud sounds, three level rows up
+		}
+
+		[Fact]
+		public void G24_RemFitMeasurementOfAnInstrumentThatIsGone_EndsInTheRemFitError()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var audiogram = _session.Client.Audiometry.Editors.Office.Data;
+			foreach (Side side in Sides.Both)
+			{
+				audiogram.ActiveSide = side;
+				Assert.True(audiogram.SetPoint(1000, 40));
+				audiogram.SavePoint();
+			}
+			audiogram.Apply();
+			var flow = _session.RemFit.Data.GetFlowController();
+			try
+			{
+				System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "NONE");
+				while (flow.GoToNextState()) { }
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null);
+			}
+			Assert.Equal("StMain.ErrorRemFit", flow.StateId);
+			Assert.True(flow.CanRetry);
+			Assert.False(flow.CanApply);
+		}
+
 		private static List<int> Cells(Matrix<int> matrix)
 		{
 			var cells = new List<int>();

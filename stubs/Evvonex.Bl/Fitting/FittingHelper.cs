@@ -17,6 +17,7 @@ using Evvonex.Bl.Sessionmanager;
 using Evvonex.Common;
 using Evvonex.Flowcontroller;
 using Evvonex.Gui.BLFacade;
+using Evvonex.Gui.BLFacade.V01.Data;
 
 namespace Evvonex.Bl.Fitting
 {
@@ -24,7 +25,7 @@ namespace Evvonex.Bl.Fitting
    {
       public IClientInteractive GetClientInteractive(IPublicSession session) => new ClientInteractive(InstrumentSession.Of(session).Fitting);
       public IHITransferMachine GetHITransferMachine(IPublicSession session) => new HITransferMachine(InstrumentSession.Of(session).Fitting);
-      public IRemFit GetRemFit(IPublicSession session) => new RemFit(InstrumentSession.Of(session));
+      public IRemFit GetRemFit(IPublicSession session) => new RemFit(InstrumentSession.Of(session), (session as PublicSession)?.Database);
       public void Dispose() { }
    }
 
@@ -158,20 +159,99 @@ namespace Evvonex.Bl.Fitting
       public void Dispose() { }
    }
 
-   /// <summary>The REM fit: a flow that, once run, marks the detected sides fitted by the chosen calculation model.</summary>
+   /// <summary>
+   /// The REM fit: the probe tube is calibrated, the real-ear unaided gain (REUG) and then the real-ear aided gain (REAG)
+   /// of the active slot are measured on each side with the REM equipment, and applying moves the slot's gains by the
+   /// difference between the target insertion gain (half the office audiogram's air-conduction threshold, 3 dB less a
+   /// level row up) and the measured one, like any tuning change. An instrument that does not answer ends the
+   /// measurement in StMain.ErrorRemFit, a side without an office audiogram ends the flow in StError.
+   /// </summary>
    internal class RemFit : IRemFit
    {
+      const string Calibrate = "StTubeCalibration.Calibrate", Reug = "StReug.Measure", Reag = "StReag.Measure", Apply = "StApply",
+                   MeasureError = "StMain.ErrorRemFit", Error = "StError";
       static readonly Dictionary<Side, DateTime> _fitted = new Dictionary<Side, DateTime>();
       static string _option;
       readonly InstrumentSession _session;
-      readonly InstrumentFlow _flow = new InstrumentFlow("Ready");
+      readonly Office.OfficeDatabase _database;
+      readonly InstrumentFlow _flow = new InstrumentFlow(Calibrate);
 
-      public RemFit(InstrumentSession session)
+      public RemFit(InstrumentSession session, Office.OfficeDatabase database)
       {
          _session = session;
+         _database = database;
          _flow.Status = () => _flow.State;
-         _flow.Action("next", () => { foreach (Side side in _session.Sides) _fitted[side] = DateTime.Now; _flow.State = "Finished"; StatusChanged?.Invoke(this, EventArgs.Empty); return true; });
+         _flow.InformationIds = side => side != Side.None
+            ? new[] { !Model.Sides.ContainsKey(side) ? null : Model.Sides[side].Reag != null ? "ID_REMF_I_REAGFINISHED" : Model.Sides[side].Reug != null ? "ID_REMF_I_REUGFINISHED" : null }
+            : new[] { _flow.State.StartsWith("StReug") ? "ID_REMF_I_REUG_SIGNAL" : _flow.State.StartsWith("StReag") ? "ID_REMF_I_REAG_SIGNAL"
+                      : _flow.State == MeasureError ? "ID_REMF_I_NO_CONNECTION" : _flow.State == Error ? "ID_REMF_I_NO_AUDIOGRAM" : null };
+         _flow.InformationKind = id => id == "ID_REMF_I_NO_CONNECTION" || id == "ID_REMF_I_NO_AUDIOGRAM" ? InformationType.Error : InformationType.Success;
+         var actions = new Dictionary<string, string[]>
+         {
+            { Calibrate, new[] { "next", "abort" } }, { Reug, new[] { "next", "abort" } }, { Reag, new[] { "next", "abort" } },
+            { Apply, new[] { "accept", "retry", "abort" } }, { MeasureError, new[] { "retry", "abort" } }, { Error, new[] { "retry", "abort" } },
+         };
+         _flow.Available = id => actions.TryGetValue(_flow.State, out string[] ids) && ids.Contains(id);
+         _flow.Action("next", () =>
+         {
+            switch (_flow.State)
+            {
+               case Calibrate:
+                  var thresholds = Model.Sides.Keys.ToDictionary(side => side, Thresholds);
+                  if (thresholds.Values.Any(t => t == null)) { _flow.State = Error; return false; }
+                  _flow.State = "StTubeCalibration.Calibrating";
+                  foreach (var pair in thresholds)
+                  {
+                     var target = Model.Sides[pair.Key].RemTarget = new double[FittingModel.Levels, FittingModel.Frequencies];
+                     for (int l = 0; l < FittingModel.Levels; l++)
+                        for (int f = 0; f < FittingModel.Frequencies; f++) target[l, f] = Math.Max(0, Math.Min(FittingModel.MaxGain, Math.Round(pair.Value[f] / 2) - 3 * l));
+                  }
+                  _flow.State = Reug;
+                  return true;
+               case Reug:
+                  _flow.State = "StReug.Measuring";
+                  foreach (var side in Model.Sides.Values) { side.Reug = RemEquipment.MeasureUnaided(); side.Reag = null; }
+                  _flow.State = Reag;
+                  return true;
+               default:
+                  _flow.State = "StReag.Measuring";
+                  foreach (var pair in Model.Sides)
+                  {
+                     pair.Value.Reag = RemEquipment.MeasureAided(pair.Key, Model.Program(Model.AudibleSlot), pair.Value.Reug);
+                     if (pair.Value.Reag == null) { _flow.State = MeasureError; return false; }
+                  }
+                  _flow.State = Apply;
+                  return true;
+            }
+         });
+         _flow.Action("retry", () => { _flow.State = _flow.State == Error ? Calibrate : Reug; _flow.RaiseRetried(); return true; });
+         _flow.Action("accept", () =>
+         {
+            foreach (var pair in Model.Sides)
+            {
+               var side = pair.Value;
+               int[,] gains = side.Gains[Model.AudibleSlot];
+               for (int l = 0; l < FittingModel.Levels; l++)
+                  for (int f = 0; f < FittingModel.Frequencies; f++)
+                     gains[l, f] = (int)Math.Max(0, Math.Min(FittingModel.MaxGain, gains[l, f] + side.RemTarget[l, f] - (side.Reag[l, f] - side.Reug[f])));
+               _fitted[pair.Key] = DateTime.Now;
+            }
+            Model.RaiseChanged();
+            _flow.State = "Finished";
+            StatusChanged?.Invoke(this, EventArgs.Empty);
+            return true;
+         });
          _flow.Action("abort", () => { _flow.RaiseCanceled(); return true; });
+      }
+
+      FittingModel Model => _session.Fitting;
+
+      /// <summary>The air-conduction threshold of the office audiogram at each channel frequency (its nearest point), null without one.</summary>
+      double[] Thresholds(Side side)
+      {
+         var points = _database?.Current?.Audiograms.FirstOrDefault(a => a.Source == AudiogramSource.Office && a.Side == side && a.Type == AudiogramMeasurement.AirConduction)?.Points;
+         if (points == null || points.Count == 0) return null;
+         return GraphView.ChannelFrequencies.Select(f => points.OrderBy(p => Math.Abs(Math.Log(p.Frequency / f))).First().Level).ToArray();
       }
 
       public StringCollection GetCalculationModelOptions() => Catalog.Ids("CalculationModel");
@@ -186,7 +266,7 @@ namespace Evvonex.Bl.Fitting
       }
       public bool HasStartRemFit() => true;
       public bool CanStartRemFit() => _session.Detected;
-      public bool StartRemFit() { if (!CanStartRemFit()) return false; _flow.State = "Measuring"; return true; }
+      public bool StartRemFit() { if (!CanStartRemFit()) return false; _flow.State = Calibrate; return true; }
       public DateTime GetModifiedDate(Side side) => _fitted.TryGetValue(side, out DateTime d) ? d : DateTime.MinValue;
       public IGraphView GetGraphView(string graphType, Side side) => new GraphView(_session, graphType, side, null);
       public bool HasFlowController() => true;

@@ -20,6 +20,9 @@ namespace Evvonex.Bl.Fitting
          public readonly Dictionary<string, int[,]> Mpo = new Dictionary<string, int[,]>();
          public readonly Dictionary<string, Dictionary<string, int>> Features = new Dictionary<string, Dictionary<string, int>>();
          public string PairedDevice;
+         /// <summary>The REM fit's measured unaided gain per channel, aided gain and target insertion gain [level, channel].</summary>
+         public double[] Reug;
+         public double[,] Reag, RemTarget;
          /// <summary>The highest stable gain per band, as last measured (null before a measurement).</summary>
          public int[] FeedbackLimit;
       }

@@ -33,16 +33,29 @@ namespace Evvonex.Bl.Fitting
       public static readonly double[] ChannelFrequencies = { 250, 500, 1000, 1500, 2000, 3000, 4000, 6000 };
       const int LowestInputLevel = 40, LevelStep = 20;
 
-      /// <summary>The response (gain per channel at the input level) or the MPO of the side's slot (the audible one for a graph without slot); no other curve is known here.</summary>
+      /// <summary>The response (gain per channel at the input level) or the MPO of the side's slot (the audible one for a graph
+      /// without slot), and for the REM-fit graphs the open-ear model (RemFitPredicted), the measured unaided
+      /// (RemFitMeasuredReag1) and aided (RemFitMeasuredReag1Signal) gains and the aided target (Target).</summary>
       public Evvonex.Bl.Clientdataeditor.ICurve GetCurve(string curveType, int inputLevel)
       {
          var points = new System.Collections.Generic.List<Office.ClientRecord.Point>();
          FittingModel model = Session.Fitting;
          string slot = Slot ?? model.AudibleSlot;
-         if (slot != null && model.Sides.TryGetValue(Side, out FittingModel.SideModel side) && side.Gains.ContainsKey(slot) && (curveType == "Response" || curveType == "Mpo"))
+         int level = System.Math.Max(0, System.Math.Min(FittingModel.Levels - 1, (int)System.Math.Round((inputLevel - LowestInputLevel) / (double)LevelStep)));
+         model.Sides.TryGetValue(Side, out FittingModel.SideModel rem);
+         if ((GraphType ?? "").StartsWith("RemFit") && (curveType.StartsWith("RemFit") || curveType == "Target"))
          {
-            int level = System.Math.Max(0, System.Math.Min(FittingModel.Levels - 1, (int)System.Math.Round((inputLevel - LowestInputLevel) / (double)LevelStep)));
-            int[,] values = curveType == "Mpo" ? side.Mpo[slot] : side.Gains[slot];
+            double[] unaided = curveType == "RemFitPredicted" ? RemEquipment.MeasureUnaided() : rem?.Reug;
+            for (int f = 0; unaided != null && f < FittingModel.Frequencies; f++)
+            {
+               double value = curveType == "RemFitMeasuredReag1Signal" ? rem.Reag?[level, f] ?? double.NaN
+                            : curveType == "Target" ? (rem.RemTarget == null ? double.NaN : unaided[f] + rem.RemTarget[level, f]) : unaided[f];
+               if (!double.IsNaN(value)) points.Add(new Office.ClientRecord.Point { Frequency = ChannelFrequencies[f], Level = value });
+            }
+         }
+         else if (slot != null && rem != null && rem.Gains.ContainsKey(slot) && (curveType == "Response" || curveType == "Mpo"))
+         {
+            int[,] values = curveType == "Mpo" ? rem.Mpo[slot] : rem.Gains[slot];
             for (int f = 0; f < FittingModel.Frequencies && f < ChannelFrequencies.Length; f++)
                points.Add(new Office.ClientRecord.Point { Frequency = ChannelFrequencies[f], Level = values[curveType == "Mpo" ? 0 : level, f] });
          }
