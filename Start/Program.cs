@@ -76,6 +76,8 @@ namespace Evvonex.Start
 			{
 				string previous = Close();
 				Context.PushNewSession();
+				// The new session is opened on the selected client before the prior one lets the office database go.
+				using (var session = Context.GetActiveSession<ISession>()) _ = session.Data.SessionState;
 				Context.PopPriorSession();
 				StartModule("StartupMainPresenter", null, previous);
 			});
@@ -122,7 +124,7 @@ namespace Evvonex.Start
 			Form old = _application.MainForm;
 			if (old == window) return;
 			_application.MainForm = window;
-			if (Application.MessageLoop) window.Show();
+			if (Application.MessageLoop || old?.Visible == true) window.Show();
 			old?.Close();
 		}
 	}
