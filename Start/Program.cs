@@ -12,7 +12,6 @@ using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Configuration;
 using Evvonex.Gui.Presenters;
-using Evvonex.Localization;
 using Evvonex.Vcl.Common;
 using Commands = Evvonex.Gui.Common.Constants.Commands;
 
@@ -39,7 +38,7 @@ namespace Evvonex.Start
 		{
 			ConfigurationManager.Initialize();
 			Evvonex.Gui.Views.V01.ViewFactory.Register();
-			Assembly presenters = Assembly.Load("Evvonex.Gui.Presenters.V01");
+			Assembly.Load("Evvonex.Gui.Presenters.V01");
 			Context = new SapphireContext { SessionFactory = () => FacadeV01.CreateSession() };
 			Context.RegisterComplexCommand(Commands.StateMachineLoad, LoadStateMachine);
 			Context.RegisterComplexCommand(Commands.cmdLoadStateMachine, LoadStateMachine);
@@ -48,9 +47,7 @@ namespace Evvonex.Start
 			Context.RegisterSimpleCommand(Commands.START_FOLLOW_UP, OpenFitting);
 			Context.RegisterSimpleCommand(Commands.cmdStartDetection, a => Context.ActionManager.GetCommand<SimpleCommand>(Commands.Detection.ToString()).Execute());
 			Context.RegisterSimpleCommand(Commands.cmdStartHeadsetSelectionTest, a => Context.ActionManager.GetCommand<SimpleCommand>(Commands.Selection.ToString()).Execute());
-			if (presenters.GetType("Evvonex.Gui.Presenters.V01.StartupMainPresenter") != null) StartModule("StartupMainPresenter", null, null);
-			// Part 002's startup presenter is not in the build yet: the plain main window.
-			else ShowWindow(new Form { Text = "Evvonex", Font = FontConfiguration.GetFont("Default"), Width = 1024, Height = 768 });
+			StartModule("StartupMainPresenter", null, null);
 			return MainWindow;
 		}
 
