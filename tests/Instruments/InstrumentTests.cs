@@ -260,6 +260,7 @@ namespace Evvonex.Tests.Instruments
 			{
 				System.Environment.SetEnvironmentVariable("EVVONEX_ACCESSORY", null);
 			}
+			Assert.True(pairing.GetFlowController().CanCancel);   // the finished flow's dialog may close
 			Assert.True(pairing.IsPaired);
 			Assert.Equal("LBL_SOUNDGATE", pairing.Type.Value.Id);
 			Assert.True(pairing.RemovePairing());

@@ -46,7 +46,8 @@ namespace Evvonex.Bl.Instruments
 
       public bool IsDisposed { get; private set; }
       public string GetState() => _state;
-      public bool CanExecute(string actionId) => _actions.ContainsKey(actionId) && Available(actionId);
+      /// <summary>A finished flow can still be aborted, which is what lets its dialog close.</summary>
+      public bool CanExecute(string actionId) => _actions.ContainsKey(actionId) && (Available(actionId) || actionId == "abort" && _state == "Finished");
       public bool Execute(string actionId) => CanExecute(actionId) && _actions[actionId]();
       public StringCollection GetActionIdList() => Catalog.List(_actions.Keys);
       public bool HasAction(string actionId) => CanExecute(actionId);
