@@ -40,6 +40,7 @@ namespace Evvonex.Gui.Views.V01
 			{ "LearningPagePresenter", p => new LearningPageView(p) },
 			{ "LifestyleProfileStatePresenter", p => new LifestyleProfileStateView(p) },
 			{ "PersonalDataPagePresenter", p => new PersonalDataPageView(p) },
+			{ "PreferencesLanguagePagePresenter", p => new PreferencesLanguagePageView(p) },
 			{ "ProgramAssignmentPagePresenter", p => new ProgramAssignmentPageView(p) },
 			{ "EasyFitProgramAssignmentPagePresenter", p => new ProgramAssignmentPageView(p) },
 			{ "ProgramAssignmentSlotPresenter", p => new ProgramAssignmentSlotView(p) },
