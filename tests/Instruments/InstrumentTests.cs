@@ -233,17 +233,54 @@ namespace Evvonex.Tests.Instruments
 			Assert.Equal("Strong", _session.Fitting.Slots[SlotId.S1].Features.Data["NoiseReduction"][Side.Right].SelectedItemId);
 		}
 
+		/// <summary>Runs the pairing flow the way the pairing dialog's buttons do, and the states it went through.</summary>
+		private List<string> Pair(IPairingData pairing)
+		{
+			var flow = pairing.GetFlowController();
+			var states = new List<string> { flow.StateId };
+			flow.StateChanged += (sender, e) => states.Add(flow.StateId);
+			while (flow.GoToNextState()) { }
+			flow.Apply();
+			return states;
+		}
+
 		[Fact]
-		public void G21_PairingFlow_PairsBothInstruments_AndThePairingIsRemoved()
+		public void G21_PairingFlow_DetectsTheAccessoryOnEachInstrumentInTurn_AndPairsIt()
 		{
 			Detect();
 			_session.Data.StartFitting();
 			var pairing = _session.Fitting.Controls.Pairing.Data;
 			Assert.True(pairing.CanPair);
-
-			Assert.True(pairing.GetFlowController().ActionExecute("RemoteControl"));
+			System.Environment.SetEnvironmentVariable("EVVONEX_ACCESSORY", "LBL_SOUNDGATE");
+			try
+			{
+				Assert.Equal(new[] { "ID_EDPC_ST_INITIALIZE", "ID_EDPC_ST_DETECT_FIRST_TIME", "ID_EDPC_ST_DETECT_SECOND_TIME", "ID_EDPC_ST_DETECTION_OK", "Finished" }, Pair(pairing));
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("EVVONEX_ACCESSORY", null);
+			}
 			Assert.True(pairing.IsPaired);
+			Assert.Equal("LBL_SOUNDGATE", pairing.Type.Value.Id);
 			Assert.True(pairing.RemovePairing());
+			Assert.False(pairing.IsPaired);
+		}
+
+		[Fact]
+		public void G21_PairingWithAnInstrumentThatIsGone_EndsInTheErrorState()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var pairing = _session.Fitting.Controls.Pairing.Data;
+			try
+			{
+				System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "NONE");
+				Assert.Equal("ID_EDPC_ST_ERROR", Pair(pairing).Last());
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null);
+			}
 			Assert.False(pairing.IsPaired);
 		}
 
@@ -386,8 +423,7 @@ namespace Evvonex.Tests.Instruments
 			Assert.Equal("Off", _session.Fitting.Controls.Data["ProgramButton"][Side.Left].SelectedItemId);
 
 			var pairing = _session.Fitting.Controls.Pairing.Data;
-			var device = pairing.GetPairableDeviceList(Sides.Both)[0];
-			Assert.True(pairing.GetFlowController().ActionExecute(device.Id));
+			Pair(pairing);
 			Assert.StartsWith(_session[Side.Left].Instrument.Data.SerialNumber + "-", pairing.Code);
 		}
 
@@ -462,6 +498,63 @@ namespace Evvonex.Tests.Instruments
 			Assert.True(_session.Fitting.Slots.Active.Feedback.Data.GetDisposableEasyFitFlowController(Sides.Both).GoToNextState());
 
 			Assert.Equal(50, slot[Sides.Left].ResponseGrid.Data.Values[0, 0]);
+		}
+
+		[Fact]
+		public void G24_RemFit_CalibratesMeasuresTheUnaidedAndAidedEar_AndApplyingBringsTheActiveSlotToTheAudiogramsTarget()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var audiogram = _session.Client.Audiometry.Editors.Office.Data;
+			foreach (Side side in Sides.Both)
+			{
+				audiogram.ActiveSide = side;
+				audiogram.ActiveCurveType = AudiogramMeasurement.AirConduction;
+				Assert.True(audiogram.SetPoint(1000, 60));
+				audiogram.SavePoint();
+			}
+			Assert.True(audiogram.Apply());
+			var flow = _session.RemFit.Data.GetFlowController();
+			var states = new List<string> { flow.StateId };
+			flow.StateChanged += (sender, e) => states.Add(flow.StateId);
+
+			while (flow.GoToNextState()) { }
+			double aided60 = _session.RemFit[Side.Left].ReagGraph.Data.GetCurve(BLCurveType.RemFitMeasuredReag1Signal, 60).YValues[4];
+			Assert.True(flow.Apply());
+
+			Assert.Equal(new[] { "StTubeCalibration.Calibrate", "StTubeCalibration.Calibrating", "StReug.Measure", "StReug.Measuring", "StReag.Measure", "StReag.Measuring", "StApply", "Finished" }, states);
+			Assert.Equal(12 + ReadChip(Side.Left).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(4, 1), aided60);   // open ear at 2 kHz plus the chip's gain
+			var gains = _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left].ResponseGrid.Data.Values;
+			Assert.Equal(60 / 2, gains[3, 4]);           // soft sounds: half the threshold
+			Assert.Equal(60 / 2 - 3 * 3, gains[0, 4]);   // loud sounds, three level rows up
+		}
+
+		[Fact]
+		public void G24_RemFitMeasurementOfAnInstrumentThatIsGone_EndsInTheRemFitError()
+		{
+			Detect();
+			_session.Data.StartFitting();
+			var audiogram = _session.Client.Audiometry.Editors.Office.Data;
+			foreach (Side side in Sides.Both)
+			{
+				audiogram.ActiveSide = side;
+				Assert.True(audiogram.SetPoint(1000, 40));
+				audiogram.SavePoint();
+			}
+			audiogram.Apply();
+			var flow = _session.RemFit.Data.GetFlowController();
+			try
+			{
+				System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "NONE");
+				while (flow.GoToNextState()) { }
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null);
+			}
+			Assert.Equal("StMain.ErrorRemFit", flow.StateId);
+			Assert.True(flow.CanRetry);
+			Assert.False(flow.CanApply);
 		}
 
 		private static List<int> Cells(Matrix<int> matrix)
