@@ -16,7 +16,8 @@ namespace Evvonex.Gui.Views.V01
 {
 	public class ProgramLinkingView : GenericView, IProgramLinking
 	{
-		public ProgramLinkingView(Presenter presenter) : base(presenter) { }
+		/// <summary>The program choice holds one entry per program button (five).</summary>
+		public ProgramLinkingView(Presenter presenter) : base(presenter) { AddItems("sel1Program", "btnProgram1", "btnProgram2", "btnProgram3", "btnProgram4", "btnProgram5"); }
 		public int MaximumPageButtonCount { get; set; }
 	}
 }
