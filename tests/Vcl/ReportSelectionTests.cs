@@ -1,0 +1,62 @@
+using System.Linq;
+using System.Windows.Forms;
+using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.Common;
+using Evvonex.Gui.Presenters;
+using Evvonex.Gui.Presenters.V01;
+using Evvonex.Gui.Reports;
+using Evvonex.Gui.Reports.V01;
+using Evvonex.Gui.Views.V01;
+using Evvonex.Tests.Facade;
+using Xunit;
+
+namespace Evvonex.Tests.Vcl
+{
+	/// <summary>G32: the reports ticked in the report selection are laid out in one document from the session's client and instruments.</summary>
+	public class ReportSelectionTests
+	{
+		[Fact]
+		public void TickedReportsOfTheSelectionArePreviewedFromTheSessionsClient()
+		{
+			using (new FacadeTestData())
+			using (var session = FacadeV01.CreateSession())
+			{
+				ViewFactory.Register();
+				var client = session.OfficeSessionManager.NewClient();
+				client.FirstName.Value = "Anna";
+				client.LastName.Value = "Berg";
+				session.OfficeSessionManager.SaveClient();
+				Assert.True(session.Detection.Data.Start(ProgrammingChannel.Undefined));
+				session.Data.StartFitting();
+				var context = new SapphireContext { SessionFactory = () => session };
+				using (var dialog = PresenterProvider.CreateAndInitializePresenter<ReportSelectionDialogPresenter>("ReportSelectionDialogPresenter", context))
+				{
+					// The set for all families, with its ticked reports (the preview button's steps: it is disabled without a printer).
+					Assert.Equal(new[] { "RPT_FITTING", "RPT_NOAH_AUDIOGRAM" }, dialog.selmReportSelector.SelectedItems.Select(i => i.Id));
+					ReportDocument document = null;
+					using (var timer = new Timer { Interval = 50 })
+					using (var container = (IReportContainer)PresenterProvider.CreatePresenter<BasePresenter>("ReportContainer", dialog))
+					{
+						foreach (var item in dialog.selmReportSelector.SelectedItems)
+							container.Add((IReport)PresenterProvider.CreatePresenter<BasePresenter>(ReportConfiguration.Instance().ReportsByToken[item.Token.Value].ClassName, dialog));
+						timer.Tick += (s, e) =>
+						{
+							var preview = Application.OpenForms.OfType<PrintPreviewDialog>().FirstOrDefault();
+							if (preview == null) return;
+							timer.Stop();
+							document = (ReportDocument)preview.Document;
+							preview.Close();
+						};
+						timer.Start();
+						container.ShowPagedPreviewDialog();
+					}
+
+					var lines = document.Sections.SelectMany(section => section.Lines).ToList();
+					Assert.Contains("FirstName: Anna", lines);
+					Assert.Contains("LastName: Berg", lines);
+					Assert.Equal(2, document.Sections.Single(section => section.Title == "LBL_HEARING_INSTRUMENTS").Lines.Count);
+				}
+			}
+		}
+	}
+}
