@@ -146,7 +146,7 @@ namespace Evvonex.Gui.Presenters
 		public IView ViewOwner { get; set; }
 
 		private IWin32Window DialogOwnerWindow =>
-			(IWin32Window)ViewOwner?.Control.FindForm() ?? Owner?.View?.Control.FindForm() ?? MainPresenter?.MainWindow;
+			(IWin32Window)ViewOwner?.Control.FindForm() ?? Owner?.View?.Control.FindForm() ?? (MainPresenter?.MainWindow?.IsDisposed == false ? MainPresenter.MainWindow : null);
 
 		/// <summary>Asked when the user closes the dialog window; false keeps it open.</summary>
 		internal virtual bool MayCloseDialog() => CanClose;
