@@ -20,6 +20,7 @@ namespace Evvonex.Gui.Views.V01
 			{ "AudiogramEditorDeleteDialogPresenter", p => new AudiogramEditorDeleteDialogView(p) },
 			{ "AudiogramEditorDialogPresenter", p => new AudiogramEditorDialogView(p) },
 			{ "AudiogramNavigationPresenter", p => new AudiogramNavigationView(p) },
+			{ "ReportUnexpectedErrorDialogPresenter", p => new ReportUnexpectedErrorDialogView(p) },
 			{ "BaseDataLoggingPagePresenter", p => new DataLoggingPageView(p) },
 			{ "DataLoggingVCAdjustPagePresenter", p => new DataLoggingVCAdjustPageView(p) },
 			{ "BaseImportExportDialogPresenter", p => new ImportExportDialogView(p) },
