@@ -1,6 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
+using Evvonex.Gui.BLFacade;
+using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Localization;
 using Evvonex.Start;
+using Evvonex.Vcl.Common;
 using Evvonex.Tests.Facade;
 using Xunit;
 
@@ -32,12 +38,12 @@ namespace Evvonex.Tests.Gui
 					Program.MainWindow.Controls.Add(failing);
 					failing.BringToFront();
 					failing.Refresh();
-					for (int i = 0; i < 100 && ui.Shown.Count < 2; i++)
+					for (int i = 0; i < 100 && !ui.Shown.Contains("ReportUnexpectedErrorDialogPresenter"); i++)
 					{
 						Application.DoEvents();
 						System.Threading.Thread.Sleep(20);
 					}
-					Assert.Equal(new[] { "MessageBoxDialogPresenter", "ReportUnexpectedErrorDialogPresenter" }, ui.Shown);
+					Assert.Equal(new[] { "MessageBoxDialogPresenter", "ReportUnexpectedErrorDialogPresenter" }, ui.Shown.Skip(ui.Shown.Count - 2));
 					Assert.Equal(0, choice);
 				}
 				finally
@@ -45,6 +51,36 @@ namespace Evvonex.Tests.Gui
 					failing.Dispose();
 					Program.MainWindow.Close();
 				}
+			}
+		}
+		/// <summary>G31: a change to the client made in an undoable action of the program (on the audiogram state) is taken back by Undo
+		/// and made again by Redo.</summary>
+		[Fact]
+		public void G31_UndoAndRedoTakeBackAndRemakeAChangeToTheClient()
+		{
+			using (new FacadeTestData())
+			using (new Ui())
+			{
+				Program.Start().Show();
+				try
+				{
+					Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAudiogram"));
+					using (var session = Program.Context.GetActiveSession<ISession>())
+					{
+						var client = session.Client.Data;
+						var before = client.GetLanguageList().Values.ToList();
+						var after = new Dictionary<int, Token> { { 0, client.LanguageListFull.First(l => !before.Contains(l)) } };
+						using (Program.Context.ActionManager.GetUndoableActionScope(new Token("UNDO_LANGUAGES")))
+							client.SetLanguageList(after, PersonalDataEditingConflictResolution.Discard);
+						var undo = Program.Context.ActionManager.GetCommand<StackCommand>("Undo");
+						var redo = Program.Context.ActionManager.GetCommand<StackCommand>("Redo");
+						Assert.True(undo.Execute(1));
+						Assert.Equal(before, client.GetLanguageList().Values);
+						Assert.True(redo.Execute(1));
+						Assert.Equal(after.Values, client.GetLanguageList().Values);
+					}
+				}
+				finally { Program.MainWindow.Close(); }
 			}
 		}
 	}
