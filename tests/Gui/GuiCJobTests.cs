@@ -83,5 +83,33 @@ namespace Evvonex.Tests.Gui
 				finally { Program.MainWindow.Close(); }
 			}
 		}
+		/// <summary>G33: the language chosen on the language page that the Language command opens becomes the program's language.</summary>
+		[Fact]
+		public void G33_LanguageChosenInThePreferencesBecomesTheProgramsLanguage()
+		{
+			Language kept = ApplicationStrings.CurrentLanguage;
+			using (new FacadeTestData())
+			using (var ui = new Ui())
+			{
+				Program.Start().Show();
+				try
+				{
+					string chosen = ApplicationStrings.CurrentCulture == "de-DE" ? "fr-FR" : "de-DE";
+					ui.On("PreferencesStatePresenter", preferences =>
+					{
+						((ComboBox)preferences.Controls.Find("cbxLanguage", true)[0]).SelectedItem = chosen;
+						Ui.Click(preferences, "btnOK");
+					});
+					StartTests.Execute("Language");
+					Assert.Contains("PreferencesStatePresenter", ui.Shown);
+					Assert.Equal(chosen, ApplicationStrings.CurrentCulture);
+				}
+				finally
+				{
+					ApplicationStrings.CurrentLanguage = kept;
+					Program.MainWindow.Close();
+				}
+			}
+		}
 	}
 }
