@@ -88,8 +88,12 @@ namespace Evvonex.Bl.Preferencesmanager
          return preference;
       }
 
-      /// <summary>A programming device that the user has not chosen in the communication preferences yet.</summary>
-      public bool HasNewProgrammingDevice() => false;
+      /// <summary>The programming device chosen in the communication preferences is not among the devices found.</summary>
+      public bool HasNewProgrammingDevice()
+      {
+         XElement definition = _definitions.Descendants("Preference").FirstOrDefault(p => (string)p.Attribute("id") == "ID_PREFERENCE_PROGRAMMING_DEVICE");
+         return definition != null && !Instruments.HiSystem.Channels().Contains(GetValue(definition));
+      }
 
       public void Dispose()
       {

@@ -139,8 +139,8 @@ namespace Evvonex.Gui.Presenters
 			Activate();
 		}
 
-		/// <summary>A presenter without a view name of its own is shown in a dialog window.</summary>
-		protected bool IsDialog => string.IsNullOrEmpty(ViewName);
+		/// <summary>A presenter without a view name of its own, or a modal dialog, is shown in a dialog window.</summary>
+		protected bool IsDialog => string.IsNullOrEmpty(ViewName) || IsModalDialog(null);
 
 		/// <summary>The view whose window owns this presenter's dialog; else the main window.</summary>
 		public IView ViewOwner { get; set; }
