@@ -53,10 +53,13 @@ namespace Evvonex.Tests.Gui
 			}
 		}
 
-		/// <summary>Stops answering; an answer that failed fails the test.</summary>
+		/// <summary>Stops answering and ends the program's session, as another client's session would (it lets go of the office
+		/// database and the instruments for the tests after it); an answer that failed fails the test.</summary>
 		public void Dispose()
 		{
 			_timer.Dispose();
+			Evvonex.Start.Program.Context?.PushNewSession();
+			Evvonex.Start.Program.Context?.PopPriorSession();
 			if (_errors.Count > 0) throw new AggregateException(_errors);
 		}
 	}

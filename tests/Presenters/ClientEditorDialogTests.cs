@@ -33,6 +33,9 @@ namespace Evvonex.Tests.Presenters
 					};
 					editor.Show();
 				}
+				// the editor's session ends with it, and lets go of the office database
+				context.PushNewSession();
+				context.PopPriorSession();
 
 				Assert.False(string.IsNullOrEmpty(clientId));
 				using (var session = FacadeV01.CreateSession())

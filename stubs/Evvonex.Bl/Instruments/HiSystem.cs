@@ -121,7 +121,8 @@ namespace Evvonex.Bl.Instruments
          if (!_chips.Keys.All(IsConnected)) Device.ConnectHI(_medium, eSIDE.BOTH);
       }
 
-      static void Disconnect()
+      /// <summary>Lets go of the instruments found: the device disconnects them.</summary>
+      public static void Disconnect()
       {
          if (_chips.Count > 0) Device.DisconnectHI();
          _chips.Clear();

@@ -14,14 +14,15 @@ namespace Evvonex.Bl.Instruments
       static readonly object _noSession = new object();
 
       /// <summary>The instrument state of a business-layer session; the session asked for last is the current one.</summary>
-      public static InstrumentSession Of(IPublicSession session) => Current = _sessions.GetValue(session ?? _noSession, s => new InstrumentSession());
+      public static InstrumentSession Of(IPublicSession session) => Current = _sessions.GetValue(session ?? _noSession, s => new InstrumentSession { _owner = s as PublicSession });
 
       public static InstrumentSession Current { get; private set; } = new InstrumentSession();
 
-      /// <summary>The session's end: no instruments are the current session's any more.</summary>
+      /// <summary>The session's end: no instruments are the current session's any more, and the instruments it detected are let go.</summary>
       public void End()
       {
          if (Current == this) Current = new InstrumentSession();
+         if (Detected) HiSystem.Disconnect();
       }
 
       /// <summary>The instrument id per side the session fits.</summary>
@@ -31,6 +32,7 @@ namespace Evvonex.Bl.Instruments
       public bool Detected;
       Fitting.FittingModel _fitting;
       bool _started;
+      PublicSession _owner;
 
       public Sides Sides { get { Sides s = Sides.None; foreach (var side in HiIds.Keys) s |= side; return s; } }
       public string HiId(Side side) => HiIds.TryGetValue(side, out string id) ? id : null;
@@ -47,7 +49,8 @@ namespace Evvonex.Bl.Instruments
          TransferChoices.Clear();
       }
 
-      /// <summary>The instruments detected through Fusion take the place of any before; an open side joins the session.</summary>
+      /// <summary>The instruments detected through Fusion take the place of any before; an open side joins the session, which tells
+      /// its listeners.</summary>
       public void TakeDetected()
       {
          HiIds.Clear();
@@ -58,6 +61,7 @@ namespace Evvonex.Bl.Instruments
          {
             if (HiSystem.IsOpen(side)) HiIds[side] = Catalog.Identify(HiSystem.ChipFamily(side), HiSystem.HiNumber(side));
          }
+         _owner?.InstrumentsChanged();
       }
 
       /// <summary>Writes the fitting into the detected instruments through Fusion ("save to instruments").</summary>

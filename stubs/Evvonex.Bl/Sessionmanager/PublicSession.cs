@@ -29,6 +29,9 @@ namespace Evvonex.Bl.Sessionmanager
 
       internal Sides ConnectedSides => Instruments?.GetConnectedSides() ?? Sides.None;
 
+      /// <summary>Other instruments joined the session: its state is to be read again.</summary>
+      internal void InstrumentsChanged() => StateChanged?.Invoke(this, EventArgs.Empty);
+
       public ESessionState GetState() => _state;
 
       public event EventHandler StateChanged;

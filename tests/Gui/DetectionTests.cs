@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Evvonex.Common;
+using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Start;
+using Evvonex.Tests.Facade;
+using Xunit;
+
+namespace Evvonex.Tests.Gui
+{
+	/// <summary>G5: the instruments are detected from the toolbar of the running program.</summary>
+	public class DetectionTests
+	{
+		private static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+		[Fact]
+		public void G5_DetectionFromTheToolbarFindsBothSimulatedInstruments_AndAcceptingConnectsThemToTheSession()
+		{
+			using (new FacadeTestData())
+			using (var ui = new Ui())
+			{
+				Program.Start().Show();
+				try
+				{
+					var found = new List<string>();
+					bool closed = false;
+					ui.On("HIDetectionStatePresenter", detection =>
+					{
+						found.AddRange(All(detection).Where(c => c.Name == "lblHIName" && c.Text != "").Select(c => c.Text));
+						foreach (Button accept in All(detection).OfType<Button>().Where(b => b.Text == "accept").ToList()) accept.PerformClick();
+						Ui.Click(detection, "btnApply");
+						closed = !detection.Visible;
+					});
+					StartTests.Execute("Detection");
+					Assert.Equal(new[] { "HIDetectionStatePresenter" }, ui.Shown);
+					Assert.Equal(2, found.Count);
+					Assert.Contains(found, name => name.EndsWith("1001"));
+					Assert.Contains(found, name => name.EndsWith("1002"));
+					Assert.True(closed);
+					using (var session = Program.Context.GetActiveSession<ISession>())
+					{ Assert.Equal(Sides.Both, session.ConnectedSides); }
+				}
+				finally { Program.MainWindow.Close(); }
+			}
+		}
+	}
+}
