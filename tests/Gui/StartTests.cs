@@ -1,4 +1,6 @@
 using System.Windows.Forms;
+using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.Common;
 using Evvonex.Start;
 using Evvonex.Tests.Facade;
 using Evvonex.Vcl.Common;
@@ -6,7 +8,8 @@ using Xunit;
 
 namespace Evvonex.Tests.Gui
 {
-	/// <summary>S1 and G1: the program starts into the module of its session, and the module commands switch the main presenter.</summary>
+	/// <summary>S1 and G1: the program starts into the module of its session, and the module commands switch the main presenter
+	/// (to the fitting module once the session has a fitting).</summary>
 	public class StartTests
 	{
 		/// <summary>Runs a command of the running module, then what waits for the idle loop (a module switch).</summary>
@@ -41,6 +44,18 @@ namespace Evvonex.Tests.Gui
 					Execute("Prefitting");
 					Assert.Equal("PrefittingMainPresenter", Program.MainPresenter.GetType().Name);
 					Assert.Equal("statePersonalData", Program.MainPresenter.StateMachine.ActiveStateId);
+
+					// the fitting module is reached once a fitting is started for the detected instruments; then the module commands switch to it
+					using (var session = Program.Context.GetActiveSession<ISession>())
+					{
+						Assert.True(session.Detection.Data.Start(ProgrammingChannel.Undefined));
+						Assert.True(session.Detection.Data.CreateFlowController().Apply());
+					}
+					Execute("StartOrReinitializeFitting");
+					Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+					Execute("Prefitting");
+					Execute("Fitting");
+					Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
 				}
 				finally { Program.MainWindow.Close(); }
 			}
