@@ -1,0 +1,78 @@
+using System.Windows.Forms;
+using Evvonex.Gui.BLFacade;
+using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.Presenters.V01;
+using Evvonex.Start;
+using Evvonex.Tests.Facade;
+using Evvonex.Vcl.Common;
+using Xunit;
+
+namespace Evvonex.Tests.Gui
+{
+	/// <summary>G3-G14: the prefitting jobs of the running program, driven through their presenters as a user does.</summary>
+	public class GuiAJobTests
+	{
+		private static ISession Session() => Program.Context.GetActiveSession<ISession>();
+
+		private static T Field<T>(object presenter, string name) => (T)presenter.GetType().GetField(name).GetValue(presenter);
+
+		private static FrameStatePresenter Activate(string stateId)
+		{
+			Assert.True(Program.MainPresenter.StateMachine.ActivateState(stateId));
+			return (FrameStatePresenter)Program.MainPresenter.StateMachine.ActiveState;
+		}
+
+		[Fact]
+		public void G7_GenderChosenOnThePersonalDataPage_IsTheClientsGender()
+		{
+			using (new FacadeTestData())
+			using (new Ui())
+			{
+				Program.Start().Show();
+				try
+				{
+					var page = Activate("statePersonalData").SelectedPagePresenter;
+					var gender = Field<ISelectOne>(page, "cbxGender");
+					Gender chosen;
+					using (var session = Session())
+						chosen = session.Client.Data.Gender == Gender.Male ? Gender.Female : Gender.Male;
+					gender.SelectedIndex = chosen == Gender.Female ? 0 : 1;
+					using (var session = Session())
+						Assert.Equal(chosen, session.Client.Data.Gender);
+				}
+				finally { Program.MainWindow.Close(); }
+			}
+		}
+
+		[Fact]
+		public void G11_LifestyleAddedOnItsPage_KeepsTheCommentMadeInTheCommentDialog()
+		{
+			using (new FacadeTestData())
+			using (var ui = new Ui())
+			{
+				Program.Start().Show();
+				try
+				{
+					var state = (LifestyleProfileStatePresenter)Activate("stateLifestyleProfile");
+					var page = (LifestyleProfilePagePresenter)state.SelectedPagePresenter;
+					((ComboBox)((Control)page.View.Control).Controls.Find("ID_LS_SUB_CONVERSATION__0", true)[0]).SelectedIndex = 0;
+					((Button)page.btnAddLifestyleProfile).PerformClick();
+					(state.sel1LifestyleListBox.Visible ? state.sel1LifestyleListBox : state.sel1LifestylePictures).SelectedIndex = 0;
+					ui.On("LifestyleCommentDialogPresenter", dialog =>
+					{
+						Ui.Type(dialog, "txbEditUserNote", "Concerts on weekends");
+						Ui.Click(dialog, "btnOK");
+					});
+					((Button)state.btnComment).PerformClick();
+					Assert.Equal(new[] { "LifestyleCommentDialogPresenter" }, ui.Shown);
+					using (var session = Session())
+					{
+						Assert.Equal(1, session.Client.Lifestyle.Data.UserClsIdList.Count);
+						Assert.Equal("Concerts on weekends", session.Client.Lifestyle.Data.GetUserClsNote(0));
+					}
+				}
+				finally { Program.MainWindow.Close(); }
+			}
+		}
+	}
+}
