@@ -1,0 +1,63 @@
+using System;
+using System.Windows.Forms;
+using Evvonex.Common;
+using Evvonex.Gui.BLFacade;
+using Evvonex.Gui.BLFacade.V01.Data;
+using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.Common;
+using Evvonex.Start;
+using Evvonex.Tests.Facade;
+using Evvonex.Vcl.Common;
+using Xunit;
+
+namespace Evvonex.Tests.Gui
+{
+	/// <summary>G15: the fitting module of the running program, on instruments set up through the facade session.</summary>
+	public class GuiBJobTests
+	{
+		/// <summary>Starts the program, connects the simulated instruments on its session, starts the fitting and opens the fitting module in a state.</summary>
+		private static void InFitting(string stateId, Action<ISession, Ui> job)
+		{
+			using (new FacadeTestData())
+			using (var ui = new Ui())
+			{
+				Program.Start().Show();
+				try
+				{
+					using (var session = Program.Context.GetActiveSession<ISession>())
+					{
+						session.OfficeSessionManager.NewClient();
+						session.OfficeSessionManager.SaveClient();
+						Assert.True(session.Detection.Data.Start(ProgrammingChannel.Undefined));
+						session.Detection.Data.CreateFlowController();
+						Assert.True(session.Data.StartFitting());
+						StartTests.Execute("Fitting");
+						Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+						Program.MainPresenter.StateMachine.ActivateState(stateId);
+						job(session, ui);
+					}
+				}
+				finally { Program.MainWindow.Close(); }
+			}
+		}
+
+		private static ITuningControlData Tuning1(ISession session, Sides side, string control) => ((ITuningControl)session.Fitting.Slots.Active.Tuning1[side][control]).Data;
+
+		[Fact]
+		public void G15_SimpleControlClickedOnTheTuningPage_RaisesBothSides_AndResetTakesItBack()
+		{
+			InFitting("stateAmplification", (session, ui) =>
+			{
+				foreach (var button in Program.MainWindow.Controls.Find("btnUpVolume", true))
+					if (button.Visible) ((IButtonControl)button).PerformClick();
+
+				Assert.Equal(1, Tuning1(session, Sides.Left, "Volume").Level);
+				Assert.Equal(1, Tuning1(session, Sides.Right, "Volume").Level);
+				var reset = Program.Context.ActionManager.GetCommand<PickCommand>("RESET_CHANGE_LEFT");
+				Assert.True(reset.Enabled);
+				reset.Execute(reset.Choices[0].Id);
+				Assert.Equal(0, Tuning1(session, Sides.Left, "Volume").Level);
+			});
+		}
+	}
+}
