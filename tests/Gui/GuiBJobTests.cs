@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Evvonex.Tests.Gui
 {
-	/// <summary>G15: the fitting module of the running program, on instruments set up through the facade session.</summary>
+	/// <summary>G15-G28: the fitting module of the running program, on instruments set up through the facade session.</summary>
 	public class GuiBJobTests
 	{
 		/// <summary>Starts the program, connects the simulated instruments on its session, starts the fitting and opens the fitting module in a state.</summary>
@@ -37,8 +37,23 @@ namespace Evvonex.Tests.Gui
 						job(session, ui);
 					}
 				}
-				finally { Program.MainWindow.Close(); }
+				finally
+				{
+					Program.MainWindow.Close();
+					// the session with the connected instruments goes, as a new one replaces it
+					Program.Context.PushNewSession();
+					Program.Context.PopPriorSession();
+				}
 			}
+		}
+
+		private static string Cells(ITuningSide side)
+		{
+			var grid = side.ResponseGrid.Data.Values;
+			var cells = new System.Text.StringBuilder();
+			for (int row = 0; row < grid.RowCount; row++)
+				for (int col = 0; col < grid.ColCount; col++) cells.Append(grid[row, col]).Append(' ');
+			return cells.ToString();
 		}
 
 		private static ITuningControlData Tuning1(ISession session, Sides side, string control) => ((ITuningControl)session.Fitting.Slots.Active.Tuning1[side][control]).Data;
@@ -57,6 +72,24 @@ namespace Evvonex.Tests.Gui
 				Assert.True(reset.Enabled);
 				reset.Execute(reset.Choices[0].Id);
 				Assert.Equal(0, Tuning1(session, Sides.Left, "Volume").Level);
+			});
+		}
+
+		[Fact]
+		public void G26_CopyWizardAccepted_GivesTheOtherSideTheSourceSidesTuning()
+		{
+			InFitting("stateAmplification", (session, ui) =>
+			{
+				var slot = session.Fitting.Slots[SlotId.S1][TuningType.Post_1000];
+				session.Fitting.Transfer.Data.SourceSide = Side.Left;
+				slot[Sides.Left]["LoudSounds"].Data.Increase();
+				Assert.NotEqual(Cells(slot[Sides.Left]), Cells(slot[Sides.Right]));
+				ui.On("CopyLRWizardPresenter", wizard => { Ui.Click(wizard, "btnAccept"); wizard.Close(); });
+
+				StartTests.Execute("COPY_RIGHT_TO_LEFT");
+
+				Assert.Equal(new[] { "CopyLRWizardPresenter" }, ui.Shown);
+				Assert.Equal(Cells(slot[Sides.Left]), Cells(slot[Sides.Right]));
 			});
 		}
 	}
