@@ -23,7 +23,7 @@ namespace Evvonex.Gui.Views.V01
 		public void BrowseForFile()
 		{
 			using (var dialog = new OpenFileDialog { Filter = "NHA|*.nha|*|*.*", CheckFileExists = false })
-				if (dialog.ShowDialog(FindForm()) == System.Windows.Forms.DialogResult.OK) FileName = dialog.FileName;
+				if (dialog.ShowDialog(FindForm()) == System.Windows.Forms.DialogResult.OK) FileName = Controls.Find("txtFilePath", true)[0].Text = dialog.FileName;
 		}
 	}
 }

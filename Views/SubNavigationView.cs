@@ -1,6 +1,7 @@
 // The tabs of a state's pages: the generic view plus what the presenter asks of it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using Evvonex.AudioGraph.Common;
@@ -17,8 +18,14 @@ namespace Evvonex.Gui.Views.V01
 	public class SubNavigationView : GenericView, ISubNavigationView
 	{
 		public SubNavigationView(Presenter presenter) : base(presenter) { }
-		public void AddPage(Token title, Token? toolTip) => GetHost("Pages").Controls.Add(new Label { Name = title.Id, Text = title.Text, AutoSize = true });
-		public void RemovePage(Token title) => GetHost("Pages").Controls.RemoveByKey(title.Id);
+		/// <summary>A page is an entry of the presenter's page choice.</summary>
+		public void AddPage(Token title, Token? toolTip) => Pages?.Items.Add(new Evvonex.Vcl.Common.Item(title));
+		public void RemovePage(Token title)
+		{
+			var page = Pages?.Items.FirstOrDefault(item => item.Id == title.Id);
+			if (page != null) Pages.Items.Remove(page);
+		}
+		private Evvonex.Vcl.Common.ISelectBase Pages => FindControl("selectOneController") as Evvonex.Vcl.Common.ISelectBase;
 		public void ConfirmPageChanged() => PerformLayout();
 	}
 }
