@@ -58,6 +58,8 @@ namespace Evvonex.Tests.Gui
 		public void Dispose()
 		{
 			_timer.Dispose();
+			// the program's main presenter and its command handlers end with the test, as with the program
+			if (Evvonex.Start.Program.MainPresenter?.IsDisposed == false) Evvonex.Start.Program.MainPresenter.Dispose();
 			Evvonex.Start.Program.Context?.PushNewSession();
 			Evvonex.Start.Program.Context?.PopPriorSession();
 			if (_errors.Count > 0) throw new AggregateException(_errors);
