@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Evvonex.Tests.Gui
 {
-	/// <summary>G5: the instruments are detected from the toolbar of the running program.</summary>
+	/// <summary>G5: the instruments are detected from the toolbar of the running program (then AutoFit, G24, can start).</summary>
 	public class DetectionTests
 	{
 		private static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
@@ -40,6 +40,8 @@ namespace Evvonex.Tests.Gui
 					Assert.True(closed);
 					using (var session = Program.Context.GetActiveSession<ISession>())
 					{ Assert.Equal(Sides.Both, session.ConnectedSides); }
+					// the REM fit can start now, for the detected instruments
+					Assert.True(Program.Context.ActionManager.GetCommand<Evvonex.Vcl.Common.SimpleCommand>("AutoFit").Enabled);
 				}
 				finally { Program.MainWindow.Close(); }
 			}

@@ -25,7 +25,7 @@ namespace Evvonex.Bl.Fitting
    {
       public IClientInteractive GetClientInteractive(IPublicSession session) => new ClientInteractive(InstrumentSession.Of(session).Fitting);
       public IHITransferMachine GetHITransferMachine(IPublicSession session) => new HITransferMachine(InstrumentSession.Of(session).Fitting);
-      public IRemFit GetRemFit(IPublicSession session) => new RemFit(InstrumentSession.Of(session), (session as PublicSession)?.Database);
+      public IRemFit GetRemFit(IPublicSession session) => new RemFit(InstrumentSession.Of(session), session as PublicSession);
       public void Dispose() { }
    }
 
@@ -174,12 +174,14 @@ namespace Evvonex.Bl.Fitting
       static string _option;
       readonly InstrumentSession _session;
       readonly Office.OfficeDatabase _database;
+      readonly PublicSession _owner;
       readonly InstrumentFlow _flow = new InstrumentFlow(Calibrate);
 
-      public RemFit(InstrumentSession session, Office.OfficeDatabase database)
+      public RemFit(InstrumentSession session, PublicSession owner)
       {
          _session = session;
-         _database = database;
+         _owner = owner;
+         _database = owner?.Database;
          _flow.Status = () => _flow.State;
          _flow.InformationIds = side => side != Side.None
             ? new[] { !Model.Sides.ContainsKey(side) ? null : Model.Sides[side].Reag != null ? "ID_REMF_I_REAGFINISHED" : Model.Sides[side].Reug != null ? "ID_REMF_I_REUGFINISHED" : null }
@@ -274,7 +276,8 @@ namespace Evvonex.Bl.Fitting
       public string GetStatusInformation() => _flow.State;
       public void Dispose() { }
       public event EventHandler CalculationModelOptionChanged;
-      public event EventHandler CanStartRemFitChanged { add { } remove { } }
+      /// <summary>Whether a run can start follows the session's instruments: it is told when other instruments join the session.</summary>
+      public event EventHandler CanStartRemFitChanged { add { if (_owner != null) _owner.StateChanged += value; } remove { if (_owner != null) _owner.StateChanged -= value; } }
       public event EventHandler StatusChanged;
    }
 }
