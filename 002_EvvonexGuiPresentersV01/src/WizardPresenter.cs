@@ -196,7 +196,7 @@ namespace Evvonex.Gui.Presenters.V01
 
         private void BtnCancel_Click(object sender, EventArgs e)
         {
-
+            TriggerClicked(btnCancel);
         }
 
         private void BtnNext_Click(object sender, EventArgs e)

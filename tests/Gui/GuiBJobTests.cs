@@ -84,7 +84,7 @@ namespace Evvonex.Tests.Gui
 				session.Fitting.Transfer.Data.SourceSide = Side.Left;
 				slot[Sides.Left]["LoudSounds"].Data.Increase();
 				Assert.NotEqual(Cells(slot[Sides.Left]), Cells(slot[Sides.Right]));
-				ui.On("CopyLRWizardPresenter", wizard => { Ui.Click(wizard, "btnAccept"); wizard.Close(); });
+				ui.On("CopyLRWizardPresenter", wizard => { Ui.Click(wizard, "btnAccept"); Ui.Click(wizard, "btnCancel"); Assert.False(wizard.Visible); });
 
 				StartTests.Execute("COPY_RIGHT_TO_LEFT");
 
