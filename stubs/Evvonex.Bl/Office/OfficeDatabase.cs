@@ -27,17 +27,18 @@ namespace Evvonex.Bl.Office
 
       private Content _content;
       private ClientRecord _current;
+      private readonly string _path = FilePath;
 
       private OfficeDatabase()
       {
-         _content = Read(FilePath) ?? new Content();
+         _content = Read(_path) ?? new Content();
       }
 
-      /// <summary>The database, read from its file when nobody held it before.</summary>
+      /// <summary>The database, read from its file when nobody held it before or when the data folder is another one.</summary>
       public static OfficeDatabase Acquire()
       {
          _users++;
-         return _instance ?? (_instance = new OfficeDatabase());
+         return _instance != null && _instance._path == FilePath ? _instance : (_instance = new OfficeDatabase());
       }
 
       /// <summary>When the last user lets go, the database is closed; what was not saved is gone.</summary>
@@ -113,13 +114,13 @@ namespace Evvonex.Bl.Office
 
       public void Save()
       {
-         Write(FilePath, _content);
+         Write(_path, _content);
       }
 
       /// <summary>Reads the clients again from the file; the current client's unsaved changes are dropped.</summary>
       public void Reload()
       {
-         _content = Read(FilePath) ?? new Content();
+         _content = Read(_path) ?? new Content();
          _current = null;
          RaiseCurrentChanged();
       }
@@ -127,7 +128,7 @@ namespace Evvonex.Bl.Office
       /// <summary>Reads one client again from the file.</summary>
       public void Reload(string clientId)
       {
-         var stored = Read(FilePath)?.Clients.FirstOrDefault(c => c.Id == clientId);
+         var stored = Read(_path)?.Clients.FirstOrDefault(c => c.Id == clientId);
          var client = Find(clientId);
          if (client != null)
          {
@@ -163,9 +164,9 @@ namespace Evvonex.Bl.Office
       /// <summary>Rewrites the file in the current version, after a copy of the old file if asked.</summary>
       public bool Migrate(bool makeBackup)
       {
-         if (makeBackup && File.Exists(FilePath))
+         if (makeBackup && File.Exists(_path))
          {
-            File.Copy(FilePath, FilePath + ".v" + _content.Version + ".bak", true);
+            File.Copy(_path, _path + ".v" + _content.Version + ".bak", true);
          }
          _content.Version = CurrentVersion;
          Save();
