@@ -144,7 +144,8 @@ namespace Evvonex.Bl.Instruments
       {
          if (!IsConnected(side)) return BatteryState.Unknown;
          IChipStatus status = Chip(side).IChipStatus;
-         status.ReadChipStatus();
+         // an instrument that no longer answers has a battery state unknown, as before it was connected
+         try { status.ReadChipStatus(); } catch (CommunicationException) { return BatteryState.Unknown; }
          return status.BatteryLow ? BatteryState.Low : status.BatteryWarning ? BatteryState.PreWarning : BatteryState.Ok;
       }
 
