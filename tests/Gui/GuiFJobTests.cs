@@ -1,15 +1,133 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
 using Evvonex.Common;
+using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.BLFacade.V01.Data;
+using Evvonex.Gui.Common;
 using Evvonex.Start;
 using Evvonex.Tests.Facade;
+using Evvonex.Vcl.Common;
+using Fusion;
 using Xunit;
+using Environment = System.Environment;
 
 namespace Evvonex.Tests.Gui
 {
-	/// <summary>G4, G5 in the started program: the error paths of detection, driven through the toolbar commands and the dialogs they open.</summary>
+	/// <summary>G4, G5, G27, G29, G30, G35 in the started program: the error paths of detection and of writing to the instruments,
+	/// mute, save and the test-box command, driven through the toolbar commands and the dialogs they open.</summary>
 	public class GuiFJobTests
 	{
+		/// <summary>Starts the program, connects the simulated instruments on its session, starts the fitting and opens the fitting module in a state.</summary>
+		private static void InFitting(string stateId, Action<ISession, Ui> job)
+		{
+			using (new FacadeTestData())
+			using (var ui = new Ui())
+			{
+				Program.Start().Show();
+				try
+				{
+					using (var session = Program.Context.GetActiveSession<ISession>())
+					{
+						session.OfficeSessionManager.NewClient();
+						session.OfficeSessionManager.SaveClient();
+						Assert.True(session.Detection.Data.Start(ProgrammingChannel.Undefined));
+						session.Detection.Data.CreateFlowController();
+						Assert.True(session.Data.StartFitting());
+						StartTests.Execute("Fitting");
+						Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+						Program.MainPresenter.StateMachine.ActivateState(stateId);
+						job(session, ui);
+					}
+				}
+				finally
+				{
+					Program.MainWindow.Close();
+					// the session with the connected instruments goes, as a new one replaces it
+					Program.Context.PushNewSession();
+					Program.Context.PopPriorSession();
+				}
+			}
+		}
+
+		/// <summary>The chip on a side as Fusion reads it through its own connection, with the programs' gains.</summary>
+		private static IChip ReadChip(Side side)
+		{
+			ICommunicationDevice device = new ChipFactory().CreateCommunicationDevice();
+			device.DetectProgMedium();
+			device.ConnectHI(ePRG_MEDIUM.HIPRO, eSIDE.BOTH);
+			IChip chip = new ChipFactory().CreateChip(side == Side.Left ? device.GetLeftChipID() : device.GetRightChipID(), new List<int> { 1 });
+			chip.CommunicationDevice = device;
+			chip.ReadEeprom();
+			chip.IChipSettings.ReadXMLSettings("gain_prog", eMEMORY_TYPE.EEPROM);
+			return chip;
+		}
+
+		/// <summary>The chip's mute flag in RAM, as Fusion reads it.</summary>
+		private static string Muted(Side side) => ReadChip(side).IChipSettings.ReadXMLSettings("software_fixed/windowmcx_fixed_mmi/button_mute_activated", eMEMORY_TYPE.RAM);
+
+		[Fact]
+		public void G29_MuteToggledOnTheToolbar_ReachesTheChip_AndUnmuteClearsIt()
+		{
+			InFitting("stateAmplification", (session, ui) =>
+			{
+				var mute = Program.Context.ActionManager.GetCommand<ToggleCommand>("ToggleMuteRight");
+				Assert.True(mute.Enabled);
+				mute.Checked = true;
+				Assert.Contains(">1<", Muted(Side.Right));
+				Assert.Contains(">0<", Muted(Side.Left));
+				mute.Checked = false;
+				Assert.Contains(">0<", Muted(Side.Right));
+			});
+		}
+
+		[Fact]
+		public void G30_SaveAndQuitConfirmedInItsDialog_WritesTheTuningToTheInstruments()
+		{
+			InFitting("stateAmplification", (session, ui) =>
+			{
+				int before = ReadChip(Side.Right).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(5, 3);
+				session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Right]["LoudSounds"].Data.Increase();
+				ui.On("SaveAndQuitDialogPresenter", dialog => Ui.Click(dialog, "btnOK"));
+
+				StartTests.Execute("SaveAndQuitWithDialog");
+
+				Assert.Equal(new[] { "SaveAndQuitDialogPresenter" }, ui.Shown);
+				Assert.Equal(before + 1, ReadChip(Side.Right).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(5, 3));
+			});
+		}
+
+		[Fact]
+		public void G35_MuteWrittenToAnInstrumentThatIsGone_OpensTheConnectionDialog_WhoseRetryWritesItOnceTheInstrumentIsBack()
+		{
+			InFitting("stateAmplification", (session, ui) =>
+			{
+				ui.On("ConnectionControllerStatePresenter", dialog =>
+				{
+					Assert.Equal("Failed", session.Connection.Data.Status);
+					Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null);
+					Ui.Click(dialog, "btnRetry");
+					Assert.False(dialog.Visible);
+				});
+				try
+				{
+					Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "NONE");
+					Program.Context.ActionManager.GetCommand<ToggleCommand>("ToggleMuteRight").Checked = true;
+					for (int i = 0; i < 100 && !ui.Shown.Contains("ConnectionControllerStatePresenter"); i++)
+					{
+						Application.DoEvents();
+						System.Threading.Thread.Sleep(20);
+					}
+				}
+				finally { Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null); }
+				Assert.Equal(new[] { "ConnectionControllerStatePresenter" }, ui.Shown);
+				Assert.Equal("Written", session.Connection.Data.Status);
+				Assert.Contains(">1<", Muted(Side.Right));
+			});
+		}
+
 		[Fact]
 		public void G4_FamilySelectionWithoutAProgrammingDevice_OpensTheNoProgrammingDeviceDialog()
 		{
@@ -53,6 +171,26 @@ namespace Evvonex.Tests.Gui
 				}
 			}
 			finally { Environment.SetEnvironmentVariable("EVVONEX_HI_PASSWORD_LEFT", null); }
+		}
+
+		[Fact]
+		public void G27_TestboxCommandIsOfferedOnlyOnceTheInstrumentsAreConnected()
+		{
+			using (new FacadeTestData())
+			using (var ui = new Ui())
+			{
+				Program.Start().Show();
+				try
+				{
+					Assert.False(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
+					ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
+					StartTests.Execute("Detection");
+					StartTests.Execute("StartOrReinitializeFitting");
+					Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+					Assert.True(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
+				}
+				finally { Program.MainWindow.Close(); }
+			}
 		}
 	}
 }
