@@ -38,9 +38,10 @@ namespace Evvonex.Bl.Clientdataeditor
 
       public bool HasAudiogram(AudiogramSource source, ESide side) => HasAudiogram(source, side == ESide.ESideLeft ? Side.Left : Side.Right);
 
-      public bool HasAudiogram(AudiogramSource source, Side side) => Client.Audiograms.Any(a => a.Source == source && a.Side == side && a.Points.Count > 0);
+      /// <summary>The session's own audiogram is there for both ears, empty until points are entered; another source once it holds points.</summary>
+      public bool HasAudiogram(AudiogramSource source, Side side) => source == AudiogramSource.BaseData || !IsAudiogramEmpty(source, side);
 
-      public bool IsAudiogramEmpty(AudiogramSource source, Side side) => !HasAudiogram(source, side);
+      public bool IsAudiogramEmpty(AudiogramSource source, Side side) => !Client.Audiograms.Any(a => a.Source == source && a.Side == side && a.Points.Count > 0);
 
       public DateTime GetDateOfCreation(AudiogramSource source)
       {

@@ -1,0 +1,60 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Evvonex.AudioGraph.Common;
+using Evvonex.Common;
+using Evvonex.Gui.BLFacade;
+using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.Presenters.V01;
+using Evvonex.Start;
+using Evvonex.Tests.Facade;
+using Xunit;
+
+namespace Evvonex.Tests.Gui
+{
+	/// <summary>G3, G4, G6, G8-G10, G12-G14: the prefitting jobs of the running program, driven through their pages and dialogs as a user does.</summary>
+	public class GuiDJobTests
+	{
+		/// <summary>Starts the program (it opens in prefitting) and runs the job in it.</summary>
+		private static void Started(Action<Ui> job)
+		{
+			using (new FacadeTestData())
+			using (var ui = new Ui())
+			{
+				Program.Start().Show();
+				try { job(ui); }
+				finally { Program.MainWindow.Close(); }
+			}
+		}
+
+		private static ISession Session() => Program.Context.GetActiveSession<ISession>();
+
+		/// <summary>Moves the mouse to a point of a control and clicks there, as the user's mouse does.</summary>
+		private static void Mouse(Control control, string handler, int x, int y) =>
+			typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { new MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, x, y, 0) });
+
+		[Fact]
+		public void G8_PointEnteredInTheAudiogramEditor_IsInTheClientsAudiogram()
+		{
+			Started(ui =>
+			{
+				StartTests.Execute("ClientManager");
+				var state = (ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState;
+				state.SelectedIndex = 1;
+				var page = (StandaloneAudiogramPagePresenter)state.SelectedPagePresenter;
+				ui.On("AudiogramEditorDialogPresenter", editor =>
+				{
+					var graph = editor.Controls.Find("graphLeft", true).First().Controls.Find("audioGraph", true).OfType<AudioGraphControl>().First();
+					Mouse(graph, "OnMouseMove", 150, 120);
+					Mouse(editor.Controls.Find("AudiogramEditorDialogPresenter", true).First(), "OnMouseClick", 150, 120);
+					Ui.Click(editor, "btnSave");
+				});
+				((Button)page.btnEditAudiograms).PerformClick();
+				Assert.Equal(new[] { "AudiogramEditorDialogPresenter" }, ui.Shown);
+				using (var session = Session())
+					Assert.Single(session.Client.Audiometry.Views[AudiogramSource.BaseData][Side.Left].Data.GetCurve(AudiogramMeasurement.AirConduction).YValues);
+			});
+		}
+	}
+}
