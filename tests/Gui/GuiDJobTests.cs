@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -30,6 +31,23 @@ namespace Evvonex.Tests.Gui
 
 		private static ISession Session() => Program.Context.GetActiveSession<ISession>();
 
+		/// <summary>Detects the instruments from the toolbar: every instrument the dialog finds is accepted and applied.</summary>
+		private static void Detect(Ui ui)
+		{
+			ui.On("HIDetectionStatePresenter", detection =>
+			{
+				foreach (Button accept in All(detection).OfType<Button>().Where(b => b.Text == "accept").ToList()) accept.PerformClick();
+				Ui.Click(detection, "btnApply");
+			});
+			StartTests.Execute("Detection");
+			using (var session = Session()) Assert.Equal(Sides.Both, session.ConnectedSides);
+		}
+
+		private static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+		/// <summary>The control of the main window with this name, inside the control of that name.</summary>
+		private static T Shown<T>(string within, string name) => Program.MainWindow.Controls.Find(within, true).First().Controls.Find(name, true).OfType<T>().First();
+
 		/// <summary>Moves the mouse to a point of a control and clicks there, as the user's mouse does.</summary>
 		private static void Mouse(Control control, string handler, int x, int y) =>
 			typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { new MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, x, y, 0) });
@@ -54,6 +72,37 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(new[] { "AudiogramEditorDialogPresenter" }, ui.Shown);
 				using (var session = Session())
 					Assert.Single(session.Client.Audiometry.Views[AudiogramSource.BaseData][Side.Left].Data.GetCurve(AudiogramMeasurement.AirConduction).YValues);
+			});
+		}
+
+		[Fact]
+		public void G12_HITypeInfo_ShowsTheSerialNumberOfEachDetectedInstrument()
+		{
+			Started(ui =>
+			{
+				Detect(ui);
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateHearingInstrumentType"));
+				using (var session = Session())
+					foreach (Side side in Sides.Both)
+						Assert.EndsWith(session[side].Instrument.Data.SerialNumber, Shown<Label>("Info" + side, "lblSerialNumber").Text);
+			});
+		}
+
+		[Fact]
+		public void G13_AcousticOptionChosenOnItsPage_IsTheInstrumentsAcoustics()
+		{
+			Started(ui =>
+			{
+				Detect(ui);
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAcoustics"));
+				var option = Shown<ComboBox>("SelectionLeft", "sel1Option1");
+				int chosen = option.SelectedIndex == 0 ? 1 : 0;
+				option.SelectedIndex = chosen;
+				using (var session = Session())
+				{
+					var acoustics = session[Side.Left].Acoustics.Data;
+					Assert.Equal(chosen, acoustics.GetStateIndex(acoustics.IdList[0]));
+				}
 			});
 		}
 	}
