@@ -15,7 +15,7 @@ namespace Evvonex.Gui.Views.V01
 {
 	public class InSituAudiometryDialogView : GenericView, IInSituAudiometryDialogView
 	{
-		public InSituAudiometryDialogView(Presenter presenter) : base(presenter) { }
+		public InSituAudiometryDialogView(Presenter presenter) : base(presenter) { AddItems("sel1SideSelection", "btnLeftSide", "btnRightSide"); AddItems("sel1CurveSelection", "HTL", "UCL"); }
 		public Side ActiveSide { get; set; }
 		public event EventHandler<KeyPresenterEventArgs> KeyPressed;
 		public event EventHandler SpaceBarPressed;

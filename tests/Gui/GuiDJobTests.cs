@@ -52,6 +52,13 @@ namespace Evvonex.Tests.Gui
 		private static void Mouse(Control control, string handler, int x, int y) =>
 			typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { new MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, x, y, 0) });
 
+		/// <summary>Saves a dialog with its Save button; one that stays open is closed, so the test goes on.</summary>
+		private static void Save(Form dialog)
+		{
+			Ui.Click(dialog, "btnSave");
+			if (dialog.Visible) dialog.Close();
+		}
+
 		[Fact]
 		public void G8_PointEnteredInTheAudiogramEditor_IsInTheClientsAudiogram()
 		{
@@ -66,12 +73,42 @@ namespace Evvonex.Tests.Gui
 					var graph = editor.Controls.Find("graphLeft", true).First().Controls.Find("audioGraph", true).OfType<AudioGraphControl>().First();
 					Mouse(graph, "OnMouseMove", 150, 120);
 					Mouse(editor.Controls.Find("AudiogramEditorDialogPresenter", true).First(), "OnMouseClick", 150, 120);
-					Ui.Click(editor, "btnSave");
+					Save(editor);
 				});
 				((Button)page.btnEditAudiograms).PerformClick();
 				Assert.Equal(new[] { "AudiogramEditorDialogPresenter" }, ui.Shown);
 				using (var session = Session())
 					Assert.Single(session.Client.Audiometry.Views[AudiogramSource.BaseData][Side.Left].Data.GetCurve(AudiogramMeasurement.AirConduction).YValues);
+			});
+		}
+
+		[Fact]
+		public void G9_InSituThresholdHeardAndStoredInTheDialog_IsKeptInTheClientsAudiogram()
+		{
+			Started(ui =>
+			{
+				Detect(ui);
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAudiogram"));
+				bool played = false;
+				ui.On("InSituAudiometryDialogPresenter", inSitu =>
+				{
+					((ComboBox)inSitu.Controls.Find("sel1CurveSelection", true).First()).SelectedIndex = 0;   // HTL
+					for (int i = 0; i < 10; i++) Mouse(inSitu.Controls.Find("btnDownArrow", true).First(), "OnMouseDown", 1, 1);   // 50 dB
+					var stimulus = inSitu.Controls.Find("btnStimulus", true).First();
+					Mouse(stimulus, "OnMouseDown", 1, 1);
+					played = ((Evvonex.Gui.Views.V01.InSituAudiometryDialogView)inSitu.Controls.Find("InSituAudiometryDialogPresenter", true).First()).TonePlaying;
+					Mouse(stimulus, "OnMouseUp", 1, 1);
+					Ui.Click(inSitu, "btnStore");
+					Save(inSitu);
+				});
+				((Button)Shown<Control>("audiogramNavigation", "btnInSituAudiometry")).PerformClick();
+				Assert.Equal(new[] { "MessageBoxDialogPresenter", "InSituAudiometryDialogPresenter" }, ui.Shown.Skip(ui.Shown.Count - 2));
+				Assert.True(played);
+				using (var session = Session())
+				{
+					var inSitu = session.Client.Audiometry.Editors.InSitu;   // a fresh editor, from the client's audiogram
+					Assert.True(inSitu[inSitu.Data.ActiveSide].Data.HasCurve(AudiogramMeasurement.EarReceiverLevelThreshold));
+				}
 			});
 		}
 

@@ -130,10 +130,10 @@ namespace Evvonex.Bl.Clientdataeditor
          _audiograms.Add(new ClientRecord.Audiogram { Source = AudiogramSource.BaseData, Side = destination, Type = _activeCurveType, Date = DateTime.Now, Points = from.Points.Select(p => new ClientRecord.Point { Frequency = p.Frequency, Level = p.Level }).ToList() });
       }
 
-      /// <summary>Every side with curves needs an air-conduction curve.</summary>
+      /// <summary>Every side with curves needs a threshold: an air-conduction curve or the in-situ one measured through the instrument.</summary>
       public bool IsAudiogramValid() =>
          _audiograms.Where(a => a.Points.Count > 0).Select(a => a.Side).Distinct()
-                    .All(side => _audiograms.Any(a => a.Side == side && a.Type == AudiogramMeasurement.AirConduction && a.Points.Count > 0));
+                    .All(side => _audiograms.Any(a => a.Side == side && (a.Type == AudiogramMeasurement.AirConduction || a.Type == AudiogramMeasurement.EarReceiverLevelThreshold) && a.Points.Count > 0));
 
       public void Dispose()
       {
