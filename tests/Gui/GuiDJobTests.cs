@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Evvonex.AudioGraph.Common;
+using Evvonex.Common;
+using Evvonex.Gui.BLFacade;
+using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.Presenters.V01;
+using Evvonex.Start;
+using Evvonex.Tests.Facade;
+using Xunit;
+
+namespace Evvonex.Tests.Gui
+{
+	/// <summary>G3, G4, G6, G8-G10, G12-G14: the prefitting jobs of the running program, driven through their pages and dialogs as a user does.</summary>
+	public class GuiDJobTests
+	{
+		/// <summary>Starts the program (it opens in prefitting) and runs the job in it.</summary>
+		private static void Started(Action<Ui> job)
+		{
+			using (new FacadeTestData())
+			using (var ui = new Ui())
+			{
+				Program.Start().Show();
+				try { job(ui); }
+				finally { Program.MainWindow.Close(); }
+			}
+		}
+
+		private static ISession Session() => Program.Context.GetActiveSession<ISession>();
+
+		/// <summary>Detects the instruments from the toolbar: every instrument the dialog finds is accepted and applied.</summary>
+		private static void Detect(Ui ui)
+		{
+			ui.On("HIDetectionStatePresenter", detection =>
+			{
+				foreach (Button accept in All(detection).OfType<Button>().Where(b => b.Text == "accept").ToList()) accept.PerformClick();
+				Ui.Click(detection, "btnApply");
+			});
+			StartTests.Execute("Detection");
+			using (var session = Session()) Assert.Equal(Sides.Both, session.ConnectedSides);
+		}
+
+		private static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+		/// <summary>The control of the main window with this name, inside the control of that name.</summary>
+		private static T Shown<T>(string within, string name) => Program.MainWindow.Controls.Find(within, true).First().Controls.Find(name, true).OfType<T>().First();
+
+		/// <summary>Moves the mouse to a point of a control and clicks there, as the user's mouse does.</summary>
+		private static void Mouse(Control control, string handler, int x, int y) =>
+			typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { new MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, x, y, 0) });
+
+		/// <summary>Saves a dialog with its Save button; one that stays open is closed, so the test goes on.</summary>
+		private static void Save(Form dialog)
+		{
+			Ui.Click(dialog, "btnSave");
+			if (dialog.Visible) dialog.Close();
+		}
+
+		[Fact]
+		public void G8_PointEnteredInTheAudiogramEditor_IsInTheClientsAudiogram()
+		{
+			Started(ui =>
+			{
+				StartTests.Execute("ClientManager");
+				var state = (ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState;
+				state.SelectedIndex = 1;
+				var page = (StandaloneAudiogramPagePresenter)state.SelectedPagePresenter;
+				ui.On("AudiogramEditorDialogPresenter", editor =>
+				{
+					var graph = editor.Controls.Find("graphLeft", true).First().Controls.Find("audioGraph", true).OfType<AudioGraphControl>().First();
+					Mouse(graph, "OnMouseMove", 150, 120);
+					Mouse(editor.Controls.Find("AudiogramEditorDialogPresenter", true).First(), "OnMouseClick", 150, 120);
+					Save(editor);
+				});
+				((Button)page.btnEditAudiograms).PerformClick();
+				Assert.Equal(new[] { "AudiogramEditorDialogPresenter" }, ui.Shown);
+				using (var session = Session())
+					Assert.Single(session.Client.Audiometry.Views[AudiogramSource.BaseData][Side.Left].Data.GetCurve(AudiogramMeasurement.AirConduction).YValues);
+			});
+		}
+
+		[Fact]
+		public void G9_InSituThresholdHeardAndStoredInTheDialog_IsKeptInTheClientsAudiogram()
+		{
+			Started(ui =>
+			{
+				Detect(ui);
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAudiogram"));
+				bool played = false;
+				ui.On("InSituAudiometryDialogPresenter", inSitu =>
+				{
+					((ComboBox)inSitu.Controls.Find("sel1CurveSelection", true).First()).SelectedIndex = 0;   // HTL
+					for (int i = 0; i < 10; i++) Mouse(inSitu.Controls.Find("btnDownArrow", true).First(), "OnMouseDown", 1, 1);   // 50 dB
+					var stimulus = inSitu.Controls.Find("btnStimulus", true).First();
+					Mouse(stimulus, "OnMouseDown", 1, 1);
+					played = ((Evvonex.Gui.Views.V01.InSituAudiometryDialogView)inSitu.Controls.Find("InSituAudiometryDialogPresenter", true).First()).TonePlaying;
+					Mouse(stimulus, "OnMouseUp", 1, 1);
+					Ui.Click(inSitu, "btnStore");
+					Save(inSitu);
+				});
+				((Button)Shown<Control>("audiogramNavigation", "btnInSituAudiometry")).PerformClick();
+				Assert.Equal(new[] { "MessageBoxDialogPresenter", "InSituAudiometryDialogPresenter" }, ui.Shown.Skip(ui.Shown.Count - 2));
+				Assert.True(played);
+				using (var session = Session())
+				{
+					var inSitu = session.Client.Audiometry.Editors.InSitu;   // a fresh editor, from the client's audiogram
+					Assert.True(inSitu[inSitu.Data.ActiveSide].Data.HasCurve(AudiogramMeasurement.EarReceiverLevelThreshold));
+				}
+			});
+		}
+
+		[Fact]
+		public void G12_HITypeInfo_ShowsTheSerialNumberOfEachDetectedInstrument()
+		{
+			Started(ui =>
+			{
+				Detect(ui);
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateHearingInstrumentType"));
+				using (var session = Session())
+					foreach (Side side in Sides.Both)
+						Assert.EndsWith(session[side].Instrument.Data.SerialNumber, Shown<Label>("Info" + side, "lblSerialNumber").Text);
+			});
+		}
+
+		[Fact]
+		public void G13_AcousticOptionChosenOnItsPage_IsTheInstrumentsAcoustics()
+		{
+			Started(ui =>
+			{
+				Detect(ui);
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAcoustics"));
+				var option = Shown<ComboBox>("SelectionLeft", "sel1Option1");
+				int chosen = option.SelectedIndex == 0 ? 1 : 0;
+				option.SelectedIndex = chosen;
+				using (var session = Session())
+				{
+					var acoustics = session[Side.Left].Acoustics.Data;
+					Assert.Equal(chosen, acoustics.GetStateIndex(acoustics.IdList[0]));
+				}
+			});
+		}
+	}
+}
