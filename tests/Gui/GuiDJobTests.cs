@@ -7,6 +7,7 @@ using Evvonex.AudioGraph.Common;
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Presenters.V01;
 using Evvonex.Start;
 using Evvonex.Tests.Facade;
@@ -27,6 +28,12 @@ namespace Evvonex.Tests.Gui
 				try { job(ui); }
 				finally { Program.MainWindow.Close(); }
 			}
+		}
+
+		private static Evvonex.Gui.Presenters.BaseStatePresenter Activate(string stateId)
+		{
+			Assert.True(Program.MainPresenter.StateMachine.ActivateState(stateId));
+			return Program.MainPresenter.StateMachine.ActiveState;
 		}
 
 		private static ISession Session() => Program.Context.GetActiveSession<ISession>();
@@ -139,6 +146,26 @@ namespace Evvonex.Tests.Gui
 				{
 					var acoustics = session[Side.Left].Acoustics.Data;
 					Assert.Equal(chosen, acoustics.GetStateIndex(acoustics.IdList[0]));
+				}
+			});
+		}
+
+		[Fact]
+		public void G14_FittingStartedFromTheToolbar_OpensTheFittingModule_AndReinitialisingTakesBackItsTuning()
+		{
+			Started(ui =>
+			{
+				Detect(ui);
+				StartTests.Execute("StartOrReinitializeFitting");
+				Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+				foreach (var button in Program.MainWindow.Controls.Find("btnUpVolume", true))
+					if (button.Visible) ((IButtonControl)button).PerformClick();
+				using (var session = Session())
+				{
+					var volume = ((ITuningControl)session.Fitting.Slots.Active.Tuning1[Sides.Left]["Volume"]).Data;
+					Assert.Equal(1, volume.Level);
+					StartTests.Execute("StartOrReinitializeFitting");
+					Assert.Equal(0, ((ITuningControl)session.Fitting.Slots.Active.Tuning1[Sides.Left]["Volume"]).Data.Level);
 				}
 			});
 		}
