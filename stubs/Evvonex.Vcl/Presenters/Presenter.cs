@@ -87,8 +87,8 @@ namespace Evvonex.Gui.Presenters
 			if (IsInitialized) return;
 			if (ViewFactory == null && View == null) throw new InvalidOperationException("Presenter.ViewFactory is not set");
 			CreateView();
-			IsInitialized = true;
 			DoInitialize();
+			IsInitialized = true;
 			InitializeView();
 			DoInitializeAfterView();
 			if (!string.IsNullOrEmpty(ViewName) && Owner != null && Owner.HasView) PlaceInOwner();
