@@ -1,0 +1,85 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Evvonex.Common;
+using Evvonex.Gui.BLFacade;
+using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.BLFacade.V01.Data;
+using Evvonex.Gui.Common;
+using Evvonex.Start;
+using Evvonex.Tests.Facade;
+using Evvonex.Vcl.Common;
+using Xunit;
+
+namespace Evvonex.Tests.Gui
+{
+	/// <summary>G16-G25: the fitting module's program, option, logging and pairing jobs of the running program, driven through its pages as a user does.</summary>
+	public class GuiEJobTests
+	{
+		/// <summary>Starts the program, connects the simulated instruments on its session, starts the fitting and opens the fitting module in a state.</summary>
+		private static void InFitting(string stateId, Action<ISession, Ui> job)
+		{
+			using (new FacadeTestData())
+			using (var ui = new Ui())
+			{
+				Program.Start().Show();
+				try
+				{
+					using (var session = Program.Context.GetActiveSession<ISession>())
+					{
+						session.OfficeSessionManager.NewClient();
+						session.OfficeSessionManager.SaveClient();
+						Assert.True(session.Detection.Data.Start(ProgrammingChannel.Undefined));
+						session.Detection.Data.CreateFlowController();
+						Assert.True(session.Data.StartFitting());
+						StartTests.Execute("Fitting");
+						Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+						Assert.True(Program.MainPresenter.StateMachine.ActivateState(stateId));
+						job(session, ui);
+					}
+				}
+				finally
+				{
+					Program.MainWindow.Close();
+					// the session with the connected instruments goes, as a new one replaces it
+					Program.Context.PushNewSession();
+					Program.Context.PopPriorSession();
+				}
+			}
+		}
+
+		private static T Find<T>(string name) where T : Control => Program.MainWindow.Controls.Find(name, true).OfType<T>().First(c => c.Visible);
+
+		[Fact]
+		public void G18_FeatureChosenOnTheProgramFeaturesPage_AndFrequencyCompressionTicked_AreTheActiveSlotsOnBothSides()
+		{
+			InFitting("statePrograms", (session, ui) =>
+			{
+				Find<ComboBox>("NoiseReduction").SelectedIndex = 2;
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateFrequencyCompression"));
+				Find<CheckBox>("FrequencyCompression").Checked = true;
+
+				var slot = session.Fitting.Slots[SlotId.S1];
+				foreach (var side in new[] { Side.Left, Side.Right })
+				{
+					Assert.Equal("Strong", slot.Features.Data["NoiseReduction"][side].SelectedItemId);
+					Assert.Equal("On", slot.FrequencyCompression.Data["FrequencyCompression"][side].SelectedItemId);
+				}
+			});
+		}
+
+		[Fact]
+		public void G20_ControlUntickedOnTheOptionsPage_IsOffOnBothInstruments()
+		{
+			InFitting("stateOptions", (session, ui) =>
+			{
+				var programButton = Find<CheckBox>("ProgramButton");
+				Assert.True(programButton.Checked);
+				programButton.Checked = false;
+
+				foreach (var side in new[] { Side.Left, Side.Right })
+					Assert.Equal("Off", session.Fitting.Controls.Data["ProgramButton"][side].SelectedItemId);
+			});
+		}
+	}
+}
