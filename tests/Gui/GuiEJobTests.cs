@@ -81,5 +81,21 @@ namespace Evvonex.Tests.Gui
 					Assert.Equal("Off", session.Fitting.Controls.Data["ProgramButton"][side].SelectedItemId);
 			});
 		}
+
+		[Fact]
+		public void G17_ProgramDeletedOnTheProgramAssignmentPage_LeavesItsSlotEmpty_AndShowsItEmpty()
+		{
+			InFitting("stateProgramAssignment", (session, ui) =>
+			{
+				Assert.NotNull(session.Fitting.Slots[SlotId.S2].Data.ContentName);
+				ui.On("MessageBoxDialogPresenter", confirmation => Ui.Click(confirmation, "btnOK"));
+
+				((IButtonControl)Program.MainWindow.Controls.Find("btnDelete", true)[1]).PerformClick();
+
+				Assert.Equal(new[] { "MessageBoxDialogPresenter" }, ui.Shown);
+				Assert.Null(session.Fitting.Slots[SlotId.S2].Data.ContentName);
+				Assert.Equal("S2", Program.MainWindow.Controls.Find("lblHeader", true)[1].Text);
+			});
+		}
 	}
 }

@@ -41,7 +41,6 @@ namespace Evvonex.Bl.Fitting
          Descriptions = model.SlotIds.Select(s => model.Descriptions.TryGetValue(s, out string d) ? d : "").ToList();
       }
 
-      void Changed() => SlotContentAssignmentListChanged?.Invoke(this, EventArgs.Empty);
       int Assigned => Contents.Count(c => c != "");
       IList<int> Others(int index) => Enumerable.Range(0, Contents.Count).Where(i => i != index).ToList();
 
@@ -53,22 +52,22 @@ namespace Evvonex.Bl.Fitting
       public bool CanDelete() => Assigned > 1;
       public bool CanEmptyAssignment(int index) => Contents[index] != "" && Assigned > 1;
       public bool MustAskForConfirmationToEmptyAssignment(int index) => Contents[index] != "";
-      public bool EmptyAssignment(int index) { if (!CanEmptyAssignment(index)) return false; Contents[index] = ""; Descriptions[index] = ""; Changed(); return true; }
+      public bool EmptyAssignment(int index) { if (!CanEmptyAssignment(index)) return false; Contents[index] = ""; Descriptions[index] = ""; return true; }
       public IList<int> GetPossibleCopyTargetList(int index) => Contents[index] == "" ? new List<int>() : Others(index);
       public bool MustAskForConfirmationToCopy(int source, int target) => Contents[target] != "";
-      public bool Copy(int source, int target) { if (!GetPossibleCopyTargetList(source).Contains(target)) return false; Contents[target] = Contents[source]; Descriptions[target] = Descriptions[source]; Changed(); return true; }
+      public bool Copy(int source, int target) { if (!GetPossibleCopyTargetList(source).Contains(target)) return false; Contents[target] = Contents[source]; Descriptions[target] = Descriptions[source]; return true; }
       public IList<int> GetPossibleSwapTargetList(int index) => Others(index);
       public bool Swap(int source, int target)
       {
          (Contents[source], Contents[target]) = (Contents[target], Contents[source]);
          (Descriptions[source], Descriptions[target]) = (Descriptions[target], Descriptions[source]);
-         Changed();
          return true;
       }
       public bool MustShowAmplificationTargetChoices(int index, string templateId) => false;
       public StringCollection GetAmplificationTargetChoices(int index, string templateId) => new StringCollection();
       public void Dispose() { }
-      public event EventHandler SlotContentAssignmentListChanged;
+      // the manager's own edits are what applying puts into the fitting: they raise no list change (the facade would drop the manager with them)
+      public event EventHandler SlotContentAssignmentListChanged { add { } remove { } }
 
       class Assignment : ISlotContentAssignment, IAssignedSlotContent
       {
@@ -80,7 +79,7 @@ namespace Evvonex.Bl.Fitting
          public IAssignedSlotContent GetAssignedSlotContent() => IsEmpty() ? null : this;
          public bool CanSetContent(string templateId) => Catalog.Ids("Content").Contains(templateId);
          public bool MustAskForConfirmationToSetContent(string templateId) => !IsEmpty() && _m.Contents[_i] != templateId;
-         public bool SetContent(string templateId) { if (!CanSetContent(templateId)) return false; _m.Contents[_i] = templateId; _m.Changed(); return true; }
+         public bool SetContent(string templateId) { if (!CanSetContent(templateId)) return false; _m.Contents[_i] = templateId; return true; }
          public void SetAmplificationTargetChoice(string choiceId) { }
          public string GetUserDescription() => _m.Descriptions[_i];
          public bool SetUserDescription(string description) { if (description.Length > MaxDescription) return false; _m.Descriptions[_i] = description; return true; }
