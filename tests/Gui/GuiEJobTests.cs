@@ -97,5 +97,22 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal("S2", Program.MainWindow.Controls.Find("lblHeader", true)[1].Text);
 			});
 		}
+
+		[Fact]
+		public void G16_SolutionAppliedOnTheClientInteractivePage_RaisesTheSoftSoundsOfBothSides()
+		{
+			InFitting("stateClientInteractive", (session, ui) =>
+			{
+				Find<ComboBox>("sel1Problems").SelectedIndex = 1;   // soft sounds too weak
+				Find<ComboBox>("sel1Solutions").SelectedIndex = 0;  // more soft sounds
+				var apply = Find<Button>("btnApply");
+				Assert.True(apply.Enabled);
+				apply.PerformClick();
+
+				var slot = session.Fitting.Slots[SlotId.S1][TuningType.Post_1000];
+				Assert.Equal(2, slot[Sides.Left]["SoftSounds"].Data.Level);
+				Assert.Equal(2, slot[Sides.Right]["SoftSounds"].Data.Level);
+			});
+		}
 	}
 }
