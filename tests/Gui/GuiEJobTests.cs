@@ -114,5 +114,27 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(2, slot[Sides.Right]["SoftSounds"].Data.Level);
 			});
 		}
+
+		[Fact]
+		public void G19_FeedbackMeasuredFromTheFeedbackManager_AndAccepted_MakesBothSidesThresholdsMeasured()
+		{
+			InFitting("stateFeedbackManager", (session, ui) =>
+			{
+				var feedback = session.Fitting.Slots.Active.Feedback.Data;
+				Assert.NotEqual("Measured", feedback.ThresholdSources[Side.Left].SelectedItemId);
+				ui.On("FeedbackMeasurementStatePresenter", dialog =>
+				{
+					Ui.Click(dialog, "btnNext");
+					var accept = dialog.Controls.Find("btnApply", true).First(b => b.Visible && b.Enabled);
+					((IButtonControl)accept).PerformClick();
+				});
+
+				Find<Button>("trigCommonMeasure").PerformClick();
+
+				Assert.Equal(new[] { "FeedbackMeasurementStatePresenter" }, ui.Shown);
+				Assert.Equal("Measured", feedback.ThresholdSources[Side.Left].SelectedItemId);
+				Assert.Equal("Measured", feedback.ThresholdSources[Side.Right].SelectedItemId);
+			});
+		}
 	}
 }
