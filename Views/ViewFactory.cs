@@ -27,6 +27,7 @@ namespace Evvonex.Gui.Views.V01
 			{ "ClientEditorDialogPresenter", p => new ClientEditorDialogView(p) },
 			{ "ClientManagerPagePresenter", p => new ClientManagerPageView(p) },
 			{ "DataLoggingFineTuningProposalSidePresenter", p => new DataLoggingFineTuningProposalSideView(p) },
+			{ "DataLoggingSidePresenter", p => new DataLoggingSideView(p) },
 			{ "LifestyleProfilePagePresenter", p => new DynamicView(p) },
 			{ "EasyFitTuningPagePresenter", p => new EasyFitTuningPageView(p) },
 			{ "FamilySelectionPagePresenter", p => new FamilySelectionPageView(p) },

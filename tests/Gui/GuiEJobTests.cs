@@ -136,5 +136,24 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal("Measured", feedback.ThresholdSources[Side.Right].SelectedItemId);
 			});
 		}
+
+		[Fact]
+		public void G22_LoggingTickedOnTheDataLoggingPage_ShowsEachSidesProgramUsage()
+		{
+			InFitting("stateDataLogging", (session, ui) =>
+			{
+				Assert.Empty(Program.MainWindow.Controls.Find("chart", true).Where(c => c.Visible));
+				Find<CheckBox>("chkLoggingActive").Checked = true;
+				Assert.True(session.Fitting.Logging.Data.GetLoggingEnabled());
+
+				// the user comes back to the page to read what was logged
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAmplification"));
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateDataLogging"));
+
+				var charts = Program.MainWindow.Controls.Find("chart", true).OfType<IChart>().Where(c => ((Control)c).Visible).ToList();
+				Assert.Equal(2, charts.Count);
+				Assert.All(charts, chart => Assert.NotEmpty(chart.Points));
+			});
+		}
 	}
 }
