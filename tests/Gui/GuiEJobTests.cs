@@ -155,5 +155,24 @@ namespace Evvonex.Tests.Gui
 				Assert.All(charts, chart => Assert.NotEmpty(chart.Points));
 			});
 		}
+
+		[Fact]
+		public void G23_LearningTickedOnceLoggingIsOn_KeepsTheLimitChosenOnTheLearningPage()
+		{
+			InFitting("stateDataLogging", (session, ui) =>
+			{
+				Find<CheckBox>("chkLoggingActive").Checked = true;
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateDataLearning"));
+				var learningActive = Find<CheckBox>("ckbLearningActive");
+				Assert.True(learningActive.Enabled);
+				learningActive.Checked = true;
+				Find<ComboBox>("cbbLearningLimitLeftLower").SelectedIndex = 1;   // -6dB, -3dB, 0dB
+
+				var learning = session.Fitting.Logging.Learning.Data;
+				Assert.True(learning.GetLearningEnabled());
+				Assert.Equal("-3dB", learning.LearningLimitLower[Side.Left].SelectedItemId);
+				Assert.Equal("-6dB", learning.LearningLimitLower[Side.Right].SelectedItemId);
+			});
+		}
 	}
 }
