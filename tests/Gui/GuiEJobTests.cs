@@ -174,5 +174,26 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal("-6dB", learning.LearningLimitLower[Side.Right].SelectedItemId);
 			});
 		}
+
+		[Fact]
+		public void G21_AccessoryPairedInTheWizardFromTheOptionsPage_IsShownPairedWithItsCode()
+		{
+			InFitting("stateOptions", (session, ui) =>
+			{
+				ui.On("PairingStatePresenter", wizard =>
+				{
+					Func<string, Button> button = name => wizard.Controls.Find(name, true).OfType<Button>().FirstOrDefault(b => b.Visible && b.Enabled);
+					for (int step = 0; step < 10 && button("btnNext") != null; step++) button("btnNext").PerformClick();
+					button("btnApply").PerformClick();
+				});
+
+				Find<Button>("trigStartPairing").PerformClick();
+
+				Assert.Equal(new[] { "PairingStatePresenter" }, ui.Shown);
+				Assert.True(session.Fitting.Controls.Pairing.Data.IsPaired);
+				Assert.True(Find<Button>("trigRemovePairing").Visible);
+				Assert.Contains(session.Fitting.Controls.Pairing.Data.Code, Find<Label>("lblCode").Text);
+			});
+		}
 	}
 }
