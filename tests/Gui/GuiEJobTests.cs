@@ -195,5 +195,20 @@ namespace Evvonex.Tests.Gui
 				Assert.Contains(session.Fitting.Controls.Pairing.Data.Code, Find<Label>("lblCode").Text);
 			});
 		}
+
+		[Fact]
+		public void G25_ExternalRemModeTickedOnItsPage_IsOnForTheActiveSlotOnBothSides()
+		{
+			InFitting("stateExternalRemMode", (session, ui) =>
+			{
+				var externalRem = Find<CheckBox>("ExternalREM");
+				Assert.False(externalRem.Checked);
+				externalRem.Checked = true;
+
+				var mode = session.Fitting.Slots.Active.ExternalRemMode.Data["ExternalREM"];
+				Assert.Equal("On", mode[Side.Left].SelectedItemId);
+				Assert.Equal("On", mode[Side.Right].SelectedItemId);
+			});
+		}
 	}
 }
