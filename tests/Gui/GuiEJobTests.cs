@@ -1,0 +1,214 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Evvonex.Common;
+using Evvonex.Gui.BLFacade;
+using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.BLFacade.V01.Data;
+using Evvonex.Gui.Common;
+using Evvonex.Start;
+using Evvonex.Tests.Facade;
+using Evvonex.Vcl.Common;
+using Xunit;
+
+namespace Evvonex.Tests.Gui
+{
+	/// <summary>G16-G25: the fitting module's program, option, logging and pairing jobs of the running program, driven through its pages as a user does.</summary>
+	public class GuiEJobTests
+	{
+		/// <summary>Starts the program, connects the simulated instruments on its session, starts the fitting and opens the fitting module in a state.</summary>
+		private static void InFitting(string stateId, Action<ISession, Ui> job)
+		{
+			using (new FacadeTestData())
+			using (var ui = new Ui())
+			{
+				Program.Start().Show();
+				try
+				{
+					using (var session = Program.Context.GetActiveSession<ISession>())
+					{
+						session.OfficeSessionManager.NewClient();
+						session.OfficeSessionManager.SaveClient();
+						Assert.True(session.Detection.Data.Start(ProgrammingChannel.Undefined));
+						session.Detection.Data.CreateFlowController();
+						Assert.True(session.Data.StartFitting());
+						StartTests.Execute("Fitting");
+						Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+						Assert.True(Program.MainPresenter.StateMachine.ActivateState(stateId));
+						job(session, ui);
+					}
+				}
+				finally
+				{
+					Program.MainWindow.Close();
+					// the session with the connected instruments goes, as a new one replaces it
+					Program.Context.PushNewSession();
+					Program.Context.PopPriorSession();
+				}
+			}
+		}
+
+		private static T Find<T>(string name) where T : Control => Program.MainWindow.Controls.Find(name, true).OfType<T>().First(c => c.Visible);
+
+		[Fact]
+		public void G18_FeatureChosenOnTheProgramFeaturesPage_AndFrequencyCompressionTicked_AreTheActiveSlotsOnBothSides()
+		{
+			InFitting("statePrograms", (session, ui) =>
+			{
+				Find<ComboBox>("NoiseReduction").SelectedIndex = 2;
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateFrequencyCompression"));
+				Find<CheckBox>("FrequencyCompression").Checked = true;
+
+				var slot = session.Fitting.Slots[SlotId.S1];
+				foreach (var side in new[] { Side.Left, Side.Right })
+				{
+					Assert.Equal("Strong", slot.Features.Data["NoiseReduction"][side].SelectedItemId);
+					Assert.Equal("On", slot.FrequencyCompression.Data["FrequencyCompression"][side].SelectedItemId);
+				}
+			});
+		}
+
+		[Fact]
+		public void G20_ControlUntickedOnTheOptionsPage_IsOffOnBothInstruments()
+		{
+			InFitting("stateOptions", (session, ui) =>
+			{
+				var programButton = Find<CheckBox>("ProgramButton");
+				Assert.True(programButton.Checked);
+				programButton.Checked = false;
+
+				foreach (var side in new[] { Side.Left, Side.Right })
+					Assert.Equal("Off", session.Fitting.Controls.Data["ProgramButton"][side].SelectedItemId);
+			});
+		}
+
+		[Fact]
+		public void G17_ProgramDeletedOnTheProgramAssignmentPage_LeavesItsSlotEmpty_AndShowsItEmpty()
+		{
+			InFitting("stateProgramAssignment", (session, ui) =>
+			{
+				Assert.NotNull(session.Fitting.Slots[SlotId.S2].Data.ContentName);
+				ui.On("MessageBoxDialogPresenter", confirmation => Ui.Click(confirmation, "btnOK"));
+
+				((IButtonControl)Program.MainWindow.Controls.Find("btnDelete", true)[1]).PerformClick();
+
+				Assert.Equal(new[] { "MessageBoxDialogPresenter" }, ui.Shown);
+				Assert.Null(session.Fitting.Slots[SlotId.S2].Data.ContentName);
+				Assert.Equal("S2", Program.MainWindow.Controls.Find("lblHeader", true)[1].Text);
+			});
+		}
+
+		[Fact]
+		public void G16_SolutionAppliedOnTheClientInteractivePage_RaisesTheSoftSoundsOfBothSides()
+		{
+			InFitting("stateClientInteractive", (session, ui) =>
+			{
+				Find<ComboBox>("sel1Problems").SelectedIndex = 1;   // soft sounds too weak
+				Find<ComboBox>("sel1Solutions").SelectedIndex = 0;  // more soft sounds
+				var apply = Find<Button>("btnApply");
+				Assert.True(apply.Enabled);
+				apply.PerformClick();
+
+				var slot = session.Fitting.Slots[SlotId.S1][TuningType.Post_1000];
+				Assert.Equal(2, slot[Sides.Left]["SoftSounds"].Data.Level);
+				Assert.Equal(2, slot[Sides.Right]["SoftSounds"].Data.Level);
+			});
+		}
+
+		[Fact]
+		public void G19_FeedbackMeasuredFromTheFeedbackManager_AndAccepted_MakesBothSidesThresholdsMeasured()
+		{
+			InFitting("stateFeedbackManager", (session, ui) =>
+			{
+				var feedback = session.Fitting.Slots.Active.Feedback.Data;
+				Assert.NotEqual("Measured", feedback.ThresholdSources[Side.Left].SelectedItemId);
+				ui.On("FeedbackMeasurementStatePresenter", dialog =>
+				{
+					Ui.Click(dialog, "btnNext");
+					var accept = dialog.Controls.Find("btnApply", true).First(b => b.Visible && b.Enabled);
+					((IButtonControl)accept).PerformClick();
+				});
+
+				Find<Button>("trigCommonMeasure").PerformClick();
+
+				Assert.Equal(new[] { "FeedbackMeasurementStatePresenter" }, ui.Shown);
+				Assert.Equal("Measured", feedback.ThresholdSources[Side.Left].SelectedItemId);
+				Assert.Equal("Measured", feedback.ThresholdSources[Side.Right].SelectedItemId);
+			});
+		}
+
+		[Fact]
+		public void G22_LoggingTickedOnTheDataLoggingPage_ShowsEachSidesProgramUsage()
+		{
+			InFitting("stateDataLogging", (session, ui) =>
+			{
+				Assert.Empty(Program.MainWindow.Controls.Find("chart", true).Where(c => c.Visible));
+				Find<CheckBox>("chkLoggingActive").Checked = true;
+				Assert.True(session.Fitting.Logging.Data.GetLoggingEnabled());
+
+				// the user comes back to the page to read what was logged
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAmplification"));
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateDataLogging"));
+
+				var charts = Program.MainWindow.Controls.Find("chart", true).OfType<IChart>().Where(c => ((Control)c).Visible).ToList();
+				Assert.Equal(2, charts.Count);
+				Assert.All(charts, chart => Assert.NotEmpty(chart.Points));
+			});
+		}
+
+		[Fact]
+		public void G23_LearningTickedOnceLoggingIsOn_KeepsTheLimitChosenOnTheLearningPage()
+		{
+			InFitting("stateDataLogging", (session, ui) =>
+			{
+				Find<CheckBox>("chkLoggingActive").Checked = true;
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateDataLearning"));
+				var learningActive = Find<CheckBox>("ckbLearningActive");
+				Assert.True(learningActive.Enabled);
+				learningActive.Checked = true;
+				Find<ComboBox>("cbbLearningLimitLeftLower").SelectedIndex = 1;   // -6dB, -3dB, 0dB
+
+				var learning = session.Fitting.Logging.Learning.Data;
+				Assert.True(learning.GetLearningEnabled());
+				Assert.Equal("-3dB", learning.LearningLimitLower[Side.Left].SelectedItemId);
+				Assert.Equal("-6dB", learning.LearningLimitLower[Side.Right].SelectedItemId);
+			});
+		}
+
+		[Fact]
+		public void G21_AccessoryPairedInTheWizardFromTheOptionsPage_IsShownPairedWithItsCode()
+		{
+			InFitting("stateOptions", (session, ui) =>
+			{
+				ui.On("PairingStatePresenter", wizard =>
+				{
+					Func<string, Button> button = name => wizard.Controls.Find(name, true).OfType<Button>().FirstOrDefault(b => b.Visible && b.Enabled);
+					for (int step = 0; step < 10 && button("btnNext") != null; step++) button("btnNext").PerformClick();
+					button("btnApply").PerformClick();
+				});
+
+				Find<Button>("trigStartPairing").PerformClick();
+
+				Assert.Equal(new[] { "PairingStatePresenter" }, ui.Shown);
+				Assert.True(session.Fitting.Controls.Pairing.Data.IsPaired);
+				Assert.True(Find<Button>("trigRemovePairing").Visible);
+				Assert.Contains(session.Fitting.Controls.Pairing.Data.Code, Find<Label>("lblCode").Text);
+			});
+		}
+
+		[Fact]
+		public void G25_ExternalRemModeTickedOnItsPage_IsOnForTheActiveSlotOnBothSides()
+		{
+			InFitting("stateExternalRemMode", (session, ui) =>
+			{
+				var externalRem = Find<CheckBox>("ExternalREM");
+				Assert.False(externalRem.Checked);
+				externalRem.Checked = true;
+
+				var mode = session.Fitting.Slots.Active.ExternalRemMode.Data["ExternalREM"];
+				Assert.Equal("On", mode[Side.Left].SelectedItemId);
+				Assert.Equal("On", mode[Side.Right].SelectedItemId);
+			});
+		}
+	}
+}
