@@ -88,13 +88,16 @@ namespace Evvonex.Tests.Gui
 			InFitting("stateProgramAssignment", (session, ui) =>
 			{
 				Assert.NotNull(session.Fitting.Slots[SlotId.S2].Data.ContentName);
+				var header = Program.MainWindow.Controls.Find("lblHeader", true)[1];
+				Assert.StartsWith("S2", header.Text);
+				Assert.NotEqual("S2", header.Text);   // the slot's row shows its program from the start
 				ui.On("MessageBoxDialogPresenter", confirmation => Ui.Click(confirmation, "btnOK"));
 
 				((IButtonControl)Program.MainWindow.Controls.Find("btnDelete", true)[1]).PerformClick();
 
 				Assert.Equal(new[] { "MessageBoxDialogPresenter" }, ui.Shown);
 				Assert.Null(session.Fitting.Slots[SlotId.S2].Data.ContentName);
-				Assert.Equal("S2", Program.MainWindow.Controls.Find("lblHeader", true)[1].Text);
+				Assert.Equal("S2", header.Text);
 			});
 		}
 

@@ -198,7 +198,8 @@ namespace Evvonex.Gui.Presenters
 				IsActive = true;
 				OnActivate();
 				foreach (var child in _children.ToArray())
-					if (!string.IsNullOrEmpty(child.ViewName) && child.IsInitialized) child.Activate();
+					// a child shown in this presenter's view (by its view name, or placed there by this presenter), not a dialog
+					if ((!string.IsNullOrEmpty(child.ViewName) || child.View?.Control.Parent != null) && child.IsInitialized) child.Activate();
 				DoActivateAfterView();
 			}
 		}
