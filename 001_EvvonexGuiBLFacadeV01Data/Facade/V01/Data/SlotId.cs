@@ -6,9 +6,9 @@ namespace Evvonex.Gui.BLFacade.V01.Data
    /// </summary>
    public enum SlotId
    {
-      Unknown = 0, S1 = 1, S2, S3, S4, S5, C1, C2, C3, C4, C5, ACTIVE, AUDIBLE, PROGRAM, SYSFB, Record, Telecoil1,
+      Unknown = 0, S1 = 1, S2, S3, S4, S5, C1, C2, C3, C4, C5, ACTIVE, AUDIBLE, PROGRAM, SYSFB, Telecoil1,
       First = S1, Program1 = S1, Program6 = C1,
       NoSlot = Unknown, None = Unknown, Slot1 = S1, Slot2 = S2, Slot3 = S3, Slot4 = S4, Slot5 = S5,
-      P1 = S1, P2 = S2, P3 = S3, P4 = S4, Active = ACTIVE, ActiveSlot = ACTIVE, UpperMidFreq = ACTIVE, Audible = AUDIBLE,
+      P1 = S1, P2 = S2, P3 = S3, P4 = S4, Active = ACTIVE, ActiveSlot = ACTIVE, UpperMidFreq = ACTIVE, Record = ACTIVE, Audible = AUDIBLE,
    }
 }

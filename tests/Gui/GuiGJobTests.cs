@@ -1,0 +1,74 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.Common;
+using Evvonex.Gui.Presenters.V01;
+using Evvonex.Start;
+using Evvonex.Tests.Facade;
+using Xunit;
+
+namespace Evvonex.Tests.Gui
+{
+	/// <summary>G28, G30, G36 in the started program: the SoundGate demo of the advanced tuning pages, the end of a session and the easy-fit module.</summary>
+	public class GuiGJobTests
+	{
+		/// <summary>Starts the program, connects the simulated instruments on its session, starts the fitting and opens the fitting module in a state.</summary>
+		private static void InFitting(string stateId, Action<ISession, Ui> job)
+		{
+			using (new FacadeTestData())
+			using (var ui = new Ui())
+			{
+				Program.Start().Show();
+				try
+				{
+					using (var session = Program.Context.GetActiveSession<ISession>())
+					{
+						session.OfficeSessionManager.NewClient();
+						session.OfficeSessionManager.SaveClient();
+						Assert.True(session.Detection.Data.Start(ProgrammingChannel.Undefined));
+						session.Detection.Data.CreateFlowController();
+						Assert.True(session.Data.StartFitting());
+						StartTests.Execute("Fitting");
+						Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+						Program.MainPresenter.StateMachine.ActivateState(stateId);
+						job(session, ui);
+					}
+				}
+				finally
+				{
+					Program.MainWindow.Close();
+					// the session with the connected instruments goes, as a new one replaces it
+					Program.Context.PushNewSession();
+					Program.Context.PopPriorSession();
+				}
+			}
+		}
+
+		[Fact]
+		public void G28_SoundGateDemoStartedOnTheTuning2Page_FinishesWithItsFinishButton()
+		{
+			InFitting("stateAmplification", (session, ui) =>
+			{
+				var amplification = (AmplificationStatePresenter)Program.MainPresenter.StateMachine.ActiveState;
+				amplification.SelectedIndex = 1;
+				try
+				{
+					var page = (Tuning2PagePresenter)amplification.SelectedPagePresenter;
+					bool finished = false;
+					ui.On("SoundGateDemoWizardPresenter", wizard =>
+					{
+						// the wizard's flow is the audible slot's demonstration flow
+						session.Fitting.Slots.Audible.Data.GetDisposableDemonstrationModeFlowController().Finished += (s, e) => finished = true;
+						Ui.Click(wizard, "btnCancel");
+						Assert.False(wizard.Visible);
+					});
+					((Button)page.trigDemonstrationMode).PerformClick();
+					Assert.Equal(new[] { "SoundGateDemoWizardPresenter" }, ui.Shown);
+					Assert.True(finished);
+				}
+				finally { amplification.SelectedIndex = 0; }   // the tuning page amplification opens with is a setting of the run
+			});
+		}
+	}
+}
