@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Evvonex.Common;
 using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Presenters.V01;
 using Evvonex.Start;
@@ -70,5 +73,47 @@ namespace Evvonex.Tests.Gui
 				finally { amplification.SelectedIndex = 0; }   // the tuning page amplification opens with is a setting of the run
 			});
 		}
+
+		[Fact]
+		public void G36_EasyFitChosenInThePreferences_OpensTheEasyFitModuleOnceFittingStarts_WhoseVolumeButtonRaisesBothSides()
+		{
+			UIMode kept = RuntimePreferences.UIMode;
+			using (new FacadeTestData())
+			using (var ui = new Ui())
+			{
+				Program.Start().Show();
+				try
+				{
+					ui.On("PreferencesStatePresenter", preferences =>
+					{
+						((Evvonex.Vcl.WinForms.VclComboBox)preferences.Controls.Find("ID_PREFERENCE_UI_MODE", true)[0]).SelectedItemId = "ID_PREFERENCE_VALUE_UI_MODE_EASYFIT";
+						Ui.Click(preferences, "btnOK");
+					});
+					StartTests.Execute("Preferences");
+					ui.On("HIDetectionStatePresenter", detection =>
+					{
+						foreach (Button accept in All(detection).OfType<Button>().Where(b => b.Text == "accept").ToList()) accept.PerformClick();
+						Ui.Click(detection, "btnApply");
+					});
+					StartTests.Execute("Detection");
+					StartTests.Execute("StartOrReinitializeFitting");
+					Assert.Equal(new[] { "PreferencesStatePresenter", "HIDetectionStatePresenter" }, ui.Shown);
+					Assert.Equal("EasyFitMainPresenter", Program.MainPresenter.GetType().Name);
+					Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateEasyFitAmplification"));
+					foreach (var button in Program.MainWindow.Controls.Find("btnVolumeBothUp", true))
+						if (button.Visible) ((IButtonControl)button).PerformClick();
+					using (var session = Program.Context.GetActiveSession<ISession>())
+						foreach (Side side in Sides.Both)
+							Assert.Equal(1, session.Fitting.Slots.Active.TuningEasyFit[side].Volume.Data.Level);
+				}
+				finally
+				{
+					Program.MainWindow.Close();
+					RuntimePreferences.UIMode = kept;   // the mode of the run, read from the preferences at start
+				}
+			}
+		}
+
+		private static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 	}
 }
