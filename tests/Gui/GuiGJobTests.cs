@@ -114,6 +114,37 @@ namespace Evvonex.Tests.Gui
 			}
 		}
 
+		[Fact]
+		public void G30_SessionSavedWithACommentInTheSaveDialog_IsInTheClientsSessionsInTheOfficeDatabase()
+		{
+			using (new FacadeTestData())
+			using (var ui = new Ui())
+			{
+				Program.Start().Show();
+				try
+				{
+					string clientId;
+					using (var session = Program.Context.GetActiveSession<ISession>())
+					{
+						clientId = session.OfficeSessionManager.NewClient().ClientId.Value;
+						session.OfficeSessionManager.SaveClient();
+					}
+					ui.On("SaveAndQuitDialogPresenter", dialog =>
+					{
+						Ui.Type(dialog, "txbComment", "first visit");
+						Ui.Click(dialog, "btnOK");
+					});
+
+					StartTests.Execute("SaveAndQuitWithDialog");
+
+					Assert.Equal(new[] { "SaveAndQuitDialogPresenter" }, ui.Shown);
+					using (var session = Program.Context.GetActiveSession<ISession>())
+						Assert.Equal("first visit", session.OfficeSessionManager.ClientList.Client.FindByClientId(clientId).GetSessionRows().Single().Comment);
+				}
+				finally { Program.MainWindow.Close(); }
+			}
+		}
+
 		private static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 	}
 }
