@@ -46,6 +46,8 @@ namespace Evvonex.Start
 			Context.RegisterSimpleCommand(Commands.START_NEW_FITTING, OpenFitting);
 			Context.RegisterSimpleCommand(Commands.START_FOLLOW_UP, OpenFitting);
 			Context.RegisterSimpleCommand(Commands.cmdStartDetection, a => Context.ActionManager.GetCommand<SimpleCommand>(Commands.Detection.ToString()).Execute());
+			// the prefitting save page commits the fitting: the session's save and quit
+			Context.RegisterComplexCommand(Commands.CommitFitting, a => { if (!Context.ActionManager.GetCommand<ComplexCommand>(Commands.Save.ToString()).Execute()) a.Cancel(); });
 			Context.RegisterSimpleCommand(Commands.cmdStartHeadsetSelectionTest, a => Context.ActionManager.GetCommand<SimpleCommand>(Commands.Selection.ToString()).Execute());
 			StartModule("StartupMainPresenter", null, null);
 			return MainWindow;

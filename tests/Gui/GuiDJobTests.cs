@@ -169,5 +169,26 @@ namespace Evvonex.Tests.Gui
 				}
 			});
 		}
+
+		[Fact]
+		public void G14_SaveOnTheSaveAndQuitPageOfPrefitting_SavesTheSessionWithItsComment()
+		{
+			Started(ui =>
+			{
+				string clientId;
+				using (var session = Session())
+				{
+					clientId = session.OfficeSessionManager.NewClient().ClientId.Value;
+					session.OfficeSessionManager.SaveClient();
+				}
+				var page = ((FrameStatePresenter)Activate("stateSaveAndQuitPrefitting")).SelectedPagePresenter;
+				var save = (Control)((SaveAndQuitPrefittingPagePresenter)page).trigSave;
+				Ui.Type(Program.MainWindow, "txbComment", "prefitting only");
+				Assert.True(save.Enabled);
+				((IButtonControl)save).PerformClick();
+				using (var session = Session())
+					Assert.Equal("prefitting only", session.OfficeSessionManager.ClientList.Client.FindByClientId(clientId).GetSessionRows().Single().Comment);
+			});
+		}
 	}
 }
