@@ -77,6 +77,26 @@ namespace Evvonex.Gui.Presenters.V01
 
     #region Protected Methods
 
+    protected override void DoInitialize()
+    {
+      RemDataType remDataType = this.Title == Tokens.NAV_SUB_REUG ? RemDataType.RealEar : RemDataType.Simulated;
+      this.graphLeft = PresenterProvider.CreatePresenter<RemGraphPresenter>(this, "graphLeft");
+      this.graphRight = PresenterProvider.CreatePresenter<RemGraphPresenter>(this, "graphRight");
+      this._graphs[Side.Left] = this.graphLeft;
+      this._graphs[Side.Right] = this.graphRight;
+      foreach (Side side in Sides.Both)
+      {
+        this._graphs[side].Configure(side, remDataType, Evvonex.AudioGraph.Common.DisplayState.AirConduction, default(Evvonex.Localization.Token));
+        this._graphs[side].Initialize();
+      }
+      RemEditorPresenter editor = PresenterProvider.CreatePresenter<RemEditorPresenter>(this, "remEditor");
+      editor.Configure(remDataType);
+      editor.Initialize();
+      this.remEditor = editor;
+      base.DoInitialize();
+      Session.Client.RemData.NodeChanged += RemData_NodeChanged;
+    }
+
     protected override void OnDeactivate()
     {
       base.OnDeactivate();
@@ -87,6 +107,7 @@ namespace Evvonex.Gui.Presenters.V01
     /// </summary>
     protected override void DoDisposeManagedResources()
     {
+      Session.Client.RemData.NodeChanged -= RemData_NodeChanged;
       DisposeSafely(ref this.remEditor);
       DisposeSafely(ref this.graphLeft);
       DisposeSafely(ref this.graphRight);

@@ -99,9 +99,16 @@ namespace Evvonex.Bl.Clientdataeditor
       public ICurve GetRemData(RemDataType type, Side side, ERemDataSource source) =>
          GetRemData(type, side, source == ERemDataSource.Predicted ? RemDataSource.Predicted : RemDataSource.ClientSpecific);
 
-      /// <summary>Predicted data are calculated from the instruments, so without a fitting there are none.</summary>
+      /// <summary>The average adult ear at the editable frequencies (dB): its real-ear to coupler difference and its open-ear
+      /// gain, the real-ear unaided gain (UG).</summary>
+      private static readonly double[] AverageCouplerDifference = { 3, 5, 6, 7, 8, 9, 11, 13, 15, 16 };
+      private static readonly double[] AverageUnaidedGain = { 0, 1, 2, 3, 5, 12, 15, 13, 6, 3 };
+
+      /// <summary>Predicted data are the average adult ear's, for every editable frequency, as long as none are stored.</summary>
       public ICurve GetRemData(RemDataType type, Side side, RemDataSource source) =>
-         new Curve(Find(type, side, source, false)?.Points ?? new List<ClientRecord.Point>());
+         new Curve(Find(type, side, source, false)?.Points ?? (source == RemDataSource.Predicted
+            ? Frequencies.Select((f, i) => new ClientRecord.Point { Frequency = f, Level = (type == RemDataType.UG ? AverageUnaidedGain : AverageCouplerDifference)[i] }).ToList()
+            : new List<ClientRecord.Point>()));
 
       public bool SetClientSpecificRemDataLevel(RemDataType type, Side side, double frequency, double level)
       {

@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Evvonex.Common;
+using Evvonex.Gui.BLFacade;
+using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.Presenters.V01;
+using Evvonex.Start;
+using Evvonex.Tests.Facade;
+using Xunit;
+
+namespace Evvonex.Tests.Gui
+{
+	/// <summary>G10: jobs of the running program, driven through their pages, wizards and dialogs as a user does.</summary>
+	public class GuiHJobTests
+	{
+		/// <summary>Starts the program (it opens in prefitting) and runs the job in it.</summary>
+		private static void Started(Action<Ui> job)
+		{
+			using (new FacadeTestData())
+			using (var ui = new Ui())
+			{
+				Program.Start().Show();
+				try { job(ui); }
+				finally { Program.MainWindow.Close(); }
+			}
+		}
+
+		private static ISession Session() => Program.Context.GetActiveSession<ISession>();
+
+		/// <summary>The control of this name inside the controls of the given names, from the main window down.</summary>
+		private static Control Find(params string[] path) =>
+			path.Aggregate((Control)Program.MainWindow, (within, name) => within.Controls.Find(name, true).First());
+
+		/// <summary>Types a text into a control and leaves it, as the user's keyboard and mouse do.</summary>
+		private static void Enter(Control control, string text)
+		{
+			control.Text = text;
+			typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
+		}
+
+		[Fact]
+		public void G10_LevelEnteredInTheRemEditorOfItsPage_IsTheClientsRemData()
+		{
+			Started(ui =>
+			{
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAudiogram"));
+				((AudiogramStatePresenter)Program.MainPresenter.StateMachine.ActiveState).SelectedIndex = 1;   // RECD
+				Enter(Find("remEditor", "editorLeft", "grdClientSpecificData", "cell3"), "12");   // 1000 Hz
+				using (var session = Session())
+					Assert.Equal(12.0, session.Client.RemData[RemDataType.Simulated][Side.Left].Data.ValuesClientSpecific[1000]);
+			});
+		}
+	}
+}
