@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -13,7 +12,7 @@ using Xunit;
 
 namespace Evvonex.Tests.Gui
 {
-	/// <summary>G10: jobs of the running program, driven through their pages, wizards and dialogs as a user does.</summary>
+	/// <summary>G6, G10: jobs of the running program, driven through their pages, wizards and dialogs as a user does.</summary>
 	public class GuiHJobTests
 	{
 		/// <summary>Starts the program (it opens in prefitting) and runs the job in it.</summary>
@@ -51,6 +50,27 @@ namespace Evvonex.Tests.Gui
 				Enter(Find("remEditor", "editorLeft", "grdClientSpecificData", "cell3"), "12");   // 1000 Hz
 				using (var session = Session())
 					Assert.Equal(12.0, session.Client.RemData[RemDataType.Simulated][Side.Left].Data.ValuesClientSpecific[1000]);
+			});
+		}
+
+		[Fact]
+		public void G6_InstrumentChosenInTheSelectionWizard_IsTheOneItsAcousticsPageShows()
+		{
+			Started(ui =>
+			{
+				string chosen = null, shown = null;
+				ui.On("HISelectionWizardPresenter", wizard =>
+				{
+					foreach (string side in new[] { "lbxTypesLeft", "lbxTypesRight" })
+						((ListControl)wizard.Controls.Find(side, true).First()).SelectedIndex = 1;
+					using (var session = Session()) chosen = session.Selection.Data.HearingInstruments[1].Id;
+					Ui.Click(wizard, "btnNext");
+					shown = wizard.Controls.Find("pbxHILeft", true).OfType<Evvonex.Vcl.WinForms.VclPictureBox>().First().ImageName;
+					wizard.Close();
+				});
+				StartTests.Execute("Selection");
+				Assert.Equal(new[] { "HISelectionWizardPresenter" }, ui.Shown);
+				Assert.StartsWith(System.IO.Path.Combine("HIs", chosen + "_"), shown);
 			});
 		}
 	}

@@ -7,6 +7,8 @@ namespace Evvonex.Gui.BLFacade.V01
    {
       internal InstrumentNode(SessionNode session, Side side) : base(session, () => SessionNode.Factory.CreateInstrumentData(session, side)) { }
 
+      internal InstrumentNode(SessionNode session, System.Func<IInstrumentDataInternal> create) : base(session, create) { }
+
       public bool IsAvailable => Data.IsAvailable;
 
       public IInstrumentEffectsData Effects => Data.Effects;

@@ -10,11 +10,11 @@ namespace Evvonex.Gui.BLFacade.V01
       private readonly Func<T, Sides> _sides;
       private readonly SideNodes<SelectionSideNode> _sideNodes;
 
-      internal SessionLightNode(SessionNode session, Func<T> create, Func<T, Sides> sides, AcousticOptionsEditorProviderType provider, GraphViewProviderType graphProvider)
+      internal SessionLightNode(SessionNode session, Func<T> create, Func<T, Sides> sides, AcousticOptionsEditorProviderType provider, GraphViewProviderType graphProvider, Func<Side, InstrumentNode> instrument = null)
          : base(session, create)
       {
          _sides = sides;
-         _sideNodes = new SideNodes<SelectionSideNode>(side => new SelectionSideNode(session, provider, graphProvider, side));
+         _sideNodes = new SideNodes<SelectionSideNode>(side => new SelectionSideNode(session, provider, graphProvider, side, instrument?.Invoke(side)));
       }
 
       public Sides AvailableSides => _sides(Data);
