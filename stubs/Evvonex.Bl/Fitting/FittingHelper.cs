@@ -277,7 +277,7 @@ namespace Evvonex.Bl.Fitting
       public void Dispose() { }
       public event EventHandler CalculationModelOptionChanged;
       /// <summary>Whether a run can start follows the session's instruments: it is told when other instruments join the session.</summary>
-      public event EventHandler CanStartRemFitChanged { add { if (_owner != null) _owner.StateChanged += value; } remove { if (_owner != null) _owner.StateChanged -= value; } }
+      public event EventHandler CanStartRemFitChanged { add { if (_owner != null) _owner.InstrumentsJoined += value; } remove { if (_owner != null) _owner.InstrumentsJoined -= value; } }
       public event EventHandler StatusChanged;
    }
 }

@@ -30,7 +30,10 @@ namespace Evvonex.Bl.Sessionmanager
       internal Sides ConnectedSides => Instruments?.GetConnectedSides() ?? Sides.None;
 
       /// <summary>Other instruments joined the session: its state is to be read again.</summary>
-      internal void InstrumentsChanged() => StateChanged?.Invoke(this, EventArgs.Empty);
+      internal void InstrumentsChanged() { StateChanged?.Invoke(this, EventArgs.Empty); InstrumentsJoined?.Invoke(this, EventArgs.Empty); }
+
+      /// <summary>Other instruments joined the session (and only that, unlike StateChanged).</summary>
+      internal event EventHandler InstrumentsJoined;
 
       public ESessionState GetState() => _state;
 
