@@ -54,11 +54,16 @@ namespace Evvonex.Tests.Gui
 		}
 
 		[Fact]
-		public void G6_InstrumentChosenInTheSelectionWizard_IsTheOneItsAcousticsPageShows()
+		public void G6_InstrumentChosenInTheSelectionWizard_IsShownOnItsAcousticsPage_AndIsTheSessionsOnceAccepted()
 		{
 			Started(ui =>
 			{
 				string chosen = null, shown = null;
+				using (var session = Session())
+				{
+					session.OfficeSessionManager.NewClient();
+					session.OfficeSessionManager.SaveClient();
+				}
 				ui.On("HISelectionWizardPresenter", wizard =>
 				{
 					foreach (string side in new[] { "lbxTypesLeft", "lbxTypesRight" })
@@ -66,11 +71,14 @@ namespace Evvonex.Tests.Gui
 					using (var session = Session()) chosen = session.Selection.Data.HearingInstruments[1].Id;
 					Ui.Click(wizard, "btnNext");
 					shown = wizard.Controls.Find("pbxHILeft", true).OfType<Evvonex.Vcl.WinForms.VclPictureBox>().First().ImageName;
-					wizard.Close();
+					Ui.Click(wizard, "btnAccept");
+					if (wizard.Visible) wizard.Close();
 				});
 				StartTests.Execute("Selection");
 				Assert.Equal(new[] { "HISelectionWizardPresenter" }, ui.Shown);
 				Assert.StartsWith(System.IO.Path.Combine("HIs", chosen + "_"), shown);
+				using (var session = Session())
+					Assert.Equal(Sides.Both, session.AvailableSides);
 			});
 		}
 	}

@@ -40,6 +40,7 @@ namespace Evvonex.Bl.Instruments
          s.Session.Detected = false;
          _lastResult = HITransferResult.Of(s.Session.TransferChoices);
          s.Session.NewFitting(fittingBefore);
+         s.Session.HandOver();
          return true;
       }
 

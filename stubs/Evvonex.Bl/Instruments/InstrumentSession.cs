@@ -14,7 +14,29 @@ namespace Evvonex.Bl.Instruments
       static readonly object _noSession = new object();
 
       /// <summary>The instrument state of a business-layer session; the session asked for last is the current one.</summary>
-      public static InstrumentSession Of(IPublicSession session) => Current = _sessions.GetValue(session ?? _noSession, s => new InstrumentSession { _owner = s as PublicSession });
+      public static InstrumentSession Of(IPublicSession session) => Current = _sessions.GetValue(session ?? _noSession, s => TakeHandedOver(s as PublicSession) ?? new InstrumentSession { _owner = s as PublicSession });
+
+      static InstrumentSession _handedOver;
+      static string _handedOverClient;
+      static string _handedOverPath;
+
+      /// <summary>The instruments a selection applied are handed, once, to the next session of the same client: the
+      /// program replaces the session after a selection.</summary>
+      internal void HandOver()
+      {
+         _handedOver = this;
+         _handedOverPath = Office.OfficeDatabase.FilePath;
+         _handedOverClient = _owner?.Database?.SelectedClientId;
+      }
+
+      static InstrumentSession TakeHandedOver(PublicSession owner)
+      {
+         InstrumentSession handed = _handedOver;
+         if (handed == null || owner == null || handed._owner == owner || _handedOverClient == null || Office.OfficeDatabase.FilePath != _handedOverPath || owner.Database?.SelectedClientId != _handedOverClient) return null;
+         _handedOver = null;
+         handed._owner = owner;
+         return handed;
+      }
 
       public static InstrumentSession Current { get; private set; } = new InstrumentSession();
 

@@ -29,9 +29,13 @@ namespace Evvonex.Bl.Office
       private ClientRecord _current;
       private readonly string _path = FilePath;
 
+      private static string _closedPath, _closedClientId;
+
       private OfficeDatabase()
       {
          _content = Read(_path) ?? new Content();
+         // the client selected when the database was last closed stays selected while the program runs
+         if (_closedPath == _path) SelectedClientId = _closedClientId;
       }
 
       /// <summary>The database, read from its file when nobody held it before or when the data folder is another one.</summary>
@@ -41,11 +45,13 @@ namespace Evvonex.Bl.Office
          return _instance != null && _instance._path == FilePath ? _instance : (_instance = new OfficeDatabase());
       }
 
-      /// <summary>When the last user lets go, the database is closed; what was not saved is gone.</summary>
+      /// <summary>When the last user lets go, the database is closed; what was not saved is gone, but for which client is selected.</summary>
       public static void Release()
       {
          if (_users > 0 && --_users == 0)
          {
+            _closedPath = _instance?._path;
+            _closedClientId = _instance?.SelectedClientId;
             _instance = null;
          }
       }
