@@ -12,7 +12,7 @@ namespace Evvonex.Tests.Gui
 	/// <summary>G5: the instruments are detected from the toolbar of the running program (then AutoFit, G24, can start).</summary>
 	public class DetectionTests
 	{
-		private static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+		internal static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
 		[Fact]
 		public void G5_DetectionFromTheToolbarFindsBothSimulatedInstruments_AndAcceptingConnectsThemToTheSession()

@@ -15,38 +15,6 @@ namespace Evvonex.Tests.Gui
 	/// <summary>G15-G28: the fitting module of the running program, on instruments set up through the facade session.</summary>
 	public class GuiBJobTests
 	{
-		/// <summary>Starts the program, connects the simulated instruments on its session, starts the fitting and opens the fitting module in a state.</summary>
-		private static void InFitting(string stateId, Action<ISession, Ui> job)
-		{
-			using (new FacadeTestData())
-			using (var ui = new Ui())
-			{
-				Program.Start().Show();
-				try
-				{
-					using (var session = Program.Context.GetActiveSession<ISession>())
-					{
-						session.OfficeSessionManager.NewClient();
-						session.OfficeSessionManager.SaveClient();
-						Assert.True(session.Detection.Data.Start(ProgrammingChannel.Undefined));
-						session.Detection.Data.CreateFlowController();
-						Assert.True(session.Data.StartFitting());
-						StartTests.Execute("Fitting");
-						Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
-						Program.MainPresenter.StateMachine.ActivateState(stateId);
-						job(session, ui);
-					}
-				}
-				finally
-				{
-					Program.MainWindow.Close();
-					// the session with the connected instruments goes, as a new one replaces it
-					Program.Context.PushNewSession();
-					Program.Context.PopPriorSession();
-				}
-			}
-		}
-
 		private static string Cells(ITuningSide side)
 		{
 			var grid = side.ResponseGrid.Data.Values;
@@ -61,7 +29,7 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G15_SimpleControlClickedOnTheTuningPage_RaisesBothSides_AndResetTakesItBack()
 		{
-			InFitting("stateAmplification", (session, ui) =>
+			StartTests.InFitting("stateAmplification", (session, ui) =>
 			{
 				foreach (var button in Program.MainWindow.Controls.Find("btnUpVolume", true))
 					if (button.Visible) ((IButtonControl)button).PerformClick();
@@ -78,7 +46,7 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G26_CopyWizardAccepted_GivesTheOtherSideTheSourceSidesTuning()
 		{
-			InFitting("stateAmplification", (session, ui) =>
+			StartTests.InFitting("stateAmplification", (session, ui) =>
 			{
 				var slot = session.Fitting.Slots[SlotId.S1][TuningType.Post_1000];
 				session.Fitting.Transfer.Data.SourceSide = Side.Left;

@@ -18,39 +18,23 @@ namespace Evvonex.Tests.Gui
 	/// <summary>G3, G4, G6, G8-G10, G12-G14: the prefitting jobs of the running program, driven through their pages and dialogs as a user does.</summary>
 	public class GuiDJobTests
 	{
-		/// <summary>Starts the program (it opens in prefitting) and runs the job in it.</summary>
-		private static void Started(Action<Ui> job)
-		{
-			using (new FacadeTestData())
-			using (var ui = new Ui())
-			{
-				Program.Start().Show();
-				try { job(ui); }
-				finally { Program.MainWindow.Close(); }
-			}
-		}
-
 		private static Evvonex.Gui.Presenters.BaseStatePresenter Activate(string stateId)
 		{
 			Assert.True(Program.MainPresenter.StateMachine.ActivateState(stateId));
 			return Program.MainPresenter.StateMachine.ActiveState;
 		}
 
-		private static ISession Session() => Program.Context.GetActiveSession<ISession>();
-
 		/// <summary>Detects the instruments from the toolbar: every instrument the dialog finds is accepted and applied.</summary>
 		private static void Detect(Ui ui)
 		{
 			ui.On("HIDetectionStatePresenter", detection =>
 			{
-				foreach (Button accept in All(detection).OfType<Button>().Where(b => b.Text == "accept").ToList()) accept.PerformClick();
+				foreach (Button accept in DetectionTests.All(detection).OfType<Button>().Where(b => b.Text == "accept").ToList()) accept.PerformClick();
 				Ui.Click(detection, "btnApply");
 			});
 			StartTests.Execute("Detection");
-			using (var session = Session()) Assert.Equal(Sides.Both, session.ConnectedSides);
+			using (var session = StartTests.Session()) Assert.Equal(Sides.Both, session.ConnectedSides);
 		}
-
-		private static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
 		/// <summary>The control of the main window with this name, inside the control of that name.</summary>
 		private static T Shown<T>(string within, string name) => Program.MainWindow.Controls.Find(within, true).First().Controls.Find(name, true).OfType<T>().First();
@@ -69,7 +53,7 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G8_PointEnteredInTheAudiogramEditor_IsInTheClientsAudiogram()
 		{
-			Started(ui =>
+			StartTests.Started(ui =>
 			{
 				StartTests.Execute("ClientManager");
 				var state = (ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState;
@@ -84,7 +68,7 @@ namespace Evvonex.Tests.Gui
 				});
 				((Button)page.btnEditAudiograms).PerformClick();
 				Assert.Equal(new[] { "AudiogramEditorDialogPresenter" }, ui.Shown);
-				using (var session = Session())
+				using (var session = StartTests.Session())
 					Assert.Single(session.Client.Audiometry.Views[AudiogramSource.BaseData][Side.Left].Data.GetCurve(AudiogramMeasurement.AirConduction).YValues);
 			});
 		}
@@ -92,7 +76,7 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G9_InSituThresholdHeardAndStoredInTheDialog_IsKeptInTheClientsAudiogram()
 		{
-			Started(ui =>
+			StartTests.Started(ui =>
 			{
 				Detect(ui);
 				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAudiogram"));
@@ -111,7 +95,7 @@ namespace Evvonex.Tests.Gui
 				((Button)Shown<Control>("audiogramNavigation", "btnInSituAudiometry")).PerformClick();
 				Assert.Equal(new[] { "MessageBoxDialogPresenter", "InSituAudiometryDialogPresenter" }, ui.Shown.Skip(ui.Shown.Count - 2));
 				Assert.True(played);
-				using (var session = Session())
+				using (var session = StartTests.Session())
 				{
 					var inSitu = session.Client.Audiometry.Editors.InSitu;   // a fresh editor, from the client's audiogram
 					Assert.True(inSitu[inSitu.Data.ActiveSide].Data.HasCurve(AudiogramMeasurement.EarReceiverLevelThreshold));
@@ -122,11 +106,11 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G12_HITypeInfo_ShowsTheSerialNumberOfEachDetectedInstrument()
 		{
-			Started(ui =>
+			StartTests.Started(ui =>
 			{
 				Detect(ui);
 				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateHearingInstrumentType"));
-				using (var session = Session())
+				using (var session = StartTests.Session())
 					foreach (Side side in Sides.Both)
 						Assert.EndsWith(session[side].Instrument.Data.SerialNumber, Shown<Label>("Info" + side, "lblSerialNumber").Text);
 			});
@@ -135,14 +119,14 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G13_AcousticOptionChosenOnItsPage_IsTheInstrumentsAcoustics()
 		{
-			Started(ui =>
+			StartTests.Started(ui =>
 			{
 				Detect(ui);
 				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAcoustics"));
 				var option = Shown<ComboBox>("SelectionLeft", "sel1Option1");
 				int chosen = option.SelectedIndex == 0 ? 1 : 0;
 				option.SelectedIndex = chosen;
-				using (var session = Session())
+				using (var session = StartTests.Session())
 				{
 					var acoustics = session[Side.Left].Acoustics.Data;
 					Assert.Equal(chosen, acoustics.GetStateIndex(acoustics.IdList[0]));
@@ -153,14 +137,14 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G14_FittingStartedFromTheToolbar_OpensTheFittingModule_AndReinitialisingTakesBackItsTuning()
 		{
-			Started(ui =>
+			StartTests.Started(ui =>
 			{
 				Detect(ui);
 				StartTests.Execute("StartOrReinitializeFitting");
 				Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
 				foreach (var button in Program.MainWindow.Controls.Find("btnUpVolume", true))
 					if (button.Visible) ((IButtonControl)button).PerformClick();
-				using (var session = Session())
+				using (var session = StartTests.Session())
 				{
 					var volume = ((ITuningControl)session.Fitting.Slots.Active.Tuning1[Sides.Left]["Volume"]).Data;
 					Assert.Equal(1, volume.Level);
@@ -173,10 +157,10 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G14_SaveOnTheSaveAndQuitPageOfPrefitting_SavesTheSessionWithItsComment()
 		{
-			Started(ui =>
+			StartTests.Started(ui =>
 			{
 				string clientId;
-				using (var session = Session())
+				using (var session = StartTests.Session())
 				{
 					clientId = session.OfficeSessionManager.NewClient().ClientId.Value;
 					session.OfficeSessionManager.SaveClient();
@@ -186,7 +170,7 @@ namespace Evvonex.Tests.Gui
 				Ui.Type(Program.MainWindow, "txbComment", "prefitting only");
 				Assert.True(save.Enabled);
 				((IButtonControl)save).PerformClick();
-				using (var session = Session())
+				using (var session = StartTests.Session())
 					Assert.Equal("prefitting only", session.OfficeSessionManager.ClientList.Client.FindByClientId(clientId).GetSessionRows().Single().Comment);
 			});
 		}

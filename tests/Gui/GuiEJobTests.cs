@@ -16,44 +16,12 @@ namespace Evvonex.Tests.Gui
 	/// <summary>G16-G25: the fitting module's program, option, logging and pairing jobs of the running program, driven through its pages as a user does.</summary>
 	public class GuiEJobTests
 	{
-		/// <summary>Starts the program, connects the simulated instruments on its session, starts the fitting and opens the fitting module in a state.</summary>
-		private static void InFitting(string stateId, Action<ISession, Ui> job)
-		{
-			using (new FacadeTestData())
-			using (var ui = new Ui())
-			{
-				Program.Start().Show();
-				try
-				{
-					using (var session = Program.Context.GetActiveSession<ISession>())
-					{
-						session.OfficeSessionManager.NewClient();
-						session.OfficeSessionManager.SaveClient();
-						Assert.True(session.Detection.Data.Start(ProgrammingChannel.Undefined));
-						session.Detection.Data.CreateFlowController();
-						Assert.True(session.Data.StartFitting());
-						StartTests.Execute("Fitting");
-						Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
-						Assert.True(Program.MainPresenter.StateMachine.ActivateState(stateId));
-						job(session, ui);
-					}
-				}
-				finally
-				{
-					Program.MainWindow.Close();
-					// the session with the connected instruments goes, as a new one replaces it
-					Program.Context.PushNewSession();
-					Program.Context.PopPriorSession();
-				}
-			}
-		}
-
 		private static T Find<T>(string name) where T : Control => Program.MainWindow.Controls.Find(name, true).OfType<T>().First(c => c.Visible);
 
 		[Fact]
 		public void G18_FeatureChosenOnTheProgramFeaturesPage_AndFrequencyCompressionTicked_AreTheActiveSlotsOnBothSides()
 		{
-			InFitting("statePrograms", (session, ui) =>
+			StartTests.InFitting("statePrograms", (session, ui) =>
 			{
 				Find<ComboBox>("NoiseReduction").SelectedIndex = 2;
 				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateFrequencyCompression"));
@@ -71,7 +39,7 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G20_ControlUntickedOnTheOptionsPage_IsOffOnBothInstruments()
 		{
-			InFitting("stateOptions", (session, ui) =>
+			StartTests.InFitting("stateOptions", (session, ui) =>
 			{
 				var programButton = Find<CheckBox>("ProgramButton");
 				Assert.True(programButton.Checked);
@@ -85,7 +53,7 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G17_ProgramDeletedOnTheProgramAssignmentPage_LeavesItsSlotEmpty_AndShowsItEmpty()
 		{
-			InFitting("stateProgramAssignment", (session, ui) =>
+			StartTests.InFitting("stateProgramAssignment", (session, ui) =>
 			{
 				Assert.NotNull(session.Fitting.Slots[SlotId.S2].Data.ContentName);
 				var header = Program.MainWindow.Controls.Find("lblHeader", true)[1];
@@ -104,7 +72,7 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G16_SolutionAppliedOnTheClientInteractivePage_RaisesTheSoftSoundsOfBothSides()
 		{
-			InFitting("stateClientInteractive", (session, ui) =>
+			StartTests.InFitting("stateClientInteractive", (session, ui) =>
 			{
 				Find<ComboBox>("sel1Problems").SelectedIndex = 1;   // soft sounds too weak
 				Find<ComboBox>("sel1Solutions").SelectedIndex = 0;  // more soft sounds
@@ -121,7 +89,7 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G19_FeedbackMeasuredFromTheFeedbackManager_AndAccepted_MakesBothSidesThresholdsMeasured()
 		{
-			InFitting("stateFeedbackManager", (session, ui) =>
+			StartTests.InFitting("stateFeedbackManager", (session, ui) =>
 			{
 				var feedback = session.Fitting.Slots.Active.Feedback.Data;
 				Assert.NotEqual("Measured", feedback.ThresholdSources[Side.Left].SelectedItemId);
@@ -143,7 +111,7 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G22_LoggingTickedOnTheDataLoggingPage_ShowsEachSidesProgramUsage()
 		{
-			InFitting("stateDataLogging", (session, ui) =>
+			StartTests.InFitting("stateDataLogging", (session, ui) =>
 			{
 				Assert.Empty(Program.MainWindow.Controls.Find("chart", true).Where(c => c.Visible));
 				Find<CheckBox>("chkLoggingActive").Checked = true;
@@ -162,7 +130,7 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G23_LearningTickedOnceLoggingIsOn_KeepsTheLimitChosenOnTheLearningPage()
 		{
-			InFitting("stateDataLogging", (session, ui) =>
+			StartTests.InFitting("stateDataLogging", (session, ui) =>
 			{
 				Find<CheckBox>("chkLoggingActive").Checked = true;
 				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateDataLearning"));
@@ -181,7 +149,7 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G21_AccessoryPairedInTheWizardFromTheOptionsPage_IsShownPairedWithItsCode()
 		{
-			InFitting("stateOptions", (session, ui) =>
+			StartTests.InFitting("stateOptions", (session, ui) =>
 			{
 				ui.On("PairingStatePresenter", wizard =>
 				{
@@ -202,7 +170,7 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G25_ExternalRemModeTickedOnItsPage_IsOnForTheActiveSlotOnBothSides()
 		{
-			InFitting("stateExternalRemMode", (session, ui) =>
+			StartTests.InFitting("stateExternalRemMode", (session, ui) =>
 			{
 				var externalRem = Find<CheckBox>("ExternalREM");
 				Assert.False(externalRem.Checked);

@@ -20,58 +20,13 @@ namespace Evvonex.Tests.Gui
 	/// mute, save and the test-box command, driven through the toolbar commands and the dialogs they open.</summary>
 	public class GuiFJobTests
 	{
-		/// <summary>Starts the program, connects the simulated instruments on its session, starts the fitting and opens the fitting module in a state.</summary>
-		private static void InFitting(string stateId, Action<ISession, Ui> job)
-		{
-			using (new FacadeTestData())
-			using (var ui = new Ui())
-			{
-				Program.Start().Show();
-				try
-				{
-					using (var session = Program.Context.GetActiveSession<ISession>())
-					{
-						session.OfficeSessionManager.NewClient();
-						session.OfficeSessionManager.SaveClient();
-						Assert.True(session.Detection.Data.Start(ProgrammingChannel.Undefined));
-						session.Detection.Data.CreateFlowController();
-						Assert.True(session.Data.StartFitting());
-						StartTests.Execute("Fitting");
-						Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
-						Program.MainPresenter.StateMachine.ActivateState(stateId);
-						job(session, ui);
-					}
-				}
-				finally
-				{
-					Program.MainWindow.Close();
-					// the session with the connected instruments goes, as a new one replaces it
-					Program.Context.PushNewSession();
-					Program.Context.PopPriorSession();
-				}
-			}
-		}
-
-		/// <summary>The chip on a side as Fusion reads it through its own connection, with the programs' gains.</summary>
-		private static IChip ReadChip(Side side)
-		{
-			ICommunicationDevice device = new ChipFactory().CreateCommunicationDevice();
-			device.DetectProgMedium();
-			device.ConnectHI(ePRG_MEDIUM.HIPRO, eSIDE.BOTH);
-			IChip chip = new ChipFactory().CreateChip(side == Side.Left ? device.GetLeftChipID() : device.GetRightChipID(), new List<int> { 1 });
-			chip.CommunicationDevice = device;
-			chip.ReadEeprom();
-			chip.IChipSettings.ReadXMLSettings("gain_prog", eMEMORY_TYPE.EEPROM);
-			return chip;
-		}
-
 		/// <summary>The chip's mute flag in RAM, as Fusion reads it.</summary>
-		private static string Muted(Side side) => ReadChip(side).IChipSettings.ReadXMLSettings("software_fixed/windowmcx_fixed_mmi/button_mute_activated", eMEMORY_TYPE.RAM);
+		private static string Muted(Side side) => Instruments.InstrumentTests.ReadChip(side).IChipSettings.ReadXMLSettings("software_fixed/windowmcx_fixed_mmi/button_mute_activated", eMEMORY_TYPE.RAM);
 
 		[Fact]
 		public void G29_MuteToggledOnTheToolbar_ReachesTheChip_AndUnmuteClearsIt()
 		{
-			InFitting("stateAmplification", (session, ui) =>
+			StartTests.InFitting("stateAmplification", (session, ui) =>
 			{
 				var mute = Program.Context.ActionManager.GetCommand<ToggleCommand>("ToggleMuteRight");
 				Assert.True(mute.Enabled);
@@ -86,23 +41,23 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G30_SaveAndQuitConfirmedInItsDialog_WritesTheTuningToTheInstruments()
 		{
-			InFitting("stateAmplification", (session, ui) =>
+			StartTests.InFitting("stateAmplification", (session, ui) =>
 			{
-				int before = ReadChip(Side.Right).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(5, 3);
+				int before = Instruments.InstrumentTests.ReadChip(Side.Right).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(5, 3);
 				session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Right]["LoudSounds"].Data.Increase();
 				ui.On("SaveAndQuitDialogPresenter", dialog => Ui.Click(dialog, "btnOK"));
 
 				StartTests.Execute("SaveAndQuitWithDialog");
 
 				Assert.Equal(new[] { "SaveAndQuitDialogPresenter" }, ui.Shown);
-				Assert.Equal(before + 1, ReadChip(Side.Right).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(5, 3));
+				Assert.Equal(before + 1, Instruments.InstrumentTests.ReadChip(Side.Right).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(5, 3));
 			});
 		}
 
 		[Fact]
 		public void G35_MuteWrittenToAnInstrumentThatIsGone_OpensTheConnectionDialog_WhoseRetryWritesItOnceTheInstrumentIsBack()
 		{
-			InFitting("stateAmplification", (session, ui) =>
+			StartTests.InFitting("stateAmplification", (session, ui) =>
 			{
 				ui.On("ConnectionControllerStatePresenter", dialog =>
 				{

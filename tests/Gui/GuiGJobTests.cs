@@ -16,42 +16,10 @@ namespace Evvonex.Tests.Gui
 	/// <summary>G28, G30, G36 in the started program: the SoundGate demo of the advanced tuning pages, the end of a session and the easy-fit module.</summary>
 	public class GuiGJobTests
 	{
-		/// <summary>Starts the program, connects the simulated instruments on its session, starts the fitting and opens the fitting module in a state.</summary>
-		private static void InFitting(string stateId, Action<ISession, Ui> job)
-		{
-			using (new FacadeTestData())
-			using (var ui = new Ui())
-			{
-				Program.Start().Show();
-				try
-				{
-					using (var session = Program.Context.GetActiveSession<ISession>())
-					{
-						session.OfficeSessionManager.NewClient();
-						session.OfficeSessionManager.SaveClient();
-						Assert.True(session.Detection.Data.Start(ProgrammingChannel.Undefined));
-						session.Detection.Data.CreateFlowController();
-						Assert.True(session.Data.StartFitting());
-						StartTests.Execute("Fitting");
-						Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
-						Program.MainPresenter.StateMachine.ActivateState(stateId);
-						job(session, ui);
-					}
-				}
-				finally
-				{
-					Program.MainWindow.Close();
-					// the session with the connected instruments goes, as a new one replaces it
-					Program.Context.PushNewSession();
-					Program.Context.PopPriorSession();
-				}
-			}
-		}
-
 		[Fact]
 		public void G28_SoundGateDemoStartedOnTheTuning2Page_FinishesWithItsFinishButton()
 		{
-			InFitting("stateAmplification", (session, ui) =>
+			StartTests.InFitting("stateAmplification", (session, ui) =>
 			{
 				var amplification = (AmplificationStatePresenter)Program.MainPresenter.StateMachine.ActiveState;
 				amplification.SelectedIndex = 1;
@@ -92,7 +60,7 @@ namespace Evvonex.Tests.Gui
 					StartTests.Execute("Preferences");
 					ui.On("HIDetectionStatePresenter", detection =>
 					{
-						foreach (Button accept in All(detection).OfType<Button>().Where(b => b.Text == "accept").ToList()) accept.PerformClick();
+						foreach (Button accept in DetectionTests.All(detection).OfType<Button>().Where(b => b.Text == "accept").ToList()) accept.PerformClick();
 						Ui.Click(detection, "btnApply");
 					});
 					StartTests.Execute("Detection");
@@ -145,6 +113,5 @@ namespace Evvonex.Tests.Gui
 			}
 		}
 
-		private static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 	}
 }

@@ -15,20 +15,6 @@ namespace Evvonex.Tests.Gui
 	/// <summary>G6, G10: jobs of the running program, driven through their pages, wizards and dialogs as a user does.</summary>
 	public class GuiHJobTests
 	{
-		/// <summary>Starts the program (it opens in prefitting) and runs the job in it.</summary>
-		private static void Started(Action<Ui> job)
-		{
-			using (new FacadeTestData())
-			using (var ui = new Ui())
-			{
-				Program.Start().Show();
-				try { job(ui); }
-				finally { Program.MainWindow.Close(); }
-			}
-		}
-
-		private static ISession Session() => Program.Context.GetActiveSession<ISession>();
-
 		/// <summary>The control of this name inside the controls of the given names, from the main window down.</summary>
 		private static Control Find(params string[] path) =>
 			path.Aggregate((Control)Program.MainWindow, (within, name) => within.Controls.Find(name, true).First());
@@ -43,12 +29,12 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G10_LevelEnteredInTheRemEditorOfItsPage_IsTheClientsRemData()
 		{
-			Started(ui =>
+			StartTests.Started(ui =>
 			{
 				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAudiogram"));
 				((AudiogramStatePresenter)Program.MainPresenter.StateMachine.ActiveState).SelectedIndex = 1;   // RECD
 				Enter(Find("remEditor", "editorLeft", "grdClientSpecificData", "cell3"), "12");   // 1000 Hz
-				using (var session = Session())
+				using (var session = StartTests.Session())
 					Assert.Equal(12.0, session.Client.RemData[RemDataType.Simulated][Side.Left].Data.ValuesClientSpecific[1000]);
 			});
 		}
@@ -56,10 +42,10 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G6_InstrumentChosenInTheSelectionWizard_IsShownOnItsAcousticsPage_AndIsTheSessionsOnceAccepted()
 		{
-			Started(ui =>
+			StartTests.Started(ui =>
 			{
 				string chosen = null, shown = null;
-				using (var session = Session())
+				using (var session = StartTests.Session())
 				{
 					session.OfficeSessionManager.NewClient();
 					session.OfficeSessionManager.SaveClient();
@@ -68,7 +54,7 @@ namespace Evvonex.Tests.Gui
 				{
 					foreach (string side in new[] { "lbxTypesLeft", "lbxTypesRight" })
 						((ListControl)wizard.Controls.Find(side, true).First()).SelectedIndex = 1;
-					using (var session = Session()) chosen = session.Selection.Data.HearingInstruments[1].Id;
+					using (var session = StartTests.Session()) chosen = session.Selection.Data.HearingInstruments[1].Id;
 					Ui.Click(wizard, "btnNext");
 					shown = wizard.Controls.Find("pbxHILeft", true).OfType<Evvonex.Vcl.WinForms.VclPictureBox>().First().ImageName;
 					Ui.Click(wizard, "btnAccept");
@@ -77,7 +63,7 @@ namespace Evvonex.Tests.Gui
 				StartTests.Execute("Selection");
 				Assert.Equal(new[] { "HISelectionWizardPresenter" }, ui.Shown);
 				Assert.StartsWith(System.IO.Path.Combine("HIs", chosen + "_"), shown);
-				using (var session = Session())
+				using (var session = StartTests.Session())
 					Assert.Equal(Sides.Both, session.AvailableSides);
 			});
 		}

@@ -19,6 +19,40 @@ namespace Evvonex.Tests.Gui
 			Program.Context.RunIdleActions();
 		}
 
+		internal static ISession Session() => Program.Context.GetActiveSession<ISession>();
+
+		/// <summary>Starts the program (it opens in prefitting) and runs the job in it.</summary>
+		internal static void Started(System.Action<Ui> job)
+		{
+			using (new FacadeTestData())
+			using (var ui = new Ui())
+			{
+				Program.Start().Show();
+				try { job(ui); }
+				finally { Program.MainWindow.Close(); }
+			}
+		}
+
+		/// <summary>Starts the program, connects the simulated instruments on its session, starts the fitting and opens the fitting module in a state.</summary>
+		internal static void InFitting(string stateId, System.Action<ISession, Ui> job)
+		{
+			Started(ui =>
+			{
+				using (var session = Session())
+				{
+					session.OfficeSessionManager.NewClient();
+					session.OfficeSessionManager.SaveClient();
+					Assert.True(session.Detection.Data.Start(ProgrammingChannel.Undefined));
+					session.Detection.Data.CreateFlowController();
+					Assert.True(session.Data.StartFitting());
+					Execute("Fitting");
+					Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+					Assert.True(Program.MainPresenter.StateMachine.ActivateState(stateId));
+					job(session, ui);
+				}
+			});
+		}
+
 		[Fact]
 		public void S1_G1_ProgramStartsIntoPrefittingAndTheModuleCommandsSwitchTheMainPresenter()
 		{

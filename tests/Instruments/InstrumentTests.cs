@@ -37,7 +37,7 @@ namespace Evvonex.Tests.Instruments
 		private static IDetectionFlowSideInformation Found(IDetectionData detection, Side side) => detection.FlowController.GetDisposableStateSideInformation(side);
 
 		/// <summary>The chip Fusion reads from the instrument on a side (with the programs' gains), through its own connection.</summary>
-		private static IChip ReadChip(Side side)
+		internal static IChip ReadChip(Side side)
 		{
 			ICommunicationDevice device = new ChipFactory().CreateCommunicationDevice();
 			device.DetectProgMedium();
