@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Common;
+using Evvonex.Gui.Common.WinForms;
 using Evvonex.Gui.Configuration;
 using Evvonex.Gui.Presenters;
 using Evvonex.Vcl.Common;
@@ -49,6 +50,7 @@ namespace Evvonex.Start
 			// the prefitting save page commits the fitting: the session's save and quit
 			Context.RegisterComplexCommand(Commands.CommitFitting, a => { if (!Context.ActionManager.GetCommand<ComplexCommand>(Commands.Save.ToString()).Execute()) a.Cancel(); });
 			Context.RegisterSimpleCommand(Commands.cmdStartHeadsetSelectionTest, a => Context.ActionManager.GetCommand<SimpleCommand>(Commands.Selection.ToString()).Execute());
+			FmiHelpers.Host = LaunchModule;
 			StartModule("StartupMainPresenter", null, null);
 			return MainWindow;
 		}
@@ -80,6 +82,15 @@ namespace Evvonex.Start
 				Context.PopPriorSession();
 				StartModule("StartupMainPresenter", null, previous);
 			});
+		}
+
+		/// <summary>Main hosts the prefitting module the family selection launches: the startup module of the session, once the running command is done.</summary>
+		private static bool LaunchModule(FmiHelpers.FmiCommand command)
+		{
+			if (command != FmiHelpers.FmiCommand.StartPrefittingModule) return false;
+			_pendingFile = null;
+			Context.RunWhenIdle(() => StartModule("StartupMainPresenter", null, Close()));
+			return true;
 		}
 
 		private static void SwitchModule()

@@ -23,5 +23,13 @@ namespace Evvonex.Gui.Presenters.V01
             _familySelectionPage.ParentStatePresenter = this;
             ActivatePage(0, true);
         }
+
+        /// <summary>
+        /// The one page may activate: without tabs no selected page is remembered for the state.
+        /// </summary>
+        protected override bool MayActivate(IPresenter presenter)
+        {
+            return presenter == _familySelectionPage || base.MayActivate(presenter);
+        }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for Evvonex.Gui.Common.WinForms.FmiHelpers of the GUI framework: the link to the host
 // that starts this module through its fitting-module interface (the office system). Here the program
-// runs on its own, without that host: no client, session or family is handed in, no other module
-// can be launched (LaunchFmiCommand says so and returns false), and the host never asks SafeToClose.
+// runs on its own, without that host: no client, session or family is handed in, a module is launched
+// only when the program hosts it itself (Host), else LaunchFmiCommand says so and returns false, and
+// the host never asks SafeToClose.
 using System;
 using System.Collections.Generic;
 using Evvonex.Common;
@@ -51,9 +52,13 @@ namespace Evvonex.Gui.Common.WinForms
 			return key;
 		}
 
+		/// <summary>The program, when it runs a module itself: runs the command and says whether it could.</summary>
+		public static Func<FmiCommand, bool> Host { get; set; }
+
 		/// <summary>Asks the host to run a command; false when it could not be run (always, without a host).</summary>
 		public static bool LaunchFmiCommand(FmiCommand command)
 		{
+			if (Host != null) return Host(command);
 			Log.Information("FmiHelpers.LaunchFmiCommand({0}): no host to run it", command);
 			return false;
 		}
