@@ -1,6 +1,6 @@
 // Stand-in for the business layer's instrument detection (Evvonex.Bl.Hidetection): connects the instruments on
 // the selected programming channel through Fusion, identifies each side's chip (family and instrument from the
-// data file) and keeps a locked instrument out until its own password is given.
+// data file) and keeps a locked instrument out until its own password is given (meanwhile its side's information asks for it).
 using System;
 using Evvonex.Bl.Acousticoptionseditor;
 using Evvonex.Bl.Fitting.Graphviewprovider;
@@ -23,6 +23,7 @@ namespace Evvonex.Bl.Instruments
    {
       readonly InstrumentSession _session;
       readonly InstrumentFlow _flow = new InstrumentFlow("Idle");
+      const string PasswordInformation = "ID_DET_INFO_PASSWORD";
       string _status = "Idle";
       bool _disposed;
 
@@ -31,6 +32,9 @@ namespace Evvonex.Bl.Instruments
          _session = session;
          _flow.Instrument = side => HiSystem.Chip(side) == null ? null : new[] { Catalog.FamilyOf(HiId(side)), HiId(side) };
          _flow.Status = () => _status;
+         // while detection waits for passwords, a locked side asks for its own
+         _flow.InformationIds = side => new[] { _flow.InformationId(side), _flow.State == "PasswordEntry" && HiSystem.LockState(side) == LockState.Locked ? PasswordInformation : null };
+         _flow.InformationKind = id => id == PasswordInformation ? InformationType.Warning : InformationType.UnknownItem;
          _flow.Action("retry", () => { Detect(); _flow.RaiseRetried(); return true; });
          _flow.Action("accept", () => { _session.TakeDetected(); _flow.State = "Finished"; return true; });
          _flow.Action("abort", () => { _flow.RaiseCanceled(); return true; });

@@ -2,9 +2,14 @@
 // business layer become rows of controls (a combo box, check box, label or check list per group) in
 // the view's place named after the band set's key. A change of a control is reported through
 // OnDynamicControlChanged; RefreshDynamicControls sets the controls again from the business layer.
+// A group that DynamicControls.xml beside the program gives a presenter class for its page
+// (<Page name="..."><Group id="..." viewControlType="PresenterClass"/></Page>) is shown by a child
+// presenter of that class (a custom control presenter) in the band's row.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using System.Windows.Forms;
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Common.Dynamic;
@@ -20,6 +25,8 @@ namespace Evvonex.Gui.Presenters
 	public abstract partial class Presenter
 	{
 		private int _updatingDynamicControls;
+		private static Dictionary<string, string> _viewControlTypes;
+		private readonly Dictionary<object, List<Presenter>> _customControlPresenters = new Dictionary<object, List<Presenter>>();
 
 		public Dictionary<object, BandSet> BandSets { get; } = new Dictionary<object, BandSet>();
 
@@ -37,6 +44,8 @@ namespace Evvonex.Gui.Presenters
 		{
 			IGroup blGroup = (blBand as ISingleGroupBand)?.Group ?? (blBand as ISidesBand)?.Groups.Values.FirstOrDefault();
 			if (blGroup == null) return new Group();
+			string viewControlType = ViewControlTypeOf(pageName, blGroup.Id);
+			if (viewControlType != null) return CreateGroupTemplateFromBLGroup(blGroup, false, "", "", viewControlType);
 			bool onOff = blGroup.Items.Count == 2 && blGroup.Items[0].Id == "Off" && blGroup.Items[1].Id == "On";
 			return blGroup.IsMultiSelect ? CreateGroupTemplateFromBLGroup(blGroup, true, "ISelectMany", "SelectManyController", "")
 				: onOff ? CreateGroupTemplateFromBLGroup(blGroup, true, "IBool", "BoolController", "")
@@ -94,7 +103,8 @@ namespace Evvonex.Gui.Presenters
 					var row = new FlowLayoutPanel { AutoSize = true, WrapContents = false, Margin = new Padding(0) };
 					row.Controls.Add(new VclLabel { Text = band.Name?.Text ?? band.Id });
 					foreach (Group group in band.Groups)
-						foreach (Control control in MakeControls(band, group)) row.Controls.Add(control);
+						if (PresenterProvider.FindType(group.ViewControlType, typeof(Presenter)) != null) row.Controls.Add(CreateCustomControl(bandSetKey, group));
+						else foreach (Control control in MakeControls(band, group)) row.Controls.Add(control);
 					host.Controls.Add(row);
 				}
 				host.ResumeLayout();
@@ -134,10 +144,39 @@ namespace Evvonex.Gui.Presenters
 
 		protected void DeleteDynamicControls(object bandSetKey)
 		{
+			if (_customControlPresenters.TryGetValue(bandSetKey, out List<Presenter> customs)) customs.ForEach(p => p.Dispose());
+			_customControlPresenters.Remove(bandSetKey);
 			if (!BandSets.Remove(bandSetKey) || !HasView) return;
 			Control host = View.GetHost(bandSetKey.ToString());
 			foreach (Control control in host.Controls.Cast<Control>().ToArray()) control.Dispose();
 			host.Controls.Clear();
+		}
+
+		/// <summary>The presenter class DynamicControls.xml gives for a group of a page; null when it gives none.</summary>
+		private static string ViewControlTypeOf(string pageName, string groupId)
+		{
+			if (_viewControlTypes == null)
+			{
+				var types = new Dictionary<string, string>();
+				string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DynamicControls.xml");
+				if (File.Exists(path))
+					foreach (XElement page in XDocument.Load(path).Root.Elements("Page"))
+						foreach (XElement group in page.Elements("Group"))
+							types[(string)page.Attribute("name") + "|" + (string)group.Attribute("id")] = (string)group.Attribute("viewControlType");
+				_viewControlTypes = types;
+			}
+			return _viewControlTypes.TryGetValue(pageName + "|" + groupId, out string type) ? type : null;
+		}
+
+		/// <summary>Makes the custom control presenter a group's template names, as a child of this one (which prepares it), and gives its view.</summary>
+		private Control CreateCustomControl(object bandSetKey, Group group)
+		{
+			var custom = PresenterProvider.CreatePresenter<Presenter>(group.ViewControlType, this, null);
+			custom.Initialize();
+			if (IsActive) custom.Activate();
+			if (!_customControlPresenters.TryGetValue(bandSetKey, out List<Presenter> customs)) _customControlPresenters[bandSetKey] = customs = new List<Presenter>();
+			customs.Add(custom);
+			return custom.View.Control;
 		}
 
 		private IEnumerable<Control> MakeControls(Band band, Group group)
