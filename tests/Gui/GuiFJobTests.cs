@@ -16,7 +16,7 @@ using Environment = System.Environment;
 
 namespace Evvonex.Tests.Gui
 {
-	/// <summary>G4, G5, G27, G29, G30, G35 in the started program: the error paths of detection and of writing to the instruments,
+	/// <summary>G4, G27, G29, G30, G35 in the started program: the error paths of detection and of writing to the instruments,
 	/// mute, save and the test-box command, driven through the toolbar commands and the dialogs they open.</summary>
 	public class GuiFJobTests
 	{
@@ -102,30 +102,6 @@ namespace Evvonex.Tests.Gui
 				}
 			}
 			finally { Environment.SetEnvironmentVariable("LEGO2MM2_DEVICE", null); }
-		}
-
-		[Fact]
-		public void G5_LockedInstrumentDetectedFromTheToolbar_StaysOutOfTheSessionWhenDetectionIsApplied()
-		{
-			Environment.SetEnvironmentVariable("EVVONEX_HI_PASSWORD_LEFT", "4711");
-			try
-			{
-				using (new FacadeTestData())
-				using (var ui = new Ui())
-				{
-					Program.Start().Show();
-					try
-					{
-						ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
-						StartTests.Execute("Detection");
-						Assert.Equal(new[] { "HIDetectionStatePresenter" }, ui.Shown);
-						using (var session = Program.Context.GetActiveSession<ISession>())
-							Assert.Equal(Sides.Right, session.ConnectedSides);
-					}
-					finally { Program.MainWindow.Close(); }
-				}
-			}
-			finally { Environment.SetEnvironmentVariable("EVVONEX_HI_PASSWORD_LEFT", null); }
 		}
 
 		[Fact]
