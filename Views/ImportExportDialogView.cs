@@ -17,13 +17,15 @@ namespace Evvonex.Gui.Views.V01
 	public class ImportExportDialogView : GenericView, IBaseImportExportDialogView
 	{
 		public ImportExportDialogView(Presenter presenter) : base(presenter) { }
-		/// <summary>The file the user picked last; BrowseForFile asks for it.</summary>
+		/// <summary>The file the user picked last; BrowseForFile asks for it, unless one is typed into the path box.</summary>
 		public string FileName { get; set; }
 		public void SetupViewContainer() { }
 		public void BrowseForFile()
 		{
+			Control path = Controls.Find("txtFilePath", true)[0];
+			if (path.Text.Length > 0) { FileName = path.Text; return; }
 			using (var dialog = new OpenFileDialog { Filter = "NHA|*.nha|*|*.*", CheckFileExists = false })
-				if (dialog.ShowDialog(FindForm()) == System.Windows.Forms.DialogResult.OK) FileName = Controls.Find("txtFilePath", true)[0].Text = dialog.FileName;
+				if (dialog.ShowDialog(FindForm()) == System.Windows.Forms.DialogResult.OK) FileName = path.Text = dialog.FileName;
 		}
 	}
 }
