@@ -41,9 +41,10 @@ namespace Evvonex.Tests.Vcl
 							container.Add((IReport)PresenterProvider.CreatePresenter<BasePresenter>(ReportConfiguration.Instance().ReportsByToken[item.Token.Value].ClassName, dialog));
 						timer.Tick += (s, e) =>
 						{
+							// the message the preview shows when no printer lays out its pages is closed, as a user does
+							foreach (var box in Application.OpenForms.OfType<Form>().Where(f => f.Visible && !(f is PrintPreviewDialog)).ToList()) box.Close();
 							var preview = Application.OpenForms.OfType<PrintPreviewDialog>().FirstOrDefault();
 							if (preview == null) return;
-							timer.Stop();
 							document = (ReportDocument)preview.Document;
 							preview.Close();
 						};
