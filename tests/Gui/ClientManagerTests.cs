@@ -14,35 +14,29 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G2_ClientMadeInTheClientManagerIsOpenedForANewFitting()
 		{
-			using (new FacadeTestData())
-			using (var ui = new Ui())
+			StartTests.Started(ui =>
 			{
-				Program.Start().Show();
-				try
-				{
-					StartTests.Execute("ClientManager");
-					var state = (ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState;
-					var page = (ClientManagerPagePresenter)state.SelectedPagePresenter;
-					ui.On("MessageBoxDialogPresenter", box => Ui.Click(box, "btnCancel"))
-						.On("ClientEditorDialogPresenter", editor =>
-						{
-							Ui.Type(editor, "txtFirstName", "Anna");
-							Ui.Type(editor, "txtLastName", "Berg");
-							Ui.Click(editor, "btnCancel");
-							Assert.True(editor.Visible);
-							Ui.Click(editor, "btnOK");
-						});
-					((Button)page.NewClientButton).PerformClick();
-					Assert.Equal(new[] { "ClientEditorDialogPresenter", "MessageBoxDialogPresenter" }, ui.Shown);
+				StartTests.Execute("ClientManager");
+				var state = (ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState;
+				var page = (ClientManagerPagePresenter)state.SelectedPagePresenter;
+				ui.On("MessageBoxDialogPresenter", box => Ui.Click(box, "btnCancel"))
+					.On("ClientEditorDialogPresenter", editor =>
+					{
+						Ui.Type(editor, "txtFirstName", "Anna");
+						Ui.Type(editor, "txtLastName", "Berg");
+						Ui.Click(editor, "btnCancel");
+						Assert.True(editor.Visible);
+						Ui.Click(editor, "btnOK");
+					});
+				((Button)page.NewClientButton).PerformClick();
+				Assert.Equal(new[] { "ClientEditorDialogPresenter", "MessageBoxDialogPresenter" }, ui.Shown);
 
-					((Button)state.btnStartNewFitting).PerformClick();
-					Program.Context.RunIdleActions();
-					Assert.Equal("PrefittingMainPresenter", Program.MainPresenter.GetType().Name);
-					using (var session = Program.Context.GetActiveSession<ISession>())
-						Assert.Equal("Berg", session.Client.Data.LastName);
-				}
-				finally { Program.MainWindow.Close(); }
-			}
+				((Button)state.btnStartNewFitting).PerformClick();
+				Program.Context.RunIdleActions();
+				Assert.Equal("PrefittingMainPresenter", Program.MainPresenter.GetType().Name);
+				using (var session = Program.Context.GetActiveSession<ISession>())
+					Assert.Equal("Berg", session.Client.Data.LastName);
+			});
 		}
 	}
 }

@@ -17,34 +17,28 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G5_DetectionFromTheToolbarFindsBothSimulatedInstruments_AndAcceptingConnectsThemToTheSession()
 		{
-			using (new FacadeTestData())
-			using (var ui = new Ui())
+			StartTests.Started(ui =>
 			{
-				Program.Start().Show();
-				try
+				var found = new List<string>();
+				bool closed = false;
+				ui.On("HIDetectionStatePresenter", detection =>
 				{
-					var found = new List<string>();
-					bool closed = false;
-					ui.On("HIDetectionStatePresenter", detection =>
-					{
-						found.AddRange(All(detection).Where(c => c.Name == "lblHIName" && c.Text != "").Select(c => c.Text));
-						foreach (Button accept in All(detection).OfType<Button>().Where(b => b.Text == "accept").ToList()) accept.PerformClick();
-						Ui.Click(detection, "btnApply");
-						closed = !detection.Visible;
-					});
-					StartTests.Execute("Detection");
-					Assert.Equal(new[] { "HIDetectionStatePresenter" }, ui.Shown);
-					Assert.Equal(2, found.Count);
-					Assert.Contains(found, name => name.EndsWith("1001"));
-					Assert.Contains(found, name => name.EndsWith("1002"));
-					Assert.True(closed);
-					using (var session = Program.Context.GetActiveSession<ISession>())
-					{ Assert.Equal(Sides.Both, session.ConnectedSides); }
-					// the REM fit can start now, for the detected instruments
-					Assert.True(Program.Context.ActionManager.GetCommand<Evvonex.Vcl.Common.SimpleCommand>("AutoFit").Enabled);
-				}
-				finally { Program.MainWindow.Close(); }
-			}
+					found.AddRange(All(detection).Where(c => c.Name == "lblHIName" && c.Text != "").Select(c => c.Text));
+					foreach (Button accept in All(detection).OfType<Button>().Where(b => b.Text == "accept").ToList()) accept.PerformClick();
+					Ui.Click(detection, "btnApply");
+					closed = !detection.Visible;
+				});
+				StartTests.Execute("Detection");
+				Assert.Equal(new[] { "HIDetectionStatePresenter" }, ui.Shown);
+				Assert.Equal(2, found.Count);
+				Assert.Contains(found, name => name.EndsWith("1001"));
+				Assert.Contains(found, name => name.EndsWith("1002"));
+				Assert.True(closed);
+				using (var session = Program.Context.GetActiveSession<ISession>())
+				{ Assert.Equal(Sides.Both, session.ConnectedSides); }
+				// the REM fit can start now, for the detected instruments
+				Assert.True(Program.Context.ActionManager.GetCommand<Evvonex.Vcl.Common.SimpleCommand>("AutoFit").Enabled);
+			});
 		}
 	}
 }

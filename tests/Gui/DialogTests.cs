@@ -10,19 +10,13 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G33_G34_PreferencesAndAboutOpenFromTheToolbar()
 		{
-			using (new FacadeTestData())
-			using (var ui = new Ui())
+			StartTests.Started(ui =>
 			{
-				Program.Start().Show();
-				try
-				{
-					ui.On("PreferencesStatePresenter", preferences => Ui.Click(preferences, "btnOK"));
-					StartTests.Execute("About");
-					StartTests.Execute("Preferences");
-					Assert.Equal(new[] { "AboutPresenter", "PreferencesStatePresenter" }, ui.Shown);
-				}
-				finally { Program.MainWindow.Close(); }
-			}
+				ui.On("PreferencesStatePresenter", preferences => Ui.Click(preferences, "btnOK"));
+				StartTests.Execute("About");
+				StartTests.Execute("Preferences");
+				Assert.Equal(new[] { "AboutPresenter", "PreferencesStatePresenter" }, ui.Shown);
+			});
 		}
 	}
 }

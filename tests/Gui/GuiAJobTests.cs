@@ -25,54 +25,42 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G7_GenderChosenOnThePersonalDataPage_IsTheClientsGender()
 		{
-			using (new FacadeTestData())
-			using (new Ui())
+			StartTests.Started(ui =>
 			{
-				Program.Start().Show();
-				try
-				{
-					var page = Activate("statePersonalData").SelectedPagePresenter;
-					var gender = Field<ISelectOne>(page, "cbxGender");
-					Gender chosen;
-					using (var session = Session())
-						chosen = session.Client.Data.Gender == Gender.Male ? Gender.Female : Gender.Male;
-					gender.SelectedIndex = chosen == Gender.Female ? 0 : 1;
-					using (var session = Session())
-						Assert.Equal(chosen, session.Client.Data.Gender);
-				}
-				finally { Program.MainWindow.Close(); }
-			}
+				var page = Activate("statePersonalData").SelectedPagePresenter;
+				var gender = Field<ISelectOne>(page, "cbxGender");
+				Gender chosen;
+				using (var session = Session())
+					chosen = session.Client.Data.Gender == Gender.Male ? Gender.Female : Gender.Male;
+				gender.SelectedIndex = chosen == Gender.Female ? 0 : 1;
+				using (var session = Session())
+					Assert.Equal(chosen, session.Client.Data.Gender);
+			});
 		}
 
 		[Fact]
 		public void G11_LifestyleAddedOnItsPage_KeepsTheCommentMadeInTheCommentDialog()
 		{
-			using (new FacadeTestData())
-			using (var ui = new Ui())
+			StartTests.Started(ui =>
 			{
-				Program.Start().Show();
-				try
+				var state = (LifestyleProfileStatePresenter)Activate("stateLifestyleProfile");
+				var page = (LifestyleProfilePagePresenter)state.SelectedPagePresenter;
+				((ComboBox)((Control)page.View.Control).Controls.Find("ID_LS_SUB_CONVERSATION__0", true)[0]).SelectedIndex = 0;
+				((Button)page.btnAddLifestyleProfile).PerformClick();
+				(state.sel1LifestyleListBox.Visible ? state.sel1LifestyleListBox : state.sel1LifestylePictures).SelectedIndex = 0;
+				ui.On("LifestyleCommentDialogPresenter", dialog =>
 				{
-					var state = (LifestyleProfileStatePresenter)Activate("stateLifestyleProfile");
-					var page = (LifestyleProfilePagePresenter)state.SelectedPagePresenter;
-					((ComboBox)((Control)page.View.Control).Controls.Find("ID_LS_SUB_CONVERSATION__0", true)[0]).SelectedIndex = 0;
-					((Button)page.btnAddLifestyleProfile).PerformClick();
-					(state.sel1LifestyleListBox.Visible ? state.sel1LifestyleListBox : state.sel1LifestylePictures).SelectedIndex = 0;
-					ui.On("LifestyleCommentDialogPresenter", dialog =>
-					{
-						Ui.Type(dialog, "txbEditUserNote", "Concerts on weekends");
-						Ui.Click(dialog, "btnOK");
-					});
-					((Button)state.btnComment).PerformClick();
-					Assert.Equal(new[] { "LifestyleCommentDialogPresenter" }, ui.Shown);
-					using (var session = Session())
-					{
-						Assert.Equal(1, session.Client.Lifestyle.Data.UserClsIdList.Count);
-						Assert.Equal("Concerts on weekends", session.Client.Lifestyle.Data.GetUserClsNote(0));
-					}
+					Ui.Type(dialog, "txbEditUserNote", "Concerts on weekends");
+					Ui.Click(dialog, "btnOK");
+				});
+				((Button)state.btnComment).PerformClick();
+				Assert.Equal(new[] { "LifestyleCommentDialogPresenter" }, ui.Shown);
+				using (var session = Session())
+				{
+					Assert.Equal(1, session.Client.Lifestyle.Data.UserClsIdList.Count);
+					Assert.Equal("Concerts on weekends", session.Client.Lifestyle.Data.GetUserClsNote(0));
 				}
-				finally { Program.MainWindow.Close(); }
-			}
+			});
 		}
 	}
 }

@@ -58,30 +58,24 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G31_UndoAndRedoTakeBackAndRemakeAChangeToTheClient()
 		{
-			using (new FacadeTestData())
-			using (new Ui())
+			StartTests.Started(ui =>
 			{
-				Program.Start().Show();
-				try
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAudiogram"));
+				using (var session = Program.Context.GetActiveSession<ISession>())
 				{
-					Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAudiogram"));
-					using (var session = Program.Context.GetActiveSession<ISession>())
-					{
-						var client = session.Client.Data;
-						var before = client.GetLanguageList().Values.ToList();
-						var after = new Dictionary<int, Token> { { 0, client.LanguageListFull.First(l => !before.Contains(l)) } };
-						using (Program.Context.ActionManager.GetUndoableActionScope(new Token("UNDO_LANGUAGES")))
-							client.SetLanguageList(after, PersonalDataEditingConflictResolution.Discard);
-						var undo = Program.Context.ActionManager.GetCommand<StackCommand>("Undo");
-						var redo = Program.Context.ActionManager.GetCommand<StackCommand>("Redo");
-						Assert.True(undo.Execute(1));
-						Assert.Equal(before, client.GetLanguageList().Values);
-						Assert.True(redo.Execute(1));
-						Assert.Equal(after.Values, client.GetLanguageList().Values);
-					}
+					var client = session.Client.Data;
+					var before = client.GetLanguageList().Values.ToList();
+					var after = new Dictionary<int, Token> { { 0, client.LanguageListFull.First(l => !before.Contains(l)) } };
+					using (Program.Context.ActionManager.GetUndoableActionScope(new Token("UNDO_LANGUAGES")))
+						client.SetLanguageList(after, PersonalDataEditingConflictResolution.Discard);
+					var undo = Program.Context.ActionManager.GetCommand<StackCommand>("Undo");
+					var redo = Program.Context.ActionManager.GetCommand<StackCommand>("Redo");
+					Assert.True(undo.Execute(1));
+					Assert.Equal(before, client.GetLanguageList().Values);
+					Assert.True(redo.Execute(1));
+					Assert.Equal(after.Values, client.GetLanguageList().Values);
 				}
-				finally { Program.MainWindow.Close(); }
-			}
+			});
 		}
 		/// <summary>G33: the language chosen on the language page that the Language command opens becomes the program's language.</summary>
 		[Fact]

@@ -89,17 +89,11 @@ namespace Evvonex.Tests.Gui
 			Environment.SetEnvironmentVariable("LEGO2MM2_DEVICE", "NONE");
 			try
 			{
-				using (new FacadeTestData())
-				using (var ui = new Ui())
+				StartTests.Started(ui =>
 				{
-					Program.Start().Show();
-					try
-					{
-						StartTests.Execute("FamilySelectionStateMachine");
-						Assert.Contains("NoProgrammingDeviceDialogPresenter", ui.Shown);
-					}
-					finally { Program.MainWindow.Close(); }
-				}
+					StartTests.Execute("FamilySelectionStateMachine");
+					Assert.Contains("NoProgrammingDeviceDialogPresenter", ui.Shown);
+				});
 			}
 			finally { Environment.SetEnvironmentVariable("LEGO2MM2_DEVICE", null); }
 		}
@@ -107,21 +101,15 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G27_TestboxCommandIsOfferedOnlyOnceTheInstrumentsAreConnected()
 		{
-			using (new FacadeTestData())
-			using (var ui = new Ui())
+			StartTests.Started(ui =>
 			{
-				Program.Start().Show();
-				try
-				{
-					Assert.False(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
-					ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
-					StartTests.Execute("Detection");
-					StartTests.Execute("StartOrReinitializeFitting");
-					Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
-					Assert.True(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
-				}
-				finally { Program.MainWindow.Close(); }
-			}
+				Assert.False(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
+				ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
+				StartTests.Execute("Detection");
+				StartTests.Execute("StartOrReinitializeFitting");
+				Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+				Assert.True(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
+			});
 		}
 	}
 }

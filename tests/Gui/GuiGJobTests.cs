@@ -85,32 +85,26 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G30_SessionSavedWithACommentInTheSaveDialog_IsInTheClientsSessionsInTheOfficeDatabase()
 		{
-			using (new FacadeTestData())
-			using (var ui = new Ui())
+			StartTests.Started(ui =>
 			{
-				Program.Start().Show();
-				try
+				string clientId;
+				using (var session = Program.Context.GetActiveSession<ISession>())
 				{
-					string clientId;
-					using (var session = Program.Context.GetActiveSession<ISession>())
-					{
-						clientId = session.OfficeSessionManager.NewClient().ClientId.Value;
-						session.OfficeSessionManager.SaveClient();
-					}
-					ui.On("SaveAndQuitDialogPresenter", dialog =>
-					{
-						Ui.Type(dialog, "txbComment", "first visit");
-						Ui.Click(dialog, "btnOK");
-					});
-
-					StartTests.Execute("SaveAndQuitWithDialog");
-
-					Assert.Equal(new[] { "SaveAndQuitDialogPresenter" }, ui.Shown);
-					using (var session = Program.Context.GetActiveSession<ISession>())
-						Assert.Equal("first visit", session.OfficeSessionManager.ClientList.Client.FindByClientId(clientId).GetSessionRows().Single().Comment);
+					clientId = session.OfficeSessionManager.NewClient().ClientId.Value;
+					session.OfficeSessionManager.SaveClient();
 				}
-				finally { Program.MainWindow.Close(); }
-			}
+				ui.On("SaveAndQuitDialogPresenter", dialog =>
+				{
+					Ui.Type(dialog, "txbComment", "first visit");
+					Ui.Click(dialog, "btnOK");
+				});
+
+				StartTests.Execute("SaveAndQuitWithDialog");
+
+				Assert.Equal(new[] { "SaveAndQuitDialogPresenter" }, ui.Shown);
+				using (var session = Program.Context.GetActiveSession<ISession>())
+					Assert.Equal("first visit", session.OfficeSessionManager.ClientList.Client.FindByClientId(clientId).GetSessionRows().Single().Comment);
+			});
 		}
 
 	}

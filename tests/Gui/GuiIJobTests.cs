@@ -12,27 +12,21 @@ namespace Evvonex.Tests.Gui
 		[Fact]
 		public void G4_FamilyFoundByGroupDetectionOnTheFamilySelectionPage_IsLaunchedInItsPrefittingModuleWhenFamilySelectionStartsAgain()
 		{
-			using (new FacadeTestData())
-			using (var ui = new Ui())
+			StartTests.Started(ui =>
 			{
-				Program.Start().Show();
-				try
-				{
-					// no family is known yet: the module opens its page
-					StartTests.Execute("FamilySelectionStateMachine");
-					Assert.Equal("FamilySelectionMainPresenter", Program.MainPresenter.GetType().Name);
-					Ui.Click(Program.MainWindow, "btnDetect");
-					Assert.NotEmpty(((ListBox)Program.MainWindow.Controls.Find("lstGroups", true).First()).Items);
+				// no family is known yet: the module opens its page
+				StartTests.Execute("FamilySelectionStateMachine");
+				Assert.Equal("FamilySelectionMainPresenter", Program.MainPresenter.GetType().Name);
+				Ui.Click(Program.MainWindow, "btnDetect");
+				Assert.NotEmpty(((ListBox)Program.MainWindow.Controls.Find("lstGroups", true).First()).Items);
 
-					// the family of the instruments found (PHAROS) starts the prefitting module as the module starts again
-					StartTests.Execute("ClientManager");
-					StartTests.Execute("FamilySelectionStateMachine");
-					Assert.Equal("PrefittingMainPresenter", Program.MainPresenter.GetType().Name);
-					Assert.Equal("statePersonalData", Program.MainPresenter.StateMachine.ActiveStateId);
-					Assert.Empty(ui.Shown);
-				}
-				finally { Program.MainWindow.Close(); }
-			}
+				// the family of the instruments found (PHAROS) starts the prefitting module as the module starts again
+				StartTests.Execute("ClientManager");
+				StartTests.Execute("FamilySelectionStateMachine");
+				Assert.Equal("PrefittingMainPresenter", Program.MainPresenter.GetType().Name);
+				Assert.Equal("statePersonalData", Program.MainPresenter.StateMachine.ActiveStateId);
+				Assert.Empty(ui.Shown);
+			});
 		}
 	}
 }
