@@ -32,7 +32,7 @@ namespace Evvonex.Bl.Instruments
       static InstrumentSession TakeHandedOver(PublicSession owner)
       {
          InstrumentSession handed = _handedOver;
-         if (handed == null || owner == null || handed._owner == owner || _handedOverClient == null || Office.OfficeDatabase.FilePath != _handedOverPath || owner.Database?.SelectedClientId != _handedOverClient) return null;
+         if (handed == null || owner == null || _handedOverClient == null || Office.OfficeDatabase.FilePath != _handedOverPath || owner.Database?.SelectedClientId != _handedOverClient) return null;
          _handedOver = null;
          handed._owner = owner;
          return handed;
