@@ -268,7 +268,7 @@ namespace Belverio.MemoryMaps.ALOHA01
         public EepromMiscellaneous_Software_fitting_WindowFitting(Region region) : base(region, "WindowFitting")
         {
             SW_SignatureValidity = new Attribute(this, "SW_SignatureValidity");
-            SW_ConfirmitySignature = new Attribute(this, "SW_ConfirmitySignature");
+            SW_ConfirmitySignature = new Attribute(this, "Settings", 16);
             SW_FittingSessionActive = new Attribute(this, "SW_FittingSessionActive");
             SW_FittingSide = new Attribute(this, "SW_FittingSide");
             SW_PacketNumber = new Attribute(this, "SW_PacketNumber");
@@ -284,6 +284,8 @@ namespace Belverio.MemoryMaps.ALOHA01
             DatarecordingConnectedstate = new Attribute(this, "DatarecordingConnectedstate");
             PhoneclipPersoanlizerPairing = new Attribute(this, "PhoneclipPersoanlizerPairing");
             EnvironmentDetection = new Attribute(this, "EnvironmentDetection");
+            Compression = new Attribute(this, "Compression");
+            RecordedDataUsg = new Attribute(this, "RecordedDataUsg");
         }
         public Attribute SW_SignatureValidity { get; }
         public Attribute SW_ConfirmitySignature { get; }
@@ -302,6 +304,8 @@ namespace Belverio.MemoryMaps.ALOHA01
         public Attribute DatarecordingConnectedstate { get; }
         public Attribute PhoneclipPersoanlizerPairing { get; }
         public Attribute EnvironmentDetection { get; }
+        public Attribute Compression { get; }
+        public Attribute RecordedDataUsg { get; }
     }
     public class EepromMiscellaneous_Software_fitting : Region
     {
@@ -692,7 +696,7 @@ namespace Belverio.MemoryMaps.ALOHA01
         public RamMiscellaneous_Software_fitting_WindowFitting(Region region) : base(region, "WindowFitting")
         {
             SW_SignatureValidity = new Attribute(this, "SW_SignatureValidity");
-            SW_ConfirmitySignature = new Attribute(this, "SW_ConfirmitySignature");
+            SW_ConfirmitySignature = new Attribute(this, "Settings", 16);
             SW_FittingSessionActive = new Attribute(this, "SW_FittingSessionActive");
             SW_FittingSide = new Attribute(this, "SW_FittingSide");
             SW_PacketNumber = new Attribute(this, "SW_PacketNumber");
@@ -708,6 +712,8 @@ namespace Belverio.MemoryMaps.ALOHA01
             DatarecordingConnectedstate = new Attribute(this, "DatarecordingConnectedstate");
             PhoneclipPersoanlizerPairing = new Attribute(this, "PhoneclipPersoanlizerPairing");
             EnvironmentDetection = new Attribute(this, "EnvironmentDetection");
+            Compression = new Attribute(this, "Compression");
+            RecordedDataUsg = new Attribute(this, "RecordedDataUsg");
         }
         public Attribute SW_SignatureValidity { get; }
         public Attribute SW_ConfirmitySignature { get; }
@@ -726,6 +732,8 @@ namespace Belverio.MemoryMaps.ALOHA01
         public Attribute DatarecordingConnectedstate { get; }
         public Attribute PhoneclipPersoanlizerPairing { get; }
         public Attribute EnvironmentDetection { get; }
+        public Attribute Compression { get; }
+        public Attribute RecordedDataUsg { get; }
     }
     public class RamMiscellaneous_Software_fitting : Region
     {

@@ -283,7 +283,7 @@ namespace Belverio.MemoryMaps.ALOHA02
         public EepromMiscellaneous_Software_fitting_WindowFitting(Region region) : base(region, "WindowFitting")
         {
             SW_SignatureValidity = new Attribute(this, "SW_SignatureValidity");
-            SW_ConfirmitySignature = new Attribute(this, "SW_ConfirmitySignature");
+            SW_ConfirmitySignature = new Attribute(this, "Settings", 16);
             SW_FittingSessionActive = new Attribute(this, "SW_FittingSessionActive");
             SW_FittingSide = new Attribute(this, "SW_FittingSide");
             SW_PacketNumber = new Attribute(this, "SW_PacketNumber");
@@ -299,6 +299,7 @@ namespace Belverio.MemoryMaps.ALOHA02
             DatarecordingConnectedstate = new Attribute(this, "DatarecordingConnectedstate");
             PhoneclipPersoanlizerPairing = new Attribute(this, "PhoneclipPersoanlizerPairing");
             EnvironmentDetection = new Attribute(this, "EnvironmentDetection");
+            Compression = new Attribute(this, "Compression");
         }
         public Attribute SW_SignatureValidity { get; }
         public Attribute SW_ConfirmitySignature { get; }
@@ -317,6 +318,7 @@ namespace Belverio.MemoryMaps.ALOHA02
         public Attribute DatarecordingConnectedstate { get; }
         public Attribute PhoneclipPersoanlizerPairing { get; }
         public Attribute EnvironmentDetection { get; }
+        public Attribute Compression { get; }
     }
     public class EepromMiscellaneous_Software_fitting : Region
     {
@@ -723,7 +725,7 @@ namespace Belverio.MemoryMaps.ALOHA02
         public RamMiscellaneous_Software_fitting_WindowFitting(Region region) : base(region, "WindowFitting")
         {
             SW_SignatureValidity = new Attribute(this, "SW_SignatureValidity");
-            SW_ConfirmitySignature = new Attribute(this, "SW_ConfirmitySignature");
+            SW_ConfirmitySignature = new Attribute(this, "Settings", 16);
             SW_FittingSessionActive = new Attribute(this, "SW_FittingSessionActive");
             SW_FittingSide = new Attribute(this, "SW_FittingSide");
             SW_PacketNumber = new Attribute(this, "SW_PacketNumber");
@@ -739,6 +741,7 @@ namespace Belverio.MemoryMaps.ALOHA02
             DatarecordingConnectedstate = new Attribute(this, "DatarecordingConnectedstate");
             PhoneclipPersoanlizerPairing = new Attribute(this, "PhoneclipPersoanlizerPairing");
             EnvironmentDetection = new Attribute(this, "EnvironmentDetection");
+            Compression = new Attribute(this, "Compression");
         }
         public Attribute SW_SignatureValidity { get; }
         public Attribute SW_ConfirmitySignature { get; }
@@ -757,6 +760,7 @@ namespace Belverio.MemoryMaps.ALOHA02
         public Attribute DatarecordingConnectedstate { get; }
         public Attribute PhoneclipPersoanlizerPairing { get; }
         public Attribute EnvironmentDetection { get; }
+        public Attribute Compression { get; }
     }
     public class RamMiscellaneous_Software_fitting : Region
     {

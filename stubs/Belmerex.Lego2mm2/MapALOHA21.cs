@@ -284,7 +284,7 @@ namespace Belverio.MemoryMaps.ALOHA21
         public EepromMiscellaneous_Software_fitting_WindowFitting(Region region) : base(region, "WindowFitting")
         {
             SW_SignatureValidity = new Attribute(this, "SW_SignatureValidity");
-            SW_ConfirmitySignature = new Attribute(this, "SW_ConfirmitySignature");
+            SW_ConfirmitySignature = new Attribute(this, "Settings", 16);
             SW_FittingSessionActive = new Attribute(this, "SW_FittingSessionActive");
             SW_FittingSide = new Attribute(this, "SW_FittingSide");
             SW_PacketNumber = new Attribute(this, "SW_PacketNumber");
@@ -300,6 +300,7 @@ namespace Belverio.MemoryMaps.ALOHA21
             DatarecordingConnectedstate = new Attribute(this, "DatarecordingConnectedstate");
             PhoneclipPersoanlizerPairing = new Attribute(this, "PhoneclipPersoanlizerPairing");
             EnvironmentDetection = new Attribute(this, "EnvironmentDetection");
+            Compression = new Attribute(this, "Compression");
         }
         public Attribute SW_SignatureValidity { get; }
         public Attribute SW_ConfirmitySignature { get; }
@@ -318,6 +319,7 @@ namespace Belverio.MemoryMaps.ALOHA21
         public Attribute DatarecordingConnectedstate { get; }
         public Attribute PhoneclipPersoanlizerPairing { get; }
         public Attribute EnvironmentDetection { get; }
+        public Attribute Compression { get; }
     }
     public class EepromMiscellaneous_Software_fitting : Region
     {
@@ -726,7 +728,7 @@ namespace Belverio.MemoryMaps.ALOHA21
         public RamMiscellaneous_Software_fitting_WindowFitting(Region region) : base(region, "WindowFitting")
         {
             SW_SignatureValidity = new Attribute(this, "SW_SignatureValidity");
-            SW_ConfirmitySignature = new Attribute(this, "SW_ConfirmitySignature");
+            SW_ConfirmitySignature = new Attribute(this, "Settings", 16);
             SW_FittingSessionActive = new Attribute(this, "SW_FittingSessionActive");
             SW_FittingSide = new Attribute(this, "SW_FittingSide");
             SW_PacketNumber = new Attribute(this, "SW_PacketNumber");
@@ -742,6 +744,7 @@ namespace Belverio.MemoryMaps.ALOHA21
             DatarecordingConnectedstate = new Attribute(this, "DatarecordingConnectedstate");
             PhoneclipPersoanlizerPairing = new Attribute(this, "PhoneclipPersoanlizerPairing");
             EnvironmentDetection = new Attribute(this, "EnvironmentDetection");
+            Compression = new Attribute(this, "Compression");
         }
         public Attribute SW_SignatureValidity { get; }
         public Attribute SW_ConfirmitySignature { get; }
@@ -760,6 +763,7 @@ namespace Belverio.MemoryMaps.ALOHA21
         public Attribute DatarecordingConnectedstate { get; }
         public Attribute PhoneclipPersoanlizerPairing { get; }
         public Attribute EnvironmentDetection { get; }
+        public Attribute Compression { get; }
     }
     public class RamMiscellaneous_Software_fitting : Region
     {

@@ -354,7 +354,7 @@ namespace Belverio.MemoryMaps.ALOHA23
         public EepromMiscellaneous_Software_fitting_WindowFitting(Region region) : base(region, "WindowFitting")
         {
             SW_SignatureValidity = new Attribute(this, "SW_SignatureValidity");
-            SW_ConfirmitySignature = new Attribute(this, "SW_ConfirmitySignature");
+            SW_ConfirmitySignature = new Attribute(this, "Settings", 16);
             SW_FittingSessionActive = new Attribute(this, "SW_FittingSessionActive");
             SW_FittingSide = new Attribute(this, "SW_FittingSide");
             SW_PacketNumber = new Attribute(this, "SW_PacketNumber");
@@ -370,6 +370,7 @@ namespace Belverio.MemoryMaps.ALOHA23
             DatarecordingConnectedstate = new Attribute(this, "DatarecordingConnectedstate");
             PhoneclipPersoanlizerPairing = new Attribute(this, "PhoneclipPersoanlizerPairing");
             EnvironmentDetection = new Attribute(this, "EnvironmentDetection");
+            Compression = new Attribute(this, "Compression");
         }
         public Attribute SW_SignatureValidity { get; }
         public Attribute SW_ConfirmitySignature { get; }
@@ -388,6 +389,7 @@ namespace Belverio.MemoryMaps.ALOHA23
         public Attribute DatarecordingConnectedstate { get; }
         public Attribute PhoneclipPersoanlizerPairing { get; }
         public Attribute EnvironmentDetection { get; }
+        public Attribute Compression { get; }
     }
     public class EepromMiscellaneous_Software_fitting : Region
     {
@@ -871,7 +873,7 @@ namespace Belverio.MemoryMaps.ALOHA23
         public RamMiscellaneous_Software_fitting_WindowFitting(Region region) : base(region, "WindowFitting")
         {
             SW_SignatureValidity = new Attribute(this, "SW_SignatureValidity");
-            SW_ConfirmitySignature = new Attribute(this, "SW_ConfirmitySignature");
+            SW_ConfirmitySignature = new Attribute(this, "Settings", 16);
             SW_FittingSessionActive = new Attribute(this, "SW_FittingSessionActive");
             SW_FittingSide = new Attribute(this, "SW_FittingSide");
             SW_PacketNumber = new Attribute(this, "SW_PacketNumber");
@@ -887,6 +889,7 @@ namespace Belverio.MemoryMaps.ALOHA23
             DatarecordingConnectedstate = new Attribute(this, "DatarecordingConnectedstate");
             PhoneclipPersoanlizerPairing = new Attribute(this, "PhoneclipPersoanlizerPairing");
             EnvironmentDetection = new Attribute(this, "EnvironmentDetection");
+            Compression = new Attribute(this, "Compression");
         }
         public Attribute SW_SignatureValidity { get; }
         public Attribute SW_ConfirmitySignature { get; }
@@ -905,6 +908,7 @@ namespace Belverio.MemoryMaps.ALOHA23
         public Attribute DatarecordingConnectedstate { get; }
         public Attribute PhoneclipPersoanlizerPairing { get; }
         public Attribute EnvironmentDetection { get; }
+        public Attribute Compression { get; }
     }
     public class RamMiscellaneous_Software_fitting : Region
     {

@@ -9,7 +9,7 @@ namespace Belmerex.Lego2mm2.MediumDescriptions
 {
     /// <summary>
     /// The simulated programming device. Setting LEGO2MM2_DEVICE (or app setting "Lego2mm2.Device") names its type,
-    /// HIPRO by default; NONE means that no programming device is connected.
+    /// HIPRO by default; NONE means that no programming device is connected. A NOAH device is a NOAHlink without a wireless link.
     /// </summary>
     public class MediumService
     {
@@ -47,7 +47,8 @@ namespace Belmerex.Lego2mm2.MediumDescriptions
             ProgrammingMedium? device = ConnectedDevice;
             if (device != null)
             {
-                Medium medium = device == ProgrammingMedium.HIPRO ? new HiPro() : device == ProgrammingMedium.CONNECT_LINK ? new FittingLink() : new Medium(device.Value);
+                Medium medium = device == ProgrammingMedium.HIPRO ? new HiPro() : device == ProgrammingMedium.CONNECT_LINK ? new FittingLink()
+                    : device == ProgrammingMedium.NOAH ? new NOAHLink { ConnectionStatus = ConnectStatus.YES_FOR_NOAH4 } : new Medium(device.Value);
                 medium.SerialNumber = "SIM-0001";
                 list.Add(medium);
             }
@@ -72,6 +73,10 @@ namespace Belmerex.Lego2mm2.MediumDescriptions
             if (ConnectedDevice == null)
             {
                 throw new Lego2Exception("No programming device found", ErrorTypeCode.MEDIUM, 0, Core.LayerCode.CHIPFLOW);
+            }
+            if (description.Medium is WAM && ConnectedDevice == ProgrammingMedium.NOAH)
+            {
+                throw new Lego2Exception("The NOAHlink has no wireless link", ErrorTypeCode.MEDIUM, 0, Core.LayerCode.CHIPFLOW);
             }
             if (!TurnOffEvents) MediumLoggingIn?.Invoke(this, new MediumServiceEventArgs(side));
             _wirelessDevice[side] = description.Medium?.NearLinkDeviceID ?? 0;

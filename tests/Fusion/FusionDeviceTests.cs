@@ -46,6 +46,14 @@ namespace Evvonex.Tests.Fusion
 			Assert.Equal(eCONNECTION_STATUS.BOTH_CONNECTED, device.ConnectionStatus);
 			device.DisconnectHI();
 			Assert.Equal(eCONNECTION_STATUS.NOT_CONECTED, device.ConnectionStatus);
+			WithInstrument("DEVICE", "NOAH", () =>
+			{
+				ICommunicationDevice noahLink = new ChipFactory().CreateCommunicationDevice();
+				Assert.Equal(1, noahLink.DetectProgMedium());
+				Assert.Equal(ePRG_MEDIUM.NOAHLINK, noahLink.GetProgMediumInfo(0).MediumType);
+				Assert.True(noahLink.ConnectHI(ePRG_MEDIUM.NOAHLINK, eSIDE.BOTH));
+				noahLink.DisconnectHI();
+			});
 		}
 
 		[Fact]
@@ -144,6 +152,12 @@ namespace Evvonex.Tests.Fusion
 				Assert.True(hi.Left.IChipStatus.Mute);
 				hi.Left.IGeneralPurpose.Mute(false);
 				Assert.False(hi.Left.IChipStatus.Mute);
+				hi.Left.IGeneralPurpose.GetIEffect("SW_ConfirmitySignature").SetEffectState("Default_SW_ConfirmitySignature");
+				Assert.True(hi.Left.IGeneralPurpose.HasFactorySettings());
+				string signature = hi.Left.IGeneralPurpose.SetSignature();
+				Assert.Equal(32, signature.Length);
+				Assert.Equal(signature, ((GeneralPurpose)hi.Left.IGeneralPurpose).GetGUID());
+				Assert.False(hi.Left.IGeneralPurpose.HasFactorySettings());
 			}
 		}
 
@@ -157,6 +171,15 @@ namespace Evvonex.Tests.Fusion
 				hi.Left.IDataRecording.ClearAllRecordedData(true);
 				Assert.Equal(before + 1, Value(hi.Left.IChipSettings.ReadXMLSettings(masterId, eMEMORY_TYPE.EEPROM)));
 			}
+			WithInstrument("LEFT", "ALOHA01:1:0:1:100", () =>
+			{
+				using (var hi = new Instruments())
+				{
+					hi.Left.IChipSettings.WriteXMLSettings("<m><region name=\"software_fitting\"><window name=\"fitting\"><register name=\"recordeddatausg\">9</register></window></region></m>", eMEMORY_TYPE.EEPROM);
+					hi.Left.IDataRecording.ClearAllRecordedData(true);
+					Assert.Equal(0, Value(hi.Left.IChipSettings.ReadXMLSettings("software_fitting/windowfitting/recordeddatausg", eMEMORY_TYPE.EEPROM)));
+				}
+			});
 		}
 
 		[Fact]
@@ -216,6 +239,8 @@ namespace Evvonex.Tests.Fusion
 			{
 				Assert.Equal(eEFFECT_STATUS.OK, hi.Left.IGeneralPurpose.GetIEffect("IndicatorsGlobal").SetEffectState("Global_Beeps_Disabled"));
 				hi.Left.ApplyChanges(eAPPLY_CHANGES_STRATEGY.AUTO_EVALUATE);
+				hi.Left.ApplyChanges(eAPPLY_CHANGES_STRATEGY.AUDIBLE_GAIN);
+				hi.Right.ApplyChanges(eAPPLY_CHANGES_STRATEGY.AUDIBLE_GAIN);
 				hi.Right.ReplicateEffectsFrom(hi.Left);
 				Assert.Equal("Global_Beeps_Disabled", hi.Right.IGeneralPurpose.GetIEffect("IndicatorsGlobal").GetCurrentState());
 			}
