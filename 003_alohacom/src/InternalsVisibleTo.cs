@@ -1,2 +1,3 @@
-// The bridge's helpers are internal; the tests reach them directly.
+// The bridge's helpers are internal; the tests and the example reach them directly.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Evvonex.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("alohacom.Example")]
