@@ -24,8 +24,9 @@ namespace Evvonex.Tests.Gui
 				ui.On("HIDetectionStatePresenter", detection =>
 				{
 					found.AddRange(All(detection).Where(c => c.Name == "lblHIName" && c.Text != "").Select(c => c.Text));
-					foreach (Button accept in All(detection).OfType<Button>().Where(b => b.Text == "accept").ToList()) accept.PerformClick();
-					Ui.Click(detection, "btnApply");
+					// a button without a token shows its id; the flow's actions are buttons: accept takes the instruments found
+					Assert.Equal("btnApply", detection.Controls.Find("btnApply", true).First().Text);
+					All(detection).OfType<Button>().First(b => b.Text == "accept").PerformClick();
 					closed = !detection.Visible;
 				});
 				StartTests.Execute("Detection");

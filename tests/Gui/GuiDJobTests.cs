@@ -24,14 +24,10 @@ namespace Evvonex.Tests.Gui
 			return Program.MainPresenter.StateMachine.ActiveState;
 		}
 
-		/// <summary>Detects the instruments from the toolbar: every instrument the dialog finds is accepted and applied.</summary>
+		/// <summary>Detects the instruments from the toolbar: the instruments the dialog finds are applied.</summary>
 		private static void Detect(Ui ui)
 		{
-			ui.On("HIDetectionStatePresenter", detection =>
-			{
-				foreach (Button accept in DetectionTests.All(detection).OfType<Button>().Where(b => b.Text == "accept").ToList()) accept.PerformClick();
-				Ui.Click(detection, "btnApply");
-			});
+			ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
 			StartTests.Execute("Detection");
 			using (var session = StartTests.Session()) Assert.Equal(Sides.Both, session.ConnectedSides);
 		}

@@ -58,11 +58,7 @@ namespace Evvonex.Tests.Gui
 						Ui.Click(preferences, "btnOK");
 					});
 					StartTests.Execute("Preferences");
-					ui.On("HIDetectionStatePresenter", detection =>
-					{
-						foreach (Button accept in DetectionTests.All(detection).OfType<Button>().Where(b => b.Text == "accept").ToList()) accept.PerformClick();
-						Ui.Click(detection, "btnApply");
-					});
+					ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
 					StartTests.Execute("Detection");
 					StartTests.Execute("StartOrReinitializeFitting");
 					Assert.Equal(new[] { "PreferencesStatePresenter", "HIDetectionStatePresenter" }, ui.Shown);

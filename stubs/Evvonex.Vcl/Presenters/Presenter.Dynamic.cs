@@ -1,6 +1,6 @@
 // Stand-in for the dynamic controls of Evvonex.Gui.Presenters.Presenter (GUI framework): bands of the
-// business layer become rows of controls (a combo box, check box, label or check list per group) in
-// the view's place named after the band set's key. A change of a control is reported through
+// business layer become rows of controls (a combo box, check box, label, button or check list per group) in
+// the view's place named after the band set's key. A change of a control, or a click of a button, is reported through
 // OnDynamicControlChanged; RefreshDynamicControls sets the controls again from the business layer.
 // A group that DynamicControls.xml beside the program gives a presenter class for its page
 // (<Page name="..."><Group id="..." viewControlType="PresenterClass"/></Page>) is shown by a child
@@ -47,8 +47,11 @@ namespace Evvonex.Gui.Presenters
 			string viewControlType = ViewControlTypeOf(pageName, blGroup.Id);
 			if (viewControlType != null) return CreateGroupTemplateFromBLGroup(blGroup, false, "", "", viewControlType);
 			bool onOff = blGroup.Items.Count == 2 && blGroup.Items[0].Id == "Off" && blGroup.Items[1].Id == "On";
+			// an action (a group with nothing to choose and no information image) is a button that runs it
+			bool action = blGroup.Items.Count == 0 && string.IsNullOrEmpty(blGroup.ImageId);
 			return blGroup.IsMultiSelect ? CreateGroupTemplateFromBLGroup(blGroup, true, "ISelectMany", "SelectManyController", "")
 				: onOff ? CreateGroupTemplateFromBLGroup(blGroup, true, "IBool", "BoolController", "")
+				: action ? CreateGroupTemplateFromBLGroup(blGroup, false, "ITrigger", "TriggerController", "")
 				: CreateGroupTemplateFromBLGroup(blGroup, true, "ISelectOne", "SelectOneController", "");
 		}
 
@@ -202,6 +205,11 @@ namespace Evvonex.Gui.Presenters
 					break;
 				case "ILabel":
 					control = new VclLabel { Name = group.Id };
+					break;
+				case "ITrigger":
+					var button = new VclButton { Name = group.Id, Token = group.Name ?? new Token(group.Id) };
+					button.Click += (s, e) => RaiseDynamicControlChanged(button, band, group);
+					control = button;
 					break;
 				default:
 					var combo = new VclComboBox { Name = group.Id };

@@ -260,7 +260,7 @@ namespace Evvonex.Gui.Presenters
 				{
 				object control = field.GetValue(this);
 				if (control is ILabel label) label.Token = label.Token;
-				else if (control is ITrigger trigger) trigger.Token = trigger.Token;
+				else if (control is ITrigger trigger && trigger.Token != null) trigger.Token = trigger.Token;
 				else if (control is IBool check) check.Token = check.Token;
 			}
 		}
