@@ -99,6 +99,9 @@ namespace Evvonex.Gui.Presenters.V01
                                         Precondition_CommitCurrentState);
       Context.RegisterSingletonComplexCommand (Constants.Commands.Save,
                                                CommandHandler_SaveAndQuit);
+      // Save is offered only while the session can start its save flow, as the save dialogs do.
+      Session.NodeChanged += Session_NodeChanged;
+      Session_NodeChanged (null, EventArgs.Empty);
 
       Context.RegisterSingletonComplexCommand (Constants.Commands.SaveOnly,
                                                CommandHandler_Save);
@@ -195,6 +198,8 @@ namespace Evvonex.Gui.Presenters.V01
 
       Context.UnregisterSimpleCommand (Constants.Commands.StartOrReinitializeFitting,
                                        CommandHandler_StartOrReinitializeFitting);
+
+      Session.NodeChanged -= Session_NodeChanged;
 
       // Stop monitoring undoable actions:
       Context.ActionManager.UndoableActionStarted -= OnUndoableActionStarted;
@@ -344,6 +349,11 @@ namespace Evvonex.Gui.Presenters.V01
         autofit.Visible = Session.RemFit.IsAvailable;
         autofit.Enabled = Session.RemFit.CanStartRemFit;
       }
+    }
+
+    private void Session_NodeChanged (Object sender, EventArgs e)
+    {
+      Context.ActionManager.GetCommand<ComplexCommand> (Constants.Commands.Save.ToString ()).Enabled = Session.Data.CanStartSaveFlow;
     }
 
     private void CommandHandler_AutoFit (SimpleAction action)

@@ -83,6 +83,8 @@ namespace Evvonex.Tests.Gui
 		{
 			StartTests.Started(ui =>
 			{
+				// the toolbar's Save is offered only when the session can save: not without a client
+				Assert.False(Program.Context.ActionManager.GetCommand<Evvonex.Vcl.Common.ComplexCommand>("Save").Enabled);
 				string clientId;
 				using (var session = Program.Context.GetActiveSession<ISession>())
 				{
