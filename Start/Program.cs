@@ -49,6 +49,8 @@ namespace Evvonex.Start
 			Context.RegisterSimpleCommand(Commands.cmdStartDetection, a => Context.ActionManager.GetCommand<SimpleCommand>(Commands.Detection.ToString()).Execute());
 			// the prefitting save page commits the fitting: the session's save and quit
 			Context.RegisterComplexCommand(Commands.CommitFitting, a => { if (!Context.ActionManager.GetCommand<ComplexCommand>(Commands.Save.ToString()).Execute()) a.Cancel(); });
+			// quit (after save or restore) ends the program: its main window closes, unless the active state keeps it open
+			Context.RegisterSimpleCommand(Commands.Quit, a => { MainWindow.Close(); if (MainWindow.Visible) a.Cancel(); });
 			Context.RegisterSimpleCommand(Commands.cmdStartHeadsetSelectionTest, a => Context.ActionManager.GetCommand<SimpleCommand>(Commands.Selection.ToString()).Execute());
 			FmiHelpers.Host = LaunchModule;
 			StartModule("StartupMainPresenter", null, null);

@@ -51,6 +51,8 @@ namespace Evvonex.Tests.Gui
 
 				Assert.Equal(new[] { "SaveAndQuitDialogPresenter" }, ui.Shown);
 				Assert.Equal(before + 1, Instruments.InstrumentTests.ReadChip(Side.Right).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(5, 3));
+				// and quits: the program's window closes
+				Assert.False(Program.MainWindow.Visible);
 			});
 		}
 
