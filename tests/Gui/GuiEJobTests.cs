@@ -96,6 +96,9 @@ namespace Evvonex.Tests.Gui
 				ui.On("FeedbackMeasurementStatePresenter", dialog =>
 				{
 					Ui.Click(dialog, "btnNext");
+					// the result page shows each side's result
+					foreach (string side in new[] { "Left", "Right" })
+						Assert.StartsWith("ID_FBM_INFO_", dialog.Controls.Find(side, true).First().Text);
 					var accept = dialog.Controls.Find("btnApply", true).First(b => b.Visible && b.Enabled);
 					((IButtonControl)accept).PerformClick();
 				});
@@ -105,6 +108,7 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(new[] { "FeedbackMeasurementStatePresenter" }, ui.Shown);
 				Assert.Equal("Measured", feedback.ThresholdSources[Side.Left].SelectedItemId);
 				Assert.Equal("Measured", feedback.ThresholdSources[Side.Right].SelectedItemId);
+				Assert.True(Find<CheckBox>("boolMeasured").Checked);
 			});
 		}
 

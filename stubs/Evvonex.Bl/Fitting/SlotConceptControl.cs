@@ -86,17 +86,17 @@ namespace Evvonex.Bl.Fitting
       public StringCollection GetFeatureIdList() => Catalog.List(_features);
       // a feature the catalog marks sides="each" (the learning limits) is set per side, never binaural
       public bool HasBinauralFeature(string id) => _target.Sides.HasBoth && _features.Contains(id) && Catalog.Attr(Catalog.Find("Feature", id), "sides") != "each";
-      public IFeature GetBinauralFeature(string id) => HasBinauralFeature(id) ? new Feature(_model, _target.Sides, _target.Slots, id, this) : null;
+      public IFeature GetBinauralFeature(string id) => HasBinauralFeature(id) ? new Feature(_model, _target.Sides, _target.Slots, id) : null;
       public bool HasMonauralFeature(string id, Side side) => _target.Sides.Contains(side) && _features.Contains(id);
-      public IFeature GetMonauralFeature(string id, Side side) => HasMonauralFeature(id, side) ? new Feature(_model, side, _target.Slots, id, this) : null;
+      public IFeature GetMonauralFeature(string id, Side side) => HasMonauralFeature(id, side) ? new Feature(_model, side, _target.Slots, id) : null;
       public bool HasSideCoupling() => _target.Sides.HasBoth;
       public bool CanSetSideCoupling() => _target.Sides.HasBoth;
       public bool GetSideCoupling() => _model.SideCoupling;
       public bool SetSideCoupling(bool coupled) { _model.SideCoupling = coupled; SideCouplingChanged?.Invoke(this, EventArgs.Empty); return true; }
-      internal void RaiseFeaturesChanged() => FeaturesChanged?.Invoke(this, EventArgs.Empty);
       public void Dispose() { }
       public event EventHandler FeatureListChanged { add { } remove { } }
-      public event EventHandler FeaturesChanged;
+      /// <summary>Any change of the fitting, so a feature set by another control or a flow is seen too.</summary>
+      public event EventHandler FeaturesChanged { add { _model.Changed += value; } remove { _model.Changed -= value; } }
       public event EventHandler SideCouplingChanged;
    }
 
@@ -106,12 +106,11 @@ namespace Evvonex.Bl.Fitting
       readonly Sides _sides;
       readonly List<string> _slots;
       readonly string _id;
-      readonly FeaturesControl _control;
       readonly string[] _states;
 
-      public Feature(FittingModel model, Sides sides, List<string> slots, string id, FeaturesControl control)
+      public Feature(FittingModel model, Sides sides, List<string> slots, string id)
       {
-         _model = model; _sides = sides; _slots = slots; _id = id; _control = control;
+         _model = model; _sides = sides; _slots = slots; _id = id;
          _states = Catalog.Attr(Catalog.Find("Feature", id), "states").Split(',');
       }
 
@@ -127,7 +126,6 @@ namespace Evvonex.Bl.Fitting
          if (index < 0 || index >= _states.Length) return false;
          foreach (Side side in _sides) foreach (string slot in _slots) _model.Sides[side].Features[slot][_id] = index;
          ActiveStateChanged?.Invoke(this, EventArgs.Empty);
-         _control.RaiseFeaturesChanged();
          _model.RaiseChanged();
          return true;
       }
@@ -179,6 +177,9 @@ namespace Evvonex.Bl.Fitting
          _flow.InformationId = side => side == Side.None ? (_flow.State == "ID_FBM_ST_ERROR" ? "ID_FBM_INFO_NO_CONNECTION" : "ID_FBM_INFO_START")
                                                         : results.TryGetValue(side, out string result) ? result : null;
          _flow.InformationKind = id => id == "ID_FBM_INFO_NO_CONNECTION" ? InformationType.Error : id == "ID_FBM_INFO_FEEDBACK_RISK" ? InformationType.Warning : InformationType.Success;
+         // the result page shows the decisions of the result: each side's result, its one choice, selected
+         _flow.Decisions = () => _flow.State != "ID_FBM_ST_RESULT" ? new Dictionary<string, StringCollection>()
+                                                                  : results.ToDictionary(r => r.Key.ToString(), r => Catalog.List(new[] { r.Value }));
          var actions = new Dictionary<string, string[]>
          {
             { "ID_FBM_ST_MEASUREINFO", new[] { "next", "abort" } }, { "ID_FBM_ST_MEASURE", new[] { "abort" } },
@@ -199,7 +200,7 @@ namespace Evvonex.Bl.Fitting
                   _flow.State = "ID_FBM_ST_ERROR";
                   return false;
                }
-               results[side] = risk.Value ? "ID_FBM_INFO_FEEDBACK_RISK" : "ID_FBM_INFO_NO_FEEDBACK_RISK";
+               _flow.Selected[side.ToString()] = results[side] = risk.Value ? "ID_FBM_INFO_FEEDBACK_RISK" : "ID_FBM_INFO_NO_FEEDBACK_RISK";
             }
             _flow.State = "ID_FBM_ST_RESULT";
             return true;
