@@ -58,11 +58,7 @@ namespace Evvonex.Tests.Gui
 						Ui.Click(preferences, "btnOK");
 					});
 					StartTests.Execute("Preferences");
-					ui.On("HIDetectionStatePresenter", detection =>
-					{
-						foreach (Button accept in DetectionTests.All(detection).OfType<Button>().Where(b => b.Text == "accept").ToList()) accept.PerformClick();
-						Ui.Click(detection, "btnApply");
-					});
+					ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
 					StartTests.Execute("Detection");
 					StartTests.Execute("StartOrReinitializeFitting");
 					Assert.Equal(new[] { "PreferencesStatePresenter", "HIDetectionStatePresenter" }, ui.Shown);
@@ -87,6 +83,8 @@ namespace Evvonex.Tests.Gui
 		{
 			StartTests.Started(ui =>
 			{
+				// the toolbar's Save is offered only when the session can save: not without a client
+				Assert.False(Program.Context.ActionManager.GetCommand<Evvonex.Vcl.Common.ComplexCommand>("Save").Enabled);
 				string clientId;
 				using (var session = Program.Context.GetActiveSession<ISession>())
 				{
