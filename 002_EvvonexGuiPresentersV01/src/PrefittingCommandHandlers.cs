@@ -62,6 +62,8 @@ namespace Evvonex.Gui.Presenters.V01
                     Context.RegisterSimpleCommand(Commands.StartTest, CommandHandler_Testbox, Precondition_CommitCurrentState);
                     // Sets the initial enabled state; later updates come from Testbox_NodeChanged.
                     UpdateTestbox();
+                    // The fitting module opens only on a started fitting (as the startup module chooses it).
+                    Context.ActionManager.GetCommand<SimpleCommand>(Commands.Fitting.ToString()).Enabled = Session.Data.SessionState == SessionState.Fitting;
 
                     Session.NodeChanged += Session_NodeChanged;
                     Session.Connection.WritingToHIFailed += Session_Connection_WritingToHIFailed;

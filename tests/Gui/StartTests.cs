@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Common;
@@ -16,6 +17,13 @@ namespace Evvonex.Tests.Gui
 		internal static void Execute(string command)
 		{
 			Program.Context.ActionManager.GetCommand<SimpleCommand>(command).Execute();
+			Program.Context.RunIdleActions();
+		}
+
+		/// <summary>Clicks the toolbar button of a command of the running module, then runs what waits for the idle loop.</summary>
+		internal static void Click(string command)
+		{
+			((Button)Program.MainWindow.Controls.Find(command, true).First()).PerformClick();
 			Program.Context.RunIdleActions();
 		}
 
@@ -67,6 +75,8 @@ namespace Evvonex.Tests.Gui
 					Assert.Equal("PrefittingMainPresenter", Program.MainPresenter.GetType().Name);
 					Assert.Equal("statePersonalData", Program.MainPresenter.StateMachine.ActiveStateId);
 					Assert.Same(Program.MainPresenter.MainWindow, Program.MainWindow);
+					// the toolbar's fitting module waits for a started fitting
+					Assert.False(Program.MainWindow.Controls.Find("Fitting", true).Single().Enabled);
 
 					Execute("ClientManager");
 					Assert.Equal("ClientManagerMainPresenter", Program.MainPresenter.GetType().Name);
@@ -87,8 +97,9 @@ namespace Evvonex.Tests.Gui
 					}
 					Execute("StartOrReinitializeFitting");
 					Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
-					Execute("Prefitting");
-					Execute("Fitting");
+					Click("Prefitting");
+					Assert.Equal("PrefittingMainPresenter", Program.MainPresenter.GetType().Name);
+					Click("Fitting");
 					Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
 				}
 				finally { Program.MainWindow.Close(); }
