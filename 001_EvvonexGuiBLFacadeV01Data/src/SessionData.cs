@@ -936,9 +936,11 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 					Bf.Common.Log.DetailedFlow("Session frozen. NOT Destroying BlSession");
 				}
 
-				// Clean up BLInterfaces and re-create
+				// Clean up BLInterfaces and re-create; the side-specific ones are discarded first,
+				// so the next side access runs SetUp against the new session.
+				TearDown();
 				_bl = null;
-				// The old interface set is dropped without being disposed here.
+				// The rest of the old interface set is dropped without being disposed here.
 				_bl = new BlInterfaces();
 			}
 

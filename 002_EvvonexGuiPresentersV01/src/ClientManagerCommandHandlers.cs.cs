@@ -25,6 +25,7 @@ namespace Evvonex.Gui.Presenters.V01
 					// Adds print, client export, homepage and help on top of the commands the base
 					// registers; the base registration runs first.
 					Context.RegisterSimpleCommand (Constants.Commands.Print, CommandHandler_Print);
+					Context.RegisterSimpleCommand (Constants.Commands.PRINT_AUDIOGRAM, CommandHandler_PrintAudiogram);
 					Context.RegisterSimpleCommand (Constants.Commands.ExportClients, CommandHandler_ExportClients);
 					Context.RegisterSimpleCommand (Constants.Commands.Homepage, CommandHandler_OpenHomepage);
 					// Help is a complex command and needs RegisterComplexCommand and
@@ -52,6 +53,7 @@ namespace Evvonex.Gui.Presenters.V01
 					Context.UnregisterComplexCommand (Constants.Commands.Help, CommandHandler_OpenHelp);
 					Context.UnregisterSimpleCommand (Constants.Commands.Homepage, CommandHandler_OpenHomepage);
 					Context.UnregisterSimpleCommand (Constants.Commands.Print, CommandHandler_Print);
+					Context.UnregisterSimpleCommand (Constants.Commands.PRINT_AUDIOGRAM, CommandHandler_PrintAudiogram);
 					Context.UnregisterSimpleCommand (Constants.Commands.ExportClients, CommandHandler_ExportClients);
 				}
 				catch (Exception e)
@@ -84,6 +86,17 @@ namespace Evvonex.Gui.Presenters.V01
 			PrefittingCommandHandlers.CommandHandler_Print(Owner);
 		}
 		#endregion Print
+
+		#region PrintAudiogram
+		private void CommandHandler_PrintAudiogram (SimpleAction action)
+		{
+			// The selected client's audiogram report, printed on the printer the user chooses.
+			using (var report = (IReport)PresenterProvider.CreatePresenter<BasePresenter> ("NoahAudiogramReport", Owner))
+			{
+				report.ShowPrintDialog ();
+			}
+		}
+		#endregion PrintAudiogram
 
 		#region ExportClients
 		private void CommandHandler_ExportClients(SimpleAction action)

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Presenters.V01;
@@ -7,10 +9,14 @@ using Xunit;
 
 namespace Evvonex.Tests.Gui
 {
-	/// <summary>G2: the client manager reached from the start: a client made in the editor (a cancel with unsaved changes asks first)
-	/// is opened for a new fitting.</summary>
+	/// <summary>G2: the client manager reached from the start: a client made in the editor (a cancel with unsaved changes asks first;
+	/// the editor opens again in the same session) is opened for a new fitting; its saved session, listed below it, is opened by a
+	/// double click and deleted once confirmed; the client's audiogram is printed.</summary>
 	public class ClientManagerTests
 	{
+		/// <summary>The sessions of the selected client, listed below the client list.</summary>
+		private static DataGridView Sessions() => (DataGridView)Program.MainWindow.Controls.Find("grdCustomerListChildren", true).First();
+
 		[Fact]
 		public void G2_ClientMadeInTheClientManagerIsOpenedForANewFitting()
 		{
@@ -30,12 +36,35 @@ namespace Evvonex.Tests.Gui
 					});
 				((Button)page.NewClientButton).PerformClick();
 				Assert.Equal(new[] { "ClientEditorDialogPresenter", "MessageBoxDialogPresenter" }, ui.Shown);
+				ui.On("ClientEditorDialogPresenter", editor => Ui.Click(editor, "btnCancel"));
+				((Button)page.EditClientButton).PerformClick();
+				Assert.Equal("ClientEditorDialogPresenter", ui.Shown.Last());
 
 				((Button)state.btnStartNewFitting).PerformClick();
 				Program.Context.RunIdleActions();
 				Assert.Equal("PrefittingMainPresenter", Program.MainPresenter.GetType().Name);
 				using (var session = Program.Context.GetActiveSession<ISession>())
 					Assert.Equal("Berg", session.Client.Data.LastName);
+
+				StartTests.Click("Save");
+				StartTests.Click("ClientManager");
+				var sessions = Sessions();
+				Assert.Equal(1, sessions.Rows.Count);
+				sessions.CurrentCell = sessions.Rows[0].Cells[0];
+				typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(sessions, new object[] { new DataGridViewCellEventArgs(0, 0) });
+				Program.Context.RunIdleActions();
+				Assert.Equal("PrefittingMainPresenter", Program.MainPresenter.GetType().Name);
+
+				StartTests.Click("ClientManager");
+				sessions = Sessions();
+				sessions.CurrentCell = sessions.Rows[0].Cells[0];
+				ui.On("DeleteSessionConfirmationDialogPresenter", confirmation => Ui.Click(confirmation, "btnOK"));
+				StartTests.Click("DELETE_SESSION");
+				Assert.Equal("DeleteSessionConfirmationDialogPresenter", ui.Shown.Last());
+				Assert.Equal(0, sessions.Rows.Count);
+
+				StartTests.Click("PRINT_AUDIOGRAM");
+				Assert.Equal("Print", ui.Shown.Last());
 			});
 		}
 	}

@@ -1,4 +1,4 @@
-// Part of the GUI framework stand-in (stands in for the framework's WinForms controls): a DataGridView behind ISelectionGrid, bound to its data source and member; a double click performs the action.
+// Part of the GUI framework stand-in (stands in for the framework's WinForms controls): a DataGridView behind ISelectionGrid, bound to its data source and member; the child rows of the selected row (the bound table's first relation) are listed below it, where a child row can be selected; a double click performs the action.
 using System;
 using System.Data;
 using System.Windows.Forms;
@@ -8,24 +8,34 @@ namespace Evvonex.Vcl.WinForms
 {
 	public class VclSelectionGrid : DataGridView, ISelectionGrid
 	{
+		/// <summary>The child rows of the selected row, shown below the grid once it is bound to a table with a relation.</summary>
+		private readonly DataGridView _children = new DataGridView { Width = 500, Height = 120, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, MultiSelect = false };
+		private bool _listingChildren;
+
 		public VclSelectionGrid()
 		{
 			Width = 500; Height = 200;
 			ReadOnly = true; AllowUserToAddRows = false; AllowUserToDeleteRows = false;
 			SelectionMode = DataGridViewSelectionMode.FullRowSelect; MultiSelect = false;
-			base.SelectionChanged += (s, e) => SelectedRowChanged?.Invoke(this, EventArgs.Empty);
+			base.SelectionChanged += (s, e) => { ShowChildren(); SelectedRowChanged?.Invoke(this, EventArgs.Empty); };
 			CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) PerformAction?.Invoke(this, EventArgs.Empty); };
+			// a click on a row of the grid selects that row again, not a child row of it
+			CellClick += (s, e) => { if (_children.SelectedRows.Count > 0) { _children.ClearSelection(); SelectedRowChanged?.Invoke(this, EventArgs.Empty); } };
+			_children.SelectionChanged += (s, e) => { if (!_listingChildren && _children.SelectedRows.Count > 0) SelectedRowChanged?.Invoke(this, EventArgs.Empty); };
+			_children.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) PerformAction?.Invoke(this, EventArgs.Empty); };
 		}
 
 		public string Id => Name;
 		public event EventHandler SelectedRowChanged;
 		public event EventHandler PerformAction;
 
+		/// <summary>The data row of the selected child row, else of the selected row.</summary>
 		public object SelectedRow
 		{
-			get { return CurrentRow?.DataBoundItem is DataRowView view ? view.Row : CurrentRow?.DataBoundItem; }
+			get { var selected = _children.SelectedRows.Count > 0 ? _children.SelectedRows[0] : CurrentRow; return selected?.DataBoundItem is DataRowView view ? view.Row : selected?.DataBoundItem; }
 			set
 			{
+				_children.ClearSelection();
 				foreach (DataGridViewRow row in Rows)
 				{
 					object item = row.DataBoundItem is DataRowView view ? view.Row : row.DataBoundItem;
@@ -35,6 +45,27 @@ namespace Evvonex.Vcl.WinForms
 				}
 				ClearSelection();
 			}
+		}
+
+		/// <summary>Lists the child rows of the selected row (through the first relation of its table) below the grid.</summary>
+		private void ShowChildren()
+		{
+			var view = CurrentRow?.DataBoundItem as DataRowView;
+			if (view == null || view.Row.Table.ChildRelations.Count == 0 || Parent == null)
+			{
+				_children.DataSource = null;
+				return;
+			}
+			if (_children.Parent != Parent)
+			{
+				_children.Name = Name + "Children";
+				Parent.Controls.Add(_children);
+				Parent.Controls.SetChildIndex(_children, Parent.Controls.GetChildIndex(this) + 1);
+			}
+			_listingChildren = true;
+			_children.DataSource = view.CreateChildView(view.Row.Table.ChildRelations[0]);
+			_children.ClearSelection();
+			_listingChildren = false;
 		}
 	}
 }
