@@ -35,6 +35,12 @@ namespace Evvonex.Tests.Gui
 				gender.SelectedIndex = chosen == Gender.Female ? 0 : 1;
 				using (var session = Session())
 					Assert.Equal(chosen, session.Client.Data.Gender);
+				// and a language of the full list is the client's language
+				var language = Field<ISelectOne>(page, "ddmLanguage");
+				var chosenLanguage = language.Items[language.Items.Count - 1].Token.Value;
+				language.SelectedIndex = language.Items.Count - 1;
+				using (var session = Session())
+					Assert.Equal(chosenLanguage, session.Client.Data.GetLanguageList()[0]);
 			});
 		}
 

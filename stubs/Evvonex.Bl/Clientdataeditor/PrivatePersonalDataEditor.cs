@@ -90,7 +90,8 @@ namespace Evvonex.Bl.Clientdataeditor
          return all;
       }
 
-      public StringCollection GetClientLanguages() => ToCollection(Client.Languages);
+      /// <summary>The client's languages; a client without one has the program's language.</summary>
+      public StringCollection GetClientLanguages() => ToCollection(Client.Languages.Count > 0 ? Client.Languages : new System.Collections.Generic.List<string> { new CultureInfo(Evvonex.Localization.ApplicationStrings.CurrentCulture).TwoLetterISOLanguageName });
 
       public PersonalDataEditingConflict SetClientLanguages(StringCollection languages, PersonalDataEditingConflictResolution resolution)
       {
