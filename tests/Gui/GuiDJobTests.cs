@@ -63,13 +63,26 @@ namespace Evvonex.Tests.Gui
 				{
 					var graph = editor.Controls.Find("graphLeft", true).First().Controls.Find("audioGraph", true).OfType<AudioGraphControl>().First();
 					Mouse(graph, "OnMouseMove", 150, 120);
-					Mouse(editor.Controls.Find("AudiogramEditorDialogPresenter", true).First(), "OnMouseClick", 150, 120);
+					Mouse(graph, "OnMouseClick", 150, 120);
+					// a point of the UCL curve chosen in the curve selection, deleted through the right button's pop-up menu
+					((ComboBox)editor.Controls.Find("sel1CurveSelection", true).First()).SelectedIndex = 2;
+					Mouse(graph, "OnMouseMove", 200, 60);
+					Mouse(graph, "OnMouseClick", 200, 60);
+					Assert.Equal(2, graph.Curves.Count());
+					typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(graph, new object[] { new MouseEventArgs(System.Windows.Forms.MouseButtons.Right, 1, 200, 60, 0) });
+					var popUp = ((Evvonex.Gui.Views.V01.AudiogramEditorDialogView)editor.Controls.Find("AudiogramEditorDialogPresenter", true).First()).PopUp;
+					Assert.True(popUp.Visible);
+					popUp.Items["AudiogramEditorDeletePoint"].PerformClick();
+					popUp.Close();
 					Save(editor);
 				});
 				((Button)page.btnEditAudiograms).PerformClick();
 				Assert.Equal(new[] { "AudiogramEditorDialogPresenter" }, ui.Shown);
 				using (var session = StartTests.Session())
+				{
 					Assert.Single(session.Client.Audiometry.Views[AudiogramSource.BaseData][Side.Left].Data.GetCurve(AudiogramMeasurement.AirConduction).YValues);
+					Assert.Empty(session.Client.Audiometry.Views[AudiogramSource.BaseData][Side.Left].Data.GetCurve(AudiogramMeasurement.UCL).YValues);
+				}
 			});
 		}
 
