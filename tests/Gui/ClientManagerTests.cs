@@ -5,6 +5,7 @@ using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Presenters.V01;
 using Evvonex.Start;
 using Evvonex.Tests.Facade;
+using Evvonex.Vcl.Common;
 using Xunit;
 
 namespace Evvonex.Tests.Gui
@@ -46,7 +47,8 @@ namespace Evvonex.Tests.Gui
 				using (var session = Program.Context.GetActiveSession<ISession>())
 					Assert.Equal("Berg", session.Client.Data.LastName);
 
-				StartTests.Click("Save");
+				// saved without quitting (the toolbar's Save quits: the program ends)
+				Assert.True(Program.Context.ActionManager.GetCommand<ComplexCommand>("SaveOnly").Execute());
 				StartTests.Click("ClientManager");
 				var sessions = Sessions();
 				Assert.Equal(1, sessions.Rows.Count);
