@@ -16,7 +16,8 @@ namespace Evvonex.Gui.Views.V01
 {
 	public class HISelectionWizardView : GenericView, IHISelectionWizardView
 	{
-		public HISelectionWizardView(Presenter presenter) : base(presenter) { }
+		/// <summary>Accept closes the wizard unless the presenter keeps it open (for the transfer summary page).</summary>
+		public HISelectionWizardView(Presenter presenter) : base(presenter) { ((Control)FindControl("btnAccept")).Click += (s, e) => { if (!KeepOpenOnAccept) FindForm().Close(); }; }
 		public bool KeepOpenOnAccept { get; set; }
 	}
 }

@@ -38,6 +38,7 @@ namespace Evvonex.Gui.Views.V01
 			{ "FrameStatePresenter", p => new FrameView(p) },
 			{ "BaseHIAndGraphPagePresenter", p => new HIAndGraphView(p) },
 			{ "HISelectionWizardPresenter", p => new HISelectionWizardView(p) },
+			{ "TransferSelectionSidePresenterBase", p => new TransferSelectionSideView(p) },
 			{ "InSituAudiometryGraphPresenter", p => new InSituAudiometryGraphView(p) },
 			{ "LearningPagePresenter", p => new LearningPageView(p) },
 			{ "LifestyleProfileStatePresenter", p => new LifestyleProfileStateView(p) },

@@ -439,6 +439,7 @@ namespace Evvonex.Gui.Presenters.V01
                   {
                     Context.PushNewSession();
                     Context.PopPriorSession();
+                    DiscardSession();
 
                     activeSession = Context.GetActiveSession<BLFacade.V01.ISession>();
                   }
@@ -482,6 +483,7 @@ namespace Evvonex.Gui.Presenters.V01
               // ...otherwise, user is doing a from scratch...
               Context.PushNewSession();
               Context.PopPriorSession();
+              DiscardSession();
 
               // .. to start at the Input Audiogram dialog...
               RuntimePreferences.ClearVisitedStates();

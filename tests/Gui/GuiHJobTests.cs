@@ -58,13 +58,36 @@ namespace Evvonex.Tests.Gui
 					Ui.Click(wizard, "btnNext");
 					shown = wizard.Controls.Find("pbxHILeft", true).OfType<Evvonex.Vcl.WinForms.VclPictureBox>().First().ImageName;
 					Ui.Click(wizard, "btnAccept");
-					if (wizard.Visible) wizard.Close();
+					Assert.False(wizard.Visible);   // nothing to transfer: Accept closes the wizard
 				});
 				StartTests.Execute("Selection");
 				Assert.Equal(new[] { "HISelectionWizardPresenter" }, ui.Shown);
 				Assert.StartsWith(System.IO.Path.Combine("HIs", chosen + "_"), shown);
 				using (var session = StartTests.Session())
 					Assert.Equal(Sides.Both, session.AvailableSides);
+
+				// another model on the left: the transfer pages ask how to proceed and what to take over, Accept shows the summary
+				string transferred = null;
+				ui.On("HISelectionWizardPresenter", wizard =>
+				{
+					var left = (ListControl)wizard.Controls.Find("lbxTypesLeft", true).First();
+					left.SelectedIndex = 2;
+					chosen = left.Text;
+					Ui.Click(wizard, "btnNext");
+					Assert.Equal("Transfer", wizard.Controls.Find("TransferSettingsChoices", true).OfType<ComboBox>().First().Text);
+					Ui.Click(wizard, "btnNext");
+					wizard.Controls.Find("TransferSettingsItems", true).OfType<ComboBox>().First().SelectedIndex = 1;   // gain only
+					Ui.Click(wizard, "btnNext");
+					Ui.Click(wizard, "btnAccept");
+					Assert.True(wizard.Visible);
+					transferred = wizard.Controls.Find("TransferSelectionSummaryLeft", true).First().Controls.Find("lblSettingsTransferred", true).First().Text;
+					Ui.Click(wizard, "btnCancel");
+				});
+				StartTests.Execute("Selection");
+				Assert.Equal("LBL_SEL_INFO_TRANSFER_SUCCESS", transferred);
+				Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+				using (var session = StartTests.Session())
+					Assert.Equal(chosen, session[Side.Left].Instrument.Data.MarketingName.Text);
 			});
 		}
 	}

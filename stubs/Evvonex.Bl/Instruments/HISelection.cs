@@ -31,9 +31,9 @@ namespace Evvonex.Bl.Instruments
          {
             string before = s.Session.HiId(side), chosen = s.Get(side);
             if (chosen == null) { s.Session.HiIds.Remove(side); continue; }
-            if (before != null && before != chosen && s.GetSelectedHITransferChoice(side) != null)
+            if (before != null && before != chosen && s.MustShowHITransferSelectableItems(side))
             {
-               s.Session.TransferChoices[side] = s.GetSelectedHITransferChoice(side);
+               s.Session.TransferChoices[side] = s.GetSelectedHITransferSelectableItem(side);
             }
             s.Session.HiIds[side] = chosen;
          }
@@ -46,7 +46,7 @@ namespace Evvonex.Bl.Instruments
 
       public bool CancelHISelection(IHISelection selection) { ((HISelection)selection).Chosen.Clear(); return true; }
       public IHITransferResult GetHITransferResult() => _lastResult;
-      public bool MustShowHITransferResult(IHISelection selection, Side side) => _lastResult != null && _lastResult.AnyItemTransferred(side);
+      public bool MustShowHITransferResult(IHISelection selection, Side side) => ((HISelection)selection).MustShowHITransferSelectableItems(side);
       public void Dispose() { }
    }
 
@@ -87,15 +87,16 @@ namespace Evvonex.Bl.Instruments
       public bool IsValid() => Chosen.Count > 0 && (Chosen.Count == 1 || IsBinauralCompatible(Get(Side.Left), Get(Side.Right)));
       public bool IsBinauralCompatible(string hiId1, string hiId2) => Catalog.FamilyOf(hiId1) == Catalog.FamilyOf(hiId2);
 
-      /// <summary>A transfer is offered where the side had another instrument than the one chosen now.</summary>
+      /// <summary>A transfer is offered where the side had another instrument than the one chosen now: how to proceed (the first
+      /// choice, unless another is chosen), and with a transfer, what to take over (the first item, unless another is chosen).</summary>
       public bool MustShowHITransferChoice(Side side) => Session.HiId(side) != null && Get(side) != null && Session.HiId(side) != Get(side);
       public string GetHITransferChoiceText(Side side) => Session.HiId(side) + " > " + Get(side);
-      public StringCollection GetAvailableHITransferChoices(Side side) => Catalog.Ids("TransferChoice");
-      public string GetSelectedHITransferChoice(Side side) => _choices.TryGetValue(side, out string c) ? c : null;
+      public StringCollection GetAvailableHITransferChoices(Side side) => Catalog.Ids("HITransferChoice");
+      public string GetSelectedHITransferChoice(Side side) => _choices.TryGetValue(side, out string c) ? c : GetAvailableHITransferChoices(side)[0];
       public void SelectHITransferChoice(Side side, string choiceId) => _choices[side] = choiceId;
-      public bool MustShowHITransferSelectableItems(Side side) => MustShowHITransferChoice(side);
-      public StringCollection GetAvailableHITransferSelectableItems(Side side) => Catalog.Ids("Slot");
-      public string GetSelectedHITransferSelectableItem(Side side) => _items.TryGetValue(side, out string i) ? i : null;
+      public bool MustShowHITransferSelectableItems(Side side) => MustShowHITransferChoice(side) && GetSelectedHITransferChoice(side) == "Transfer";
+      public StringCollection GetAvailableHITransferSelectableItems(Side side) => Catalog.Ids("HITransferItem");
+      public string GetSelectedHITransferSelectableItem(Side side) => _items.TryGetValue(side, out string i) ? i : GetAvailableHITransferSelectableItems(side)[0];
       public void SelectHITransferSelectableItem(Side side, string itemId) => _items[side] = itemId;
 
       public IAcousticOptionsEditor GetAcousticOptionsEditor(Side side) => new AcousticOptionsEditor(Session, side);
