@@ -45,12 +45,41 @@ namespace Evvonex.Tests.Gui
 			{
 				int before = Instruments.InstrumentTests.ReadChip(Side.Right).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(5, 3);
 				session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Right]["LoudSounds"].Data.Increase();
+				// with the preference Lock HI on, the end-session wizard asks for the password that locks the instruments
+				var preferences = session.Preferences.Editor.Data;
+				preferences.GetPreferenceById("ID_PREFERENCE_LOCK_HI").Group.SelectedItemId = "ID_PREFERENCE_VALUE_ON";
+				preferences.ApplyChanges();
 				ui.On("SaveAndQuitDialogPresenter", dialog => Ui.Click(dialog, "btnOK"));
+				ui.On("EndSessionWizardPresenter", wizard =>
+				{
+					Ui.Type(wizard, "tbxPassword", "2468");
+					Assert.False(wizard.Controls.Find("btnApply", true).First().Enabled);
+					Ui.Type(wizard, "tbxConfirm", "2468");
+					Ui.Click(wizard, "btnApply");
+				});
 
 				StartTests.Execute("SaveAndQuitWithDialog");
 
-				Assert.Equal(new[] { "SaveAndQuitDialogPresenter" }, ui.Shown);
+				Assert.Equal(new[] { "SaveAndQuitDialogPresenter", "EndSessionWizardPresenter" }, ui.Shown);
 				Assert.Equal(before + 1, Instruments.InstrumentTests.ReadChip(Side.Right).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(5, 3));
+				// the next session's detection asks for it
+				using (var next = FacadeV01.CreateSession())
+				{
+					var detection = next.Detection.Data;
+					detection.Start(ProgrammingChannel.Undefined);
+					detection.CreateFlowController();
+					foreach (Side side in Sides.Both)
+						using (var found = detection.FlowController.GetDisposableStateSideInformation(side))
+						{
+							Assert.Equal(LockState.Locked, found.LockState);
+							found.PasswordToCheck = "2468";
+							Assert.Equal(LockState.Unlocked, found.LockState);
+						}
+					preferences.GetPreferenceById("ID_PREFERENCE_LOCK_HI").Group.SelectedItemId = "ID_PREFERENCE_VALUE_OFF";
+					preferences.ApplyChanges();
+					session.Data.StartSaveFlow();
+					session.Data.SetPassword("", "");   // the simulated instruments keep a password for the run
+				}
 			});
 		}
 

@@ -43,6 +43,7 @@ namespace Evvonex.Bl.Instruments
 
       public void RaiseRetried() => Retried?.Invoke(this, EventArgs.Empty);
       public void RaiseCanceled() => Canceled?.Invoke(this, EventArgs.Empty);
+      public void RaiseControlChanged() => ControlChanged?.Invoke(this, EventArgs.Empty);
 
       public bool IsDisposed { get; private set; }
       public string GetState() => _state;

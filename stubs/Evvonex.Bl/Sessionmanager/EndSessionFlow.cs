@@ -1,21 +1,39 @@
 // Stand-in for the business layer's end-session flow (Evvonex.Bl.Sessionmanager): saves the session
 // to the office database and the instruments, or restores the instruments, and sets the password
-// that locks the instruments, as the instruments allow it.
+// that locks the instruments, as the instruments allow it. With the preference Lock HI on and
+// instruments connected, its wizard asks for that password; accepting sets it.
 using System;
+using Evvonex.Bl.Instruments;
 using Evvonex.Bl.Office;
+using Evvonex.Bl.Preferencesmanager;
 using Evvonex.Common;
 using Evvonex.Flowcontroller;
+using Evvonex.Gui.BLFacade.V01.Data;
 
 namespace Evvonex.Bl.Sessionmanager
 {
    public class EndSessionFlow : IEndSessionFlow
    {
+      private const string PasswordInformation = "ID_ENDSESSION_INFO_PASSWORD";
       private readonly PublicSession _session;
+      private readonly InstrumentFlow _wizard;
       private string _status;
+      private string _password;
 
       private EndSessionFlow(PublicSession session)
       {
          _session = session;
+         if (!PreferencesManager.ReadStore().TryGetValue("ID_PREFERENCE_LOCK_HI", out string lockHI) || lockHI != "ID_PREFERENCE_VALUE_ON" || session.ConnectedSides.IsEmpty)
+         {
+            return;
+         }
+         _wizard = new InstrumentFlow("PasswordCreation");
+         _wizard.Instrument = side => session.Instruments.GetSelection(side) is string id && id != "" ? new[] { Catalog.FamilyOf(id), id } : null;
+         _wizard.InformationIds = side => side == Side.None ? new[] { PasswordInformation } : new string[0];
+         _wizard.InformationKind = id => id == PasswordInformation ? InformationType.Warning : InformationType.UnknownItem;
+         _wizard.Available = id => id != "accept" || !string.IsNullOrEmpty(_password);
+         _wizard.Action("accept", () => { bool set = session.Instruments.SetPassword(_password); _wizard.State = "Finished"; return set; });
+         _wizard.Action("abort", () => { _status = "Canceled"; _wizard.RaiseCanceled(); return true; });
       }
 
       internal static EndSessionFlow Save(PublicSession session, bool toInstruments, bool toNoah, string comment)
@@ -49,12 +67,11 @@ namespace Evvonex.Bl.Sessionmanager
          return flow;
       }
 
-      /// <summary>No step of this flow asks the user anything, so it needs no wizard.</summary>
-      public bool NeedsWizard() => false;
+      public bool NeedsWizard() => _wizard != null;
 
-      public bool HasFlowController() => false;
+      public bool HasFlowController() => _wizard != null;
 
-      public IFlowController GetFlowController() => null;
+      public IFlowController GetFlowController() => _wizard;
 
       public string GetStatusInformation() => _status;
 
@@ -64,15 +81,19 @@ namespace Evvonex.Bl.Sessionmanager
 
       public DateTime GetPasswordExpirationDate() => _session.Instruments.GetPasswordExpirationDate();
 
-      /// <summary>Both entries must match and fit the instruments' length; the instruments set it.</summary>
+      /// <summary>Both entries must match and fit the instruments' length; the instruments set it when the wizard is
+      /// accepted (without a wizard, at once).</summary>
       public bool SetPassword(string password1, string password2)
       {
          var instruments = _session.Instruments;
-         if (instruments == null || password1 != password2 || password1 == null || password1.Length > instruments.GetMaxPasswordLength())
+         bool valid = instruments != null && password1 == password2 && password1 != null && password1.Length <= instruments.GetMaxPasswordLength();
+         if (_wizard == null)
          {
-            return false;
+            return valid && instruments.SetPassword(password1);
          }
-         return instruments.SetPassword(password1);
+         _password = valid ? password1 : null;
+         _wizard.RaiseControlChanged();
+         return valid;
       }
 
       public void Dispose()
