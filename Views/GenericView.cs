@@ -12,7 +12,7 @@ using Evvonex.Vcl.WinForms;
 
 namespace Evvonex.Gui.Views.V01
 {
-	public class GenericView : UserControl, IView
+	public class GenericView : UserControl, IView, ITranslateable
 	{
 		private readonly FlowLayoutPanel _flow;
 		private readonly Dictionary<string, Control> _hosts = new Dictionary<string, Control>();

@@ -40,6 +40,7 @@ namespace Evvonex.Gui.Views.V01
 			{ "HISelectionWizardPresenter", p => new HISelectionWizardView(p) },
 			{ "InSituAudiometryGraphPresenter", p => new InSituAudiometryGraphView(p) },
 			{ "LearningPagePresenter", p => new LearningPageView(p) },
+			{ "LearningDialogPresenter", p => new LearningDialogView(p) },
 			{ "LifestyleProfileStatePresenter", p => new LifestyleProfileStateView(p) },
 			{ "PersonalDataPagePresenter", p => new PersonalDataPageView(p) },
 			{ "PreferencesLanguagePagePresenter", p => new PreferencesLanguagePageView(p) },

@@ -74,6 +74,10 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 			// GetLoggingEnabled instead of assuming the switch worked.
 			bool result = BlDataLoggingControl.EnableDataLogging(enabled);
 			Evvonex.Common.Log.DebugDetails("LoggingData.SetLoggingEnabled( {0} )  => {1}", enabled, result);
+			if (result)
+			{
+				RaiseChanged();
+			}
 			return result;
 		}
 		#endregion

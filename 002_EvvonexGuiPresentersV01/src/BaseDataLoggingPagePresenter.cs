@@ -220,6 +220,11 @@ namespace Evvonex.Gui.Presenters.V01
             // Uses SelectedInitial so that reflecting an outside change does not record a new
             // undoable action.
             ckbLoggingActive.SelectedInitial = Session.Fitting.Logging.Data.GetLoggingEnabled();
+            foreach (var sidePresenter in _sidePresenters.Values)
+            {
+                sidePresenter.UpdateData();
+            }
+            ((IBaseDataLoggingPageView)View).LoggingActiveInfo = Session.Fitting.Logging.Data.LoggingInfo;
 		}
 
 		#endregion

@@ -155,8 +155,6 @@ namespace Evvonex.Gui.Presenters.V01
                         description = Token.TextOrEmptyOf(lifestyleData.GetUserClsDescription(i));
                         if (!string.IsNullOrEmpty(description))
                         {
-                            // The note and its dash separator are built but never added to the row
-                            // text.
                             note = lifestyleData.GetUserClsNote(i);
                             if (!string.IsNullOrEmpty(note))
                             {
@@ -165,7 +163,7 @@ namespace Evvonex.Gui.Presenters.V01
                             }
                         }
                     }
-                    sel1LifestyleListBox.Items.AddToken(new Token("{0} {1}", prefix, description));
+                    sel1LifestyleListBox.Items.AddToken(new Token("{0} {1}{2}", prefix, description, note));
                 }
             }
             // Clearing the items drops the selection, so the index saved before the clear is put

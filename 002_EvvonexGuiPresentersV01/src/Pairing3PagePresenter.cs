@@ -60,10 +60,8 @@ namespace Evvonex.Gui.Presenters.V01 {
 				// The volume-control choice is only built when there is more than one information
 				// entry and a decision exists.
 				if (StateInformation.InformationIdList.Count > 1) {
-					List<ISingleGroupBand> bands = StateInformation.InformationList;
+					List<ISingleGroupBand> bands = new List<ISingleGroupBand>(StateInformation.InformationList);
 					if (StateInformation.DecisionList != null && StateInformation.DecisionList.Count > 0) {
-						// This adds to the list held by StateInformation, so the decision band
-						// stays in that list.
 						bands.Add(StateInformation.DecisionList[0]);
 						this.CreateDynamicControls("VolumeControlSource", bands, "AllFamilies", "Pairing3Page");
 					}

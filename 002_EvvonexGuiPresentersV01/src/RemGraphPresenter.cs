@@ -49,18 +49,18 @@ namespace Evvonex.Gui.Presenters.V01
             _curveAttributes = new Dictionary<string, CurveAttributes>
             {
                 // Inactive REMs
-                {RemDataType.FIT_REF_CLIENT + "" + RemDataSource.CLIENT_INSITU, new CurveAttributes(CurveType.INSITU_CLIENT, Tokens.TT_RealEarCouplerDifferenceClientSpecific)},
-                {RemDataType.FIT_REF_CLIENT + "" + RemDataSource.PREDICTED, new CurveAttributes(CurveType.PREDICTED_CLIENT, Tokens.TT_RealEarCouplerDifferencePredicted)},
-                {RemDataType.FIT + "" + RemDataSource.CLIENT_INSITU, new CurveAttributes(CurveType.INSITU_REALEAR, Tokens.TT_RealEarUnaidedGainClientSpecific)},
-                {RemDataType.FIT + "" + RemDataSource.PREDICTED, new CurveAttributes(CurveType.PREDICTED_REALEAR, Tokens.TT_RealEarUnaidedGainPredicted)},
+                {RemDataType.FIT + "" + RemDataSource.CLIENT_INSITU, new CurveAttributes(CurveType.INSITU_CLIENT, Tokens.TT_RealEarCouplerDifferenceClientSpecific)},
+                {RemDataType.FIT + "" + RemDataSource.PREDICTED, new CurveAttributes(CurveType.PREDICTED_CLIENT, Tokens.TT_RealEarCouplerDifferencePredicted)},
+                {RemDataType.UG + "" + RemDataSource.CLIENT_INSITU, new CurveAttributes(CurveType.INSITU_REALEAR, Tokens.TT_RealEarUnaidedGainClientSpecific)},
+                {RemDataType.UG + "" + RemDataSource.PREDICTED, new CurveAttributes(CurveType.PREDICTED_REALEAR, Tokens.TT_RealEarUnaidedGainPredicted)},
 
                 // Active REMs
-                // - The key of the dictionary is the concatenation of the string "Active", RemDataType and RemDataSource, e.g. "ActiveFIT_REF_CLIENTCLIENT_INSITU"
+                // - The key of the dictionary is the concatenation of the string "Active", RemDataType and RemDataSource, e.g. "ActiveFITCLIENT_INSITU"
                 // - The CurveType must be incremented by 4 compared to the inactive REMs
-                {"Active" + RemDataType.FIT_REF_CLIENT + RemDataSource.CLIENT_INSITU, new CurveAttributes(CurveType.INSITU_CLIENT + 4, Tokens.TT_RealEarCouplerDifferenceClientSpecific)},
-                {"Active" + RemDataType.FIT_REF_CLIENT + RemDataSource.PREDICTED, new CurveAttributes(CurveType.PREDICTED_CLIENT + 4, Tokens.TT_RealEarCouplerDifferencePredicted)},
-                {"Active" + RemDataType.FIT + RemDataSource.CLIENT_INSITU, new CurveAttributes(CurveType.INSITU_REALEAR+4, Tokens.TT_RealEarUnaidedGainClientSpecific)},
-                {"Active" + RemDataType.FIT + RemDataSource.PREDICTED, new CurveAttributes(CurveType.PREDICTED_REALEAR+4, Tokens.TT_RealEarUnaidedGainPredicted)},
+                {"Active" + RemDataType.FIT + RemDataSource.CLIENT_INSITU, new CurveAttributes(CurveType.INSITU_CLIENT + 4, Tokens.TT_RealEarCouplerDifferenceClientSpecific)},
+                {"Active" + RemDataType.FIT + RemDataSource.PREDICTED, new CurveAttributes(CurveType.PREDICTED_CLIENT + 4, Tokens.TT_RealEarCouplerDifferencePredicted)},
+                {"Active" + RemDataType.UG + RemDataSource.CLIENT_INSITU, new CurveAttributes(CurveType.INSITU_REALEAR+4, Tokens.TT_RealEarUnaidedGainClientSpecific)},
+                {"Active" + RemDataType.UG + RemDataSource.PREDICTED, new CurveAttributes(CurveType.PREDICTED_REALEAR+4, Tokens.TT_RealEarUnaidedGainPredicted)},
             };
 
             audioGraph.GraphType = GraphType.REM;
@@ -117,7 +117,7 @@ namespace Evvonex.Gui.Presenters.V01
                     CurveData curveData = curveSide.Value;
                     // Only the source the data names as active gets the "Active" entry, and with
                     // it the separate curve type.
-                    string key = ((activeRemData == curveSide.Key) ? "Active" : "") + _remDataType + curveSide.Key; //The key of the dictionary is the concatenation of the string "Active" (if curve is flagged as active), RemDataType and RemDataSource, e.g. "ActiveFIT_REF_CLIENTCLIENT_INSITU"
+                    string key = ((activeRemData == curveSide.Key) ? "Active" : "") + _remDataType + curveSide.Key; //The key of the dictionary is the concatenation of the string "Active" (if curve is flagged as active), RemDataType and RemDataSource, e.g. "ActiveFITCLIENT_INSITU"
                     var curveAttributes = _curveAttributes[key];
 
 

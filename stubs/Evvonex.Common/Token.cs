@@ -34,6 +34,7 @@ namespace Evvonex.Localization
 
 		public static Token Merge(params object[] parts) =>
 			new Token(string.Concat(Enumerable.Range(0, parts.Length).Select(i => "{" + i + "}")), parts);
+		public static Token Merge(params Token[] parts) => Merge(parts.Cast<object>().ToArray());
 
 		public static Token MergeWithColon(object first, object second) => new Token("{0}: {1}", first, second);
 		public static Token MergeWithNewLine(object first, object second) => new Token("{0}\n{1}", first, second);

@@ -24,7 +24,7 @@ namespace Evvonex.Gui.BLFacade.V01
       public ControlsNode Controls => Child(ref _controls, () => new ControlsNode(Session, "Controls"));
       public ControlsNode ControlsEasy => Child(ref _controlsEasy, () => new ControlsNode(Session, "ControlsEasy"));
       public ControlsNode ControlsEasyReadOnly => Child(ref _controlsEasyReadOnly, () => new ControlsNode(Session, "ControlsEasyReadOnly"));
-      public DynamicNode Features => Child(ref _features, () => new DynamicNode(Session, () => SessionNode.Factory.CreateDynamicData(Session, "Features")));
+      public DynamicNode Features => Child(ref _features, () => new DynamicNode(Session, () => SessionNode.Factory.CreateDynamicData(Session, "InstrumentFeaturesControl")));
       public DataNode<ITransferData> Transfer => Child(ref _transfer, () => new DataNode<ITransferData>(Session, () => SessionNode.Factory.CreateTransferData(Session)));
       public ClientInteractiveNode ClientInteractive => Child(ref _clientInteractive, () => new ClientInteractiveNode(Session));
 

@@ -19,6 +19,7 @@ namespace Evvonex.Bl.Clientdataeditor
       {
          _session = session;
          _database.CurrentChanged += Database_CurrentChanged;
+         _session.InstrumentsJoined += Session_InstrumentsJoined;
       }
 
       internal OfficeDatabase Database => _database;
@@ -97,11 +98,15 @@ namespace Evvonex.Bl.Clientdataeditor
          CanPerformInSituAudiometryChanged?.Invoke(this, EventArgs.Empty);
       }
 
+      /// <summary>Instruments detected for the session can measure in situ.</summary>
+      private void Session_InstrumentsJoined(object sender, EventArgs e) => CanPerformInSituAudiometryChanged?.Invoke(this, EventArgs.Empty);
+
       public void Dispose()
       {
          if (_database != null)
          {
             _database.CurrentChanged -= Database_CurrentChanged;
+            _session.InstrumentsJoined -= Session_InstrumentsJoined;
             _database = null;
             OfficeDatabase.Release();
          }

@@ -72,10 +72,11 @@ namespace Evvonex.Bl.Clientdataeditor
          Client.LifestyleChoices.Add(new ClientRecord.Choice { Id = id, Value = value });
       }
 
-      /// <summary>The listening situation of the first chosen criterion value that names one.</summary>
+      /// <summary>The listening situation of the first chosen criterion value of the selected category's subcategory that names one.</summary>
       public string GetResultingListeningSituationId()
       {
-         foreach (var value in Definitions.Descendants("Value"))
+         var subCategory = (GetSelectedCategory()?.GetSelectedSubCategory() as SubCategory)?.Element;
+         foreach (var value in subCategory?.Descendants("Value") ?? Enumerable.Empty<XElement>())
          {
             var criterion = value.Parent;
             string criterionId = (string)criterion.Parent.Attribute("id") + "__" + (string)criterion.Attribute("index");
@@ -211,6 +212,7 @@ namespace Evvonex.Bl.Clientdataeditor
             _element = element;
          }
 
+         internal XElement Element => _element;
          public string GetId() => (string)_element.Attribute("id");
          public int GetCriterionCount() => _element.Elements("Criterion").Count();
          public ICriterion GetCriterion(int index) => new Criterion(_owner, _element.Elements("Criterion").ElementAt(index));

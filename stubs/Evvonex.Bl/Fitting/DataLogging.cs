@@ -87,7 +87,7 @@ namespace Evvonex.Bl.Fitting
       public LoggingAvailability GetLoggingAvailability(EWearingPeriod period, ESides sides) =>
          !_session.Detected ? LoggingAvailability.NotAvailable : Model.LoggingEnabled ? LoggingAvailability.Available : LoggingAvailability.NotEnabled;
       public ILoggingData GetLoggingData(EWearingPeriod period, ESides sides) => GetLoggingAvailability(period, sides) == LoggingAvailability.Available ? this : null;
-      public bool GetDisplayVCAdjustButtonVisible() => false;
+      public bool GetDisplayVCAdjustButtonVisible() => All.Any(side => Model.Sides[side].Features[FittingModel.InstrumentWide]["VolumeControl"] == 1);
       public bool GetDisplayFeedbackRiskButtonVisible() => false;
       public bool GetDisplayFineTuningProposalButtonVisible() => true;
       public bool GetDisplayInputDependentVCButtonVisible() => false;

@@ -19,7 +19,8 @@ namespace Evvonex.Bl.Fitting
          public readonly Dictionary<string, int[,]> InitialGains = new Dictionary<string, int[,]>();
          public readonly Dictionary<string, int[,]> Mpo = new Dictionary<string, int[,]>();
          public readonly Dictionary<string, Dictionary<string, int>> Features = new Dictionary<string, Dictionary<string, int>>();
-         public string PairedDevice;
+         /// <summary>The accessory paired and the volume control source chosen with it.</summary>
+         public string PairedDevice, VolumeControlSource;
          /// <summary>The REM fit's measured unaided gain per channel, aided gain and target insertion gain [level, channel].</summary>
          public double[] Reug;
          public double[,] Reag, RemTarget;

@@ -263,14 +263,14 @@ namespace Evvonex.Bl.Fitting
             if (!HiSystem.IsConnected(side) || !HiSystem.IsOpen(side) || !HiSystem.TryWrite(() => HiSystem.Reach(side))) { _flow.State = Error; return false; }
             if (_flow.State == First && order.Count > 1) { _flow.State = Second; return true; }
             found = AccessoryAtHand();
-            _flow.Selected[VolumeControlSource] = Catalog.Ids(VolumeControlSource)[0];
+            _flow.Selected[VolumeControlSource] = model.Sides[order[0]].VolumeControlSource ?? Catalog.Ids(VolumeControlSource)[0];
             _flow.State = found == null ? Error : Detected;
             return found != null;
          });
          _flow.Action("retry", () => { _flow.State = Initialize; _flow.RaiseRetried(); return true; });
          _flow.Action("accept", () =>
          {
-            foreach (Side side in order) model.Sides[side].PairedDevice = found;
+            foreach (Side side in order) { model.Sides[side].PairedDevice = found; model.Sides[side].VolumeControlSource = _flow.Selected[VolumeControlSource]; }
             _flow.State = "Finished";
             return true;
          });
@@ -306,7 +306,7 @@ namespace Evvonex.Bl.Fitting
       string Paired => _model.Sides[_sides.GetEither()].PairedDevice;
       public bool HasPairing() => Catalog.Named("ExternalDevice").Any();
       public bool IsPaired() => _sides.All(side => _model.Sides[side].PairedDevice != null);
-      public bool CanPair() => HasPairing() && !IsPaired();
+      public bool CanPair() => HasPairing();
       public string GetExternalDeviceCode() => IsPaired() ? HiSystem.SerialNumber(_sides.GetEither()) + "-" + Paired : "";
       public string GetExternalDeviceType() => Paired ?? "";
       public StringCollection GetPairableExternalDeviceTypes(Side side) => Catalog.Ids("ExternalDevice", "type");
