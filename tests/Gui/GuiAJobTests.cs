@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
@@ -45,7 +46,11 @@ namespace Evvonex.Tests.Gui
 			{
 				var state = (LifestyleProfileStatePresenter)Activate("stateLifestyleProfile");
 				var page = (LifestyleProfilePagePresenter)state.SelectedPagePresenter;
-				((ComboBox)((Control)page.View.Control).Controls.Find("ID_LS_SUB_CONVERSATION__0", true)[0]).SelectedIndex = 0;
+				System.Func<string, ComboBox> choice = name => (ComboBox)((Control)page.View.Control).Controls.Find(name, true)[0];
+				choice("ID_LS_SUB_CONVERSATION__0").SelectedIndex = 0;
+				((Button)page.btnAddLifestyleProfile).PerformClick();
+				choice("ID_LS_CATEGORY_SOCIAL").SelectedIndex = 1;   // phone: often
+				choice("ID_LS_SUB_PHONE__0").SelectedIndex = 0;
 				((Button)page.btnAddLifestyleProfile).PerformClick();
 				(state.sel1LifestyleListBox.Visible ? state.sel1LifestyleListBox : state.sel1LifestylePictures).SelectedIndex = 0;
 				ui.On("LifestyleCommentDialogPresenter", dialog =>
@@ -57,9 +62,11 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(new[] { "LifestyleCommentDialogPresenter" }, ui.Shown);
 				using (var session = Session())
 				{
-					Assert.Equal(1, session.Client.Lifestyle.Data.UserClsIdList.Count);
+					Assert.Equal(new[] { "ID_CLS_CONVERSATION_IN_QUIET", "ID_CLS_TELEPHONE" }, session.Client.Lifestyle.Data.UserClsIdList.Cast<string>());
 					Assert.Equal("Concerts on weekends", session.Client.Lifestyle.Data.GetUserClsNote(0));
 				}
+				var list = (ComboBox)state.sel1LifestyleListBox;
+				Assert.EndsWith("Concerts on weekends", list.GetItemText(list.Items[0]));
 			});
 		}
 	}

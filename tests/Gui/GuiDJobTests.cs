@@ -78,8 +78,8 @@ namespace Evvonex.Tests.Gui
 		{
 			StartTests.Started(ui =>
 			{
-				Detect(ui);
 				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAudiogram"));
+				Detect(ui);   // while the audiogram page stays open
 				bool played = false;
 				ui.On("InSituAudiometryDialogPresenter", inSitu =>
 				{

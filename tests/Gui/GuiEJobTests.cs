@@ -26,12 +26,15 @@ namespace Evvonex.Tests.Gui
 				Find<ComboBox>("NoiseReduction").SelectedIndex = 2;
 				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateFrequencyCompression"));
 				Find<CheckBox>("FrequencyCompression").Checked = true;
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateInstrumentFeatures"));
+				Find<ComboBox>("BatteryIndicator").SelectedIndex = 0;   // Off
 
 				var slot = session.Fitting.Slots[SlotId.S1];
 				foreach (var side in new[] { Side.Left, Side.Right })
 				{
 					Assert.Equal("Strong", slot.Features.Data["NoiseReduction"][side].SelectedItemId);
 					Assert.Equal("On", slot.FrequencyCompression.Data["FrequencyCompression"][side].SelectedItemId);
+					Assert.Equal("Off", session.Fitting.Features.Data["BatteryIndicator"][side].SelectedItemId);
 				}
 			});
 		}
@@ -44,9 +47,15 @@ namespace Evvonex.Tests.Gui
 				var programButton = Find<CheckBox>("ProgramButton");
 				Assert.True(programButton.Checked);
 				programButton.Checked = false;
+				Assert.Contains("LBL_SOUNDGATE", Find<Label>("lblTitle").Text);   // the external devices to pair
+				Find<ComboBox>("selectOneController").SelectedIndex = 2;   // controls, audible indicators, visual indicators
+				Find<CheckBox>("StatusLight").Checked = false;
 
 				foreach (var side in new[] { Side.Left, Side.Right })
+				{
 					Assert.Equal("Off", session.Fitting.Controls.Data["ProgramButton"][side].SelectedItemId);
+					Assert.Equal("Off", ((IIndicators)session.Fitting["VisualIndicators"]).Data["StatusLight"][side].SelectedItemId);
+				}
 			});
 		}
 
@@ -117,13 +126,14 @@ namespace Evvonex.Tests.Gui
 				Find<CheckBox>("chkLoggingActive").Checked = true;
 				Assert.True(session.Fitting.Logging.Data.GetLoggingEnabled());
 
-				// the user comes back to the page to read what was logged
-				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAmplification"));
-				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateDataLogging"));
-
 				var charts = Program.MainWindow.Controls.Find("chart", true).OfType<IChart>().Where(c => ((Control)c).Visible).ToList();
 				Assert.Equal(2, charts.Count);
 				Assert.All(charts, chart => Assert.NotEmpty(chart.Points));
+
+				// the volume control's usage has a page of its own
+				var pages = Find<ComboBox>("selectOneController");
+				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_VC_USAGE");
+				Assert.Equal("NoVolumeControlChanges", Find<Label>("lblNoDataAvailable").Text);
 			});
 		}
 
@@ -143,6 +153,12 @@ namespace Evvonex.Tests.Gui
 				Assert.True(learning.GetLearningEnabled());
 				Assert.Equal("-3dB", learning.LearningLimitLower[Side.Left].SelectedItemId);
 				Assert.Equal("-6dB", learning.LearningLimitLower[Side.Right].SelectedItemId);
+
+				// what was learned is applied in the learning dialog
+				ui.On("LearningDialogPresenter", dialog => Ui.Click(dialog, "btnAccept"));
+				StartTests.Execute("SHOW_LEARNING_GUI");
+				Assert.Equal(new[] { "LearningDialogPresenter" }, ui.Shown);
+				Assert.True(learning.IsApplied);
 			});
 		}
 
@@ -151,12 +167,17 @@ namespace Evvonex.Tests.Gui
 		{
 			StartTests.InFitting("stateOptions", (session, ui) =>
 			{
-				ui.On("PairingStatePresenter", wizard =>
+				var sources = new System.Collections.Generic.List<string>();
+				Action<Form> pair = wizard =>
 				{
 					Func<string, Button> button = name => wizard.Controls.Find(name, true).OfType<Button>().FirstOrDefault(b => b.Visible && b.Enabled);
 					for (int step = 0; step < 10 && button("btnNext") != null; step++) button("btnNext").PerformClick();
+					var source = wizard.Controls.Find("VolumeControlSource", true).OfType<ComboBox>().Single();
+					sources.Add(source.Text);
+					source.SelectedIndex = source.Items.Count - 1;   // the external device
 					button("btnApply").PerformClick();
-				});
+				};
+				ui.On("PairingStatePresenter", pair).On("PairingStatePresenter", pair);
 
 				Find<Button>("trigStartPairing").PerformClick();
 
@@ -164,6 +185,12 @@ namespace Evvonex.Tests.Gui
 				Assert.True(session.Fitting.Controls.Pairing.Data.IsPaired);
 				Assert.True(Find<Button>("trigRemovePairing").Visible);
 				Assert.Contains(session.Fitting.Controls.Pairing.Data.Code, Find<Label>("lblCode").Text);
+
+				// the pairing is removed, and paired again with the volume control source chosen before
+				Find<Button>("trigRemovePairing").PerformClick();
+				Assert.False(session.Fitting.Controls.Pairing.Data.IsPaired);
+				Find<Button>("trigStartPairing").PerformClick();
+				Assert.Equal(new[] { "HearingInstrument", "ExternalDevice" }, sources);
 			});
 		}
 

@@ -32,10 +32,17 @@ namespace Evvonex.Tests.Gui
 			StartTests.Started(ui =>
 			{
 				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAudiogram"));
-				((AudiogramStatePresenter)Program.MainPresenter.StateMachine.ActiveState).SelectedIndex = 1;   // RECD
+				var state = (AudiogramStatePresenter)Program.MainPresenter.StateMachine.ActiveState;
+				state.SelectedIndex = 1;   // RECD
 				Enter(Find("remEditor", "editorLeft", "grdClientSpecificData", "cell3"), "12");   // 1000 Hz
+				state.SelectedIndex = 2;   // REUG
+				var reug = (Control)state.SelectedPagePresenter.View.Control;
+				Enter(new[] { "remEditor", "editorRight", "grdClientSpecificData", "cell3" }.Aggregate(reug, (within, name) => within.Controls.Find(name, true).First()), "20");
 				using (var session = StartTests.Session())
+				{
 					Assert.Equal(12.0, session.Client.RemData[RemDataType.Simulated][Side.Left].Data.ValuesClientSpecific[1000]);
+					Assert.Equal(20.0, session.Client.RemData[RemDataType.RealEar][Side.Right].Data.ValuesClientSpecific[1000]);
+				}
 			});
 		}
 

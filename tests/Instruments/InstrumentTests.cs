@@ -379,6 +379,7 @@ namespace Evvonex.Tests.Instruments
 			inSitu.StimulusPress = false;
 			Assert.False(inSitu.ToneIsPlaying);
 			Assert.Contains(">0<", ReadChip(Side.Right).IChipSettings.ReadXMLSettings(MuteFlag, eMEMORY_TYPE.RAM));
+			Assert.Contains(">0<", ReadChip(Side.Left).IChipSettings.ReadXMLSettings(MuteFlag, eMEMORY_TYPE.RAM));
 			inSitu.SavePoint();
 
 			var left = _session.Client.Audiometry.Editors.InSitu[Side.Left].Data;
