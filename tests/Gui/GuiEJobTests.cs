@@ -138,7 +138,7 @@ namespace Evvonex.Tests.Gui
 		}
 
 		[Fact]
-		public void G23_LearningTickedOnceLoggingIsOn_KeepsTheLimitChosenOnTheLearningPage()
+		public void G23_LearningTickedOnceLoggingIsOn_KeepsTheLimitChosenOnTheLearningPage_AndIsAppliedInItsDialog()
 		{
 			StartTests.InFitting("stateDataLogging", (session, ui) =>
 			{
@@ -163,7 +163,7 @@ namespace Evvonex.Tests.Gui
 		}
 
 		[Fact]
-		public void G21_AccessoryPairedInTheWizardFromTheOptionsPage_IsShownPairedWithItsCode()
+		public void G21_AccessoryPairedInTheWizardFromTheOptionsPage_IsShownPairedWithItsCode_AndItsPairingRemoved()
 		{
 			StartTests.InFitting("stateOptions", (session, ui) =>
 			{

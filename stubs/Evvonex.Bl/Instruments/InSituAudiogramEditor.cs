@@ -69,7 +69,7 @@ namespace Evvonex.Bl.Instruments
             Side other = side == Side.Left ? Side.Right : Side.Left;
             reached = HiSystem.TryWrite(() =>
             {
-               if (reached) HiSystem.Mute(side, pressed && !play);
+               if (reached) HiSystem.Mute(side, false);
                if (_session.Sides.Contains(other) && HiSystem.IsConnected(other)) HiSystem.Mute(other, play);
             }) && reached;
          }
