@@ -16,8 +16,28 @@ namespace Evvonex.Gui.Views.V01
 {
 	public class SoftNoiseManagementView : GenericView, ISoftNoiseManagement
 	{
-		/// <summary>The soft noise management choice holds three entries; the presenter gives them the states' ids and hides those it does not need.</summary>
-		public SoftNoiseManagementView(Presenter presenter) : base(presenter) { AddItems("sel1SoftNoiseManagement", "LBL_SNM_OFF", "LBL_SNM_MILD", "LBL_SNM_STRONG"); }
+		/// <summary>The soft noise management choice holds three entries, the buttons btnSoftNoiseManagement0..2; the presenter gives them the states' ids and hides those it does not need. Choosing an entry selects its button.</summary>
+		public SoftNoiseManagementView(Presenter presenter) : base(presenter)
+		{
+			var choice = (ISelectOne)FindControl("sel1SoftNoiseManagement");
+			string[] tokens = { "LBL_SNM_OFF", "LBL_SNM_MILD", "LBL_SNM_STRONG" };
+			for (int i = 0; i < tokens.Length; i++)
+			{
+				var button = (StateButton)FindControl("btnSoftNoiseManagement" + i);
+				button.Id = tokens[i];
+				button.Token = new Token(tokens[i]);
+				choice.Items.Add(button);
+			}
+		}
 		public Side Side { get; set; }
+		protected override Control CreateControl(Type controlInterface, string name) => name.StartsWith("btnSoftNoiseManagement") ? new StateButton { Name = name } : base.CreateControl(controlInterface, name);
+
+		/// <summary>A button that is an entry of the choice: its id is the entry's.</summary>
+		private class StateButton : VclCheckBox, IBool, ISelectItem
+		{
+			public new string Id { get; set; }
+			public bool IsDefault { get; set; }
+			public override string ToString() => Text;
+		}
 	}
 }

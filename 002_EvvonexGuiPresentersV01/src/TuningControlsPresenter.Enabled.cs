@@ -16,20 +16,29 @@ namespace Evvonex.Gui.Presenters.V01
         }
 
         /// <summary>
-        /// The instruments' password has an expiration date that lies before today.
+        /// The instruments' password has an expiration date that lies before today. The session data
+        /// tells the date only once its end-session flow has started; before, it throws and no
+        /// password has expired.
         /// </summary>
         private bool IsPasswordExpired
         {
             get
             {
-                if (!Session.Data.HasPasswordExpirationDate)
+                try
+                {
+                    if (!Session.Data.HasPasswordExpirationDate)
+                    {
+                        return false;
+                    }
+
+                    DateTime expirationDate;
+                    return DateTime.TryParse(Session.Data.PasswordExpirationDate, CultureInfo.CurrentCulture, DateTimeStyles.None, out expirationDate)
+                        && expirationDate.Date < DateTime.Today;
+                }
+                catch (ApplicationException)
                 {
                     return false;
                 }
-
-                DateTime expirationDate;
-                return DateTime.TryParse(Session.Data.PasswordExpirationDate, CultureInfo.CurrentCulture, DateTimeStyles.None, out expirationDate)
-                    && expirationDate.Date < DateTime.Today;
             }
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade;
@@ -26,20 +27,52 @@ namespace Evvonex.Tests.Gui
 
 		private static ITuningControlData Tuning1(ISession session, Sides side, string control) => ((ITuningControl)session.Fitting.Slots.Active.Tuning1[side][control]).Data;
 
+		private static T Find<T>(Control root, string name) where T : Control => root.Controls.Find(name, true).OfType<T>().First(c => c.Visible);
+
+		private static int[] Row(ITuningGrid grid, int row) => Enumerable.Range(0, grid.Data.Values.ColCount).Select(col => grid.Data.Values[row, col]).ToArray();
+
 		[Fact]
 		public void G15_SimpleControlClickedOnTheTuningPage_RaisesBothSides_AndResetTakesItBack()
 		{
 			StartTests.InFitting("stateAmplification", (session, ui) =>
 			{
-				foreach (var button in Program.MainWindow.Controls.Find("btnUpVolume", true))
-					if (button.Visible) ((IButtonControl)button).PerformClick();
+				var window = Program.MainWindow;
+				var tuning2 = session.Fitting.Slots.Active.Tuning2;
+				Find<Button>(window, "btnUpVolume").PerformClick();
+				Find<Button>(window, "btnUpMPO").PerformClick();
 
 				Assert.Equal(1, Tuning1(session, Sides.Left, "Volume").Level);
 				Assert.Equal(1, Tuning1(session, Sides.Right, "Volume").Level);
-				var reset = Program.Context.ActionManager.GetCommand<PickCommand>("RESET_CHANGE_LEFT");
+				Assert.Equal(new[] { 1, 1, 1, 1, 1, 1, 1, 1 }, Row(tuning2[Sides.Left].MpoGrid, 0));
+
+				// Tuning 2: two cells selected in the left gain grid, common up raises them a step on both (coupled) sides
+				Find<ComboBox>(window, "selectOneController").SelectedIndex = 1;
+				Program.Context.RunIdleActions();
+				int[] gains = Row(tuning2[Sides.Right].ResponseGrid, 1);
+				var grid = Find<DataGridView>(Find<Control>(window, "tuningGridLeft"), "dataGrid");
+				grid.Rows[1].Cells[2].Selected = grid.Rows[1].Cells[3].Selected = true;
+				Assert.True(Find<Button>(window, "trigCommonUp").Enabled);
+				Find<Button>(window, "trigCommonUp").PerformClick();
+				gains[2]++;
+				gains[3]++;
+				Assert.Equal(gains, Row(tuning2[Sides.Left].ResponseGrid, 1));
+				Assert.Equal(gains, Row(tuning2[Sides.Right].ResponseGrid, 1));
+
+				// soft noise management: the left choice, then a button of the right side, which its choice then shows
+				Find<ComboBox>(Find<Control>(window, "softNoiseManagementLeft"), "sel1SoftNoiseManagement").SelectedIndex = 0;
+				Assert.Equal("Off", session.Fitting.Slots.Active[Side.Left].Data.SoftNoiseManagementStateId);
+				var right = Find<Control>(window, "softNoiseManagementRight");
+				Find<CheckBox>(right, "btnSoftNoiseManagement2").Checked = true;
+				Assert.Equal("Strong", session.Fitting.Slots.Active[Side.Right].Data.SoftNoiseManagementStateId);
+				Assert.Equal("Strong", ((ISelectOne)Find<ComboBox>(right, "sel1SoftNoiseManagement")).SelectedItemId);
+
+				// the toolbar's reset of the left side offers its choices; the one picked resets that side only
+				var reset = Find<Button>(window, "RESET_CHANGE_LEFT");
 				Assert.True(reset.Enabled);
-				reset.Execute(reset.Choices[0].Id);
+				reset.PerformClick();
+				reset.ContextMenuStrip.Items["SessionStart"].PerformClick();
 				Assert.Equal(0, Tuning1(session, Sides.Left, "Volume").Level);
+				Assert.Equal(1, Tuning1(session, Sides.Right, "Volume").Level);
 			});
 		}
 

@@ -13,6 +13,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
       private const string SoftNoiseManagement = "SoftNoiseManagement";
       private readonly SessionNode _session;
       private ISlotSideEffectsData _effects;
+      private readonly IDynamicData _features;
 
       internal SlotSideData(SessionNode session, SlotId slotId, Side side) : base(session)
       {
@@ -20,6 +21,9 @@ namespace Evvonex.Gui.BLFacade.V01.Data
          SlotId = slotId;
          Side = side;
          _effects = ((IEffectsDataCreator)session.Fitting.Slots[slotId].Data).CreateSlotSideEffectsData(side);
+         // A change of the slot's features is a change of this side's soft noise management.
+         _features = session.Fitting.Slots[slotId].Data.AmplificationFeatures;
+         if (_features != null) _features.Changed += RaiseChanged;
       }
 
       public SlotId SlotId { get; }
@@ -39,9 +43,22 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 
       public bool CanReset => HasReset && ResetTargetChoices.Keys.Any(choice => _effects[ResetEffect].CanSetState(choice));
 
-      public bool Reset() => Reset(ResetTargetChoices.Keys.FirstOrDefault());
+      /// <summary>The easy fit's reset: through the effect, so coupled sides are reset together.</summary>
+      public bool Reset() => HasReset && _effects[ResetEffect].SetState(ResetTargetChoices.Keys.First());
 
-      public bool Reset(string choiceId) => HasReset && choiceId != null && _effects[ResetEffect].SetState(choiceId);
+      /// <summary>The fitting's reset to a choice: this side only, also while the sides are coupled (its undo entry names
+      /// the side), on the slot or, for the active slot, on the slots a change affects.</summary>
+      public bool Reset(string choiceId)
+      {
+         var slots = (SlotsData)_session.Fitting.Slots.Data;
+         bool reset = false;
+         if (HasReset && choiceId != null)
+            foreach (SlotId slotId in SlotId == SlotId.Active ? slots.AffectedSlotIds : new[] { SlotId })
+               using (var effects = slots.SlotsEffectProvider.GetDisposableBlEffectMap(slotId, Side))
+               using (var effect = effects.GetEffect(ResetEffect))
+                  reset |= effect.SetActiveState(choiceId);
+         return reset;
+      }
 
       private IGroup SoftNoiseManagementGroup
       {
@@ -72,6 +89,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 
       protected override void DoDisposeManagedResources()
       {
+         if (_features != null) _features.Changed -= RaiseChanged;
          DisposeSafely(ref _effects);
          base.DoDisposeManagedResources();
       }

@@ -42,11 +42,12 @@ namespace Evvonex.Gui.BLFacade.V01
       public ITuningControl SoftSounds => this["SoftSounds"];
       public ITuningControl OtherVoices => this["OtherVoices"];
 
-      /// <summary>A control of this side by its business-layer name.</summary>
+      /// <summary>A control of this side by its business-layer name, or by the name of its property (Mpo).</summary>
       public ITuningControl this[string controlName]
       {
          get
          {
+            if (controlName == nameof(Mpo)) controlName = "MPO";
             if (!_controls.TryGetValue(controlName, out var node))
             {
                TuningControlNode made = null;

@@ -39,6 +39,8 @@ namespace Evvonex.Bl.Fitting
 
       public event EventHandler Changed;
       public void RaiseChanged() => Changed?.Invoke(this, EventArgs.Empty);
+      public event EventHandler FeaturesChanged;
+      public void RaiseFeaturesChanged() => FeaturesChanged?.Invoke(this, EventArgs.Empty);
 
       public FittingModel(InstrumentSession session)
       {

@@ -93,10 +93,11 @@ namespace Evvonex.Bl.Fitting
       public bool CanSetSideCoupling() => _target.Sides.HasBoth;
       public bool GetSideCoupling() => _model.SideCoupling;
       public bool SetSideCoupling(bool coupled) { _model.SideCoupling = coupled; SideCouplingChanged?.Invoke(this, EventArgs.Empty); return true; }
-      internal void RaiseFeaturesChanged() => FeaturesChanged?.Invoke(this, EventArgs.Empty);
+      internal void RaiseFeaturesChanged() => _model.RaiseFeaturesChanged();
       public void Dispose() { }
       public event EventHandler FeatureListChanged { add { } remove { } }
-      public event EventHandler FeaturesChanged;
+      /// <summary>A feature changed through any control of the fitting.</summary>
+      public event EventHandler FeaturesChanged { add { _model.FeaturesChanged += value; } remove { _model.FeaturesChanged -= value; } }
       public event EventHandler SideCouplingChanged;
    }
 

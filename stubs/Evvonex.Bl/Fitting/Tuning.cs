@@ -55,7 +55,7 @@ namespace Evvonex.Bl.Fitting
       public TuningControl(FittingModel model, Target target, string name, bool mpo)
       {
          _model = model; _target = target; _mpo = mpo;
-         _selection = CreateSelection() as Matrix;
+         _selection = new Matrix(mpo ? 1 : FittingModel.Levels, FittingModel.Frequencies, true);
          if (!mpo && name.EndsWith("SoftSounds")) Only(0);
          if (!mpo && name.EndsWith("LoudSounds")) Only(FittingModel.Levels - 1);
       }
@@ -81,7 +81,13 @@ namespace Evvonex.Bl.Fitting
       public bool Increase() => Step(1);
       public bool Decrease() => Step(-1);
       public ISelectionControl GetSelectionControl() => this;
-      public IBooleanMatrix CreateSelection() => new Matrix(_mpo ? 1 : FittingModel.Levels, FittingModel.Frequencies, true);
+      /// <summary>A copy of the selection, to read it or to fill in and set.</summary>
+      public IBooleanMatrix CreateSelection()
+      {
+         var copy = new Matrix(_selection.GetLevelRangeCount(), FittingModel.Frequencies, false);
+         foreach (var c in Cells) copy.SetValue(c.Item1, c.Item2, true);
+         return copy;
+      }
       public bool IsSelectionValid(IBooleanMatrix selection) => selection is Matrix m && m.GetLevelRangeCount() == (_mpo ? 1 : FittingModel.Levels) && m.GetFrequencyRangeCount() == FittingModel.Frequencies;
       public bool SetSelection(IBooleanMatrix selection)
       {

@@ -1,5 +1,6 @@
 // Stand-in for Evvonex.Gui.Common.TuningType of the GUI framework: the kinds of fine tuning.
-// The level names of the preferences are the tuning pages 1 to 3.
+// The level names of the preferences and the business layer's tuning classes (Post_1000, Post_500, Post_2000) are
+// the tuning pages 1 to 3.
 namespace Evvonex.Gui.Common
 {
 	public enum TuningType
@@ -21,9 +22,9 @@ namespace Evvonex.Gui.Common
 		NonPartialCombos,
 		Open,
 		ResponseOnly,
-		Post_500,
-		Post_1000,
-		Post_2000,
+		Post_500 = Tuning2,
+		Post_1000 = Tuning1,
+		Post_2000 = Tuning3,
 		AMPLIFICATIONS_CHANGES,
 	}
 }

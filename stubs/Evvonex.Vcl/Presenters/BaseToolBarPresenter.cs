@@ -1,4 +1,4 @@
-// Stand-in for Evvonex.Gui.Presenters.BaseToolBarPresenter of the GUI framework: the toolbar of the main window: a button for each command the state machine lists; a click executes the command, and the button follows the command's enabled, visible and checked state.
+// Stand-in for Evvonex.Gui.Presenters.BaseToolBarPresenter of the GUI framework: the toolbar of the main window: a button for each command the state machine lists; a click executes the command (a pick command: the choice clicked in the button's menu), and the button follows the command's enabled, visible and checked state.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -28,9 +28,22 @@ namespace Evvonex.Gui.Presenters
 				command.Changed += update;
 				button.Disposed += (s, e) => command.Changed -= update;
 				update(null, EventArgs.Empty);
+				if (command is PickCommand pick)
+				{
+					// a pick command offers its choices in the button's menu; the one clicked runs the command with it
+					var menu = button.ContextMenuStrip = new ContextMenuStrip();
+					menu.Opening += (s, e) =>
+					{
+						menu.Items.Clear();
+						foreach (var choice in pick.Choices) { string choiceId = choice.Id; menu.Items.Add(choice.Caption?.Text ?? choiceId, null, (o, a) => pick.Execute(choiceId)).Name = choiceId; }
+						e.Cancel = menu.Items.Count == 0;
+					};
+					button.Disposed += (s, e) => menu.Dispose();
+				}
 				button.Click += (s, e) =>
 				{
 					if (command is ToggleCommand toggle) toggle.Checked = !toggle.Checked;
+					else if (button.ContextMenuStrip != null) button.ContextMenuStrip.Show(button, 0, button.Height);
 					else command.Execute();
 				};
 				host.Controls.Add(button);

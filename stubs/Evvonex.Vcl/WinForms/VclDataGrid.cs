@@ -15,7 +15,7 @@ namespace Evvonex.Vcl.WinForms
 		{
 			Width = 400; Height = 120;
 			ReadOnly = true; AllowUserToAddRows = false; AllowUserToDeleteRows = false; RowHeadersVisible = false;
-			SelectionChanged += (s, e) => { if (!_silent) base_SelectionChanged(); };
+			CellStateChanged += (s, e) => { if (!_silent && e.StateChanged == DataGridViewElementStates.Selected) base_SelectionChanged(); };
 		}
 
 		public string Id => Name;
