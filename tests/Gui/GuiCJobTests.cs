@@ -2,8 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Evvonex.Common;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.BLFacade.V01.Data;
+using Evvonex.Gui.Common;
 using Evvonex.Localization;
 using Evvonex.Start;
 using Evvonex.Vcl.Common;
@@ -53,28 +56,45 @@ namespace Evvonex.Tests.Gui
 				}
 			}
 		}
-		/// <summary>G31: a change to the client made in an undoable action of the program (on the audiogram state) is taken back by Undo
-		/// and made again by Redo.</summary>
+		/// <summary>G31: Undo and Redo are enabled only while there is a change to take back or make again; a change to the client
+		/// made in an undoable action and a tuning step in the fitting module are taken back by Undo (the chip plays the program
+		/// the step was made on again) and made again by Redo.</summary>
 		[Fact]
-		public void G31_UndoAndRedoTakeBackAndRemakeAChangeToTheClient()
+		public void G31_UndoAndRedoTakeBackAndRemakeAChangeToTheClientAndToTheFitting()
 		{
-			StartTests.Started(ui =>
+			StartTests.InFitting("stateAmplification", (session, ui) =>
 			{
-				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAudiogram"));
-				using (var session = Program.Context.GetActiveSession<ISession>())
-				{
-					var client = session.Client.Data;
-					var before = client.GetLanguageList().Values.ToList();
-					var after = new Dictionary<int, Token> { { 0, client.LanguageListFull.First(l => !before.Contains(l)) } };
-					using (Program.Context.ActionManager.GetUndoableActionScope(new Token("UNDO_LANGUAGES")))
-						client.SetLanguageList(after, PersonalDataEditingConflictResolution.Discard);
-					var undo = Program.Context.ActionManager.GetCommand<StackCommand>("Undo");
-					var redo = Program.Context.ActionManager.GetCommand<StackCommand>("Redo");
-					Assert.True(undo.Execute(1));
-					Assert.Equal(before, client.GetLanguageList().Values);
-					Assert.True(redo.Execute(1));
-					Assert.Equal(after.Values, client.GetLanguageList().Values);
-				}
+				var undo = Program.Context.ActionManager.GetCommand<StackCommand>("Undo");
+				var redo = Program.Context.ActionManager.GetCommand<StackCommand>("Redo");
+				Assert.False(undo.Enabled);
+				Assert.False(redo.Enabled);
+				var client = session.Client.Data;
+				var before = client.GetLanguageList().Values.ToList();
+				var after = new Dictionary<int, Token> { { 0, client.LanguageListFull.First(l => !before.Contains(l)) } };
+				using (Program.Context.ActionManager.GetUndoableActionScope(new Token("UNDO_LANGUAGES")))
+					client.SetLanguageList(after, PersonalDataEditingConflictResolution.Discard);
+				foreach (var button in Program.MainWindow.Controls.Find("btnUpVolume", true))
+					if (button.Visible) ((IButtonControl)button).PerformClick();
+				Func<int> volume = () => ((ITuningControl)session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["Volume"]).Data.Level;
+				Assert.Equal(1, volume());
+				session.Fitting.Slots.Data.ActiveSlot = SlotId.S2;
+				Assert.True(undo.Enabled);
+				Assert.False(redo.Enabled);
+
+				Assert.True(undo.Execute(1));
+				Assert.Equal(0, volume());
+				Assert.Equal(after.Values, client.GetLanguageList().Values);
+				Assert.Equal(SlotId.S1, session.Fitting.Slots.Data.ActiveSlot);
+				var chip = Evvonex.Tests.Instruments.InstrumentTests.ReadChip(Side.Left);
+				chip.IChipStatus.ReadChipStatus();
+				Assert.Equal(1, chip.IChipStatus.Program);
+				Assert.True(undo.Execute(1));
+				Assert.Equal(before, client.GetLanguageList().Values);
+				Assert.False(undo.Enabled);
+				Assert.True(redo.Execute(2));
+				Assert.Equal(after.Values, client.GetLanguageList().Values);
+				Assert.Equal(1, volume());
+				Assert.False(redo.Enabled);
 			});
 		}
 		/// <summary>G33: the language chosen on the language page that the Language command opens becomes the program's language.</summary>

@@ -76,6 +76,42 @@ namespace Evvonex.Bl.Fitting
          }
       }
 
+      /// <summary>What undo and redo set back in the fitting: the slots' contents, the audible slot (the chip plays it again)
+      /// and each side's gains, MPO and features (the instrument's controls among them).</summary>
+      internal class Snapshot
+      {
+         readonly FittingModel _model;
+         readonly Dictionary<string, string> _contents, _descriptions;
+         readonly string _audible;
+         readonly Dictionary<Side, SideModel> _sides = new Dictionary<Side, SideModel>();
+
+         public Snapshot(FittingModel model)
+         {
+            _model = model;
+            _contents = new Dictionary<string, string>(model.Contents);
+            _descriptions = new Dictionary<string, string>(model.Descriptions);
+            _audible = model.AudibleSlot;
+            foreach (var pair in model.Sides) _sides[pair.Key] = Copy(pair.Value, new SideModel());
+         }
+
+         static SideModel Copy(SideModel from, SideModel to)
+         {
+            foreach (var pair in from.Gains) to.Gains[pair.Key] = (int[,])pair.Value.Clone();
+            foreach (var pair in from.Mpo) to.Mpo[pair.Key] = (int[,])pair.Value.Clone();
+            foreach (var pair in from.Features) to.Features[pair.Key] = new Dictionary<string, int>(pair.Value);
+            return to;
+         }
+
+         public void Restore()
+         {
+            foreach (var pair in _contents) _model.Contents[pair.Key] = pair.Value;
+            _model.Descriptions.Clear();
+            foreach (var pair in _descriptions) _model.Descriptions[pair.Key] = pair.Value;
+            foreach (var pair in _sides) Copy(pair.Value, _model.Sides[pair.Key]);
+            if (_audible == _model.AudibleSlot || !_model.MakeAudible(_audible)) _model.RaiseChanged();
+         }
+      }
+
       /// <summary>Re-initialising: each side begins again from the gains and features the instruments hold, in this
       /// model, which the controls and views made before keep.</summary>
       public void Reinitialize()

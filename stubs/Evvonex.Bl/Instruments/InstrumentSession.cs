@@ -62,6 +62,9 @@ namespace Evvonex.Bl.Instruments
       /// <summary>The slots, features, tuning and logging of the instruments of this session.</summary>
       internal Fitting.FittingModel Fitting => _fitting ?? (_fitting = new Fitting.FittingModel(this));
 
+      /// <summary>The fitting as it stands, for undo and redo; none before a fitting is made.</summary>
+      internal Fitting.FittingModel.Snapshot TakeSnapshot() => _fitting == null ? null : new Fitting.FittingModel.Snapshot(_fitting);
+
       /// <summary>A new fitting for the instruments chosen; a side with a transfer choice takes that over from the fitting before.</summary>
       internal void NewFitting(Fitting.FittingModel before)
       {

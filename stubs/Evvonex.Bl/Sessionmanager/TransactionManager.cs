@@ -1,9 +1,12 @@
 // Stand-in for the business layer's transaction manager (Evvonex.Bl.Sessionmanager): undo and redo of
-// the session's changes to the client, as snapshots taken when a transaction starts and ends.
+// the session's changes to the client and to the fitting of its instruments, as snapshots taken when a transaction
+// starts and ends.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using Evvonex.Bl.Fitting;
+using Evvonex.Bl.Instruments;
 using Evvonex.Bl.Office;
 
 namespace Evvonex.Bl.Sessionmanager
@@ -16,6 +19,7 @@ namespace Evvonex.Bl.Sessionmanager
          public string Group;
          public ClientRecord Before;
          public ClientRecord After;
+         public FittingModel.Snapshot FittingBefore, FittingAfter;
       }
 
       private readonly OfficeDatabase _database;
@@ -33,7 +37,7 @@ namespace Evvonex.Bl.Sessionmanager
       {
          if (_open == null)
          {
-            _open = new Transaction { Id = actionId, Group = _activeGroup, Before = _database.Current.Clone() };
+            _open = new Transaction { Id = actionId, Group = _activeGroup, Before = _database.Current.Clone(), FittingBefore = InstrumentSession.Current.TakeSnapshot() };
          }
       }
 
@@ -44,6 +48,7 @@ namespace Evvonex.Bl.Sessionmanager
             return;
          }
          _open.After = _database.Current.Clone();
+         _open.FittingAfter = InstrumentSession.Current.TakeSnapshot();
          _undo.Insert(0, _open);
          _redo.Clear();
          _open = null;
@@ -75,6 +80,7 @@ namespace Evvonex.Bl.Sessionmanager
             _undo.Remove(transaction);
             _redo.Insert(0, transaction);
             _database.Current.CopyFrom(transaction.Before);
+            transaction.FittingBefore?.Restore();
          }
          _database.RaiseCurrentChanged();
          Changed?.Invoke(this, EventArgs.Empty);
@@ -88,6 +94,7 @@ namespace Evvonex.Bl.Sessionmanager
             _redo.Remove(transaction);
             _undo.Insert(0, transaction);
             _database.Current.CopyFrom(transaction.After);
+            transaction.FittingAfter?.Restore();
          }
          _database.RaiseCurrentChanged();
          Changed?.Invoke(this, EventArgs.Empty);

@@ -33,7 +33,7 @@ namespace Evvonex.Vcl.Common
 		/// <summary>Raised when what a menu or toolbar shows of the command changes.</summary>
 		public event EventHandler Changed;
 
-		public bool Enabled { get { return _enabled; } set { _enabled = value; RaiseChanged(); } }
+		public virtual bool Enabled { get { return _enabled; } set { _enabled = value; RaiseChanged(); } }
 		public bool Visible { get { return _visible; } set { _visible = value; RaiseChanged(); } }
 		public Token? Description { get { return _description; } set { _description = value; RaiseChanged(); } }
 

@@ -9,6 +9,9 @@ namespace Evvonex.Vcl.Common
 	{
 		public IList<Token> StackedCommands { get; } = new List<Token>();
 
+		/// <summary>Only while there is an entry to take.</summary>
+		public override bool Enabled { get { return base.Enabled && StackedCommands.Count > 0; } set { base.Enabled = value; } }
+
 		/// <summary>How many of the top entries the running action takes.</summary>
 		public int SelectedItemCount { get; private set; } = 1;
 
