@@ -16,8 +16,21 @@ namespace Evvonex.Gui.Views.V01
 {
 	public class ProgramLinkingView : GenericView, IProgramLinking
 	{
-		/// <summary>The program choice holds one entry per program button (five).</summary>
-		public ProgramLinkingView(Presenter presenter) : base(presenter) { AddItems("sel1Program", "btnProgram1", "btnProgram2", "btnProgram3", "btnProgram4", "btnProgram5"); }
+		/// <summary>The program choice holds one entry per program button (five); the buttons are the choice: a click chooses
+		/// its entry, and the entry chosen is the one button pressed.</summary>
+		public ProgramLinkingView(Presenter presenter) : base(presenter)
+		{
+			AddItems("sel1Program", "btnProgram1", "btnProgram2", "btnProgram3", "btnProgram4", "btnProgram5");
+			var choice = (ComboBox)FindControl("sel1Program");
+			var buttons = new List<CheckBox>();
+			for (int i = 1; i <= 5; i++) buttons.Add((CheckBox)FindControl("btnProgram" + i));
+			foreach (CheckBox button in buttons)
+			{
+				button.AutoCheck = false;
+				button.Click += (s, e) => choice.SelectedIndex = buttons.IndexOf(button);
+			}
+			choice.SelectedIndexChanged += (s, e) => { for (int i = 0; i < buttons.Count; i++) buttons[i].Checked = i == choice.SelectedIndex; };
+		}
 		public int MaximumPageButtonCount { get; set; }
 	}
 }

@@ -51,21 +51,36 @@ namespace Evvonex.Tests.Gui
 		}
 
 		[Fact]
-		public void G17_ProgramDeletedOnTheProgramAssignmentPage_LeavesItsSlotEmpty_AndShowsItEmpty()
+		public void G17_ProgramsSwappedAndDeletedOnTheProgramAssignmentPage_TakeTheirTuningAlong_AndAProgramButtonPlaysItsProgram()
 		{
-			StartTests.InFitting("stateProgramAssignment", (session, ui) =>
+			StartTests.InFitting("stateAmplification", (session, ui) =>
 			{
-				Assert.NotNull(session.Fitting.Slots[SlotId.S2].Data.ContentName);
-				var header = Program.MainWindow.Controls.Find("lblHeader", true)[1];
-				Assert.StartsWith("S2", header.Text);
-				Assert.NotEqual("S2", header.Text);   // the slot's row shows its program from the start
+				var button = Find<CheckBox>("btnProgram2");
+				typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(button, new object[] { EventArgs.Empty });
+				Assert.Equal(SlotId.S2, session.Fitting.Slots.Data.ActiveSlot);
+				Assert.True(button.Checked);
+				session.Fitting.Slots[SlotId.S2][TuningType.Post_1000][Sides.Left]["LoudSounds"].Data.Increase();
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateProgramAssignment"));
+				var header = Program.MainWindow.Controls.Find("lblHeader", true)[0];
+				Assert.Equal("S1: Universal", header.Text);   // the slot's row shows its program from the start
+				var swap = (CheckedListBox)Program.MainWindow.Controls.Find("trig1Swap", true)[0];
+				Assert.Equal(new[] { "S2" }, swap.Items.Cast<object>().Select(item => item.ToString()));   // programs only: the first slot never empties
+
+				swap.SetItemChecked(0, true);
+				Application.DoEvents();
+
+				Assert.Equal("S1: Noise", header.Text);
+				Assert.Equal(1, session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["LoudSounds"].Data.Level);
 				ui.On("MessageBoxDialogPresenter", confirmation => Ui.Click(confirmation, "btnOK"));
 
-				((IButtonControl)Program.MainWindow.Controls.Find("btnDelete", true)[1]).PerformClick();
+				((IButtonControl)Program.MainWindow.Controls.Find("btnDelete", true)[0]).PerformClick();
 
 				Assert.Equal(new[] { "MessageBoxDialogPresenter" }, ui.Shown);
+				Assert.Equal("S1: Universal", header.Text);   // the programs after it move down one slot
 				Assert.Null(session.Fitting.Slots[SlotId.S2].Data.ContentName);
-				Assert.Equal("S2", header.Text);
+				Assert.Equal("S2", Program.MainWindow.Controls.Find("lblHeader", true)[1].Text);
+				Assert.True(Program.Context.ActionManager.GetCommand<StackCommand>("Undo").Execute(1));
+				Assert.Equal("S1: Noise", header.Text);   // undo gives the deleted program back, and the page shows it
 			});
 		}
 

@@ -39,6 +39,8 @@ namespace Evvonex.Bl.Fitting
 
       public event EventHandler Changed;
       public void RaiseChanged() => Changed?.Invoke(this, EventArgs.Empty);
+      /// <summary>Undo or redo set the fitting back: what was made of it before (the slot content managers) is stale.</summary>
+      public event EventHandler Restored;
 
       public FittingModel(InstrumentSession session)
       {
@@ -108,6 +110,7 @@ namespace Evvonex.Bl.Fitting
             _model.Descriptions.Clear();
             foreach (var pair in _descriptions) _model.Descriptions[pair.Key] = pair.Value;
             foreach (var pair in _sides) Copy(pair.Value, _model.Sides[pair.Key]);
+            _model.Restored?.Invoke(_model, EventArgs.Empty);
             if (_audible == _model.AudibleSlot || !_model.MakeAudible(_audible)) _model.RaiseChanged();
          }
       }

@@ -1,5 +1,6 @@
 // Stand-in for the business layer's slot content assignment (Evvonex.Bl.Fitting.Slotconceptcontrol.Slotcontentassignment):
-// a manager works on a copy of the slots' contents (set, copy, swap, empty) that applying puts into the fitting.
+// a manager works on a copy of the slots' contents (set, copy, swap, empty) that applying puts into the fitting; a program
+// takes its tuning and features along, and emptying a slot moves the programs after it down one slot.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -12,7 +13,8 @@ namespace Evvonex.Bl.Fitting
    internal class SlotContentAssignmentControl : ISlotContentAssignmentControl
    {
       readonly FittingModel _model;
-      public SlotContentAssignmentControl(FittingModel model) { _model = model; }
+      public SlotContentAssignmentControl(FittingModel model) { _model = model; _model.Restored += Model_Restored; }
+      void Model_Restored(object sender, EventArgs e) => SlotContentAssignmentManagersBecameObsolete?.Invoke(this, EventArgs.Empty);
 
       public ISlotContentAssignmentManager CreateSlotContentAssignmentManager() => new SlotContentAssignmentManager(_model);
       public bool ApplySlotContentAssignment(ISlotContentAssignmentManager manager)
@@ -23,20 +25,36 @@ namespace Evvonex.Bl.Fitting
             _model.Contents[_model.SlotIds[i]] = m.Contents[i];
             _model.Descriptions[_model.SlotIds[i]] = m.Descriptions[i];
          }
+         foreach (var side in _model.Sides.Values)
+         {
+            var before = _model.SlotIds.Select(slot => Tuple.Create(side.Gains[slot], side.InitialGains[slot], side.Mpo[slot], side.Features[slot])).ToList();
+            for (int i = 0; i < _model.SlotIds.Count; i++)
+            {
+               var program = before[m.Programs[i]];
+               string slot = _model.SlotIds[i];
+               side.Gains[slot] = (int[,])program.Item1.Clone();
+               side.InitialGains[slot] = (int[,])program.Item2.Clone();
+               side.Mpo[slot] = (int[,])program.Item3.Clone();
+               side.Features[slot] = new Dictionary<string, int>(program.Item4);
+            }
+         }
          if (!_model.IsAssigned(_model.AudibleSlot)) _model.AudibleSlot = _model.SlotIds.FirstOrDefault(_model.IsAssigned);
          _model.RaiseChanged();
          SlotContentAssignmentManagersBecameObsolete?.Invoke(this, EventArgs.Empty);
          return true;
       }
-      public void Dispose() { }
+      public void Dispose() => _model.Restored -= Model_Restored;
       public event EventHandler SlotContentAssignmentManagersBecameObsolete;
    }
 
    internal class SlotContentAssignmentManager : ISlotContentAssignmentManager
    {
       internal readonly List<string> Contents, Descriptions;
+      /// <summary>The slot whose program (gains, MPO, features) each slot holds after the edits.</summary>
+      internal readonly List<int> Programs;
       public SlotContentAssignmentManager(FittingModel model)
       {
+         Programs = Enumerable.Range(0, model.SlotIds.Count).ToList();
          Contents = model.SlotIds.Select(s => model.Contents[s]).ToList();
          Descriptions = model.SlotIds.Select(s => model.Descriptions.TryGetValue(s, out string d) ? d : "").ToList();
       }
@@ -52,15 +70,23 @@ namespace Evvonex.Bl.Fitting
       public bool CanDelete() => Assigned > 1;
       public bool CanEmptyAssignment(int index) => Contents[index] != "" && Assigned > 1;
       public bool MustAskForConfirmationToEmptyAssignment(int index) => Contents[index] != "";
-      public bool EmptyAssignment(int index) { if (!CanEmptyAssignment(index)) return false; Contents[index] = ""; Descriptions[index] = ""; return true; }
+      public bool EmptyAssignment(int index)
+      {
+         if (!CanEmptyAssignment(index)) return false;
+         Contents.RemoveAt(index); Contents.Add("");
+         Descriptions.RemoveAt(index); Descriptions.Add("");
+         Programs.Add(Programs[index]); Programs.RemoveAt(index);
+         return true;
+      }
       public IList<int> GetPossibleCopyTargetList(int index) => Contents[index] == "" ? new List<int>() : Others(index);
       public bool MustAskForConfirmationToCopy(int source, int target) => Contents[target] != "";
-      public bool Copy(int source, int target) { if (!GetPossibleCopyTargetList(source).Contains(target)) return false; Contents[target] = Contents[source]; Descriptions[target] = Descriptions[source]; return true; }
-      public IList<int> GetPossibleSwapTargetList(int index) => Others(index);
+      public bool Copy(int source, int target) { if (!GetPossibleCopyTargetList(source).Contains(target)) return false; Contents[target] = Contents[source]; Descriptions[target] = Descriptions[source]; Programs[target] = Programs[source]; return true; }
+      public IList<int> GetPossibleSwapTargetList(int index) => Others(index).Where(i => Contents[index] != "" && Contents[i] != "").ToList();
       public bool Swap(int source, int target)
       {
          (Contents[source], Contents[target]) = (Contents[target], Contents[source]);
          (Descriptions[source], Descriptions[target]) = (Descriptions[target], Descriptions[source]);
+         (Programs[source], Programs[target]) = (Programs[target], Programs[source]);
          return true;
       }
       public bool MustShowAmplificationTargetChoices(int index, string templateId) => false;
