@@ -26,6 +26,7 @@ namespace Evvonex.Gui.Views.V01
 			{ "BaseImportExportDialogPresenter", p => new ImportExportDialogView(p) },
 			{ "ClientEditorDialogPresenter", p => new ClientEditorDialogView(p) },
 			{ "ClientManagerPagePresenter", p => new ClientManagerPageView(p) },
+			{ "CopyLR1PagePresenter", p => new CopyLR1PageView(p) },
 			{ "DataLoggingFineTuningProposalSidePresenter", p => new DataLoggingFineTuningProposalSideView(p) },
 			{ "DataLoggingSidePresenter", p => new DataLoggingSideView(p) },
 			{ "LifestyleProfilePagePresenter", p => new DynamicView(p) },

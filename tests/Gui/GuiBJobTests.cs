@@ -44,20 +44,33 @@ namespace Evvonex.Tests.Gui
 		}
 
 		[Fact]
-		public void G26_CopyWizardAccepted_GivesTheOtherSideTheSourceSidesTuning()
+		public void G26_DirectionChosenInTheCopyWizard_AndAccepted_GivesTheOtherSideTheSourceSidesTuning_OnTheChip()
 		{
 			StartTests.InFitting("stateAmplification", (session, ui) =>
 			{
+				Func<Side, int> chip = side => Evvonex.Tests.Instruments.InstrumentTests.ReadChip(side).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(5, 3);
+				int left = chip(Side.Left);
 				var slot = session.Fitting.Slots[SlotId.S1][TuningType.Post_1000];
-				session.Fitting.Transfer.Data.SourceSide = Side.Left;
 				slot[Sides.Left]["LoudSounds"].Data.Increase();
 				Assert.NotEqual(Cells(slot[Sides.Left]), Cells(slot[Sides.Right]));
-				ui.On("CopyLRWizardPresenter", wizard => { Ui.Click(wizard, "btnAccept"); Ui.Click(wizard, "btnCancel"); Assert.False(wizard.Visible); });
+				ui.On("CopyLRWizardPresenter", wizard =>
+				{
+					var direction = (ComboBox)wizard.Controls.Find("socTransferDirection", true)[0];
+					Assert.Equal(1, direction.SelectedIndex);   // right to left, as the command says
+					direction.SelectedIndex = 0;                // the user turns it: left to right
+					Ui.Click(wizard, "btnAccept");
+					Ui.Click(wizard, "btnCancel");
+					Assert.False(wizard.Visible);
+				});
 
 				StartTests.Execute("COPY_RIGHT_TO_LEFT");
 
 				Assert.Equal(new[] { "CopyLRWizardPresenter" }, ui.Shown);
+				Assert.Equal(1, slot[Sides.Right]["LoudSounds"].Data.Level);
 				Assert.Equal(Cells(slot[Sides.Left]), Cells(slot[Sides.Right]));
+				session.Data.ShallSaveToHIs = true;
+				session.Data.StartSaveFlow();
+				Assert.Equal(left + 1, chip(Side.Right));
 			});
 		}
 	}
