@@ -95,6 +95,7 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(after.Values, client.GetLanguageList().Values);
 				Assert.Equal(1, volume());
 				Assert.False(redo.Enabled);
+				Program.Context.RunIdleActions();   // what waits for the idle loop (the program buttons) runs before the program closes
 			});
 		}
 		/// <summary>G33: the language chosen on the language page that the Language command opens becomes the program's language.</summary>

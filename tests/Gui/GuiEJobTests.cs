@@ -81,6 +81,7 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal("S2", Program.MainWindow.Controls.Find("lblHeader", true)[1].Text);
 				Assert.True(Program.Context.ActionManager.GetCommand<StackCommand>("Undo").Execute(1));
 				Assert.Equal("S1: Noise", header.Text);   // undo gives the deleted program back, and the page shows it
+				Program.Context.RunIdleActions();   // what waits for the idle loop (the program buttons) runs before the program closes
 			});
 		}
 
