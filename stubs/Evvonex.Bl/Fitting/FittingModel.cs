@@ -79,7 +79,7 @@ namespace Evvonex.Bl.Fitting
       }
 
       /// <summary>What undo and redo set back in the fitting: the slots' contents, the audible slot (the chip plays it again)
-      /// and each side's gains, MPO and features (the instrument's controls among them).</summary>
+      /// and each side's gains (with those a slot's program began from), MPO and features (the instrument's controls among them).</summary>
       internal class Snapshot
       {
          readonly FittingModel _model;
@@ -99,6 +99,7 @@ namespace Evvonex.Bl.Fitting
          static SideModel Copy(SideModel from, SideModel to)
          {
             foreach (var pair in from.Gains) to.Gains[pair.Key] = (int[,])pair.Value.Clone();
+            foreach (var pair in from.InitialGains) to.InitialGains[pair.Key] = (int[,])pair.Value.Clone();
             foreach (var pair in from.Mpo) to.Mpo[pair.Key] = (int[,])pair.Value.Clone();
             foreach (var pair in from.Features) to.Features[pair.Key] = new Dictionary<string, int>(pair.Value);
             return to;
