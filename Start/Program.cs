@@ -8,6 +8,8 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using Evvonex.AudioGraph.Common;
+using Evvonex.Common;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Common.WinForms;
@@ -22,6 +24,7 @@ namespace Evvonex.Start
 	{
 		private static readonly ApplicationContext _application = new ApplicationContext();
 		private static string _pendingFile;
+		private static Presenter _testbox;
 
 		public static SapphireContext Context { get; private set; }
 		public static BaseMainPresenter MainPresenter { get; private set; }
@@ -50,6 +53,9 @@ namespace Evvonex.Start
 			// the prefitting save page commits the fitting: the session's save and quit
 			Context.RegisterComplexCommand(Commands.CommitFitting, a => { if (!Context.ActionManager.GetCommand<ComplexCommand>(Commands.Save.ToString()).Execute()) a.Cancel(); });
 			Context.RegisterSimpleCommand(Commands.cmdStartHeadsetSelectionTest, a => Context.ActionManager.GetCommand<SimpleCommand>(Commands.Selection.ToString()).Execute());
+			// the test box (StartTest): the pure-tone test shows the test box page with the test-box response of each connected instrument
+			Context.RegisterSimpleCommand(Commands.PreparePureToneTest, PrepareTestbox);
+			Context.RegisterSimpleCommand(Commands.StartPureToneTest, a => _testbox?.Show());
 			FmiHelpers.Host = LaunchModule;
 			StartModule("StartupMainPresenter", null, null);
 			return MainWindow;
@@ -91,6 +97,24 @@ namespace Evvonex.Start
 			_pendingFile = null;
 			Context.RunWhenIdle(() => StartModule("StartupMainPresenter", null, Close()));
 			return true;
+		}
+
+		/// <summary>Makes the test box page, with a test-box graph per connected instrument; its Cancel closes it.</summary>
+		private static void PrepareTestbox(SimpleAction action)
+		{
+			var page = PresenterProvider.CreateAndInitializePresenter<Evvonex.Gui.Presenters.V01.Testbox1PagePresenter>("Testbox1PagePresenter", MainPresenter);
+			using (var session = Context.GetActiveSession<ISession>())
+				foreach (Side side in session.ConnectedSides)
+				{
+					var graph = PresenterProvider.CreatePresenter<Evvonex.Gui.Presenters.V01.TestboxGraphPresenter>(page, "graph" + side);
+					graph.Configure(side, session.Fitting.Slots.Audible[side].Graph, DisplayState.Enabled);
+					graph.Initialize();
+				}
+			foreach (ITrigger button in new[] { page.btnRetry, page.btnApply, page.btnNext, page.btnPrevious }) button.Visible = false;
+			page.btnCancel.Token = Tokens.BTN_CANCEL;
+			page.btnCancel.Click += (s, e) => page.Close();
+			((Form)page.CreateDialogViewContainer()).FormClosed += (s, e) => { page.Dispose(); if (_testbox == page) _testbox = null; };
+			_testbox = page;
 		}
 
 		private static void SwitchModule()

@@ -16,7 +16,17 @@ namespace Evvonex.Gui.Views.V01
 {
 	public class ToolBarView : GenericView, IToolBarView
 	{
-		public ToolBarView(Presenter presenter) : base(presenter) { }
+		public ToolBarView(Presenter presenter) : base(presenter)
+		{
+			// the commands wrap into rows no wider than the window, so that each stays within reach
+			var commands = (FlowLayoutPanel)GetHost("Commands");
+			commands.WrapContents = true;
+			commands.Layout += (s, e) =>
+			{
+				int width = (FindForm()?.ClientSize.Width ?? 0) - SystemInformation.VerticalScrollBarWidth - 2 * commands.Margin.Horizontal;
+				if (width > 0 && commands.MaximumSize.Width != width) commands.MaximumSize = new Size(width, 0);
+			};
+		}
 		public string CurrentState { get; private set; }
 		public void SetCurrentState(string stateId) => CurrentState = stateId;
 	}

@@ -11,6 +11,7 @@ namespace Evvonex.Gui.Views.V01
 		private static readonly Dictionary<string, Func<Presenter, GenericView>> _typedViews = new Dictionary<string, Func<Presenter, GenericView>>
 		{
 			{ "MessageBoxDialogPresenter", p => new MessageBoxDialogView(p) },
+			{ "NoProgrammingDeviceDialogPresenter", p => new NoProgrammingDeviceDialogView(p) },
 			{ "ConnectionPresenter", p => new ConnectionView(p) },
 			{ "ImagePresenter", p => new ImageView(p) },
 			{ "ImportDialogPresenter", p => new ImportDialogView(p) },

@@ -1,3 +1,4 @@
+using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Presenters;
 using Evvonex.Gui.Views.V01.Types;
@@ -45,6 +46,9 @@ namespace Evvonex.Gui.Presenters.V01
         internal static void ChangeLanguage(Language language)
         {
             ApplicationStrings.CurrentLanguage = language;
+            // Kept in the user preferences, from which each main presenter takes the language at its start.
+            using (var preferences = FacadeV01.GetDisposableNoahUserPreferencesEditor())
+                preferences.Language = language.Culture;
         }
 
         private static void ChangeLanguage(object sender, LanguageChangedEventArgs e)

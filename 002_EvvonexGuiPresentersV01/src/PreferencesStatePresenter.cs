@@ -114,6 +114,8 @@ namespace Evvonex.Gui.Presenters.V01
 		{
 			// The stored tab for this state is set to -1 when the dialog is disposed.
 			Session.Preferences.Data.LastTab[StateId] = -1;
+			// Changes not applied with OK are dropped, so the next dialog's pages show the stored preferences.
+			_preferencesEditor.Data.LoadPreferences();
 			base.DoDisposeManagedResources();
 		}
 		#endregion

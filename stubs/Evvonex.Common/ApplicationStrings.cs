@@ -1,5 +1,7 @@
-// Stand-in for Evvonex.Localization.ApplicationStrings of the product family's common library: the current user-interface language; changing it tells the listeners.
+// Stand-in for Evvonex.Localization.ApplicationStrings of the product family's common library: the current user-interface language; changing it sets the
+// program's user-interface culture (that of its threads) and tells the listeners.
 using System;
+using System.Globalization;
 
 namespace Evvonex.Localization
 {
@@ -18,6 +20,7 @@ namespace Evvonex.Localization
 			{
 				if (Equals(value, _currentLanguage)) return;
 				_currentLanguage = value;
+				CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo(CurrentLanguage.Culture);
 				LanguageChanged?.Invoke(null, new LanguageChangedEventArgs(CurrentLanguage));
 			}
 		}

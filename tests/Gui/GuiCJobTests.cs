@@ -77,7 +77,8 @@ namespace Evvonex.Tests.Gui
 				}
 			});
 		}
-		/// <summary>G33: the language chosen on the language page that the Language command opens becomes the program's language.</summary>
+		/// <summary>G33: the language chosen on the language page that the Language command opens becomes the program's language (its
+		/// user-interface culture) and is kept: the next module started has it.</summary>
 		[Fact]
 		public void G33_LanguageChosenInThePreferencesBecomesTheProgramsLanguage()
 		{
@@ -96,6 +97,9 @@ namespace Evvonex.Tests.Gui
 					});
 					StartTests.Execute("Language");
 					Assert.Contains("PreferencesStatePresenter", ui.Shown);
+					Assert.Equal(chosen, ApplicationStrings.CurrentCulture);
+					Assert.Equal(chosen, System.Globalization.CultureInfo.CurrentUICulture.Name);
+					StartTests.Execute("ClientManager");
 					Assert.Equal(chosen, ApplicationStrings.CurrentCulture);
 				}
 				finally

@@ -91,8 +91,18 @@ namespace Evvonex.Tests.Gui
 			{
 				StartTests.Started(ui =>
 				{
+					ui.On("NoProgrammingDeviceDialogPresenter", dialog =>
+					{
+						// its message, and the programming-device preference alone
+						Assert.NotEqual("", dialog.Controls.Find("lblMessage", true)[0].Text);
+						Assert.NotEmpty(dialog.Controls.Find("ID_PREFERENCE_PROGRAMMING_DEVICE", true));
+						Assert.Empty(dialog.Controls.Find("ID_PREFERENCE_LOCK_HI", true));
+						Ui.Click(dialog, "btnOK");
+					});
 					StartTests.Execute("FamilySelectionStateMachine");
 					Assert.Contains("NoProgrammingDeviceDialogPresenter", ui.Shown);
+					// nothing of the dialog is left in the main window
+					Assert.Empty(Program.MainWindow.Controls.Find("NoProgrammingDeviceDialogView", true));
 				});
 			}
 			finally { Environment.SetEnvironmentVariable("LEGO2MM2_DEVICE", null); }
@@ -109,6 +119,24 @@ namespace Evvonex.Tests.Gui
 				StartTests.Execute("StartOrReinitializeFitting");
 				Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
 				Assert.True(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
+
+				// the test box page shows the test-box response of each connected instrument; Cancel closes it
+				int curves = 0;
+				ui.On("Testbox1PagePresenter", page =>
+				{
+					foreach (string graph in new[] { "graphLeft", "graphRight" })
+						curves += ((Evvonex.AudioGraph.Common.AudioGraphControl)page.Controls.Find(graph, true)[0].Controls.Find("audioGraph", true)[0]).Curves
+							.Select(curve => curve.Attributes.Level).Where(level => level == 60 || level == 90).Distinct().Count();
+					Ui.Click(page, "btnCancel");
+					Assert.False(page.Visible);
+				});
+				StartTests.Execute("StartTest");
+				for (int i = 0; i < 100 && !ui.Shown.Contains("Testbox1PagePresenter"); i++)
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(20);
+				}
+				Assert.Equal(4, curves);
 			});
 		}
 	}

@@ -9,7 +9,7 @@ using Xunit;
 namespace Evvonex.Tests.Gui
 {
 	/// <summary>S1 and G1: the program starts into the module of its session, and the module commands switch the main presenter
-	/// (to the fitting module once the session has a fitting).</summary>
+	/// (to the fitting module once the session has a fitting, whose toolbar stays within the window).</summary>
 	public class StartTests
 	{
 		/// <summary>Runs a command of the running module, then what waits for the idle loop (a module switch).</summary>
@@ -90,6 +90,9 @@ namespace Evvonex.Tests.Gui
 					Execute("Prefitting");
 					Execute("Fitting");
 					Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+					// the toolbar's commands wrap into rows within the window's width
+					Control commands = Program.MainWindow.Controls.Find("Commands", true)[0];
+					Assert.True(commands.Width < Program.MainWindow.ClientSize.Width, commands.Width + " in " + Program.MainWindow.ClientSize.Width);
 				}
 				finally { Program.MainWindow.Close(); }
 			}

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Evvonex.Tests.Vcl
 {
-	/// <summary>G24: the REM-fit dialog opens through the framework as the AutoFit command opens it, one set of graphs per side.</summary>
+	/// <summary>G24: the REM-fit dialog opens through the framework as the AutoFit command opens it, one set of graphs per side, within the screen.</summary>
 	public class RemFitDialogTests
 	{
 		[Fact]
@@ -30,8 +30,13 @@ namespace Evvonex.Tests.Vcl
 					Assert.Equal(Side.Left, ((GraphView)dialog.reugGraphLeft.View).Configuration);
 					Assert.Equal(Side.Right, ((GraphView)dialog.remFitApplyGraphRight.View).Configuration);
 					var window = (System.Windows.Forms.Form)dialog.CreateDialogViewContainer();
-					window.Shown += (s, e) => window.Close();
+					var shown = System.Drawing.Rectangle.Empty;
+					window.Shown += (s, e) => { shown = window.Bounds; window.Close(); };
 					dialog.Show();
+					// the column of graphs is taller than the screen: the window stays on it and scrolls to the buttons below
+					var screen = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea;
+					Assert.True(dialog.View.Control.Height > screen.Height);
+					Assert.True(screen.Contains(shown) && window.AutoScroll, shown + " on " + screen);
 				}
 			}
 		}

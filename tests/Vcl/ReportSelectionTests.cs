@@ -33,6 +33,9 @@ namespace Evvonex.Tests.Vcl
 				{
 					// The set for all families, with its ticked reports (the preview button's steps: it is disabled without a printer).
 					Assert.Equal(new[] { "RPT_FITTING", "RPT_NOAH_AUDIOGRAM" }, dialog.selmReportSelector.SelectedItems.Select(i => i.Id));
+					// and shows them ticked
+					var list = (CheckedListBox)dialog.selmReportSelector;
+					Assert.True(list.GetItemChecked(0) && list.GetItemChecked(1));
 					ReportDocument document = null;
 					using (var timer = new Timer { Interval = 50 })
 					using (var container = (IReportContainer)PresenterProvider.CreatePresenter<BasePresenter>("ReportContainer", dialog))

@@ -1,7 +1,7 @@
 // Stand-in for the business layer's preferences manager (Evvonex.Bl.Preferencesmanager): the user's
 // preferences by category. Which preferences there are, their values and defaults, is read from
 // Preferences.xml beside the program; the values the user chose are kept in preferences.xml in
-// the data folder. An editor works on a copy that Apply writes back.
+// the data folder. An editor works on a copy whose changes Apply writes to the store.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -17,6 +17,7 @@ namespace Evvonex.Bl.Preferencesmanager
       private readonly bool _isEditor;
       private readonly XElement _definitions;
       private Dictionary<string, string> _values;
+      private readonly HashSet<string> _changed = new HashSet<string>();
       private readonly Dictionary<string, Preference> _preferences = new Dictionary<string, Preference>();
 
       public PreferencesManager(bool isEditor)
@@ -43,16 +44,23 @@ namespace Evvonex.Bl.Preferencesmanager
       public void Update()
       {
          _values = ReadStore();
+         _changed.Clear();
          foreach (var preference in _preferences.Values)
          {
             preference.RaiseValueChanged();
          }
       }
 
-      /// <summary>Writes the editor's values to the store.</summary>
+      /// <summary>Writes the editor's changes to the store; what others stored meanwhile stays.</summary>
       public void Apply()
       {
-         new XElement("Preferences", _values.Select(v => new XElement("Preference", new XAttribute("id", v.Key), new XAttribute("value", v.Value)))).Save(StorePath);
+         Dictionary<string, string> stored = ReadStore();
+         foreach (string id in _changed)
+         {
+            stored[id] = _values[id];
+         }
+         _changed.Clear();
+         new XElement("Preferences", stored.Select(v => new XElement("Preference", new XAttribute("id", v.Key), new XAttribute("value", v.Value)))).Save(StorePath);
       }
 
       internal bool IsEditor => _isEditor;
@@ -63,7 +71,11 @@ namespace Evvonex.Bl.Preferencesmanager
          return _values.TryGetValue(id, out var value) ? value : (string)definition.Attribute("default");
       }
 
-      internal void SetValue(XElement definition, string value) => _values[(string)definition.Attribute("id")] = value;
+      internal void SetValue(XElement definition, string value)
+      {
+         _values[(string)definition.Attribute("id")] = value;
+         _changed.Add((string)definition.Attribute("id"));
+      }
 
       public StringCollection GetCategoryIdList()
       {

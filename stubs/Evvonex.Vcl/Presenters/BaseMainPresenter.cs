@@ -68,8 +68,8 @@ namespace Evvonex.Gui.Presenters
 		/// <summary>The main window: the main view, with the toolbar, navigation and the active state.</summary>
 		private void CreateMainWindow()
 		{
-			MainWindow = new Form { Text = "Evvonex", Size = new Size(1024, 768), StartPosition = FormStartPosition.Manual, Location = Point.Empty };
-			View.Control.Dock = DockStyle.Fill;
+			// a main view larger than the window scrolls within it
+			MainWindow = new Form { Text = "Evvonex", Size = new Size(1024, 768), StartPosition = FormStartPosition.Manual, Location = Point.Empty, AutoScroll = true };
 			MainWindow.Controls.Add(View.Control);
 			MainWindow.FormClosing += (s, e) => { if (e.CloseReason == CloseReason.UserClosing && StateMachine.ActiveState != null && !StateMachine.ActiveState.CanClose) e.Cancel = true; };
 			MainWindow.FormClosed += (s, e) => Dispose();

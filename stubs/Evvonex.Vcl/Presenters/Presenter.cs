@@ -91,7 +91,8 @@ namespace Evvonex.Gui.Presenters
 			IsInitialized = true;
 			InitializeView();
 			DoInitializeAfterView();
-			if (!string.IsNullOrEmpty(ViewName) && Owner != null && Owner.HasView) PlaceInOwner();
+			// a dialog's view goes into its own window when shown, not into its owner's view
+			if (!IsDialog && Owner != null && Owner.HasView) PlaceInOwner();
 		}
 
 		/// <summary>Initializes a presenter made without a context (a child made before its owner had one) in this context.</summary>

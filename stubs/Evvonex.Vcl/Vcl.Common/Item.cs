@@ -16,7 +16,10 @@ namespace Evvonex.Vcl.Common
 		public object Tag { get; set; }
 		public bool Enabled { get; set; }
 		public bool Visible { get; set; }
-		public bool Selected { get; set; }
+		public bool Selected { get { return _selected; } set { if (_selected == value) return; _selected = value; SelectedChanged?.Invoke(this, System.EventArgs.Empty); } }
+		private bool _selected;
+		/// <summary>Raised when Selected changes, so that the control showing the entry follows it.</summary>
+		public event System.EventHandler SelectedChanged;
 		public bool IsDefault { get; set; }
 		/// <summary>The further columns of the entry in a list with columns.</summary>
 		public IList<Item> SubItems { get; } = new List<Item>();

@@ -26,6 +26,21 @@ namespace Evvonex.Gui.Views
 		public void LockMinimumSize() { MinimumSize = Size; }
 		public void LocateAtMousePointer() { StartPosition = FormStartPosition.Manual; Location = Cursor.Position; }
 
+		/// <summary>No larger than the screen: a larger view scrolls within the window.</summary>
+		protected override void OnShown(EventArgs e)
+		{
+			Rectangle screen = Screen.FromControl(this).WorkingArea;
+			if (Width > screen.Width || Height > screen.Height)
+			{
+				var bounds = new Rectangle(screen.Location, new Size(Math.Min(Width + SystemInformation.VerticalScrollBarWidth, screen.Width), Math.Min(Height, screen.Height)));
+				AutoSize = false;
+				View.Control.Dock = DockStyle.None;
+				AutoScroll = true;
+				Bounds = bounds;
+			}
+			base.OnShown(e);
+		}
+
 		/// <summary>Takes the view back out, so that closing the window does not dispose it.</summary>
 		protected override void OnFormClosed(FormClosedEventArgs e)
 		{

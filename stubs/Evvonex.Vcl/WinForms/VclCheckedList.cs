@@ -18,11 +18,11 @@ namespace Evvonex.Vcl.WinForms
 			Width = 200;
 			Height = 80;
 			_items = new ItemList(this);
-			ItemCheck += (s, e) => BeginInvokeIfCreated(() =>
+			ItemCheck += (s, e) =>
 			{
-				if (e.Index >= 0 && e.Index < _items.Count) _items[e.Index].Selected = GetItemChecked(e.Index);
-				SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(e.Index >= 0 && e.Index < _items.Count ? _items[e.Index] : null));
-			});
+				if (e.Index >= 0 && e.Index < _items.Count) _items[e.Index].Selected = e.NewValue == CheckState.Checked;
+				BeginInvokeIfCreated(() => SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(e.Index >= 0 && e.Index < _items.Count ? _items[e.Index] : null)));
+			};
 		}
 
 		public string Id => Name;
@@ -43,7 +43,14 @@ namespace Evvonex.Vcl.WinForms
 		{
 			private readonly VclCheckedList _owner;
 			public ItemList(VclCheckedList owner) { _owner = owner; }
-			protected override void InsertItem(int index, ISelectItem item) { base.InsertItem(index, item); _owner.BaseItems.Insert(index, item); _owner.SetItemChecked(index, item.Selected); }
+			protected override void InsertItem(int index, ISelectItem item)
+			{
+				base.InsertItem(index, item);
+				_owner.BaseItems.Insert(index, item);
+				_owner.SetItemChecked(index, item.Selected);
+				// the tick follows the entry's selection when the presenter sets it later
+				if (item is Item entry) entry.SelectedChanged += (s, e) => { if (IndexOf(item) >= 0 && _owner.GetItemChecked(IndexOf(item)) != item.Selected) _owner.SetItemChecked(IndexOf(item), item.Selected); };
+			}
 			protected override void SetItem(int index, ISelectItem item) { base.SetItem(index, item); _owner.BaseItems[index] = item; }
 			protected override void RemoveItem(int index) { base.RemoveItem(index); _owner.BaseItems.RemoveAt(index); }
 			protected override void ClearItems() { base.ClearItems(); _owner.BaseItems.Clear(); }
