@@ -93,6 +93,9 @@ namespace Evvonex.Tests.Gui
 					// the toolbar's commands wrap into rows within the window's width
 					Control commands = Program.MainWindow.Controls.Find("Commands", true)[0];
 					Assert.True(commands.Width < Program.MainWindow.ClientSize.Width, commands.Width + " in " + Program.MainWindow.ClientSize.Width);
+					// and the main view keeps its whole size: what lies beyond the window is reached by scrolling
+					Control view = Program.MainPresenter.View.Control;
+					Assert.True(view.Height >= view.PreferredSize.Height && Program.MainWindow.AutoScroll, view.Height + " of " + view.PreferredSize.Height);
 				}
 				finally { Program.MainWindow.Close(); }
 			}
