@@ -10,7 +10,7 @@ using Xunit;
 namespace Evvonex.Tests.Gui
 {
 	/// <summary>S1 and G1: the program starts into the module of its session, and the module commands switch the main presenter
-	/// (to the fitting module once the session has a fitting).</summary>
+	/// (to the fitting module once the session has a fitting, whose toolbar stays within the window).</summary>
 	public class StartTests
 	{
 		/// <summary>Runs a command of the running module, then what waits for the idle loop (a module switch).</summary>
@@ -101,6 +101,12 @@ namespace Evvonex.Tests.Gui
 					Assert.Equal("PrefittingMainPresenter", Program.MainPresenter.GetType().Name);
 					Click("Fitting");
 					Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+					// the toolbar's commands wrap into rows within the window's width
+					Control commands = Program.MainWindow.Controls.Find("Commands", true)[0];
+					Assert.True(commands.Width < Program.MainWindow.ClientSize.Width, commands.Width + " in " + Program.MainWindow.ClientSize.Width);
+					// and the main view keeps its whole size: what lies beyond the window is reached by scrolling
+					Control view = Program.MainPresenter.View.Control;
+					Assert.True(view.Height >= view.PreferredSize.Height && Program.MainWindow.AutoScroll, view.Height + " of " + view.PreferredSize.Height);
 				}
 				finally { Program.MainWindow.Close(); }
 			}
