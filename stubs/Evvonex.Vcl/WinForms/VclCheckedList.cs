@@ -11,6 +11,7 @@ namespace Evvonex.Vcl.WinForms
 	public class VclCheckedList : CheckedListBox, ISelectMany, ITrigOne
 	{
 		private readonly ItemList _items;
+		private bool _ticking;
 
 		public VclCheckedList()
 		{
@@ -20,7 +21,9 @@ namespace Evvonex.Vcl.WinForms
 			_items = new ItemList(this);
 			ItemCheck += (s, e) =>
 			{
+				_ticking = true;
 				if (e.Index >= 0 && e.Index < _items.Count) _items[e.Index].Selected = e.NewValue == CheckState.Checked;
+				_ticking = false;
 				BeginInvokeIfCreated(() => SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(e.Index >= 0 && e.Index < _items.Count ? _items[e.Index] : null)));
 			};
 		}
@@ -49,7 +52,7 @@ namespace Evvonex.Vcl.WinForms
 				_owner.BaseItems.Insert(index, item);
 				_owner.SetItemChecked(index, item.Selected);
 				// the tick follows the entry's selection when the presenter sets it later
-				if (item is Item entry) entry.SelectedChanged += (s, e) => { if (IndexOf(item) >= 0 && _owner.GetItemChecked(IndexOf(item)) != item.Selected) _owner.SetItemChecked(IndexOf(item), item.Selected); };
+				if (item is Item entry) entry.SelectedChanged += (s, e) => { if (!_owner._ticking && IndexOf(item) >= 0 && _owner.GetItemChecked(IndexOf(item)) != item.Selected) _owner.SetItemChecked(IndexOf(item), item.Selected); };
 			}
 			protected override void SetItem(int index, ISelectItem item) { base.SetItem(index, item); _owner.BaseItems[index] = item; }
 			protected override void RemoveItem(int index) { base.RemoveItem(index); _owner.BaseItems.RemoveAt(index); }
