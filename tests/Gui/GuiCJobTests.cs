@@ -30,11 +30,16 @@ namespace Evvonex.Tests.Gui
 				var failing = new Panel { Dock = DockStyle.Fill };
 				try
 				{
-					int choice = -1;
+					int choice = -1, afterMail = -1;
 					ui.On("MessageBoxDialogPresenter", box => Ui.Click(box, "btnOK"))
 						.On("ReportUnexpectedErrorDialogPresenter", report =>
 						{
-							choice = ((ComboBox)report.Controls.Find("socEMailOrTextFile", true)[0]).SelectedIndex;
+							var way = (ComboBox)report.Controls.Find("socEMailOrTextFile", true)[0];
+							choice = way.SelectedIndex;
+							// e-mail: no mail program here, so the report says so and goes back to the text file
+							way.SelectedIndex = 1;
+							Ui.Click(report, "btnOK");
+							afterMail = way.SelectedIndex;
 							report.Close();
 						});
 					failing.Paint += (s, e) => { failing.Visible = false; throw new InvalidOperationException("unexpected"); };
@@ -46,8 +51,10 @@ namespace Evvonex.Tests.Gui
 						Application.DoEvents();
 						System.Threading.Thread.Sleep(20);
 					}
-					Assert.Equal(new[] { "MessageBoxDialogPresenter", "ReportUnexpectedErrorDialogPresenter" }, ui.Shown.Skip(ui.Shown.Count - 2));
+					Assert.Equal(new[] { "MessageBoxDialogPresenter", "ReportUnexpectedErrorDialogPresenter" }, ui.Shown.Skip(ui.Shown.Count - 3).Take(2));
 					Assert.Equal(0, choice);
+					Assert.Equal("MessageBoxDialogPresenter", ui.Shown.Last());
+					Assert.Equal(0, afterMail);
 				}
 				finally
 				{

@@ -12,19 +12,19 @@ namespace Evvonex.Gui.Common
 
 		public void AddRecipientTo(string address) => _to.Add(address);
 
-		/// <summary>Opens the mail; 1 when the mail program was started, 0 when not.</summary>
+		/// <summary>Opens the mail; 0 when the mail program was started, 1 (a failure, as its caller reads it) when not.</summary>
 		public int SendMailPopup(string subject, string body)
 		{
 			string link = "mailto:" + string.Join(",", _to) + "?subject=" + Uri.EscapeDataString(subject ?? "") + "&body=" + Uri.EscapeDataString(body ?? "");
 			try
 			{
 				Process.Start(link);
-				return 1;
+				return 0;
 			}
 			catch (Exception ex)
 			{
 				Log.Warning(ex, "SendMail: no mail program");
-				return 0;
+				return 1;
 			}
 		}
 	}
