@@ -51,12 +51,7 @@ namespace Evvonex.Tests.Gui
 		{
 			StartTests.Started(ui =>
 			{
-				string chosen = null, shown = null;
-				using (var session = StartTests.Session())
-				{
-					session.OfficeSessionManager.NewClient();
-					session.OfficeSessionManager.SaveClient();
-				}
+				string chosen = null, shown = null;   // no client selected, as the program starts
 				ui.On("HISelectionWizardPresenter", wizard =>
 				{
 					foreach (string side in new[] { "lbxTypesLeft", "lbxTypesRight" })

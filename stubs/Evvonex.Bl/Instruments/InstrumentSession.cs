@@ -20,8 +20,8 @@ namespace Evvonex.Bl.Instruments
       static string _handedOverClient;
       static string _handedOverPath;
 
-      /// <summary>The instruments a selection applied are handed, once, to the next session of the same client: the
-      /// program replaces the session after a selection.</summary>
+      /// <summary>The instruments a selection applied are handed, once, to the next session of the same client (or of none,
+      /// when no client is selected): the program replaces the session after a selection.</summary>
       internal void HandOver()
       {
          _handedOver = this;
@@ -32,7 +32,7 @@ namespace Evvonex.Bl.Instruments
       static InstrumentSession TakeHandedOver(PublicSession owner)
       {
          InstrumentSession handed = _handedOver;
-         if (handed == null || owner == null || _handedOverClient == null || Office.OfficeDatabase.FilePath != _handedOverPath || owner.Database?.SelectedClientId != _handedOverClient) return null;
+         if (handed == null || owner == null || Office.OfficeDatabase.FilePath != _handedOverPath || owner.Database?.SelectedClientId != _handedOverClient) return null;
          _handedOver = null;
          handed._owner = owner;
          return handed;
