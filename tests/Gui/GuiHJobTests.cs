@@ -68,7 +68,7 @@ namespace Evvonex.Tests.Gui
 				using (var session = StartTests.Session())
 					Assert.Equal(Sides.Both, session.AvailableSides);
 
-				// another model on the left: the transfer pages ask how to proceed and what to take over, Accept shows the summary
+				// another model on the left: the transfer pages ask (the left side only) how to proceed and what to take over, Accept shows the summary
 				string transferred = null;
 				ui.On("HISelectionWizardPresenter", wizard =>
 				{
@@ -76,9 +76,9 @@ namespace Evvonex.Tests.Gui
 					left.SelectedIndex = 2;
 					chosen = left.Text;
 					Ui.Click(wizard, "btnNext");
-					Assert.Equal("Transfer", wizard.Controls.Find("TransferSettingsChoices", true).OfType<ComboBox>().First().Text);
+					Assert.Equal("Transfer", wizard.Controls.Find("TransferSettingsChoices", true).Single(c => !(c is Panel)).Text);
 					Ui.Click(wizard, "btnNext");
-					wizard.Controls.Find("TransferSettingsItems", true).OfType<ComboBox>().First().SelectedIndex = 1;   // gain only
+					wizard.Controls.Find("TransferSettingsItems", true).OfType<ComboBox>().Single().SelectedIndex = 1;   // gain only
 					Ui.Click(wizard, "btnNext");
 					Ui.Click(wizard, "btnAccept");
 					Assert.True(wizard.Visible);

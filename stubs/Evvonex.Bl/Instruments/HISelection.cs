@@ -91,12 +91,12 @@ namespace Evvonex.Bl.Instruments
       /// choice, unless another is chosen), and with a transfer, what to take over (the first item, unless another is chosen).</summary>
       public bool MustShowHITransferChoice(Side side) => Session.HiId(side) != null && Get(side) != null && Session.HiId(side) != Get(side);
       public string GetHITransferChoiceText(Side side) => Session.HiId(side) + " > " + Get(side);
-      public StringCollection GetAvailableHITransferChoices(Side side) => Catalog.Ids("HITransferChoice");
-      public string GetSelectedHITransferChoice(Side side) => _choices.TryGetValue(side, out string c) ? c : GetAvailableHITransferChoices(side)[0];
+      public StringCollection GetAvailableHITransferChoices(Side side) => MustShowHITransferChoice(side) ? Catalog.Ids("HITransferChoice") : new StringCollection();
+      public string GetSelectedHITransferChoice(Side side) => _choices.TryGetValue(side, out string c) ? c : Catalog.Ids("HITransferChoice")[0];
       public void SelectHITransferChoice(Side side, string choiceId) => _choices[side] = choiceId;
       public bool MustShowHITransferSelectableItems(Side side) => MustShowHITransferChoice(side) && GetSelectedHITransferChoice(side) == "Transfer";
-      public StringCollection GetAvailableHITransferSelectableItems(Side side) => Catalog.Ids("HITransferItem");
-      public string GetSelectedHITransferSelectableItem(Side side) => _items.TryGetValue(side, out string i) ? i : GetAvailableHITransferSelectableItems(side)[0];
+      public StringCollection GetAvailableHITransferSelectableItems(Side side) => MustShowHITransferSelectableItems(side) ? Catalog.Ids("HITransferItem") : new StringCollection();
+      public string GetSelectedHITransferSelectableItem(Side side) => _items.TryGetValue(side, out string i) ? i : Catalog.Ids("HITransferItem")[0];
       public void SelectHITransferSelectableItem(Side side, string itemId) => _items[side] = itemId;
 
       public IAcousticOptionsEditor GetAcousticOptionsEditor(Side side) => new AcousticOptionsEditor(Session, side);

@@ -103,6 +103,8 @@ namespace Evvonex.Gui.Presenters
 				host.SuspendLayout();
 				foreach (Band band in bandSet)
 				{
+					// a group with nothing to choose, no name and no image is neither an action nor information: it shows nothing
+					if (band.Groups.All(g => g.Items.Count == 0 && g.Name == null && string.IsNullOrEmpty(g.BLGroup?.ImageId))) continue;
 					var row = new FlowLayoutPanel { AutoSize = true, WrapContents = false, Margin = new Padding(0) };
 					row.Controls.Add(new VclLabel { Text = band.Name?.Text ?? band.Id });
 					foreach (Group group in band.Groups)
