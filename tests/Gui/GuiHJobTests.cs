@@ -77,6 +77,8 @@ namespace Evvonex.Tests.Gui
 					chosen = left.Text;
 					Ui.Click(wizard, "btnNext");
 					Assert.Equal("Transfer", wizard.Controls.Find("TransferSettingsChoices", true).Single(c => !(c is Panel)).Text);
+					Assert.Equal("DLT_SELECTION - DLT_TRANSFER_SETTINGS", wizard.Text);
+					Assert.Equal("lblHowToProceed", wizard.Controls.Find("TransferSelection1Left", true).First().Controls.Find("lblHowToProceed", true).First().Text);
 					Ui.Click(wizard, "btnNext");
 					wizard.Controls.Find("TransferSettingsItems", true).OfType<ComboBox>().Single().SelectedIndex = 1;   // gain only
 					Ui.Click(wizard, "btnNext");

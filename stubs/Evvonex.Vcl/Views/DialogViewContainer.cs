@@ -17,6 +17,7 @@ namespace Evvonex.Gui.Views
 			view.Control.Dock = DockStyle.Fill;
 			Controls.Add(view.Control);
 			Text = view.Token?.Text ?? view.Text ?? "";
+			view.Control.TextChanged += (s, e) => Text = view.Control.Text;
 			FormClosed += (s, e) => DialogClosed?.Invoke(this, EventArgs.Empty);
 		}
 
