@@ -51,12 +51,7 @@ namespace Evvonex.Tests.Gui
 		{
 			StartTests.Started(ui =>
 			{
-				string chosen = null, shown = null;
-				using (var session = StartTests.Session())
-				{
-					session.OfficeSessionManager.NewClient();
-					session.OfficeSessionManager.SaveClient();
-				}
+				string chosen = null, shown = null;   // no client selected, as the program starts
 				ui.On("HISelectionWizardPresenter", wizard =>
 				{
 					foreach (string side in new[] { "lbxTypesLeft", "lbxTypesRight" })
@@ -73,7 +68,7 @@ namespace Evvonex.Tests.Gui
 				using (var session = StartTests.Session())
 					Assert.Equal(Sides.Both, session.AvailableSides);
 
-				// another model on the left: the transfer pages ask how to proceed and what to take over, Accept shows the summary
+				// another model on the left: the transfer pages ask (the left side only) how to proceed and what to take over, Accept shows the summary
 				string transferred = null;
 				ui.On("HISelectionWizardPresenter", wizard =>
 				{
@@ -81,9 +76,11 @@ namespace Evvonex.Tests.Gui
 					left.SelectedIndex = 2;
 					chosen = left.Text;
 					Ui.Click(wizard, "btnNext");
-					Assert.Equal("Transfer", wizard.Controls.Find("TransferSettingsChoices", true).OfType<ComboBox>().First().Text);
+					Assert.Equal("Transfer", wizard.Controls.Find("TransferSettingsChoices", true).Single(c => !(c is Panel)).Text);
+					Assert.Equal("DLT_SELECTION - DLT_TRANSFER_SETTINGS", wizard.Text);
+					Assert.Equal("lblHowToProceed", wizard.Controls.Find("TransferSelection1Left", true).First().Controls.Find("lblHowToProceed", true).First().Text);
 					Ui.Click(wizard, "btnNext");
-					wizard.Controls.Find("TransferSettingsItems", true).OfType<ComboBox>().First().SelectedIndex = 1;   // gain only
+					wizard.Controls.Find("TransferSettingsItems", true).OfType<ComboBox>().Single().SelectedIndex = 1;   // gain only
 					Ui.Click(wizard, "btnNext");
 					Ui.Click(wizard, "btnAccept");
 					Assert.True(wizard.Visible);
