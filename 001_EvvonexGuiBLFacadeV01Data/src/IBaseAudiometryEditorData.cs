@@ -451,6 +451,14 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
 				}
 				DisposeSafely( ref _blAudiogramEditor );
 				_blAudiogramEditor = value;
+				// The side data read the dropped editor's views; disposed, they are made again from the next editor.
+				if ( value == null )
+				{
+					foreach ( IAudiogramData audiogramData in new List<IAudiogramData>( AudiogramDatas.Values ) )
+					{
+						audiogramData.Dispose();
+					}
+				}
 			}
 		}
 		
