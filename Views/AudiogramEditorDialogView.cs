@@ -29,6 +29,8 @@ namespace Evvonex.Gui.Views.V01
 			PopUp.Opening += (s, e) => { foreach (ToolStripItem item in PopUp.Items) item.Enabled = presenter.Context.ActionManager.GetCommand<SimpleCommand>(item.Name).Enabled; };
 			PopUp.Closed += (s, e) => IsPopUpVisible = false;
 			ReportClicksOfGraphs(this);
+			// OK and Cancel close the editor (the presenter's Cancel drops what was not saved)
+			foreach (string id in new[] { "btnOK", "btnCancel" }) ((Control)FindControl(id)).Click += (s, e) => FindForm().Close();
 		}
 		public Side ActiveSide { get; set; }
 		public bool IsPopUpVisible { get; set; }

@@ -15,7 +15,7 @@ namespace Evvonex.Gui.Views.V01
 {
 	public class InSituAudiometryDialogView : GenericView, IInSituAudiometryDialogView
 	{
-		public InSituAudiometryDialogView(Presenter presenter) : base(presenter) { AddItems("sel1SideSelection", "btnLeftSide", "btnRightSide"); AddItems("sel1CurveSelection", "HTL", "UCL"); }
+		public InSituAudiometryDialogView(Presenter presenter) : base(presenter) { AddItems("sel1SideSelection", "btnLeftSide", "btnRightSide"); AddItems("sel1CurveSelection", "HTL", "UCL"); foreach (string id in new[] { "btnOK", "btnCancel" }) ((Control)FindControl(id)).Click += (s, e) => FindForm().Close(); }
 		public Side ActiveSide { get; set; }
 		public event EventHandler<KeyPresenterEventArgs> KeyPressed;
 		public event EventHandler SpaceBarPressed;
