@@ -79,6 +79,23 @@ namespace Evvonex.Tests.Gui
 					Assert.Single(session.Client.Audiometry.Views[AudiogramSource.BaseData][Side.Left].Data.GetCurve(AudiogramMeasurement.AirConduction).YValues);
 					Assert.Empty(session.Client.Audiometry.Views[AudiogramSource.BaseData][Side.Left].Data.GetCurve(AudiogramMeasurement.UCL).YValues);
 				}
+				// a later opening shows the point entered in it, Cancel drops it and closes the editor, OK closes it too
+				Func<Form, AudioGraphControl> left = editor => editor.Controls.Find("graphLeft", true).First().Controls.Find("audioGraph", true).OfType<AudioGraphControl>().First();
+				ui.On("AudiogramEditorDialogPresenter", editor =>
+				{
+					Mouse(left(editor), "OnMouseMove", 100, 120);
+					Mouse(left(editor), "OnMouseClick", 100, 120);
+					Assert.Equal(2, left(editor).Curves.Single().Data.XValues.Length);
+					Ui.Click(editor, "btnCancel");
+					Assert.False(editor.Visible);
+				}).On("AudiogramEditorDialogPresenter", editor =>
+				{
+					Assert.Single(left(editor).Curves.Single().Data.XValues);
+					Ui.Click(editor, "btnOK");
+					Assert.False(editor.Visible);
+				});
+				((Button)page.btnEditAudiograms).PerformClick();
+				((Button)page.btnEditAudiograms).PerformClick();
 			});
 		}
 
@@ -109,6 +126,9 @@ namespace Evvonex.Tests.Gui
 					var inSitu = session.Client.Audiometry.Editors.InSitu;   // a fresh editor, from the client's audiogram
 					Assert.True(inSitu[inSitu.Data.ActiveSide].Data.HasCurve(AudiogramMeasurement.EarReceiverLevelThreshold));
 				}
+				ui.On("InSituAudiometryDialogPresenter", inSitu => { Ui.Click(inSitu, "btnCancel"); Assert.False(inSitu.Visible); });   // Cancel closes the dialog
+				((Button)Shown<Control>("audiogramNavigation", "btnInSituAudiometry")).PerformClick();
+				Assert.Equal("InSituAudiometryDialogPresenter", ui.Shown.Last());
 			});
 		}
 
