@@ -78,12 +78,17 @@ namespace Evvonex.Tests.Gui
 					// the toolbar's fitting module waits for a started fitting
 					Assert.False(Program.MainWindow.Controls.Find("Fitting", true).Single().Enabled);
 
+					// left on a page that commits, the module commits no more once another module runs
+					Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAudiogram"));
 					Execute("ClientManager");
 					Assert.Equal("ClientManagerMainPresenter", Program.MainPresenter.GetType().Name);
 					Assert.Equal("stateClient", Program.MainPresenter.StateMachine.ActiveStateId);
 					Assert.False(window.Visible);
 
 					Assert.True(Program.MainWindow.Visible);
+					Execute("FamilySelectionStateMachine");
+					Assert.Equal("FamilySelectionMainPresenter", Program.MainPresenter.GetType().Name);
+					Execute("ClientManager");
 
 					Execute("Prefitting");
 					Assert.Equal("PrefittingMainPresenter", Program.MainPresenter.GetType().Name);

@@ -51,13 +51,18 @@ namespace Evvonex.Gui.Presenters
 			MainPresenter = this;
 			Context.RegisterComplexCommand(Commands.cmdLoadStateMachine, LoadStateMachine);
 			Context.RegisterComplexCommand(Commands.StateMachineLoad, LoadStateMachine);
-			Context.RegisterSimpleCommand(Commands.Commit, a => { if (!StateMachine.CommitActiveState()) a.Cancel(); });
+			Context.RegisterSimpleCommand(Commands.Commit, Commit);
 			_commandHandlers = CreateCommandHandlersInstance();
 			_commandHandlers?.Initialize();
 		}
 
 		/// <summary>Lets the command handlers do what needs the main view.</summary>
 		public void InitializeCommandHandlersAfterView() => _commandHandlers?.InitializeAfterView();
+
+		private void Commit(SimpleAction action)
+		{
+			if (!StateMachine.CommitActiveState()) action.Cancel();
+		}
 
 		private void LoadStateMachine(ComplexAction action)
 		{
@@ -128,6 +133,7 @@ namespace Evvonex.Gui.Presenters
 		{
 			Context.UnregisterComplexCommand(Commands.cmdLoadStateMachine, LoadStateMachine);
 			Context.UnregisterComplexCommand(Commands.StateMachineLoad, LoadStateMachine);
+			Context.UnregisterSimpleCommand(Commands.Commit, Commit);
 			DisposeSafely(ref _commandHandlers);
 			if (MainPresenter == this) MainPresenter = null;
 			base.DoDisposeManagedResources();
