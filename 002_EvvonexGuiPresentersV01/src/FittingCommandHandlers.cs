@@ -569,6 +569,10 @@ namespace Evvonex.Gui.Presenters.V01
             var command = Context.ActionManager.GetCommand<ToggleCommand>(Evvonex.Gui.Common.Constants.Commands.MNU_PREFITTING_FITTING.ToString());
             command.RegisterHandler(CommandHandler_FittingMode);
             command.CheckedInitial = (RuntimePreferences.UIMode == UIMode.FittingMode);
+
+            var toggleMode = Context.ActionManager.GetCommand<ToggleCommand>(Evvonex.Gui.Common.Constants.Commands.ToggleMode.ToString());
+            toggleMode.RegisterHandler(CommandHandler_ToggleMode);
+            toggleMode.CheckedInitial = (RuntimePreferences.UIMode == UIMode.EasyFit);
         }
 
         private void UnregisterFittingMode()
@@ -576,6 +580,7 @@ namespace Evvonex.Gui.Presenters.V01
             Log.DebugDetails("Unregistering FittingMode handler");
 
             Context.ActionManager.GetCommand<ToggleCommand>(Evvonex.Gui.Common.Constants.Commands.MNU_PREFITTING_FITTING.ToString()).UnregisterHandler(CommandHandler_FittingMode);
+            Context.ActionManager.GetCommand<ToggleCommand>(Evvonex.Gui.Common.Constants.Commands.ToggleMode.ToString()).UnregisterHandler(CommandHandler_ToggleMode);
         }
 
         /// <summary>
@@ -588,6 +593,20 @@ namespace Evvonex.Gui.Presenters.V01
             {
                 UIMode mode = action.Command.Checked ? UIMode.FittingMode : UIMode.PrefittingMode;
                 RuntimePreferences.UIMode = mode;
+
+                LoadNewStateMachine();
+            }
+        }
+
+        /// <summary>
+        /// Checked means easy-fit mode, unchecked standard; the state machine is reloaded after
+        /// the preference is stored so it sees the new mode.
+        /// </summary>
+        private void CommandHandler_ToggleMode(ToggleAction action)
+        {
+            if (action != null && action.Command != null)
+            {
+                RuntimePreferences.UIMode = action.Command.Checked ? UIMode.EasyFit : UIMode.Standard;
 
                 LoadNewStateMachine();
             }

@@ -112,6 +112,14 @@ namespace Evvonex.Tests.Gui
 					// and the main view keeps its whole size: what lies beyond the window is reached by scrolling
 					Control view = Program.MainPresenter.View.Control;
 					Assert.True(view.Height >= view.PreferredSize.Height && Program.MainWindow.AutoScroll, view.Height + " of " + view.PreferredSize.Height);
+					// ToggleMode switches to the easy-fit module and back
+					var mode = Program.Context.ActionManager.GetCommand<ToggleCommand>("ToggleMode");
+					mode.Checked = !mode.Checked;
+					Program.Context.RunIdleActions();
+					Assert.Equal("EasyFitMainPresenter", Program.MainPresenter.GetType().Name);
+					mode.Checked = !mode.Checked;
+					Program.Context.RunIdleActions();
+					Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
 				}
 				finally { Program.MainWindow.Close(); }
 			}
