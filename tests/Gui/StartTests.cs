@@ -78,12 +78,17 @@ namespace Evvonex.Tests.Gui
 					// the toolbar's fitting module waits for a started fitting
 					Assert.False(Program.MainWindow.Controls.Find("Fitting", true).Single().Enabled);
 
+					// left on a page that commits, the module commits no more once another module runs
+					Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAudiogram"));
 					Execute("ClientManager");
 					Assert.Equal("ClientManagerMainPresenter", Program.MainPresenter.GetType().Name);
 					Assert.Equal("stateClient", Program.MainPresenter.StateMachine.ActiveStateId);
 					Assert.False(window.Visible);
 
 					Assert.True(Program.MainWindow.Visible);
+					Execute("FamilySelectionStateMachine");
+					Assert.Equal("FamilySelectionMainPresenter", Program.MainPresenter.GetType().Name);
+					Execute("ClientManager");
 
 					Execute("Prefitting");
 					Assert.Equal("PrefittingMainPresenter", Program.MainPresenter.GetType().Name);
@@ -107,6 +112,14 @@ namespace Evvonex.Tests.Gui
 					// and the main view keeps its whole size: what lies beyond the window is reached by scrolling
 					Control view = Program.MainPresenter.View.Control;
 					Assert.True(view.Height >= view.PreferredSize.Height && Program.MainWindow.AutoScroll, view.Height + " of " + view.PreferredSize.Height);
+					// ToggleMode switches to the easy-fit module and back
+					var mode = Program.Context.ActionManager.GetCommand<ToggleCommand>("ToggleMode");
+					mode.Checked = !mode.Checked;
+					Program.Context.RunIdleActions();
+					Assert.Equal("EasyFitMainPresenter", Program.MainPresenter.GetType().Name);
+					mode.Checked = !mode.Checked;
+					Program.Context.RunIdleActions();
+					Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
 				}
 				finally { Program.MainWindow.Close(); }
 			}
