@@ -24,6 +24,8 @@ namespace Evvonex.Gui.Presenters.V01
         private static SoundPlayerPresenter _soundPlayerPresenter;
 
         private Dictionary<Side, ToggleCommand> _muteCommands = new Dictionary<Evvonex.Common.Side, ToggleCommand>();
+        // The mute button whose write failed; a Cancel in the connection dialog takes it back.
+        private ToggleCommand _unwrittenMute;
 
         public PrefittingCommandHandlers(Presenter owner)
             : base(owner)
@@ -192,7 +194,7 @@ namespace Evvonex.Gui.Presenters.V01
                 if (instrument != Side.NotSpecified)
                 {
                     // Checked already holds the new toggle state here, so checked means muting.
-                    Session[instrument].Instrument.Effects.Mute.SetState(action.Command.Checked ? MuteState.Muting : MuteState.Off);
+                    _unwrittenMute = Session[instrument].Instrument.Effects.Mute.SetState(action.Command.Checked ? MuteState.Muting : MuteState.Off) ? null : action.Command;
 
                     // Reads the state back right after writing it so that a failed write to the
                     // hearing aid surfaces now; the value itself is not compared with the toggle.
@@ -399,6 +401,12 @@ namespace Evvonex.Gui.Presenters.V01
                     using (ConnectionControllerStatePresenter presenter = PresenterProvider.CreateAndInitializePresenter<ConnectionControllerStatePresenter>("ConnectionControllerStatePresenter", Owner))
                     {
                         presenter.Show();
+                        // Nothing was written after a Cancel: the mute button shows again what the instrument holds.
+                        if (presenter.DialogResult == Tokens.BTN_CANCEL && _unwrittenMute != null)
+                        {
+                            _unwrittenMute.CheckedInitial = !_unwrittenMute.Checked;
+                        }
+                        _unwrittenMute = null;
                     }
                 }
             }

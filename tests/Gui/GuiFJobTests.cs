@@ -93,23 +93,43 @@ namespace Evvonex.Tests.Gui
 				ui.On("ConnectionControllerStatePresenter", dialog =>
 				{
 					Assert.Equal("Failed", session.Connection.Data.Status);
+					// a Retry while the instrument is still gone stays in this dialog
+					Ui.Click(dialog, "btnRetry");
+					Assert.True(dialog.Visible);
 					Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null);
 					Ui.Click(dialog, "btnRetry");
 					Assert.False(dialog.Visible);
 				});
-				try
+				ui.On("ConnectionControllerStatePresenter", dialog => Ui.Click(dialog, "btnCancel"));
+				ui.On("ConnectionControllerStatePresenter", dialog => Ui.Click(dialog, "btnRetry"));
+				var mute = Program.Context.ActionManager.GetCommand<ToggleCommand>("ToggleMuteRight");
+				void Mute(int dialogs, string right = "NONE")
 				{
-					Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "NONE");
-					Program.Context.ActionManager.GetCommand<ToggleCommand>("ToggleMuteRight").Checked = true;
-					for (int i = 0; i < 100 && !ui.Shown.Contains("ConnectionControllerStatePresenter"); i++)
+					try
 					{
-						Application.DoEvents();
-						System.Threading.Thread.Sleep(20);
+						Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", right);
+						mute.Checked = true;
+						for (int i = 0; i < 100 && ui.Shown.Count < dialogs; i++)
+						{
+							Application.DoEvents();
+							System.Threading.Thread.Sleep(20);
+						}
 					}
+					finally { Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null); }
 				}
-				finally { Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null); }
+				Mute(1);
 				Assert.Equal(new[] { "ConnectionControllerStatePresenter" }, ui.Shown);
 				Assert.Equal("Written", session.Connection.Data.Status);
+				Assert.Contains(">1<", Muted(Side.Right));
+				// unmuted, then a mute while it is gone again, cancelled: nothing is written and the mute button is off
+				mute.Checked = false;
+				Mute(2);
+				Assert.Equal(2, ui.Shown.Count);
+				Assert.False(mute.Checked);
+				Assert.Contains(">0<", Muted(Side.Right));
+				// back: the mute of the instrument lost since opens the dialog, whose Retry writes it
+				Mute(3, null);
+				Assert.Equal(3, ui.Shown.Count);
 				Assert.Contains(">1<", Muted(Side.Right));
 			});
 		}

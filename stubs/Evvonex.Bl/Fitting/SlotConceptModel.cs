@@ -121,13 +121,13 @@ namespace Evvonex.Bl.Fitting
       public void Dispose() { }
    }
 
-   /// <summary>The instrument's mute: Muting mutes the chip, Off unmutes it.</summary>
+   /// <summary>The instrument's mute: Muting mutes the chip, Off unmutes it; a write to an instrument lost starts the writing-to-HI-failed flow.</summary>
    internal class MuteEffect : Effect
    {
       readonly InstrumentSession _session;
       readonly Side _side;
       public MuteEffect(InstrumentSession session, Side side) { _session = session; _side = side; }
-      public override bool CanSetActiveState(string state) => _session.Detected && HiSystem.IsConnected(_side) && (state == "Muting" || state == "Off");
+      public override bool CanSetActiveState(string state) => _session.Detected && (state == "Muting" || state == "Off");
       public override bool SetActiveState(string state)
       {
          return CanSetActiveState(state) && HiSystem.TryWrite(() => HiSystem.Mute(_side, state == "Muting"));

@@ -93,7 +93,7 @@ namespace Evvonex.Bl.Instruments
          _flow.Action("retry", () =>
          {
             HiSystem.Reconnect();
-            if (!HiSystem.TryWrite(write)) { _flow.RaiseRetried(); return false; }
+            if (!HiSystem.TryWrite(write, true)) { _flow.RaiseRetried(); return false; }
             SetStatus("Written");
             _flow.State = "Finished";
             return true;

@@ -46,8 +46,8 @@ namespace Evvonex.Bl.Instruments
          set { _communication = value; CommunicationChanged?.Invoke(null, EventArgs.Empty); }
       }
 
-      /// <summary>Runs a write to the instruments; a failure starts the writing-to-HI-failed flow.</summary>
-      public static bool TryWrite(Action write)
+      /// <summary>Runs a write to the instruments; a failure starts the writing-to-HI-failed flow, unless it is that flow's retry.</summary>
+      public static bool TryWrite(Action write, bool retry = false)
       {
          if (Communication == CommunicationState.Suspended) return false;
          Communication = CommunicationState.Writing;
@@ -59,6 +59,7 @@ namespace Evvonex.Bl.Instruments
          }
          catch (Exception e)
          {
+            if (retry) return false;
             FailedWrite = new WritingToHIFailedFlow(e.Message, write);
             WritingFailed?.Invoke(null, EventArgs.Empty);
             return false;
