@@ -118,12 +118,15 @@ namespace Evvonex.Tests.Gui
 			{
 				var feedback = session.Fitting.Slots.Active.Feedback.Data;
 				Assert.NotEqual("Measured", feedback.ThresholdSources[Side.Left].SelectedItemId);
+				// the left gains of the fitting raised above what is stable, not yet saved to the instrument
+				for (int i = 0; i < 50; i++) session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["SoftSounds"].Data.Increase();
 				ui.On("FeedbackMeasurementStatePresenter", dialog =>
 				{
 					Ui.Click(dialog, "btnNext");
 					// the result page shows each side's result
 					foreach (string side in new[] { "Left", "Right" })
 						Assert.StartsWith("ID_FBM_INFO_", dialog.Controls.Find(side, true).First().Text);
+					Assert.Equal("ID_FBM_INFO_FEEDBACK_RISK", dialog.Controls.Find("Left", true).First().Text);
 					var accept = dialog.Controls.Find("btnApply", true).First(b => b.Visible && b.Enabled);
 					((IButtonControl)accept).PerformClick();
 				});

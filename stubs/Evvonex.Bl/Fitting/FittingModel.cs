@@ -158,20 +158,19 @@ namespace Evvonex.Bl.Fitting
       public const int Measured = 1;
 
       /// <summary>
-      /// Measures the feedback path of a side: the instrument is muted while the slot's program is read from the chip;
+      /// Measures the feedback path of a side: the instrument is muted while it is measured;
       /// the stable gain per band falls with the vent's openness and the receiver's power and towards the high bands.
-      /// Null when the instrument cannot be reached, else whether the program's gains on the chip exceed the limit.
+      /// Null when the instrument cannot be reached, else whether the slot's gains in the fitting exceed the limit.
       /// </summary>
       public bool? MeasureFeedback(Side side, string slot)
       {
          if (!_session.Detected || !HiSystem.IsConnected(side) || !HiSystem.IsOpen(side)) return null;
-         int[,] chip = null;
-         if (!HiSystem.TryWrite(() => { HiSystem.Mute(side, true); chip = HiSystem.Gains(side, Program(slot)); HiSystem.Mute(side, false); })) return null;
+         if (!HiSystem.TryWrite(() => { HiSystem.Mute(side, true); HiSystem.Reach(side); HiSystem.Mute(side, false); })) return null;
          var acoustics = _session.Acoustics(side);
          int[] limit = Sides[side].FeedbackLimit = new int[Frequencies];
          for (int f = 0; f < Frequencies; f++) limit[f] = MaxGain - 5 * acoustics["Vent"] - 5 * acoustics["Receiver"] - 2 * f;
-         for (int f = 0; f < Frequencies && f < chip.GetLength(0); f++)
-            for (int l = 0; l < chip.GetLength(1); l++) if (chip[f, l] > limit[f]) return true;
+         for (int l = 0; l < Levels; l++)
+            for (int f = 0; f < Frequencies; f++) if (Sides[side].Gains[slot][l, f] > limit[f]) return true;
          return false;
       }
 
