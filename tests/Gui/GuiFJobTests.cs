@@ -167,6 +167,8 @@ namespace Evvonex.Tests.Gui
 				Assert.False(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
 				ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
 				StartTests.Execute("Detection");
+				// offered in prefitting once detection connected the instruments
+				Assert.True(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
 				StartTests.Execute("StartOrReinitializeFitting");
 				Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
 				Assert.True(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
