@@ -51,6 +51,14 @@ namespace Evvonex.Gui.Presenters.V01
 			_preferencesEditor.NodeChanged += Preferences_NodeChanged;
 		}
 
+		protected override void DoDisposeManagedResources()
+		{
+			_preferencesEditor.NodeChanged -= Preferences_NodeChanged;
+			// Changes not applied with OK are dropped, so the next opening shows the stored preferences.
+			_preferencesEditor.Data.LoadPreferences();
+			base.DoDisposeManagedResources();
+		}
+
 		public override bool IsModalDialog(Evvonex.Gui.Views.IViewContainer viewContainer)
 		{
 			return true;

@@ -142,16 +142,27 @@ namespace Evvonex.Tests.Gui
 			{
 				StartTests.Started(ui =>
 				{
+					string shown = null;
+					// a device chosen and cancelled is not shown at the next opening
+					ui.On("NoProgrammingDeviceDialogPresenter", dialog =>
+					{
+						var device = (ComboBox)dialog.Controls.Find("ID_PREFERENCE_PROGRAMMING_DEVICE", true)[0];
+						shown = device.Text;
+						device.SelectedIndex = device.FindStringExact(shown == "ExpressLink" ? "NoahLink" : "ExpressLink");
+						Ui.Click(dialog, "btnCancel");
+					});
 					ui.On("NoProgrammingDeviceDialogPresenter", dialog =>
 					{
 						// its message, and the programming-device preference alone
 						Assert.NotEqual("", dialog.Controls.Find("lblMessage", true)[0].Text);
-						Assert.NotEmpty(dialog.Controls.Find("ID_PREFERENCE_PROGRAMMING_DEVICE", true));
+						Assert.Equal(shown, dialog.Controls.Find("ID_PREFERENCE_PROGRAMMING_DEVICE", true)[0].Text);
 						Assert.Empty(dialog.Controls.Find("ID_PREFERENCE_LOCK_HI", true));
 						Ui.Click(dialog, "btnOK");
 					});
 					StartTests.Execute("FamilySelectionStateMachine");
-					Assert.Contains("NoProgrammingDeviceDialogPresenter", ui.Shown);
+					StartTests.Execute("ClientManager");
+					StartTests.Execute("FamilySelectionStateMachine");
+					Assert.Equal(2, ui.Shown.Count(name => name == "NoProgrammingDeviceDialogPresenter"));
 					// nothing of the dialog is left in the main window
 					Assert.Empty(Program.MainWindow.Controls.Find("NoProgrammingDeviceDialogView", true));
 				});
