@@ -93,23 +93,43 @@ namespace Evvonex.Tests.Gui
 				ui.On("ConnectionControllerStatePresenter", dialog =>
 				{
 					Assert.Equal("Failed", session.Connection.Data.Status);
+					// a Retry while the instrument is still gone stays in this dialog
+					Ui.Click(dialog, "btnRetry");
+					Assert.True(dialog.Visible);
 					Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null);
 					Ui.Click(dialog, "btnRetry");
 					Assert.False(dialog.Visible);
 				});
-				try
+				ui.On("ConnectionControllerStatePresenter", dialog => Ui.Click(dialog, "btnCancel"));
+				ui.On("ConnectionControllerStatePresenter", dialog => Ui.Click(dialog, "btnRetry"));
+				var mute = Program.Context.ActionManager.GetCommand<ToggleCommand>("ToggleMuteRight");
+				void Mute(int dialogs, string right = "NONE")
 				{
-					Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "NONE");
-					Program.Context.ActionManager.GetCommand<ToggleCommand>("ToggleMuteRight").Checked = true;
-					for (int i = 0; i < 100 && !ui.Shown.Contains("ConnectionControllerStatePresenter"); i++)
+					try
 					{
-						Application.DoEvents();
-						System.Threading.Thread.Sleep(20);
+						Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", right);
+						mute.Checked = true;
+						for (int i = 0; i < 100 && ui.Shown.Count < dialogs; i++)
+						{
+							Application.DoEvents();
+							System.Threading.Thread.Sleep(20);
+						}
 					}
+					finally { Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null); }
 				}
-				finally { Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null); }
+				Mute(1);
 				Assert.Equal(new[] { "ConnectionControllerStatePresenter" }, ui.Shown);
 				Assert.Equal("Written", session.Connection.Data.Status);
+				Assert.Contains(">1<", Muted(Side.Right));
+				// unmuted, then a mute while it is gone again, cancelled: nothing is written and the mute button is off
+				mute.Checked = false;
+				Mute(2);
+				Assert.Equal(2, ui.Shown.Count);
+				Assert.False(mute.Checked);
+				Assert.Contains(">0<", Muted(Side.Right));
+				// back: the mute of the instrument lost since opens the dialog, whose Retry writes it
+				Mute(3, null);
+				Assert.Equal(3, ui.Shown.Count);
 				Assert.Contains(">1<", Muted(Side.Right));
 			});
 		}
@@ -122,16 +142,27 @@ namespace Evvonex.Tests.Gui
 			{
 				StartTests.Started(ui =>
 				{
+					string shown = null;
+					// a device chosen and cancelled is not shown at the next opening
+					ui.On("NoProgrammingDeviceDialogPresenter", dialog =>
+					{
+						var device = (ComboBox)dialog.Controls.Find("ID_PREFERENCE_PROGRAMMING_DEVICE", true)[0];
+						shown = device.Text;
+						device.SelectedIndex = device.FindStringExact(shown == "ExpressLink" ? "NoahLink" : "ExpressLink");
+						Ui.Click(dialog, "btnCancel");
+					});
 					ui.On("NoProgrammingDeviceDialogPresenter", dialog =>
 					{
 						// its message, and the programming-device preference alone
 						Assert.NotEqual("", dialog.Controls.Find("lblMessage", true)[0].Text);
-						Assert.NotEmpty(dialog.Controls.Find("ID_PREFERENCE_PROGRAMMING_DEVICE", true));
+						Assert.Equal(shown, dialog.Controls.Find("ID_PREFERENCE_PROGRAMMING_DEVICE", true)[0].Text);
 						Assert.Empty(dialog.Controls.Find("ID_PREFERENCE_LOCK_HI", true));
 						Ui.Click(dialog, "btnOK");
 					});
 					StartTests.Execute("FamilySelectionStateMachine");
-					Assert.Contains("NoProgrammingDeviceDialogPresenter", ui.Shown);
+					StartTests.Execute("ClientManager");
+					StartTests.Execute("FamilySelectionStateMachine");
+					Assert.Equal(2, ui.Shown.Count(name => name == "NoProgrammingDeviceDialogPresenter"));
 					// nothing of the dialog is left in the main window
 					Assert.Empty(Program.MainWindow.Controls.Find("NoProgrammingDeviceDialogView", true));
 				});
@@ -147,6 +178,8 @@ namespace Evvonex.Tests.Gui
 				Assert.False(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
 				ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
 				StartTests.Execute("Detection");
+				// offered in prefitting once detection connected the instruments
+				Assert.True(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
 				StartTests.Execute("StartOrReinitializeFitting");
 				Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
 				Assert.True(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
