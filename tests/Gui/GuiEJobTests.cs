@@ -193,6 +193,7 @@ namespace Evvonex.Tests.Gui
 					Func<string, Button> button = name => wizard.Controls.Find(name, true).OfType<Button>().FirstOrDefault(b => b.Visible && b.Enabled);
 					for (int step = 0; step < 10 && button("btnNext") != null; step++) button("btnNext").PerformClick();
 					var source = wizard.Controls.Find("VolumeControlSource", true).OfType<ComboBox>().Single();
+					Assert.Equal("LBL_RCP", wizard.Controls.Find("LBL_RCP", true).OfType<Label>().Single().Text);   // the accessory found, as information
 					sources.Add(source.Text);
 					source.SelectedIndex = source.Items.Count - 1;   // the external device
 					button("btnApply").PerformClick();

@@ -47,11 +47,14 @@ namespace Evvonex.Gui.Presenters
 			string viewControlType = ViewControlTypeOf(pageName, blGroup.Id);
 			if (viewControlType != null) return CreateGroupTemplateFromBLGroup(blGroup, false, "", "", viewControlType);
 			bool onOff = blGroup.Items.Count == 2 && blGroup.Items[0].Id == "Off" && blGroup.Items[1].Id == "On";
-			// an action (a group with nothing to choose and no information image) is a button that runs it
+			// an action (a group with nothing to choose and no information image) is a button that runs it;
+			// an information entry (nothing to choose, with its information image) is a label that shows it
 			bool action = blGroup.Items.Count == 0 && string.IsNullOrEmpty(blGroup.ImageId);
+			bool information = blGroup.Items.Count == 0 && !action;
 			return blGroup.IsMultiSelect ? CreateGroupTemplateFromBLGroup(blGroup, true, "ISelectMany", "SelectManyController", "")
 				: onOff ? CreateGroupTemplateFromBLGroup(blGroup, true, "IBool", "BoolController", "")
 				: action ? CreateGroupTemplateFromBLGroup(blGroup, false, "ITrigger", "TriggerController", "")
+				: information ? CreateGroupTemplateFromBLGroup(blGroup, false, "ILabel", "Label", "")
 				: CreateGroupTemplateFromBLGroup(blGroup, true, "ISelectOne", "SelectOneController", "");
 		}
 
@@ -104,7 +107,8 @@ namespace Evvonex.Gui.Presenters
 				foreach (Band band in bandSet)
 				{
 					var row = new FlowLayoutPanel { AutoSize = true, WrapContents = false, Margin = new Padding(0) };
-					row.Controls.Add(new VclLabel { Text = band.Name?.Text ?? band.Id });
+					// a band of labels (information) shows its name in them alone
+					if (band.Groups.Any(g => g.ControlInterface != "ILabel")) row.Controls.Add(new VclLabel { Text = band.Name?.Text ?? band.Id });
 					foreach (Group group in band.Groups)
 						if (PresenterProvider.FindType(group.ViewControlType, typeof(Presenter)) != null) row.Controls.Add(CreateCustomControl(bandSetKey, group));
 						else foreach (Control control in MakeControls(band, group)) row.Controls.Add(control);
