@@ -150,8 +150,14 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(2, charts.Count);
 				Assert.All(charts, chart => Assert.NotEmpty(chart.Points));
 
-				// the volume control's usage has a page of its own
+				// the environments page shows those of the program played, as it opens
 				var pages = Find<ComboBox>("selectOneController");
+				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_ENVIRONMENTS");
+				charts = Program.MainWindow.Controls.Find("chart", true).OfType<IChart>().Where(c => ((Control)c).Visible).ToList();
+				Assert.Equal(2, charts.Count);
+				Assert.All(charts, chart => Assert.Equal(100, chart.Points["Universal"]));
+
+				// the volume control's usage has a page of its own
 				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_VC_USAGE");
 				Assert.Equal("NoVolumeControlChanges", Find<Label>("lblNoDataAvailable").Text);
 			});

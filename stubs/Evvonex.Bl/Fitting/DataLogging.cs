@@ -1,7 +1,8 @@
 // Stand-in for the business layer's data logging, data learning and fine-tuning proposals
 // (Evvonex.Bl.Fitting.Datalogging, .Datalearning, .Finetuning): logging and learning are switched on per session
 // (switching logging on clears the chip's recorded data through Fusion); the logged period runs from then, the
-// program statistics follow the audible slot; learned data and proposals come only from what was logged.
+// program statistics follow the audible slot, whose environment is its program's own; learned data and proposals come
+// only from what was logged.
 using System;
 using System.Collections.Specialized;
 using System.Linq;
@@ -114,16 +115,34 @@ namespace Evvonex.Bl.Fitting
       public bool GetDisplayVCAdjustStatsEnabled() => false;
       public bool GetDisplayVCAdjustsGraphsVisible() => false;
 
-      class ProgramStatistic : IProgramStatistic
+      // A program used in the logged period has its data: the period in its program's own listening situation (the
+      // program's content is its environment), with no volume changes and no feedback recorded
+      class ProgramStatistic : IProgramStatistic, IProgramData, IEnvironmentData
       {
          readonly FittingModel _model;
          readonly string _slot;
          public ProgramStatistic(FittingModel model, string slot) { _model = model; _slot = slot; }
          public string GetProgramTemplateId() => _model.Contents[_slot];
          public int GetProgramUsagePercent() => _model.AudibleSlot == _slot ? 100 : 0;
-         public bool HasProgramData() => false;
-         public IProgramData GetProgramData() => null;
+         public bool HasProgramData() => GetProgramUsagePercent() > 0;
+         public IProgramData GetProgramData() => HasProgramData() ? this : null;
          public void Dispose() { }
+
+         public StringCollection GetEnvironmentIdList() => Catalog.List(new[] { GetProgramTemplateId() });
+         public IEnvironmentData GetEnvironmentData(string environmentId) => environmentId == GetProgramTemplateId() ? this : null;
+         public double GetUsagePercent() => 100;
+         public double GetVCOffset() => 0;
+         public ERisk GetFeedbackRisk() => ERisk.ENone;
+         public double GetFeedbackLikelihood() => 0;
+         public bool SupportsTimeInWindNoise() => false;
+         public double GetTimeInWindNoise() => 0;
+         public double GetVCChangesPerDay() => 0;
+         public bool HasFeedbackHistogram() => false;
+         public IHistogram GetFeedbackHistogram() => null;
+         public bool HasLoopGainFeedbackHistogram() => false;
+         public IHistogram GetLoopGainFeedbackHistogram() => null;
+         public bool HasInputDependentVCHistogram() => false;
+         public IHistogram GetInputDependentVCHistogram() => null;
       }
 
       // Learning: nothing is learned without logged volume changes

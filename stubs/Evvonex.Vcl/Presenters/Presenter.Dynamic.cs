@@ -1,7 +1,8 @@
 // Stand-in for the dynamic controls of Evvonex.Gui.Presenters.Presenter (GUI framework): bands of the
 // business layer become rows of controls (a combo box, check box, label, button or check list per group) in
 // the view's place named after the band set's key. A change of a control, or a click of a button, is reported through
-// OnDynamicControlChanged; RefreshDynamicControls sets the controls again from the business layer.
+// OnDynamicControlChanged, as is a choice's selection while the controls are made; RefreshDynamicControls sets the
+// controls again from the business layer.
 // A group that DynamicControls.xml beside the program gives a presenter class for its page
 // (<Page name="..."><Group id="..." viewControlType="PresenterClass"/></Page>) is shown by a child
 // presenter of that class (a custom control presenter) in the band's row.
@@ -115,8 +116,13 @@ namespace Evvonex.Gui.Presenters
 					host.Controls.Add(row);
 				}
 				host.ResumeLayout();
+				// a choice made with a selection reports it while the controls are made (CreatingDynamicControls)
 				foreach (Band band in bandSet)
-					foreach (Group group in band.Groups) SetControlFromBL(group);
+					foreach (Group group in band.Groups)
+					{
+						SetControlFromBL(group);
+						if (group.Control is ISelectOne choice && choice.SelectedIndex >= 0) OnDynamicControlChanged(group.Control, band, group);
+					}
 			}
 			finally { _updatingDynamicControls--; }
 		}
