@@ -19,6 +19,10 @@ namespace Evvonex.Gui.Views.V01
 		public DataLoggingVCAdjustPageView(Presenter presenter) : base(presenter) { }
 		public object LoggingActiveInfo { get { return Text; } set { Text = value?.ToString(); } }
 		public Token? MoreButtonsTooltip { get; set; }
-		public bool MoreButtonsVisible { get; set; }
+		public bool MoreButtonsVisible
+		{
+			get { return ((Control)FindControl("btnMoreLeft")).Visible; }
+			set { ((Control)FindControl("btnMoreLeft")).Visible = ((Control)FindControl("btnMoreRight")).Visible = value; }
+		}
 	}
 }

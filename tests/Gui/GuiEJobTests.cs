@@ -157,9 +157,10 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(2, charts.Count);
 				Assert.All(charts, chart => Assert.Equal(100, chart.Points["Universal"]));
 
-				// the volume control's usage has a page of its own
+				// the volume control's usage has a page of its own, without the input-level view the data does not offer
 				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_VC_USAGE");
 				Assert.Equal("NoVolumeControlChanges", Find<Label>("lblNoDataAvailable").Text);
+				Assert.DoesNotContain(Program.MainWindow.Controls.Find("btnMoreLeft", true), c => c.Visible);
 			});
 		}
 
