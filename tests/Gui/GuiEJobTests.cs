@@ -182,7 +182,11 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal("-6dB", learning.LearningLimitLower[Side.Right].SelectedItemId);
 
 				// what was learned is applied in the learning dialog
-				ui.On("LearningDialogPresenter", dialog => Ui.Click(dialog, "btnAccept"));
+				ui.On("LearningDialogPresenter", dialog =>
+				{
+					Assert.DoesNotContain(dialog.Controls.Find("rdbLeft", true), c => c.Visible);   // the side choice alone chooses the side
+					Ui.Click(dialog, "btnAccept");
+				});
 				StartTests.Execute("SHOW_LEARNING_GUI");
 				Assert.Equal(new[] { "LearningDialogPresenter" }, ui.Shown);
 				Assert.True(learning.IsApplied);
