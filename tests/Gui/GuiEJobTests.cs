@@ -134,6 +134,7 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal("Measured", feedback.ThresholdSources[Side.Left].SelectedItemId);
 				Assert.Equal("Measured", feedback.ThresholdSources[Side.Right].SelectedItemId);
 				Assert.True(Find<CheckBox>("boolMeasured").Checked);
+				Assert.Equal("boolMeasured", Find<CheckBox>("boolMeasured").Text);   // a box shows what it ticks
 			});
 		}
 

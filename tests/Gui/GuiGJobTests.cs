@@ -94,6 +94,7 @@ namespace Evvonex.Tests.Gui
 				ui.On("SaveAndQuitDialogPresenter", dialog =>
 				{
 					Ui.Type(dialog, "txbComment", "first visit");
+					Assert.Equal("ckbNOAH", dialog.Controls.Find("ckbNOAH", true)[0].Text);   // a box shows what it ticks
 					Ui.Click(dialog, "btnOK");
 				});
 

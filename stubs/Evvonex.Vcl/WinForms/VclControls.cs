@@ -29,8 +29,8 @@ namespace Evvonex.Vcl.WinForms
 				controlInterface == typeof(IAudioGraph) ? new AudioGraphControl() :
 				(Control)null;
 			if (control != null) control.Name = name;
-			// a button shows its id until its presenter gives it a token (or clears it), as a token's text is its id
-			if (control is VclButton) control.Text = name;
+			// a button or check box shows its id until its presenter gives it a token (or clears it), as a token's text is its id
+			if (control is VclButton || control is VclCheckBox) control.Text = name;
 			return control;
 		}
 	}
