@@ -137,6 +137,7 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal("Measured", feedback.ThresholdSources[Side.Left].SelectedItemId);
 				Assert.Equal("Measured", feedback.ThresholdSources[Side.Right].SelectedItemId);
 				Assert.True(Find<CheckBox>("boolMeasured").Checked);
+				Assert.Equal("boolMeasured", Find<CheckBox>("boolMeasured").Text);   // a box shows what it ticks
 			});
 		}
 
@@ -153,10 +154,17 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(2, charts.Count);
 				Assert.All(charts, chart => Assert.NotEmpty(chart.Points));
 
-				// the volume control's usage has a page of its own
+				// the environments page shows those of the program played, as it opens
 				var pages = Find<ComboBox>("selectOneController");
+				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_ENVIRONMENTS");
+				charts = Program.MainWindow.Controls.Find("chart", true).OfType<IChart>().Where(c => ((Control)c).Visible).ToList();
+				Assert.Equal(2, charts.Count);
+				Assert.All(charts, chart => Assert.Equal(100, chart.Points["Universal"]));
+
+				// the volume control's usage has a page of its own, without the input-level view the data does not offer
 				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_VC_USAGE");
 				Assert.Equal("NoVolumeControlChanges", Find<Label>("lblNoDataAvailable").Text);
+				Assert.DoesNotContain(Program.MainWindow.Controls.Find("btnMoreLeft", true), c => c.Visible);
 			});
 		}
 
@@ -178,7 +186,11 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal("-6dB", learning.LearningLimitLower[Side.Right].SelectedItemId);
 
 				// what was learned is applied in the learning dialog
-				ui.On("LearningDialogPresenter", dialog => Ui.Click(dialog, "btnAccept"));
+				ui.On("LearningDialogPresenter", dialog =>
+				{
+					Assert.DoesNotContain(dialog.Controls.Find("rdbLeft", true), c => c.Visible);   // the side choice alone chooses the side
+					Ui.Click(dialog, "btnAccept");
+				});
 				StartTests.Execute("SHOW_LEARNING_GUI");
 				Assert.Equal(new[] { "LearningDialogPresenter" }, ui.Shown);
 				Assert.True(learning.IsApplied);
@@ -196,6 +208,7 @@ namespace Evvonex.Tests.Gui
 					Func<string, Button> button = name => wizard.Controls.Find(name, true).OfType<Button>().FirstOrDefault(b => b.Visible && b.Enabled);
 					for (int step = 0; step < 10 && button("btnNext") != null; step++) button("btnNext").PerformClick();
 					var source = wizard.Controls.Find("VolumeControlSource", true).OfType<ComboBox>().Single();
+					Assert.Equal("LBL_RCP", wizard.Controls.Find("LBL_RCP", true).OfType<Label>().Single().Text);   // the accessory found, as information
 					sources.Add(source.Text);
 					source.SelectedIndex = source.Items.Count - 1;   // the external device
 					button("btnApply").PerformClick();

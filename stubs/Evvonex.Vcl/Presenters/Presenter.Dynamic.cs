@@ -1,7 +1,8 @@
 // Stand-in for the dynamic controls of Evvonex.Gui.Presenters.Presenter (GUI framework): bands of the
 // business layer become rows of controls (a combo box, check box, label, button or check list per group) in
 // the view's place named after the band set's key. A change of a control, or a click of a button, is reported through
-// OnDynamicControlChanged; RefreshDynamicControls sets the controls again from the business layer.
+// OnDynamicControlChanged, as is a choice's selection while the controls are made; RefreshDynamicControls sets the
+// controls again from the business layer.
 // A group that DynamicControls.xml beside the program gives a presenter class for its page
 // (<Page name="..."><Group id="..." viewControlType="PresenterClass"/></Page>) is shown by a child
 // presenter of that class (a custom control presenter) in the band's row.
@@ -47,11 +48,14 @@ namespace Evvonex.Gui.Presenters
 			string viewControlType = ViewControlTypeOf(pageName, blGroup.Id);
 			if (viewControlType != null) return CreateGroupTemplateFromBLGroup(blGroup, false, "", "", viewControlType);
 			bool onOff = blGroup.Items.Count == 2 && blGroup.Items[0].Id == "Off" && blGroup.Items[1].Id == "On";
-			// an action (a group with nothing to choose and no information image) is a button that runs it
+			// an action (a group with nothing to choose and no information image) is a button that runs it;
+			// an information entry (nothing to choose, with its information image) is a label that shows it
 			bool action = blGroup.Items.Count == 0 && string.IsNullOrEmpty(blGroup.ImageId);
+			bool information = blGroup.Items.Count == 0 && !action;
 			return blGroup.IsMultiSelect ? CreateGroupTemplateFromBLGroup(blGroup, true, "ISelectMany", "SelectManyController", "")
 				: onOff ? CreateGroupTemplateFromBLGroup(blGroup, true, "IBool", "BoolController", "")
 				: action ? CreateGroupTemplateFromBLGroup(blGroup, false, "ITrigger", "TriggerController", "")
+				: information ? CreateGroupTemplateFromBLGroup(blGroup, false, "ILabel", "Label", "")
 				: CreateGroupTemplateFromBLGroup(blGroup, true, "ISelectOne", "SelectOneController", "");
 		}
 
@@ -106,15 +110,21 @@ namespace Evvonex.Gui.Presenters
 					// a group with nothing to choose, no name and no image is neither an action nor information: it shows nothing
 					if (band.Groups.All(g => g.Items.Count == 0 && g.Name == null && string.IsNullOrEmpty(g.BLGroup?.ImageId))) continue;
 					var row = new FlowLayoutPanel { AutoSize = true, WrapContents = false, Margin = new Padding(0) };
-					row.Controls.Add(new VclLabel { Text = band.Name?.Text ?? band.Id });
+					// a band of labels (information) shows its name in them alone
+					if (band.Groups.Any(g => g.ControlInterface != "ILabel")) row.Controls.Add(new VclLabel { Text = band.Name?.Text ?? band.Id });
 					foreach (Group group in band.Groups)
 						if (PresenterProvider.FindType(group.ViewControlType, typeof(Presenter)) != null) row.Controls.Add(CreateCustomControl(bandSetKey, group));
 						else foreach (Control control in MakeControls(band, group)) row.Controls.Add(control);
 					host.Controls.Add(row);
 				}
 				host.ResumeLayout();
+				// a choice made with a selection reports it while the controls are made (CreatingDynamicControls)
 				foreach (Band band in bandSet)
-					foreach (Group group in band.Groups) SetControlFromBL(group);
+					foreach (Group group in band.Groups)
+					{
+						SetControlFromBL(group);
+						if (group.Control is ISelectOne choice && choice.SelectedIndex >= 0) OnDynamicControlChanged(group.Control, band, group);
+					}
 			}
 			finally { _updatingDynamicControls--; }
 		}
