@@ -87,6 +87,8 @@ namespace Evvonex.Gui.Presenters.V01
 				dialog.ClientId = clientId;
 				dialog.SessionId = sessionIndex.ToString();
 				dialog.Initialize();
+				dialog.View.Token = Tokens.DLT_WARNING;
+				dialog.lblDeleteSessionWarning.Token = Tokens.FromId("MSG_CM_DELETE_SESSION");
 				dialog.btnOK.Token = Tokens.BTN_OK;
 				dialog.Show();
 				if (dialog.DialogResult != Tokens.BTN_OK)
