@@ -11,8 +11,9 @@ using Xunit;
 namespace Evvonex.Tests.Gui
 {
 	/// <summary>G2: the client manager reached from the start: a client made in the editor (a cancel with unsaved changes asks first;
-	/// the editor opens again in the same session) is opened for a new fitting; its saved session, listed below it, is opened by a
-	/// double click and deleted once confirmed; the client's audiogram is printed.</summary>
+	/// the editor opens again in the same session) is opened for a new fitting; of its sessions saved with a started fitting, listed
+	/// below it, one is deleted once confirmed (the confirmation says what it asks), the client's audiogram is printed, and the
+	/// other is opened by a double click in the fitting module.</summary>
 	public class ClientManagerTests
 	{
 		/// <summary>The sessions of the selected client, listed below the client list.</summary>
@@ -47,26 +48,34 @@ namespace Evvonex.Tests.Gui
 				using (var session = Program.Context.GetActiveSession<ISession>())
 					Assert.Equal("Berg", session.Client.Data.LastName);
 
-				// saved without quitting (the toolbar's Save quits: the program ends)
-				Assert.True(Program.Context.ActionManager.GetCommand<ComplexCommand>("SaveOnly").Execute());
+				// a fitting started and saved twice without quitting (the toolbar's Save quits: the program ends)
+				ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply")).On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
+				StartTests.Execute("Detection");
+				StartTests.Execute("StartOrReinitializeFitting");
+				var save = Program.Context.ActionManager.GetCommand<ComplexCommand>("SaveOnly");
+				Assert.True(save.Execute() && save.Execute());
 				StartTests.Click("ClientManager");
 				var sessions = Sessions();
-				Assert.Equal(1, sessions.Rows.Count);
-				sessions.CurrentCell = sessions.Rows[0].Cells[0];
-				typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(sessions, new object[] { new DataGridViewCellEventArgs(0, 0) });
-				Program.Context.RunIdleActions();
-				Assert.Equal("PrefittingMainPresenter", Program.MainPresenter.GetType().Name);
-
-				StartTests.Click("ClientManager");
-				sessions = Sessions();
-				sessions.CurrentCell = sessions.Rows[0].Cells[0];
-				ui.On("DeleteSessionConfirmationDialogPresenter", confirmation => Ui.Click(confirmation, "btnOK"));
+				Assert.Equal(2, sessions.Rows.Count);
+				sessions.CurrentCell = sessions.Rows[1].Cells[0];
+				ui.On("DeleteSessionConfirmationDialogPresenter", confirmation =>
+				{
+					Assert.Equal("DLT_WARNING", confirmation.Text);
+					Assert.Equal("MSG_CM_DELETE_SESSION", confirmation.Controls.Find("lblDeleteSessionWarning", true).First().Text);
+					Ui.Click(confirmation, "btnOK");
+				});
 				StartTests.Click("DELETE_SESSION");
 				Assert.Equal("DeleteSessionConfirmationDialogPresenter", ui.Shown.Last());
-				Assert.Equal(0, sessions.Rows.Count);
+				Assert.Equal(1, sessions.Rows.Count);
 
 				StartTests.Click("PRINT_AUDIOGRAM");
 				Assert.Equal("Print", ui.Shown.Last());
+
+				// the session saved with a fitting opens in the fitting module once its instruments are detected
+				sessions.CurrentCell = sessions.Rows[0].Cells[0];
+				typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(sessions, new object[] { new DataGridViewCellEventArgs(0, 0) });
+				Program.Context.RunIdleActions();
+				Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
 			});
 		}
 	}

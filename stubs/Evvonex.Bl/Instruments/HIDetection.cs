@@ -36,7 +36,7 @@ namespace Evvonex.Bl.Instruments
          _flow.InformationIds = side => new[] { _flow.InformationId(side), _flow.State == "PasswordEntry" && HiSystem.LockState(side) == LockState.Locked ? PasswordInformation : null };
          _flow.InformationKind = id => id == PasswordInformation ? InformationType.Warning : InformationType.UnknownItem;
          _flow.Action("retry", () => { Detect(); _flow.RaiseRetried(); return true; });
-         _flow.Action("accept", () => { _session.TakeDetected(); _flow.State = "Finished"; return true; });
+         _flow.Action("accept", () => { _session.TakeDetected(); _session.Owner?.TakeUpSavedFitting(); _flow.State = "Finished"; return true; });
          _flow.Action("abort", () => { _flow.RaiseCanceled(); return true; });
       }
 

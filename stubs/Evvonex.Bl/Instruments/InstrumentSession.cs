@@ -55,6 +55,7 @@ namespace Evvonex.Bl.Instruments
       Fitting.FittingModel _fitting;
       bool _started;
       PublicSession _owner;
+      internal PublicSession Owner => _owner;
 
       public Sides Sides { get { Sides s = Sides.None; foreach (var side in HiIds.Keys) s |= side; return s; } }
       public string HiId(Side side) => HiIds.TryGetValue(side, out string id) ? id : null;

@@ -9,5 +9,7 @@ namespace Evvonex.Bl.Office
       public string Comment;
       public string LeftHI;
       public string RightHI;
+      /// <summary>The session was saved with a started fitting, which it takes up again when opened.</summary>
+      public bool FittingStarted;
    }
 }

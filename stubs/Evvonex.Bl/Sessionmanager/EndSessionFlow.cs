@@ -50,6 +50,7 @@ namespace Evvonex.Bl.Sessionmanager
                Comment = comment,
                LeftHI = instruments?.GetSelection(Side.Left) ?? "",
                RightHI = instruments?.GetSelection(Side.Right) ?? "",
+               FittingStarted = session.GetState() == ESessionState.ESessionState_SessionLoaded,
             });
             database.SaveCurrent();
          }

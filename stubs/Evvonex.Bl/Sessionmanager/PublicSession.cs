@@ -61,6 +61,9 @@ namespace Evvonex.Bl.Sessionmanager
          return true;
       }
 
+      /// <summary>A session opened from an office session saved with a started fitting takes it up with the instruments accepted.</summary>
+      internal void TakeUpSavedFitting() { if (Database?.Current.Sessions.ElementAtOrDefault(Database.SelectedSessionIndex)?.FittingStarted == true) StartFitting(); }
+
       public bool CanReInitializeFitting() => _state == ESessionState.ESessionState_SessionLoaded && (Instruments?.CanStartFitting() ?? false);
 
       public bool ReInitializeFitting() => CanReInitializeFitting() && Instruments.StartFitting();
