@@ -17,6 +17,14 @@ namespace Evvonex.Gui.Views.V01
 	{
 		public ImportDialogView(Presenter presenter) : base(presenter) { }
 		public int ConflictCount { get; private set; }
-		public void MarkLastItemAsConflict() => ConflictCount++;
+		/// <summary>Marks the entry listed last (the client just listed) as a client the office already holds: a further column says so.</summary>
+		public void MarkLastItemAsConflict()
+		{
+			ConflictCount++;
+			var list = (ISelectMany)FindControl("selmListClients");
+			var last = (Item)list.Items[list.Items.Count - 1];
+			last.SubItems.Add(new Item(new Token("LBL_CM_CLIENT_EXISTS")));
+			list.Items[list.Items.Count - 1] = last;
+		}
 	}
 }

@@ -16,7 +16,8 @@ namespace Evvonex.Gui.Views.V01
 {
 	public class ImportExportDialogView : GenericView, IBaseImportExportDialogView
 	{
-		public ImportExportDialogView(Presenter presenter) : base(presenter) { }
+		/// <summary>The client list is wide enough for each client's columns (number, names, birthday and a mark).</summary>
+		public ImportExportDialogView(Presenter presenter) : base(presenter) => ((Control)FindControl("selmListClients")).Width = 500;
 		/// <summary>The file the user picked last; BrowseForFile asks for it, unless one is typed into the path box.</summary>
 		public string FileName { get; set; }
 		public void SetupViewContainer() { }

@@ -13,7 +13,8 @@ using Xunit;
 namespace Evvonex.Tests.Gui
 {
 	/// <summary>G3: clients exported from the client manager to a .nha file and imported from one, through the export and import
-	/// dialogs as a user does (the file's path typed into the dialog's path box).</summary>
+	/// dialogs as a user does (the file's path typed into the dialog's path box); the import lists each client with its names and
+	/// marks a client the office already holds.</summary>
 	public class GuiJJobTests
 	{
 		/// <summary>Starts the program and runs the job in it, with a .nha file path in the test's data folder.</summary>
@@ -54,6 +55,14 @@ namespace Evvonex.Tests.Gui
 			if (dialog.Visible) dialog.Close();
 		}
 
+		/// <summary>Types the file into the dialog's path box; the text of the first client it lists, as the list shows it.</summary>
+		private static string Entry(Form dialog, string file)
+		{
+			Ui.Type(dialog, "txtFilePath", file);
+			var list = (CheckedListBox)dialog.Controls.Find("selmListClients", true).First();
+			return list.GetItemText(list.Items[0]);
+		}
+
 		[Fact]
 		public void G3_ClientExportedFromTheClientManager_IsInTheNhaFile()
 		{
@@ -89,10 +98,16 @@ namespace Evvonex.Tests.Gui
 				var grid = (DataGridView)page.grdCustomerList;
 				Func<string[]> listed = () => grid.Rows.Cast<DataGridViewRow>().Select(r => ((ClientInfoDataSet.ClientRow)((DataRowView)r.DataBoundItem).Row).LastName).ToArray();
 				Assert.DoesNotContain("Berg", listed());
-				ui.On("ImportDialogPresenter", import => Execute(import, file));
+				string entry = null;
+				ui.On("ImportDialogPresenter", import => { entry = Entry(import, file); Execute(import, file); });
 				StartTests.Execute("IMPORT_ALL_CLIENTS");
 				Assert.Equal(new[] { "ImportDialogPresenter", "MessageBoxDialogPresenter" }, ui.Shown);
 				Assert.Contains("Berg", listed());
+				Assert.Equal(id + "\t\tBerg\t", entry);
+				// the same file again: the client, now in the office, is marked
+				ui.On("ImportDialogPresenter", import => { entry = Entry(import, file); import.Close(); });
+				StartTests.Execute("IMPORT_ALL_CLIENTS");
+				Assert.Equal(id + "\t\tBerg\t\tLBL_CM_CLIENT_EXISTS", entry);
 			});
 		}
 	}

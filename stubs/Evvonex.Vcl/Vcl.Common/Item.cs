@@ -1,5 +1,6 @@
 // Stand-in for Evvonex.Vcl.Common.Item of the GUI framework (Evvonex.Vcl): an entry of a selection control, with an id and a text token.
 using System.Collections.Generic;
+using System.Linq;
 using Evvonex.Localization;
 
 namespace Evvonex.Vcl.Common
@@ -23,6 +24,7 @@ namespace Evvonex.Vcl.Common
 		public bool IsDefault { get; set; }
 		/// <summary>The further columns of the entry in a list with columns.</summary>
 		public IList<Item> SubItems { get; } = new List<Item>();
-		public override string ToString() => Token.HasValue ? Token.Value.Text : Id;
+		/// <summary>The entry's text, followed by its further columns (a list shows them in one line).</summary>
+		public override string ToString() => string.Join("\t", new[] { Token.HasValue ? Token.Value.Text : Id }.Concat(SubItems.Select(s => s.ToString())));
 	}
 }
