@@ -1,7 +1,10 @@
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Evvonex.Common;
 using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.BLFacade.V01.Data;
+using Evvonex.Gui.Common;
 using Evvonex.Gui.Presenters.V01;
 using Evvonex.Start;
 using Evvonex.Tests.Facade;
@@ -13,7 +16,7 @@ namespace Evvonex.Tests.Gui
 	/// <summary>G2: the client manager reached from the start: a client made in the editor (a cancel with unsaved changes asks first;
 	/// the editor opens again in the same session) is opened for a new fitting; of its sessions saved with a started fitting, listed
 	/// below it, one is deleted once confirmed (the confirmation says what it asks), the client's audiogram is printed, and the
-	/// other is opened by a double click in the fitting module.</summary>
+	/// other is opened by a double click in the fitting module, with its saved fitting.</summary>
 	public class ClientManagerTests
 	{
 		/// <summary>The sessions of the selected client, listed below the client list.</summary>
@@ -52,8 +55,10 @@ namespace Evvonex.Tests.Gui
 				ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply")).On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
 				StartTests.Execute("Detection");
 				StartTests.Execute("StartOrReinitializeFitting");
+				StartTests.Session().Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["LoudSounds"].Data.Increase();
 				var save = Program.Context.ActionManager.GetCommand<ComplexCommand>("SaveOnly");
 				Assert.True(save.Execute() && save.Execute());
+				StartTests.Session().Data.StartRestoreFlow();   // the instruments hold again what they held before the fitting
 				StartTests.Click("ClientManager");
 				var sessions = Sessions();
 				Assert.Equal(2, sessions.Rows.Count);
@@ -76,6 +81,7 @@ namespace Evvonex.Tests.Gui
 				typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(sessions, new object[] { new DataGridViewCellEventArgs(0, 0) });
 				Program.Context.RunIdleActions();
 				Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+				Assert.Equal(1, StartTests.Session().Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["LoudSounds"].Data.Level);   // with the fitting saved
 			});
 		}
 	}

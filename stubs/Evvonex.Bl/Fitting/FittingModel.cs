@@ -115,6 +115,43 @@ namespace Evvonex.Bl.Fitting
             _model.Restored?.Invoke(_model, EventArgs.Empty);
             if (_audible == _model.AudibleSlot || !_model.MakeAudible(_audible)) _model.RaiseChanged();
          }
+
+         /// <summary>The snapshot as an office session keeps it.</summary>
+         public Office.SessionRecord.SavedFitting ToSaved()
+         {
+            var saved = new Office.SessionRecord.SavedFitting { AudibleSlot = _audible };
+            foreach (var pair in _contents) saved.Slots.Add(new Office.SessionRecord.Slot { Id = pair.Key, Content = pair.Value, Description = _descriptions.TryGetValue(pair.Key, out string d) ? d : null });
+            foreach (var side in _sides)
+               foreach (var pair in side.Value.Features)
+                  saved.Slots.Add(new Office.SessionRecord.Slot { Side = side.Key, Id = pair.Key, Gains = Row(side.Value.Gains, pair.Key), InitialGains = Row(side.Value.InitialGains, pair.Key),
+                     Mpo = Row(side.Value.Mpo, pair.Key), Features = pair.Value.Select(f => new Office.SessionRecord.Feature { Id = f.Key, State = f.Value }).ToList() });
+            return saved;
+         }
+
+         /// <summary>A fitting an office session kept, to restore into the model on the sides both have.</summary>
+         public Snapshot(FittingModel model, Office.SessionRecord.SavedFitting saved)
+         {
+            _model = model;
+            _audible = saved.AudibleSlot;
+            var slots = saved.Slots.Where(s => s.Side == Side.None).ToList();
+            _contents = slots.ToDictionary(s => s.Id, s => s.Content);
+            _descriptions = slots.Where(s => s.Description != null).ToDictionary(s => s.Id, s => s.Description);
+            foreach (var slot in saved.Slots.Where(s => model.Sides.ContainsKey(s.Side)))
+            {
+               var side = _sides.TryGetValue(slot.Side, out var m) ? m : (_sides[slot.Side] = new SideModel());
+               if (slot.Gains != null) { side.Gains[slot.Id] = Grid(slot.Gains, Levels); side.InitialGains[slot.Id] = Grid(slot.InitialGains, Levels); side.Mpo[slot.Id] = Grid(slot.Mpo, 1); }
+               side.Features[slot.Id] = slot.Features.ToDictionary(f => f.Id, f => f.State);
+            }
+         }
+
+         static int[] Row(Dictionary<string, int[,]> grids, string slot) => grids.TryGetValue(slot, out var grid) ? grid.Cast<int>().ToArray() : null;
+
+         static int[,] Grid(int[] row, int rows)
+         {
+            var grid = new int[rows, row.Length / rows];
+            Buffer.BlockCopy(row, 0, grid, 0, row.Length * sizeof(int));
+            return grid;
+         }
       }
 
       /// <summary>Re-initialising: each side begins again from the gains and features the instruments hold, in this

@@ -44,13 +44,15 @@ namespace Evvonex.Bl.Sessionmanager
          {
             var instruments = session.Instruments;
             var database = session.Database;
+            bool started = session.GetState() == ESessionState.ESessionState_SessionLoaded;
             database.Current.Sessions.Add(new SessionRecord
             {
                Date = DateTime.Now,
                Comment = comment,
                LeftHI = instruments?.GetSelection(Side.Left) ?? "",
                RightHI = instruments?.GetSelection(Side.Right) ?? "",
-               FittingStarted = session.GetState() == ESessionState.ESessionState_SessionLoaded,
+               FittingStarted = started,
+               Fitting = started ? InstrumentSession.Of(session).TakeSnapshot()?.ToSaved() : null,
             });
             database.SaveCurrent();
          }

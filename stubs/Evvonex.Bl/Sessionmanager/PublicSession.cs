@@ -2,6 +2,8 @@
 // selected client, its state (no fitting / fitting loaded), end-session control and undo / redo.
 using System;
 using System.Linq;
+using Evvonex.Bl.Fitting;
+using Evvonex.Bl.Instruments;
 using Evvonex.Bl.Office;
 using Evvonex.Common;
 
@@ -61,8 +63,21 @@ namespace Evvonex.Bl.Sessionmanager
          return true;
       }
 
-      /// <summary>A session opened from an office session saved with a started fitting takes it up with the instruments accepted.</summary>
-      internal void TakeUpSavedFitting() { if (Database?.Current.Sessions.ElementAtOrDefault(Database.SelectedSessionIndex)?.FittingStarted == true) StartFitting(); }
+      /// <summary>A session opened from an office session saved with a started fitting takes it up with the instruments accepted:
+      /// the fitting saved, on the sides it has, over what the instruments hold.</summary>
+      internal void TakeUpSavedFitting()
+      {
+         var saved = Database?.Current.Sessions.ElementAtOrDefault(Database.SelectedSessionIndex);
+         if (saved?.FittingStarted != true)
+         {
+            return;
+         }
+         if (saved.Fitting != null)
+         {
+            new FittingModel.Snapshot(InstrumentSession.Of(this).Fitting, saved.Fitting).Restore();
+         }
+         StartFitting();
+      }
 
       public bool CanReInitializeFitting() => _state == ESessionState.ESessionState_SessionLoaded && (Instruments?.CanStartFitting() ?? false);
 
