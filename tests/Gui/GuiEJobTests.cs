@@ -36,6 +36,15 @@ namespace Evvonex.Tests.Gui
 					Assert.Equal("On", slot.FrequencyCompression.Data["FrequencyCompression"][side].SelectedItemId);
 					Assert.Equal("Off", session.Fitting.Features.Data["BatteryIndicator"][side].SelectedItemId);
 				}
+
+				// the box shows the sides' coupling; uncoupled, each side has its own choice
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("statePrograms"));
+				Assert.True(Find<CheckBox>("chkSideCoupling").Checked);
+				Find<CheckBox>("chkSideCoupling").Checked = false;
+				Program.MainWindow.Controls.Find("NoiseReduction", true).OfType<ComboBox>().Last(c => c.Visible).SelectedIndex = 0;
+				Assert.Equal("Strong", slot.Features.Data["NoiseReduction"][Side.Left].SelectedItemId);
+				Assert.Equal("Off", slot.Features.Data["NoiseReduction"][Side.Right].SelectedItemId);
+				Program.Context.RunIdleActions();   // what waits for the idle loop (the program buttons) runs before the program closes
 			});
 		}
 
@@ -56,6 +65,13 @@ namespace Evvonex.Tests.Gui
 					Assert.Equal("Off", session.Fitting.Controls.Data["ProgramButton"][side].SelectedItemId);
 					Assert.Equal("Off", ((IIndicators)session.Fitting["VisualIndicators"]).Data["StatusLight"][side].SelectedItemId);
 				}
+
+				// uncoupled, each instrument has its own control
+				Find<ComboBox>("selectOneController").SelectedIndex = 0;
+				Find<CheckBox>("chkSideCoupling").Checked = false;
+				Program.MainWindow.Controls.Find("ProgramButton", true).OfType<CheckBox>().Last(c => c.Visible).Checked = true;
+				Assert.Equal("Off", session.Fitting.Controls.Data["ProgramButton"][Side.Left].SelectedItemId);
+				Assert.Equal("On", session.Fitting.Controls.Data["ProgramButton"][Side.Right].SelectedItemId);
 			});
 		}
 

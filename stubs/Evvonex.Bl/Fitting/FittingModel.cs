@@ -35,6 +35,9 @@ namespace Evvonex.Bl.Fitting
       public readonly Dictionary<string, string> Descriptions = new Dictionary<string, string>();
       public string AudibleSlot;
       public bool SideCoupling = true;
+      public event EventHandler SideCouplingChanged;
+      /// <summary>Couples or uncouples the sides; every features control tells of it.</summary>
+      public void SetSideCoupling(bool coupled) { SideCoupling = coupled; SideCouplingChanged?.Invoke(this, EventArgs.Empty); }
       public bool LoggingEnabled, LearningEnabled, LearningApplied, LearningRejected;
       public DateTime LoggingSince = DateTime.Now;
 

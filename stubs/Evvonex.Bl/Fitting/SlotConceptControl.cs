@@ -84,20 +84,21 @@ namespace Evvonex.Bl.Fitting
 
       public bool IsObjectValid() => true;
       public StringCollection GetFeatureIdList() => Catalog.List(_features);
-      // a feature the catalog marks sides="each" (the learning limits) is set per side, never binaural
-      public bool HasBinauralFeature(string id) => _target.Sides.HasBoth && _features.Contains(id) && Catalog.Attr(Catalog.Find("Feature", id), "sides") != "each";
+      // a feature the catalog marks sides="each" (the learning limits) is set per side, never binaural; uncoupled sides each their own
+      public bool HasBinauralFeature(string id) => _target.Sides.HasBoth && _model.SideCoupling && _features.Contains(id) && Catalog.Attr(Catalog.Find("Feature", id), "sides") != "each";
       public IFeature GetBinauralFeature(string id) => HasBinauralFeature(id) ? new Feature(_model, _target.Sides, _target.Slots, id) : null;
       public bool HasMonauralFeature(string id, Side side) => _target.Sides.Contains(side) && _features.Contains(id);
       public IFeature GetMonauralFeature(string id, Side side) => HasMonauralFeature(id, side) ? new Feature(_model, side, _target.Slots, id) : null;
       public bool HasSideCoupling() => _target.Sides.HasBoth;
       public bool CanSetSideCoupling() => _target.Sides.HasBoth;
       public bool GetSideCoupling() => _model.SideCoupling;
-      public bool SetSideCoupling(bool coupled) { _model.SideCoupling = coupled; SideCouplingChanged?.Invoke(this, EventArgs.Empty); return true; }
+      public bool SetSideCoupling(bool coupled) { _model.SetSideCoupling(coupled); return true; }
       public void Dispose() { }
       public event EventHandler FeatureListChanged { add { } remove { } }
       /// <summary>Any change of the fitting, so a feature set by another control or a flow is seen too.</summary>
       public event EventHandler FeaturesChanged { add { _model.Changed += value; } remove { _model.Changed -= value; } }
-      public event EventHandler SideCouplingChanged;
+      /// <summary>The fitting's side coupling, set through any control.</summary>
+      public event EventHandler SideCouplingChanged { add { _model.SideCouplingChanged += value; } remove { _model.SideCouplingChanged -= value; } }
    }
 
    internal class Feature : IFeature

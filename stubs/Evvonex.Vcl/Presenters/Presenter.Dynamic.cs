@@ -134,6 +134,7 @@ namespace Evvonex.Gui.Presenters
 				{
 					Band fresh = CreateBand(bands[i], GetGroupTemplate(bandSetKey, null, null, bands[i]), bandSetKey);
 					if (fresh == null) continue;
+					if (fresh.Groups.Count != bandSet[i].Groups.Count) { CreateDynamicControls(bandSetKey, bands); return; }   // a side's own group or the coupled sides' one
 					for (int g = 0; g < Math.Min(fresh.Groups.Count, bandSet[i].Groups.Count); g++)
 					{
 						Group shown = bandSet[i].Groups[g];
