@@ -38,8 +38,9 @@ namespace Evvonex.Tests.Gui
 			{
 				var window = Program.MainWindow;
 				var tuning2 = session.Fitting.Slots.Active.Tuning2;
-				Find<Button>(window, "btnUpVolume").PerformClick();
 				Find<Button>(window, "btnUpMPO").PerformClick();
+				Assert.True(Find<Button>(window, "RESET_CHANGE_LEFT").Enabled);   // the MPO alone differs from the session's start
+				Find<Button>(window, "btnUpVolume").PerformClick();
 
 				Assert.Equal(1, Tuning1(session, Sides.Left, "Volume").Level);
 				Assert.Equal(1, Tuning1(session, Sides.Right, "Volume").Level);
@@ -73,6 +74,16 @@ namespace Evvonex.Tests.Gui
 				reset.ContextMenuStrip.Items["SessionStart"].PerformClick();
 				Assert.Equal(0, Tuning1(session, Sides.Left, "Volume").Level);
 				Assert.Equal(1, Tuning1(session, Sides.Right, "Volume").Level);
+				Assert.Equal(new int[8], Row(tuning2[Sides.Left].MpoGrid, 0));
+				Assert.Equal(new[] { 1, 1, 1, 1, 1, 1, 1, 1 }, Row(tuning2[Sides.Right].MpoGrid, 0));
+
+				// own voice: the low bands of loud sounds (the grid's upper rows); sound (brighter): the high bands
+				Find<ComboBox>(window, "selectOneController").SelectedIndex = 0;
+				Program.Context.RunIdleActions();
+				Find<Button>(window, "btnUpOwnVoice").PerformClick();
+				Find<Button>(window, "btnRightSound").PerformClick();
+				Assert.Equal(new[] { 1, 1, 1, 1, 1, 1, 1, 1 }, Row(tuning2[Sides.Left].ResponseGrid, 0));
+				Assert.Equal(new[] { 0, 0, 0, 0, 1, 1, 1, 1 }, Row(tuning2[Sides.Left].ResponseGrid, 3));
 			});
 		}
 

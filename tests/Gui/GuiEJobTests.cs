@@ -104,7 +104,11 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal("S1: Universal", header.Text);   // the programs after it move down one slot
 				Assert.Null(session.Fitting.Slots[SlotId.S2].Data.ContentName);
 				Assert.Equal("S2", Program.MainWindow.Controls.Find("lblHeader", true)[1].Text);
-				Assert.True(Program.Context.ActionManager.GetCommand<StackCommand>("Undo").Execute(1));
+				// a program chosen for the slot the delete emptied starts from its own tuning, not the deleted program's
+				((Evvonex.Vcl.WinForms.VclDropDownMenu)Program.MainWindow.Controls.Find("ddmSelect", true)[4]).Pick("Music", null);
+				Assert.Equal("Music", session.Fitting.Slots[SlotId.S5].Data.ContentName?.Id);
+				Assert.Equal(0, session.Fitting.Slots[SlotId.S5][TuningType.Post_1000][Sides.Left]["LoudSounds"].Data.Level);
+				Assert.True(Program.Context.ActionManager.GetCommand<StackCommand>("Undo").Execute(2));
 				Assert.Equal("S1: Noise", header.Text);   // undo gives the deleted program back, and the page shows it
 				Program.Context.RunIdleActions();   // what waits for the idle loop (the program buttons) runs before the program closes
 			});

@@ -18,6 +18,7 @@ namespace Evvonex.Bl.Fitting
          public readonly Dictionary<string, int[,]> Gains = new Dictionary<string, int[,]>();
          public readonly Dictionary<string, int[,]> InitialGains = new Dictionary<string, int[,]>();
          public readonly Dictionary<string, int[,]> Mpo = new Dictionary<string, int[,]>();
+         public readonly Dictionary<string, int[,]> InitialMpo = new Dictionary<string, int[,]>();
          public readonly Dictionary<string, Dictionary<string, int>> Features = new Dictionary<string, Dictionary<string, int>>();
          /// <summary>The accessory paired and the volume control source chosen with it.</summary>
          public string PairedDevice, VolumeControlSource;
@@ -65,6 +66,7 @@ namespace Evvonex.Bl.Fitting
                model.Gains[slot] = gains;
                model.InitialGains[slot] = (int[,])gains.Clone();
                model.Mpo[slot] = new int[1, Frequencies];
+               model.InitialMpo[slot] = new int[1, Frequencies];
                model.Features[slot] = InitialFeatures();
             }
             model.Features[InstrumentWide] = InitialFeatures();
@@ -83,7 +85,7 @@ namespace Evvonex.Bl.Fitting
       }
 
       /// <summary>What undo and redo set back in the fitting: the slots' contents, the audible slot (the chip plays it again)
-      /// and each side's gains (with those a slot's program began from), MPO and features (the instrument's controls among them).</summary>
+      /// and each side's gains and MPO (with those a slot's program began from) and features (the instrument's controls among them).</summary>
       internal class Snapshot
       {
          readonly FittingModel _model;
@@ -105,6 +107,7 @@ namespace Evvonex.Bl.Fitting
             foreach (var pair in from.Gains) to.Gains[pair.Key] = (int[,])pair.Value.Clone();
             foreach (var pair in from.InitialGains) to.InitialGains[pair.Key] = (int[,])pair.Value.Clone();
             foreach (var pair in from.Mpo) to.Mpo[pair.Key] = (int[,])pair.Value.Clone();
+            foreach (var pair in from.InitialMpo) to.InitialMpo[pair.Key] = (int[,])pair.Value.Clone();
             foreach (var pair in from.Features) to.Features[pair.Key] = new Dictionary<string, int>(pair.Value);
             return to;
          }
@@ -136,7 +139,7 @@ namespace Evvonex.Bl.Fitting
       /// <summary>The key of the features of the instrument itself, not of a slot.</summary>
       public const string InstrumentWide = "";
 
-      static Dictionary<string, int> InitialFeatures() => Catalog.Named("Feature").ToDictionary(e => Catalog.Attr(e, "id"), e => int.Parse(Catalog.Attr(e, "active")));
+      internal static Dictionary<string, int> InitialFeatures() => Catalog.Named("Feature").ToDictionary(e => Catalog.Attr(e, "id"), e => int.Parse(Catalog.Attr(e, "active")));
 
       public bool IsAssigned(string slot) => Contents.TryGetValue(slot, out string c) && c != "";
       public int Program(string slot) => SlotIds.IndexOf(slot) + 1;

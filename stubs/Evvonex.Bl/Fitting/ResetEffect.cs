@@ -1,5 +1,5 @@
 // Stand-in for the business layer's reset of a slot side (Evvonex.Bl.Fitting): an effect whose state
-// "SessionStart" puts the slot side's gains back to what the instrument held at connect.
+// "SessionStart" puts the slot side's gains back to what the instrument held at connect, and its MPO to the session's start.
 using System.Linq;
 using Evvonex.Common;
 
@@ -16,14 +16,17 @@ namespace Evvonex.Bl.Fitting
 
       int[,] Gains => _model.Sides[_side].Gains[_slot];
       int[,] Initial => _model.Sides[_side].InitialGains[_slot];
+      int[,] Mpo => _model.Sides[_side].Mpo[_slot];
+      int[,] InitialMpo => _model.Sides[_side].InitialMpo[_slot];
 
-      /// <summary>A reset to the session's start is possible while the gains differ from it.</summary>
-      public override bool CanSetActiveState(string state) => state == SessionStart && !Gains.Cast<int>().SequenceEqual(Initial.Cast<int>());
+      /// <summary>A reset to the session's start is possible while the gains or the MPO differ from it.</summary>
+      public override bool CanSetActiveState(string state) => state == SessionStart && !(Gains.Cast<int>().SequenceEqual(Initial.Cast<int>()) && Mpo.Cast<int>().SequenceEqual(InitialMpo.Cast<int>()));
 
       public override bool SetActiveState(string state)
       {
          if (!CanSetActiveState(state)) return false;
          _model.Sides[_side].Gains[_slot] = (int[,])Initial.Clone();
+         _model.Sides[_side].Mpo[_slot] = (int[,])InitialMpo.Clone();
          _model.RaiseChanged();
          return true;
       }

@@ -1,6 +1,7 @@
 // Stand-in for the business layer's slot content assignment (Evvonex.Bl.Fitting.Slotconceptcontrol.Slotcontentassignment):
 // a manager works on a copy of the slots' contents (set, copy, swap, empty) that applying puts into the fitting; a program
-// takes its tuning and features along, and emptying a slot moves the programs after it down one slot.
+// takes its tuning and features along, emptying a slot moves the programs after it down one slot, and new content starts
+// from its own (no gain or MPO, the features' initial states).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -27,15 +28,17 @@ namespace Evvonex.Bl.Fitting
          }
          foreach (var side in _model.Sides.Values)
          {
-            var before = _model.SlotIds.Select(slot => Tuple.Create(side.Gains[slot], side.InitialGains[slot], side.Mpo[slot], side.Features[slot])).ToList();
+            var before = _model.SlotIds.Select(slot => Tuple.Create(side.Gains[slot], side.InitialGains[slot], side.Mpo[slot], side.InitialMpo[slot], side.Features[slot])).ToList();
             for (int i = 0; i < _model.SlotIds.Count; i++)
             {
-               var program = before[m.Programs[i]];
+               var program = m.Programs[i] != SlotContentAssignmentManager.New ? before[m.Programs[i]]
+                  : Tuple.Create(new int[FittingModel.Levels, FittingModel.Frequencies], new int[FittingModel.Levels, FittingModel.Frequencies], new int[1, FittingModel.Frequencies], new int[1, FittingModel.Frequencies], FittingModel.InitialFeatures());
                string slot = _model.SlotIds[i];
                side.Gains[slot] = (int[,])program.Item1.Clone();
                side.InitialGains[slot] = (int[,])program.Item2.Clone();
                side.Mpo[slot] = (int[,])program.Item3.Clone();
-               side.Features[slot] = new Dictionary<string, int>(program.Item4);
+               side.InitialMpo[slot] = (int[,])program.Item4.Clone();
+               side.Features[slot] = new Dictionary<string, int>(program.Item5);
             }
          }
          if (!_model.IsAssigned(_model.AudibleSlot)) _model.AudibleSlot = _model.SlotIds.FirstOrDefault(_model.IsAssigned);
@@ -50,8 +53,9 @@ namespace Evvonex.Bl.Fitting
    internal class SlotContentAssignmentManager : ISlotContentAssignmentManager
    {
       internal readonly List<string> Contents, Descriptions;
-      /// <summary>The slot whose program (gains, MPO, features) each slot holds after the edits.</summary>
+      /// <summary>The slot whose program (gains, MPO, features) each slot holds after the edits, or New for new content.</summary>
       internal readonly List<int> Programs;
+      internal const int New = -1;
       public SlotContentAssignmentManager(FittingModel model)
       {
          Programs = Enumerable.Range(0, model.SlotIds.Count).ToList();
@@ -75,7 +79,7 @@ namespace Evvonex.Bl.Fitting
          if (!CanEmptyAssignment(index)) return false;
          Contents.RemoveAt(index); Contents.Add("");
          Descriptions.RemoveAt(index); Descriptions.Add("");
-         Programs.Add(Programs[index]); Programs.RemoveAt(index);
+         Programs.Add(New); Programs.RemoveAt(index);
          return true;
       }
       public IList<int> GetPossibleCopyTargetList(int index) => Contents[index] == "" ? new List<int>() : Others(index);
@@ -105,7 +109,13 @@ namespace Evvonex.Bl.Fitting
          public IAssignedSlotContent GetAssignedSlotContent() => IsEmpty() ? null : this;
          public bool CanSetContent(string templateId) => Catalog.Ids("Content").Contains(templateId);
          public bool MustAskForConfirmationToSetContent(string templateId) => !IsEmpty() && _m.Contents[_i] != templateId;
-         public bool SetContent(string templateId) { if (!CanSetContent(templateId)) return false; _m.Contents[_i] = templateId; return true; }
+         public bool SetContent(string templateId)
+         {
+            if (!CanSetContent(templateId)) return false;
+            if (_m.Contents[_i] != templateId) _m.Programs[_i] = New;
+            _m.Contents[_i] = templateId;
+            return true;
+         }
          public void SetAmplificationTargetChoice(string choiceId) { }
          public string GetUserDescription() => _m.Descriptions[_i];
          public bool SetUserDescription(string description) { if (description.Length > MaxDescription) return false; _m.Descriptions[_i] = description; return true; }

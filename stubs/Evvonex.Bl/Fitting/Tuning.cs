@@ -44,7 +44,8 @@ namespace Evvonex.Bl.Fitting
       public void Dispose() { }
    }
 
-   /// <summary>Steps the selected cells by one dB; soft sounds are the lowest level, loud sounds the highest.</summary>
+   /// <summary>Steps the selected cells by one dB; soft sounds are the lowest level, loud sounds the highest, own voice the low
+   /// bands of the loud levels, sound (fuller / brighter) the high bands.</summary>
    internal class TuningControl : ITuningControl, ISelectionControl
    {
       readonly FittingModel _model;
@@ -56,11 +57,13 @@ namespace Evvonex.Bl.Fitting
       {
          _model = model; _target = target; _mpo = mpo;
          _selection = new Matrix(mpo ? 1 : FittingModel.Levels, FittingModel.Frequencies, true);
-         if (!mpo && name.EndsWith("SoftSounds")) Only(0);
-         if (!mpo && name.EndsWith("LoudSounds")) Only(FittingModel.Levels - 1);
+         if (!mpo && name.EndsWith("SoftSounds")) Only((l, f) => l == 0);
+         if (!mpo && name.EndsWith("LoudSounds")) Only((l, f) => l == FittingModel.Levels - 1);
+         if (!mpo && name.EndsWith("OwnVoice")) Only((l, f) => l >= FittingModel.Levels / 2 && f < FittingModel.Frequencies / 2);
+         if (!mpo && name.EndsWith("Sound")) Only((l, f) => f >= FittingModel.Frequencies / 2);
       }
 
-      void Only(int level) { _selection.SetAllValue(false); for (int f = 0; f < FittingModel.Frequencies; f++) _selection.SetValue(level, f, true); }
+      void Only(Func<int, int, bool> cell) { for (int l = 0; l < FittingModel.Levels; l++) for (int f = 0; f < FittingModel.Frequencies; f++) _selection.SetValue(l, f, cell(l, f)); }
 
       IEnumerable<int[,]> Matrices => from side in _target.Sides from slot in _target.Slots select _mpo ? _model.Sides[side].Mpo[slot] : _model.Sides[side].Gains[slot];
       IEnumerable<Tuple<int, int>> Cells => from l in Enumerable.Range(0, _mpo ? 1 : FittingModel.Levels) from f in Enumerable.Range(0, FittingModel.Frequencies) where _selection.GetValue(l, f) select Tuple.Create(l, f);
