@@ -95,6 +95,15 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(after.Values, client.GetLanguageList().Values);
 				Assert.Equal(1, volume());
 				Assert.False(redo.Enabled);
+
+				// volume down follows undo and redo; a click that changes nothing leaves redo as it was
+				var down = Program.MainWindow.Controls.Find("btnDownVolume", true).First(button => button.Visible);
+				Assert.True(down.Enabled);
+				Assert.True(undo.Execute(1));
+				Assert.False(down.Enabled);
+				using (Program.Context.ActionManager.GetUndoableActionScope(new Token("UNDO_VOLUME_DOWN")))
+					session.Fitting.Slots.Active.Tuning1.Both.Volume.Data.Decrease();
+				Assert.True(redo.Enabled);
 				Program.Context.RunIdleActions();   // what waits for the idle loop (the program buttons) runs before the program closes
 			});
 		}

@@ -22,6 +22,8 @@ namespace Evvonex.Gui.BLFacade.V01
          _slotId = slotId;
          _sides = sides;
          _tuningType = tuningType;
+         // undo and redo set the tuning back from outside, which its controls do not pass on (only their own steps and a level's changes)
+         session.TransactionManager.NodeChanged += RaiseNodeChanged;
       }
 
       public ITuning Parent { get; }

@@ -112,6 +112,13 @@ namespace Evvonex.Bl.Fitting
             return to;
          }
 
+         /// <summary>Whether the other snapshot holds the same fitting (a step between them changed nothing).</summary>
+         public bool SameAs(Snapshot other) => other != null && Text == other.Text;
+         string Text => string.Join(";", _contents.Concat(_descriptions).Select(pair => pair.Key + "=" + pair.Value)) + ";" + _audible
+            + string.Join(";", from side in _sides from pair in side.Value.Gains.Concat(side.Value.InitialGains).Concat(side.Value.Mpo).Concat(side.Value.InitialMpo)
+                               select side.Key + pair.Key + ":" + string.Join(",", pair.Value.Cast<int>()))
+            + string.Join(";", from side in _sides from pair in side.Value.Features from state in pair.Value select side.Key + pair.Key + state.Key + "=" + state.Value);
+
          public void Restore()
          {
             foreach (var pair in _contents) _model.Contents[pair.Key] = pair.Value;

@@ -93,6 +93,16 @@ namespace Evvonex.Bl.Office
          return (ClientRecord)Serializer.Deserialize(new StringReader(writer.ToString()));
       }
 
+      /// <summary>Whether the other record holds the same (as the serializer writes both).</summary>
+      public bool SameAs(ClientRecord other)
+      {
+         var mine = new StringWriter();
+         var others = new StringWriter();
+         Serializer.Serialize(mine, this);
+         Serializer.Serialize(others, other);
+         return mine.ToString() == others.ToString();
+      }
+
       /// <summary>Makes this record hold what the other holds.</summary>
       public void CopyFrom(ClientRecord other)
       {

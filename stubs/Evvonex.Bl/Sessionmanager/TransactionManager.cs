@@ -1,6 +1,6 @@
 // Stand-in for the business layer's transaction manager (Evvonex.Bl.Sessionmanager): undo and redo of
 // the session's changes to the client and to the fitting of its instruments, as snapshots taken when a transaction
-// starts and ends.
+// starts and ends; a transaction that changed nothing is not kept.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -49,8 +49,12 @@ namespace Evvonex.Bl.Sessionmanager
          }
          _open.After = _database.Current.Clone();
          _open.FittingAfter = InstrumentSession.Current.TakeSnapshot();
-         _undo.Insert(0, _open);
-         _redo.Clear();
+         // a step that changed nothing is no step: the redo list stays
+         if (!_open.After.SameAs(_open.Before) || (_open.FittingBefore == null ? _open.FittingAfter != null : !_open.FittingBefore.SameAs(_open.FittingAfter)))
+         {
+            _undo.Insert(0, _open);
+            _redo.Clear();
+         }
          _open = null;
          Changed?.Invoke(this, EventArgs.Empty);
       }
