@@ -36,6 +36,15 @@ namespace Evvonex.Tests.Gui
 					Assert.Equal("On", slot.FrequencyCompression.Data["FrequencyCompression"][side].SelectedItemId);
 					Assert.Equal("Off", session.Fitting.Features.Data["BatteryIndicator"][side].SelectedItemId);
 				}
+
+				// the box shows the sides' coupling; uncoupled, each side has its own choice
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("statePrograms"));
+				Assert.True(Find<CheckBox>("chkSideCoupling").Checked);
+				Find<CheckBox>("chkSideCoupling").Checked = false;
+				Program.MainWindow.Controls.Find("NoiseReduction", true).OfType<ComboBox>().Last(c => c.Visible).SelectedIndex = 0;
+				Assert.Equal("Strong", slot.Features.Data["NoiseReduction"][Side.Left].SelectedItemId);
+				Assert.Equal("Off", slot.Features.Data["NoiseReduction"][Side.Right].SelectedItemId);
+				Program.Context.RunIdleActions();   // what waits for the idle loop (the program buttons) runs before the program closes
 			});
 		}
 
@@ -56,6 +65,13 @@ namespace Evvonex.Tests.Gui
 					Assert.Equal("Off", session.Fitting.Controls.Data["ProgramButton"][side].SelectedItemId);
 					Assert.Equal("Off", ((IIndicators)session.Fitting["VisualIndicators"]).Data["StatusLight"][side].SelectedItemId);
 				}
+
+				// uncoupled, each instrument has its own control
+				Find<ComboBox>("selectOneController").SelectedIndex = 0;
+				Find<CheckBox>("chkSideCoupling").Checked = false;
+				Program.MainWindow.Controls.Find("ProgramButton", true).OfType<CheckBox>().Last(c => c.Visible).Checked = true;
+				Assert.Equal("Off", session.Fitting.Controls.Data["ProgramButton"][Side.Left].SelectedItemId);
+				Assert.Equal("On", session.Fitting.Controls.Data["ProgramButton"][Side.Right].SelectedItemId);
 			});
 		}
 
@@ -88,7 +104,11 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal("S1: Universal", header.Text);   // the programs after it move down one slot
 				Assert.Null(session.Fitting.Slots[SlotId.S2].Data.ContentName);
 				Assert.Equal("S2", Program.MainWindow.Controls.Find("lblHeader", true)[1].Text);
-				Assert.True(Program.Context.ActionManager.GetCommand<StackCommand>("Undo").Execute(1));
+				// a program chosen for the slot the delete emptied starts from its own tuning, not the deleted program's
+				((Evvonex.Vcl.WinForms.VclDropDownMenu)Program.MainWindow.Controls.Find("ddmSelect", true)[4]).Pick("Music", null);
+				Assert.Equal("Music", session.Fitting.Slots[SlotId.S5].Data.ContentName?.Id);
+				Assert.Equal(0, session.Fitting.Slots[SlotId.S5][TuningType.Post_1000][Sides.Left]["LoudSounds"].Data.Level);
+				Assert.True(Program.Context.ActionManager.GetCommand<StackCommand>("Undo").Execute(2));
 				Assert.Equal("S1: Noise", header.Text);   // undo gives the deleted program back, and the page shows it
 				Program.Context.RunIdleActions();   // what waits for the idle loop (the program buttons) runs before the program closes
 			});
