@@ -137,7 +137,7 @@ namespace Evvonex.Bl.Fitting
             foreach (var side in _sides)
                foreach (var pair in side.Value.Features)
                   saved.Slots.Add(new Office.SessionRecord.Slot { Side = side.Key, Id = pair.Key, Gains = Row(side.Value.Gains, pair.Key), InitialGains = Row(side.Value.InitialGains, pair.Key),
-                     Mpo = Row(side.Value.Mpo, pair.Key), Features = pair.Value.Select(f => new Office.SessionRecord.Feature { Id = f.Key, State = f.Value }).ToList() });
+                     Mpo = Row(side.Value.Mpo, pair.Key), InitialMpo = Row(side.Value.InitialMpo, pair.Key), Features = pair.Value.Select(f => new Office.SessionRecord.Feature { Id = f.Key, State = f.Value }).ToList() });
             return saved;
          }
 
@@ -152,7 +152,7 @@ namespace Evvonex.Bl.Fitting
             foreach (var slot in saved.Slots.Where(s => model.Sides.ContainsKey(s.Side)))
             {
                var side = _sides.TryGetValue(slot.Side, out var m) ? m : (_sides[slot.Side] = new SideModel());
-               if (slot.Gains != null) { side.Gains[slot.Id] = Grid(slot.Gains, Levels); side.InitialGains[slot.Id] = Grid(slot.InitialGains, Levels); side.Mpo[slot.Id] = Grid(slot.Mpo, 1); }
+               if (slot.Gains != null) { side.Gains[slot.Id] = Grid(slot.Gains, Levels); side.InitialGains[slot.Id] = Grid(slot.InitialGains, Levels); side.Mpo[slot.Id] = Grid(slot.Mpo, 1); side.InitialMpo[slot.Id] = Grid(slot.InitialMpo ?? slot.Mpo, 1); }
                side.Features[slot.Id] = slot.Features.ToDictionary(f => f.Id, f => f.State);
             }
          }

@@ -24,12 +24,12 @@ namespace Evvonex.Bl.Office
          public List<Slot> Slots = new List<Slot>();
       }
 
-      /// <summary>A slot, or a side's slot: its gains, initial gains and MPO, each grid row by row, and its features.</summary>
+      /// <summary>A slot, or a side's slot: its gains and MPO with those it began from, each grid row by row, and its features.</summary>
       public class Slot
       {
          [XmlAttribute] public Side Side;
          [XmlAttribute] public string Id, Content, Description;
-         [XmlAttribute] public int[] Gains, InitialGains, Mpo;
+         [XmlAttribute] public int[] Gains, InitialGains, Mpo, InitialMpo;
          public List<Feature> Features = new List<Feature>();
       }
 
