@@ -3,7 +3,9 @@
 // pairing, data logging and learning settings; saving writes the gains to the instruments through Fusion.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using Evvonex.Bl.Instruments;
 using Evvonex.Common;
 
@@ -112,12 +114,11 @@ namespace Evvonex.Bl.Fitting
             return to;
          }
 
-         /// <summary>Whether the other snapshot holds the same fitting (a step between them changed nothing).</summary>
+         /// <summary>Whether the other snapshot holds the same fitting (a step between them changed nothing), as an office
+         /// session would keep each.</summary>
          public bool SameAs(Snapshot other) => other != null && Text == other.Text;
-         string Text => string.Join(";", _contents.Concat(_descriptions).Select(pair => pair.Key + "=" + pair.Value)) + ";" + _audible
-            + string.Join(";", from side in _sides from pair in side.Value.Gains.Concat(side.Value.InitialGains).Concat(side.Value.Mpo).Concat(side.Value.InitialMpo)
-                               select side.Key + pair.Key + ":" + string.Join(",", pair.Value.Cast<int>()))
-            + string.Join(";", from side in _sides from pair in side.Value.Features from state in pair.Value select side.Key + pair.Key + state.Key + "=" + state.Value);
+         static readonly XmlSerializer Saved = new XmlSerializer(typeof(Office.SessionRecord.SavedFitting));
+         string Text { get { var writer = new StringWriter(); Saved.Serialize(writer, ToSaved()); return writer.ToString(); } }
 
          public void Restore()
          {
