@@ -24,6 +24,7 @@ namespace Evvonex.Start
 	{
 		private static readonly ApplicationContext _application = new ApplicationContext();
 		private static string _pendingFile;
+		private static ISessionData _moduleSession;
 		private static Presenter _testbox;
 
 		public static SapphireContext Context { get; private set; }
@@ -67,11 +68,12 @@ namespace Evvonex.Start
 		private static string MainPresenterOf(string file)
 			=> (string)XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file)).Root.Attribute("main");
 
-		/// <summary>Runs first for a state machine file: a file of another module is loaded by that module's main presenter, once the running command is done.</summary>
+		/// <summary>Runs first for a state machine file: a file of another module, or of the running one on a session put in its place, is loaded by that module's new main presenter, once the running command is done.</summary>
 		private static void LoadStateMachine(ComplexAction action)
 		{
 			string file = (string)action.Command.CommandOptions;
-			if (MainPresenter == null || MainPresenterOf(file) == MainPresenter.GetType().Name) return;
+			using (var session = Context.GetActiveSession<ISession>())
+				if (MainPresenter == null || MainPresenterOf(file) == MainPresenter.GetType().Name && session.Data == _moduleSession) return;
 			action.Cancel();
 			_pendingFile = file;
 			Context.RunWhenIdle(SwitchModule);
@@ -140,6 +142,7 @@ namespace Evvonex.Start
 		/// <summary>Starts a module's main presenter, loads its state machine file when given, and shows its main window.</summary>
 		private static void StartModule(string mainPresenter, string file, string previousStateId)
 		{
+			using (var session = Context.GetActiveSession<ISession>()) _moduleSession = session.Data;
 			MainPresenter = PresenterProvider.CreatePresenter<BaseMainPresenter>(mainPresenter, Context);
 			MainPresenter.Start();
 			if (file != null)

@@ -67,6 +67,10 @@ namespace Evvonex.Tests.Gui
 				Assert.StartsWith(System.IO.Path.Combine("HIs", chosen + "_"), shown);
 				using (var session = StartTests.Session())
 					Assert.Equal(Sides.Both, session.AvailableSides);
+				// the prefitting module runs on the selection's new session: starting the fitting opens the fitting module
+				StartTests.Execute("StartOrReinitializeFitting");
+				Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+				StartTests.Execute("Prefitting");
 
 				// another model on the left: the transfer pages ask (the left side only) how to proceed and what to take over, Accept shows the summary
 				string transferred = null;
