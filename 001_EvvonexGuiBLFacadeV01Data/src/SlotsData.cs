@@ -184,6 +184,12 @@ namespace Evvonex.Gui.BLFacade.V01.Data
                         _activeSlotName = _slotNameByIdMap[ value ];
                         bool hasChanged = SessionData.BlSlotConceptModel.MakeSlotAudible( _activeSlotName );
                         iActiveSlot.Context += string.Format( " => {0}  ", hasChanged );
+                        // A slot the BL does not make audible (an empty one) leaves the audible
+                        // slot as it was; the change notice lets the GUI show that one again.
+                        if ( !hasChanged ) {
+                            _activeSlotName = _activeSlotNameConfirmed;
+                            RaiseChanged();
+                        }
                     }
                 }
             }

@@ -84,6 +84,10 @@ namespace Evvonex.Tests.Gui
 				typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(button, new object[] { EventArgs.Empty });
 				Assert.Equal(SlotId.S2, session.Fitting.Slots.Data.ActiveSlot);
 				Assert.True(button.Checked);
+				var empty = Find<CheckBox>("btnProgram4");   // an empty slot is not made audible: the selector stays on the program that plays
+				typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(empty, new object[] { EventArgs.Empty });
+				Assert.Equal(SlotId.S2, session.Fitting.Slots.Data.ActiveSlot);
+				Assert.True(button.Checked && !empty.Checked);
 				session.Fitting.Slots[SlotId.S2][TuningType.Post_1000][Sides.Left]["LoudSounds"].Data.Increase();
 				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateProgramAssignment"));
 				var header = Program.MainWindow.Controls.Find("lblHeader", true)[0];
