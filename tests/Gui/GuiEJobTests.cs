@@ -41,7 +41,9 @@ namespace Evvonex.Tests.Gui
 				Assert.True(Program.MainPresenter.StateMachine.ActivateState("statePrograms"));
 				Assert.True(Find<CheckBox>("chkSideCoupling").Checked);
 				Find<CheckBox>("chkSideCoupling").Checked = false;
-				Program.MainWindow.Controls.Find("NoiseReduction", true).OfType<ComboBox>().Last(c => c.Visible).SelectedIndex = 0;
+				var choices = Program.MainWindow.Controls.Find("NoiseReduction", true).OfType<ComboBox>().Where(c => c.Visible).ToList();
+				Assert.Equal(new[] { "Right", "Left" }, choices.Select(c => c.Parent.Controls[c.Parent.Controls.GetChildIndex(c) - 1].Text));   // each after its side's name
+				choices[0].SelectedIndex = 0;
 				Assert.Equal("Strong", slot.Features.Data["NoiseReduction"][Side.Left].SelectedItemId);
 				Assert.Equal("Off", slot.Features.Data["NoiseReduction"][Side.Right].SelectedItemId);
 				Program.Context.RunIdleActions();   // what waits for the idle loop (the program buttons) runs before the program closes
@@ -69,7 +71,7 @@ namespace Evvonex.Tests.Gui
 				// uncoupled, each instrument has its own control
 				Find<ComboBox>("selectOneController").SelectedIndex = 0;
 				Find<CheckBox>("chkSideCoupling").Checked = false;
-				Program.MainWindow.Controls.Find("ProgramButton", true).OfType<CheckBox>().Last(c => c.Visible).Checked = true;
+				Program.MainWindow.Controls.Find("ProgramButton", true).OfType<CheckBox>().First(c => c.Visible).Checked = true;   // the right's, listed first
 				Assert.Equal("Off", session.Fitting.Controls.Data["ProgramButton"][Side.Left].SelectedItemId);
 				Assert.Equal("On", session.Fitting.Controls.Data["ProgramButton"][Side.Right].SelectedItemId);
 			});

@@ -1,8 +1,8 @@
 // Stand-in for the dynamic controls of Evvonex.Gui.Presenters.Presenter (GUI framework): bands of the
 // business layer become rows of controls (a combo box, check box, label, button or check list per group) in
-// the view's place named after the band set's key. A change of a control, or a click of a button, is reported through
-// OnDynamicControlChanged, as is a choice's selection while the controls are made; RefreshDynamicControls sets the
-// controls again from the business layer.
+// the view's place named after the band set's key; a side's own group follows the name of its side, the right side
+// first. A change of a control, or a click of a button, is reported through OnDynamicControlChanged, as is a choice's
+// selection while the controls are made; RefreshDynamicControls sets the controls again from the business layer.
 // A group that DynamicControls.xml beside the program gives a presenter class for its page
 // (<Page name="..."><Group id="..." viewControlType="PresenterClass"/></Page>) is shown by a child
 // presenter of that class (a custom control presenter) in the band's row.
@@ -12,6 +12,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using System.Windows.Forms;
+using Evvonex.Common;
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Common.Dynamic;
 using Evvonex.Localization;
@@ -112,9 +113,14 @@ namespace Evvonex.Gui.Presenters
 					var row = new FlowLayoutPanel { AutoSize = true, WrapContents = false, Margin = new Padding(0) };
 					// a band of labels (information) shows its name in them alone
 					if (band.Groups.Any(g => g.ControlInterface != "ILabel")) row.Controls.Add(new VclLabel { Text = band.Name?.Text ?? band.Id });
-					foreach (Group group in band.Groups)
+					// a side's own group (the sides uncoupled) shows which side it sets, the right side first as the windows list them
+					foreach (Group group in band.Groups.OrderBy(g => SidesOf(band, g).HasLeft))
+					{
+						Sides sides = SidesOf(band, group);
+						if (!sides.IsEmpty && !sides.HasBoth) row.Controls.Add(new VclLabel { Text = sides.ToString() });
 						if (PresenterProvider.FindType(group.ViewControlType, typeof(Presenter)) != null) row.Controls.Add(CreateCustomControl(bandSetKey, group));
 						else foreach (Control control in MakeControls(band, group)) row.Controls.Add(control);
+					}
 					host.Controls.Add(row);
 				}
 				host.ResumeLayout();
@@ -234,6 +240,8 @@ namespace Evvonex.Gui.Presenters
 			group.Control = (IControl)control;
 			yield return control;
 		}
+
+		private static Sides SidesOf(Band band, Group group) => (band as SidesBand)?[group] ?? Sides.None;
 
 		private void RaiseDynamicControlChanged(IControl control, Band band, Group group)
 		{
