@@ -126,7 +126,17 @@ namespace Evvonex.Tests.Gui
 					var inSitu = session.Client.Audiometry.Editors.InSitu;   // a fresh editor, from the client's audiogram
 					Assert.True(inSitu[inSitu.Data.ActiveSide].Data.HasCurve(AudiogramMeasurement.EarReceiverLevelThreshold));
 				}
-				ui.On("InSituAudiometryDialogPresenter", inSitu => { Ui.Click(inSitu, "btnCancel"); Assert.False(inSitu.Visible); });   // Cancel closes the dialog
+				ui.On("InSituAudiometryDialogPresenter", inSitu =>
+				{
+					// the threshold shows on its side's graph; Cancel with the tone held closes the dialog and takes back the other side's mute
+					Assert.Contains(inSitu.Controls.Find("graphRight", true).First().Controls.Find("audioGraph", true).OfType<AudioGraphControl>().First().Curves, c => c.Data.YValues.SequenceEqual(new[] { 50.0 }));
+					for (int i = 0; i < 10; i++) Mouse(inSitu.Controls.Find("btnDownArrow", true).First(), "OnMouseDown", 1, 1);
+					Mouse(inSitu.Controls.Find("btnStimulus", true).First(), "OnMouseDown", 1, 1);
+					Assert.Contains(">1<", GuiFJobTests.Muted(Side.Left));
+					Ui.Click(inSitu, "btnCancel");
+					Assert.False(inSitu.Visible);
+					Assert.Contains(">0<", GuiFJobTests.Muted(Side.Left));
+				});
 				((Button)Shown<Control>("audiogramNavigation", "btnInSituAudiometry")).PerformClick();
 				Assert.Equal("InSituAudiometryDialogPresenter", ui.Shown.Last());
 			});

@@ -21,7 +21,7 @@ namespace Evvonex.Tests.Gui
 	public class GuiFJobTests
 	{
 		/// <summary>The chip's mute flag in RAM, as Fusion reads it.</summary>
-		private static string Muted(Side side) => Instruments.InstrumentTests.ReadChip(side).IChipSettings.ReadXMLSettings("software_fixed/windowmcx_fixed_mmi/button_mute_activated", eMEMORY_TYPE.RAM);
+		internal static string Muted(Side side) => Instruments.InstrumentTests.ReadChip(side).IChipSettings.ReadXMLSettings("software_fixed/windowmcx_fixed_mmi/button_mute_activated", eMEMORY_TYPE.RAM);
 
 		[Fact]
 		public void G29_MuteToggledOnTheToolbar_ReachesTheChip_AndUnmuteClearsIt()

@@ -45,7 +45,7 @@ namespace Evvonex.Bl.Clientdataeditor
       {
       }
 
-      public void OnEditorClose()
+      public virtual void OnEditorClose()
       {
       }
 

@@ -112,6 +112,9 @@ namespace Evvonex.Bl.Instruments
 
       public void Resume() => SetConnectionError(false);
 
+      /// <summary>A dropped editor plays on no longer: its tone ends and the other instrument is no longer muted.</summary>
+      public override void OnEditorClose() => Standby();
+
       public event EventHandler TonePlayingChanged;
       public event EventHandler TalkOverBusyChanged;
       public event EventHandler ConnectionErrorChanged;
