@@ -62,6 +62,14 @@ namespace Evvonex.Gui.Presenters.V01
             this._audiometryEditor.Data.Cancel();
         }
 
+        protected override void OnDeactivate()
+        {
+            base.OnDeactivate();
+            // However the dialog closes (Cancel, OK, the close box), what was not saved is dropped
+            // as Cancel drops it; after Save there is nothing left to drop.
+            this._audiometryEditor?.Data.Cancel();
+        }
+
         private void BtnHelp_Click(object sender, EventArgs e)
         {
             Context.ActionManager.GetCommand<SimpleCommand>(

@@ -79,23 +79,20 @@ namespace Evvonex.Tests.Gui
 					Assert.Single(session.Client.Audiometry.Views[AudiogramSource.BaseData][Side.Left].Data.GetCurve(AudiogramMeasurement.AirConduction).YValues);
 					Assert.Empty(session.Client.Audiometry.Views[AudiogramSource.BaseData][Side.Left].Data.GetCurve(AudiogramMeasurement.UCL).YValues);
 				}
-				// a later opening shows the point entered in it, Cancel drops it and closes the editor, OK closes it too
+				// a later opening shows the point entered in it; Cancel, OK and the close box close the editor and drop it
 				Func<Form, AudioGraphControl> left = editor => editor.Controls.Find("graphLeft", true).First().Controls.Find("audioGraph", true).OfType<AudioGraphControl>().First();
-				ui.On("AudiogramEditorDialogPresenter", editor =>
-				{
-					Mouse(left(editor), "OnMouseMove", 100, 120);
-					Mouse(left(editor), "OnMouseClick", 100, 120);
-					Assert.Equal(2, left(editor).Curves.Single().Data.XValues.Length);
-					Ui.Click(editor, "btnCancel");
-					Assert.False(editor.Visible);
-				}).On("AudiogramEditorDialogPresenter", editor =>
-				{
-					Assert.Single(left(editor).Curves.Single().Data.XValues);
-					Ui.Click(editor, "btnOK");
-					Assert.False(editor.Visible);
-				});
-				((Button)page.btnEditAudiograms).PerformClick();
-				((Button)page.btnEditAudiograms).PerformClick();
+				foreach (Action<Form> close in new Action<Form>[] { editor => Ui.Click(editor, "btnCancel"), editor => Ui.Click(editor, "btnOK"), editor => editor.Close() })
+					ui.On("AudiogramEditorDialogPresenter", editor =>
+					{
+						Assert.Single(left(editor).Curves.Single().Data.XValues);
+						Mouse(left(editor), "OnMouseMove", 100, 120);
+						Mouse(left(editor), "OnMouseClick", 100, 120);
+						Assert.Equal(2, left(editor).Curves.Single().Data.XValues.Length);
+						close(editor);
+						Assert.False(editor.Visible);
+					});
+				ui.On("AudiogramEditorDialogPresenter", editor => { Assert.Single(left(editor).Curves.Single().Data.XValues); editor.Close(); });
+				for (int i = 0; i < 4; i++) ((Button)page.btnEditAudiograms).PerformClick();
 			});
 		}
 
