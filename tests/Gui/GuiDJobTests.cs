@@ -79,23 +79,20 @@ namespace Evvonex.Tests.Gui
 					Assert.Single(session.Client.Audiometry.Views[AudiogramSource.BaseData][Side.Left].Data.GetCurve(AudiogramMeasurement.AirConduction).YValues);
 					Assert.Empty(session.Client.Audiometry.Views[AudiogramSource.BaseData][Side.Left].Data.GetCurve(AudiogramMeasurement.UCL).YValues);
 				}
-				// a later opening shows the point entered in it, Cancel drops it and closes the editor, OK closes it too
+				// a later opening shows the point entered in it; Cancel, OK and the close box close the editor and drop it
 				Func<Form, AudioGraphControl> left = editor => editor.Controls.Find("graphLeft", true).First().Controls.Find("audioGraph", true).OfType<AudioGraphControl>().First();
-				ui.On("AudiogramEditorDialogPresenter", editor =>
-				{
-					Mouse(left(editor), "OnMouseMove", 100, 120);
-					Mouse(left(editor), "OnMouseClick", 100, 120);
-					Assert.Equal(2, left(editor).Curves.Single().Data.XValues.Length);
-					Ui.Click(editor, "btnCancel");
-					Assert.False(editor.Visible);
-				}).On("AudiogramEditorDialogPresenter", editor =>
-				{
-					Assert.Single(left(editor).Curves.Single().Data.XValues);
-					Ui.Click(editor, "btnOK");
-					Assert.False(editor.Visible);
-				});
-				((Button)page.btnEditAudiograms).PerformClick();
-				((Button)page.btnEditAudiograms).PerformClick();
+				foreach (Action<Form> close in new Action<Form>[] { editor => Ui.Click(editor, "btnCancel"), editor => Ui.Click(editor, "btnOK"), editor => editor.Close() })
+					ui.On("AudiogramEditorDialogPresenter", editor =>
+					{
+						Assert.Single(left(editor).Curves.Single().Data.XValues);
+						Mouse(left(editor), "OnMouseMove", 100, 120);
+						Mouse(left(editor), "OnMouseClick", 100, 120);
+						Assert.Equal(2, left(editor).Curves.Single().Data.XValues.Length);
+						close(editor);
+						Assert.False(editor.Visible);
+					});
+				ui.On("AudiogramEditorDialogPresenter", editor => { Assert.Single(left(editor).Curves.Single().Data.XValues); editor.Close(); });
+				for (int i = 0; i < 4; i++) ((Button)page.btnEditAudiograms).PerformClick();
 			});
 		}
 
@@ -126,7 +123,17 @@ namespace Evvonex.Tests.Gui
 					var inSitu = session.Client.Audiometry.Editors.InSitu;   // a fresh editor, from the client's audiogram
 					Assert.True(inSitu[inSitu.Data.ActiveSide].Data.HasCurve(AudiogramMeasurement.EarReceiverLevelThreshold));
 				}
-				ui.On("InSituAudiometryDialogPresenter", inSitu => { Ui.Click(inSitu, "btnCancel"); Assert.False(inSitu.Visible); });   // Cancel closes the dialog
+				ui.On("InSituAudiometryDialogPresenter", inSitu =>
+				{
+					// the threshold shows on its side's graph; Cancel with the tone held closes the dialog and takes back the other side's mute
+					Assert.Contains(inSitu.Controls.Find("graphRight", true).First().Controls.Find("audioGraph", true).OfType<AudioGraphControl>().First().Curves, c => c.Data.YValues.SequenceEqual(new[] { 50.0 }));
+					for (int i = 0; i < 10; i++) Mouse(inSitu.Controls.Find("btnDownArrow", true).First(), "OnMouseDown", 1, 1);
+					Mouse(inSitu.Controls.Find("btnStimulus", true).First(), "OnMouseDown", 1, 1);
+					Assert.Contains(">1<", GuiFJobTests.Muted(Side.Left));
+					Ui.Click(inSitu, "btnCancel");
+					Assert.False(inSitu.Visible);
+					Assert.Contains(">0<", GuiFJobTests.Muted(Side.Left));
+				});
 				((Button)Shown<Control>("audiogramNavigation", "btnInSituAudiometry")).PerformClick();
 				Assert.Equal("InSituAudiometryDialogPresenter", ui.Shown.Last());
 			});
