@@ -182,7 +182,8 @@ namespace Evvonex.Gui.Presenters.V01
 
             // The chosen state goes to every affected slot, not just the active one. A slot
             // lacking this side takes it on the other side only when sides are coupled; otherwise
-            // it is left unchanged.
+            // it is left unchanged. The choice is one undo step, as a features page's choice is.
+            using (Context.ActionManager.IsUndoAllowed ? Context.ActionManager.GetUndoableActionScope(UpdateHelper.GetUndoActionToken(btn.Token.GetValueOrDefault(), Session, Side)) : null)
             foreach (SlotId slotId in _slots.Data.AffectedSlotIds)
             {
                 if (_slots[slotId].AvailableSides.Contains(Side))

@@ -111,6 +111,19 @@ namespace Evvonex.Tests.Gui
 				using (Program.Context.ActionManager.GetUndoableActionScope(new Token("UNDO_VOLUME_DOWN")))
 					session.Fitting.Slots.Active.Tuning1.Both.Volume.Data.Decrease();
 				Assert.True(redo.Enabled);
+
+				// a soft-noise choice (Tuning 3) is an undo step of its own: Undo takes it back alone, Redo makes it again
+				((ComboBox)Program.MainWindow.Controls.Find("selectOneController", true).First(box => box.Visible)).SelectedIndex = 2;
+				Program.Context.RunIdleActions();
+				Func<string> softNoise = () => session.Fitting.Slots.Active[Side.Left].Data.SoftNoiseManagementStateId;
+				var softNoisePanel = Program.MainWindow.Controls.Find("softNoiseManagementLeft", true).First(panel => panel.Visible);
+				((CheckBox)softNoisePanel.Controls.Find("btnSoftNoiseManagement2", true)[0]).Checked = true;
+				Assert.Equal("Strong", softNoise());
+				Assert.True(undo.Execute(1));
+				Assert.Equal("Mild", softNoise());
+				Assert.Equal(after.Values, client.GetLanguageList().Values);
+				Assert.True(redo.Execute(1));
+				Assert.Equal("Strong", softNoise());
 				Program.Context.RunIdleActions();   // what waits for the idle loop (the program buttons) runs before the program closes
 			});
 		}
