@@ -66,6 +66,14 @@ namespace Evvonex.Tests.Gui
 				Find<CheckBox>(right, "btnSoftNoiseManagement2").Checked = true;
 				Assert.Equal("Strong", session.Fitting.Slots.Active[Side.Right].Data.SoftNoiseManagementStateId);
 				Assert.Equal("Strong", ((ISelectOne)Find<ComboBox>(right, "sel1SoftNoiseManagement")).SelectedItemId);
+				// set apart, the right Off; coupled again, the right instrument holds the left's Strong that both then show
+				var coupled = Find<CheckBox>(window, "boolSidesAreCoupled");
+				coupled.Checked = false;
+				Find<CheckBox>(Find<Control>(window, "softNoiseManagementRight"), "btnSoftNoiseManagement0").Checked = true;
+				coupled.Checked = true;
+				coupled.Checked = false;
+				Assert.Equal("Strong", session.Fitting.Slots.Active[Side.Right].Data.SoftNoiseManagementStateId);
+				coupled.Checked = true;
 
 				// the toolbar's reset of the left side offers its choices; the one picked resets that side only
 				var reset = Find<Button>(window, "RESET_CHANGE_LEFT");

@@ -39,8 +39,17 @@ namespace Evvonex.Bl.Fitting
       public string AudibleSlot;
       public bool SideCoupling = true;
       public event EventHandler SideCouplingChanged;
-      /// <summary>Couples or uncouples the sides; every features control tells of it.</summary>
-      public void SetSideCoupling(bool coupled) { SideCoupling = coupled; SideCouplingChanged?.Invoke(this, EventArgs.Empty); }
+      /// <summary>Couples or uncouples the sides; every features control tells of it. Coupled, the right side takes the left's
+      /// states of the features set for both sides, which the controls show (not of those each side keeps its own).</summary>
+      public void SetSideCoupling(bool coupled)
+      {
+         SideCoupling = coupled;
+         if (coupled && Sides.ContainsKey(Side.Left) && Sides.ContainsKey(Side.Right))
+            foreach (var slot in Sides[Side.Left].Features)
+               foreach (var feature in Catalog.Named("Feature").Where(e => Catalog.Attr(e, "sides") != "each").Select(e => Catalog.Attr(e, "id")))
+                  Sides[Side.Right].Features[slot.Key][feature] = slot.Value[feature];
+         SideCouplingChanged?.Invoke(this, EventArgs.Empty);
+      }
       public bool LoggingEnabled, LearningEnabled, LearningApplied, LearningRejected;
       public DateTime LoggingSince = DateTime.Now;
 
