@@ -356,9 +356,9 @@ namespace Evvonex.Gui.BLFacade.V01.Data
         {
             get
             {
-                // The list is built once and holds one entry per slot id, in slot list order,
-                // including slots without data (IsAvailable false), so its indexes line up with
-                // the slot id list.
+                // The list is built when first read (again once the slots change) and holds one
+                // entry per slot id, in slot list order, including slots without data (IsAvailable
+                // false), so its indexes line up with the slot id list.
                 if (_loggingSlotDatas == null)
                 {
                     _loggingSlotDatas = new List<LoggingSlotData>();
@@ -611,8 +611,10 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 
         #endregion
 
-        private static void SlotsData_Changed(object sender, System.EventArgs e)
+        private void SlotsData_Changed(object sender, System.EventArgs e)
         {
+            // another program played while logging runs has its share of the period: the slot data are read again
+            _loggingSlotDatas = null;
         }
     }
 }

@@ -181,6 +181,21 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(2, charts.Count);
 				Assert.All(charts, chart => Assert.Equal(100, chart.Points["Universal"]));
 
+				// a program played while logging runs has its share and its environments on both pages, as the first has
+				System.Threading.Thread.Sleep(300);
+				typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Find<CheckBox>("btnProgram2"), new object[] { EventArgs.Empty });
+				System.Threading.Thread.Sleep(300);
+				foreach (var program in new[] { "S1 Universal", "S2 Noise" })
+				{
+					Find<ComboBox>("Slots").SelectedIndex = Find<ComboBox>("Slots").FindStringExact(program);
+					charts = Program.MainWindow.Controls.Find("chart", true).OfType<IChart>().Where(c => ((Control)c).Visible).ToList();
+					Assert.Equal(2, charts.Count);
+					Assert.All(charts, chart => Assert.Equal(100, chart.Points[program.Split(' ')[1]]));
+				}
+				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_STATISTICS");
+				charts = Program.MainWindow.Controls.Find("chart", true).OfType<IChart>().Where(c => ((Control)c).Visible).ToList();
+				Assert.All(charts, chart => Assert.True(chart.Points["S1"] > 0 && chart.Points["S2"] > 0));
+
 				// the volume control's usage has a page of its own, without the input-level view the data does not offer
 				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_VC_USAGE");
 				Assert.Equal("NoVolumeControlChanges", Find<Label>("lblNoDataAvailable").Text);

@@ -1,8 +1,8 @@
 // Stand-in for the business layer's data logging, data learning and fine-tuning proposals
 // (Evvonex.Bl.Fitting.Datalogging, .Datalearning, .Finetuning): logging and learning are switched on per session
-// (switching logging on clears the chip's recorded data through Fusion); the logged period runs from then, the
-// program statistics follow the audible slot, whose environment is its program's own; learned data and proposals come
-// only from what was logged.
+// (switching logging on clears the chip's recorded data through Fusion); the logged period runs from then, a
+// program's usage is the share of it that its slot was audible, its environment its program's own; learned data and
+// proposals come only from what was logged.
 using System;
 using System.Collections.Specialized;
 using System.Linq;
@@ -70,7 +70,8 @@ namespace Evvonex.Bl.Fitting
          if (enable && !Model.LoggingEnabled)
          {
             foreach (Side side in All) HiSystem.Chip(side).IDataRecording.ClearAllRecordedData(true);
-            Model.LoggingSince = DateTime.Now;
+            Model.Played.Clear();
+            Model.PlayedSince = Model.LoggingSince = DateTime.Now;
          }
          Model.LoggingEnabled = enable;
          return true;
@@ -123,7 +124,7 @@ namespace Evvonex.Bl.Fitting
          readonly string _slot;
          public ProgramStatistic(FittingModel model, string slot) { _model = model; _slot = slot; }
          public string GetProgramTemplateId() => _model.Contents[_slot];
-         public int GetProgramUsagePercent() => _model.AudibleSlot == _slot ? 100 : 0;
+         public int GetProgramUsagePercent() => (int)Math.Round(100 * _model.PlayedFor(_slot).TotalSeconds / Math.Max(1e-3, (DateTime.Now - _model.LoggingSince).TotalSeconds));
          public bool HasProgramData() => GetProgramUsagePercent() > 0;
          public IProgramData GetProgramData() => HasProgramData() ? this : null;
          public void Dispose() { }

@@ -225,10 +225,16 @@ namespace Evvonex.Bl.Fitting
          return false;
       }
 
+      /// <summary>While logging runs, how long each slot was played before the audible one, played since PlayedSince.</summary>
+      public readonly Dictionary<string, TimeSpan> Played = new Dictionary<string, TimeSpan>();
+      public DateTime PlayedSince;
+      public TimeSpan PlayedFor(string slot) => (Played.TryGetValue(slot, out TimeSpan t) ? t : TimeSpan.Zero) + (slot == AudibleSlot ? DateTime.Now - PlayedSince : TimeSpan.Zero);
+
       /// <summary>Plays a slot: the active program of the detected instruments follows.</summary>
       public bool MakeAudible(string slot)
       {
          if (!IsAssigned(slot)) return false;
+         if (LoggingEnabled) { Played[AudibleSlot] = PlayedFor(AudibleSlot); PlayedSince = DateTime.Now; }
          AudibleSlot = slot;
          if (_session.Detected) HiSystem.TryWrite(() => { foreach (Side side in Sides.Keys) HiSystem.ActivateProgram(side, Program(slot)); });
          RaiseChanged();
