@@ -27,7 +27,7 @@ namespace Evvonex.Gui.Views
 		public void LockMinimumSize() { MinimumSize = Size; }
 		public void LocateAtMousePointer() { StartPosition = FormStartPosition.Manual; Location = Cursor.Position; }
 
-		/// <summary>No larger than the screen: a larger view scrolls within the window.</summary>
+		/// <summary>No larger than the screen, and on it: a larger view scrolls within the window.</summary>
 		protected override void OnShown(EventArgs e)
 		{
 			Rectangle screen = Screen.FromControl(this).WorkingArea;
@@ -39,6 +39,7 @@ namespace Evvonex.Gui.Views
 				AutoScroll = true;
 				Bounds = bounds;
 			}
+			else Location = new Point(Math.Max(screen.Left, Math.Min(Left, screen.Right - Width)), Math.Max(screen.Top, Math.Min(Top, screen.Bottom - Height)));
 			base.OnShown(e);
 		}
 
