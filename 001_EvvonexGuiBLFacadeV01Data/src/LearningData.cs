@@ -201,7 +201,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
         /// </summary>
         /// <summary>
         /// The learned values of a side: for volume learning the volume changes the instrument learned per slot.
-        /// The business layer reports none, so they stay empty until it does.
+        /// The business layer reports none, so they stay empty until it does; they are learned since learning began.
         /// </summary>
         public T GetLearningValues<T>(LearningType learningType, Side side) where T : class
         {
@@ -209,6 +209,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             if (learningType != LearningType.Volume) return null;
             if (_volumeLearningValuesBySide == null) _volumeLearningValuesBySide = new Dictionary<Side, VolumeLearningValues>();
             if (!_volumeLearningValuesBySide.ContainsKey(side)) _volumeLearningValuesBySide[side] = new VolumeLearningValues();
+            _volumeLearningValuesBySide[side].StartDate = this.SessionData.BlDataLoggingControl.GetDataLearningInfo();
             return _volumeLearningValuesBySide[side] as T;
         }
 

@@ -224,6 +224,12 @@ namespace Evvonex.Tests.Gui
 				ui.On("LearningDialogPresenter", dialog =>
 				{
 					Assert.DoesNotContain(dialog.Controls.Find("rdbLeft", true), c => c.Visible);   // the side choice alone chooses the side
+					Assert.EndsWith(DateTime.Today.ToString("d"), dialog.Controls.Find("lblGainChangesSinceLeft", true)[0].Text);
+					Assert.Same(dialog.Controls.Find("gpxChartLeft", true)[0], dialog.Controls.Find("chartLeft", true)[0].Parent.Parent);   // each side's chart in its frame
+					var s1 = (CheckBox)dialog.Controls.Find("S1", true)[0];
+					s1.Checked = false;   // a program unticked for learning stays so on another side choice
+					((ComboBox)dialog.Controls.Find("socSides", true)[0]).SelectedIndex = 2;
+					Assert.False(s1.Checked);
 					Ui.Click(dialog, "btnAccept");
 				});
 				StartTests.Execute("SHOW_LEARNING_GUI");

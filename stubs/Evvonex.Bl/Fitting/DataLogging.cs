@@ -4,6 +4,7 @@
 // program's usage is the share of it that its slot was audible, its environment its program's own; learned data and
 // proposals come only from what was logged.
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using Evvonex.Basetype;
@@ -45,6 +46,8 @@ namespace Evvonex.Bl.Fitting
    {
       readonly InstrumentSession _session;
       Sides _selectedSides;
+      /// <summary>The programs unticked for learning, per side.</summary>
+      readonly HashSet<string> _unselected = new HashSet<string>();
       internal FittingModel Model => _session.Fitting;
 
       public DataLogging(InstrumentSession session) { _session = session; _selectedSides = session.Sides; }
@@ -156,8 +159,13 @@ namespace Evvonex.Bl.Fitting
       public ISides GetSelectedSides() => new SideSet(_selectedSides);
       public bool SelectSide(Side side) { if (!All.Contains(side)) return false; _selectedSides = side; return true; }
       public bool SelectBothSides() { if (!All.HasBoth) return false; _selectedSides = Sides.Both; return true; }
-      public bool IsSlotSelected(string slotId, Side side) => _selectedSides.Contains(side) && Model.IsAssigned(slotId);
-      public bool SelectSlot(string slotId, Side side, bool select) => false;
+      public bool IsSlotSelected(string slotId, Side side) => _selectedSides.Contains(side) && Model.IsAssigned(slotId) && !_unselected.Contains(side + slotId);
+      public bool SelectSlot(string slotId, Side side, bool select)
+      {
+         if (!All.Contains(side) || !Model.IsAssigned(slotId)) return false;
+         if (select) _unselected.Remove(side + slotId); else _unselected.Add(side + slotId);
+         return true;
+      }
 
       // Fine-tuning proposals come from logged feedback and volume data, of which there is none
       ISides IFineTuning.GetAvailableSides() => new SideSet(All);
