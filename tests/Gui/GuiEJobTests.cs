@@ -184,6 +184,7 @@ namespace Evvonex.Tests.Gui
 				// a program played while logging runs has its share and its environments on both pages, as the first has
 				System.Threading.Thread.Sleep(300);
 				typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Find<CheckBox>("btnProgram2"), new object[] { EventArgs.Empty });
+				Program.Context.RunIdleActions();   // the program buttons follow before the program closes
 				System.Threading.Thread.Sleep(300);
 				foreach (var program in new[] { "S1 Universal", "S2 Noise" })
 				{
