@@ -187,6 +187,22 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(2, charts.Count);
 				Assert.All(charts, chart => Assert.Equal(100, chart.Points["Universal"]));
 
+				// a program played while logging runs has its share and its environments on both pages, as the first has
+				System.Threading.Thread.Sleep(300);
+				typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Find<CheckBox>("btnProgram2"), new object[] { EventArgs.Empty });
+				Program.Context.RunIdleActions();   // the program buttons follow before the program closes
+				System.Threading.Thread.Sleep(300);
+				foreach (var program in new[] { "S1 Universal", "S2 Noise" })
+				{
+					Find<ComboBox>("Slots").SelectedIndex = Find<ComboBox>("Slots").FindStringExact(program);
+					charts = Program.MainWindow.Controls.Find("chart", true).OfType<IChart>().Where(c => ((Control)c).Visible).ToList();
+					Assert.Equal(2, charts.Count);
+					Assert.All(charts, chart => Assert.Equal(100, chart.Points[program.Split(' ')[1]]));
+				}
+				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_STATISTICS");
+				charts = Program.MainWindow.Controls.Find("chart", true).OfType<IChart>().Where(c => ((Control)c).Visible).ToList();
+				Assert.All(charts, chart => Assert.True(chart.Points["S1"] > 0 && chart.Points["S2"] > 0));
+
 				// the volume control's usage has a page of its own, without the input-level view the data does not offer
 				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_VC_USAGE");
 				Assert.Equal("NoVolumeControlChanges", Find<Label>("lblNoDataAvailable").Text);
@@ -215,6 +231,12 @@ namespace Evvonex.Tests.Gui
 				ui.On("LearningDialogPresenter", dialog =>
 				{
 					Assert.DoesNotContain(dialog.Controls.Find("rdbLeft", true), c => c.Visible);   // the side choice alone chooses the side
+					Assert.EndsWith(DateTime.Today.ToString("d"), dialog.Controls.Find("lblGainChangesSinceLeft", true)[0].Text);
+					Assert.Same(dialog.Controls.Find("gpxChartLeft", true)[0], dialog.Controls.Find("chartLeft", true)[0].Parent.Parent);   // each side's chart in its frame
+					var s1 = (CheckBox)dialog.Controls.Find("S1", true)[0];
+					s1.Checked = false;   // a program unticked for learning stays so on another side choice
+					((ComboBox)dialog.Controls.Find("socSides", true)[0]).SelectedIndex = 2;
+					Assert.False(s1.Checked);
 					Ui.Click(dialog, "btnAccept");
 				});
 				StartTests.Execute("SHOW_LEARNING_GUI");

@@ -1,9 +1,10 @@
 // Stand-in for the business layer's data logging, data learning and fine-tuning proposals
 // (Evvonex.Bl.Fitting.Datalogging, .Datalearning, .Finetuning): logging and learning are switched on per session
-// (switching logging on clears the chip's recorded data through Fusion); the logged period runs from then, the
-// program statistics follow the audible slot, whose environment is its program's own; learned data and proposals come
-// only from what was logged.
+// (switching logging on clears the chip's recorded data through Fusion); the logged period runs from then, a
+// program's usage is the share of it that its slot was audible, its environment its program's own; learned data and
+// proposals come only from what was logged.
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using Evvonex.Basetype;
@@ -45,6 +46,8 @@ namespace Evvonex.Bl.Fitting
    {
       readonly InstrumentSession _session;
       Sides _selectedSides;
+      /// <summary>The programs unticked for learning, per side.</summary>
+      readonly HashSet<string> _unselected = new HashSet<string>();
       internal FittingModel Model => _session.Fitting;
 
       public DataLogging(InstrumentSession session) { _session = session; _selectedSides = session.Sides; }
@@ -70,7 +73,8 @@ namespace Evvonex.Bl.Fitting
          if (enable && !Model.LoggingEnabled)
          {
             foreach (Side side in All) HiSystem.Chip(side).IDataRecording.ClearAllRecordedData(true);
-            Model.LoggingSince = DateTime.Now;
+            Model.Played.Clear();
+            Model.PlayedSince = Model.LoggingSince = DateTime.Now;
          }
          Model.LoggingEnabled = enable;
          return true;
@@ -123,7 +127,7 @@ namespace Evvonex.Bl.Fitting
          readonly string _slot;
          public ProgramStatistic(FittingModel model, string slot) { _model = model; _slot = slot; }
          public string GetProgramTemplateId() => _model.Contents[_slot];
-         public int GetProgramUsagePercent() => _model.AudibleSlot == _slot ? 100 : 0;
+         public int GetProgramUsagePercent() => (int)Math.Round(100 * _model.PlayedFor(_slot).TotalSeconds / Math.Max(1e-3, (DateTime.Now - _model.LoggingSince).TotalSeconds));
          public bool HasProgramData() => GetProgramUsagePercent() > 0;
          public IProgramData GetProgramData() => HasProgramData() ? this : null;
          public void Dispose() { }
@@ -155,8 +159,13 @@ namespace Evvonex.Bl.Fitting
       public ISides GetSelectedSides() => new SideSet(_selectedSides);
       public bool SelectSide(Side side) { if (!All.Contains(side)) return false; _selectedSides = side; return true; }
       public bool SelectBothSides() { if (!All.HasBoth) return false; _selectedSides = Sides.Both; return true; }
-      public bool IsSlotSelected(string slotId, Side side) => _selectedSides.Contains(side) && Model.IsAssigned(slotId);
-      public bool SelectSlot(string slotId, Side side, bool select) => false;
+      public bool IsSlotSelected(string slotId, Side side) => _selectedSides.Contains(side) && Model.IsAssigned(slotId) && !_unselected.Contains(side + slotId);
+      public bool SelectSlot(string slotId, Side side, bool select)
+      {
+         if (!All.Contains(side) || !Model.IsAssigned(slotId)) return false;
+         if (select) _unselected.Remove(side + slotId); else _unselected.Add(side + slotId);
+         return true;
+      }
 
       // Fine-tuning proposals come from logged feedback and volume data, of which there is none
       ISides IFineTuning.GetAvailableSides() => new SideSet(All);
