@@ -70,9 +70,8 @@ namespace Evvonex.Tests.Gui
 				// the prefitting module runs on the selection's new session: starting the fitting opens the fitting module
 				StartTests.Execute("StartOrReinitializeFitting");
 				Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
-				StartTests.Execute("Prefitting");
 
-				// another model on the left: the transfer pages ask (the left side only) how to proceed and what to take over, Accept shows the summary
+				// in the fitting module, another model on the left: the transfer pages ask (the left side only) how to proceed and what to take over, Accept shows the summary
 				string transferred = null;
 				ui.On("HISelectionWizardPresenter", wizard =>
 				{

@@ -18,9 +18,12 @@ namespace Evvonex.Gui.BLFacade.V01
          _session = session;
       }
 
-      public bool IsDisposed { get; private set; }
+      private bool _disposed;
 
-      public void Dispose() => IsDisposed = true;
+      /// <summary>Disposed on its own, or with its session.</summary>
+      public bool IsDisposed => _disposed || _session.IsDisposed;
+
+      public void Dispose() => _disposed = true;
 
       public ISessionBase Clone() => _session.Clone();
 

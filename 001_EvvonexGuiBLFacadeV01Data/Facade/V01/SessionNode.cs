@@ -147,7 +147,8 @@ namespace Evvonex.Gui.BLFacade.V01
 
          public void Dispose()
          {
-            if (_session != null && --_session._updateDepth == 0)
+            // A session discarded while the scope was open (the selection's transfer) tells no one.
+            if (_session != null && --_session._updateDepth == 0 && !_session.IsDisposed)
             {
                _session.Updated?.Invoke(_session, EventArgs.Empty);
             }

@@ -16,7 +16,8 @@ namespace Evvonex.Gui.Presenters
 		public bool IsInitialized { get; private set; }
 		public bool IsDisposed { get; private set; }
 
-		protected ISessionBase Session => _session ?? (_session = CreateActiveSessionClone());
+		// a handle on a session discarded under the presenter (a selection's or a detection's new session) gives way to the active one
+		protected ISessionBase Session => _session != null && !_session.IsDisposed ? _session : (_session = CreateActiveSessionClone());
 		protected virtual ISessionBase CreateActiveSessionClone() => Context.GetActiveSession<ISessionBase>();
 
 		public void DiscardSession()

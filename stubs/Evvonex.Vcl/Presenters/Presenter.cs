@@ -47,7 +47,8 @@ namespace Evvonex.Gui.Presenters
 
 		// ----- session -----
 
-		protected ISessionBase Session => _session ?? (_session = CreateActiveSessionClone());
+		// a handle on a session discarded under the presenter (a selection's or a detection's new session) gives way to the active one
+		protected ISessionBase Session => _session != null && !_session.IsDisposed ? _session : (_session = CreateActiveSessionClone());
 		public bool HasSessionClone => _session != null;
 
 		protected virtual ISessionBase CreateActiveSessionClone() => Context.GetActiveSession<ISessionBase>();
