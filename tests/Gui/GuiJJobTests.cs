@@ -14,7 +14,7 @@ namespace Evvonex.Tests.Gui
 {
 	/// <summary>G3: clients exported from the client manager to a .nha file and imported from one, through the export and import
 	/// dialogs as a user does (the file's path typed into the dialog's path box); the import lists each client with its names and
-	/// marks a client the office already holds.</summary>
+	/// marks a client the office already holds; an import touches no other client and doubles none.</summary>
 	public class GuiJJobTests
 	{
 		/// <summary>Starts the program and runs the job in it, with a .nha file path in the test's data folder.</summary>
@@ -93,6 +93,7 @@ namespace Evvonex.Tests.Gui
 					Assert.True(session.OfficeSessionManager.ExportClientsFromDBToNhaFile(session.OfficeSessionManager.AllClientsFromDB));
 					session.OfficeSessionManager.DeleteClient(id);
 				}
+				NewClient("Cole");   // the office's client under the number Berg has in the file
 				StartTests.Execute("ClientManager");
 				var page = (ClientManagerPagePresenter)((ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState).SelectedPagePresenter;
 				var grid = (DataGridView)page.grdCustomerList;
@@ -102,12 +103,13 @@ namespace Evvonex.Tests.Gui
 				ui.On("ImportDialogPresenter", import => { entry = Entry(import, file); Execute(import, file); });
 				StartTests.Execute("IMPORT_ALL_CLIENTS");
 				Assert.Equal(new[] { "ImportDialogPresenter", "MessageBoxDialogPresenter" }, ui.Shown);
-				Assert.Contains("Berg", listed());
+				Assert.Equal(new[] { "Berg", "Cole" }, listed());
 				Assert.Equal(id + "\t\tBerg\t", entry);
-				// the same file again: the client, now in the office, is marked
-				ui.On("ImportDialogPresenter", import => { entry = Entry(import, file); import.Close(); });
+				// the same file again: the client, now in the office, is marked, and imported again it is not doubled
+				ui.On("ImportDialogPresenter", import => { entry = Entry(import, file); Execute(import, file); });
 				StartTests.Execute("IMPORT_ALL_CLIENTS");
 				Assert.Equal(id + "\t\tBerg\t\tLBL_CM_CLIENT_EXISTS", entry);
+				Assert.Equal(new[] { "Berg", "Cole" }, listed());
 			});
 		}
 	}

@@ -59,7 +59,8 @@ namespace Evvonex.Bl.Officesessionmanager
          return true;
       }
 
-      /// <summary>Adds the chosen clients of the importable file; a client already there is replaced.</summary>
+      /// <summary>Adds the chosen clients of the importable file under numbers of their own; a client already there (same
+      /// first name, last name and birthday, as the facade's IsSameClient) is replaced, keeping its number.</summary>
       public bool ImportClients(StringCollection clientIds, EImportingResolution resolution)
       {
          if (_importable == null)
@@ -73,16 +74,21 @@ namespace Evvonex.Bl.Officesessionmanager
             {
                return false;
             }
-            var existing = _database.Find(id);
+            var existing = _database.Clients.FirstOrDefault(c => c.Get("FirstName") == client.Get("FirstName") && c.Get("LastName") == client.Get("LastName") && c.BirthDate == client.BirthDate);
+            if (existing != null && resolution == EImportingResolution.EImportResolutionKeep)
+            {
+               continue;
+            }
+            var imported = client.Clone();
+            imported.Id = existing?.Id ?? _database.NewClientId();
             if (existing != null)
             {
-               if (resolution == EImportingResolution.EImportResolutionKeep)
-               {
-                  continue;
-               }
-               _database.Clients.Remove(existing);
+               existing.CopyFrom(imported);
             }
-            _database.Clients.Add(client.Clone());
+            else
+            {
+               _database.Clients.Add(imported);
+            }
          }
          _database.Save();
          return true;
