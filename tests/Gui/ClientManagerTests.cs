@@ -2,6 +2,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Evvonex.Common;
+using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
@@ -27,6 +28,16 @@ namespace Evvonex.Tests.Gui
 		{
 			StartTests.Started(ui =>
 			{
+				// an audiogram saved at the start, with no client selected: the office holds no client without a number
+				using (var session = StartTests.Session())
+				{
+					var audiogram = session.Client.Audiometry.Editors.Office.Data;
+					audiogram.ActiveSide = Side.Left;
+					audiogram.ActiveCurveType = AudiogramMeasurement.AirConduction;
+					Assert.True(audiogram.SetPoint(1000, 40));
+					audiogram.SavePoint();
+					Assert.True(audiogram.Apply());
+				}
 				StartTests.Execute("ClientManager");
 				var state = (ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState;
 				var page = (ClientManagerPagePresenter)state.SelectedPagePresenter;

@@ -107,11 +107,12 @@ namespace Evvonex.Bl.Office
          return (max + 1).ToString();
       }
 
-      /// <summary>Writes the current client into the database and the database to its file.</summary>
+      /// <summary>Writes the current client into the database and the database to its file; a current client without a
+      /// number (none selected) is no client of the office and stays in the session only.</summary>
       public void SaveCurrent()
       {
          var current = Current;
-         if (Find(current.Id) == null)
+         if (!string.IsNullOrEmpty(current.Id) && Find(current.Id) == null)
          {
             Clients.Add(current);
          }
