@@ -24,7 +24,7 @@ namespace Evvonex.Gui.Presenters.V01
         private static SoundPlayerPresenter _soundPlayerPresenter;
 
         private Dictionary<Side, ToggleCommand> _muteCommands = new Dictionary<Evvonex.Common.Side, ToggleCommand>();
-        // The mute button whose write failed; a Cancel in the connection dialog takes it back.
+        // The mute button whose write failed; the connection dialog closed without writing it takes it back.
         private ToggleCommand _unwrittenMute;
 
         public PrefittingCommandHandlers(Presenter owner)
@@ -401,8 +401,8 @@ namespace Evvonex.Gui.Presenters.V01
                     using (ConnectionControllerStatePresenter presenter = PresenterProvider.CreateAndInitializePresenter<ConnectionControllerStatePresenter>("ConnectionControllerStatePresenter", Owner))
                     {
                         presenter.Show();
-                        // Nothing was written after a Cancel: the mute button shows again what the instrument holds.
-                        if (presenter.DialogResult == Tokens.BTN_CANCEL && _unwrittenMute != null)
+                        // Nothing was written unless a retry wrote it (not after Cancel or the flow's abort): the mute button shows again what the instrument holds.
+                        if (Session.Connection.Data.Status != "Written" && _unwrittenMute != null)
                         {
                             _unwrittenMute.CheckedInitial = !_unwrittenMute.Checked;
                         }

@@ -101,6 +101,7 @@ namespace Evvonex.Tests.Gui
 					Assert.False(dialog.Visible);
 				});
 				ui.On("ConnectionControllerStatePresenter", dialog => Ui.Click(dialog, "btnCancel"));
+				ui.On("ConnectionControllerStatePresenter", dialog => Ui.Click(dialog.Controls.Find("CommonFlowStateInfo", true)[0], "abort"));
 				ui.On("ConnectionControllerStatePresenter", dialog => Ui.Click(dialog, "btnRetry"));
 				var mute = Program.Context.ActionManager.GetCommand<ToggleCommand>("ToggleMuteRight");
 				void Mute(int dialogs, string right = "NONE")
@@ -127,9 +128,13 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(2, ui.Shown.Count);
 				Assert.False(mute.Checked);
 				Assert.Contains(">0<", Muted(Side.Right));
-				// back: the mute of the instrument lost since opens the dialog, whose Retry writes it
-				Mute(3, null);
+				// the flow's own abort writes nothing either: the mute button is off again
+				Mute(3);
 				Assert.Equal(3, ui.Shown.Count);
+				Assert.False(mute.Checked);
+				// back: the mute of the instrument lost since opens the dialog, whose Retry writes it
+				Mute(4, null);
+				Assert.Equal(4, ui.Shown.Count);
 				Assert.Contains(">1<", Muted(Side.Right));
 			});
 		}
