@@ -105,7 +105,10 @@ namespace Evvonex.Start
 		private static void PrepareTestbox(SimpleAction action)
 		{
 			var page = PresenterProvider.CreateAndInitializePresenter<Evvonex.Gui.Presenters.V01.Testbox1PagePresenter>("Testbox1PagePresenter", MainPresenter);
+			// The graphs are made in one session update: a graph that makes the slots' data (prefitting, right after detection)
+			// hears of their update once they are in place, not while they are made (it would ask for them again).
 			using (var session = Context.GetActiveSession<ISession>())
+			using (session.GetUpdater())
 				foreach (Side side in session.ConnectedSides)
 				{
 					var graph = PresenterProvider.CreatePresenter<Evvonex.Gui.Presenters.V01.TestboxGraphPresenter>(page, "graph" + side);

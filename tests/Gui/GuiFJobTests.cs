@@ -181,31 +181,35 @@ namespace Evvonex.Tests.Gui
 			StartTests.Started(ui =>
 			{
 				Assert.False(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
+				// the test box page shows the test-box response of each connected instrument; Cancel closes it
+				void Testbox()
+				{
+					int curves = 0, shown = ui.Shown.Count;
+					ui.On("Testbox1PagePresenter", page =>
+					{
+						foreach (string graph in new[] { "graphLeft", "graphRight" })
+							curves += ((Evvonex.AudioGraph.Common.AudioGraphControl)page.Controls.Find(graph, true)[0].Controls.Find("audioGraph", true)[0]).Curves
+								.Select(curve => curve.Attributes.Level).Where(level => level == 60 || level == 90).Distinct().Count();
+						Ui.Click(page, "btnCancel");
+						Assert.False(page.Visible);
+					});
+					StartTests.Execute("StartTest");
+					for (int i = 0; i < 100 && ui.Shown.Count == shown; i++)
+					{
+						Application.DoEvents();
+						System.Threading.Thread.Sleep(20);
+					}
+					Assert.Equal(4, curves);
+				}
 				ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
 				StartTests.Execute("Detection");
-				// offered in prefitting once detection connected the instruments
+				// offered in prefitting once detection connected the instruments, and opened there
 				Assert.True(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
+				Testbox();
 				StartTests.Execute("StartOrReinitializeFitting");
 				Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
 				Assert.True(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
-
-				// the test box page shows the test-box response of each connected instrument; Cancel closes it
-				int curves = 0;
-				ui.On("Testbox1PagePresenter", page =>
-				{
-					foreach (string graph in new[] { "graphLeft", "graphRight" })
-						curves += ((Evvonex.AudioGraph.Common.AudioGraphControl)page.Controls.Find(graph, true)[0].Controls.Find("audioGraph", true)[0]).Curves
-							.Select(curve => curve.Attributes.Level).Where(level => level == 60 || level == 90).Distinct().Count();
-					Ui.Click(page, "btnCancel");
-					Assert.False(page.Visible);
-				});
-				StartTests.Execute("StartTest");
-				for (int i = 0; i < 100 && !ui.Shown.Contains("Testbox1PagePresenter"); i++)
-				{
-					Application.DoEvents();
-					System.Threading.Thread.Sleep(20);
-				}
-				Assert.Equal(4, curves);
+				Testbox();
 			});
 		}
 	}
