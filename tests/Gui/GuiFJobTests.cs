@@ -101,6 +101,7 @@ namespace Evvonex.Tests.Gui
 					Assert.False(dialog.Visible);
 				});
 				ui.On("ConnectionControllerStatePresenter", dialog => Ui.Click(dialog, "btnCancel"));
+				ui.On("ConnectionControllerStatePresenter", dialog => Ui.Click(dialog.Controls.Find("CommonFlowStateInfo", true)[0], "abort"));
 				ui.On("ConnectionControllerStatePresenter", dialog => Ui.Click(dialog, "btnRetry"));
 				var mute = Program.Context.ActionManager.GetCommand<ToggleCommand>("ToggleMuteRight");
 				void Mute(int dialogs, string right = "NONE")
@@ -127,9 +128,13 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(2, ui.Shown.Count);
 				Assert.False(mute.Checked);
 				Assert.Contains(">0<", Muted(Side.Right));
-				// back: the mute of the instrument lost since opens the dialog, whose Retry writes it
-				Mute(3, null);
+				// the flow's own abort writes nothing either: the mute button is off again
+				Mute(3);
 				Assert.Equal(3, ui.Shown.Count);
+				Assert.False(mute.Checked);
+				// back: the mute of the instrument lost since opens the dialog, whose Retry writes it
+				Mute(4, null);
+				Assert.Equal(4, ui.Shown.Count);
 				Assert.Contains(">1<", Muted(Side.Right));
 			});
 		}
@@ -176,31 +181,35 @@ namespace Evvonex.Tests.Gui
 			StartTests.Started(ui =>
 			{
 				Assert.False(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
+				// the test box page shows the test-box response of each connected instrument; Cancel closes it
+				void Testbox()
+				{
+					int curves = 0, shown = ui.Shown.Count;
+					ui.On("Testbox1PagePresenter", page =>
+					{
+						foreach (string graph in new[] { "graphLeft", "graphRight" })
+							curves += ((Evvonex.AudioGraph.Common.AudioGraphControl)page.Controls.Find(graph, true)[0].Controls.Find("audioGraph", true)[0]).Curves
+								.Select(curve => curve.Attributes.Level).Where(level => level == 60 || level == 90).Distinct().Count();
+						Ui.Click(page, "btnCancel");
+						Assert.False(page.Visible);
+					});
+					StartTests.Execute("StartTest");
+					for (int i = 0; i < 100 && ui.Shown.Count == shown; i++)
+					{
+						Application.DoEvents();
+						System.Threading.Thread.Sleep(20);
+					}
+					Assert.Equal(4, curves);
+				}
 				ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
 				StartTests.Execute("Detection");
-				// offered in prefitting once detection connected the instruments
+				// offered in prefitting once detection connected the instruments, and opened there
 				Assert.True(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
+				Testbox();
 				StartTests.Execute("StartOrReinitializeFitting");
 				Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
 				Assert.True(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
-
-				// the test box page shows the test-box response of each connected instrument; Cancel closes it
-				int curves = 0;
-				ui.On("Testbox1PagePresenter", page =>
-				{
-					foreach (string graph in new[] { "graphLeft", "graphRight" })
-						curves += ((Evvonex.AudioGraph.Common.AudioGraphControl)page.Controls.Find(graph, true)[0].Controls.Find("audioGraph", true)[0]).Curves
-							.Select(curve => curve.Attributes.Level).Where(level => level == 60 || level == 90).Distinct().Count();
-					Ui.Click(page, "btnCancel");
-					Assert.False(page.Visible);
-				});
-				StartTests.Execute("StartTest");
-				for (int i = 0; i < 100 && !ui.Shown.Contains("Testbox1PagePresenter"); i++)
-				{
-					Application.DoEvents();
-					System.Threading.Thread.Sleep(20);
-				}
-				Assert.Equal(4, curves);
+				Testbox();
 			});
 		}
 	}
