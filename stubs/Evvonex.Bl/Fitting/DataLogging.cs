@@ -119,7 +119,7 @@ namespace Evvonex.Bl.Fitting
       public bool GetDisplayVCAdjustStatsEnabled() => false;
       public bool GetDisplayVCAdjustsGraphsVisible() => false;
 
-      // A program used in the logged period has its data: the period in its program's own listening situation (the
+      // A program used in the logged period (for any time: its share is rounded up) has its data: the period in its program's own listening situation (the
       // program's content is its environment), with no volume changes and no feedback recorded
       class ProgramStatistic : IProgramStatistic, IProgramData, IEnvironmentData
       {
@@ -127,7 +127,7 @@ namespace Evvonex.Bl.Fitting
          readonly string _slot;
          public ProgramStatistic(FittingModel model, string slot) { _model = model; _slot = slot; }
          public string GetProgramTemplateId() => _model.Contents[_slot];
-         public int GetProgramUsagePercent() => (int)Math.Round(100 * _model.PlayedFor(_slot).TotalSeconds / Math.Max(1e-3, (DateTime.Now - _model.LoggingSince).TotalSeconds));
+         public int GetProgramUsagePercent() => (int)Math.Ceiling(100 * _model.PlayedFor(_slot).TotalSeconds / Math.Max(1e-3, (DateTime.Now - _model.LoggingSince).TotalSeconds));
          public bool HasProgramData() => GetProgramUsagePercent() > 0;
          public IProgramData GetProgramData() => HasProgramData() ? this : null;
          public void Dispose() { }
