@@ -45,11 +45,16 @@ namespace Evvonex.Bl.Fitting
       {
          SideCoupling = coupled;
          if (coupled && Sides.ContainsKey(Side.Left) && Sides.ContainsKey(Side.Right))
+         {
+            var both = Catalog.Ids("Feature").Cast<string>().Where(feature => !IsSetPerSide(feature)).ToList();
             foreach (var slot in Sides[Side.Left].Features)
-               foreach (var feature in Catalog.Named("Feature").Where(e => Catalog.Attr(e, "sides") != "each").Select(e => Catalog.Attr(e, "id")))
+               foreach (var feature in both)
                   Sides[Side.Right].Features[slot.Key][feature] = slot.Value[feature];
+         }
          SideCouplingChanged?.Invoke(this, EventArgs.Empty);
       }
+      /// <summary>A feature the catalog marks sides="each" (the learning limits) is set per side, never for both at once.</summary>
+      internal static bool IsSetPerSide(string feature) => Catalog.Attr(Catalog.Find("Feature", feature), "sides") == "each";
       public bool LoggingEnabled, LearningEnabled, LearningApplied, LearningRejected;
       public DateTime LoggingSince = DateTime.Now;
 

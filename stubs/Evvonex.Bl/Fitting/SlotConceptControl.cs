@@ -84,8 +84,8 @@ namespace Evvonex.Bl.Fitting
 
       public bool IsObjectValid() => true;
       public StringCollection GetFeatureIdList() => Catalog.List(_features);
-      // a feature the catalog marks sides="each" (the learning limits) is set per side, never binaural; uncoupled sides each their own
-      public bool HasBinauralFeature(string id) => _target.Sides.HasBoth && _model.SideCoupling && _features.Contains(id) && Catalog.Attr(Catalog.Find("Feature", id), "sides") != "each";
+      // a feature set per side (the learning limits) is never binaural; uncoupled sides each their own
+      public bool HasBinauralFeature(string id) => _target.Sides.HasBoth && _model.SideCoupling && _features.Contains(id) && !FittingModel.IsSetPerSide(id);
       public IFeature GetBinauralFeature(string id) => HasBinauralFeature(id) ? new Feature(_model, _target.Sides, _target.Slots, id) : null;
       public bool HasMonauralFeature(string id, Side side) => _target.Sides.Contains(side) && _features.Contains(id);
       public IFeature GetMonauralFeature(string id, Side side) => HasMonauralFeature(id, side) ? new Feature(_model, side, _target.Slots, id) : null;
