@@ -24,7 +24,7 @@ namespace Evvonex.Start
 	{
 		private static readonly ApplicationContext _application = new ApplicationContext();
 		private static string _pendingFile;
-		private static ISessionData _moduleSession;
+		private static ISession _moduleSession;
 		private static Presenter _testbox;
 
 		public static SapphireContext Context { get; private set; }
@@ -72,8 +72,7 @@ namespace Evvonex.Start
 		private static void LoadStateMachine(ComplexAction action)
 		{
 			string file = (string)action.Command.CommandOptions;
-			using (var session = Context.GetActiveSession<ISession>())
-				if (MainPresenter == null || MainPresenterOf(file) == MainPresenter.GetType().Name && session.Data == _moduleSession) return;
+			if (MainPresenter == null || MainPresenterOf(file) == MainPresenter.GetType().Name && !_moduleSession.IsDisposed) return;
 			action.Cancel();
 			_pendingFile = file;
 			Context.RunWhenIdle(SwitchModule);
@@ -145,7 +144,8 @@ namespace Evvonex.Start
 		/// <summary>Starts a module's main presenter, loads its state machine file when given, and shows its main window.</summary>
 		private static void StartModule(string mainPresenter, string file, string previousStateId)
 		{
-			using (var session = Context.GetActiveSession<ISession>()) _moduleSession = session.Data;
+			_moduleSession?.Dispose();
+			_moduleSession = Context.GetActiveSession<ISession>();
 			MainPresenter = PresenterProvider.CreatePresenter<BaseMainPresenter>(mainPresenter, Context);
 			MainPresenter.Start();
 			if (file != null)
