@@ -3,6 +3,8 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Evvonex.Common;
+using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Presenters.V01;
@@ -14,7 +16,8 @@ namespace Evvonex.Tests.Gui
 {
 	/// <summary>G3: clients exported from the client manager to a .nha file and imported from one, through the export and import
 	/// dialogs as a user does (the file's path typed into the dialog's path box); the import lists each client with its names and
-	/// marks a client the office already holds; an import touches no other client and doubles none.</summary>
+	/// marks a client the office already holds; an import touches no other client, doubles none and keeps a held client's sessions
+	/// and audiogram.</summary>
 	public class GuiJJobTests
 	{
 		/// <summary>Starts the program and runs the job in it, with a .nha file path in the test's data folder.</summary>
@@ -105,11 +108,31 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(new[] { "ImportDialogPresenter", "MessageBoxDialogPresenter" }, ui.Shown);
 				Assert.Equal(new[] { "Berg", "Cole" }, listed());
 				Assert.Equal(id + "\t\tBerg\t", entry);
-				// the same file again: the client, now in the office, is marked, and imported again it is not doubled
+				// the same file again: the client, now in the office, is marked, and imported again it is not doubled nor loses
+				// the session and the audiogram the office saved for it
+				string held;
+				using (var session = Session())
+				{
+					held = session.OfficeSessionManager.AllClientsFromDB.Single(c => c.LastName == "Berg").Id;
+					session.OfficeSessionManager.SetSelectedClient(held);
+					session.Data.ShallSaveToHIs = false;
+					session.Data.StartSaveFlow();
+					var audiogram = session.Client.Audiometry.Editors.Office.Data;
+					audiogram.ActiveSide = Side.Left;
+					audiogram.ActiveCurveType = AudiogramMeasurement.AirConduction;
+					Assert.True(audiogram.SetPoint(1000, 40));
+					audiogram.SavePoint();
+					Assert.True(audiogram.Apply());
+				}
 				ui.On("ImportDialogPresenter", import => { entry = Entry(import, file); Execute(import, file); });
 				StartTests.Execute("IMPORT_ALL_CLIENTS");
 				Assert.Equal(id + "\t\tBerg\t\tLBL_CM_CLIENT_EXISTS", entry);
 				Assert.Equal(new[] { "Berg", "Cole" }, listed());
+				using (var session = Session())
+				{
+					Assert.True(session.OfficeSessionManager.CanStartFollowUp(held));
+					Assert.Single(session.Client.Audiometry.Views[AudiogramSource.BaseData][Side.Left].Data.GetCurve(AudiogramMeasurement.AirConduction).YValues);
+				}
 			});
 		}
 	}

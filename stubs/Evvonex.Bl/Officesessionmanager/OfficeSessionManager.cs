@@ -60,7 +60,8 @@ namespace Evvonex.Bl.Officesessionmanager
       }
 
       /// <summary>Adds the chosen clients of the importable file under numbers of their own; a client already there (same
-      /// first name, last name and birthday, as the facade's IsSameClient) is replaced, keeping its number.</summary>
+      /// first name, last name and birthday, as the facade's IsSameClient) takes the file's data, keeping its number, its
+      /// sessions and its measured data.</summary>
       public bool ImportClients(StringCollection clientIds, EImportingResolution resolution)
       {
          if (_importable == null)
@@ -83,6 +84,11 @@ namespace Evvonex.Bl.Officesessionmanager
             imported.Id = existing?.Id ?? _database.NewClientId();
             if (existing != null)
             {
+               imported.Sessions = existing.Sessions;
+               imported.Audiograms = existing.Audiograms;
+               imported.Transducers = existing.Transducers;
+               imported.CurrentAudiogramSource = existing.CurrentAudiogramSource;
+               imported.RemCurves = existing.RemCurves;
                existing.CopyFrom(imported);
             }
             else
