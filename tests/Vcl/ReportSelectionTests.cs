@@ -55,6 +55,8 @@ namespace Evvonex.Tests.Vcl
 						container.ShowPagedPreviewDialog();
 					}
 
+					// each ticked report prints its section, the audiogram's too for a client without one
+					Assert.Equal(new[] { "RPT_FITTING", "LBL_HEARING_INSTRUMENTS", "RPT_NOAH_AUDIOGRAM" }, document.Sections.Select(section => section.Title));
 					var lines = document.Sections.SelectMany(section => section.Lines).ToList();
 					Assert.Contains("FirstName: Anna", lines);
 					Assert.Contains("LastName: Berg", lines);

@@ -32,17 +32,13 @@ namespace Evvonex.Bl.Reportmanager
          return ids;
       }
 
-      /// <summary>A report is shown when there is something to report.</summary>
+      /// <summary>Both reports are shown for a selected client; without an audiogram its report has no curves.</summary>
       public StringCollection GetVisibleReportIdList()
       {
          var ids = new StringCollection();
          if (_session.Database.SelectedClientId != null)
          {
-            ids.Add(ClientReport);
-            if (Client.Audiograms.Any(a => a.Source == AudiogramSource.BaseData && a.Points.Count > 0))
-            {
-               ids.Add(AudiogramReport);
-            }
+            ids.AddRange(new[] { ClientReport, AudiogramReport });
          }
          return ids;
       }
