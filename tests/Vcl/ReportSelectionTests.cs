@@ -61,6 +61,7 @@ namespace Evvonex.Tests.Vcl
 					Assert.Contains("FirstName: Anna", lines);
 					Assert.Contains("LastName: Berg", lines);
 					Assert.Equal(2, document.Sections.Single(section => section.Title == "LBL_HEARING_INSTRUMENTS").Lines.Count);
+					Assert.Equal(new[] { "Client: Anna Berg" }, document.Sections.Single(section => section.Title == "RPT_NOAH_AUDIOGRAM").Lines);
 				}
 			}
 		}

@@ -1,6 +1,6 @@
 // Stand-in for the business layer's report manager (Evvonex.Bl.Reportmanager): the reports of the
 // current session, built from the selected client's data: the client report (personal data and
-// sessions) and the audiogram report (the session's audiogram points).
+// sessions) and the audiogram report (the client's name and the session's audiogram points).
 using System.Collections.Specialized;
 using System.Linq;
 using Evvonex.Bl.Office;
@@ -62,6 +62,7 @@ namespace Evvonex.Bl.Reportmanager
          }
          else if (id == AudiogramReport)
          {
+            report.Add(new ReportElement("Client", EReportElementType.Element, Client.Get("FirstName") + " " + Client.Get("LastName"), true));
             foreach (var audiogram in Client.Audiograms.Where(a => a.Source == AudiogramSource.BaseData && a.Points.Count > 0))
             {
                var curve = new ReportElement(audiogram.Side + "_" + audiogram.Type, EReportElementType.Part, "", true);
