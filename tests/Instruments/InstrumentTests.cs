@@ -516,19 +516,25 @@ namespace Evvonex.Tests.Instruments
 				audiogram.SavePoint();
 			}
 			Assert.True(audiogram.Apply());
-			var flow = _session.RemFit.Data.GetFlowController();
-			var states = new List<string> { flow.StateId };
-			flow.StateChanged += (sender, e) => states.Add(flow.StateId);
+			_session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["SoftSounds"].Data.Increase();   // tuned, not saved to the chip
+			for (int fit = 0; fit < 2; fit++)   // fitting again changes nothing more
+			{
+				using (var flow = _session.RemFit.Data.GetFlowController())
+				{
+					var states = new List<string> { flow.StateId };
+					flow.StateChanged += (sender, e) => states.Add(flow.StateId);
 
-			while (flow.GoToNextState()) { }
-			double aided60 = _session.RemFit[Side.Left].ReagGraph.Data.GetCurve(BLCurveType.RemFitMeasuredReag1Signal, 60).YValues[4];
-			Assert.True(flow.Apply());
+					while (flow.GoToNextState()) { }
+					double aided60 = _session.RemFit[Side.Left].ReagGraph.Data.GetCurve(BLCurveType.RemFitMeasuredReag1Signal, 60).YValues[4];
+					Assert.True(flow.Apply());
 
-			Assert.Equal(new[] { "StTubeCalibration.Calibrate", "StTubeCalibration.Calibrating", "StReug.Measure", "StReug.Measuring", "StReag.Measure", "StReag.Measuring", "StApply", "Finished" }, states);
-			Assert.Equal(12 + ReadChip(Side.Left).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(4, 1), aided60);   // open ear at 2 kHz plus the chip's gain
-			var gains = _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left].ResponseGrid.Data.Values;
-			Assert.Equal(60 / 2, gains[3, 4]);           // soft sounds: half the threshold
-			Assert.Equal(60 / 2 - 3 * 3, gains[0, 4]);   // loud sounds, three level rows up
+					Assert.Equal(new[] { "StTubeCalibration.Calibrate", "StTubeCalibration.Calibrating", "StReug.Measure", "StReug.Measuring", "StReag.Measure", "StReag.Measuring", "StApply", "Finished" }, states);
+					Assert.Equal(12 + ReadChip(Side.Left).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(4, 1), aided60);   // open ear at 2 kHz plus the chip's gain
+				}
+				var gains = _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left].ResponseGrid.Data.Values;
+				Assert.Equal(60 / 2, gains[3, 4]);           // soft sounds: half the threshold
+				Assert.Equal(60 / 2 - 3 * 3, gains[0, 4]);   // loud sounds, three level rows up
+			}
 		}
 
 		[Fact]
