@@ -92,6 +92,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
         private readonly ESides _blSides;
         private LoggingSlotData.ChartData _usageDurationHistogram;
         private IList<LoggingSlotData> _loggingSlotDatas;
+        private DateTime _loggingSlotDatasStart;
         private Evvonex.Bl.Fitting.Datalogging.ILoggingData _blLoggingData;
         #endregion
 
@@ -356,12 +357,13 @@ namespace Evvonex.Gui.BLFacade.V01.Data
         {
             get
             {
-                // The list is built when first read (again once the slots change) and holds one
-                // entry per slot id, in slot list order, including slots without data (IsAvailable
-                // false), so its indexes line up with the slot id list.
-                if (_loggingSlotDatas == null)
+                // The list is built when first read (again once the slots change or a new period
+                // began) and holds one entry per slot id, in slot list order, including slots without
+                // data (IsAvailable false), so its indexes line up with the slot id list.
+                if (_loggingSlotDatas == null || _loggingSlotDatasStart != BlLoggingData.GetStartDate())
                 {
                     _loggingSlotDatas = new List<LoggingSlotData>();
+                    _loggingSlotDatasStart = BlLoggingData.GetStartDate();
 
                     foreach (var idb in BlLoggingData.GetSlotIdList())
                     {

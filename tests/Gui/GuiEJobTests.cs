@@ -203,6 +203,23 @@ namespace Evvonex.Tests.Gui
 				charts = Program.MainWindow.Controls.Find("chart", true).OfType<IChart>().Where(c => ((Control)c).Visible).ToList();
 				Assert.All(charts, chart => Assert.True(chart.Points["S1"] > 0 && chart.Points["S2"] > 0));
 
+				// logging switched off ends the period: its shares, whole percentages that add up to 100, count no further
+				Find<CheckBox>("chkLoggingActive").Checked = false;
+				var shares = charts.Select(chart => string.Join(",", chart.Points)).ToList();
+				Assert.All(charts, chart => Assert.Equal(100, chart.Points.Values.Sum()));
+				System.Threading.Thread.Sleep(300);
+				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_ENVIRONMENTS");
+				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_STATISTICS");
+				charts = Program.MainWindow.Controls.Find("chart", true).OfType<IChart>().Where(c => ((Control)c).Visible).ToList();
+				Assert.Equal(shares, charts.Select(chart => string.Join(",", chart.Points)));
+
+				// switched on again, a new period: both pages tell of the program played in it alone
+				Find<CheckBox>("chkLoggingActive").Checked = true;
+				Assert.All(charts, chart => Assert.Equal(100, chart.Points["S2"]));
+				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_ENVIRONMENTS");
+				Find<ComboBox>("Slots").SelectedIndex = Find<ComboBox>("Slots").FindStringExact("S1 Universal");
+				Assert.Empty(Program.MainWindow.Controls.Find("chart", true).Where(c => c.Visible));
+
 				// the volume control's usage has a page of its own, without the input-level view the data does not offer
 				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_VC_USAGE");
 				Assert.Equal("NoVolumeControlChanges", Find<Label>("lblNoDataAvailable").Text);

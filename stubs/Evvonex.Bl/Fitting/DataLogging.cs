@@ -1,8 +1,8 @@
 // Stand-in for the business layer's data logging, data learning and fine-tuning proposals
 // (Evvonex.Bl.Fitting.Datalogging, .Datalearning, .Finetuning): logging and learning are switched on per session
-// (switching logging on clears the chip's recorded data through Fusion); the logged period runs from then, a
-// program's usage is the share of it that its slot was audible, its environment its program's own; learned data and
-// proposals come only from what was logged.
+// (switching logging on clears the chip's recorded data through Fusion); the logged period runs from then until it is
+// switched off, a program's usage is the share of it that its slot was audible, its environment its program's own;
+// learned data and proposals come only from what was logged.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -76,6 +76,7 @@ namespace Evvonex.Bl.Fitting
             Model.Played.Clear();
             Model.PlayedSince = Model.LoggingSince = DateTime.Now;
          }
+         else if (!enable && Model.LoggingEnabled) Model.Played[Model.AudibleSlot] = Model.PlayedFor(Model.AudibleSlot);   // the period ends
          Model.LoggingEnabled = enable;
          return true;
       }
@@ -99,9 +100,9 @@ namespace Evvonex.Bl.Fitting
       public bool GetDisplayLoopGainFeedbackButtonVisible() => false;
       public bool GetDisplayUsageDurationButtonVisible() => false;
 
-      // Logged data: the period since logging was switched on
+      // Logged data: the period since logging was switched on, until it was switched off (the time played in it)
       public DateTime GetStartDate() => Model.LoggingSince;
-      public DateTime GetEndDate() => DateTime.Now;
+      public DateTime GetEndDate() => Model.LoggingSince + new TimeSpan(Model.SlotIds.Sum(slot => Model.PlayedFor(slot).Ticks));
       public double GetTotalWearingTime() => (GetEndDate() - GetStartDate()).TotalHours;
       public double GetAvgWearingTimePerDay() => GetTotalWearingTime() / Math.Max(1, (GetEndDate() - GetStartDate()).TotalDays);
       public double GetRebootsPerDay() => 0;
@@ -119,15 +120,23 @@ namespace Evvonex.Bl.Fitting
       public bool GetDisplayVCAdjustStatsEnabled() => false;
       public bool GetDisplayVCAdjustsGraphsVisible() => false;
 
-      // A program used in the logged period (for any time: its share is rounded up) has its data: the period in its program's own listening situation (the
-      // program's content is its environment), with no volume changes and no feedback recorded
+      // A program used in the logged period (for any time: its share is at least 1 %) has its data: the period in its program's own listening situation (the
+      // program's content is its environment), with no volume changes and no feedback recorded; the shares in whole percent, the largest
+      // remainders rounded up, add up to 100
       class ProgramStatistic : IProgramStatistic, IProgramData, IEnvironmentData
       {
          readonly FittingModel _model;
          readonly string _slot;
          public ProgramStatistic(FittingModel model, string slot) { _model = model; _slot = slot; }
          public string GetProgramTemplateId() => _model.Contents[_slot];
-         public int GetProgramUsagePercent() => (int)Math.Ceiling(100 * _model.PlayedFor(_slot).TotalSeconds / Math.Max(1e-3, (DateTime.Now - _model.LoggingSince).TotalSeconds));
+         public int GetProgramUsagePercent()
+         {
+            var played = _model.SlotIds.Where(_model.IsAssigned).ToDictionary(slot => slot, slot => _model.PlayedFor(slot).TotalSeconds);
+            var exact = played.Where(p => p.Value > 0).ToDictionary(p => p.Key, p => 100 * p.Value / played.Values.Sum());
+            var shares = exact.ToDictionary(p => p.Key, p => Math.Max(1, (int)p.Value));
+            foreach (var slot in exact.Keys.OrderByDescending(slot => exact[slot] - shares[slot]).Take(100 - shares.Values.Sum())) shares[slot]++;
+            return shares.TryGetValue(_slot, out int share) ? share : 0;
+         }
          public bool HasProgramData() => GetProgramUsagePercent() > 0;
          public IProgramData GetProgramData() => HasProgramData() ? this : null;
          public void Dispose() { }

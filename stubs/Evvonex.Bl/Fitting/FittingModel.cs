@@ -242,7 +242,7 @@ namespace Evvonex.Bl.Fitting
       /// <summary>While logging runs, how long each slot was played before the audible one, played since PlayedSince.</summary>
       public readonly Dictionary<string, TimeSpan> Played = new Dictionary<string, TimeSpan>();
       public DateTime PlayedSince;
-      public TimeSpan PlayedFor(string slot) => (Played.TryGetValue(slot, out TimeSpan t) ? t : TimeSpan.Zero) + (slot == AudibleSlot ? DateTime.Now - PlayedSince : TimeSpan.Zero);
+      public TimeSpan PlayedFor(string slot) => (Played.TryGetValue(slot, out TimeSpan t) ? t : TimeSpan.Zero) + (slot == AudibleSlot && LoggingEnabled ? DateTime.Now - PlayedSince : TimeSpan.Zero);
 
       /// <summary>Plays a slot: the active program of the detected instruments follows.</summary>
       public bool MakeAudible(string slot)
