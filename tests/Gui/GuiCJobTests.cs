@@ -65,7 +65,7 @@ namespace Evvonex.Tests.Gui
 		}
 		/// <summary>G31: Undo and Redo are enabled only while there is a change to take back or make again; a change to the client
 		/// made in an undoable action and a tuning step in the fitting module are taken back by Undo (the chip plays the program
-		/// the step was made on again) and made again by Redo.</summary>
+		/// the step was made on again), also after a look at an options page, and made again by Redo.</summary>
 		[Fact]
 		public void G31_UndoAndRedoTakeBackAndRemakeAChangeToTheClientAndToTheFitting()
 		{
@@ -87,6 +87,10 @@ namespace Evvonex.Tests.Gui
 				session.Fitting.Slots.Data.ActiveSlot = SlotId.S2;
 				Assert.True(undo.Enabled);
 				Assert.False(redo.Enabled);
+				// an options page keeps an undo list of its own; leaving it gives the state's list back
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateOptions"));
+				Assert.False(undo.Enabled);
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAmplification"));
 
 				Assert.True(undo.Execute(1));
 				Assert.Equal(0, volume());

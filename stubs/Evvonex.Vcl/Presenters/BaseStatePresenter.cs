@@ -11,7 +11,8 @@ namespace Evvonex.Gui.Presenters
 		/// <summary>The id of the state in its state machine; empty for a state shown on its own.</summary>
 		public string StateId { get; protected internal set; }
 
-		public virtual bool AllChildrenUseSameUndoStack => false;
+		/// <summary>True: all the state's pages share one undo stack (a state may give each page its own).</summary>
+		public virtual bool AllChildrenUseSameUndoStack => true;
 		public virtual bool HasUncommittedChanges => false;
 		public virtual bool CommitChanges() => true;
 		public virtual Token? DialogResult { get; set; }
