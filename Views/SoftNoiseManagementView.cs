@@ -16,7 +16,7 @@ namespace Evvonex.Gui.Views.V01
 {
 	public class SoftNoiseManagementView : GenericView, ISoftNoiseManagement
 	{
-		/// <summary>The soft noise management choice holds three entries, the buttons btnSoftNoiseManagement0..2; the presenter gives them the states' ids and hides those it does not need. Choosing an entry selects its button.</summary>
+		/// <summary>The soft noise management choice holds three entries, the buttons btnSoftNoiseManagement0..2; the presenter gives them the states' ids and hides those it does not need. Choosing an entry selects its button; a click on a button chooses its entry.</summary>
 		public SoftNoiseManagementView(Presenter presenter) : base(presenter)
 		{
 			var choice = (ISelectOne)FindControl("sel1SoftNoiseManagement");
@@ -26,6 +26,8 @@ namespace Evvonex.Gui.Views.V01
 				var button = (StateButton)FindControl("btnSoftNoiseManagement" + i);
 				button.Id = tokens[i];
 				button.Token = new Token(tokens[i]);
+				button.AutoCheck = false;
+				button.Click += (s, e) => choice.SelectedItem = button;
 				choice.Items.Add(button);
 			}
 		}

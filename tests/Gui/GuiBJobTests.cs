@@ -59,11 +59,14 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(gains, Row(tuning2[Sides.Left].ResponseGrid, 1));
 				Assert.Equal(gains, Row(tuning2[Sides.Right].ResponseGrid, 1));
 
-				// soft noise management: the left choice, then a button of the right side, which its choice then shows
+				// soft noise management: the left choice, then a button of the right side clicked twice (the button of the state the
+				// side holds stays pressed), which its choice then shows
 				Find<ComboBox>(Find<Control>(window, "softNoiseManagementLeft"), "sel1SoftNoiseManagement").SelectedIndex = 0;
 				Assert.Equal("Off", session.Fitting.Slots.Active[Side.Left].Data.SoftNoiseManagementStateId);
 				var right = Find<Control>(window, "softNoiseManagementRight");
-				Find<CheckBox>(right, "btnSoftNoiseManagement2").Checked = true;
+				var strong = Find<CheckBox>(right, "btnSoftNoiseManagement2");
+				for (int i = 0; i < 2; i++) typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(strong, new object[] { EventArgs.Empty });
+				Assert.True(strong.Checked);
 				Assert.Equal("Strong", session.Fitting.Slots.Active[Side.Right].Data.SoftNoiseManagementStateId);
 				Assert.Equal("Strong", ((ISelectOne)Find<ComboBox>(right, "sel1SoftNoiseManagement")).SelectedItemId);
 				// set apart, the right Off; coupled again, the right instrument holds the left's Strong that both then show
