@@ -39,6 +39,21 @@ namespace Evvonex.Tests.Gui
 				{ Assert.Equal(Sides.Both, session.ConnectedSides); }
 				// the REM fit can start now, for the detected instruments
 				Assert.True(Program.Context.ActionManager.GetCommand<Evvonex.Vcl.Common.SimpleCommand>("AutoFit").Enabled);
+				// in the fitting, a detection that finds none says so, and its Cancel leaves the fitting; found again, they join it
+				StartTests.Execute("StartOrReinitializeFitting");
+				var none = new List<string>();
+				ui.On("HIDetectionStatePresenter", detection => { none.AddRange(All(detection).Where(c => c.Name == "lblHIName" && c.Text != "").Select(c => c.Text)); Ui.Click(detection, "btnCancel"); });
+				ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
+				foreach (string side in new[] { "NONE", null })
+				{
+					System.Environment.SetEnvironmentVariable("LEGO2MM2_LEFT", side);
+					System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", side);
+					StartTests.Execute("Detection");
+					Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+				}
+				Assert.Equal(new[] { "LBL_END_NONE", "LBL_END_NONE" }, none);
+				using (var session = Program.Context.GetActiveSession<ISession>())
+				{ Assert.Equal(Sides.Both, session.ConnectedSides); }
 			});
 		}
 	}

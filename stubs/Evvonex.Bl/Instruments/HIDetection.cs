@@ -55,7 +55,7 @@ namespace Evvonex.Bl.Instruments
       void SetStatus(string status) { _status = status; StatusChanged?.Invoke(this, EventArgs.Empty); }
 
       public bool IsObjectValid() => !_disposed;
-      public bool Start() { Detect(); return !HiSystem.Found.IsEmpty; }
+      public bool Start() { Detect(); return true; }
       public string GetStatus() => _status;
       public string GetStatusInformation() => _status;
       public bool HasFlowController() => true;

@@ -2,6 +2,7 @@
 // each side (detected through Fusion, or chosen in the selection), the transfer choices and acoustic options
 // made, and the fitting that is kept for it.
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Evvonex.Bl.Sessionmanager;
 using Evvonex.Common;
@@ -76,9 +77,10 @@ namespace Evvonex.Bl.Instruments
       }
 
       /// <summary>The instruments detected through Fusion take the place of any before; an open side joins the session, which tells
-      /// its listeners.</summary>
+      /// its listeners. With no open instrument found the session stays as it was.</summary>
       public void TakeDetected()
       {
+         if (!HiSystem.Found.Any(HiSystem.IsOpen)) return;
          HiIds.Clear();
          _fitting = null;
          _started = false;
