@@ -44,13 +44,17 @@ namespace Evvonex.Tests.Gui
 				var none = new List<string>();
 				ui.On("HIDetectionStatePresenter", detection => { none.AddRange(All(detection).Where(c => c.Name == "lblHIName" && c.Text != "").Select(c => c.Text)); Ui.Click(detection, "btnCancel"); });
 				ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
-				foreach (string side in new[] { "NONE", null })
+				try
 				{
-					System.Environment.SetEnvironmentVariable("LEGO2MM2_LEFT", side);
-					System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", side);
-					StartTests.Execute("Detection");
-					Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+					foreach (string side in new[] { "NONE", null })
+					{
+						System.Environment.SetEnvironmentVariable("LEGO2MM2_LEFT", side);
+						System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", side);
+						StartTests.Execute("Detection");
+						Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
+					}
 				}
+				finally { System.Environment.SetEnvironmentVariable("LEGO2MM2_LEFT", null); System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null); }
 				Assert.Equal(new[] { "LBL_END_NONE", "LBL_END_NONE" }, none);
 				using (var session = Program.Context.GetActiveSession<ISession>())
 				{ Assert.Equal(Sides.Both, session.ConnectedSides); }
