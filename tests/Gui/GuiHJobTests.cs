@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.BLFacade.V01.Data;
+using Evvonex.Gui.Common;
 using Evvonex.Gui.Presenters.V01;
 using Evvonex.Start;
 using Evvonex.Tests.Facade;
@@ -73,6 +75,9 @@ namespace Evvonex.Tests.Gui
 
 				// in the fitting module, another model on the left: the transfer pages ask (the left side only) how to proceed and what to take over, Accept shows the summary
 				string transferred = null;
+				using (var session = StartTests.Session())
+					session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Right]["SoftSounds"].Data.Increase();
+				Program.Context.RunIdleActions();
 				ui.On("HISelectionWizardPresenter", wizard =>
 				{
 					var left = (ListControl)wizard.Controls.Find("lbxTypesLeft", true).First();
@@ -94,7 +99,25 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal("LBL_SEL_INFO_TRANSFER_SUCCESS", transferred);
 				Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
 				using (var session = StartTests.Session())
+				{
 					Assert.Equal(chosen, session[Side.Left].Instrument.Data.MarketingName.Text);
+					// the right, whose instrument stays, keeps its fitting
+					Assert.Equal(1, session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Right]["SoftSounds"].Data.Level);
+				}
+				// a wizard cancelled, then a detection: each next opening (the one after a Cancel too) starts from the session's instruments, the detected ones
+				ui.On("HISelectionWizardPresenter", wizard => Ui.Click(wizard, "btnCancel"));
+				ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
+				var preselected = new System.Collections.Generic.List<string>();
+				for (int i = 0; i < 2; i++)
+					ui.On("HISelectionWizardPresenter", wizard =>
+					{
+						preselected.Add(wizard.Controls.Find("lbxTypesLeft", true).First().Text + "," + wizard.Controls.Find("lbxTypesRight", true).First().Text);
+						Ui.Click(wizard, "btnCancel");
+					});
+				foreach (string command in new[] { "Selection", "Detection", "Selection", "Selection" }) StartTests.Execute(command);
+				using (var session = StartTests.Session())
+					Assert.All(preselected, both => Assert.Equal(session[Side.Left].Instrument.Data.MarketingName.Text + "," + session[Side.Right].Instrument.Data.MarketingName.Text, both));
+				Assert.Equal(2, preselected.Count);
 			});
 		}
 	}

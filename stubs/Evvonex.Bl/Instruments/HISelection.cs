@@ -21,12 +21,14 @@ namespace Evvonex.Bl.Instruments
 
       public IHISelection CreateHISelection(IPublicSession session) => new HISelection(InstrumentSession.Of(session));
 
-      /// <summary>The chosen instruments become the session's; a side whose instrument changed takes over what its transfer choice says.</summary>
+      /// <summary>The chosen instruments become the session's; a side whose instrument stays keeps its fitting, a side whose instrument
+      /// changed takes over what its transfer choice says.</summary>
       public bool ApplyHISelection(IHISelection selection)
       {
          var s = (HISelection)selection;
          if (!s.IsValid()) return false;
          var fittingBefore = s.Session.HiIds.Count > 0 ? s.Session.Fitting : null;
+         Sides kept = Sides.None;
          foreach (Side side in Sides.Both)
          {
             string before = s.Session.HiId(side), chosen = s.Get(side);
@@ -35,16 +37,17 @@ namespace Evvonex.Bl.Instruments
             {
                s.Session.TransferChoices[side] = s.GetSelectedHITransferSelectableItem(side);
             }
+            if (before == chosen) kept |= side;
             s.Session.HiIds[side] = chosen;
          }
          s.Session.Detected = false;
          _lastResult = HITransferResult.Of(s.Session.TransferChoices);
-         s.Session.NewFitting(fittingBefore);
+         s.Session.NewFitting(fittingBefore, kept);
          s.Session.HandOver();
          return true;
       }
 
-      public bool CancelHISelection(IHISelection selection) { ((HISelection)selection).Chosen.Clear(); return true; }
+      public bool CancelHISelection(IHISelection selection) { ((HISelection)selection).Cancel(); return true; }
       public IHITransferResult GetHITransferResult() => _lastResult;
       public bool MustShowHITransferResult(IHISelection selection, Side side) => ((HISelection)selection).MustShowHITransferSelectableItems(side);
       public void Dispose() { }
@@ -56,15 +59,29 @@ namespace Evvonex.Bl.Instruments
       internal readonly Dictionary<Side, string> Chosen = new Dictionary<Side, string>();
       readonly Dictionary<Side, string> _choices = new Dictionary<Side, string>();
       readonly Dictionary<Side, string> _items = new Dictionary<Side, string>();
+      string _began;
       bool _disposed;
 
       public HISelection(InstrumentSession session)
       {
          Session = session;
-         foreach (var pair in session.HiIds) Chosen[pair.Key] = pair.Value;
+         Cancel();
       }
 
-      public bool IsObjectValid() => !_disposed;
+      /// <summary>The draft goes back to the session's instruments.</summary>
+      internal void Cancel()
+      {
+         Chosen.Clear();
+         _choices.Clear();
+         _items.Clear();
+         foreach (var pair in Session.HiIds) Chosen[pair.Key] = pair.Value;
+         _began = SessionHiIds;
+      }
+
+      string SessionHiIds => Session.HiId(Side.Left) + "," + Session.HiId(Side.Right);
+
+      /// <summary>Once the session holds other instruments (a detection), the draft begun before is stale and the facade takes a new one.</summary>
+      public bool IsObjectValid() => !_disposed && _began == SessionHiIds;
       public string GetFamilyId() => Catalog.FamilyOf(Get(Side.Left) ?? Get(Side.Right));
       public StringCollection GetFamilyIdList() => Catalog.Families;
       public StringCollection GetStyleIdList() => Catalog.List(Catalog.Instruments.Select(i => Catalog.Attr(i, "style")));

@@ -67,11 +67,13 @@ namespace Evvonex.Bl.Instruments
       /// <summary>The fitting as it stands, for undo and redo; none before a fitting is made.</summary>
       internal Fitting.FittingModel.Snapshot TakeSnapshot() => _fitting == null ? null : new Fitting.FittingModel.Snapshot(_fitting);
 
-      /// <summary>A new fitting for the instruments chosen; a side with a transfer choice takes that over from the fitting before.</summary>
-      internal void NewFitting(Fitting.FittingModel before)
+      /// <summary>A new fitting for the instruments chosen; a side whose instrument stays keeps its fitting from before, a side with a
+      /// transfer choice takes that over from the fitting before.</summary>
+      internal void NewFitting(Fitting.FittingModel before, Sides kept)
       {
          _fitting = new Fitting.FittingModel(this);
          _started = false;
+         foreach (Side side in kept) _fitting.Sides[side] = before.Sides[side];
          foreach (var pair in TransferChoices) _fitting.TakeOver(before, pair.Key, pair.Value);
          TransferChoices.Clear();
       }
