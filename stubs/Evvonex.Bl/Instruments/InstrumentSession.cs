@@ -2,6 +2,7 @@
 // each side (detected through Fusion, or chosen in the selection), the transfer choices and acoustic options
 // made, and the fitting that is kept for it.
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Evvonex.Bl.Sessionmanager;
 using Evvonex.Common;
@@ -66,19 +67,22 @@ namespace Evvonex.Bl.Instruments
       /// <summary>The fitting as it stands, for undo and redo; none before a fitting is made.</summary>
       internal Fitting.FittingModel.Snapshot TakeSnapshot() => _fitting == null ? null : new Fitting.FittingModel.Snapshot(_fitting);
 
-      /// <summary>A new fitting for the instruments chosen; a side with a transfer choice takes that over from the fitting before.</summary>
-      internal void NewFitting(Fitting.FittingModel before)
+      /// <summary>A new fitting for the instruments chosen; a side whose instrument stays keeps its fitting from before, a side with a
+      /// transfer choice takes that over from the fitting before.</summary>
+      internal void NewFitting(Fitting.FittingModel before, Sides kept)
       {
          _fitting = new Fitting.FittingModel(this);
          _started = false;
+         foreach (Side side in kept) _fitting.Sides[side] = before.Sides[side];
          foreach (var pair in TransferChoices) _fitting.TakeOver(before, pair.Key, pair.Value);
          TransferChoices.Clear();
       }
 
       /// <summary>The instruments detected through Fusion take the place of any before; an open side joins the session, which tells
-      /// its listeners.</summary>
+      /// its listeners. With no open instrument found the session stays as it was.</summary>
       public void TakeDetected()
       {
+         if (!HiSystem.Found.Any(HiSystem.IsOpen)) return;
          HiIds.Clear();
          _fitting = null;
          _started = false;
