@@ -31,12 +31,7 @@ namespace Evvonex.Tests.Gui
 				// an audiogram saved at the start, with no client selected: the office holds no client without a number
 				using (var session = StartTests.Session())
 				{
-					var audiogram = session.Client.Audiometry.Editors.Office.Data;
-					audiogram.ActiveSide = Side.Left;
-					audiogram.ActiveCurveType = AudiogramMeasurement.AirConduction;
-					Assert.True(audiogram.SetPoint(1000, 40));
-					audiogram.SavePoint();
-					Assert.True(audiogram.Apply());
+					StartTests.SaveAudiogramPoint(session);
 				}
 				StartTests.Execute("ClientManager");
 				var state = (ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState;

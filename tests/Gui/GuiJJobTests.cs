@@ -117,12 +117,7 @@ namespace Evvonex.Tests.Gui
 					session.OfficeSessionManager.SetSelectedClient(held);
 					session.Data.ShallSaveToHIs = false;
 					session.Data.StartSaveFlow();
-					var audiogram = session.Client.Audiometry.Editors.Office.Data;
-					audiogram.ActiveSide = Side.Left;
-					audiogram.ActiveCurveType = AudiogramMeasurement.AirConduction;
-					Assert.True(audiogram.SetPoint(1000, 40));
-					audiogram.SavePoint();
-					Assert.True(audiogram.Apply());
+					StartTests.SaveAudiogramPoint(session);
 				}
 				ui.On("ImportDialogPresenter", import => { entry = Entry(import, file); Execute(import, file); });
 				StartTests.Execute("IMPORT_ALL_CLIENTS");

@@ -29,6 +29,17 @@ namespace Evvonex.Tests.Gui
 
 		internal static ISession Session() => Program.Context.GetActiveSession<ISession>();
 
+		/// <summary>Saves an office audiogram point (left, air conduction, 40 dB at 1 kHz) in the session's editor.</summary>
+		internal static void SaveAudiogramPoint(ISession session)
+		{
+			var audiogram = session.Client.Audiometry.Editors.Office.Data;
+			audiogram.ActiveSide = Evvonex.Common.Side.Left;
+			audiogram.ActiveCurveType = Evvonex.Gui.BLFacade.AudiogramMeasurement.AirConduction;
+			Assert.True(audiogram.SetPoint(1000, 40));
+			audiogram.SavePoint();
+			Assert.True(audiogram.Apply());
+		}
+
 		/// <summary>Starts the program (it opens in prefitting) and runs the job in it.</summary>
 		internal static void Started(System.Action<Ui> job)
 		{
