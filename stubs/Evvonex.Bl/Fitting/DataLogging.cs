@@ -132,7 +132,8 @@ namespace Evvonex.Bl.Fitting
          public int GetProgramUsagePercent()
          {
             var played = _model.SlotIds.Where(_model.IsAssigned).ToDictionary(slot => slot, slot => _model.PlayedFor(slot).TotalSeconds);
-            var exact = played.Where(p => p.Value > 0).ToDictionary(p => p.Key, p => 100 * p.Value / played.Values.Sum());
+            double total = played.Values.Sum();
+            var exact = played.Where(p => p.Value > 0).ToDictionary(p => p.Key, p => 100 * p.Value / total);
             var shares = exact.ToDictionary(p => p.Key, p => Math.Max(1, (int)p.Value));
             foreach (var slot in exact.Keys.OrderByDescending(slot => exact[slot] - shares[slot]).Take(100 - shares.Values.Sum())) shares[slot]++;
             return shares.TryGetValue(_slot, out int share) ? share : 0;
