@@ -22,13 +22,19 @@ namespace Evvonex.Tests.Vcl
 			using (var session = FacadeV01.CreateSession())
 			{
 				ViewFactory.Register();
+				var context = new SapphireContext { SessionFactory = () => session };
+				// with no client (the program as it starts), the audiogram report offered and ticked prints its section
+				using (var dialog = PresenterProvider.CreateAndInitializePresenter<ReportSelectionDialogPresenter>("ReportSelectionDialogPresenter", context))
+				{
+					Assert.Equal(new[] { "RPT_NOAH_AUDIOGRAM" }, dialog.selmReportSelector.SelectedItems.Select(i => i.Id));
+					Assert.Empty(Preview(dialog).Sections.Single(section => section.Title == "RPT_NOAH_AUDIOGRAM").Lines);
+				}
 				var client = session.OfficeSessionManager.NewClient();
 				client.FirstName.Value = "Anna";
 				client.LastName.Value = "Berg";
 				session.OfficeSessionManager.SaveClient();
 				Assert.True(session.Detection.Data.Start(ProgrammingChannel.Undefined));
 				session.Data.StartFitting();
-				var context = new SapphireContext { SessionFactory = () => session };
 				using (var dialog = PresenterProvider.CreateAndInitializePresenter<ReportSelectionDialogPresenter>("ReportSelectionDialogPresenter", context))
 				{
 					// The set for all families, with its ticked reports (the preview button's steps: it is disabled without a printer).
@@ -36,24 +42,7 @@ namespace Evvonex.Tests.Vcl
 					// and shows them ticked
 					var list = (CheckedListBox)dialog.selmReportSelector;
 					Assert.True(list.GetItemChecked(0) && list.GetItemChecked(1));
-					ReportDocument document = null;
-					using (var timer = new Timer { Interval = 50 })
-					using (var container = (IReportContainer)PresenterProvider.CreatePresenter<BasePresenter>("ReportContainer", dialog))
-					{
-						foreach (var item in dialog.selmReportSelector.SelectedItems)
-							container.Add((IReport)PresenterProvider.CreatePresenter<BasePresenter>(ReportConfiguration.Instance().ReportsByToken[item.Token.Value].ClassName, dialog));
-						timer.Tick += (s, e) =>
-						{
-							// the message the preview shows when no printer lays out its pages is closed, as a user does
-							foreach (var box in Application.OpenForms.OfType<Form>().Where(f => f.Visible && !(f is PrintPreviewDialog)).ToList()) box.Close();
-							var preview = Application.OpenForms.OfType<PrintPreviewDialog>().FirstOrDefault();
-							if (preview == null) return;
-							document = (ReportDocument)preview.Document;
-							preview.Close();
-						};
-						timer.Start();
-						container.ShowPagedPreviewDialog();
-					}
+					var document = Preview(dialog);
 
 					// each ticked report prints its section, the audiogram's too for a client without one
 					Assert.Equal(new[] { "RPT_FITTING", "LBL_HEARING_INSTRUMENTS", "RPT_NOAH_AUDIOGRAM" }, document.Sections.Select(section => section.Title));
@@ -64,6 +53,30 @@ namespace Evvonex.Tests.Vcl
 					Assert.Equal(new[] { "Client: Anna Berg" }, document.Sections.Single(section => section.Title == "RPT_NOAH_AUDIOGRAM").Lines);
 				}
 			}
+		}
+
+		/// <summary>The document of the reports ticked in the dialog, as its preview lays it out.</summary>
+		static ReportDocument Preview(ReportSelectionDialogPresenter dialog)
+		{
+			ReportDocument document = null;
+			using (var timer = new Timer { Interval = 50 })
+			using (var container = (IReportContainer)PresenterProvider.CreatePresenter<BasePresenter>("ReportContainer", dialog))
+			{
+				foreach (var item in dialog.selmReportSelector.SelectedItems)
+					container.Add((IReport)PresenterProvider.CreatePresenter<BasePresenter>(ReportConfiguration.Instance().ReportsByToken[item.Token.Value].ClassName, dialog));
+				timer.Tick += (s, e) =>
+				{
+					// the message the preview shows when no printer lays out its pages is closed, as a user does
+					foreach (var box in Application.OpenForms.OfType<Form>().Where(f => f.Visible && !(f is PrintPreviewDialog)).ToList()) box.Close();
+					var preview = Application.OpenForms.OfType<PrintPreviewDialog>().FirstOrDefault();
+					if (preview == null) return;
+					document = (ReportDocument)preview.Document;
+					preview.Close();
+				};
+				timer.Start();
+				container.ShowPagedPreviewDialog();
+			}
+			return document;
 		}
 	}
 }

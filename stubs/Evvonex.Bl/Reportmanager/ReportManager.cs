@@ -32,14 +32,16 @@ namespace Evvonex.Bl.Reportmanager
          return ids;
       }
 
-      /// <summary>Both reports are shown for a selected client; without an audiogram its report has no curves.</summary>
+      /// <summary>The client report is shown for a selected client; the audiogram report always, naming its client when one is
+      /// selected; without an audiogram it has no curves.</summary>
       public StringCollection GetVisibleReportIdList()
       {
          var ids = new StringCollection();
          if (_session.Database.SelectedClientId != null)
          {
-            ids.AddRange(new[] { ClientReport, AudiogramReport });
+            ids.Add(ClientReport);
          }
+         ids.Add(AudiogramReport);
          return ids;
       }
 
@@ -62,7 +64,7 @@ namespace Evvonex.Bl.Reportmanager
          }
          else if (id == AudiogramReport)
          {
-            report.Add(new ReportElement("Client", EReportElementType.Element, Client.Get("FirstName") + " " + Client.Get("LastName"), true));
+            report.Add(new ReportElement("Client", EReportElementType.Element, Client.Get("FirstName") + " " + Client.Get("LastName"), _session.Database.SelectedClientId != null));
             foreach (var audiogram in Client.Audiograms.Where(a => a.Source == AudiogramSource.BaseData && a.Points.Count > 0))
             {
                var curve = new ReportElement(audiogram.Side + "_" + audiogram.Type, EReportElementType.Part, "", true);
