@@ -16,7 +16,16 @@ namespace Evvonex.Gui.Views.V01
 {
 	public class RemFitDialogView : GenericView, IRemFitDialogView
 	{
-		public RemFitDialogView(Presenter presenter) : base(presenter) { }
+		/// <summary>A side's graphs (unaided, aided, applied) stand side by side, a row for each side, above the page and its buttons.</summary>
+		public RemFitDialogView(Presenter presenter) : base(presenter)
+		{
+			foreach (string side in new[] { "Right", "Left" })
+			{
+				var row = (FlowLayoutPanel)GetHost("Graphs" + side);
+				row.FlowDirection = FlowDirection.LeftToRight;
+				foreach (string graph in new[] { "reugGraph", "reagGraph", "remFitApplyGraph" }) row.Controls.Add(GetHost(graph + side));
+			}
+		}
 		public WizardState WizardState { get; set; }
 		public bool HasError { get; set; }
 		public void Configure(params object[] arguments) { }

@@ -517,15 +517,23 @@ namespace Evvonex.Tests.Instruments
 			}
 			Assert.True(audiogram.Apply());
 			_session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["SoftSounds"].Data.Increase();   // tuned, not saved to the chip
+			var reag = _session.RemFit[Side.Left].ReagGraph;
+			var shown = new List<int>();   // the aided curve's points each time its graph is told of a change
+			reag.NodeChanged += (sender, e) => shown.Add(reag.Data.GetCurve(BLCurveType.RemFitMeasuredReag1Signal, 65).YValues.Length);
 			for (int fit = 0; fit < 2; fit++)   // fitting again changes nothing more
 			{
+				using (_session.Fitting.GetUpdateLock())   // held by the AutoFit command while its dialog is open
+				using (var graphs = _session.Fitting.GetUpdateLockModalObserver(null, null))   // as the dialog's graphs watch it
 				using (var flow = _session.RemFit.Data.GetFlowController())
 				{
+					Assert.False(graphs.IsLocked);
 					var states = new List<string> { flow.StateId };
 					flow.StateChanged += (sender, e) => states.Add(flow.StateId);
 
 					while (flow.GoToNextState()) { }
 					double aided60 = _session.RemFit[Side.Left].ReagGraph.Data.GetCurve(BLCurveType.RemFitMeasuredReag1Signal, 60).YValues[4];
+					Assert.Contains(8, shown);
+					Assert.Empty(reag.Data.GetCurve(BLCurveType.RemFitMeasuredReag2Signal, 65).YValues);   // no second signal measured
 					Assert.True(flow.Apply());
 
 					Assert.Equal(new[] { "StTubeCalibration.Calibrate", "StTubeCalibration.Calibrating", "StReug.Measure", "StReug.Measuring", "StReag.Measure", "StReag.Measuring", "StApply", "Finished" }, states);

@@ -1,3 +1,4 @@
+using System.Linq;
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Common;
@@ -31,12 +32,15 @@ namespace Evvonex.Tests.Vcl
 					Assert.Equal(Side.Right, ((GraphView)dialog.remFitApplyGraphRight.View).Configuration);
 					var window = (System.Windows.Forms.Form)dialog.CreateDialogViewContainer();
 					var shown = System.Drawing.Rectangle.Empty;
-					window.Shown += (s, e) => { shown = window.Bounds; window.Close(); };
+					int[] top = null;
+					window.Shown += (s, e) => { shown = window.Bounds; top = new[] { dialog.reugGraphRight, dialog.reagGraphRight, dialog.remFitApplyGraphRight, dialog.reugGraphLeft, dialog.reagGraphLeft, dialog.remFitApplyGraphLeft }
+						.Select(p => p.View.Control).Concat(new[] { (System.Windows.Forms.Control)dialog.View.FindControl("btnNext") }).Select(c => c.PointToScreen(System.Drawing.Point.Empty).Y).ToArray(); window.Close(); };
 					dialog.Show();
-					// the column of graphs is taller than the screen: the window stays on it and scrolls to the buttons below
+					// a side's graphs stand in a row, the sides' rows one above the other, the page and its buttons below them
 					var screen = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea;
-					Assert.True(dialog.View.Control.Height > screen.Height);
-					Assert.True(screen.Contains(shown) && window.AutoScroll, shown + " on " + screen);
+					Assert.Equal(top[0], top[2]);
+					Assert.True(top[0] < top[3] && top[3] < top[6], string.Join(",", top));
+					Assert.True(screen.Contains(shown), shown + " on " + screen);
 				}
 			}
 		}

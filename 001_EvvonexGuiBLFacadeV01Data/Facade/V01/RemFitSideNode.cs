@@ -22,6 +22,12 @@ namespace Evvonex.Gui.BLFacade.V01
       public IResponseGraph ReagGraph => Child(ref _reag, () => Graph("RemFitReag"));
       public IResponseGraph RemFitApplyGraph => Child(ref _apply, () => Graph("RemFitApply"));
 
-      private ResponseGraphNode Graph(string graphType) => new ResponseGraphNode(Session, () => SessionNode.Factory.CreateResponseGraphData(Session, GraphViewProviderType.Session, _side, graphType));
+      /// <summary>A graph of the REM fit, changed by each step of it (the measured curves and the target).</summary>
+      private ResponseGraphNode Graph(string graphType)
+      {
+         var graph = new ResponseGraphNode(Session, () => SessionNode.Factory.CreateResponseGraphData(Session, GraphViewProviderType.Session, _side, graphType));
+         Session.RemFit.NodeChanged += (sender, e) => graph.Data.RaiseChanged();
+         return graph;
+      }
    }
 }

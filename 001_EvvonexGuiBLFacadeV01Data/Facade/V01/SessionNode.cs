@@ -41,8 +41,8 @@ namespace Evvonex.Gui.BLFacade.V01
 
       public event EventHandler Updated;
 
-      /// <summary>Whether an update scope is open.</summary>
-      internal bool IsUpdating => _updateDepth > 0;
+      /// <summary>How many update scopes are open.</summary>
+      internal int UpdateDepth => _updateDepth;
 
       public IDisposable GetUpdater() => GetUpdaterDelegate();
 

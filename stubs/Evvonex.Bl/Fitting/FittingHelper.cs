@@ -184,6 +184,7 @@ namespace Evvonex.Bl.Fitting
          _owner = owner;
          _database = owner?.Database;
          _flow.Status = () => _flow.State;
+         _flow.StateChanged += (sender, e) => StatusChanged?.Invoke(this, e);
          _flow.InformationIds = side => side != Side.None
             ? new[] { !Model.Sides.ContainsKey(side) ? null : Model.Sides[side].Reag != null ? "ID_REMF_I_REAGFINISHED" : Model.Sides[side].Reug != null ? "ID_REMF_I_REUGFINISHED" : null }
             : new[] { _flow.State.StartsWith("StReug") ? "ID_REMF_I_REUG_SIGNAL" : _flow.State.StartsWith("StReag") ? "ID_REMF_I_REAG_SIGNAL"

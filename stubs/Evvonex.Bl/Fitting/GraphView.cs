@@ -43,7 +43,7 @@ namespace Evvonex.Bl.Fitting
          string slot = Slot ?? model.AudibleSlot;
          int level = System.Math.Max(0, System.Math.Min(FittingModel.Levels - 1, (int)System.Math.Round((inputLevel - LowestInputLevel) / (double)LevelStep)));
          model.Sides.TryGetValue(Side, out FittingModel.SideModel rem);
-         if ((GraphType ?? "").StartsWith("RemFit") && (curveType.StartsWith("RemFit") || curveType == "Target"))
+         if ((GraphType ?? "").StartsWith("RemFit") && (curveType.StartsWith("RemFit") && curveType != "RemFitMeasuredReag2Signal" || curveType == "Target"))
          {
             double[] unaided = curveType == "RemFitPredicted" ? RemEquipment.MeasureUnaided() : rem?.Reug;
             for (int f = 0; unaided != null && f < FittingModel.Frequencies; f++)
