@@ -224,6 +224,43 @@ namespace Evvonex.Tests.Gui
 				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_VC_USAGE");
 				Assert.Equal("NoVolumeControlChanges", Find<Label>("lblNoDataAvailable").Text);
 				Assert.DoesNotContain(Program.MainWindow.Controls.Find("btnMoreLeft", true), c => c.Visible);
+
+				// Music put into S3, played a moment before S1, which is worn two hours (the time played the stand-in logged): two shares
+				// below 1 % lifted to 1 %, the shares still add up to 100; the wearing hours are those of the period
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateProgramAssignment"));
+				((Evvonex.Vcl.WinForms.VclDropDownMenu)Program.MainWindow.Controls.Find("ddmSelect", true)[2]).Pick("Music", null);
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateDataLogging"));
+				foreach (var program in new[] { "btnProgram3", "btnProgram1" })
+					typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Find<CheckBox>(program), new object[] { EventArgs.Empty });
+				var instruments = Type.GetType("Evvonex.Bl.Instruments.InstrumentSession, Evvonex.Bl").GetProperty("Current").GetValue(null);
+				var fitting = instruments.GetType().GetProperty("Fitting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(instruments);
+				((System.Collections.Generic.Dictionary<string, TimeSpan>)fitting.GetType().GetField("Played").GetValue(fitting))["S1"] = TimeSpan.FromHours(2);
+				Find<CheckBox>("chkLoggingActive").Checked = false;
+				pages = Find<ComboBox>("selectOneController");
+				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_STATISTICS");
+				charts = Program.MainWindow.Controls.Find("chart", true).OfType<IChart>().Where(c => ((Control)c).Visible).ToList();
+				Assert.All(charts, chart => Assert.Equal(100, chart.Points.Values.Sum()));
+				Assert.Equal("2", Find<Label>("lblTotalWearingTimeLeft").Text);
+
+				// the environments page left on S3, whose program is then deleted: the page is entered again, S3 without data
+				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_ENVIRONMENTS");
+				Find<ComboBox>("Slots").SelectedIndex = Find<ComboBox>("Slots").FindStringExact("S3 Music");
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateProgramAssignment"));
+				ui.On("MessageBoxDialogPresenter", confirmation => Ui.Click(confirmation, "btnOK"));
+				((IButtonControl)Program.MainWindow.Controls.Find("btnDelete", true)[2]).PerformClick();
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateDataLogging"));
+				Assert.Empty(Program.MainWindow.Controls.Find("chart", true).Where(c => c.Visible));
+
+				// a new detection while logging is off: the statistics tell of the ended period as before
+				pages = Find<ComboBox>("selectOneController");
+				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_STATISTICS");
+				shares = Program.MainWindow.Controls.Find("chart", true).OfType<IChart>().Where(c => ((Control)c).Visible).Select(chart => string.Join(",", chart.Points)).ToList();
+				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_ENVIRONMENTS");
+				ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
+				StartTests.Execute("Detection");
+				pages.SelectedIndex = pages.FindStringExact("LBL_DL_BTN_STATISTICS");
+				Assert.Equal(shares, Program.MainWindow.Controls.Find("chart", true).OfType<IChart>().Where(c => ((Control)c).Visible).Select(chart => string.Join(",", chart.Points)));
+				Assert.Equal("2", Find<Label>("lblTotalWearingTimeLeft").Text);
 			});
 		}
 

@@ -75,6 +75,7 @@ namespace Evvonex.Bl.Fitting
             foreach (Side side in All) HiSystem.Chip(side).IDataRecording.ClearAllRecordedData(true);
             Model.Played.Clear();
             Model.PlayedSince = Model.LoggingSince = DateTime.Now;
+            _session.Logged = Model;
          }
          else if (!enable && Model.LoggingEnabled) Model.Played[Model.AudibleSlot] = Model.PlayedFor(Model.AudibleSlot);   // the period ends
          Model.LoggingEnabled = enable;
@@ -88,10 +89,11 @@ namespace Evvonex.Bl.Fitting
       public bool EnableDataLearning(bool enable) { if (enable && !CanEnableDataLearning()) return false; Model.LearningEnabled = enable; return true; }
       public string GetDataLearningInfo() => Model.LearningEnabled ? Model.LoggingSince.ToString("d") : "";
 
-      // Logging
-      public ESides GetAvailableSides(EWearingPeriod period) => !Model.LoggingEnabled ? ESides.ENone : All.HasBoth ? ESides.EBoth : All.HasLeft ? ESides.ELeft : ESides.ERight;
+      // Logging: the period the session's instruments logged last, while logging runs and once it ended (a new detection keeps it)
+      FittingModel Logged => _session.Logged ?? Model;
+      public ESides GetAvailableSides(EWearingPeriod period) => _session.Logged == null ? ESides.ENone : All.HasBoth ? ESides.EBoth : All.HasLeft ? ESides.ELeft : ESides.ERight;
       public LoggingAvailability GetLoggingAvailability(EWearingPeriod period, ESides sides) =>
-         !_session.Detected ? LoggingAvailability.NotAvailable : Model.LoggingEnabled ? LoggingAvailability.Available : LoggingAvailability.NotEnabled;
+         !_session.Detected ? LoggingAvailability.NotAvailable : _session.Logged != null ? LoggingAvailability.Available : LoggingAvailability.NotEnabled;
       public ILoggingData GetLoggingData(EWearingPeriod period, ESides sides) => GetLoggingAvailability(period, sides) == LoggingAvailability.Available ? this : null;
       public bool GetDisplayVCAdjustButtonVisible() => All.Any(side => Model.Sides[side].Features[FittingModel.InstrumentWide]["VolumeControl"] == 1);
       public bool GetDisplayFeedbackRiskButtonVisible() => false;
@@ -100,18 +102,19 @@ namespace Evvonex.Bl.Fitting
       public bool GetDisplayLoopGainFeedbackButtonVisible() => false;
       public bool GetDisplayUsageDurationButtonVisible() => false;
 
-      // Logged data: the period since logging was switched on, until it was switched off (the time played in it)
-      public DateTime GetStartDate() => Model.LoggingSince;
-      public DateTime GetEndDate() => Model.LoggingSince + new TimeSpan(Model.SlotIds.Sum(slot => Model.PlayedFor(slot).Ticks));
-      public double GetTotalWearingTime() => (GetEndDate() - GetStartDate()).TotalHours;
+      // Logged data: the period since logging was switched on, until it was switched off (the time played in it, in seconds); one
+      // statistic per slot, a slot without a program has none of the period
+      public DateTime GetStartDate() => Logged.LoggingSince;
+      public DateTime GetEndDate() => Logged.LoggingSince + new TimeSpan(Logged.SlotIds.Sum(slot => Logged.PlayedFor(slot).Ticks));
+      public double GetTotalWearingTime() => (GetEndDate() - GetStartDate()).TotalSeconds;
       public double GetAvgWearingTimePerDay() => GetTotalWearingTime() / Math.Max(1, (GetEndDate() - GetStartDate()).TotalDays);
       public double GetRebootsPerDay() => 0;
       public double GetProgramChangesPerDay() => 0;
       public double GetVCChangesPerDay() => 0;
       public string GetReasonForNoVCAdjust() => "NoVolumeControlChanges";
-      public StringCollection GetSlotIdList() => Catalog.List(Model.SlotIds.Where(Model.IsAssigned));
-      public bool HasProgramStatistic(string slotId) => Model.IsAssigned(slotId);
-      public IProgramStatistic GetProgramStatistic(string slotId) => HasProgramStatistic(slotId) ? new ProgramStatistic(Model, slotId) : null;
+      public StringCollection GetSlotIdList() => Catalog.List(Logged.SlotIds);
+      public bool HasProgramStatistic(string slotId) => Logged.SlotIds.Contains(slotId);
+      public IProgramStatistic GetProgramStatistic(string slotId) => HasProgramStatistic(slotId) ? new ProgramStatistic(Logged, slotId) : null;
       public bool HasUsageDurationHistogram() => false;
       public IHistogram GetUsageDurationHistogram() => null;
       public bool GetDisplayProgramChangeStatsVisible() => true;
@@ -122,13 +125,13 @@ namespace Evvonex.Bl.Fitting
 
       // A program used in the logged period (for any time: its share is at least 1 %) has its data: the period in its program's own listening situation (the
       // program's content is its environment), with no volume changes and no feedback recorded; the shares in whole percent, the largest
-      // remainders rounded up, add up to 100
+      // remainders rounded up (or what the programs lifted to 1 % are over taken back from the largest share), add up to 100
       class ProgramStatistic : IProgramStatistic, IProgramData, IEnvironmentData
       {
          readonly FittingModel _model;
          readonly string _slot;
          public ProgramStatistic(FittingModel model, string slot) { _model = model; _slot = slot; }
-         public string GetProgramTemplateId() => _model.Contents[_slot];
+         public string GetProgramTemplateId() => _model.IsAssigned(_slot) ? _model.Contents[_slot] : null;
          public int GetProgramUsagePercent()
          {
             var played = _model.SlotIds.Where(_model.IsAssigned).ToDictionary(slot => slot, slot => _model.PlayedFor(slot).TotalSeconds);
@@ -136,6 +139,7 @@ namespace Evvonex.Bl.Fitting
             var exact = played.Where(p => p.Value > 0).ToDictionary(p => p.Key, p => 100 * p.Value / total);
             var shares = exact.ToDictionary(p => p.Key, p => Math.Max(1, (int)p.Value));
             foreach (var slot in exact.Keys.OrderByDescending(slot => exact[slot] - shares[slot]).Take(100 - shares.Values.Sum())) shares[slot]++;
+            foreach (var slot in exact.Keys.OrderByDescending(slot => shares[slot]).Take(1)) shares[slot] -= Math.Max(0, shares.Values.Sum() - 100);
             return shares.TryGetValue(_slot, out int share) ? share : 0;
          }
          public bool HasProgramData() => GetProgramUsagePercent() > 0;
@@ -162,7 +166,7 @@ namespace Evvonex.Bl.Fitting
       // Learning: nothing is learned without logged volume changes
       public bool IsPending() => Model.LearningEnabled && !Model.LearningApplied && !Model.LearningRejected;
       public ISides GetAvailableSides(LearningType type) => new SideSet(Model.LearningEnabled ? All : Sides.None);
-      public StringCollection GetSlotIdList(Side side) => All.Contains(side) ? GetSlotIdList() : new StringCollection();
+      public StringCollection GetSlotIdList(Side side) => All.Contains(side) ? GetAvailableSlotIds() : new StringCollection();
       public string GetReasonForNoLearnedData(LearningType type, Side side) => Model.LearningEnabled ? "NoVolumeControlChanges" : "LearningNotEnabled";
       public ILearnedDataControl GetLearnedDataControl(LearningType type) => this;
       public ISides GetSelectableSides() => new SideSet(All);
@@ -179,7 +183,7 @@ namespace Evvonex.Bl.Fitting
 
       // Fine-tuning proposals come from logged feedback and volume data, of which there is none
       ISides IFineTuning.GetAvailableSides() => new SideSet(All);
-      public StringCollection GetAvailableSlotIds() => GetSlotIdList();
+      public StringCollection GetAvailableSlotIds() => Catalog.List(Model.SlotIds.Where(Model.IsAssigned));
       public bool HasFineTuningProposals1(Side side) => false;
       public string GetReasonForNoFineTuningProposals1(Side side) => Model.LoggingEnabled ? "NoLoggedData" : "LoggingNotEnabled";
       public bool HasFineTuningProposals2(Side side, string slotId) => false;

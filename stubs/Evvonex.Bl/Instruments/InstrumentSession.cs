@@ -57,6 +57,8 @@ namespace Evvonex.Bl.Instruments
       bool _started;
       PublicSession _owner;
       internal PublicSession Owner => _owner;
+      /// <summary>The fitting in which the instruments logged last (none before logging was first switched on), kept through a new detection.</summary>
+      internal Fitting.FittingModel Logged;
 
       public Sides Sides { get { Sides s = Sides.None; foreach (var side in HiIds.Keys) s |= side; return s; } }
       public string HiId(Side side) => HiIds.TryGetValue(side, out string id) ? id : null;
