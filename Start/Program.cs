@@ -113,7 +113,10 @@ namespace Evvonex.Start
 				foreach (Side side in session.ConnectedSides)
 				{
 					var graph = PresenterProvider.CreatePresenter<Evvonex.Gui.Presenters.V01.TestboxGraphPresenter>(page, "graph" + side);
-					graph.Configure(side, session.Fitting.Slots.Audible[side].Graph, DisplayState.Enabled);
+					// the graph of the slot audible now: one made while another slot was audible is made anew
+					var audible = session.Fitting.Slots.Audible[side];
+					if (audible.Graph.Data.SlotId != audible.SlotId) audible.Graph.Data.Dispose();
+					graph.Configure(side, audible.Graph, DisplayState.Enabled);
 					graph.Initialize();
 				}
 			foreach (ITrigger button in new[] { page.btnRetry, page.btnApply, page.btnNext, page.btnPrevious }) button.Visible = false;

@@ -37,8 +37,11 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             }
             SessionData.BlSlotConceptModel.AudibleSlotChanged += SlotConceptModel_AudibleSlotChanged;
 
-            // Sides start coupled exactly when both instruments are available.
-            _sidesAreCoupled = SessionData.AvailableSides.HasBoth;
+            // Sides start coupled when both instruments are available, unless the BL's fitting has them uncoupled (kept
+            // through a transfer or a detection).
+            using ( IControlTarget blBinauralTarget = BlControlFactory.CreateBinauralTarget( new StringCollection() ) )
+            using ( var blFeaturesControl = (Evvonex.Bl.Fitting.Slotconceptcontrol.Featurescontrol.IFeaturesControl) BlControlFactory.CreateControl( "AmplificationFeatureControl", blBinauralTarget ) )
+                _sidesAreCoupled = SessionData.AvailableSides.HasBoth && blFeaturesControl.GetSideCoupling();
 
             StringCollection slotIdList = SessionData.BlSlotConceptModel.GetSlotIdList();
             Side side1 = SessionData.PreferredSide;

@@ -3,6 +3,8 @@ using System.Linq;
 using System.Windows.Forms;
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade.V01;
+using Evvonex.Gui.BLFacade.V01.Data;
+using Evvonex.Gui.Common;
 using Evvonex.Start;
 using Evvonex.Tests.Facade;
 using Xunit;
@@ -41,6 +43,7 @@ namespace Evvonex.Tests.Gui
 				Assert.True(Program.Context.ActionManager.GetCommand<Evvonex.Vcl.Common.SimpleCommand>("AutoFit").Enabled);
 				// in the fitting, a detection that finds none says so, and its Cancel leaves the fitting; found again, they join it
 				StartTests.Execute("StartOrReinitializeFitting");
+				using (var session = StartTests.Session()) session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Right]["Volume"].Data.Increase();
 				var none = new List<string>();
 				ui.On("HIDetectionStatePresenter", detection => { none.AddRange(All(detection).Where(c => c.Name == "lblHIName" && c.Text != "").Select(c => c.Text)); Ui.Click(detection, "btnCancel"); });
 				ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
@@ -57,7 +60,14 @@ namespace Evvonex.Tests.Gui
 				finally { System.Environment.SetEnvironmentVariable("LEGO2MM2_LEFT", null); System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null); }
 				Assert.Equal(new[] { "LBL_END_NONE", "LBL_END_NONE" }, none);
 				using (var session = Program.Context.GetActiveSession<ISession>())
-				{ Assert.Equal(Sides.Both, session.ConnectedSides); }
+				{
+					Assert.Equal(Sides.Both, session.ConnectedSides);
+					// the same instruments keep their fitting: the one the page tunes is the one its graph shows (and Save writes)
+					var volume = session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Right]["Volume"].Data;
+					volume.Increase();
+					Assert.Equal(2, volume.Level);
+					Assert.All(session.Fitting.Slots.Audible[Side.Right].Graph.Data.GetResponseCurve(60).YValues, gain => Assert.Equal(2, gain));
+				}
 			});
 		}
 	}

@@ -182,14 +182,18 @@ namespace Evvonex.Tests.Gui
 			{
 				Assert.False(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
 				// the test box page shows the test-box response of each connected instrument; Cancel closes it
-				void Testbox()
+				void Testbox(double gain = 0)
 				{
 					int curves = 0, shown = ui.Shown.Count;
 					ui.On("Testbox1PagePresenter", page =>
 					{
 						foreach (string graph in new[] { "graphLeft", "graphRight" })
-							curves += ((Evvonex.AudioGraph.Common.AudioGraphControl)page.Controls.Find(graph, true)[0].Controls.Find("audioGraph", true)[0]).Curves
-								.Select(curve => curve.Attributes.Level).Where(level => level == 60 || level == 90).Distinct().Count();
+						{
+							var drawn = ((Evvonex.AudioGraph.Common.AudioGraphControl)page.Controls.Find(graph, true)[0].Controls.Find("audioGraph", true)[0]).Curves;
+							curves += drawn.Select(curve => curve.Attributes.Level).Where(level => level == 60 || level == 90).Distinct().Count();
+							// the curves of the program playing
+							Assert.All(drawn.Where(curve => curve.Attributes.Level == 60).SelectMany(curve => curve.Data.YValues), y => Assert.Equal(gain, y));
+						}
 						Ui.Click(page, "btnCancel");
 						Assert.False(page.Visible);
 					});
@@ -209,6 +213,12 @@ namespace Evvonex.Tests.Gui
 				StartTests.Execute("StartOrReinitializeFitting");
 				Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
 				Assert.True(Program.Context.ActionManager.GetCommand<SimpleCommand>("StartTest").Enabled);
+				using (var session = StartTests.Session())
+					session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Both]["Volume"].Data.Increase();
+				Testbox(1);
+				// opened again while another program plays, the box shows that program
+				using (var session = StartTests.Session())
+					session.Fitting.Slots.Data.ActiveSlot = SlotId.S2;
 				Testbox();
 			});
 		}

@@ -76,7 +76,12 @@ namespace Evvonex.Tests.Gui
 				// in the fitting module, another model on the left: the transfer pages ask (the left side only) how to proceed and what to take over, Accept shows the summary
 				string transferred = null;
 				using (var session = StartTests.Session())
+				{
 					session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Right]["SoftSounds"].Data.Increase();
+					// the sides uncoupled, the right's soft noise management its own
+					session.Fitting.Slots.Data.SidesAreCoupled = false;
+					session.Fitting.Slots[SlotId.S1].Data.AmplificationFeatures["SoftNoiseManagement"][Side.Right].SelectedItemId = "Strong";
+				}
 				Program.Context.RunIdleActions();
 				ui.On("HISelectionWizardPresenter", wizard =>
 				{
@@ -103,6 +108,8 @@ namespace Evvonex.Tests.Gui
 					Assert.Equal(chosen, session[Side.Left].Instrument.Data.MarketingName.Text);
 					// the right, whose instrument stays, keeps its fitting
 					Assert.Equal(1, session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Right]["SoftSounds"].Data.Level);
+					Assert.Equal("Strong", session.Fitting.Slots[SlotId.S1].Data.AmplificationFeatures["SoftNoiseManagement"][Side.Right].SelectedItemId);
+					Assert.False(session.Fitting.Slots.Data.SidesAreCoupled);
 				}
 				// a wizard cancelled, then a detection: each next opening (the one after a Cancel too) starts from the session's instruments, the detected ones
 				ui.On("HISelectionWizardPresenter", wizard => Ui.Click(wizard, "btnCancel"));

@@ -29,6 +29,8 @@ namespace Evvonex.Bl.Fitting
          public double[,] Reag, RemTarget;
          /// <summary>The highest stable gain per band, as last measured (null before a measurement).</summary>
          public int[] FeedbackLimit;
+         /// <summary>The instrument the side is fitted for.</summary>
+         public string HiId;
       }
 
       readonly InstrumentSession _session;
@@ -71,7 +73,7 @@ namespace Evvonex.Bl.Fitting
          AudibleSlot = SlotIds.FirstOrDefault();
          foreach (Side side in session.Sides)
          {
-            var model = Sides[side] = new SideModel();
+            var model = Sides[side] = new SideModel { HiId = session.HiId(side) };
             for (int i = 0; i < SlotIds.Count; i++)
             {
                string slot = SlotIds[i];
@@ -193,6 +195,19 @@ namespace Evvonex.Bl.Fitting
             foreach (string slot in SlotIds) Sides[side].InitialGains[slot] = fresh.Sides[side].InitialGains[slot];
          }
          RaiseChanged();
+      }
+
+      /// <summary>The sides whose instrument left the session at a detection (a locked one, until its password is given).</summary>
+      readonly Dictionary<Side, SideModel> _away = new Dictionary<Side, SideModel>();
+
+      /// <summary>After a detection, in this model, which the controls and views made before keep: a side whose instrument is the
+      /// same (also one that was away) keeps its fitting, another begins from what its instrument holds.</summary>
+      public void TakeDetected()
+      {
+         var fresh = new FittingModel(_session);
+         foreach (Side side in Sides.Keys.Except(fresh.Sides.Keys).ToList()) { _away[side] = Sides[side]; Sides.Remove(side); }
+         foreach (var pair in fresh.Sides)
+            Sides[pair.Key] = (Sides.TryGetValue(pair.Key, out SideModel kept) || _away.TryGetValue(pair.Key, out kept)) && kept.HiId == pair.Value.HiId ? kept : pair.Value;
       }
 
       /// <summary>The key of the features of the instrument itself, not of a slot.</summary>

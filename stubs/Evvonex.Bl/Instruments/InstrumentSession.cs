@@ -71,7 +71,7 @@ namespace Evvonex.Bl.Instruments
       /// transfer choice takes that over from the fitting before.</summary>
       internal void NewFitting(Fitting.FittingModel before, Sides kept)
       {
-         _fitting = new Fitting.FittingModel(this);
+         _fitting = new Fitting.FittingModel(this) { SideCoupling = before?.SideCoupling ?? true };
          _started = false;
          foreach (Side side in kept) _fitting.Sides[side] = before.Sides[side];
          foreach (var pair in TransferChoices) _fitting.TakeOver(before, pair.Key, pair.Value);
@@ -79,18 +79,20 @@ namespace Evvonex.Bl.Instruments
       }
 
       /// <summary>The instruments detected through Fusion take the place of any before; an open side joins the session, which tells
-      /// its listeners. With no open instrument found the session stays as it was.</summary>
+      /// its listeners, and a side whose detected instrument is the same keeps its fitting. With no open instrument found the session
+      /// stays as it was.</summary>
       public void TakeDetected()
       {
          if (!HiSystem.Found.Any(HiSystem.IsOpen)) return;
          HiIds.Clear();
-         _fitting = null;
+         if (!Detected) _fitting = null;
          _started = false;
          Detected = true;
          foreach (Side side in HiSystem.Found)
          {
             if (HiSystem.IsOpen(side)) HiIds[side] = Catalog.Identify(HiSystem.ChipFamily(side), HiSystem.HiNumber(side));
          }
+         _fitting?.TakeDetected();
          _owner?.InstrumentsChanged();
       }
 
