@@ -329,7 +329,7 @@ namespace Evvonex.Gui.Presenters.V01
 		{
 			// Only the apply page wraps base.DoApply in an undoable action scope, so all its
 			// changes undo as one step. Other pages pass null, which the using statement accepts.
-			var applyScope = CurrentPage.StateId == "ID_FBMST_APPLY"
+			var applyScope = CurrentPage.StateId == "StApply"
 			                 	? ((VclContext) Context).ActionManager.GetUndoableActionScope(Tokens.UNDO_FEEDBACK_MEASUREMENT)
 			                 	: null;
 			using (applyScope)

@@ -7,6 +7,7 @@ using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.BLFacade.V01.Data;
 using Evvonex.Gui.Common;
 using Evvonex.Gui.Presenters.V01;
+using Evvonex.Localization;
 using Evvonex.Start;
 using Evvonex.Tests.Facade;
 using Evvonex.Vcl.Common;
@@ -61,7 +62,25 @@ namespace Evvonex.Tests.Gui
 				ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply")).On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
 				StartTests.Execute("Detection");
 				StartTests.Execute("StartOrReinitializeFitting");
-				StartTests.Session().Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["LoudSounds"].Data.Increase();
+				var loudSounds = StartTests.Session().Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["LoudSounds"].Data;
+				using (Program.Context.ActionManager.GetUndoableActionScope(new Token("UNDO_INCREASE_GAIN")))
+					loudSounds.Increase();
+				// another client made (and chosen) in the client manager meanwhile: back in the running fitting, Undo and Redo take the
+				// step back and make it again, and leave the chosen client as it is
+				StartTests.Click("ClientManager");
+				ui.On("ClientEditorDialogPresenter", editor => { Ui.Type(editor, "txtLastName", "Roos"); Ui.Click(editor, "btnOK"); });
+				((Button)((ClientManagerPagePresenter)((ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState).SelectedPagePresenter).NewClientButton).PerformClick();
+				StartTests.Click("FamilySelectionStateMachine");
+				Assert.True(Program.Context.ActionManager.GetCommand<StackCommand>("Undo").Execute(1));
+				Assert.Equal(0, loudSounds.Level);
+				Assert.True(Program.Context.ActionManager.GetCommand<StackCommand>("Redo").Execute(1));
+				Assert.Equal(1, loudSounds.Level);
+				Assert.Equal("Roos", StartTests.Session().Client.Data.LastName);
+				StartTests.Click("ClientManager");
+				var clients = (DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First();
+				clients.CurrentCell = clients.Rows[0].Cells[0];
+				Assert.Equal("Berg", StartTests.Session().Client.Data.LastName);
+				StartTests.Click("FamilySelectionStateMachine");
 				var save = Program.Context.ActionManager.GetCommand<ComplexCommand>("SaveOnly");
 				Assert.True(save.Execute() && save.Execute());
 				StartTests.Session().Data.StartRestoreFlow();   // the instruments hold again what they held before the fitting

@@ -102,6 +102,12 @@ namespace Evvonex.Tests.Gui
 				Assert.True(undo.Execute(1));
 				Assert.Equal(before, client.GetLanguageList().Values);
 				Assert.False(undo.Enabled);
+				// a step on an options page (the volume control off) is of its list alone: it leaves this state's Redo list, and
+				// Undo and Redo here leave it
+				Func<CheckBox> volumeControl = () => Program.MainWindow.Controls.Find("VolumeControl", true).OfType<CheckBox>().First(box => box.Visible);
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateOptions"));
+				volumeControl().Checked = false;
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAmplification"));
 				Assert.True(redo.Execute(2));
 				Assert.Equal(after.Values, client.GetLanguageList().Values);
 				Assert.Equal(1, volume());
@@ -128,6 +134,8 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(after.Values, client.GetLanguageList().Values);
 				Assert.True(redo.Execute(1));
 				Assert.Equal("Strong", softNoise());
+				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateOptions"));
+				Assert.False(volumeControl().Checked);
 				Program.Context.RunIdleActions();   // what waits for the idle loop (the program buttons) runs before the program closes
 			});
 		}

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Windows.Forms;
 using Evvonex.Common;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Common;
@@ -9,7 +11,8 @@ using Xunit;
 
 namespace Evvonex.Tests.Vcl
 {
-	/// <summary>G24: the REM-fit dialog opens through the framework as the AutoFit command opens it, one set of graphs per side, within the screen.</summary>
+	/// <summary>G24: the REM-fit dialog opens through the framework as the AutoFit command opens it, one set of graphs per side, within the screen;
+	/// its Apply is one undoable step.</summary>
 	public class RemFitDialogTests
 	{
 		[Fact]
@@ -23,7 +26,17 @@ namespace Evvonex.Tests.Vcl
 				session.OfficeSessionManager.SaveClient();
 				Assert.True(session.Detection.Data.Start(ProgrammingChannel.Undefined));
 				session.Data.StartFitting();
+				var audiogram = session.Client.Audiometry.Editors.Office.Data;
+				foreach (Side side in Sides.Both)
+				{
+					audiogram.ActiveSide = side;
+					Assert.True(audiogram.SetPoint(1000, 60));
+					audiogram.SavePoint();
+				}
+				Assert.True(audiogram.Apply());
 				var context = new SapphireContext { SessionFactory = () => session };
+				int steps = 0;
+				context.ActionManager.UndoableActionStarted += (sender, e) => steps++;
 				using (var dialog = PresenterProvider.CreatePresenter<RemFitDialogPresenter>("RemFitDialogPresenter", context))
 				{
 					dialog.Initialize();
@@ -31,8 +44,17 @@ namespace Evvonex.Tests.Vcl
 					Assert.Equal(Side.Right, ((GraphView)dialog.remFitApplyGraphRight.View).Configuration);
 					var window = (System.Windows.Forms.Form)dialog.CreateDialogViewContainer();
 					var shown = System.Drawing.Rectangle.Empty;
-					window.Shown += (s, e) => { shown = window.Bounds; window.Close(); };
+					window.Shown += (s, e) =>
+					{
+						shown = window.Bounds;
+						// measured through to the apply page, the fit's Apply is one undoable step
+						var flow = session.RemFit.Data.GetFlowController();
+						while (flow.GoToNextState()) { }
+						((IButtonControl)window.Controls.Find("btnApply", true).First(button => button.Visible)).PerformClick();
+						window.Close();
+					};
 					dialog.Show();
+					Assert.Equal(1, steps);
 					// the column of graphs is taller than the screen: the window stays on it and scrolls to the buttons below
 					var screen = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea;
 					Assert.True(dialog.View.Control.Height > screen.Height);

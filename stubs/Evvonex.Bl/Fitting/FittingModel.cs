@@ -118,14 +118,32 @@ namespace Evvonex.Bl.Fitting
             foreach (var pair in model.Sides) _sides[pair.Key] = Copy(pair.Value, new SideModel());
          }
 
-         static SideModel Copy(SideModel from, SideModel to)
+         /// <summary>Copies a side; with the side as it was (was), only what differs from it: the rest keeps what "to" holds.</summary>
+         static SideModel Copy(SideModel from, SideModel to, SideModel was = null)
          {
-            foreach (var pair in from.Gains) to.Gains[pair.Key] = (int[,])pair.Value.Clone();
-            foreach (var pair in from.InitialGains) to.InitialGains[pair.Key] = (int[,])pair.Value.Clone();
-            foreach (var pair in from.Mpo) to.Mpo[pair.Key] = (int[,])pair.Value.Clone();
-            foreach (var pair in from.InitialMpo) to.InitialMpo[pair.Key] = (int[,])pair.Value.Clone();
-            foreach (var pair in from.Features) to.Features[pair.Key] = new Dictionary<string, int>(pair.Value);
+            Copy(from.Gains, to.Gains, was?.Gains);
+            Copy(from.InitialGains, to.InitialGains, was?.InitialGains);
+            Copy(from.Mpo, to.Mpo, was?.Mpo);
+            Copy(from.InitialMpo, to.InitialMpo, was?.InitialMpo);
+            foreach (var pair in from.Features)
+            {
+               var features = new Dictionary<string, int>(pair.Value);
+               if (was != null && was.Features.TryGetValue(pair.Key, out var before) && to.Features.TryGetValue(pair.Key, out var now))
+                  foreach (var feature in pair.Value) if (before.TryGetValue(feature.Key, out int b) && b == feature.Value && now.TryGetValue(feature.Key, out int n)) features[feature.Key] = n;
+               to.Features[pair.Key] = features;
+            }
             return to;
+         }
+
+         static void Copy(Dictionary<string, int[,]> from, Dictionary<string, int[,]> to, Dictionary<string, int[,]> was)
+         {
+            foreach (var pair in from)
+            {
+               var grid = (int[,])pair.Value.Clone();
+               if (was != null && was.TryGetValue(pair.Key, out var before) && to.TryGetValue(pair.Key, out var now))
+                  for (int i = 0; i < grid.GetLength(0); i++) for (int j = 0; j < grid.GetLength(1); j++) if (grid[i, j] == before[i, j]) grid[i, j] = now[i, j];
+               to[pair.Key] = grid;
+            }
          }
 
          /// <summary>Whether the other snapshot holds the same fitting (a step between them changed nothing), as an office
@@ -134,15 +152,19 @@ namespace Evvonex.Bl.Fitting
          static readonly XmlSerializer Saved = new XmlSerializer(typeof(Office.SessionRecord.SavedFitting));
          string Text { get { var writer = new StringWriter(); Saved.Serialize(writer, ToSaved()); return writer.ToString(); } }
 
-         public void Restore()
+         /// <summary>Sets the fitting back to this snapshot; with the other snapshot of a step (undo and redo), only in what
+         /// differs between the two, so what was changed before or after the step elsewhere stays.</summary>
+         public void Restore(Snapshot other = null)
          {
-            foreach (var pair in _contents) _model.Contents[pair.Key] = pair.Value;
-            _model.Descriptions.Clear();
-            foreach (var pair in _descriptions) _model.Descriptions[pair.Key] = pair.Value;
-            foreach (var pair in _sides) Copy(pair.Value, _model.Sides[pair.Key]);
+            foreach (var pair in _contents) if (Differs(other?._contents, pair.Key, pair.Value)) _model.Contents[pair.Key] = pair.Value;
+            foreach (string slot in other?._descriptions.Keys.Except(_descriptions.Keys) ?? _model.Descriptions.Keys.ToList()) _model.Descriptions.Remove(slot);
+            foreach (var pair in _descriptions) if (Differs(other?._descriptions, pair.Key, pair.Value)) _model.Descriptions[pair.Key] = pair.Value;
+            foreach (var pair in _sides) Copy(pair.Value, _model.Sides[pair.Key], other != null && other._sides.TryGetValue(pair.Key, out var was) ? was : null);
             _model.Restored?.Invoke(_model, EventArgs.Empty);
             if (_audible == _model.AudibleSlot || !_model.MakeAudible(_audible)) _model.RaiseChanged();
          }
+
+         static bool Differs(Dictionary<string, string> other, string key, string value) => other == null || !other.TryGetValue(key, out string was) || was != value;
 
          /// <summary>The snapshot as an office session keeps it.</summary>
          public Office.SessionRecord.SavedFitting ToSaved()

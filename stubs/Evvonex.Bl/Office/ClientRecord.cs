@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml.Serialization;
 using Evvonex.Gui.BLFacade;
 
@@ -103,12 +104,23 @@ namespace Evvonex.Bl.Office
          return mine.ToString() == others.ToString();
       }
 
-      /// <summary>Makes this record hold what the other holds.</summary>
-      public void CopyFrom(ClientRecord other)
+      /// <summary>Makes this record hold what the other holds; with the record a step changed it to or from (undo and redo),
+      /// only what differs between the two (a personal data field by its name), so what was changed elsewhere stays.</summary>
+      public void CopyFrom(ClientRecord other, ClientRecord changed = null)
       {
          foreach (var field in typeof(ClientRecord).GetFields())
          {
-            field.SetValue(this, field.GetValue(other.Clone()));
+            if (changed != null && field.Name == nameof(Fields))
+            {
+               foreach (string name in other.Fields.Concat(changed.Fields).Select(f => f.Name).Distinct().ToList()) if (other.Get(name) != changed.Get(name)) Set(name, other.Get(name));
+               continue;
+            }
+            var probe = changed?.Clone();
+            if (probe != null) field.SetValue(probe, field.GetValue(other));
+            if (probe == null || !probe.SameAs(changed))
+            {
+               field.SetValue(this, field.GetValue(other.Clone()));
+            }
          }
       }
    }

@@ -1,6 +1,6 @@
 // Stand-in for the business layer's transaction manager (Evvonex.Bl.Sessionmanager): undo and redo of
 // the session's changes to the client and to the fitting of its instruments, as snapshots taken when a transaction
-// starts and ends; a transaction that changed nothing is not kept.
+// starts and ends, of which undo and redo set back only what differs; a transaction that changed nothing is not kept.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -53,7 +53,7 @@ namespace Evvonex.Bl.Sessionmanager
          if (!_open.After.SameAs(_open.Before) || (_open.FittingBefore == null ? _open.FittingAfter != null : !_open.FittingBefore.SameAs(_open.FittingAfter)))
          {
             _undo.Insert(0, _open);
-            _redo.Clear();
+            _redo.RemoveAll(InGroup(_redo).ToList().Contains);
          }
          _open = null;
          Changed?.Invoke(this, EventArgs.Empty);
@@ -76,6 +76,9 @@ namespace Evvonex.Bl.Sessionmanager
 
       public bool CanRedo() => _open == null && InGroup(_redo).Any();
 
+      /// <summary>The client a step was made on, by its number: an undo or redo changes no other client.</summary>
+      private ClientRecord Client(string id) => _database.Current.Id == id ? _database.Current : _database.Find(id);
+
       public void Undo(int count)
       {
          for (int i = 0; i < count && CanUndo(); i++)
@@ -83,8 +86,8 @@ namespace Evvonex.Bl.Sessionmanager
             var transaction = InGroup(_undo).First();
             _undo.Remove(transaction);
             _redo.Insert(0, transaction);
-            _database.Current.CopyFrom(transaction.Before);
-            transaction.FittingBefore?.Restore();
+            Client(transaction.Before.Id)?.CopyFrom(transaction.Before, transaction.After);
+            transaction.FittingBefore?.Restore(transaction.FittingAfter);
          }
          _database.RaiseCurrentChanged();
          Changed?.Invoke(this, EventArgs.Empty);
@@ -97,8 +100,8 @@ namespace Evvonex.Bl.Sessionmanager
             var transaction = InGroup(_redo).First();
             _redo.Remove(transaction);
             _undo.Insert(0, transaction);
-            _database.Current.CopyFrom(transaction.After);
-            transaction.FittingAfter?.Restore();
+            Client(transaction.After.Id)?.CopyFrom(transaction.After, transaction.Before);
+            transaction.FittingAfter?.Restore(transaction.FittingBefore);
          }
          _database.RaiseCurrentChanged();
          Changed?.Invoke(this, EventArgs.Empty);
