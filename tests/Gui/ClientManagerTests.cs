@@ -80,6 +80,11 @@ namespace Evvonex.Tests.Gui
 				var clients = (DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First();
 				clients.CurrentCell = clients.Rows[0].Cells[0];
 				Assert.Equal("Berg", StartTests.Session().Client.Data.LastName);
+				// the editor opened on her in the running fitting (the second client loaded in it) leaves the fitting running
+				ui.On("ClientEditorDialogPresenter", editor => Ui.Click(editor, "btnCancel"));
+				((Button)((ClientManagerPagePresenter)((ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState).SelectedPagePresenter).EditClientButton).PerformClick();
+				Assert.Equal("ClientEditorDialogPresenter", ui.Shown.Last());
+				Assert.Equal(SessionState.Data, StartTests.Session().Data.SessionState);
 				StartTests.Click("FamilySelectionStateMachine");
 				var save = Program.Context.ActionManager.GetCommand<ComplexCommand>("SaveOnly");
 				Assert.True(save.Execute() && save.Execute());

@@ -17,6 +17,9 @@ namespace Evvonex.Bl.Instruments
       /// <summary>The instrument state of a business-layer session; the session asked for last is the current one.</summary>
       public static InstrumentSession Of(IPublicSession session) => Current = _sessions.GetValue(session ?? _noSession, s => TakeHandedOver(s as PublicSession) ?? new InstrumentSession { _owner = s as PublicSession });
 
+      /// <summary>A session that continues a frozen one fits its instruments.</summary>
+      internal static void Continue(PublicSession frozen, PublicSession next) { var session = Of(frozen); _sessions.Add(next, session); session._owner = next; }
+
       static InstrumentSession _handedOver;
       static string _handedOverClient;
       static string _handedOverPath;

@@ -108,8 +108,17 @@ namespace Evvonex.Bl.Sessionmanager
                 && Database.Current.Sessions.Any(s => !string.IsNullOrEmpty(s.LeftHI) || !string.IsNullOrEmpty(s.RightHI));
       }
 
+      /// <summary>Continues a frozen session of the same client: its state, its undo / redo and its instruments.</summary>
+      internal void Continue(PublicSession frozen)
+      {
+         _state = frozen._state;
+         _transactionManager = frozen._transactionManager;
+         InstrumentSession.Continue(frozen, this);
+      }
+
       internal void Destroy()
       {
+         IsFrozen = false;
          SetState(ESessionState.ESessionState_NoSession);
       }
 
