@@ -108,6 +108,7 @@ namespace Evvonex.Bl.Office
       /// only what differs between the two (a personal data field by its name), so what was changed elsewhere stays.</summary>
       public void CopyFrom(ClientRecord other, ClientRecord changed = null)
       {
+         var copy = other.Clone();
          foreach (var field in typeof(ClientRecord).GetFields())
          {
             if (changed != null && field.Name == nameof(Fields))
@@ -119,7 +120,7 @@ namespace Evvonex.Bl.Office
             if (probe != null) field.SetValue(probe, field.GetValue(other));
             if (probe == null || !probe.SameAs(changed))
             {
-               field.SetValue(this, field.GetValue(other.Clone()));
+               field.SetValue(this, field.GetValue(copy));
             }
          }
       }
