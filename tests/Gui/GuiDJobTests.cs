@@ -125,8 +125,13 @@ namespace Evvonex.Tests.Gui
 				}
 				ui.On("InSituAudiometryDialogPresenter", inSitu =>
 				{
-					// the threshold shows on its side's graph; Cancel with the tone held closes the dialog and takes back the other side's mute
-					Assert.Contains(inSitu.Controls.Find("graphRight", true).First().Controls.Find("audioGraph", true).OfType<AudioGraphControl>().First().Curves, c => c.Data.YValues.SequenceEqual(new[] { 50.0 }));
+					// the threshold shows on its side's graph, and Delete's choice of the point deletes it; Cancel with the tone held closes the dialog and takes back the other side's mute
+					var right = inSitu.Controls.Find("graphRight", true).First().Controls.Find("audioGraph", true).OfType<AudioGraphControl>().First();
+					Assert.Contains(right.Curves, c => c.Data.YValues.SequenceEqual(new[] { 50.0 }));
+					((ComboBox)inSitu.Controls.Find("sel1CurveSelection", true).First()).SelectedIndex = 0;   // HTL
+					ui.On("InSituAudiometryDeleteDialogPresenter", delete => { ((Evvonex.Vcl.Common.ISelectOne)delete.Controls.Find("sel1DeleteOptions", true).First()).SelectedItemId = "deletePoint"; Ui.Click(delete, "btnOK"); });
+					Ui.Click(inSitu, "btnDelete");
+					Assert.DoesNotContain(right.Curves, c => c.Data.YValues.Contains(50.0));
 					for (int i = 0; i < 10; i++) Mouse(inSitu.Controls.Find("btnDownArrow", true).First(), "OnMouseDown", 1, 1);
 					Mouse(inSitu.Controls.Find("btnStimulus", true).First(), "OnMouseDown", 1, 1);
 					Assert.Contains(">1<", GuiFJobTests.Muted(Side.Left));
@@ -135,7 +140,7 @@ namespace Evvonex.Tests.Gui
 					Assert.Contains(">0<", GuiFJobTests.Muted(Side.Left));
 				});
 				((Button)Shown<Control>("audiogramNavigation", "btnInSituAudiometry")).PerformClick();
-				Assert.Equal("InSituAudiometryDialogPresenter", ui.Shown.Last());
+				Assert.Equal(new[] { "InSituAudiometryDialogPresenter", "InSituAudiometryDeleteDialogPresenter" }, ui.Shown.Skip(ui.Shown.Count - 2));
 			});
 		}
 
