@@ -114,6 +114,7 @@ namespace Evvonex.Gui.Presenters.V01
         /// </summary>
         public void UpdateVisibility()
         {
+            AddSides();
             UpdateVisibility(Side.Left);
             UpdateVisibility(Side.Right);
         }
@@ -133,35 +134,11 @@ namespace Evvonex.Gui.Presenters.V01
             _tuning = BlTuning;
 
             TuningType tuningType = _tuning.Data.TuningType;
-            // Grid presenters are created for available sides only; the entries for a missing side
-            // stay null.
-            foreach (Side side in Session.AvailableSides)
-            {
-                MpoGrid[side] = PresenterProvider.CreatePresenter<MpoGridPresenter>(this, "mpoGrid" + side);
-                TuningGrid[side] = PresenterProvider.CreatePresenter<TuningGridPresenter>(this, "tuningGrid" + side);
-                SoftNoiseManagement[side] = PresenterProvider.CreatePresenter<SoftNoiseManagementPresenter>(this, "softNoiseManagement" + side);
-                SoftNoiseManagement[side].Configure(side);
-                SoftNoiseManagement[side].Initialize();
-            }
+            AddSides();
 
             tuningControls = PresenterProvider.CreatePresenter<TuningControlsPresenter>(this, "tuningControls");
             tuningControls.TuningType = tuningType;
 
-            // The frequency count comes from the Record slot's response grid selection for either
-            // available side, so both sides and both grid kinds get the same column count.
-            ISlot convergenceSlot = Session.Fitting.Slots[SlotId.Record];
-            ITuningSide convergenceTuningSide = convergenceSlot[tuningType][Session.AvailableSides.GetEither()];
-            int requestedFrequencies = convergenceTuningSide.ResponseGrid.Data.Selection.ColCount;
-            foreach (Side side in Session.AvailableSides)
-            {
-                var mpoGridPresenter = MpoGrid[side];
-                var tuningGridPresenter = TuningGrid[side];
-                var blTuningSide = BlTuning[side];
-                var mpoGrid = blTuningSide.MpoGrid;
-                var responseGrid = blTuningSide.ResponseGrid;
-                ConfigureGrid(side, mpoGridPresenter, tuningType, mpoGrid, requestedFrequencies);
-                ConfigureGrid(side, tuningGridPresenter, tuningType, responseGrid, requestedFrequencies);
-            }
             // tuningControls is initialized only after the grids are configured, and handlers are
             // attached last so no event reaches a half-built page.
             tuningControls.Initialize();
@@ -169,6 +146,38 @@ namespace Evvonex.Gui.Presenters.V01
             _audibleSlot = Session.Fitting.Slots.Audible;
             _audibleSlot.NodeChanged += audibleSlot_NodeChanged;
             trigDemonstrationMode.Click += trigDemonstrationMode_Click;
+        }
+
+        /// <summary>
+        /// Makes the grids of the available sides that have none yet: every side at initialization, a side that joined
+        /// the session since (detected again) when the visibility is updated.
+        /// </summary>
+        private void AddSides()
+        {
+            TuningType tuningType = _tuning.Data.TuningType;
+            // The frequency count comes from the Record slot's response grid selection for either
+            // available side, so both sides and both grid kinds get the same column count.
+            ISlot convergenceSlot = Session.Fitting.Slots[SlotId.Record];
+            ITuningSide convergenceTuningSide = convergenceSlot[tuningType][Session.AvailableSides.GetEither()];
+            int requestedFrequencies = convergenceTuningSide.ResponseGrid.Data.Selection.ColCount;
+            // Grid presenters are created for available sides only; the entries for a missing side
+            // stay null.
+            foreach (Side side in Session.AvailableSides)
+            {
+                if (TuningGrid[side] != null)
+                {
+                    continue;
+                }
+                MpoGrid[side] = PresenterProvider.CreatePresenter<MpoGridPresenter>(this, "mpoGrid" + side);
+                TuningGrid[side] = PresenterProvider.CreatePresenter<TuningGridPresenter>(this, "tuningGrid" + side);
+                SoftNoiseManagement[side] = PresenterProvider.CreatePresenter<SoftNoiseManagementPresenter>(this, "softNoiseManagement" + side);
+                SoftNoiseManagement[side].Configure(side);
+                SoftNoiseManagement[side].Initialize();
+
+                var blTuningSide = BlTuning[side];
+                ConfigureGrid(side, MpoGrid[side], tuningType, blTuningSide.MpoGrid, requestedFrequencies);
+                ConfigureGrid(side, TuningGrid[side], tuningType, blTuningSide.ResponseGrid, requestedFrequencies);
+            }
         }
 
         private void ConfigureGrid(Side side, BaseGridPresenter baseGridPresenter, TuningType tuningType, ITuningGrid blFacadeTuningGrid, int frequencyCount)

@@ -68,6 +68,36 @@ namespace Evvonex.Tests.Gui
 					Assert.Equal(2, volume.Level);
 					Assert.All(session.Fitting.Slots.Audible[Side.Right].Graph.Data.GetResponseCurve(60).YValues, gain => Assert.Equal(2, gain));
 				}
+				// coupled, with the right away: the step of both sides tunes the left; the Tuning 2 page first opened meanwhile shows
+				// the right once it is back; another instrument on the right: the pages show it from its chip, as Save writes it
+				var pages = (ComboBox)Program.MainWindow.Controls.Find("selectOneController", true).First(c => c.Visible);
+				System.Func<bool> rightGrid = () => Program.MainWindow.Controls.Find("tuningGridRight", true).Any(c => c.Visible);
+				for (int i = 0; i < 3; i++) ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
+				try
+				{
+					System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "NONE");
+					StartTests.Execute("Detection");
+					using (var session = StartTests.Session())
+					{
+						((ITuningControl)session.Fitting.Slots.Active.Tuning1.Both["Volume"]).Data.Increase();
+						Assert.Equal(1, ((ITuningControl)session.Fitting.Slots.Active.Tuning1[Sides.Left]["Volume"]).Data.Level);
+					}
+					pages.SelectedIndex = 1;
+					Assert.False(rightGrid());
+					pages.SelectedIndex = 0;
+					System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null);
+					StartTests.Execute("Detection");
+					pages.SelectedIndex = 1;
+					Assert.True(rightGrid());
+					using (var session = StartTests.Session())
+					{
+						Assert.Equal(2, session.Fitting.Slots.Active.Tuning2[Sides.Right].ResponseGrid.Data.Values[0, 0]);
+						System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "ALOHA23:1:0:1:100");
+						StartTests.Execute("Detection");
+						Assert.Equal(0, session.Fitting.Slots.Active.Tuning2[Sides.Right].ResponseGrid.Data.Values[0, 0]);
+					}
+				}
+				finally { System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null); }
 			});
 		}
 	}

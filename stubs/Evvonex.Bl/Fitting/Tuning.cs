@@ -1,5 +1,5 @@
 // Stand-in for the business layer's tuning controls and views (Evvonex.Bl.Fitting.Slotconceptcontrol.Tuningcontrol):
-// steps the gain or MPO of the selected cells ([level, frequency]) of the target's sides and slots, and shows
+// steps the gain or MPO of the selected cells ([level, frequency]) of the target's sides present and slots, and shows
 // the gain, compression ratio, MPO, modifiability and relative level that the fitting holds.
 using System;
 using System.Collections.Generic;
@@ -65,7 +65,7 @@ namespace Evvonex.Bl.Fitting
 
       void Only(Func<int, int, bool> cell) { for (int l = 0; l < FittingModel.Levels; l++) for (int f = 0; f < FittingModel.Frequencies; f++) _selection.SetValue(l, f, cell(l, f)); }
 
-      IEnumerable<int[,]> Matrices => from side in _target.Sides from slot in _target.Slots select _mpo ? _model.Sides[side].Mpo[slot] : _model.Sides[side].Gains[slot];
+      IEnumerable<int[,]> Matrices => from side in _target.Sides where _model.Sides.ContainsKey(side) from slot in _target.Slots select _mpo ? _model.Sides[side].Mpo[slot] : _model.Sides[side].Gains[slot];
       IEnumerable<Tuple<int, int>> Cells => from l in Enumerable.Range(0, _mpo ? 1 : FittingModel.Levels) from f in Enumerable.Range(0, FittingModel.Frequencies) where _selection.GetValue(l, f) select Tuple.Create(l, f);
       int Max => _mpo ? FittingModel.MaxMpo : FittingModel.MaxGain;
 
