@@ -531,13 +531,14 @@ namespace Evvonex.Tests.Instruments
 					flow.StateChanged += (sender, e) => states.Add(flow.StateId);
 
 					while (flow.GoToNextState()) { }
-					double aided60 = _session.RemFit[Side.Left].ReagGraph.Data.GetCurve(BLCurveType.RemFitMeasuredReag1Signal, 60).YValues[4];
+					double aided40 = _session.RemFit[Side.Left].ReagGraph.Data.GetCurve(BLCurveType.RemFitMeasuredReag1Signal, 40).YValues[4];
+					double played = _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left].ResponseGrid.Data.Values[3, 4];   // soft sounds at 2 kHz
 					Assert.Contains(8, shown);
 					Assert.Empty(reag.Data.GetCurve(BLCurveType.RemFitMeasuredReag2Signal, 65).YValues);   // no second signal measured
 					Assert.True(flow.Apply());
 
 					Assert.Equal(new[] { "StTubeCalibration.Calibrate", "StTubeCalibration.Calibrating", "StReug.Measure", "StReug.Measuring", "StReag.Measure", "StReag.Measuring", "StApply", "Finished" }, states);
-					Assert.Equal(12 + ReadChip(Side.Left).IAllPrograms.GetIProgram(1).GetGain(0).GetValue(4, 1), aided60);   // open ear at 2 kHz plus the chip's gain
+					Assert.Equal(12 + played, aided40);   // open ear at 2 kHz plus the gain the slot plays, tuned, not saved to the chip
 				}
 				var gains = _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left].ResponseGrid.Data.Values;
 				Assert.Equal(60 / 2, gains[3, 4]);           // soft sounds: half the threshold

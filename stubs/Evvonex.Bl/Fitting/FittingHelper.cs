@@ -162,7 +162,7 @@ namespace Evvonex.Bl.Fitting
    /// <summary>
    /// The REM fit: the probe tube is calibrated, the real-ear unaided gain (REUG) and then the real-ear aided gain (REAG)
    /// of the active slot are measured on each side with the REM equipment, and applying sets the slot's gains to those
-   /// the instrument played (its program on the chip) moved by the difference between the target insertion gain (half
+   /// the instrument played (the slot's current tuning) moved by the difference between the target insertion gain (half
    /// the office audiogram's air-conduction threshold, 3 dB less a level row up) and the measured one, like any tuning
    /// change. An instrument that does not answer ends the measurement in StMain.ErrorRemFit, a side without an office
    /// audiogram ends the flow in StError.
@@ -221,7 +221,7 @@ namespace Evvonex.Bl.Fitting
                   _flow.State = "StReag.Measuring";
                   foreach (var pair in Model.Sides)
                   {
-                     pair.Value.Reag = RemEquipment.MeasureAided(pair.Key, Model.Program(Model.AudibleSlot), pair.Value.Reug);
+                     pair.Value.Reag = RemEquipment.MeasureAided(pair.Key, pair.Value.Gains[Model.AudibleSlot], pair.Value.Reug);
                      if (pair.Value.Reag == null) { _flow.State = MeasureError; return false; }
                   }
                   _flow.State = Apply;
@@ -234,10 +234,10 @@ namespace Evvonex.Bl.Fitting
             foreach (var pair in Model.Sides)
             {
                var side = pair.Value;
-               int[,] gains = side.Gains[Model.AudibleSlot], played = HiSystem.Gains(pair.Key, Model.Program(Model.AudibleSlot));
+               int[,] gains = side.Gains[Model.AudibleSlot];
                for (int l = 0; l < FittingModel.Levels; l++)
                   for (int f = 0; f < FittingModel.Frequencies; f++)
-                     gains[l, f] = (int)Math.Max(0, Math.Min(FittingModel.MaxGain, played[f, l] + side.RemTarget[l, f] - (side.Reag[l, f] - side.Reug[f])));
+                     gains[l, f] = (int)Math.Max(0, Math.Min(FittingModel.MaxGain, gains[l, f] + side.RemTarget[l, f] - (side.Reag[l, f] - side.Reug[f])));
                _fitted[pair.Key] = DateTime.Now;
             }
             Model.RaiseChanged();

@@ -1,6 +1,7 @@
 // Stand-in for the real-ear measurement equipment the REM fit measures with (a device, not rebuilt): its probe
 // microphone finds the unaided ear as the open-ear model it keeps (the open-ear gain of an average adult ear canal)
-// and the aided ear as that open ear plus the gains the instrument gives, read from the chip through Fusion.
+// and the aided ear as that open ear plus the gains the instrument plays (the program's current tuning in the fitting),
+// once the instrument answers through Fusion.
 using Evvonex.Bl.Instruments;
 using Evvonex.Common;
 
@@ -14,15 +15,14 @@ namespace Evvonex.Bl.Fitting
       /// <summary>The real-ear unaided gain per channel.</summary>
       public static double[] MeasureUnaided() => (double[])OpenEar.Clone();
 
-      /// <summary>The real-ear aided gain [level, channel] of a program: the unaided gain plus the program's gains on the
-      /// chip; null when the instrument does not answer.</summary>
-      public static double[,] MeasureAided(Side side, int program, double[] unaided)
+      /// <summary>The real-ear aided gain [level, channel] of a program: the unaided gain plus the gains [level, channel] it
+      /// plays; null when the instrument does not answer.</summary>
+      public static double[,] MeasureAided(Side side, int[,] played, double[] unaided)
       {
-         int[,] chip = null;
-         if (!HiSystem.IsConnected(side) || !HiSystem.IsOpen(side) || !HiSystem.TryWrite(() => { HiSystem.Reach(side); chip = HiSystem.Gains(side, program); }) || chip == null) return null;
+         if (!HiSystem.IsConnected(side) || !HiSystem.IsOpen(side) || !HiSystem.TryWrite(() => HiSystem.Reach(side))) return null;
          var aided = new double[FittingModel.Levels, FittingModel.Frequencies];
-         for (int l = 0; l < FittingModel.Levels && l < chip.GetLength(1); l++)
-            for (int f = 0; f < FittingModel.Frequencies && f < chip.GetLength(0); f++) aided[l, f] = unaided[f] + chip[f, l];
+         for (int l = 0; l < FittingModel.Levels; l++)
+            for (int f = 0; f < FittingModel.Frequencies; f++) aided[l, f] = unaided[f] + played[l, f];
          return aided;
       }
    }
