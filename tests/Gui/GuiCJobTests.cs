@@ -136,6 +136,38 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal("Strong", softNoise());
 				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateOptions"));
 				Assert.False(volumeControl().Checked);
+
+				// what a step in another state's list did to the same gains stays: Undo takes back this state's volume +1 alone
+				// (client-interactive's volume -1 kept), Redo makes only it again
+				Action<string, string> state = (from, to) => { Assert.True(Program.MainPresenter.StateMachine.ActivateState(from)); Assert.True(Program.MainPresenter.StateMachine.ActivateState(to)); };
+				state("stateOptions", "stateAmplification");
+				((ComboBox)Program.MainWindow.Controls.Find("selectOneController", true).First(box => box.Visible)).SelectedIndex = 0;
+				Program.Context.RunIdleActions();
+				for (int i = 0; i < 2; i++)
+					foreach (var button in Program.MainWindow.Controls.Find("btnUpVolume", true))
+						if (button.Visible) ((IButtonControl)button).PerformClick();
+				state("stateAmplification", "stateClientInteractive");
+				using (Program.Context.ActionManager.GetUndoableActionScope(new Token("UNDO_VOLUME_DOWN")))
+					session.Fitting.Slots.Active.Tuning1.Both.Volume.Data.Decrease();
+				state("stateClientInteractive", "stateAmplification");
+				Assert.True(undo.Execute(1));
+				Assert.Equal(0, volume());
+				Assert.True(redo.Execute(1));
+				Assert.Equal(1, volume());
+				// the copy S1 -> S3 (client-interactive's list) swapped S2 <-> S3 (Amplification's list): Undo of the copy takes it away
+				// where the swap moved it (the Noise program stays) and Redo gives it back there, no second copy
+				Action<string, int, string> tick = (list, slot, target) => { var box = (CheckedListBox)Program.MainWindow.Controls.Find(list, true)[slot]; box.SetItemChecked(box.Items.Cast<object>().Select(item => item.ToString()).ToList().IndexOf(target), true); Application.DoEvents(); };
+				Func<IEnumerable<string>> programs = () => new[] { SlotId.S1, SlotId.S2, SlotId.S3 }.Select(slot => session.Fitting.Slots[slot].Data.ContentName?.Id);
+				state("stateClientInteractive", "stateProgramAssignment");
+				tick("trig1Copy", 0, "S3");
+				state("stateAmplification", "stateProgramAssignment");
+				tick("trig1Swap", 1, "S3");
+				Assert.Equal(new[] { "Universal", "Universal", "Noise" }, programs());
+				state("stateClientInteractive", "stateClientInteractive");
+				Assert.True(undo.Execute(1));
+				Assert.Equal(new[] { "Universal", null, "Noise" }, programs());
+				Assert.True(redo.Execute(1));
+				Assert.Equal(new[] { "Universal", "Universal", "Noise" }, programs());
 				Program.Context.RunIdleActions();   // what waits for the idle loop (the program buttons) runs before the program closes
 			});
 		}

@@ -38,6 +38,10 @@ namespace Evvonex.Bl.Fitting
       public readonly List<string> SlotIds;
       public readonly Dictionary<string, string> Contents = new Dictionary<string, string>();
       public readonly Dictionary<string, string> Descriptions = new Dictionary<string, string>();
+      /// <summary>Which program each slot holds (a copy or new content is another): undo and redo follow the programs a step moved.</summary>
+      public readonly Dictionary<string, int> ProgramIds = new Dictionary<string, int>();
+      static int _programs;
+      public static int NewProgram() => ++_programs;
       public string AudibleSlot;
       public bool SideCoupling = true;
       public event EventHandler SideCouplingChanged;
@@ -70,6 +74,7 @@ namespace Evvonex.Bl.Fitting
          _session = session;
          SlotIds = Catalog.Ids("Slot").Cast<string>().ToList();
          foreach (var slot in Catalog.Named("Slot")) Contents[Catalog.Attr(slot, "id")] = Catalog.Attr(slot, "content");
+         foreach (string slot in SlotIds) ProgramIds[slot] = NewProgram();
          AudibleSlot = SlotIds.FirstOrDefault();
          foreach (Side side in session.Sides)
          {
@@ -102,12 +107,13 @@ namespace Evvonex.Bl.Fitting
          }
       }
 
-      /// <summary>What undo and redo set back in the fitting: the slots' contents, the audible slot (the chip plays it again)
-      /// and each side's gains and MPO (with those a slot's program began from) and features (the instrument's controls among them).</summary>
+      /// <summary>What undo and redo set back in the fitting: the slots' contents and programs, the audible slot (the chip plays it
+      /// again) and each side's gains and MPO (with those a slot's program began from) and features (the instrument's controls among them).</summary>
       internal class Snapshot
       {
          readonly FittingModel _model;
          readonly Dictionary<string, string> _contents, _descriptions;
+         readonly Dictionary<string, int> _ids;
          readonly string _audible;
          readonly Dictionary<Side, SideModel> _sides = new Dictionary<Side, SideModel>();
 
@@ -116,36 +122,19 @@ namespace Evvonex.Bl.Fitting
             _model = model;
             _contents = new Dictionary<string, string>(model.Contents);
             _descriptions = new Dictionary<string, string>(model.Descriptions);
+            _ids = new Dictionary<string, int>(model.ProgramIds);
             _audible = model.AudibleSlot;
             foreach (var pair in model.Sides) _sides[pair.Key] = Copy(pair.Value, new SideModel());
          }
 
-         /// <summary>Copies a side; with the side as it was (was), only what differs from it: the rest keeps what "to" holds.</summary>
-         static SideModel Copy(SideModel from, SideModel to, SideModel was = null)
+         static SideModel Copy(SideModel from, SideModel to)
          {
-            Copy(from.Gains, to.Gains, was?.Gains);
-            Copy(from.InitialGains, to.InitialGains, was?.InitialGains);
-            Copy(from.Mpo, to.Mpo, was?.Mpo);
-            Copy(from.InitialMpo, to.InitialMpo, was?.InitialMpo);
-            foreach (var pair in from.Features)
-            {
-               var features = new Dictionary<string, int>(pair.Value);
-               if (was != null && was.Features.TryGetValue(pair.Key, out var before) && to.Features.TryGetValue(pair.Key, out var now))
-                  foreach (var feature in pair.Value) if (before.TryGetValue(feature.Key, out int b) && b == feature.Value && now.TryGetValue(feature.Key, out int n)) features[feature.Key] = n;
-               to.Features[pair.Key] = features;
-            }
+            foreach (var pair in from.Gains) to.Gains[pair.Key] = (int[,])pair.Value.Clone();
+            foreach (var pair in from.InitialGains) to.InitialGains[pair.Key] = (int[,])pair.Value.Clone();
+            foreach (var pair in from.Mpo) to.Mpo[pair.Key] = (int[,])pair.Value.Clone();
+            foreach (var pair in from.InitialMpo) to.InitialMpo[pair.Key] = (int[,])pair.Value.Clone();
+            foreach (var pair in from.Features) to.Features[pair.Key] = new Dictionary<string, int>(pair.Value);
             return to;
-         }
-
-         static void Copy(Dictionary<string, int[,]> from, Dictionary<string, int[,]> to, Dictionary<string, int[,]> was)
-         {
-            foreach (var pair in from)
-            {
-               var grid = (int[,])pair.Value.Clone();
-               if (was != null && was.TryGetValue(pair.Key, out var before) && to.TryGetValue(pair.Key, out var now))
-                  for (int i = 0; i < grid.GetLength(0); i++) for (int j = 0; j < grid.GetLength(1); j++) if (grid[i, j] == before[i, j]) grid[i, j] = now[i, j];
-               to[pair.Key] = grid;
-            }
          }
 
          /// <summary>Whether the other snapshot holds the same fitting (a step between them changed nothing), as an office
@@ -154,19 +143,61 @@ namespace Evvonex.Bl.Fitting
          static readonly XmlSerializer Saved = new XmlSerializer(typeof(Office.SessionRecord.SavedFitting));
          string Text { get { var writer = new StringWriter(); Saved.Serialize(writer, ToSaved()); return writer.ToString(); } }
 
-         /// <summary>Sets the fitting back to this snapshot; with the other snapshot of a step (undo and redo), only in what
-         /// differs between the two, so what was changed before or after the step elsewhere stays.</summary>
+         string Slot(int program) => _ids.FirstOrDefault(pair => pair.Value == program).Key;
+
+         /// <summary>Sets the fitting back to this snapshot; with the other snapshot of a step (undo and redo), only the step's own
+         /// change, so what was changed before or after the step elsewhere stays: the programs the step moved, replaced or emptied
+         /// take, in this snapshot's order, the slots where they and what the step put in their place are now (one removed since
+         /// stays removed); on each program the gains and MPO change by the step's difference, a feature, content or description
+         /// only where it still holds what the step left.</summary>
          public void Restore(Snapshot other = null)
          {
-            foreach (var pair in _contents) if (Differs(other?._contents, pair.Key, pair.Value)) _model.Contents[pair.Key] = pair.Value;
-            foreach (string slot in other?._descriptions.Keys.Except(_descriptions.Keys) ?? _model.Descriptions.Keys.ToList()) _model.Descriptions.Remove(slot);
-            foreach (var pair in _descriptions) if (Differs(other?._descriptions, pair.Key, pair.Value)) _model.Descriptions[pair.Key] = pair.Value;
-            foreach (var pair in _sides) Copy(pair.Value, _model.Sides[pair.Key], other != null && other._sides.TryGetValue(pair.Key, out var was) ? was : null);
+            var now = new Snapshot(_model);
+            other = other ?? now;
+            var moved = _model.SlotIds.Where(slot => other.Slot(_ids[slot]) != slot && (now.Slot(_ids[slot]) != null || other.Slot(_ids[slot]) == null)).ToList();
+            var slots = moved.Select(slot => now.Slot(_ids[slot])).Concat(other._ids.Values.Where(id => !_ids.ContainsValue(id)).Select(now.Slot)).Where(slot => slot != null).ToList();
+            slots.AddRange(_model.SlotIds.Where(slot => now._contents[slot] == "" && !slots.Contains(slot) && !_ids.ContainsValue(now._ids[slot])).Reverse().Take(moved.Count - slots.Count));
+            slots = slots.OrderBy(_model.SlotIds.IndexOf).ToList();
+            for (int i = 0; i < moved.Count && i < slots.Count; i++) Take(moved[i], slots[i], other, now);
+            foreach (string slot in _ids.Keys.Except(moved).Where(slot => now.Slot(_ids[slot]) != null)) Take(slot, now.Slot(_ids[slot]), other, now);
+            Take(InstrumentWide, InstrumentWide, other, now);
             _model.Restored?.Invoke(_model, EventArgs.Empty);
             if (_audible == _model.AudibleSlot || !_model.MakeAudible(_audible)) _model.RaiseChanged();
          }
 
-         static bool Differs(Dictionary<string, string> other, string key, string value) => other == null || !other.TryGetValue(key, out string was) || was != value;
+         /// <summary>Sets a slot (at) to the program this snapshot holds in one of its own (slot): the program as it is now with the
+         /// step's change from the other snapshot, or as this snapshot holds it where the step put another in its place.</summary>
+         void Take(string slot, string at, Snapshot other, Snapshot now)
+         {
+            bool wide = slot == InstrumentWide, kept = wide || other._ids.ContainsValue(_ids[slot]);
+            Snapshot step = kept ? other : this, current = kept ? now : this;
+            string was = wide || !kept ? slot : step.Slot(_ids[slot]), from = wide || !kept ? slot : current.Slot(_ids[slot]);
+            if (!wide)
+            {
+               _model.ProgramIds[at] = _ids[slot];
+               _model.Contents[at] = Value(_contents[slot], step._contents[was], current._contents[from]);
+               string description = Value(Get(_descriptions, slot), Get(step._descriptions, was), Get(current._descriptions, from));
+               if (description == null) _model.Descriptions.Remove(at); else _model.Descriptions[at] = description;
+            }
+            foreach (var side in _sides.Keys.Where(side => step._sides.ContainsKey(side) && current._sides.ContainsKey(side) && _model.Sides.ContainsKey(side)))
+            {
+               SideModel to = _model.Sides[side], own = _sides[side], before = step._sides[side], since = current._sides[side];
+               foreach (var grids in new Func<SideModel, Dictionary<string, int[,]>>[] { s => s.Gains, s => s.InitialGains, s => s.Mpo, s => s.InitialMpo })
+                  if (grids(own).TryGetValue(slot, out var grid) && grids(before).TryGetValue(was, out var left) && grids(since).TryGetValue(from, out var held))
+                  {
+                     var sum = new int[held.GetLength(0), held.GetLength(1)];
+                     for (int i = 0; i < sum.GetLength(0); i++) for (int j = 0; j < sum.GetLength(1); j++) sum[i, j] = held[i, j] + grid[i, j] - left[i, j];
+                     grids(to)[at] = sum;
+                  }
+               if (own.Features.TryGetValue(slot, out var states) && before.Features.TryGetValue(was, out var stepped) && since.Features.TryGetValue(from, out var holds))
+                  to.Features[at] = holds.ToDictionary(f => f.Key, f => states.TryGetValue(f.Key, out int s) && stepped.TryGetValue(f.Key, out int b) ? Value(s, b, f.Value) : f.Value);
+            }
+         }
+
+         /// <summary>The own value where the step changed it and it still holds what the step left, else what it holds.</summary>
+         static T Value<T>(T own, T left, T now) => !Equals(own, left) && Equals(now, left) ? own : now;
+
+         static string Get(Dictionary<string, string> values, string slot) => values.TryGetValue(slot, out string value) ? value : null;
 
          /// <summary>The snapshot as an office session keeps it.</summary>
          public Office.SessionRecord.SavedFitting ToSaved()
@@ -188,6 +219,7 @@ namespace Evvonex.Bl.Fitting
             var slots = saved.Slots.Where(s => s.Side == Side.None).ToList();
             _contents = slots.ToDictionary(s => s.Id, s => s.Content);
             _descriptions = slots.Where(s => s.Description != null).ToDictionary(s => s.Id, s => s.Description);
+            _ids = new Dictionary<string, int>(model.ProgramIds);
             foreach (var slot in saved.Slots.Where(s => model.Sides.ContainsKey(s.Side)))
             {
                var side = _sides.TryGetValue(slot.Side, out var m) ? m : (_sides[slot.Side] = new SideModel());

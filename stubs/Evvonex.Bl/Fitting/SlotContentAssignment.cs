@@ -21,8 +21,12 @@ namespace Evvonex.Bl.Fitting
       public bool ApplySlotContentAssignment(ISlotContentAssignmentManager manager)
       {
          var m = (SlotContentAssignmentManager)manager;
+         var programs = _model.SlotIds.Select(slot => _model.ProgramIds[slot]).ToList();
          for (int i = 0; i < _model.SlotIds.Count; i++)
          {
+            // a program moved keeps its identity (in its own slot, or else the first it went to), a copy or new content is another
+            int p = m.Programs[i];
+            _model.ProgramIds[_model.SlotIds[i]] = p == i || p != SlotContentAssignmentManager.New && m.Programs[p] != p && m.Programs.IndexOf(p) == i ? programs[p] : FittingModel.NewProgram();
             _model.Contents[_model.SlotIds[i]] = m.Contents[i];
             _model.Descriptions[_model.SlotIds[i]] = m.Descriptions[i];
          }

@@ -1,6 +1,6 @@
 // Stand-in for the business layer's transaction manager (Evvonex.Bl.Sessionmanager): undo and redo of
 // the session's changes to the client and to the fitting of its instruments, as snapshots taken when a transaction
-// starts and ends, of which undo and redo set back only what differs; a transaction that changed nothing is not kept.
+// starts and ends, of which undo and redo set back only their own step's change; a transaction that changed nothing is not kept.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
