@@ -10,14 +10,14 @@ namespace Evvonex.Vcl.WinForms
 	{
 		/// <summary>The child rows of the selected row, shown below the grid once it is bound to a table with a relation.</summary>
 		private readonly DataGridView _children = new DataGridView { Width = 500, Height = 120, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, MultiSelect = false };
-		private bool _listingChildren;
+		private bool _listingChildren, _binding;
 
 		public VclSelectionGrid()
 		{
 			Width = 500; Height = 200;
 			ReadOnly = true; AllowUserToAddRows = false; AllowUserToDeleteRows = false;
 			SelectionMode = DataGridViewSelectionMode.FullRowSelect; MultiSelect = false;
-			base.SelectionChanged += (s, e) => { ShowChildren(); SelectedRowChanged?.Invoke(this, EventArgs.Empty); };
+			base.SelectionChanged += (s, e) => { if (_binding) return; ShowChildren(); SelectedRowChanged?.Invoke(this, EventArgs.Empty); };
 			CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) PerformAction?.Invoke(this, EventArgs.Empty); };
 			// a click on a row of the grid selects that row again, not a child row of it
 			CellClick += (s, e) => { if (_children.SelectedRows.Count > 0) { _children.ClearSelection(); SelectedRowChanged?.Invoke(this, EventArgs.Empty); } };
@@ -32,7 +32,7 @@ namespace Evvonex.Vcl.WinForms
 		/// <summary>The data row of the selected child row, else of the selected row.</summary>
 		public object SelectedRow
 		{
-			get { var selected = _children.SelectedRows.Count > 0 ? _children.SelectedRows[0] : CurrentRow; return selected?.DataBoundItem is DataRowView view ? view.Row : selected?.DataBoundItem; }
+			get { var selected = _children.SelectedRows.Count > 0 ? _children.SelectedRows[0] : SelectedRows.Count > 0 ? SelectedRows[0] : null; return selected?.DataBoundItem is DataRowView view ? view.Row : selected?.DataBoundItem; }
 			set
 			{
 				_children.ClearSelection();
@@ -45,6 +45,21 @@ namespace Evvonex.Vcl.WinForms
 				}
 				ClearSelection();
 			}
+		}
+
+		object ISelectionGrid.DataSource { get => DataSource; set => Bind(() => DataSource = value, true); }
+		string ISelectionGrid.DataMember { get => DataMember; set => Bind(() => DataMember = value, true); }
+		protected override void OnHandleCreated(EventArgs e) => Bind(() => base.OnHandleCreated(e), CurrentRow == null);
+
+		/// <summary>The grid selects the data's current row when it binds (again, once its handle is made): a row is selected only when
+		/// set or chosen, so the binding leaves none, or the one selected before.</summary>
+		private void Bind(Action bind, bool none)
+		{
+			_binding = true;
+			bind();
+			if (none) CurrentCell = null;
+			_binding = false;
+			ShowChildren();
 		}
 
 		/// <summary>Lists the child rows of the selected row (through the first relation of its table) below the grid.</summary>
