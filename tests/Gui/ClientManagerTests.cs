@@ -76,6 +76,11 @@ namespace Evvonex.Tests.Gui
 				Assert.True(Program.Context.ActionManager.GetCommand<StackCommand>("Redo").Execute(1));
 				Assert.Equal(1, loudSounds.Level);
 				Assert.Equal("Roos", StartTests.Session().Client.Data.LastName);
+				// the client manager opened and left with no client chosen (none is selected) leaves the fitting's client as it is
+				StartTests.Click("ClientManager");
+				Assert.Empty(((DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First()).SelectedRows);
+				StartTests.Click("FamilySelectionStateMachine");
+				Assert.Equal("Roos", StartTests.Session().Client.Data.LastName);
 				StartTests.Click("ClientManager");
 				var clients = (DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First();
 				clients.CurrentCell = clients.Rows[0].Cells[0];
@@ -90,6 +95,8 @@ namespace Evvonex.Tests.Gui
 				Assert.True(save.Execute() && save.Execute());
 				StartTests.Session().Data.StartRestoreFlow();   // the instruments hold again what they held before the fitting
 				StartTests.Click("ClientManager");
+				clients = (DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First();
+				clients.CurrentCell = clients.Rows[0].Cells[0];
 				var sessions = Sessions();
 				Assert.Equal(2, sessions.Rows.Count);
 				sessions.CurrentCell = sessions.Rows[1].Cells[0];
