@@ -90,6 +90,9 @@ namespace Evvonex.Tests.Gui
 				((Button)((ClientManagerPagePresenter)((ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState).SelectedPagePresenter).EditClientButton).PerformClick();
 				Assert.Equal("ClientEditorDialogPresenter", ui.Shown.Last());
 				Assert.Equal(SessionState.Data, StartTests.Session().Data.SessionState);
+				// another client chosen before going back: the fitting is still saved as the session of its own client (Berg)
+				clients.CurrentCell = clients.Rows[1].Cells[0];
+				Assert.Equal("Roos", StartTests.Session().Client.Data.LastName);
 				StartTests.Click("FamilySelectionStateMachine");
 				var save = Program.Context.ActionManager.GetCommand<ComplexCommand>("SaveOnly");
 				Assert.True(save.Execute() && save.Execute());

@@ -45,7 +45,7 @@ namespace Evvonex.Bl.Sessionmanager
             var instruments = session.Instruments;
             var database = session.Database;
             bool started = session.GetState() == ESessionState.ESessionState_SessionLoaded;
-            database.Current.Sessions.Add(new SessionRecord
+            (started ? database.Find(session.FittingClientId) ?? database.Current : database.Current).Sessions.Add(new SessionRecord
             {
                Date = DateTime.Now,
                Comment = comment,

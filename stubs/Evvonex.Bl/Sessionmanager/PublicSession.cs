@@ -26,6 +26,9 @@ namespace Evvonex.Bl.Sessionmanager
 
       internal bool IsFrozen { get; set; }
 
+      /// <summary>The client selected when the fitting was started, whose session a save of the fitting is.</summary>
+      internal string FittingClientId { get; private set; }
+
       /// <summary>The instrument half, when it is there.</summary>
       internal ISessionInstrumentsComponent Instruments => new ComponentManager().GetComponent("SessionInstruments") as ISessionInstrumentsComponent;
 
@@ -58,6 +61,7 @@ namespace Evvonex.Bl.Sessionmanager
          {
             return false;
          }
+         FittingClientId = Database.SelectedClientId;
          SetState(ESessionState.ESessionState_SessionLoaded);
          CanStartFittingChanged?.Invoke(this, EventArgs.Empty);
          return true;
@@ -112,6 +116,7 @@ namespace Evvonex.Bl.Sessionmanager
       internal void Continue(PublicSession frozen)
       {
          _state = frozen._state;
+         FittingClientId = frozen.FittingClientId;
          _transactionManager = frozen._transactionManager;
          InstrumentSession.Continue(frozen, this);
       }
