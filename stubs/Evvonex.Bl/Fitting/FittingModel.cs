@@ -148,7 +148,7 @@ namespace Evvonex.Bl.Fitting
          /// <summary>Sets the fitting back to this snapshot; with the other snapshot of a step (undo and redo), only the step's own
          /// change, so what was changed before or after the step elsewhere stays: the programs the step moved, replaced or emptied
          /// take, in this snapshot's order, the slots where they and what the step put in their place are now (one removed since
-         /// stays removed); on each program the gains and MPO change by the step's difference, a feature, content or description
+         /// stays removed); on each program the gains and MPO change by the step's difference (within their range), a feature, content or description
          /// only where it still holds what the step left.</summary>
          public void Restore(Snapshot other = null)
          {
@@ -186,7 +186,8 @@ namespace Evvonex.Bl.Fitting
                   if (grids(own).TryGetValue(slot, out var grid) && grids(before).TryGetValue(was, out var left) && grids(since).TryGetValue(from, out var held))
                   {
                      var sum = new int[held.GetLength(0), held.GetLength(1)];
-                     for (int i = 0; i < sum.GetLength(0); i++) for (int j = 0; j < sum.GetLength(1); j++) sum[i, j] = held[i, j] + grid[i, j] - left[i, j];
+                     int max = own.Mpo.ContainsValue(grid) || own.InitialMpo.ContainsValue(grid) ? MaxMpo : MaxGain;
+                     for (int i = 0; i < sum.GetLength(0); i++) for (int j = 0; j < sum.GetLength(1); j++) sum[i, j] = Math.Max(0, Math.Min(max, held[i, j] + grid[i, j] - left[i, j]));
                      grids(to)[at] = sum;
                   }
                if (own.Features.TryGetValue(slot, out var states) && before.Features.TryGetValue(was, out var stepped) && since.Features.TryGetValue(from, out var holds))
