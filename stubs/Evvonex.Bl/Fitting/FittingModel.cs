@@ -182,11 +182,10 @@ namespace Evvonex.Bl.Fitting
             foreach (var side in _sides.Keys.Where(side => step._sides.ContainsKey(side) && current._sides.ContainsKey(side) && _model.Sides.ContainsKey(side)))
             {
                SideModel to = _model.Sides[side], own = _sides[side], before = step._sides[side], since = current._sides[side];
-               foreach (var grids in new Func<SideModel, Dictionary<string, int[,]>>[] { s => s.Gains, s => s.InitialGains, s => s.Mpo, s => s.InitialMpo })
+               foreach (var (grids, max) in new (Func<SideModel, Dictionary<string, int[,]>>, int)[] { (s => s.Gains, MaxGain), (s => s.InitialGains, MaxGain), (s => s.Mpo, MaxMpo), (s => s.InitialMpo, MaxMpo) })
                   if (grids(own).TryGetValue(slot, out var grid) && grids(before).TryGetValue(was, out var left) && grids(since).TryGetValue(from, out var held))
                   {
                      var sum = new int[held.GetLength(0), held.GetLength(1)];
-                     int max = own.Mpo.ContainsValue(grid) || own.InitialMpo.ContainsValue(grid) ? MaxMpo : MaxGain;
                      for (int i = 0; i < sum.GetLength(0); i++) for (int j = 0; j < sum.GetLength(1); j++) sum[i, j] = Math.Max(0, Math.Min(max, held[i, j] + grid[i, j] - left[i, j]));
                      grids(to)[at] = sum;
                   }
