@@ -42,6 +42,9 @@ namespace Evvonex.Bl.Fitting
       public readonly Dictionary<string, int> ProgramIds = new Dictionary<string, int>();
       static int _programs;
       public static int NewProgram() => ++_programs;
+      /// <summary>What the range cut off when undo or redo moved a program's gains or MPO (by a side's grids and the program): the next
+      /// undo or redo goes on from it while the cell stays at that edge, so a redo gives back what its undo took and no gain drifts.</summary>
+      readonly Dictionary<(Dictionary<string, int[,]>, int), int[,]> _cut = new Dictionary<(Dictionary<string, int[,]>, int), int[,]>();
       public string AudibleSlot;
       public bool SideCoupling = true;
       public event EventHandler SideCouplingChanged;
@@ -107,8 +110,8 @@ namespace Evvonex.Bl.Fitting
          }
       }
 
-      /// <summary>What undo and redo set back in the fitting: the slots' contents and programs, the audible slot (the chip plays it
-      /// again) and each side's gains and MPO (with those a slot's program began from) and features (the instrument's controls among them).</summary>
+      /// <summary>What undo and redo set back in the fitting: the slots' contents and programs, the audible program (the chip plays it
+      /// again, wherever it is now) and each side's gains and MPO (with those a slot's program began from) and features (the instrument's controls among them).</summary>
       internal class Snapshot
       {
          readonly FittingModel _model;
@@ -148,7 +151,7 @@ namespace Evvonex.Bl.Fitting
          /// <summary>Sets the fitting back to this snapshot; with the other snapshot of a step (undo and redo), only the step's own
          /// change, so what was changed before or after the step elsewhere stays: the programs the step moved, replaced or emptied
          /// take, in this snapshot's order, the slots where they and what the step put in their place are now (one removed since
-         /// stays removed); on each program the gains and MPO change by the step's difference (within their range), a feature, content or description
+         /// stays removed); on each program the gains and MPO change by the step's difference (within their range, from what it cut off before), a feature, content or description
          /// only where it still holds what the step left.</summary>
          public void Restore(Snapshot other = null)
          {
@@ -162,7 +165,8 @@ namespace Evvonex.Bl.Fitting
             foreach (string slot in _ids.Keys.Except(moved).Where(slot => now.Slot(_ids[slot]) != null)) Take(slot, now.Slot(_ids[slot]), other, now);
             Take(InstrumentWide, InstrumentWide, other, now);
             _model.Restored?.Invoke(_model, EventArgs.Empty);
-            if (_audible == _model.AudibleSlot || !_model.MakeAudible(_audible)) _model.RaiseChanged();
+            string audible = _model.ProgramIds.FirstOrDefault(pair => pair.Value == _ids[_audible]).Key ?? _model.AudibleSlot;
+            if (audible == _model.AudibleSlot || !_model.MakeAudible(audible)) _model.RaiseChanged();
          }
 
          /// <summary>Sets a slot (at) to the program this snapshot holds in one of its own (slot): the program as it is now with the
@@ -186,13 +190,21 @@ namespace Evvonex.Bl.Fitting
                   if (grids(own).TryGetValue(slot, out var grid) && grids(before).TryGetValue(was, out var left) && grids(since).TryGetValue(from, out var held))
                   {
                      var sum = new int[held.GetLength(0), held.GetLength(1)];
-                     for (int i = 0; i < sum.GetLength(0); i++) for (int j = 0; j < sum.GetLength(1); j++) sum[i, j] = Math.Max(0, Math.Min(max, held[i, j] + grid[i, j] - left[i, j]));
+                     var cut = _model._cut.TryGetValue((grids(to), _ids[slot]), out var c) ? c : _model._cut[(grids(to), _ids[slot])] = new int[sum.GetLength(0), sum.GetLength(1)];
+                     for (int i = 0; i < sum.GetLength(0); i++)
+                        for (int j = 0; j < sum.GetLength(1); j++)
+                        {
+                           int value = held[i, j] + (In(held[i, j] + cut[i, j], max) == held[i, j] ? cut[i, j] : 0) + grid[i, j] - left[i, j];
+                           cut[i, j] = value - (sum[i, j] = In(value, max));
+                        }
                      grids(to)[at] = sum;
                   }
                if (own.Features.TryGetValue(slot, out var states) && before.Features.TryGetValue(was, out var stepped) && since.Features.TryGetValue(from, out var holds))
                   to.Features[at] = holds.ToDictionary(f => f.Key, f => states.TryGetValue(f.Key, out int s) && stepped.TryGetValue(f.Key, out int b) ? Value(s, b, f.Value) : f.Value);
             }
          }
+
+         static int In(int value, int max) => Math.Max(0, Math.Min(max, value));
 
          /// <summary>The own value where the step changed it and it still holds what the step left, else what it holds.</summary>
          static T Value<T>(T own, T left, T now) => !Equals(own, left) && Equals(now, left) ? own : now;
