@@ -65,7 +65,8 @@ namespace Evvonex.Tests.Gui
 		}
 		/// <summary>G31: Undo and Redo are enabled only while there is a change to take back or make again; a change to the client
 		/// made in an undoable action and a tuning step in the fitting module are taken back by Undo (the chip plays the program
-		/// the step was made on again), also after a look at an options page, and made again by Redo.</summary>
+		/// the step was made on again, wherever it is now), also after a look at an options page, and made again by Redo (a gain an Undo
+		/// held at the edge of its range as it was before the Undo).</summary>
 		[Fact]
 		public void G31_UndoAndRedoTakeBackAndRemakeAChangeToTheClientAndToTheFitting()
 		{
@@ -154,6 +155,20 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(0, volume());
 				Assert.True(redo.Execute(1));
 				Assert.Equal(1, volume());
+				// a second volume -1 there takes the gains to 0: Undo of the volume +1 here holds them at 0, its Redo gives them back as
+				// they were, and with client-interactive's steps undone too only the first volume +1 is left (no gain drifts)
+				state("stateAmplification", "stateClientInteractive");
+				using (Program.Context.ActionManager.GetUndoableActionScope(new Token("UNDO_VOLUME_DOWN")))
+					session.Fitting.Slots.Active.Tuning1.Both.Volume.Data.Decrease();
+				state("stateClientInteractive", "stateAmplification");
+				Assert.True(undo.Execute(1));
+				Assert.Equal(0, volume());
+				Assert.True(redo.Execute(1));
+				Assert.Equal(0, volume());
+				Assert.True(undo.Execute(1));
+				state("stateAmplification", "stateClientInteractive");
+				Assert.True(undo.Execute(2));
+				Assert.Equal(1, volume());
 				// the copy S1 -> S3 (client-interactive's list) swapped S2 <-> S3 (Amplification's list): Undo of the copy takes it away
 				// where the swap moved it (the Noise program stays) and Redo gives it back there, no second copy
 				Action<string, int, string> tick = (list, slot, target) => { var box = (CheckedListBox)Program.MainWindow.Controls.Find(list, true)[slot]; box.SetItemChecked(box.Items.Cast<object>().Select(item => item.ToString()).ToList().IndexOf(target), true); Application.DoEvents(); };
@@ -168,6 +183,17 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(new[] { "Universal", null, "Noise" }, programs());
 				Assert.True(redo.Execute(1));
 				Assert.Equal(new[] { "Universal", "Universal", "Noise" }, programs());
+				// the program the copy was made on, swapped S1 <-> S3 since and played there, plays on after the copy's Undo
+				state("stateAmplification", "stateProgramAssignment");
+				tick("trig1Swap", 0, "S3");
+				session.Fitting.Slots.Data.ActiveSlot = SlotId.S3;
+				state("stateClientInteractive", "stateClientInteractive");
+				Assert.True(undo.Execute(1));
+				Assert.Equal(new[] { "Noise", null, "Universal" }, programs());
+				Assert.Equal(SlotId.S3, session.Fitting.Slots.Data.ActiveSlot);
+				chip = Evvonex.Tests.Instruments.InstrumentTests.ReadChip(Side.Left);
+				chip.IChipStatus.ReadChipStatus();
+				Assert.Equal(3, chip.IChipStatus.Program);
 				Program.Context.RunIdleActions();   // what waits for the idle loop (the program buttons) runs before the program closes
 			});
 		}
