@@ -101,6 +101,7 @@ namespace Evvonex.Tests.Gui
 		{
 			StartTests.Started(ui =>
 			{
+				using (var session = StartTests.Session()) StartTests.SaveAudiogramPoint(session);   // the office audiogram: left HTL 1000/40
 				Assert.True(Program.MainPresenter.StateMachine.ActivateState("stateAudiogram"));
 				Detect(ui);   // while the audiogram page stays open
 				bool played = false;
@@ -113,6 +114,9 @@ namespace Evvonex.Tests.Gui
 					played = ((Evvonex.Gui.Views.V01.InSituAudiometryDialogView)inSitu.Controls.Find("InSituAudiometryDialogPresenter", true).First()).TonePlaying;
 					Mouse(stimulus, "OnMouseUp", 1, 1);
 					Ui.Click(inSitu, "btnStore");
+					((ComboBox)inSitu.Controls.Find("sel1CurveSelection", true).First()).SelectedIndex = 1;   // UCL
+					for (int i = 0; i < 2; i++) Mouse(inSitu.Controls.Find("btnDownArrow", true).First(), "OnMouseDown", 1, 1);   // 60 dB
+					Ui.Click(inSitu, "btnStore");
 					Save(inSitu);
 				});
 				((Button)Shown<Control>("audiogramNavigation", "btnInSituAudiometry")).PerformClick();
@@ -122,14 +126,20 @@ namespace Evvonex.Tests.Gui
 				{
 					var inSitu = session.Client.Audiometry.Editors.InSitu;   // a fresh editor, from the client's audiogram
 					Assert.True(inSitu[inSitu.Data.ActiveSide].Data.HasCurve(AudiogramMeasurement.EarReceiverLevelThreshold));
+					// the in-situ audiogram is the client's own: the office audiogram is not in it and stays as it was entered
+					Assert.False(inSitu[Side.Left].Data.HasCurve(AudiogramMeasurement.EarReceiverLevelThreshold));
+					var office = session.Client.Audiometry.Views[AudiogramSource.Office];
+					Assert.Equal(new[] { 40.0 }, office[Side.Left].Data.GetCurve(AudiogramMeasurement.AirConduction).YValues);
+					Assert.False(office[Side.Right].Data.HasCurve(AudiogramMeasurement.AirConduction) || office[Side.Right].Data.HasCurve(AudiogramMeasurement.UncomfortableLevel));
 				}
+				string title = null;
 				ui.On("InSituAudiometryDialogPresenter", inSitu =>
 				{
 					// the threshold shows on its side's graph, and Delete's choice of the point deletes it; Cancel with the tone held closes the dialog and takes back the other side's mute
 					var right = inSitu.Controls.Find("graphRight", true).First().Controls.Find("audioGraph", true).OfType<AudioGraphControl>().First();
 					Assert.Contains(right.Curves, c => c.Data.YValues.SequenceEqual(new[] { 50.0 }));
 					((ComboBox)inSitu.Controls.Find("sel1CurveSelection", true).First()).SelectedIndex = 0;   // HTL
-					ui.On("InSituAudiometryDeleteDialogPresenter", delete => { ((Evvonex.Vcl.Common.ISelectOne)delete.Controls.Find("sel1DeleteOptions", true).First()).SelectedItemId = "deletePoint"; Ui.Click(delete, "btnOK"); });
+					ui.On("InSituAudiometryDeleteDialogPresenter", delete => { title = delete.Text; ((Evvonex.Vcl.Common.ISelectOne)delete.Controls.Find("sel1DeleteOptions", true).First()).SelectedItemId = "deletePoint"; Ui.Click(delete, "btnOK"); });
 					Ui.Click(inSitu, "btnDelete");
 					Assert.DoesNotContain(right.Curves, c => c.Data.YValues.Contains(50.0));
 					for (int i = 0; i < 10; i++) Mouse(inSitu.Controls.Find("btnDownArrow", true).First(), "OnMouseDown", 1, 1);
@@ -141,6 +151,7 @@ namespace Evvonex.Tests.Gui
 				});
 				((Button)Shown<Control>("audiogramNavigation", "btnInSituAudiometry")).PerformClick();
 				Assert.Equal(new[] { "InSituAudiometryDialogPresenter", "InSituAudiometryDeleteDialogPresenter" }, ui.Shown.Skip(ui.Shown.Count - 2));
+				Assert.StartsWith("BTN_INSITU_HTL ", title);   // the delete dialog names the threshold's curve
 			});
 		}
 

@@ -1,5 +1,5 @@
 // Stand-in for the business layer's audiogram editor (Evvonex.Bl.Clientdataeditor): edits a copy of
-// the session's audiogram, point by point at the cursor; the client data editor takes it over on apply.
+// the session's audiogram (or of the in-situ one), point by point at the cursor; the client data editor takes it over on apply.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,26 +11,29 @@ namespace Evvonex.Bl.Clientdataeditor
 {
    public class AudiogramEditor : IAudiogramEditor
    {
+      private readonly AudiogramSource _source;
       private readonly List<ClientRecord.Audiogram> _audiograms;
       private readonly Cursor _cursor = new Cursor();
       private Side _activeSide = Side.Right;
       private AudiogramMeasurement _activeCurveType = AudiogramMeasurement.AirConduction;
       private bool _valid = true;
 
-      protected internal AudiogramEditor(ClientDataEditor editor)
+      protected internal AudiogramEditor(ClientDataEditor editor, AudiogramSource source = AudiogramSource.BaseData)
       {
-         _audiograms = editor.Client.Audiograms.Where(a => a.Source == AudiogramSource.BaseData)
+         _source = source;
+         _audiograms = editor.Client.Audiograms.Where(a => a.Source == source)
                              .Select(a => new ClientRecord.Audiogram { Source = a.Source, Side = a.Side, Type = a.Type, Date = a.Date, Points = a.Points.Select(p => new ClientRecord.Point { Frequency = p.Frequency, Level = p.Level }).ToList() })
                              .ToList();
       }
 
-      /// <summary>The edited curves become the session's and the office's audiogram.</summary>
+      /// <summary>The edited curves become the session's and the office's audiogram, or the in-situ one.</summary>
       internal void CopyTo(ClientRecord client)
       {
-         client.Audiograms.RemoveAll(a => a.Source == AudiogramSource.BaseData || a.Source == AudiogramSource.Office);
+         var sources = _source == AudiogramSource.BaseData ? new[] { AudiogramSource.BaseData, AudiogramSource.Office } : new[] { _source };
+         client.Audiograms.RemoveAll(a => sources.Contains(a.Source));
          foreach (var audiogram in _audiograms.Where(a => a.Points.Count > 0))
          {
-            foreach (var source in new[] { AudiogramSource.BaseData, AudiogramSource.Office })
+            foreach (var source in sources)
             {
                client.Audiograms.Add(new ClientRecord.Audiogram { Source = source, Side = audiogram.Side, Type = audiogram.Type, Date = DateTime.Now, Points = audiogram.Points.ToList() });
             }
@@ -79,7 +82,7 @@ namespace Evvonex.Bl.Clientdataeditor
 
       public AudiogramMeasurement GetAvailableCurveType(int index) => CurveTypes[index];
 
-      public IAudiogramView GetAudiogramView(Side side) => new AudiogramView(() => _audiograms, AudiogramSource.BaseData, side);
+      public IAudiogramView GetAudiogramView(Side side) => new AudiogramView(() => _audiograms, _source, side);
 
       public ICursor GetCursor() => _cursor;
 
@@ -88,7 +91,7 @@ namespace Evvonex.Bl.Clientdataeditor
          var curve = _audiograms.FirstOrDefault(a => a.Side == _activeSide && a.Type == _activeCurveType);
          if (curve == null && create)
          {
-            _audiograms.Add(curve = new ClientRecord.Audiogram { Source = AudiogramSource.BaseData, Side = _activeSide, Type = _activeCurveType, Date = DateTime.Now });
+            _audiograms.Add(curve = new ClientRecord.Audiogram { Source = _source, Side = _activeSide, Type = _activeCurveType, Date = DateTime.Now });
          }
          return curve;
       }
@@ -127,7 +130,7 @@ namespace Evvonex.Bl.Clientdataeditor
          }
          var from = _audiograms.First(a => a.Side == source && a.Type == _activeCurveType);
          _audiograms.RemoveAll(a => a.Side == destination && a.Type == _activeCurveType);
-         _audiograms.Add(new ClientRecord.Audiogram { Source = AudiogramSource.BaseData, Side = destination, Type = _activeCurveType, Date = DateTime.Now, Points = from.Points.Select(p => new ClientRecord.Point { Frequency = p.Frequency, Level = p.Level }).ToList() });
+         _audiograms.Add(new ClientRecord.Audiogram { Source = _source, Side = destination, Type = _activeCurveType, Date = DateTime.Now, Points = from.Points.Select(p => new ClientRecord.Point { Frequency = p.Frequency, Level = p.Level }).ToList() });
       }
 
       /// <summary>Every side with curves needs a threshold: an air-conduction curve or the in-situ one measured through the instrument.</summary>

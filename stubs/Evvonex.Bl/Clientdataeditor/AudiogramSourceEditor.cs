@@ -18,6 +18,7 @@ namespace Evvonex.Bl.Clientdataeditor
       {
          _editor = editor;
          _editor.OfficeAudiometryChanged += Editor_AudiometryChanged;
+         _editor.InSituAudiometryChanged += Editor_AudiometryChanged;
       }
 
       private ClientRecord Client => _editor.Client;
@@ -110,6 +111,7 @@ namespace Evvonex.Bl.Clientdataeditor
       public void Dispose()
       {
          _editor.OfficeAudiometryChanged -= Editor_AudiometryChanged;
+         _editor.InSituAudiometryChanged -= Editor_AudiometryChanged;
       }
    }
 }

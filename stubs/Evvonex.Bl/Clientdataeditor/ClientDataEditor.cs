@@ -63,22 +63,22 @@ namespace Evvonex.Bl.Clientdataeditor
       public IAudiogramView GetAudiogramView(AudiogramSource source, Side side) => new AudiogramView(() => Client.Audiograms, source, side);
 
       /// <summary>
-      /// The audiogram editor. With the instrument half's "InSituAudiometry" component it is one that
-      /// also measures in situ through the connected instruments (the component gives none when it
-      /// cannot); otherwise the plain editor of the session's audiogram.
+      /// The editor of the session's audiogram, or of the in-situ one: with the instrument half's "InSituAudiometry"
+      /// component that one also measures in situ through the connected instruments (the component gives none when it
+      /// cannot); otherwise the plain editor of the audiogram.
       /// </summary>
-      public IAudiogramEditor CreateAudiogramEditor()
+      public IAudiogramEditor CreateAudiogramEditor(AudiogramSource source = AudiogramSource.BaseData)
       {
-         var inSitu = new ComponentManager().GetComponent("InSituAudiometry") as IInSituAudiometryComponent;
-         return (IAudiogramEditor)inSitu?.CreateInSituAudiogramEditor(this) ?? new AudiogramEditor(this);
+         var inSitu = source == AudiogramSource.InSitu ? new ComponentManager().GetComponent("InSituAudiometry") as IInSituAudiometryComponent : null;
+         return (IAudiogramEditor)inSitu?.CreateInSituAudiogramEditor(this) ?? new AudiogramEditor(this, source);
       }
 
-      /// <summary>Takes the edited audiogram into the client (the session's and the office's) and saves the client.</summary>
+      /// <summary>Takes the edited audiogram into the client (the session's and the office's, or the in-situ one) and saves the client.</summary>
       public void SetAudiogramEditor(IAudiogramEditor editor)
       {
          ((AudiogramEditor)editor).CopyTo(Client);
          _database.SaveCurrent();
-         OfficeAudiometryChanged?.Invoke(this, EventArgs.Empty);
+         (editor is IInSituAudiogramEditor ? InSituAudiometryChanged : OfficeAudiometryChanged)?.Invoke(this, EventArgs.Empty);
       }
 
       public bool HasLifestyleEditor() => LifestyleEditor.Definitions != null;

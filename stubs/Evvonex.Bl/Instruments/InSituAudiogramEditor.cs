@@ -1,7 +1,7 @@
 // Stand-in for the business layer's in-situ audiometry (Evvonex.Bl.Clientdataeditor, instrument half), registered
 // as the component "InSituAudiometry": an audiogram editor whose tones are played through the session's detected
-// instruments (Fusion), the thresholds kept per side as the editor's curves (the in-situ dialog picks the ear
-// receiver level threshold or the uncomfortable level). The client data editor makes its office editor here too.
+// instruments (Fusion), the thresholds kept per side as the curves of the client's in-situ audiogram (the in-situ
+// dialog picks the ear receiver level threshold or the uncomfortable level).
 using System;
 using System.Linq;
 using Evvonex.Bl.Clientdataeditor;
@@ -31,7 +31,7 @@ namespace Evvonex.Bl.Instruments
       readonly InstrumentSession _session;
       bool _tone, _talkOver, _connectionError;
 
-      public InSituAudiogramEditor(ClientDataEditor editor, InstrumentSession session) : base(editor)
+      public InSituAudiogramEditor(ClientDataEditor editor, InstrumentSession session) : base(editor, AudiogramSource.InSitu)
       {
          _session = session;
          SetActiveSide(session.Sides.Contains(Side.Right) ? Side.Right : Side.Left);
