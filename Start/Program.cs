@@ -81,16 +81,41 @@ namespace Evvonex.Start
 		/// <summary>The client manager opens the selected client: a new session of it in the startup module.</summary>
 		private static void OpenFitting(SimpleAction action)
 		{
+			// the client shown selected in the list, none when the list shows none
+			if ((MainPresenter?.StateMachine.ActiveState as Evvonex.Gui.Presenters.V01.ClientManagerStatePresenter)?.SelectedPagePresenter is Evvonex.Gui.Presenters.V01.ClientManagerPagePresenter page && page.grdCustomerList.SelectedRow == null) return;
 			_pendingFile = null;
 			Context.RunWhenIdle(() =>
 			{
 				string previous = Close();
-				Context.PushNewSession();
-				// The new session is opened on the selected client before the prior one lets the office database go.
-				using (var session = Context.GetActiveSession<ISession>()) _ = session.Data.SessionState;
-				Context.PopPriorSession();
+				NewSession();
 				StartModule("StartupMainPresenter", null, previous);
 			});
+		}
+
+		/// <summary>Puts a new session in place of the active one: it is opened on the selected client before the prior one lets the office database go.</summary>
+		private static void NewSession()
+		{
+			Context.PushNewSession();
+			using (var session = Context.GetActiveSession<ISession>()) _ = session.Data.SessionState;
+			Context.PopPriorSession();
+		}
+
+		/// <summary>The client manager hands the session on to the client chosen there (ClientManagerPagePresenter: a change of the selection
+		/// discards the fitting of the former client): the business layer takes it up again, kept (frozen) only for the client of its fitting;
+		/// with the fitting left behind, the program goes on in a new session.</summary>
+		private static string LeaveClientManager()
+		{
+			string previous = Close();
+			using (var session = Context.GetActiveSession<ISession>())
+			{
+				var state = session.Data.SessionState;
+				session.Data.FreezeBlSession();
+				session.Data.DestroyBlSession();
+				_ = session.Data.MustStartDetection;   // taken up again
+				if (session.Data.SessionState == state) return previous;
+			}
+			NewSession();
+			return previous;
 		}
 
 		/// <summary>Main hosts the prefitting module the family selection launches: the startup module of the session, once the running command is done.</summary>
@@ -131,7 +156,7 @@ namespace Evvonex.Start
 			string file = _pendingFile;
 			_pendingFile = null;
 			if (file == null) return;
-			string previous = Close();
+			string previous = MainPresenter is Evvonex.Gui.Presenters.V01.ClientManagerMainPresenter ? LeaveClientManager() : Close();
 			StartModule(MainPresenterOf(file), file, previous);
 		}
 

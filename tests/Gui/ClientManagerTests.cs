@@ -65,40 +65,50 @@ namespace Evvonex.Tests.Gui
 				var loudSounds = StartTests.Session().Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["LoudSounds"].Data;
 				using (Program.Context.ActionManager.GetUndoableActionScope(new Token("UNDO_INCREASE_GAIN")))
 					loudSounds.Increase();
-				// another client made (and chosen) in the client manager meanwhile: back in the running fitting, Undo and Redo take the
-				// step back and make it again, and leave the chosen client as it is
+				// the client manager opened and left with no client chosen (none is selected, the audiogram tab, off, cannot be chosen,
+				// and GOTO_FITTING has no client to open) leaves the fitting as it is: Undo and Redo take the step back and make it again
+				StartTests.Click("ClientManager");
+				Assert.Empty(((DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First()).SelectedRows);
+				var tabs = (ComboBox)Program.MainWindow.Controls.Find("selectOneController", true).First();
+				tabs.SelectedIndex = 1;
+				Assert.Equal(0, tabs.SelectedIndex);
+				StartTests.Click("GOTO_FITTING");
+				Assert.Equal("ClientManagerMainPresenter", Program.MainPresenter.GetType().Name);
+				StartTests.Click("FamilySelectionStateMachine");
+				Assert.True(Program.Context.ActionManager.GetCommand<StackCommand>("Undo").Execute(1));
+				Assert.Equal(0, StartTests.Session().Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["LoudSounds"].Data.Level);
+				Assert.True(Program.Context.ActionManager.GetCommand<StackCommand>("Redo").Execute(1));
+				Assert.Equal(1, StartTests.Session().Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["LoudSounds"].Data.Level);
+				Assert.Equal("Berg", StartTests.Session().Client.Data.LastName);
+				// the editor opened on her (her row chosen) in the running fitting leaves the fitting running
+				StartTests.Click("ClientManager");
+				var clients = (DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First();
+				clients.CurrentCell = clients.Rows[0].Cells[0];
+				ui.On("ClientEditorDialogPresenter", editor => Ui.Click(editor, "btnCancel"));
+				((Button)((ClientManagerPagePresenter)((ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState).SelectedPagePresenter).EditClientButton).PerformClick();
+				Assert.Equal("ClientEditorDialogPresenter", ui.Shown.Last());
+				StartTests.Click("FamilySelectionStateMachine");
+				Assert.Equal(SessionState.Data, StartTests.Session().Data.SessionState);
+				var save = Program.Context.ActionManager.GetCommand<ComplexCommand>("SaveOnly");
+				Assert.True(save.Execute() && save.Execute());
+				StartTests.Session().Data.StartRestoreFlow();   // the instruments hold again what they held before the fitting
+				// another client made (and chosen) in the client manager: back from it, the session is his alone, without her fitting
+				// and its steps; deleted, he leaves the title
 				StartTests.Click("ClientManager");
 				ui.On("ClientEditorDialogPresenter", editor => { Ui.Type(editor, "txtLastName", "Roos"); Ui.Click(editor, "btnOK"); });
 				((Button)((ClientManagerPagePresenter)((ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState).SelectedPagePresenter).NewClientButton).PerformClick();
 				StartTests.Click("FamilySelectionStateMachine");
-				Assert.True(Program.Context.ActionManager.GetCommand<StackCommand>("Undo").Execute(1));
-				Assert.Equal(0, loudSounds.Level);
-				Assert.True(Program.Context.ActionManager.GetCommand<StackCommand>("Redo").Execute(1));
-				Assert.Equal(1, loudSounds.Level);
 				Assert.Equal("Roos", StartTests.Session().Client.Data.LastName);
-				// the client manager opened and left with no client chosen (none is selected) leaves the fitting's client as it is
-				StartTests.Click("ClientManager");
-				Assert.Empty(((DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First()).SelectedRows);
-				StartTests.Click("FamilySelectionStateMachine");
-				Assert.Equal("Roos", StartTests.Session().Client.Data.LastName);
-				StartTests.Click("ClientManager");
-				var clients = (DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First();
-				clients.CurrentCell = clients.Rows[0].Cells[0];
-				Assert.Equal("Berg", StartTests.Session().Client.Data.LastName);
-				// the editor opened on her in the running fitting (the second client loaded in it) leaves the fitting running
-				ui.On("ClientEditorDialogPresenter", editor => Ui.Click(editor, "btnCancel"));
-				((Button)((ClientManagerPagePresenter)((ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState).SelectedPagePresenter).EditClientButton).PerformClick();
-				Assert.Equal("ClientEditorDialogPresenter", ui.Shown.Last());
-				Assert.Equal(SessionState.Data, StartTests.Session().Data.SessionState);
-				// another client chosen before going back: the fitting is still saved as the session of its own client (Berg)
-				clients.CurrentCell = clients.Rows[1].Cells[0];
-				Assert.Equal("Roos", StartTests.Session().Client.Data.LastName);
-				StartTests.Click("FamilySelectionStateMachine");
-				var save = Program.Context.ActionManager.GetCommand<ComplexCommand>("SaveOnly");
-				Assert.True(save.Execute() && save.Execute());
-				StartTests.Session().Data.StartRestoreFlow();   // the instruments hold again what they held before the fitting
+				Assert.Equal(SessionState.NoData, StartTests.Session().Data.SessionState);
+				Assert.Empty(StartTests.Session().TransactionManager.Data.UndoList);
 				StartTests.Click("ClientManager");
 				clients = (DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First();
+				clients.CurrentCell = clients.Rows[1].Cells[0];
+				Assert.Contains("Roos", Program.MainWindow.Text);
+				ui.On("MessageBoxDialogPresenter", box => Ui.Click(box, "btnOK"));
+				StartTests.Click("DELETE_CLIENT");
+				Assert.Equal(1, clients.Rows.Count);
+				Assert.DoesNotContain("Roos", Program.MainWindow.Text);
 				clients.CurrentCell = clients.Rows[0].Cells[0];
 				var sessions = Sessions();
 				Assert.Equal(2, sessions.Rows.Count);

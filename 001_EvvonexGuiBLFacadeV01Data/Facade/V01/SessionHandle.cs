@@ -7,7 +7,8 @@ namespace Evvonex.Gui.BLFacade.V01
 {
    /// <summary>
    /// A handle on a session (ISession.Clone): it reaches the same session tree and is disposed on
-   /// its own; disposing it leaves the session and its other handles open.
+   /// its own; disposing it leaves the session and its other handles open, and ends what was
+   /// subscribed through it to the session's events.
    /// </summary>
    public sealed class SessionHandle : ISession
    {
@@ -23,7 +24,14 @@ namespace Evvonex.Gui.BLFacade.V01
       /// <summary>Disposed on its own, or with its session.</summary>
       public bool IsDisposed => _disposed || _session.IsDisposed;
 
-      public void Dispose() => _disposed = true;
+      private Action _unsubscribe = delegate { };
+
+      public void Dispose()
+      {
+         _disposed = true;
+         _unsubscribe();
+         _unsubscribe = delegate { };
+      }
 
       public ISessionBase Clone() => _session.Clone();
 
@@ -55,9 +63,9 @@ namespace Evvonex.Gui.BLFacade.V01
       public bool Contains(Side side) => _session.Contains(side);
       public Side GetEither() => _session.GetEither();
 
-      public event EventHandler SessionStateChanged { add { _session.SessionStateChanged += value; } remove { _session.SessionStateChanged -= value; } }
-      public event EventHandler NodeChanged { add { _session.NodeChanged += value; } remove { _session.NodeChanged -= value; } }
-      public event EventHandler ChildChanged { add { _session.ChildChanged += value; } remove { _session.ChildChanged -= value; } }
+      public event EventHandler SessionStateChanged { add { _session.SessionStateChanged += value; _unsubscribe += () => _session.SessionStateChanged -= value; } remove { _session.SessionStateChanged -= value; } }
+      public event EventHandler NodeChanged { add { _session.NodeChanged += value; _unsubscribe += () => _session.NodeChanged -= value; } remove { _session.NodeChanged -= value; } }
+      public event EventHandler ChildChanged { add { _session.ChildChanged += value; _unsubscribe += () => _session.ChildChanged -= value; } remove { _session.ChildChanged -= value; } }
 
       public IDisposable GetUpdater() => _session.GetUpdater();
       public void FreezeBlSession() => _session.FreezeBlSession();

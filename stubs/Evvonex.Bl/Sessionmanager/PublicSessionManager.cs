@@ -19,12 +19,12 @@ namespace Evvonex.Bl.Sessionmanager
 
       public void DestroySession(IPublicSession session) => ((PublicSession)session).Destroy();
 
-      /// <summary>A frozen session is kept for the next one of the same client.</summary>
+      /// <summary>A frozen session is kept for the next one of the same client: the client of its fitting, once one is started.</summary>
       public void FreezeSession(IPublicSession session)
       {
          _frozen = (PublicSession)session;
          _frozen.IsFrozen = true;
-         _frozenClient = _frozen.Database?.Current;
+         _frozenClient = _frozen.FittingClientId == null ? _frozen.Database?.Current : _frozen.Database?.Find(_frozen.FittingClientId);
       }
 
       /// <summary>The next session continues the selected client's last session when it has one.</summary>

@@ -1,4 +1,4 @@
-// Part of the GUI framework stand-in (stands in for the framework's WinForms controls): a ComboBox behind ISelectOne; its entries are the control's items.
+// Part of the GUI framework stand-in (stands in for the framework's WinForms controls): a ComboBox behind ISelectOne; its entries are the control's items; a disabled entry cannot be chosen.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -58,6 +58,7 @@ namespace Evvonex.Vcl.WinForms
 		private void OnSelectedIndexChanged(object sender, EventArgs e)
 		{
 			if (_silent || SelectedIndex == _lastIndex) return;
+			if (SelectedItem?.Enabled == false) { SetSelectedIndexSilently(_lastIndex); return; }
 			var changing = new SelectionChangingEventArgs(SelectedItem);
 			SelectionChanging?.Invoke(this, changing);
 			if (changing.Cancel) { SetSelectedIndexSilently(_lastIndex); return; }

@@ -52,14 +52,16 @@ namespace Evvonex.Vcl.WinForms
 		protected override void OnHandleCreated(EventArgs e) => Bind(() => base.OnHandleCreated(e), CurrentRow == null);
 
 		/// <summary>The grid selects the data's current row when it binds (again, once its handle is made): a row is selected only when
-		/// set or chosen, so the binding leaves none, or the one selected before.</summary>
+		/// set or chosen, so the binding leaves none, or the one selected before; a selected row the binding drops is a change of the selection.</summary>
 		private void Bind(Action bind, bool none)
 		{
+			bool selected = CurrentRow != null;
 			_binding = true;
 			bind();
 			if (none) CurrentCell = null;
 			_binding = false;
 			ShowChildren();
+			if (selected && CurrentRow == null) SelectedRowChanged?.Invoke(this, EventArgs.Empty);
 		}
 
 		/// <summary>Lists the child rows of the selected row (through the first relation of its table) below the grid.</summary>
