@@ -51,6 +51,10 @@ namespace Evvonex.Tests.Gui
 				ui.On("ClientEditorDialogPresenter", editor => Ui.Click(editor, "btnCancel"));
 				((Button)page.EditClientButton).PerformClick();
 				Assert.Equal("ClientEditorDialogPresenter", ui.Shown.Last());
+				ui.On("ClientEditorDialogPresenter", editor => { Ui.Type(editor, "txtLastName", "Roos"); Ui.Click(editor, "btnOK"); });
+				((Button)page.NewClientButton).PerformClick();
+				var clients = (DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First();
+				clients.CurrentCell = clients.Rows[0].Cells[0];
 
 				((Button)state.btnStartNewFitting).PerformClick();
 				Program.Context.RunIdleActions();
@@ -82,7 +86,7 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal("Berg", StartTests.Session().Client.Data.LastName);
 				// the editor opened on her (her row chosen) in the running fitting leaves the fitting running
 				StartTests.Click("ClientManager");
-				var clients = (DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First();
+				clients = (DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First();
 				clients.CurrentCell = clients.Rows[0].Cells[0];
 				ui.On("ClientEditorDialogPresenter", editor => Ui.Click(editor, "btnCancel"));
 				((Button)((ClientManagerPagePresenter)((ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState).SelectedPagePresenter).EditClientButton).PerformClick();
@@ -91,12 +95,11 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(SessionState.Data, StartTests.Session().Data.SessionState);
 				var save = Program.Context.ActionManager.GetCommand<ComplexCommand>("SaveOnly");
 				Assert.True(save.Execute() && save.Execute());
-				StartTests.Session().Data.StartRestoreFlow();   // the instruments hold again what they held before the fitting
-				// another client made (and chosen) in the client manager: back from it, the session is his alone, without her fitting
-				// and its steps; deleted, he leaves the title
+				// another client chosen in the client manager: back from it, the session is his alone, without her fitting and its
+				// steps; deleted, he leaves the title
 				StartTests.Click("ClientManager");
-				ui.On("ClientEditorDialogPresenter", editor => { Ui.Type(editor, "txtLastName", "Roos"); Ui.Click(editor, "btnOK"); });
-				((Button)((ClientManagerPagePresenter)((ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState).SelectedPagePresenter).NewClientButton).PerformClick();
+				clients = (DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First();
+				clients.CurrentCell = clients.Rows[1].Cells[0];
 				StartTests.Click("FamilySelectionStateMachine");
 				Assert.Equal("Roos", StartTests.Session().Client.Data.LastName);
 				Assert.Equal(SessionState.NoData, StartTests.Session().Data.SessionState);
