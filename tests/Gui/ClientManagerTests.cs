@@ -16,8 +16,9 @@ using Xunit;
 namespace Evvonex.Tests.Gui
 {
 	/// <summary>G2: the client manager reached from the start: a client made in the editor (a cancel with unsaved changes asks first;
-	/// the editor opens again in the same session) is opened for a new fitting; of its sessions saved with a started fitting, listed
-	/// below it, one is deleted once confirmed (the confirmation says what it asks), the client's audiogram is printed, and the
+	/// the editor opens again in the same session) is opened for a new fitting; another client chosen in the client manager during
+	/// it takes the session over without it, and leaves the title once deleted; of her sessions saved with a started fitting, listed
+	/// below her, one is deleted once confirmed (the confirmation says what it asks), her audiogram is printed, and the
 	/// other is opened by a double click in the fitting module, with its saved fitting.</summary>
 	public class ClientManagerTests
 	{
