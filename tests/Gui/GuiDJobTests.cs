@@ -51,7 +51,11 @@ namespace Evvonex.Tests.Gui
 		{
 			StartTests.Started(ui =>
 			{
+				// the client whose audiogram it is, chosen in the list (with none chosen the audiogram tab is off)
+				using (var session = StartTests.Session()) { session.OfficeSessionManager.NewClient(); session.OfficeSessionManager.SaveClient(); }
 				StartTests.Execute("ClientManager");
+				var clients = (DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First();
+				clients.CurrentCell = clients.Rows[0].Cells[0];
 				var state = (ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState;
 				state.SelectedIndex = 1;
 				var page = (StandaloneAudiogramPagePresenter)state.SelectedPagePresenter;
