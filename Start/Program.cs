@@ -26,6 +26,7 @@ namespace Evvonex.Start
 		private static string _pendingFile;
 		private static ISession _moduleSession;
 		private static Presenter _testbox;
+		private static bool _fittingInClientManager;
 
 		public static SapphireContext Context { get; private set; }
 		public static BaseMainPresenter MainPresenter { get; private set; }
@@ -102,17 +103,16 @@ namespace Evvonex.Start
 
 		/// <summary>The client manager hands the session on to the client chosen there (ClientManagerPagePresenter: a change of the selection
 		/// discards the fitting of the former client): the business layer takes it up again, kept (frozen) only for the client of its fitting;
-		/// with the fitting left behind, the program goes on in a new session.</summary>
+		/// with the fitting it had when the client manager opened left behind, the program goes on in a new session.</summary>
 		private static string LeaveClientManager()
 		{
 			string previous = Close();
 			using (var session = Context.GetActiveSession<ISession>())
 			{
-				var state = session.Data.SessionState;
 				session.Data.FreezeBlSession();
 				session.Data.DestroyBlSession();
 				_ = session.Data.MustStartDetection;   // taken up again
-				if (session.Data.SessionState == state) return previous;
+				if (!_fittingInClientManager || session.Data.SessionState == Evvonex.Gui.BLFacade.SessionState.Data) return previous;
 			}
 			NewSession();
 			return previous;
@@ -174,6 +174,7 @@ namespace Evvonex.Start
 		{
 			_moduleSession?.Dispose();
 			_moduleSession = Context.GetActiveSession<ISession>();
+			_fittingInClientManager = mainPresenter == "ClientManagerMainPresenter" && _moduleSession.Data.SessionState == Evvonex.Gui.BLFacade.SessionState.Data;
 			MainPresenter = PresenterProvider.CreatePresenter<BaseMainPresenter>(mainPresenter, Context);
 			MainPresenter.Start();
 			if (file != null)

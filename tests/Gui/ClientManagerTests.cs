@@ -16,10 +16,11 @@ using Xunit;
 namespace Evvonex.Tests.Gui
 {
 	/// <summary>G2: the client manager reached from the start: a client made in the editor (a cancel with unsaved changes asks first;
-	/// the editor opens again in the same session) is opened for a new fitting; another client chosen in the client manager during
-	/// it takes the session over without it, and leaves the title once deleted; of her sessions saved with a started fitting, listed
-	/// below her, one is deleted once confirmed (the confirmation says what it asks), her audiogram is printed, and the
-	/// other is opened by a double click in the fitting module, with its saved fitting.</summary>
+	/// the editor opens again in the same session) is opened for a new fitting; another client's editor opened in the client manager
+	/// during it takes the session over without it; of her sessions saved with a started fitting, listed below her, one is deleted
+	/// once confirmed (the confirmation says what it asks), her audiogram is printed, and the other is opened by a double click in the
+	/// fitting module, with its saved fitting, which the other client chosen then takes over without it; deleted, he leaves the
+	/// title.</summary>
 	public class ClientManagerTests
 	{
 		/// <summary>The sessions of the selected client, listed below the client list.</summary>
@@ -96,23 +97,22 @@ namespace Evvonex.Tests.Gui
 				Assert.Equal(SessionState.Data, StartTests.Session().Data.SessionState);
 				var save = Program.Context.ActionManager.GetCommand<ComplexCommand>("SaveOnly");
 				Assert.True(save.Execute() && save.Execute());
-				// another client chosen in the client manager: back from it, the session is his alone, without her fitting and its
-				// steps; deleted, he leaves the title
+				// the editor opened on another client in the client manager leaves her fitting behind (the client manager stays): back
+				// from it, the session is his alone, without her fitting and its steps (Undo offers none)
 				StartTests.Click("ClientManager");
 				clients = (DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First();
 				clients.CurrentCell = clients.Rows[1].Cells[0];
+				ui.On("ClientEditorDialogPresenter", editor => Ui.Click(editor, "btnCancel"));
+				((Button)((ClientManagerPagePresenter)((ClientManagerStatePresenter)Program.MainPresenter.StateMachine.ActiveState).SelectedPagePresenter).EditClientButton).PerformClick();
+				Program.Context.RunIdleActions();
+				Assert.Equal("ClientManagerMainPresenter", Program.MainPresenter.GetType().Name);
 				StartTests.Click("FamilySelectionStateMachine");
+				Assert.False(Program.Context.ActionManager.GetCommand<StackCommand>("Undo").Enabled);
 				Assert.Equal("Roos", StartTests.Session().Client.Data.LastName);
 				Assert.Equal(SessionState.NoData, StartTests.Session().Data.SessionState);
 				Assert.Empty(StartTests.Session().TransactionManager.Data.UndoList);
 				StartTests.Click("ClientManager");
 				clients = (DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First();
-				clients.CurrentCell = clients.Rows[1].Cells[0];
-				Assert.Contains("Roos", Program.MainWindow.Text);
-				ui.On("MessageBoxDialogPresenter", box => Ui.Click(box, "btnOK"));
-				StartTests.Click("DELETE_CLIENT");
-				Assert.Equal(1, clients.Rows.Count);
-				Assert.DoesNotContain("Roos", Program.MainWindow.Text);
 				clients.CurrentCell = clients.Rows[0].Cells[0];
 				var sessions = Sessions();
 				Assert.Equal(2, sessions.Rows.Count);
@@ -136,6 +136,23 @@ namespace Evvonex.Tests.Gui
 				Program.Context.RunIdleActions();
 				Assert.Equal("FittingMainPresenter", Program.MainPresenter.GetType().Name);
 				Assert.Equal(1, StartTests.Session().Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["LoudSounds"].Data.Level);   // with the fitting saved
+				// the other client chosen (a click) in the client manager: back from it, the session is his, without her fitting; deleted,
+				// he leaves the title
+				StartTests.Click("ClientManager");
+				clients = (DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First();
+				clients.CurrentCell = clients.Rows[1].Cells[0];
+				StartTests.Click("FamilySelectionStateMachine");
+				Assert.False(Program.Context.ActionManager.GetCommand<StackCommand>("Undo").Enabled);
+				Assert.Equal("Roos", StartTests.Session().Client.Data.LastName);
+				Assert.Equal(SessionState.NoData, StartTests.Session().Data.SessionState);
+				StartTests.Click("ClientManager");
+				clients = (DataGridView)Program.MainWindow.Controls.Find("grdCustomerList", true).First();
+				clients.CurrentCell = clients.Rows[1].Cells[0];
+				Assert.Contains("Roos", Program.MainWindow.Text);
+				ui.On("MessageBoxDialogPresenter", box => Ui.Click(box, "btnOK"));
+				StartTests.Click("DELETE_CLIENT");
+				Assert.Equal(1, clients.Rows.Count);
+				Assert.DoesNotContain("Roos", Program.MainWindow.Text);
 			});
 		}
 	}
