@@ -26,6 +26,7 @@ namespace Evvonex.Start
 		private static string _pendingFile;
 		private static ISession _moduleSession;
 		private static Presenter _testbox;
+		private static bool _fittingInClientManager;
 
 		public static SapphireContext Context { get; private set; }
 		public static BaseMainPresenter MainPresenter { get; private set; }
@@ -81,16 +82,40 @@ namespace Evvonex.Start
 		/// <summary>The client manager opens the selected client: a new session of it in the startup module.</summary>
 		private static void OpenFitting(SimpleAction action)
 		{
+			// the client shown selected in the list, none when the list shows none
+			if ((MainPresenter?.StateMachine.ActiveState as Evvonex.Gui.Presenters.V01.ClientManagerStatePresenter)?.SelectedPagePresenter is Evvonex.Gui.Presenters.V01.ClientManagerPagePresenter page && page.grdCustomerList.SelectedRow == null) return;
 			_pendingFile = null;
 			Context.RunWhenIdle(() =>
 			{
 				string previous = Close();
-				Context.PushNewSession();
-				// The new session is opened on the selected client before the prior one lets the office database go.
-				using (var session = Context.GetActiveSession<ISession>()) _ = session.Data.SessionState;
-				Context.PopPriorSession();
+				NewSession();
 				StartModule("StartupMainPresenter", null, previous);
 			});
+		}
+
+		/// <summary>Puts a new session in place of the active one: it is opened on the selected client before the prior one lets the office database go.</summary>
+		private static void NewSession()
+		{
+			Context.PushNewSession();
+			using (var session = Context.GetActiveSession<ISession>()) _ = session.Data.SessionState;
+			Context.PopPriorSession();
+		}
+
+		/// <summary>The client manager hands the session on to the client chosen there (ClientManagerPagePresenter: a change of the selection
+		/// discards the fitting of the former client): the business layer takes it up again, kept (frozen) only for the client of its fitting;
+		/// with the fitting it had when the client manager opened left behind, the program goes on in a new session.</summary>
+		private static string LeaveClientManager()
+		{
+			string previous = Close();
+			using (var session = Context.GetActiveSession<ISession>())
+			{
+				session.Data.FreezeBlSession();
+				session.Data.DestroyBlSession();
+				_ = session.Data.MustStartDetection;   // taken up again
+				if (!_fittingInClientManager || session.Data.SessionState == Evvonex.Gui.BLFacade.SessionState.Data) return previous;
+			}
+			NewSession();
+			return previous;
 		}
 
 		/// <summary>Main hosts the prefitting module the family selection launches: the startup module of the session, once the running command is done.</summary>
@@ -131,7 +156,7 @@ namespace Evvonex.Start
 			string file = _pendingFile;
 			_pendingFile = null;
 			if (file == null) return;
-			string previous = Close();
+			string previous = MainPresenter is Evvonex.Gui.Presenters.V01.ClientManagerMainPresenter ? LeaveClientManager() : Close();
 			StartModule(MainPresenterOf(file), file, previous);
 		}
 
@@ -149,6 +174,7 @@ namespace Evvonex.Start
 		{
 			_moduleSession?.Dispose();
 			_moduleSession = Context.GetActiveSession<ISession>();
+			_fittingInClientManager = mainPresenter == "ClientManagerMainPresenter" && _moduleSession.Data.SessionState == Evvonex.Gui.BLFacade.SessionState.Data;
 			MainPresenter = PresenterProvider.CreatePresenter<BaseMainPresenter>(mainPresenter, Context);
 			MainPresenter.Start();
 			if (file != null)
