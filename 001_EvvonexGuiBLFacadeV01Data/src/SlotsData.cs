@@ -826,12 +826,14 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             ThrowIfDisposed();
 
             // Instruments may have been added or removed, so sides, managers and slot ids are
-            // rebuilt from scratch before listeners are told the active slot may have changed.
+            // rebuilt from scratch before listeners are told the active slot may have changed,
+            // and that the slots' sides may have.
             using ( GetUpdater() ) {
                 TearDown();
                 SetUp();
 
                 RaiseActiveSlotChanged();
+                RaiseChanged();
             }
         }
 

@@ -302,11 +302,11 @@ namespace Evvonex.Gui.Presenters.V01
                         _lastActiveTuning23.SetCompressionRatioVisible(Sides.Other(Sync.LastCompressionVisible), _lastActiveTuning23.TuningGrid[Sync.LastCompressionVisible].dataGrid.CompressionRatioVisible);
                     }
                 }
+            }
 
-                if (_lastActiveTuning23 != null)
-                {
-                    _lastActiveTuning23.UpdateVisibility();
-                }
+            if (_lastActiveTuning23 != null)
+            {
+                _lastActiveTuning23.UpdateVisibility();
             }
         }
 

@@ -25,7 +25,15 @@ namespace Evvonex.Gui.Presenters.V01
         protected override void DoInitialize()
         {
             base.DoInitialize();
+            AddSides();
+        }
 
+        /// <summary>
+        /// Makes the sets of the available sides that have none yet: every side at initialization, a side that joined
+        /// the session since (detected again) when the visibility is updated.
+        /// </summary>
+        private void AddSides()
+        {
             var sides = new List<Side>();
             foreach (Side side in Session.AvailableSides)
             {
@@ -38,6 +46,10 @@ namespace Evvonex.Gui.Presenters.V01
 
             foreach (Side side in sides)
             {
+                if (_controls.ContainsKey(side))
+                {
+                    continue;
+                }
                 var controls = PresenterProvider.CreatePresenter<Tuning1ControlsPresenter>(this, "tuning1Controls" + side);
                 controls.Side = side;
                 controls.Initialize();
@@ -96,6 +108,7 @@ namespace Evvonex.Gui.Presenters.V01
         /// </summary>
         private void UpdateVisibility()
         {
+            AddSides();
             bool coupled = _controls.ContainsKey(Side.Both)
                 && Session.Fitting.Slots.Data.SidesAreCoupled
                 && Session.Fitting.Slots.Active.Data.SidesCanBeCoupled;

@@ -68,26 +68,30 @@ namespace Evvonex.Tests.Gui
 					Assert.Equal(2, volume.Level);
 					Assert.All(session.Fitting.Slots.Audible[Side.Right].Graph.Data.GetResponseCurve(60).YValues, gain => Assert.Equal(2, gain));
 				}
-				// coupled, with the right away: the step of both sides tunes the left; the Tuning 2 page first opened meanwhile shows
-				// the right once it is back; another instrument on the right: the pages show it from its chip, as Save writes it
-				var pages = (ComboBox)Program.MainWindow.Controls.Find("selectOneController", true).First(c => c.Visible);
-				System.Func<bool> rightGrid = () => Program.MainWindow.Controls.Find("tuningGridRight", true).Any(c => c.Visible);
+				// coupled, with the right away: the Tuning 2 page open during the detection shows the left alone, and the step of both sides tunes the left; the pages made again meanwhile show the right once it is back,
+				// and Tuning 1 the set of both; another instrument on the right: the pages show it from its chip, as Save writes it
+				System.Func<ComboBox> pages = () => (ComboBox)Program.MainWindow.Controls.Find("selectOneController", true).First(c => c.Visible);
+				System.Func<bool> rightGrid = () => Program.MainWindow.Controls.Find("tuningGridRight", true).Any(c => c.Controls.Find("dataGrid", true).Any(g => g.Visible));
+				System.Func<string> sets = () => string.Join(",", All(Program.MainWindow).Where(c => c.Name.StartsWith("tuning1Controls") && c.Controls.Find("btnUpVolume", true).Any(b => b.Visible)).Select(c => c.Name.Substring(15)));
 				for (int i = 0; i < 3; i++) ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
 				try
 				{
+					pages().SelectedIndex = 1;
 					System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "NONE");
 					StartTests.Execute("Detection");
+					Assert.False(rightGrid());
+					pages().SelectedIndex = 0;
 					using (var session = StartTests.Session())
 					{
 						((ITuningControl)session.Fitting.Slots.Active.Tuning1.Both["Volume"]).Data.Increase();
 						Assert.Equal(1, ((ITuningControl)session.Fitting.Slots.Active.Tuning1[Sides.Left]["Volume"]).Data.Level);
 					}
-					pages.SelectedIndex = 1;
-					Assert.False(rightGrid());
-					pages.SelectedIndex = 0;
+					StartTests.Execute("Prefitting");
+					StartTests.Execute("Fitting");
 					System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null);
 					StartTests.Execute("Detection");
-					pages.SelectedIndex = 1;
+					Assert.Equal("Both", sets());
+					pages().SelectedIndex = 1;
 					Assert.True(rightGrid());
 					using (var session = StartTests.Session())
 					{
