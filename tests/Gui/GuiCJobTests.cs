@@ -147,24 +147,21 @@ namespace Evvonex.Tests.Gui
 				for (int i = 0; i < 2; i++)
 					foreach (var button in Program.MainWindow.Controls.Find("btnUpVolume", true))
 						if (button.Visible) ((IButtonControl)button).PerformClick();
-				state("stateAmplification", "stateClientInteractive");
-				using (Program.Context.ActionManager.GetUndoableActionScope(new Token("UNDO_VOLUME_DOWN")))
-					session.Fitting.Slots.Active.Tuning1.Both.Volume.Data.Decrease();
-				state("stateClientInteractive", "stateAmplification");
-				Assert.True(undo.Execute(1));
-				Assert.Equal(0, volume());
-				Assert.True(redo.Execute(1));
-				Assert.Equal(1, volume());
+				Action<int> volumeDownThereThenUndoRedo = redone =>
+				{
+					state("stateAmplification", "stateClientInteractive");
+					using (Program.Context.ActionManager.GetUndoableActionScope(new Token("UNDO_VOLUME_DOWN")))
+						session.Fitting.Slots.Active.Tuning1.Both.Volume.Data.Decrease();
+					state("stateClientInteractive", "stateAmplification");
+					Assert.True(undo.Execute(1));
+					Assert.Equal(0, volume());
+					Assert.True(redo.Execute(1));
+					Assert.Equal(redone, volume());
+				};
+				volumeDownThereThenUndoRedo(1);
 				// a second volume -1 there takes the gains to 0: Undo of the volume +1 here holds them at 0, its Redo gives them back as
 				// they were, and with client-interactive's steps undone too only the first volume +1 is left (no gain drifts)
-				state("stateAmplification", "stateClientInteractive");
-				using (Program.Context.ActionManager.GetUndoableActionScope(new Token("UNDO_VOLUME_DOWN")))
-					session.Fitting.Slots.Active.Tuning1.Both.Volume.Data.Decrease();
-				state("stateClientInteractive", "stateAmplification");
-				Assert.True(undo.Execute(1));
-				Assert.Equal(0, volume());
-				Assert.True(redo.Execute(1));
-				Assert.Equal(0, volume());
+				volumeDownThereThenUndoRedo(0);
 				Assert.True(undo.Execute(1));
 				state("stateAmplification", "stateClientInteractive");
 				Assert.True(undo.Execute(2));
