@@ -472,7 +472,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
 				// editor is not shown yet.
 				if ( _blAudiogramEditor == null || !_blAudiogramEditor.IsObjectValid() )
 				{
-					ClientdataeditorG.IAudiogramEditor tmp = BlClientDataEditor.CreateAudiogramEditor();
+					ClientdataeditorG.IAudiogramEditor tmp = BlClientDataEditor.CreateAudiogramEditor( Source );
 					ThrowIfBLReturnsNull( tmp, "AudiogramEditor" );
 					BlAudiogramEditor = tmp;
 				}

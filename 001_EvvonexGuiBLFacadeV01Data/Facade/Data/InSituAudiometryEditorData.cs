@@ -12,7 +12,6 @@ namespace Evvonex.Gui.BLFacade.V01.Data
    {
       private readonly SessionNode _session;
       private IInSituAudiogramEditor _subscribed;
-      private IAudiogramEditor _blEditor;
 
       internal InSituAudiometryEditorData(SessionNode session) : base(session, AudiogramSource.InSitu)
       {
@@ -27,22 +26,6 @@ namespace Evvonex.Gui.BLFacade.V01.Data
       public bool ShouldShowAudiogramWarning => !_session.Client.Audiometry.Data.HasAudiogram(AudiogramSource.Office);
 
       public override bool CanPerformInSituAudiometry => !AvailableSides.IsEmpty && BlInSituAudiogramEditor_ReadOnly != null;
-
-      /// <summary>The business layer's editor of the client's in-situ audiogram, made anew as the base makes the office's.</summary>
-      internal override IAudiogramEditor BlAudiogramEditor_ReadOnly
-      {
-         get
-         {
-            ThrowIfDisposed();
-            if (_blEditor == null || !_blEditor.IsObjectValid())
-            {
-               _blEditor = BlClientDataEditor.CreateAudiogramEditor(AudiogramSource.InSitu);
-               ThrowIfBLReturnsNull(_blEditor, "AudiogramEditor");
-               BlAudiogramEditor = _blEditor;
-            }
-            return _blEditor;
-         }
-      }
 
       internal IInSituAudiogramEditor BlInSituAudiogramEditor_ReadOnly
       {

@@ -67,7 +67,7 @@ namespace Evvonex.Bl.Clientdataeditor
       /// component that one also measures in situ through the connected instruments (the component gives none when it
       /// cannot); otherwise the plain editor of the audiogram.
       /// </summary>
-      public IAudiogramEditor CreateAudiogramEditor(AudiogramSource source = AudiogramSource.BaseData)
+      public IAudiogramEditor CreateAudiogramEditor(AudiogramSource source)
       {
          var inSitu = source == AudiogramSource.InSitu ? new ComponentManager().GetComponent("InSituAudiometry") as IInSituAudiometryComponent : null;
          return (IAudiogramEditor)inSitu?.CreateInSituAudiogramEditor(this) ?? new AudiogramEditor(this, source);

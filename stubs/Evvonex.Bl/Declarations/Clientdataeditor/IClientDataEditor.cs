@@ -15,7 +15,7 @@ namespace Evvonex.Bl.Clientdataeditor
       IPublicPersonalDataEditor CreatePublicPersonalDataEditor(); void SetPublicPersonalDataEditor(IPublicPersonalDataEditor editor);
       IPrivatePersonalDataEditor GetPrivatePersonalDataEditor(); StringCollection GetFittingHints();
       IAudiogramSourceEditor GetAudiogramSourceEditor(); IAudiogramView GetAudiogramView(AudiogramSource source, Side side);
-      IAudiogramEditor CreateAudiogramEditor(AudiogramSource source = AudiogramSource.BaseData); void SetAudiogramEditor(IAudiogramEditor editor);
+      IAudiogramEditor CreateAudiogramEditor(AudiogramSource source); void SetAudiogramEditor(IAudiogramEditor editor);
       bool HasLifestyleEditor(); ILifestyleEditor GetLifestyleEditor(); IRemDataEditor GetRemDataEditor();
       event EventHandler OfficeAudiometryChanged; event EventHandler InSituAudiometryChanged; event EventHandler CanPerformInSituAudiometryChanged;
    }
