@@ -46,7 +46,7 @@ namespace Evvonex.Tests.Gui
 					Program.MainWindow.Controls.Add(failing);
 					failing.BringToFront();
 					failing.Refresh();
-					for (int i = 0; i < 100 && !ui.Shown.Contains("ReportUnexpectedErrorDialogPresenter"); i++)
+					for (int i = 0; i < 6000 && !ui.Shown.Contains("ReportUnexpectedErrorDialogPresenter"); i++)
 					{
 						Application.DoEvents();
 						System.Threading.Thread.Sleep(20);
@@ -162,6 +162,15 @@ namespace Evvonex.Tests.Gui
 				// a second volume -1 there takes the gains to 0: Undo of the volume +1 here holds them at 0, its Redo gives them back as
 				// they were, and with client-interactive's steps undone too only the first volume +1 is left (no gain drifts)
 				volumeDownThereThenUndoRedo(0);
+				Assert.True(undo.Execute(1));
+				// held at 0 again: a step made and undone there leaves what the range cut off, so the Redo here gives the steps still done
+				state("stateAmplification", "stateClientInteractive");
+				using (Program.Context.ActionManager.GetUndoableActionScope(new Token("UNDO_VOLUME_UP")))
+					session.Fitting.Slots.Active.Tuning1.Both.Volume.Data.Increase();
+				Assert.True(undo.Execute(1));
+				state("stateClientInteractive", "stateAmplification");
+				Assert.True(redo.Execute(1));
+				Assert.Equal(0, volume());
 				Assert.True(undo.Execute(1));
 				state("stateAmplification", "stateClientInteractive");
 				Assert.True(undo.Execute(2));

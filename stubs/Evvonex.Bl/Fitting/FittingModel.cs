@@ -119,10 +119,13 @@ namespace Evvonex.Bl.Fitting
          readonly Dictionary<string, int> _ids;
          readonly string _audible;
          readonly Dictionary<Side, SideModel> _sides = new Dictionary<Side, SideModel>();
+         /// <summary>What the range had cut off the gains and MPO when the snapshot was taken: a step's difference is that of the values before the cut.</summary>
+         readonly Dictionary<(Dictionary<string, int[,]>, int), int[,]> _cut = new Dictionary<(Dictionary<string, int[,]>, int), int[,]>();
 
          public Snapshot(FittingModel model)
          {
             _model = model;
+            _cut = new Dictionary<(Dictionary<string, int[,]>, int), int[,]>(model._cut);
             _contents = new Dictionary<string, string>(model.Contents);
             _descriptions = new Dictionary<string, string>(model.Descriptions);
             _ids = new Dictionary<string, int>(model.ProgramIds);
@@ -190,11 +193,12 @@ namespace Evvonex.Bl.Fitting
                   if (grids(own).TryGetValue(slot, out var grid) && grids(before).TryGetValue(was, out var left) && grids(since).TryGetValue(from, out var held))
                   {
                      var sum = new int[held.GetLength(0), held.GetLength(1)];
-                     var cut = _model._cut.TryGetValue((grids(to), _ids[slot]), out var c) ? c : _model._cut[(grids(to), _ids[slot])] = new int[sum.GetLength(0), sum.GetLength(1)];
+                     var key = (grids(to), _ids[slot]);
+                     var cut = _model._cut[key] = new int[sum.GetLength(0), sum.GetLength(1)];
                      for (int i = 0; i < sum.GetLength(0); i++)
                         for (int j = 0; j < sum.GetLength(1); j++)
                         {
-                           int value = held[i, j] + (In(held[i, j] + cut[i, j], max) == held[i, j] ? cut[i, j] : 0) + grid[i, j] - left[i, j];
+                           int value = current.Uncut(key, held, i, j, max) + Uncut(key, grid, i, j, max) - step.Uncut(key, left, i, j, max);
                            cut[i, j] = value - (sum[i, j] = In(value, max));
                         }
                      grids(to)[at] = sum;
@@ -205,6 +209,10 @@ namespace Evvonex.Bl.Fitting
          }
 
          static int In(int value, int max) => Math.Max(0, Math.Min(max, value));
+
+         /// <summary>A cell's value with what the range cut off it when this snapshot was taken, while the cell stayed at that edge.</summary>
+         int Uncut((Dictionary<string, int[,]>, int) key, int[,] grid, int i, int j, int max) =>
+            grid[i, j] + (_cut.TryGetValue(key, out var cut) && In(grid[i, j] + cut[i, j], max) == grid[i, j] ? cut[i, j] : 0);
 
          /// <summary>The own value where the step changed it and it still holds what the step left, else what it holds.</summary>
          static T Value<T>(T own, T left, T now) => !Equals(own, left) && Equals(now, left) ? own : now;
