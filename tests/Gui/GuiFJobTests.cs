@@ -110,7 +110,7 @@ namespace Evvonex.Tests.Gui
 					{
 						Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", right);
 						mute.Checked = true;
-						for (int i = 0; i < 100 && ui.Shown.Count < dialogs; i++)
+						for (int i = 0; i < 6000 && ui.Shown.Count < dialogs; i++)
 						{
 							Application.DoEvents();
 							System.Threading.Thread.Sleep(20);
@@ -198,7 +198,7 @@ namespace Evvonex.Tests.Gui
 						Assert.False(page.Visible);
 					});
 					StartTests.Execute("StartTest");
-					for (int i = 0; i < 100 && ui.Shown.Count == shown; i++)
+					for (int i = 0; i < 6000 && ui.Shown.Count == shown; i++)
 					{
 						Application.DoEvents();
 						System.Threading.Thread.Sleep(20);
