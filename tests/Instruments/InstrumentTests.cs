@@ -544,6 +544,24 @@ namespace Evvonex.Tests.Instruments
 				Assert.Equal(60 / 2, gains[3, 4]);           // soft sounds: half the threshold
 				Assert.Equal(60 / 2 - 3 * 3, gains[0, 4]);   // loud sounds, three level rows up
 			}
+			// the in-situ audiogram chosen as the client's source is the one fitted to and drawn
+			var inSitu = _session.Client.Audiometry.Editors.InSitu.Data;
+			foreach (Side side in Sides.Both)
+			{
+				inSitu.ActiveSide = side;
+				inSitu.ActiveCurveType = AudiogramMeasurement.EarReceiverLevelThreshold;
+				Assert.True(inSitu.SetPoint(1000, 80));
+				inSitu.SavePoint();
+			}
+			Assert.True(inSitu.Apply());
+			Assert.True(_session.Client.Audiometry.Data.SetCurrentAudiogramSource(AudiogramSource.InSitu));
+			using (var flow = _session.RemFit.Data.GetFlowController())
+			{
+				while (flow.GoToNextState()) { }
+				Assert.Equal(80, reag.Data.GetHtlCurve().YValues[0]);
+				Assert.True(flow.Apply());
+			}
+			Assert.Equal(80 / 2, _session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left].ResponseGrid.Data.Values[3, 4]);
 		}
 
 		[Fact]

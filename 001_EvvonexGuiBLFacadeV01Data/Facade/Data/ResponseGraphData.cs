@@ -87,13 +87,14 @@ namespace Evvonex.Gui.BLFacade.V01.Data
       public CurveData GetMaximumCriticalGainCurve() => GetCurve(BLCurveType.MaximumCriticalGain);
       public CurveData GetPerformanceLimitCurve() => GetCurve(BLCurveType.PerformanceLimit);
 
-      /// <summary>The client's hearing threshold and uncomfortable levels on this side, from the office audiogram.</summary>
+      /// <summary>The client's hearing threshold and uncomfortable levels on this side, from the client's current audiogram (the in-situ
+      /// one when chosen, else the office one).</summary>
       public CurveData GetHtlCurve() => Audiogram(AudiogramMeasurement.AirConduction);
       public CurveData GetHtlPoints() => Audiogram(AudiogramMeasurement.AirConduction);
       public CurveData GetUclCurve() => Audiogram(AudiogramMeasurement.UncomfortableLevel);
       public CurveData GetUclPoints() => Audiogram(AudiogramMeasurement.UncomfortableLevel);
 
-      private CurveData Audiogram(AudiogramMeasurement measurement) => _session.Client.Audiometry.Views[AudiogramSource.Office][Side].Data.GetCurve(measurement);
+      private CurveData Audiogram(AudiogramMeasurement measurement) => _session.Client.Audiometry.Views[_session.Client.Audiometry.Data.GetCurrentAudiogramSource() == AudiogramSource.InSitu ? AudiogramSource.InSitu : AudiogramSource.Office][Side].Data.GetCurve(measurement);
 
       /// <summary>The frequency compression's destination (Hz) and intensity of this side, from their controls when the feature has them.</summary>
       public double? GetFrequencyCompressionDestination(IDynamicData frequencyCompression) => Selected(frequencyCompression, "FrequencyCompressionDestination");

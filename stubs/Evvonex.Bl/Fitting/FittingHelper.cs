@@ -250,10 +250,12 @@ namespace Evvonex.Bl.Fitting
 
       FittingModel Model => _session.Fitting;
 
-      /// <summary>The air-conduction threshold of the office audiogram at each channel frequency (its nearest point), null without one.</summary>
+      /// <summary>The air-conduction threshold of the client's current audiogram (the in-situ one when chosen, else the office one) at
+      /// each channel frequency (its nearest point), null without one.</summary>
       double[] Thresholds(Side side)
       {
-         var points = _database?.Current?.Audiograms.FirstOrDefault(a => a.Source == AudiogramSource.Office && a.Side == side && a.Type == AudiogramMeasurement.AirConduction)?.Points;
+         var source = _database?.Current?.CurrentAudiogramSource == AudiogramSource.InSitu ? AudiogramSource.InSitu : AudiogramSource.Office;
+         var points = _database?.Current?.Audiograms.FirstOrDefault(a => a.Source == source && a.Side == side && a.Type == AudiogramMeasurement.AirConduction)?.Points;
          if (points == null || points.Count == 0) return null;
          return GraphView.ChannelFrequencies.Select(f => points.OrderBy(p => Math.Abs(Math.Log(p.Frequency / f))).First().Level).ToArray();
       }
