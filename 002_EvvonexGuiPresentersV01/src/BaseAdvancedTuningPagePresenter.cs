@@ -110,11 +110,12 @@ namespace Evvonex.Gui.Presenters.V01
         }
 
         /// <summary>
-        /// Updates the visibility of all tuning and mpo grids.
+        /// Updates the visibility of all tuning and mpo grids, and the sides of the up and down buttons.
         /// </summary>
         public void UpdateVisibility()
         {
             AddSides();
+            tuningControls.UpdateSides();
             UpdateVisibility(Side.Left);
             UpdateVisibility(Side.Right);
         }

@@ -263,6 +263,18 @@ namespace Evvonex.Gui.Presenters.V01
             DoUpdate();
         }
 
+        /// <summary>
+        /// Takes the session's sides again, as activation takes them, when they changed since (a detection).
+        /// </summary>
+        public void UpdateSides()
+        {
+            if (IsActive && (HasSides(Sides.Left) != Session.AvailableSides.HasLeft || HasSides(Sides.Right) != Session.AvailableSides.HasRight))
+            {
+                Deactivate();
+                Activate();
+            }
+        }
+
         protected override void OnDeactivate()
         {
             // Deactivation can happen without a matching activation or after the session is gone,

@@ -73,7 +73,7 @@ namespace Evvonex.Tests.Gui
 				System.Func<ComboBox> pages = () => (ComboBox)Program.MainWindow.Controls.Find("selectOneController", true).First(c => c.Visible);
 				System.Func<bool> rightGrid = () => Program.MainWindow.Controls.Find("tuningGridRight", true).Any(c => c.Controls.Find("dataGrid", true).Any(g => g.Visible));
 				System.Func<string> sets = () => string.Join(",", All(Program.MainWindow).Where(c => c.Name.StartsWith("tuning1Controls") && c.Controls.Find("btnUpVolume", true).Any(b => b.Visible)).Select(c => c.Name.Substring(15)));
-				for (int i = 0; i < 3; i++) ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
+				for (int i = 0; i < 4; i++) ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
 				try
 				{
 					pages().SelectedIndex = 1;
@@ -99,9 +99,18 @@ namespace Evvonex.Tests.Gui
 						System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "ALOHA23:1:0:1:100");
 						StartTests.Execute("Detection");
 						Assert.Equal(0, session.Fitting.Slots.Active.Tuning2[Sides.Right].ResponseGrid.Data.Values[0, 0]);
+						session.Fitting.Slots.Data.SidesAreCoupled = false;
 					}
+					// uncoupled, on Tuning 3: the right away and the left exchanged at one detection, the page shows the left alone, with the
+					// up and down buttons of the left only
+					pages().SelectedIndex = 2;
+					System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "NONE");
+					System.Environment.SetEnvironmentVariable("LEGO2MM2_LEFT", "ALOHA04:1:0:1:100");
+					StartTests.Execute("Detection");
+					Assert.False(rightGrid());
+					Assert.Equal(new[] { "trigLeftUp", "trigLeftDown" }, All(Program.MainWindow).Where(c => c.Visible && c.Name.StartsWith("trig") && (c.Name.EndsWith("Up") || c.Name.EndsWith("Down"))).Select(c => c.Name).OrderBy(n => n.Length));
 				}
-				finally { System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null); }
+				finally { System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null); System.Environment.SetEnvironmentVariable("LEGO2MM2_LEFT", null); }
 			});
 		}
 	}

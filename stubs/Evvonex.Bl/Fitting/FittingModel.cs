@@ -275,14 +275,15 @@ namespace Evvonex.Bl.Fitting
       readonly Dictionary<Side, SideModel> _away = new Dictionary<Side, SideModel>();
 
       /// <summary>After a detection, in this model, which the controls and views made before keep: a side whose instrument is the
-      /// same (also one that was away) keeps its fitting, another begins from what its instrument holds, which the views are told of.</summary>
-      public void TakeDetected()
+      /// same (also one that was away) keeps its fitting, another begins from what its instrument holds; whether one began anew, which
+      /// the views are to be told of once the session's sides are told.</summary>
+      public bool TakeDetected()
       {
          var fresh = new FittingModel(_session);
          foreach (Side side in Sides.Keys.Except(fresh.Sides.Keys).ToList()) { _away[side] = Sides[side]; Sides.Remove(side); }
          foreach (var pair in fresh.Sides)
             Sides[pair.Key] = (Sides.TryGetValue(pair.Key, out SideModel kept) || _away.TryGetValue(pair.Key, out kept)) && kept.HiId == pair.Value.HiId ? kept : pair.Value;
-         if (fresh.Sides.Values.Any(Sides.ContainsValue)) RaiseChanged();
+         return fresh.Sides.Values.Any(Sides.ContainsValue);
       }
 
       /// <summary>The key of the features of the instrument itself, not of a slot.</summary>

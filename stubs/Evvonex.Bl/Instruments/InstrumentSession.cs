@@ -84,8 +84,8 @@ namespace Evvonex.Bl.Instruments
       }
 
       /// <summary>The instruments detected through Fusion take the place of any before; an open side joins the session, which tells
-      /// its listeners, and a side whose detected instrument is the same keeps its fitting. With no open instrument found the session
-      /// stays as it was.</summary>
+      /// its listeners, and a side whose detected instrument is the same keeps its fitting (a side begun anew is told of after the
+      /// sides). With no open instrument found the session stays as it was.</summary>
       public void TakeDetected()
       {
          if (!HiSystem.Found.Any(HiSystem.IsOpen)) return;
@@ -97,8 +97,9 @@ namespace Evvonex.Bl.Instruments
          {
             if (HiSystem.IsOpen(side)) HiIds[side] = Catalog.Identify(HiSystem.ChipFamily(side), HiSystem.HiNumber(side));
          }
-         _fitting?.TakeDetected();
+         bool fresh = _fitting?.TakeDetected() == true;
          _owner?.InstrumentsChanged();
+         if (fresh) _fitting.RaiseChanged();
       }
 
       /// <summary>Writes the fitting into the detected instruments through Fusion ("save to instruments").</summary>
