@@ -507,15 +507,18 @@ namespace Evvonex.Tests.Instruments
 		{
 			Detect();
 			_session.Data.StartFitting();
-			var audiogram = _session.Client.Audiometry.Editors.Office.Data;
-			foreach (Side side in Sides.Both)
+			void Threshold(IBaseAudiometryEditorData audiogram, int level)
 			{
-				audiogram.ActiveSide = side;
-				audiogram.ActiveCurveType = AudiogramMeasurement.AirConduction;
-				Assert.True(audiogram.SetPoint(1000, 60));
-				audiogram.SavePoint();
+				foreach (Side side in Sides.Both)
+				{
+					audiogram.ActiveSide = side;
+					audiogram.ActiveCurveType = AudiogramMeasurement.AirConduction;   // in situ too: its HTL is this curve
+					Assert.True(audiogram.SetPoint(1000, level));
+					audiogram.SavePoint();
+				}
+				Assert.True(audiogram.Apply());
 			}
-			Assert.True(audiogram.Apply());
+			Threshold(_session.Client.Audiometry.Editors.Office.Data, 60);
 			_session.Fitting.Slots[SlotId.S1][TuningType.Post_1000][Sides.Left]["SoftSounds"].Data.Increase();   // tuned, not saved to the chip
 			var reag = _session.RemFit[Side.Left].ReagGraph;
 			var shown = new List<int>();   // the aided curve's points each time its graph is told of a change
@@ -545,15 +548,7 @@ namespace Evvonex.Tests.Instruments
 				Assert.Equal(60 / 2 - 3 * 3, gains[0, 4]);   // loud sounds, three level rows up
 			}
 			// the in-situ audiogram chosen as the client's source is the one fitted to and drawn
-			var inSitu = _session.Client.Audiometry.Editors.InSitu.Data;
-			foreach (Side side in Sides.Both)
-			{
-				inSitu.ActiveSide = side;
-				inSitu.ActiveCurveType = AudiogramMeasurement.EarReceiverLevelThreshold;
-				Assert.True(inSitu.SetPoint(1000, 80));
-				inSitu.SavePoint();
-			}
-			Assert.True(inSitu.Apply());
+			Threshold(_session.Client.Audiometry.Editors.InSitu.Data, 80);
 			Assert.True(_session.Client.Audiometry.Data.SetCurrentAudiogramSource(AudiogramSource.InSitu));
 			using (var flow = _session.RemFit.Data.GetFlowController())
 			{
