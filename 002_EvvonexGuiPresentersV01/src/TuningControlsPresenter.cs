@@ -371,9 +371,12 @@ namespace Evvonex.Gui.Presenters.V01
         void Tuning_Changed(object sender, EventArgs e)
         {
             // Session changes come in with other senders too, so only events raised by an ITuning
-            // trigger a refresh.
+            // trigger a refresh; sides that a detection added or removed are taken first.
             if (sender is ITuning)
+            {
+                UpdateSides();
                 DoUpdate();
+            }
         }
 
 		private void BoolSidesAreCoupled_SelectionChanged(object sender, EventArgs e)

@@ -72,8 +72,9 @@ namespace Evvonex.Tests.Gui
 				// and Tuning 1 the set of both; another instrument on the right: the pages show it from its chip, as Save writes it
 				System.Func<ComboBox> pages = () => (ComboBox)Program.MainWindow.Controls.Find("selectOneController", true).First(c => c.Visible);
 				System.Func<bool> rightGrid = () => Program.MainWindow.Controls.Find("tuningGridRight", true).Any(c => c.Controls.Find("dataGrid", true).Any(g => g.Visible));
+				System.Func<IEnumerable<string>> buttons = () => All(Program.MainWindow).Where(c => c.Visible && c.Name.StartsWith("trig") && (c.Name.EndsWith("Up") || c.Name.EndsWith("Down"))).Select(c => c.Name).OrderBy(n => n.Length);
 				System.Func<string> sets = () => string.Join(",", All(Program.MainWindow).Where(c => c.Name.StartsWith("tuning1Controls") && c.Controls.Find("btnUpVolume", true).Any(b => b.Visible)).Select(c => c.Name.Substring(15)));
-				for (int i = 0; i < 4; i++) ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
+				for (int i = 0; i < 6; i++) ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
 				try
 				{
 					pages().SelectedIndex = 1;
@@ -99,6 +100,14 @@ namespace Evvonex.Tests.Gui
 						System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", "ALOHA23:1:0:1:100");
 						StartTests.Execute("Detection");
 						Assert.Equal(0, session.Fitting.Slots.Active.Tuning2[Sides.Right].ResponseGrid.Data.Values[0, 0]);
+						// the right away and back while the page stays open: it shows both grids again and the buttons of both sides
+						foreach (string side in new[] { "NONE", "ALOHA23:1:0:1:100" })
+						{
+							System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", side);
+							StartTests.Execute("Detection");
+						}
+						Assert.True(rightGrid());
+						Assert.Equal(new[] { "trigCommonUp", "trigCommonDown" }, buttons());
 						session.Fitting.Slots.Data.SidesAreCoupled = false;
 					}
 					// uncoupled, on Tuning 3: the right away and the left exchanged at one detection, the page shows the left alone, with the
@@ -108,7 +117,7 @@ namespace Evvonex.Tests.Gui
 					System.Environment.SetEnvironmentVariable("LEGO2MM2_LEFT", "ALOHA04:1:0:1:100");
 					StartTests.Execute("Detection");
 					Assert.False(rightGrid());
-					Assert.Equal(new[] { "trigLeftUp", "trigLeftDown" }, All(Program.MainWindow).Where(c => c.Visible && c.Name.StartsWith("trig") && (c.Name.EndsWith("Up") || c.Name.EndsWith("Down"))).Select(c => c.Name).OrderBy(n => n.Length));
+					Assert.Equal(new[] { "trigLeftUp", "trigLeftDown" }, buttons());
 				}
 				finally { System.Environment.SetEnvironmentVariable("LEGO2MM2_RIGHT", null); System.Environment.SetEnvironmentVariable("LEGO2MM2_LEFT", null); }
 			});
