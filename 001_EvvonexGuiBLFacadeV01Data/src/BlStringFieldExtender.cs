@@ -12,14 +12,16 @@ namespace Evvonex.Gui.BLFacade.V01.Data
     {
         /// <summary>
         /// Disposes the business layer field after copying it, so the caller may pass a getter
-        /// result inline. A null field would throw at Dispose after InitFrom has reset the GUI
-        /// field.
+        /// result inline. A null field only resets the GUI field and is not disposed.
         /// </summary>
         public static void InitFromDisposable(this Evvonex.Gui.Common.StringField stringField,
             Evvonex.Bl.Clientdataeditor.IStringField blStringField, bool initRestrictionsOnly)
         {
             stringField.InitFrom(blStringField, initRestrictionsOnly);
-            blStringField.Dispose();
+            if (blStringField != null)
+            {
+                blStringField.Dispose();
+            }
         }
 
 
