@@ -96,7 +96,8 @@ namespace Evvonex.Gui.BLFacade.V01.Data
                     if (_selectedProblem != null) _selectedProblem.Selected = false;
                     _selectedProblem = value as TreeNode;
                     if (_selectedProblem != null) _selectedProblem.Selected = true;
-                    SelectedSolution = null;
+                    _selectedSolution = null;
+                    if (SolutionsChanged != null) SolutionsChanged(_selectedProblem, EventArgs.Empty);
                 }
             }
         }

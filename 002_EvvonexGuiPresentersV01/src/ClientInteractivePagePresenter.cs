@@ -131,10 +131,8 @@ namespace Evvonex.Gui.Presenters.V01
             int index = sel1Problems.SelectedIndex;
             if (index >= 0 && index < _problems.Count)
             {
-                // Choosing another problem clears the solution; the data raises SolutionsChanged only
-                // when a solution was selected, so the new problem's solutions are listed here.
+                // Choosing another problem clears the solution; the data raises SolutionsChanged.
                 Data.SelectedProblem = _problems[index];
-                Data_SolutionsChanged(this, EventArgs.Empty);
             }
         }
 
