@@ -372,7 +372,10 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
 		{
 			// not: using ( GetUpdater() ):
 			BlAudiogramEditor.CopyActiveCurve( source, destination );
-			AudiogramDatas[ destination ].RaiseChanged();
+			if ( AudiogramDatas.ContainsKey( destination ) )
+			{
+				AudiogramDatas[ destination ].RaiseChanged();
+			}
 		}
 		#endregion Operations on Active Data ###########################################################################################################
 		#region Apply, Cancel ##########################################################################################################################
