@@ -42,15 +42,18 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             // always refers to the same slot in both lists and in the resulting group.
             StringCollection ids = new StringCollection();
             List<Token> tokens = new List<Token>();
+            List<int> slotIndexes = new List<int>();
+            int slotIndex = 0;
             foreach (var idb in BlLoggingData.GetSlotIdList())
             {
-                // Slots without a program statistic are left out of the band entirely, so band
-                // indexes only match SlotDatas indexes while every slot has a statistic.
+                // Slots without a program statistic are left out of the band entirely; slotIndexes
+                // maps each band index to its SlotDatas index.
                 using (IProgramStatistic progStats = BlLoggingData.GetProgramStatistic(idb))
                 {
                     if (progStats != null)
                     {
                         ids.Add(idb);
+                        slotIndexes.Add(slotIndex);
                         string content = progStats.GetProgramTemplateId();
                         // With a template id the label reads "slot template", for example "P1
                         // Quiet"; without one it is the slot name alone.
@@ -59,17 +62,19 @@ namespace Evvonex.Gui.BLFacade.V01.Data
                                        : TranslationHelper.GetToken(idb));
                     }
                 }
+                slotIndex++;
             }
             SingleGroupBand result = new SingleGroupBand(new Group("Slots", String.Empty, false, ids, tokens, true, false, ""));
 
             bool selected = false;
-            // The bound is the shorter of the two lists, so any extra band items keep their
-            // default enabled state and SlotDatas is never indexed past its end.
-            for (int index = 0; index < Math.Min(ids.Count, SlotDatas.Count); index++)
+            // The loop stops at the first band item whose slot lies past the end of SlotDatas, so
+            // any extra band items keep their default enabled state and SlotDatas is never indexed
+            // past its end.
+            for (int index = 0; index < ids.Count && slotIndexes[index] < SlotDatas.Count; index++)
             {
                 // A slot is enabled only when it has program data and the caller's callback
                 // accepts it; the callback is never called for slots without program data.
-                bool enabled = SlotDatas[index].IsAvailable && dataAvailable(index);
+                bool enabled = SlotDatas[slotIndexes[index]].IsAvailable && dataAvailable(slotIndexes[index]);
                 result.Group.Items[index].IsEnabled = enabled;
                 // The first enabled slot becomes the selection; if none is enabled, SelectedItemId
                 // stays unset.
