@@ -8,7 +8,7 @@ using Evvonex.Localization;
 namespace Evvonex.Gui.BLFacade.V01.Data
 {
   /// <summary>
-  /// Wraps a business-layer preference action. IsEnabled is read once here, and business-layer
+  /// Wraps a business-layer preference action. IsEnabled is read here and refreshed on change, and business-layer
   /// events are relayed with this object as the sender.
   /// </summary>
   internal class PreferenceAction : IPreferenceAction
@@ -60,6 +60,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 
     private void BlPreferenceOnActionEnabledChanged(object sender, IPreference.ActionEnabledChangedEventArgs actionEnabledChangedEventArgs)
     {
+      IsEnabled = _blPreference.IsActionEnabled();
       if (EnabledChanged != null)
         EnabledChanged(this, (EventArgs<bool>) actionEnabledChangedEventArgs.Enabled);
     }
