@@ -297,7 +297,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 
         /// <summary>
         /// Snapshot of one curve as a frequency-to-level map, taken at construction. Writes go to
-        /// both the snapshot and the editor.
+        /// the editor, and to the snapshot once the editor takes them.
         /// </summary>
         private class RemDataValues : IRemDataValues
         {
@@ -354,12 +354,14 @@ namespace Evvonex.Gui.BLFacade.V01.Data
                     {
                         if (value != null)
                         {
-                            _values[frequency] = value.Value;
-                            // When the editor rejects the level, the local map already holds it,
-                            // so RaiseChanged prompts listeners to reload. The cached snapshot
-                            // itself stays as set.
-                            if (!_data.BlRemDataEditor.SetClientSpecificRemDataLevel(_data.Type, _data.Side, frequency,
+                            // The local map takes the level only when the editor accepts it;
+                            // otherwise RaiseChanged prompts listeners to reload.
+                            if (_data.BlRemDataEditor.SetClientSpecificRemDataLevel(_data.Type, _data.Side, frequency,
                                 value.Value))
+                            {
+                                _values[frequency] = value.Value;
+                            }
+                            else
                             {
                                 _data.RaiseChanged();
                             }

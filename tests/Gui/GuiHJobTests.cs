@@ -37,6 +37,8 @@ namespace Evvonex.Tests.Gui
 				var state = (AudiogramStatePresenter)Program.MainPresenter.StateMachine.ActiveState;
 				state.SelectedIndex = 1;   // RECD
 				Enter(Find("remEditor", "editorLeft", "grdClientSpecificData", "cell3"), "12");   // 1000 Hz
+				Enter(Find("remEditor", "editorLeft", "grdClientSpecificData", "cell3"), "80");   // above the range the REM data take: the level before stays
+				Assert.Equal("12", Find("remEditor", "editorLeft", "grdClientSpecificData", "cell3").Text);
 				state.SelectedIndex = 2;   // REUG
 				var reug = (Control)state.SelectedPagePresenter.View.Control;
 				Enter(new[] { "remEditor", "editorRight", "grdClientSpecificData", "cell3" }.Aggregate(reug, (within, name) => within.Controls.Find(name, true).First()), "20");
