@@ -470,6 +470,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 					// The active slot is moved before emptying, because removing content shifts
 					// the later slots down by one. For example, with Slot4 active and Slot2
 					// removed, Slot3 becomes active.
+					SlotId slotId = this.SlotId;
 					if( this.SlotId == this._slotsData.ActiveSlot )
 					{
 						this._slotsData.ActiveSlot = SlotId.Slot1;
@@ -479,7 +480,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 						this._slotsData.ActiveSlot--;
 					}
 
-					bool retVal = BlSlotContentAssignmentManager.EmptyAssignment( ( int )this.SlotId - 1 );
+					bool retVal = BlSlotContentAssignmentManager.EmptyAssignment( ( int )slotId - 1 );
 					indenter.Context += string.Format( "  ==> {0}  ==> ", retVal );
 					retVal &= this._slotsData.ApplySlotContentAssignment();
 					indenter.Context += string.Format( "{0}", retVal );
