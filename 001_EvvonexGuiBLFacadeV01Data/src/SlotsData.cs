@@ -115,8 +115,8 @@ namespace Evvonex.Gui.BLFacade.V01.Data
         {
             ThrowIfDisposed();
 
-            // The cached content assignment manager is not released here. It is released only
-            // through TearDownSlotContentAssignmentManager or its change events.
+            // The cached content assignment manager is released before the control that made it.
+            TearDownSlotContentAssignmentManager();
             if ( _blSlotContentAssignmentControl != null ) {
                 _blSlotContentAssignmentControl.SlotContentAssignmentManagersBecameObsolete -= SlotContentAssignmentManager_SlotContentAssignmentListChanged;
                 DisposeSafely( ref _blSlotContentAssignmentControl );
@@ -145,13 +145,12 @@ namespace Evvonex.Gui.BLFacade.V01.Data
         }
 
         /// <summary>
-        /// Slot state is torn down before the assignment manager. The instruments-changed
+        /// Slot state, with the assignment manager, is torn down first. The instruments-changed
         /// subscription is removed last, so no rebuild can start during disposal.
         /// </summary>
         protected override void DoDisposeManagedResources()
         {
             TearDown();
-            TearDownSlotContentAssignmentManager();
 
             SessionData.HearingInstrumentsChanged -= SessionData_HearingInstrumentsChanged;
             base.DoDisposeManagedResources();
