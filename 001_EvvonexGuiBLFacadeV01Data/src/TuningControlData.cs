@@ -409,6 +409,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 
     private void SelectionControl_SelectionChanged(object sender, EventArgs e)
     {
+      _facadeSelection = null;
 
       // The BL control's sender is passed on unchanged.
       if (SelectionChanged != null)
