@@ -100,7 +100,12 @@ namespace Evvonex.Gui.Presenters.V01
 
             // Cleared first because AttachTuningGridToGraph uses Dictionary.Add, which throws on a
             // grid that is still registered.
+            foreach (ITuningGrid grid in _gridToType.Keys)
+            {
+                grid.NodeChanged -= TuningGridData_Changed;
+            }
             _gridToGraphDictionary.Clear();
+            _gridToType.Clear();
 
             var avSides = Session.AvailableSides;
 
@@ -293,13 +298,14 @@ namespace Evvonex.Gui.Presenters.V01
                 {
                     // A missing or empty selection clears every grid, so no stale highlight stays
                     // behind after the slot data changes.
+                    Side lastCompressionVisible = Sync.LastCompressionVisible;
                     ClearAllSelections(BlTuning);
 
-                    if (_lastActiveTuning23 != null && Sync.LastCompressionVisible != Side.Unknown)
+                    if (_lastActiveTuning23 != null && lastCompressionVisible != Side.Unknown)
                     {
                         // Makes the other side show the same compression-ratio visibility as the
                         // side the user last toggled.
-                        _lastActiveTuning23.SetCompressionRatioVisible(Sides.Other(Sync.LastCompressionVisible), _lastActiveTuning23.TuningGrid[Sync.LastCompressionVisible].dataGrid.CompressionRatioVisible);
+                        _lastActiveTuning23.SetCompressionRatioVisible(Sides.Other(lastCompressionVisible), _lastActiveTuning23.TuningGrid[lastCompressionVisible].dataGrid.CompressionRatioVisible);
                     }
                 }
             }
