@@ -203,7 +203,8 @@ namespace Evvonex.Gui.Presenters.V01
 
 
                 // The delete button is refreshed once for the starting side, then the active side
-                // is switched to the other ear and its button refreshed too. If only one side is
+                // is switched to the other ear, its button refreshed too, and the starting side
+                // restored. If only one side is
                 // available, SetActiveSide leaves the side unchanged, so the same button is
                 // refreshed twice.
                 UpdateDeleteButton();
@@ -211,6 +212,8 @@ namespace Evvonex.Gui.Presenters.V01
                 SetActiveSide(Sides.Other(_audiometryEditor.Data.ActiveSide));
 
                 UpdateDeleteButton();
+
+                SetActiveSide(Sides.Other(_audiometryEditor.Data.ActiveSide));
             }
 		}
 

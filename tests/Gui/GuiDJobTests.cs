@@ -62,6 +62,9 @@ namespace Evvonex.Tests.Gui
 				ui.On("AudiogramEditorDialogPresenter", editor =>
 				{
 					var graph = editor.Controls.Find("graphLeft", true).First().Controls.Find("audioGraph", true).OfType<AudioGraphControl>().First();
+					// it opens on the ear its audiogram editor has active, the right: only that graph has the crosshairs
+					Assert.True(editor.Controls.Find("graphRight", true).First().Controls.Find("audioGraph", true).OfType<AudioGraphControl>().First().IsShowCrosshairs);
+					Assert.False(graph.IsShowCrosshairs);
 					Mouse(graph, "OnMouseMove", 150, 120);
 					Mouse(graph, "OnMouseClick", 150, 120);
 					// a point of the UCL curve chosen in the curve selection, deleted through the right button's pop-up menu
