@@ -29,11 +29,11 @@ public class AudiogramPresenter : BaseGraphPresenter
 	{
 		base.DoInitialize();
 
-		// Symbols depend on the ear: a circle and a right bracket for the left, a cross and a left
+		// Symbols depend on the ear: a cross and a right bracket for the left, a circle and a left
 		// bracket for the right. Side must already be configured, since it is read here.
 		_curveAttributes = new Dictionary<AudiogramMeasurement, CurveAttributes>
 		{
-			{AudiogramMeasurement.AirConduction, new CurveAttributes(CurveType.AirConduction, Tokens.TT_AirConduction, Side == Side.Left ? AudioSymbol.Circle : AudioSymbol.Cross)},
+			{AudiogramMeasurement.AirConduction, new CurveAttributes(CurveType.AirConduction, Tokens.TT_AirConduction, Side == Side.Left ? AudioSymbol.Cross : AudioSymbol.Circle)},
 			{AudiogramMeasurement.BoneConduction, new CurveAttributes(CurveType.BoneConduction, Tokens.TT_BoneConduction, Side == Side.Left ? AudioSymbol.RightSquareBracket : AudioSymbol.LeftSquareBracket)},
 			{AudiogramMeasurement.MostComfortableLevel, new CurveAttributes(CurveType.MostComfortableLevel, Tokens.TT_MostComfortableLevel, AudioSymbol.SmilyFace)},
 			{AudiogramMeasurement.UncomfortableLevel, new CurveAttributes(CurveType.UncomfortableLevel, Tokens.TT_UncomfortableLevel, AudioSymbol.SadFace)}
