@@ -47,16 +47,18 @@ namespace Evvonex.Gui.Presenters.V01
 
             if (_hasUncommittedRemDataChanges)
             {
-                // Commits only the first REM page that has changes and returns its result, which
-                // replaces the audiogram result.
+                // Commits every REM page that has changes; the result is true only if all commits,
+                // including the audiogram one, succeed.
+                bool remResult = true;
                 if (PagePresenters[1] != null && PagePresenters[1].HasUncommittedChanges)
                 {
-                     return PagePresenters[1].CommitChanges();
+                     remResult = PagePresenters[1].CommitChanges() && remResult;
                 }
                 if (PagePresenters[2] != null && PagePresenters[2].HasUncommittedChanges)
                 {
-                     return PagePresenters[2].CommitChanges();
+                     remResult = PagePresenters[2].CommitChanges() && remResult;
                 }
+                result = (_hasUncommittedInsituChanges ? result : true) && remResult;
             }
 
             return result;
