@@ -34,7 +34,7 @@ namespace Evvonex.Gui.Presenters.V01
 			}
 			set
 			{
-				if (!string.Equals(_clientNumber, value))
+				if (_clientDetails == null || !string.Equals(_clientNumber, value))
 				{
 					_clientNumber = value;
 					LoadClientData(_clientNumber);
