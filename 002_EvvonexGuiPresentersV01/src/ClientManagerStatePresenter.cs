@@ -59,9 +59,8 @@ namespace Evvonex.Gui.Presenters.V01
                 //if work was done on the second tab, go back to the first tab, else let that drive the normal tab change udpates
                 if (activeSelectedIndex==1)
                 {
-                    // If that tab was open, it is activated again so it is rebuilt with the
-                    // current session.
-                    ActivatePage(activeSelectedIndex, true);
+                    // If that tab was open, the first tab is activated instead.
+                    ActivatePage(0, true);
                 }
             }
         }
