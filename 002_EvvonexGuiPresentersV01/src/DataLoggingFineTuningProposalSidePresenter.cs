@@ -50,9 +50,12 @@ namespace Evvonex.Gui.Presenters.V01
             clbFineTuningProposal.SelectionChanged += new EventHandler<SelectionChangedEventArgs>(clbFineTuningProposal_SelectionChanged);
             // The proposal list belongs to the active slot and this ear. Removing before adding
             // keeps exactly one subscription when the presenter is activated again.
-            IProposalSlotSide proposalSide = Session.Fitting.Logging.Proposals[Session.Fitting.Slots.Active.Data.SlotId][this.Side];
-            proposalSide.NodeChanged -= proposal_NodeChanged;
-            proposalSide.NodeChanged += proposal_NodeChanged;
+            if (Session.Fitting.Slots.Active.Data != null)
+            {
+                IProposalSlotSide proposalSide = Session.Fitting.Logging.Proposals[Session.Fitting.Slots.Active.Data.SlotId][this.Side];
+                proposalSide.NodeChanged -= proposal_NodeChanged;
+                proposalSide.NodeChanged += proposal_NodeChanged;
+            }
             btnShowDataGrid.Click += new EventHandler(BtnShowDataGrid_Click);
 
             UpdateView();
@@ -201,6 +204,7 @@ namespace Evvonex.Gui.Presenters.V01
                 // The list is cleared only when slot data exists, so a missing slot leaves the
                 // previous items on screen.
                 clbFineTuningProposal.Items.Clear();
+                _isAnyProposalSelected[this.Side] = false;
 
                 IProposals proposals = Session.Fitting.Logging.Proposals;
 
