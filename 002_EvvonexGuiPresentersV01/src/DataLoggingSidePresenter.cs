@@ -26,6 +26,7 @@ namespace Evvonex.Gui.Presenters.V01 {
         private WearingPeriod _wearingPeriod;
         private BaseDataLoggingPagePresenter.LoggingCategory _category;
         private Side _side;
+        private Action<object, Evvonex.Common.EventArgsWithResult<string, int>> _toolTipHandler;
 
         #endregion Private Fields 
 
@@ -101,6 +102,7 @@ namespace Evvonex.Gui.Presenters.V01 {
             chart.Tag = Side.ToString();
             lblNoDataAvailable.Visible = true;
             chart.Visible = false;
+            _toolTipHandler = null;
 
             // Without data, the label text depends on why logging is unavailable, and any other
             // reason gets the generic message.
@@ -168,8 +170,6 @@ namespace Evvonex.Gui.Presenters.V01 {
             // to force the first slot to be selected!
             _selectedSlotIndex = 0;
             UpdateData();
-            // Forced visible after the update, even when a chart was drawn.
-            lblNoDataAvailable.Visible = true;
         }
 
         protected void ShowChartData(LoggingSlotData.ChartData chartData) {
@@ -303,9 +303,10 @@ namespace Evvonex.Gui.Presenters.V01 {
                         chart.YRangeMinimum = nextData.VCAdjustMin;
                         chart.YRangeMaximum = nextData.VCAdjustMax;
 
-                        // The handler is added on every redraw, and each added handler sets the
-                        // result again.
-                        chart.GetToolTipText += delegate(object sender, Evvonex.Common.EventArgsWithResult<string, int> e) {
+                        // The handler replaces the one set by an earlier redraw.
+                        chart.GetToolTipText -= OnGetToolTipText;
+                        chart.GetToolTipText += OnGetToolTipText;
+                        _toolTipHandler = delegate(object sender, Evvonex.Common.EventArgsWithResult<string, int> e) {
                             // EventArgs is Index
                             int i = 0;
                             LoggingSlotData slotData1 = data.SlotDatas[SelectedSlotIndex];
@@ -348,7 +349,9 @@ namespace Evvonex.Gui.Presenters.V01 {
                         // second and fourth ticks.
                         chart.YTickmarkInterval = 5;
                         chart.YLabels = new List<string>() { "", Tokens.LBL_DL_FEEDBACK_RISK_LOW.Text, "", Tokens.LBL_DL_FEEDBACK_RISK_HIGH.Text, "" };
-                        chart.GetToolTipText += delegate(object sender, Evvonex.Common.EventArgsWithResult<string, int> e) {
+                        chart.GetToolTipText -= OnGetToolTipText;
+                        chart.GetToolTipText += OnGetToolTipText;
+                        _toolTipHandler = delegate(object sender, Evvonex.Common.EventArgsWithResult<string, int> e) {
                             // for x, EventArgs is Index
                             int i = 0;
                             LoggingSlotData slotData = data.SlotDatas[SelectedSlotIndex];
@@ -383,7 +386,7 @@ namespace Evvonex.Gui.Presenters.V01 {
                     if (SlotDataAvailable(wearingPeriod, sides)) {
                         if (data.SlotDatas[SelectedSlotIndex].InputDependentVCHistogram != null) {
                             ShowChartData(data.SlotDatas[SelectedSlotIndex].InputDependentVCHistogram);
-                            chart.GetToolTipText += null;
+                            chart.GetToolTipText -= OnGetToolTipText;
 
                             ILoggingPeriodData nextData = Session.Fitting.Logging[wearingPeriod].Data;
                             chart.YRangeMinimum = nextData.VCAdjustMin;
@@ -391,6 +394,12 @@ namespace Evvonex.Gui.Presenters.V01 {
                         }
                     }
                 }
+            }
+        }
+
+        private void OnGetToolTipText(object sender, Evvonex.Common.EventArgsWithResult<string, int> e) {
+            if (_toolTipHandler != null) {
+                _toolTipHandler(sender, e);
             }
         }
 
