@@ -63,12 +63,6 @@ namespace Evvonex.Gui.Presenters.V01
     /// </remarks>
     public void Configure(Sides sides)
 		{
-			// When the requested sides are not among the session's available sides, the wizard
-			// falls back to all available sides instead of failing.
-			if (!Session.AvailableSides.Contains(sides))
-        {
-          sides = Session.AvailableSides;
-        }
       Sides = sides;
 		}
 
@@ -79,6 +73,13 @@ namespace Evvonex.Gui.Presenters.V01
     protected override void DoInitialize()
     {
 			base.DoInitialize();
+
+			// When the requested sides are not among the session's available sides, the wizard
+			// falls back to all available sides instead of failing.
+			if (!Session.AvailableSides.Contains(Sides))
+			{
+				Sides = Session.AvailableSides;
+			}
 
 			Session.NodeChanged += Session_NodeChanged;
 
@@ -308,9 +309,7 @@ namespace Evvonex.Gui.Presenters.V01
 
 				prgProgress.Visible = false;
 
-        // The error state is shown and then left straight away. The flow's next state raises
-        // StateChanged again, and that call rebuilds the GUI on top of this one.
-        _flowController.GoToNextState();
+        // The error state stays shown with its message until the user closes the dialog.
       }
 
 			// The previous state's information object is unhooked and disposed before the new
