@@ -253,8 +253,8 @@ namespace Evvonex.Mn.Controller.V01
 
             set
             {
-                // The tooltip setting is written through the same store the getter reads.
-                using (NoahUserPreferences noahUserPreferences = FacadeV01.GetDisposableNoahUserPreferencesStore())
+                // The tooltip setting is written through the editor store so that it is persisted.
+                using (NoahUserPreferences noahUserPreferences = FacadeV01.GetDisposableNoahUserPreferencesEditor())
                 {
                     noahUserPreferences.GuiSpecificPreferences.ShowTooltipsInFamilySelector = value;
                 }
