@@ -71,9 +71,8 @@ namespace Evvonex.Gui.Presenters.V01
         protected override void OnInformationListChanged_Left()
         {
             base.OnInformationListChanged_Left();
-            // Unlike UpdateControls, this indexes without checks and throws if the left side has
-            // no information or an empty list.
-            lblLeftMeasuring.Token = LeftStateSideInformation.InformationIdList[0];
+            // Like UpdateControls, this handles a left side with no information or an empty list.
+            UpdateMeasurementInfo(LeftStateSideInformation, lblLeftMeasuring);
         }
 
         /// <summary>
@@ -82,7 +81,7 @@ namespace Evvonex.Gui.Presenters.V01
         protected override void OnInformationListChanged_Right()
         {
             base.OnInformationListChanged_Right();
-            lblRightMeasuring.Token = RightStateSideInformation.InformationIdList[0];
+            UpdateMeasurementInfo(RightStateSideInformation, lblRightMeasuring);
         }
     }
 }
