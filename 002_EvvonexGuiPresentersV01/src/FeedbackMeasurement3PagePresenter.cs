@@ -51,7 +51,7 @@ namespace Evvonex.Gui.Presenters.V01
             if (!CreatingDynamicControls)
             {
                 IFlowInformation stateInformation = StateInformation;
-                if (stateInformation != null)
+                if (stateInformation != null && stateInformation.DecisionList != null)
                 {
                     foreach (ISingleGroupBand decisionListBand in stateInformation.DecisionList)
                     {
