@@ -275,7 +275,10 @@ namespace Evvonex.Gui.Presenters.V01
                     // The presenter is brought up to date before the handlers are attached, so
                     // events fired by the new value find a view that already matches it.
                     if (presenter != null)
+                    {
+                        presenter.FlowInformation = field;
                         presenter.UpdateControls();
+                    }
 
                     field.DecisionChanged += StateInformation_DecisionChanged;
                     field.ProgressChanged += StateInformation_ProgressChanged;
