@@ -193,11 +193,11 @@ namespace Evvonex.Gui.Presenters.V01 {
                     return;
 
                 var pagePresenter = PagePresenters[index];
-                if (pagePresenter != null) {
-                    // The tab must be removed while the title at this index is still in the list,
-                    // before the lists are shrunk below.
+                // The tab must be removed while the title at this index is still in the list,
+                // before the lists are shrunk below.
+                if (SubNavigation != null)
                     SubNavigation.RemovePage(_pageTitles[index]);
-
+                if (pagePresenter != null) {
                     IFrame viewFrame = View as IFrame;
                     if (viewFrame != null && pagePresenter.View != null) {
                         viewFrame.RemoveChild(pagePresenter.View);
