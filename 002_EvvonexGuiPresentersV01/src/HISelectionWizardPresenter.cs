@@ -135,11 +135,10 @@ namespace Evvonex.Gui.Presenters.V01
             _sidesToShowHiTransferResult = Session.Selection.Data.SidesToShowHiTransferResult;
 
             // when leaving the 2nd transfer selection page with sides to show, keep the wizard open on accept.
-            if (iCurrentPageIndex == 2 && _sidesToShowHiTransferResult.IsEmpty == false)
             {
                 IHISelectionWizardView view = (IHISelectionWizardView)View;
 
-                view.KeepOpenOnAccept = true;
+                view.KeepOpenOnAccept = (iCurrentPageIndex == 2 && _sidesToShowHiTransferResult.IsEmpty == false);
             }
 
             UpdateWizardButtons();

@@ -113,6 +113,23 @@ namespace Evvonex.Tests.Gui
 					Assert.Equal("Strong", session.Fitting.Slots[SlotId.S1].Data.AmplificationFeatures["SoftNoiseManagement"][Side.Right].SelectedItemId);
 					Assert.False(session.Fitting.Slots.Data.SidesAreCoupled);
 				}
+				// the transfer pages left for the acoustics page, then back to keep the instrument: with nothing to transfer, Accept closes the wizard
+				ui.On("HISelectionWizardPresenter", wizard =>
+				{
+					var left = (ListControl)wizard.Controls.Find("lbxTypesLeft", true).First();
+					int kept = left.SelectedIndex;
+					left.SelectedIndex = kept == 1 ? 2 : 1;
+					Ui.Click(wizard, "btnNext");
+					Ui.Click(wizard, "btnNext");
+					wizard.Controls.Find("TransferSettingsItems", true).OfType<ComboBox>().Single().SelectedIndex = 1;
+					Ui.Click(wizard, "btnNext");
+					for (int i = 0; i < 3; i++) Ui.Click(wizard, "btnBack");
+					left.SelectedIndex = kept;
+					Ui.Click(wizard, "btnNext");
+					Ui.Click(wizard, "btnAccept");
+					Assert.False(wizard.Visible);
+				});
+				StartTests.Execute("Selection");
 				// a wizard cancelled, then a detection: each next opening (the one after a Cancel too) starts from the session's instruments, the detected ones
 				ui.On("HISelectionWizardPresenter", wizard => Ui.Click(wizard, "btnCancel"));
 				ui.On("HIDetectionStatePresenter", detection => Ui.Click(detection, "btnApply"));
