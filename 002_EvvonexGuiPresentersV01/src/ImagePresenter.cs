@@ -38,9 +38,12 @@ namespace Evvonex.Gui.Presenters.V01
 
         void CleanUp()
         {
-            Session.Connection.HiBatteryStateChanged -= Connection_Changed;
-            Session.Connection.HiConnectionStateChanged -= Connection_Changed;
-            Session.Connection.ProgrammingChannelConfigurationChanged -= Connection_Changed;
+            if (Session != null)
+            {
+                Session.Connection.HiBatteryStateChanged -= Connection_Changed;
+                Session.Connection.HiConnectionStateChanged -= Connection_Changed;
+                Session.Connection.ProgrammingChannelConfigurationChanged -= Connection_Changed;
+            }
 
             if (_sessionSide != null)
             {
