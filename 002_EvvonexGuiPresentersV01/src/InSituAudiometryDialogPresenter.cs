@@ -111,6 +111,9 @@ namespace Evvonex.Gui.Presenters.V01
                         _graphs[activeSide].Initialize();
                     }
 
+                    graphRight.Click += (object sender, EventArgs args) => BtnSideClick(Evvonex.Common.Side.Right);
+                    graphLeft.Click += (object sender, EventArgs args) => BtnSideClick(Evvonex.Common.Side.Left);
+
                     // turn off talk over
                     btnTalkOver.Selected = false;
                 }
@@ -146,23 +149,32 @@ namespace Evvonex.Gui.Presenters.V01
 
                 // Arrow buttons react on MouseDown rather than Click so one press moves one step
                 // straight away.
+                btnUpArrrow.MouseDown -= BtnUpArrrow_MouseDown;
                 btnUpArrrow.MouseDown += BtnUpArrrow_MouseDown;
+                btnDownArrow.MouseDown -= BtnDownArrow_MouseDown;
                 btnDownArrow.MouseDown += BtnDownArrow_MouseDown;
+                btnLeftArrow.MouseDown -= BtnLeftArrow_MouseDown;
                 btnLeftArrow.MouseDown += BtnLeftArrow_MouseDown;
+                btnRightArrow.MouseDown -= BtnRightArrow_MouseDown;
                 btnRightArrow.MouseDown += BtnRightArrow_MouseDown;
+                btnStore.Click -= BtnStore_Click;
                 btnStore.Click += BtnStore_Click;
                 // The stimulus plays only while the button is held: MouseDown starts it and
                 // MouseUp stops it.
+                btnStimulus.MouseDown -= BtnStimulus_MouseDown;
                 btnStimulus.MouseDown += BtnStimulus_MouseDown;
+                btnStimulus.MouseUp -= BtnStimulus_MouseUp;
                 btnStimulus.MouseUp += BtnStimulus_MouseUp;
+                btnDelete.Click -= BtnDelete_Click;
                 btnDelete.Click += BtnDelete_Click;
+                btnConfiguration.Click -= BtnConfiguration_Click;
                 btnConfiguration.Click += BtnConfiguration_Click;
+                sel1CurveSelection.SelectionChanged -= Sel1CurveSelection_SelectionChanged;
                 sel1CurveSelection.SelectionChanged += Sel1CurveSelection_SelectionChanged;
+                sel1SideSelection.SelectionChanged -= Sel1SideSelection_SelectionChanged;
                 sel1SideSelection.SelectionChanged += Sel1SideSelection_SelectionChanged;
+                btnTalkOver.SelectionChanged -= BtnTalkOver_SelectionChanged;
                 btnTalkOver.SelectionChanged += BtnTalkOver_SelectionChanged;
-
-                graphRight.Click += (object sender, EventArgs args) => BtnSideClick(Evvonex.Common.Side.Right);
-                graphLeft.Click += (object sender, EventArgs args) => BtnSideClick(Evvonex.Common.Side.Left);
 
 
                 foreach (var wrap in sel1CurveSelection.Items)
