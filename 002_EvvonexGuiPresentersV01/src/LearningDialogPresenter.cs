@@ -190,7 +190,7 @@ namespace Evvonex.Gui.Presenters.V01
 
 			// The band set and the slot list are indexed together, so both must keep the same
 			// order and length.
-			for (int i = 0; i < bandSet.Count; ++i)
+			for (int i = 0; bandSet != null && i < bandSet.Count; ++i)
 			{
 				IBool element = bandSet[i].Groups[0].Control as IBool;
 				element.Enabled = bands[i].Group.IsEnabled;
