@@ -130,6 +130,10 @@ namespace Evvonex.Gui.Presenters.V01
                 ckbLearningActive.Enabled = learningData.CanEnableLearning;
                 ISidesBand bandLearningLimitLower = learningData.LearningLimitLower;
                 IDictionary<Side, ISelectOne> cbbLearningLimits = cbbLearningLimitsLower;
+                foreach (Side side in Sides.Both)
+                {
+                    pnlLearningLimitsSide[side].Visible = true;
+                }
                 // Pass 0 fills the lower limit boxes and pass 1 the upper ones; the band and box
                 // dictionary are swapped at the end of each pass.
                 for (int i = 0; i < 2; i++)
@@ -165,7 +169,7 @@ namespace Evvonex.Gui.Presenters.V01
                         }
                         else
                         {
-                            // A side with no band is hidden; nothing here makes it visible again.
+                            // A side with no band is hidden until a later update finds its bands again.
                             pnlLearningLimitsSide[side].Visible = false;
                         }
                     }
