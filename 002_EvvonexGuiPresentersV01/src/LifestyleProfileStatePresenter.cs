@@ -259,7 +259,7 @@ namespace Evvonex.Gui.Presenters.V01
         private void BtnDelete_Click(object sender, EventArgs e)
         {
             // Handlers are detached so the programmatic selection changes below don't overwrite
-            // _selectedIndex; the finally block always reattaches them.
+            // _selectedIndex; the finally block always reattaches the visible selector's handler.
             sel1LifestyleListBox.SelectionChanged -= Sel1LifestyleListBox_SelectionChanged;
             sel1LifestylePictures.SelectionChanged -= Sel1LifestylePictures_SelectionChanged;
 
@@ -306,8 +306,14 @@ namespace Evvonex.Gui.Presenters.V01
             }
             finally
             {
-                sel1LifestyleListBox.SelectionChanged += Sel1LifestyleListBox_SelectionChanged;
-                sel1LifestylePictures.SelectionChanged += Sel1LifestylePictures_SelectionChanged;
+                if (sel1LifestyleListBox.Visible)
+                {
+                    sel1LifestyleListBox.SelectionChanged += Sel1LifestyleListBox_SelectionChanged;
+                }
+                else
+                {
+                    sel1LifestylePictures.SelectionChanged += Sel1LifestylePictures_SelectionChanged;
+                }
             }
         }
 
@@ -320,12 +326,14 @@ namespace Evvonex.Gui.Presenters.V01
             if (sel1LifestyleListBox.Visible)
             {
                 sel1LifestylePictures.SelectionChanged -= Sel1LifestylePictures_SelectionChanged;
+                sel1LifestyleListBox.SelectionChanged -= Sel1LifestyleListBox_SelectionChanged;
                 sel1LifestyleListBox.SelectionChanged += Sel1LifestyleListBox_SelectionChanged;
                 btnToggle.Token = Tokens.BTN_LS_PICTURE;
             }
             else
             {
                 sel1LifestyleListBox.SelectionChanged -= Sel1LifestyleListBox_SelectionChanged;
+                sel1LifestylePictures.SelectionChanged -= Sel1LifestylePictures_SelectionChanged;
                 sel1LifestylePictures.SelectionChanged += Sel1LifestylePictures_SelectionChanged;
                 btnToggle.Token = Tokens.BTN_LS_TEXT;
             }
