@@ -201,13 +201,21 @@ namespace Evvonex.Gui.Presenters.V01
 
     private void cbxGender_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-      // Any other index, e.g. -1 with nothing selected, leaves the stored gender as it was, but
-      // the hearing aids are still reset below.
+      // Any other index, e.g. -1 with nothing selected, leaves the stored gender as it was, and
+      // the hearing aids are only reset when the selection differs from the stored gender.
+      Gender gender;
       switch (cbxGender.SelectedIndex)
       {
-        case 0: Session.Client.Data.Gender = Gender.Female; break;
-        case 1: Session.Client.Data.Gender = Gender.Male; break;
+        case 0: gender = Gender.Female; break;
+        case 1: gender = Gender.Male; break;
+        default: return;
       }
+
+      if (Session.Client.Data.Gender == gender)
+      {
+        return;
+      }
+      Session.Client.Data.Gender = gender;
 
       // reload hearing aids, so that they match the new age category
       Session.TransactionManager.Data.Reset();

@@ -1,8 +1,10 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Evvonex.Gui.BLFacade;
 using Evvonex.Gui.BLFacade.V01;
 using Evvonex.Gui.Presenters.V01;
+using Evvonex.Localization;
 using Evvonex.Start;
 using Evvonex.Tests.Facade;
 using Evvonex.Vcl.Common;
@@ -42,6 +44,13 @@ namespace Evvonex.Tests.Gui
 				language.SelectedIndex = language.Items.Count - 1;
 				using (var session = Session())
 					Assert.Equal(chosenLanguage, session.Client.Data.GetLanguageList()[0]);
+				// an undoable change to the client stays undoable when the page is shown again
+				using (var session = Session())
+				using (Program.Context.ActionManager.GetUndoableActionScope(new Token("UNDO_LANGUAGES")))
+					session.Client.Data.SetLanguageList(new Dictionary<int, Token> { { 0, session.Client.Data.LanguageListFull.First(l => l.Id != chosenLanguage.Id) } }, PersonalDataEditingConflictResolution.Discard);
+				Activate("stateAudiogram");
+				Activate("statePersonalData");
+				Assert.True(Program.Context.ActionManager.GetCommand<StackCommand>("Undo").Enabled);
 			});
 		}
 
