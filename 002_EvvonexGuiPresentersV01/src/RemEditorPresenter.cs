@@ -60,7 +60,7 @@ namespace Evvonex.Gui.Presenters.V01
 						break;
 				}
 
-				// Never unsubscribed, so import availability keeps being recomputed after
+				// Unsubscribed only at dispose, so import availability keeps being recomputed after
 				// deactivation.
 				Session.Client.RemData.NodeChanged += RemData_NodeChanged;
 			}
@@ -81,6 +81,7 @@ namespace Evvonex.Gui.Presenters.V01
 
 		protected override void DoDisposeManagedResources()
 		{
+			Session.Client.RemData.NodeChanged -= RemData_NodeChanged;
 			foreach (Evvonex.Common.Side loSide in Evvonex.Common.Sides.Both)
 			{
 				// Both sides are expected in the dictionary; a missing side would throw here.
