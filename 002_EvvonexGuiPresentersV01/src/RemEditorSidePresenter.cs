@@ -51,7 +51,7 @@ namespace Evvonex.Gui.Presenters.V01
 		{
 			base.DoInitialize();
 
-			// Subscribed in DoInitialize and never removed here, so DoUpdate also runs while the
+			// Subscribed in DoInitialize and removed only on dispose, so DoUpdate also runs while the
 			// presenter is inactive.
 			Session.Client.RemData.NodeChanged += RemData_NodeChanged;
 
@@ -61,6 +61,7 @@ namespace Evvonex.Gui.Presenters.V01
 
 		protected override void DoDisposeManagedResources()
 		{
+			Session.Client.RemData.NodeChanged -= RemData_NodeChanged;
 			base.DoDisposeManagedResources();
 		}
 
