@@ -32,10 +32,10 @@ namespace Evvonex.Gui.Presenters.V01
       var informationList = StateInformation.InformationList;
       var decisionList = StateInformation.DecisionList;
 
-      // The selector is hidden when there is no decision; it is never made visible again here, so
-      // a later decision does not bring it back.
+      // The selector is hidden when there is no decision and shown again when a decision appears.
       if (decisionList.Count > 0)
       {
+        sel1Apply.Visible = true;
         lblApply.Token = decisionList[0].Name;
 
         var items = decisionList[0].Group.Items;
