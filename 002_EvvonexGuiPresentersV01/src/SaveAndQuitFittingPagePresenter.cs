@@ -231,6 +231,7 @@ namespace Evvonex.Gui.Presenters.V01
       if (Session.Fitting.Controls.Pairing.Data.HasPairing)
       {
         isInformationAvaliable = true;
+        lblExternalDevice.Visible = true;
 
         lblExternalDevice.Token = Token.MergeWithColon(
           Tokens.LBL_END_EXTERNAL_DEVICE,
@@ -240,7 +241,7 @@ namespace Evvonex.Gui.Presenters.V01
       }
       else
       {
-        // Visible is never set to true on this path, so the label relies on its initial state.
+        // Without a pairing the label is hidden.
         lblExternalDevice.Visible = false;
       }
 
@@ -276,6 +277,7 @@ namespace Evvonex.Gui.Presenters.V01
           if (checkedId.Count > 0)
           {
             isInformationAvaliable = true;
+            this.lblBinauralSynchronization.Visible = true;
             // All counted controls on collapse to one "on" line; a mix lists each enabled control
             // on its own line.
             if (tokens.Count > 0)
@@ -363,10 +365,7 @@ namespace Evvonex.Gui.Presenters.V01
         this.lblBinauralFeatureSynchronization.Visible = false;
       }
 
-      if (!isInformationAvaliable)
-      {
-        this.lblInformation.Visible = false;
-      }
+      this.lblInformation.Visible = isInformationAvaliable;
 
       #endregion // Range over binaural controls labels
 
