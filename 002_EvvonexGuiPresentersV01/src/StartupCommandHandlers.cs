@@ -151,7 +151,7 @@ namespace Evvonex.Gui.Presenters.V01
     {
       // Commands are unregistered in about the reverse order of registration. The
       // TransactionManager, SessionStateChanged, ProgrammingChannelConfigurationChanged and RemFit
-      // subscriptions are not removed here.
+      // subscriptions are removed after the commands.
       Context.UnregisterStackCommand (Constants.Commands.Redo, CommandHandler_Redo);
       Context.UnregisterStackCommand (Constants.Commands.Undo, CommandHandler_Undo);
       Context.UnregisterSingletonCommand (Constants.Commands.QuitWithConfirmation,
@@ -206,8 +206,13 @@ namespace Evvonex.Gui.Presenters.V01
       Context.ActionManager.UndoableActionCompleted -= OnUndoableActionCompleted;
 
       Context.ActionManager.ActionsReset -= Connection_ProgrammingChannelConfigurationChanged;
+      Session.Connection.ProgrammingChannelConfigurationChanged -= Connection_ProgrammingChannelConfigurationChanged;
 
       Context.ActionManager.ActionsReset -= RemFit_NodeChanged;
+      Session.RemFit.NodeChanged -= RemFit_NodeChanged;
+
+      Session.SessionStateChanged -= Session_StateChanged;
+      Session.TransactionManager.NodeChanged -= TransactionManager_NodeChanged;
 
       base.DoDisposeManagedResources();
     }
