@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Evvonex.Common;
 using Fusion.Effects;
 using Attribute = Belmerex.Lego2mm2.Attribute;
@@ -230,9 +231,8 @@ namespace Fusion
         /// <param name="allPrograms">The basis for the copy data.</param>
         internal void CopyFrom(AllPrograms allPrograms)
         {
-            // Copies only when the counts differ; lists of equal length but other content are
-            // kept.
-            if (_programsWithEffects.Count != allPrograms._programsWithEffects.Count)
+            // Copies only when the lists differ in length or content.
+            if (!_programsWithEffects.SequenceEqual(allPrograms._programsWithEffects))
             {
                 _maxProgramNumber = allPrograms._maxProgramNumber;
                 _programsWithEffects = new List<int>(allPrograms._programsWithEffects);
