@@ -184,7 +184,7 @@ namespace Fusion.Aloha01
       // An item number beyond the region's count, or a region with no count set here, returns an
       // empty list rather than throwing. That region can be one not listed in the switch, or a
       // layout with zero programs or modes.
-      if (itemNumber > maxItemNumber || maxItemNumber == 0)
+      if (itemNumber >= maxItemNumber || maxItemNumber == 0)
         return objectVectors;
 
       // A negative item number means every item of the region. Any other value narrows the loop to
@@ -277,8 +277,14 @@ namespace Fusion.Aloha01
               Belverio.MemoryMaps.ALOHA01.LogicalEepromLayout logicalEepromLayout = new Belverio.MemoryMaps.ALOHA01.LogicalEepromLayout();
               logicalEepromLayout.Fixed.FixedRegions.Mcs_internal.WindowProgctrl_internal.Pst_flags.RawValue.Scalar = (uint)ePST_GROUP.OMNIDIRECTIONAL;
               CommMutex.WaitOne();
-              _target.WriteEEPROM(logicalEepromLayout);
-              CommMutex.ReleaseMutex();
+              try
+              {
+                _target.WriteEEPROM(logicalEepromLayout);
+              }
+              finally
+              {
+                CommMutex.ReleaseMutex();
+              }
             }
 
             PIFCommands.Reset(true);
