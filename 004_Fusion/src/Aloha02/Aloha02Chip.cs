@@ -223,10 +223,10 @@ namespace Fusion.Aloha02
                     break;
             }
 
-            // itemNumber equal to totalItems passes this check, so an index one past the end
-            // reaches the indexer below; for example, with 4 programs, item 4 is not rejected
-            // here.
-            if ((itemNumber > totalItems) || (totalItems == 0))
+            // itemNumber equal to or above totalItems is rejected by this check, so no index past
+            // the end reaches the indexer below; for example, with 4 programs, item 4 returns an
+            // empty list.
+            if ((itemNumber >= totalItems) || (totalItems == 0))
             {
                 return vectors;
             }
@@ -358,8 +358,14 @@ namespace Fusion.Aloha02
                             // The forced write holds the communication mutex only for the write,
                             // so the reset and status read that follow run outside it.
                             CommMutex.WaitOne();
-                            _target.WriteEEPROMForce(force);
-                            CommMutex.ReleaseMutex();
+                            try
+                            {
+                                _target.WriteEEPROMForce(force);
+                            }
+                            finally
+                            {
+                                CommMutex.ReleaseMutex();
+                            }
                         }
                         this.PIFCommands.Reset(true);
                         this.ChipStatus.ReadChipStatus();
