@@ -417,11 +417,17 @@ namespace Fusion.Aloha04
                                 eeprom.Fixed.FixedRegions.Pst_fixed.WindowProgCtrl_fixed.Pst_factory.RawValue[0, c] = (uint)0;
                             }
 
-                            // The communication mutex serializes access to the target. If the
-                            // write throws, the mutex is not released here.
+                            // The communication mutex serializes access to the target. It is
+                            // released even if the write throws.
                             CommMutex.WaitOne();
-                            this._target.WriteEEPROMForce(eeprom);
-                            CommMutex.ReleaseMutex();
+                            try
+                            {
+                                this._target.WriteEEPROMForce(eeprom);
+                            }
+                            finally
+                            {
+                                CommMutex.ReleaseMutex();
+                            }
                         }
                         this.PIFCommands.Reset(true);
                         this.ChipStatus.ReadChipStatus();
