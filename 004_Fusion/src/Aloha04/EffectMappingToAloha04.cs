@@ -44,10 +44,13 @@ namespace Fusion.Aloha04
 
                 case eRegionType.MODE :
                     // Passing true makes GetPhysicalMode bind a free mode to this program and
-                    // environment when none is bound. If no mode is free it returns -1, and the
-                    // index below then goes out of range.
+                    // environment when none is bound. If no mode is free it returns -1, and
+                    // nothing is written.
                     foundPhysicalMode = _fusionChip.EnvironmentModes.GetPhysicalMode(programNumber, environmentType, true);
-                    (eepromlayout as Belverio.MemoryMaps.ALOHA04.LogicalEepromLayout).Modes[foundPhysicalMode - 1].ControlVector[controlIndex - 1] = regionNumber;       
+                    if (foundPhysicalMode > 0)
+                    {
+                        (eepromlayout as Belverio.MemoryMaps.ALOHA04.LogicalEepromLayout).Modes[foundPhysicalMode - 1].ControlVector[controlIndex - 1] = regionNumber;
+                    }
                     break;
             }
 
