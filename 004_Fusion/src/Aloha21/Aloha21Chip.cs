@@ -344,10 +344,16 @@ namespace Fusion.Aloha21
                                 tmpEeprom.Fixed.FixedRegions.Pst_fixed.WindowProgCtrl_fixed.Pst_factory.RawValue[0, countEntries] = 0;
                             }
                             // The forced write runs under the communication mutex. If the write
-                            // throws, the mutex is not released.
+                            // throws, the mutex is still released.
                             CommMutex.WaitOne();
-                            _target.WriteEEPROMForce(tmpEeprom);
-                            CommMutex.ReleaseMutex();
+                            try
+                            {
+                                _target.WriteEEPROMForce(tmpEeprom);
+                            }
+                            finally
+                            {
+                                CommMutex.ReleaseMutex();
+                            }
                         }
                         this.PIFCommands.Reset(true);
                         this.ChipStatus.ReadChipStatus();
