@@ -369,12 +369,17 @@ namespace Fusion.Aloha22
                             for (int index = 0; index < ee.Fixed.FixedRegions.Pst_fixed.WindowProgCtrl_fixed.Pst_factory.ColumnCount; index++)
                                 ee.Fixed.FixedRegions.Pst_fixed.WindowProgCtrl_fixed.Pst_factory.RawValue[0, index] = 0;
 
-                            // The forced write must hold the communication mutex; an exception in
-                            // WriteEEPROMForce would leave the mutex held, because no finally
-                            // releases it.
+                            // The forced write must hold the communication mutex; the finally
+                            // releases it even when WriteEEPROMForce throws.
                             CommMutex.WaitOne();
-                            _target.WriteEEPROMForce(ee);
-                            CommMutex.ReleaseMutex();
+                            try
+                            {
+                                _target.WriteEEPROMForce(ee);
+                            }
+                            finally
+                            {
+                                CommMutex.ReleaseMutex();
+                            }
                         }
 
                         PIFCommands.Reset(true);
