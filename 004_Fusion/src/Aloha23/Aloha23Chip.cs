@@ -215,8 +215,7 @@ namespace Fusion.Aloha23
 
         /// <summary>
         /// itemNumber below zero returns every vector of the region, an in-range value returns only
-        /// that one, and a value above the count (or a region with none) returns an empty list. An
-        /// itemNumber equal to the count is not rejected and indexes past the end.
+        /// that one, and a value at or above the count (or a region with none) returns an empty list.
         /// </summary>
         public override List<List<int?>> GetControlVectors(eRegionType regionType, int itemNumber)
         {
@@ -246,7 +245,7 @@ namespace Fusion.Aloha23
                     break;
             }
 
-            if (itemNumber > numberOfControls || numberOfControls == 0)
+            if (itemNumber >= numberOfControls || numberOfControls == 0)
                 return controlVectors;
             else if (itemNumber < 0)
                 itemNumber = 0; // get all
@@ -415,8 +414,14 @@ namespace Fusion.Aloha23
                                 tempEepromLayout.Fixed.FixedRegions.Pst_fixed.WindowProgCtrl_fixed.Pst_factory.RawValue[0, x] = 0;
                             // have to use CommMutex because this method is called from ApplyChanges.
                             CommMutex.WaitOne();
-                            _target.WriteEEPROMForce(tempEepromLayout);
-                            CommMutex.ReleaseMutex();
+                            try
+                            {
+                                _target.WriteEEPROMForce(tempEepromLayout);
+                            }
+                            finally
+                            {
+                                CommMutex.ReleaseMutex();
+                            }
                         }
                         PIFCommands.Reset(true);   // reset the HI
                         ChipStatus.ReadChipStatus(); // read the correct PST from HI
