@@ -81,7 +81,7 @@ namespace Fusion.Aloha23
             switch (regionType)
             {
                 case eRegionType.FIXED:
-                    regionNumber = (_fusionChip.EepromSimul as LogicalEepromLayout).Fixed.ControlVector[controlIndex - 1].Value;
+                    regionNumber = (_fusionChip.EepromSimul as LogicalEepromLayout).Fixed.ControlVector[controlIndex - 1] ?? -1;
                     break;
                 case eRegionType.PROG:
                     // A non-positive program number leaves regionNumber at -1 instead of indexing
@@ -93,7 +93,7 @@ namespace Fusion.Aloha23
                         Program program = phyPrograms[programNumber - 1];
                         ControlVector controlVector = program.ControlVector;
                         int? value = controlVector[controlIndex - 1];
-                        regionNumber = value.Value;
+                        regionNumber = value ?? -1;
 
                     }
                     break;
@@ -102,12 +102,12 @@ namespace Fusion.Aloha23
                 case eRegionType.MODE:
                     if (programNumber > 0)
                     {
-                        regionNumber = (_fusionChip.EepromSimul as LogicalEepromLayout).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1].Value;
+                        regionNumber = (_fusionChip.EepromSimul as LogicalEepromLayout).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1] ?? -1;
                         // false here, so reading never allocates a mode slot.
                         modeNumber = _fusionChip.EnvironmentModes.GetPhysicalMode(programNumber, environmentType, false);
                         if (modeNumber > 0)
                         {
-                            regionNumber = (_fusionChip.EepromSimul as LogicalEepromLayout).Modes[modeNumber - 1].ControlVector[controlIndex - 1].Value;
+                            regionNumber = (_fusionChip.EepromSimul as LogicalEepromLayout).Modes[modeNumber - 1].ControlVector[controlIndex - 1] ?? -1;
                         }
                     }
                     break;
