@@ -955,12 +955,11 @@ namespace Fusion
                       _fusionChip.SideText);
       }
 
-      // Only NEVER_AUDIBLE GLOB effects pass this filter, so the AUDIBLE_ONLY branch below is
-      // never taken here.
+      // Only GLOB effects that can be audible pass this filter; NEVER_AUDIBLE effects are skipped.
       foreach (Effect effectIt in _effectChangeList)
       {
         if (effectIt.EffectType == eRegionType.GLOB &&
-            effectIt.EffectInfo.Audibility == eAUDIBILITY.NEVER_AUDIBLE)
+            effectIt.EffectInfo.Audibility != eAUDIBILITY.NEVER_AUDIBLE)
          {
            if (Log.IsDebugEnabled)
            {
@@ -1140,6 +1139,7 @@ namespace Fusion
 
       _disableEnvironmentFadingDone = false;
       _forceModeChangeDone = false;
+      _activateProgram = false;
 
       if (_freezeGainDone == true)
       {
