@@ -591,7 +591,7 @@ namespace Fusion
 					WirelessAddressInformation wirelessAddressInformationRight = new WirelessAddressInformation();
 					wirelessAddressInformationRight.DeviceId = Int64.Parse("8"); 
 					_wamIDRight = wirelessAddressInformationRight.DeviceId;
-					wirelessAddressInformationRight.Side = DetectionSide.Left;
+					wirelessAddressInformationRight.Side = DetectionSide.Right;
 					wirelessAddressInformationRight.VendorId = 3;
 					wirelessAddressInformation.Add(wirelessAddressInformationRight);
 					Log.DebugFlow("Emulated WAM Device={0} Side={1}", wirelessAddressInformationRight.DeviceId, wirelessAddressInformationRight.Side.ToString());
