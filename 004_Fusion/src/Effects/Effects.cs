@@ -450,9 +450,9 @@ namespace Fusion.Effects
         /// </summary>
         public void DetermineEffect()
         {
-            // The ranking is MODE above MISC above PROG above FIXED, but a MODE map found after a
-            // MISC one flips the result back to MODE. The outcome therefore depends on the order
-            // of the maps in the dictionary.
+            // The ranking is MODE above MISC above PROG above FIXED, so a lower type never
+            // replaces a higher one and the outcome does not depend on the order of the maps in
+            // the dictionary.
             foreach (KeyValuePair<string, RegionMap> mapPair in _regionMapList)
             {
                 if (_effectType == eRegionType.FIXED && mapPair.Value.RegionType == eRegionType.PROG)
@@ -463,7 +463,7 @@ namespace Fusion.Effects
                 {
                     _effectType = mapPair.Value.RegionType;
                 }
-                if (_effectType != eRegionType.MISC && mapPair.Value.RegionType == eRegionType.MISC)
+                if (_effectType != eRegionType.MODE && _effectType != eRegionType.MISC && mapPair.Value.RegionType == eRegionType.MISC)
                 {
                     _effectType = mapPair.Value.RegionType;
                 }
