@@ -657,7 +657,7 @@ namespace Fusion.Effects
                             // Always true here, since read-only attributes were skipped above.
                             if (attribDstRegion.L2P.FittingAccess != AccessEnum.Read || memoryType == eMEMORY_TYPE.RAM)
                             {
-                                attribChip.RawValue[i, j] = attribDstRegion.RawValue[i, j];
+                                attribChip.RawValue[i, j] = attribSimulRegion.RawValue[i, j];
                             }
                          }
                     }
