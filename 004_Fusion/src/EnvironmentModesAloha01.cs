@@ -154,9 +154,8 @@ namespace Fusion
             Belverio.MemoryMaps.ALOHA01.LogicalEepromLayout logicalEepromLayout =
                 _alohaChip.EepromSimul as Belverio.MemoryMaps.ALOHA01.LogicalEepromLayout;
             int programs = logicalEepromLayout.PhysicalPrograms.Count;
-            // pogNumber equal to the count passes this check, and the loop then indexes one past
-            // the end.
-            if ((pogNumber > programs) || (programs == 0))
+            // pogNumber equal to or above the count is out of range and gives an empty list.
+            if ((pogNumber >= programs) || (programs == 0))
             {
                 return retList;
             }
