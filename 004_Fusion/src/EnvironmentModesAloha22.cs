@@ -140,8 +140,8 @@ namespace Fusion
 
       int nbrOfPrograms = (this._alohaChip.EepromSimul as LogicalEepromLayout).PhysicalPrograms.Count;
       // An out-of-range program or an empty layout gives an empty list, not an exception.
-      // pogNumber equal to the count gets past this check.
-      if (pogNumber > nbrOfPrograms || nbrOfPrograms == 0) return environmentVector;
+      // pogNumber equal to the count is out of range as well.
+      if (pogNumber >= nbrOfPrograms || nbrOfPrograms == 0) return environmentVector;
 
       // pogNumer is zero based. 
       // set up range
