@@ -658,7 +658,7 @@ namespace Fusion
 				Log.DebugFlow("Invalidate setting " + SideText + "_" + InstanceID);
 			}
 			// All four images are both invalidated and cleared of their structure, so the next
-			// read or write cannot reuse stale data. _target must be non-null at this point.
+			// read or write cannot reuse stale data. The target is reset only when it exists.
 			EepromSimul.SetInvalid();
 			Eeprom.SetInvalid();
 			EepromCompare.SetInvalid();
@@ -667,7 +667,10 @@ namespace Fusion
 			Eeprom.ClearStructure();
 			EepromCompare.ClearStructure();
 			EepromOriginal.ClearStructure();
-			_target.Reset();
+			if (_target != null)
+			{
+				_target.Reset();
+			}
 			
             // This is not really enough in multi fitting environment
             // Changes in effects on the different chips are not good
@@ -1582,6 +1585,7 @@ namespace Fusion
 						catch (CommunicationException)
 						{
 							finish = true;
+							throw;
 						}
 						catch (Exception e)
 						{
@@ -1870,8 +1874,11 @@ namespace Fusion
 			else
 			{
 				// In simulation the working settings are applied through the target instead of
-				// being written. This needs a non-null _target.
-				_target.ApplySettings(EepromSimul);
+				// being written, when a target exists.
+				if (_target != null)
+				{
+					_target.ApplySettings(EepromSimul);
+				}
 			}
 		}
 
