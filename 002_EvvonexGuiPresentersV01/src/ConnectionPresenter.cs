@@ -69,6 +69,16 @@ namespace Evvonex.Gui.Presenters.V01
                 Connection_ProgrammingChannelConfigurationChanged;
         }
 
+        protected override void DoDisposeManagedResources()
+        {
+            Session.Connection.HiBatteryStateChanged -= Connection_HiBatteryStateChanged;
+            Session.Connection.HiConnectionStateChanged -= Connection_HiConnectionStateChanged;
+            Session.Connection.CommunicationStateChanged -= Connection_CommunicationStateChanged;
+            Session.Connection.ProgrammingChannelConfigurationChanged -=
+                Connection_ProgrammingChannelConfigurationChanged;
+            base.DoDisposeManagedResources();
+        }
+
         protected override void OnActivate()
         {
             base.OnActivate();
