@@ -46,9 +46,13 @@ namespace Evvonex.Gui.Presenters.V01
             {
                 btnPrint.Enabled = true;
                 
+                btnCancel.Click -= this.BtnCancel_Click;
                 btnCancel.Click += this.BtnCancel_Click;
+                btnSave.Click -= this.BtnSave_Click;
                 btnSave.Click += this.BtnSave_Click;
+                btnHelp.Click -= this.BtnHelp_Click;
                 btnHelp.Click += this.BtnHelp_Click;
+                btnPrint.Click -= this.BtnPrint_Click;
                 btnPrint.Click += this.BtnPrint_Click;
             }
         }
