@@ -100,8 +100,7 @@ namespace Fusion
 
         /// <summary>
         /// A negative pogNumber returns the vectors of all programs. Otherwise it returns only the
-        /// program at that 0-based index. pogNumber equal to Count passes the guard, and the index
-        /// then fails.
+        /// program at that 0-based index. pogNumber at or past Count returns an empty list.
         /// </summary>
         public override List<List<int?>> GetEnvironmentVectors(int pogNumber)
         {
@@ -110,7 +109,7 @@ namespace Fusion
 
             int nbrOfPogs = (this._fusionChip.EepromSimul as Belverio.MemoryMaps.ALOHA02.LogicalEepromLayout).PhysicalPrograms.Count;
 
-            if (pogNumber > nbrOfPogs || nbrOfPogs == 0)
+            if (pogNumber >= nbrOfPogs || nbrOfPogs == 0)
                 return Vector;
 
             if (pogNumber < 0)

@@ -163,10 +163,9 @@ namespace Fusion
             System.Collections.Generic.List<System.Collections.Generic.List<int?>> environmentList = new System.Collections.Generic.List<System.Collections.Generic.List<int?>>();
             // return as empty if we will access an element that is not available
             int endIndex = (_alohaChip.EepromSimul as Belverio.MemoryMaps.ALOHA04.LogicalEepromLayout).PhysicalPrograms.Count;
-            // Returns an empty list when the program number is past the end or there are no
-            // programs. A number equal to the count passes this check and then indexes one past
-            // the last program.
-            if (pogNumber > endIndex || endIndex == 0)
+            // Returns an empty list when the program number is at or past the end or there are no
+            // programs.
+            if (pogNumber >= endIndex || endIndex == 0)
             {
                 return environmentList;
             }

@@ -201,10 +201,10 @@ namespace Fusion.Aloha21
                 default:
                     break;
             }
-            // An item index equal to end passes this check, so for PROG with 4 programs itemNumber
-            // 4 goes on and indexes past the list. Region types that are not handled leave end at
-            // 0 and return an empty list.
-            if (itemNumber > end || end == 0)
+            // An item index at or past end returns an empty list, so for PROG with 4 programs
+            // itemNumber 4 is rejected. Region types that are not handled leave end at 0 and return
+            // an empty list.
+            if (itemNumber >= end || end == 0)
             {
                 return returnValue;
             }

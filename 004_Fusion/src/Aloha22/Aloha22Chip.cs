@@ -212,9 +212,9 @@ namespace Fusion.Aloha22
                     break;
             }
 
-            // An itemNumber equal to numItems passes this check and then indexes one past the end
-            // for PROG, MODE and ENV. With 4 programs, itemNumber 4 reaches PhysicalPrograms[4].
-            if (itemNumber > numItems || numItems == 0)
+            // An itemNumber at or past numItems returns an empty list for PROG, MODE and ENV. With
+            // 4 programs, itemNumber 4 is rejected.
+            if (itemNumber >= numItems || numItems == 0)
             {
                 return retCtrl_vectors;
             }
