@@ -54,11 +54,13 @@ namespace Fusion.Aloha01
 
                 #region MODE
                 case eRegionType.MODE:
-                    // Passing true here differs from the reads below, which pass false; the
-                    // assignment writes to whatever physical mode this call returns, without
-                    // checking it is above zero.
+                    // Passing true here differs from the reads below, which pass false; when no
+                    // mode is free (0 or below) nothing is written.
                     phyMode = _fusionChip.EnvironmentModes.GetPhysicalMode(programNumber, environmentType,true);
-                    (eepromlayout as Aloha01Maps.LogicalEepromLayout).Modes[phyMode - 1].ControlVector[controlIndex - 1] = regionNumber;
+                    if (phyMode > 0)
+                    {
+                        (eepromlayout as Aloha01Maps.LogicalEepromLayout).Modes[phyMode - 1].ControlVector[controlIndex - 1] = regionNumber;
+                    }
                     break;
                 #endregion
             }

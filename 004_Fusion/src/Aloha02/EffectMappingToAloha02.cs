@@ -37,9 +37,12 @@ namespace Fusion.Aloha02
                 case eRegionType.MODE:
                     // Passing true lets a free physical mode be claimed, which writes into the
                     // program's mode vector in EepromSimul. If no mode is free the result is -1,
-                    // and the index below then becomes -2 and throws.
+                    // and nothing is written.
                     modeNbr = _fusionChip.EnvironmentModes.GetPhysicalMode(programNumber, environmentType, true);
-                    (eepromlayout as Belverio.MemoryMaps.ALOHA02.LogicalEepromLayout).Modes[modeNbr-1].ControlVector[controlIndex - 1] = regionNumber;
+                    if (modeNbr > 0)
+                    {
+                        (eepromlayout as Belverio.MemoryMaps.ALOHA02.LogicalEepromLayout).Modes[modeNbr-1].ControlVector[controlIndex - 1] = regionNumber;
+                    }
                     break;
 
             }

@@ -57,9 +57,12 @@ namespace Fusion.Aloha21
 
                 case eRegionType.MODE:
                     // Passing true allocates a free mode when none is mapped; if none is free the
-                    // result is zero or below and the index below falls out of range.
+                    // result is zero or below and nothing is written.
                     modeIndex = _fusionChip.EnvironmentModes.GetPhysicalMode(programNumber, environmentType, true);
-                    ((Belverio.MemoryMaps.ALOHA21.LogicalEepromLayout)eepromlayout).Modes[modeIndex - 1].ControlVector[controlIndex - 1] = regionNumber;
+                    if (modeIndex > 0)
+                    {
+                        ((Belverio.MemoryMaps.ALOHA21.LogicalEepromLayout)eepromlayout).Modes[modeIndex - 1].ControlVector[controlIndex - 1] = regionNumber;
+                    }
                     break;
             }
 

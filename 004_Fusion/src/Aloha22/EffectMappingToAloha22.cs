@@ -62,7 +62,10 @@ namespace  Fusion.Aloha22
           // Passing true lets the lookup claim a free physical mode, so assigning a MODE region
           // can also change the program's mode vector in the simulated EEPROM.
           physicalModeIndex = base._fusionChip.EnvironmentModes.GetPhysicalMode(programNumber, environmentType, true);
-          (eepromlayout as LogicalEepromLayout).Modes[physicalModeIndex -1].ControlVector[controlIndex -1] = regionNumber;
+          if (physicalModeIndex > 0)
+          {
+            (eepromlayout as LogicalEepromLayout).Modes[physicalModeIndex -1].ControlVector[controlIndex -1] = regionNumber;
+          }
           break;
         default:
           break;

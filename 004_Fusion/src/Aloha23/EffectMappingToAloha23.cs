@@ -52,7 +52,10 @@ namespace Fusion.Aloha23
                 // program's mode vector.
                 case eRegionType.MODE:
                     modeNumber = _fusionChip.EnvironmentModes.GetPhysicalMode(programNumber, environmentType, true);
-                    (eepromlayout as LogicalEepromLayout).Modes[modeNumber - 1].ControlVector[controlIndex - 1] = regionNumber;
+                    if (modeNumber > 0)
+                    {
+                        (eepromlayout as LogicalEepromLayout).Modes[modeNumber - 1].ControlVector[controlIndex - 1] = regionNumber;
+                    }
                     
                     break;
                 // Unknown region types are ignored and still report success.
