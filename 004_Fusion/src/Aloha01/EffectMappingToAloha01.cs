@@ -81,7 +81,7 @@ namespace Fusion.Aloha01
             {
                 #region FIXED
                 case eRegionType.FIXED:
-                    regionNumber = (_fusionChip.EepromSimul as Aloha01Maps.LogicalEepromLayout).Fixed.ControlVector[controlIndex - 1].Value;
+                    regionNumber = (_fusionChip.EepromSimul as Aloha01Maps.LogicalEepromLayout).Fixed.ControlVector[controlIndex - 1] ?? -1;
                     break;
                 #endregion
 
@@ -91,7 +91,7 @@ namespace Fusion.Aloha01
                     // returned.
                     if (programNumber > 0)
                     {
-                        regionNumber = (_fusionChip.EepromSimul as Aloha01Maps.LogicalEepromLayout).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1].Value;
+                        regionNumber = (_fusionChip.EepromSimul as Aloha01Maps.LogicalEepromLayout).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1] ?? -1;
                     }
                     break;
                 #endregion
@@ -102,13 +102,13 @@ namespace Fusion.Aloha01
                     {
                         // Start from the program's own region so that a program with no physical
                         // mode for this environment reports the program value.
-                        regionNumber = (_fusionChip.EepromSimul as Aloha01Maps.LogicalEepromLayout).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1].Value;
+                        regionNumber = (_fusionChip.EepromSimul as Aloha01Maps.LogicalEepromLayout).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1] ?? -1;
                         phyMode = _fusionChip.EnvironmentModes.GetPhysicalMode(programNumber, environmentType,false);
                         // A physical mode of 0 or below means no mode exists; the program value
                         // read above is kept.
                         if (phyMode > 0)
                         {
-                            regionNumber = (_fusionChip.EepromSimul as Aloha01Maps.LogicalEepromLayout).Modes[phyMode - 1].ControlVector[controlIndex - 1].Value;
+                            regionNumber = (_fusionChip.EepromSimul as Aloha01Maps.LogicalEepromLayout).Modes[phyMode - 1].ControlVector[controlIndex - 1] ?? -1;
                         }
                     }
                     break;

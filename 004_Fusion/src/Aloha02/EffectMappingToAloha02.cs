@@ -62,12 +62,12 @@ namespace Fusion.Aloha02
             switch (regionType)
             {
                 case eRegionType.FIXED:
-                    regionNumber = (_fusionChip.EepromSimul as Belverio.MemoryMaps.ALOHA02.LogicalEepromLayout).Fixed.ControlVector[controlIndex - 1].Value;
+                    regionNumber = (_fusionChip.EepromSimul as Belverio.MemoryMaps.ALOHA02.LogicalEepromLayout).Fixed.ControlVector[controlIndex - 1] ?? -1;
                     break;
 
                 case eRegionType.PROG:
                     if (programNumber > 0)
-                        regionNumber = (_fusionChip.EepromSimul as Belverio.MemoryMaps.ALOHA02.LogicalEepromLayout).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1].Value;
+                        regionNumber = (_fusionChip.EepromSimul as Belverio.MemoryMaps.ALOHA02.LogicalEepromLayout).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1] ?? -1;
                     break;
 
                 case eRegionType.MODE:
@@ -75,13 +75,13 @@ namespace Fusion.Aloha02
                     {
                         // The program's own assignment comes first as a fallback, so a program
                         // with no mode for this environment reports its program-level region.
-                        regionNumber = (_fusionChip.EepromSimul as Belverio.MemoryMaps.ALOHA02.LogicalEepromLayout).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1].Value;
+                        regionNumber = (_fusionChip.EepromSimul as Belverio.MemoryMaps.ALOHA02.LogicalEepromLayout).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1] ?? -1;
                         // Passing false never allocates a mode; reading must not change the mode
                         // vectors.
                         modeNbr = _fusionChip.EnvironmentModes.GetPhysicalMode(programNumber, environmentType, false);
                         if (modeNbr > 0)
                         {
-                            regionNumber = (_fusionChip.EepromSimul as Belverio.MemoryMaps.ALOHA02.LogicalEepromLayout).Modes[modeNbr - 1].ControlVector[controlIndex - 1].Value;
+                            regionNumber = (_fusionChip.EepromSimul as Belverio.MemoryMaps.ALOHA02.LogicalEepromLayout).Modes[modeNbr - 1].ControlVector[controlIndex - 1] ?? -1;
                         }
                     }
                     break;

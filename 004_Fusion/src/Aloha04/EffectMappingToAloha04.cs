@@ -79,7 +79,7 @@ namespace Fusion.Aloha04
             switch (regionType)
             {
                 case eRegionType.FIXED:
-                    regionNumber = (_fusionChip.EepromSimul as Belverio.MemoryMaps.ALOHA04.LogicalEepromLayout).Fixed.ControlVector[controlIndex - 1].Value;
+                    regionNumber = (_fusionChip.EepromSimul as Belverio.MemoryMaps.ALOHA04.LogicalEepromLayout).Fixed.ControlVector[controlIndex - 1] ?? -1;
                     break;
 
                 case eRegionType.PROG:
@@ -92,7 +92,7 @@ namespace Fusion.Aloha04
                         physicalProgramControlVector = DfpPhysicalProgram.ControlVector;
 
                         // Get the region associated with this given region type (fixed, program, mode)
-                        regionNumber = physicalProgramControlVector[controlIndex - 1].Value;
+                        regionNumber = physicalProgramControlVector[controlIndex - 1] ?? -1;
                     }
                     break;
 
@@ -100,12 +100,12 @@ namespace Fusion.Aloha04
                     if (programNumber > 0)
                     {
                         //First store the default
-                        regionNumber = (_fusionChip.EepromSimul as Belverio.MemoryMaps.ALOHA04.LogicalEepromLayout).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1].Value;
+                        regionNumber = (_fusionChip.EepromSimul as Belverio.MemoryMaps.ALOHA04.LogicalEepromLayout).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1] ?? -1;
                         // Then search for modes
                         foundPhysicalMode = _fusionChip.EnvironmentModes.GetPhysicalMode(programNumber, environmentType, false);
                         if (foundPhysicalMode > 0)
                         {
-                            regionNumber = (_fusionChip.EepromSimul as Belverio.MemoryMaps.ALOHA04.LogicalEepromLayout).Modes[foundPhysicalMode - 1].ControlVector[controlIndex - 1].Value;
+                            regionNumber = (_fusionChip.EepromSimul as Belverio.MemoryMaps.ALOHA04.LogicalEepromLayout).Modes[foundPhysicalMode - 1].ControlVector[controlIndex - 1] ?? -1;
                         }
                         
                     }

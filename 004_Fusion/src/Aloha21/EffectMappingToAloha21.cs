@@ -84,7 +84,7 @@ namespace Fusion.Aloha21
             switch (regionType)
             {
                 case eRegionType.FIXED:
-                    regionNumber = ((Belverio.MemoryMaps.ALOHA21.LogicalEepromLayout)_fusionChip.EepromSimul).Fixed.ControlVector[controlIndex - 1].Value;
+                    regionNumber = ((Belverio.MemoryMaps.ALOHA21.LogicalEepromLayout)_fusionChip.EepromSimul).Fixed.ControlVector[controlIndex - 1] ?? -1;
                     break;
 
                 case eRegionType.PROG:
@@ -96,7 +96,7 @@ namespace Fusion.Aloha21
                         var progs = eep.PhysicalPrograms;
                         var pro = progs[programNumber - 1];
                         var cv = pro.ControlVector;
-                        regionNumber = cv[controlIndex - 1].Value;
+                        regionNumber = cv[controlIndex - 1] ?? -1;
                     }
                     break;
 
@@ -105,7 +105,7 @@ namespace Fusion.Aloha21
                     {
                         // Starts from the program's own value so an environment without a mapped
                         // mode falls back to the program setting.
-                        regionNumber = ((Belverio.MemoryMaps.ALOHA21.LogicalEepromLayout)_fusionChip.EepromSimul).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1].Value;
+                        regionNumber = ((Belverio.MemoryMaps.ALOHA21.LogicalEepromLayout)_fusionChip.EepromSimul).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1] ?? -1;
                         // Passing false only looks up the mapping and never assigns a new mode
                         // while reading.
                         modeIndex    = _fusionChip.EnvironmentModes.GetPhysicalMode(programNumber, environmentType, false);
@@ -114,7 +114,7 @@ namespace Fusion.Aloha21
                         // below) keeps the program value.
                         if (modeIndex > 0)
                         {
-                            regionNumber = ((Belverio.MemoryMaps.ALOHA21.LogicalEepromLayout)_fusionChip.EepromSimul).Modes[modeIndex - 1].ControlVector[controlIndex - 1].Value;
+                            regionNumber = ((Belverio.MemoryMaps.ALOHA21.LogicalEepromLayout)_fusionChip.EepromSimul).Modes[modeIndex - 1].ControlVector[controlIndex - 1] ?? -1;
                         }
                     }
                     break;

@@ -85,14 +85,14 @@ namespace  Fusion.Aloha22
       switch (regionType)
       {
         case eRegionType.FIXED:
-          regionNumber = (base._fusionChip.EepromSimul as LogicalEepromLayout).Fixed.ControlVector[controlIndex - 1].Value;
+          regionNumber = (base._fusionChip.EepromSimul as LogicalEepromLayout).Fixed.ControlVector[controlIndex - 1] ?? -1;
           break;
         case eRegionType.PROG:
           // A program number of zero or less leaves the -1 set above, rather than indexing element
           // -1.
           if (programNumber > 0)
           {
-            regionNumber = (base._fusionChip.EepromSimul as LogicalEepromLayout).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1].Value;
+            regionNumber = (base._fusionChip.EepromSimul as LogicalEepromLayout).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1] ?? -1;
           }
           break;
         case eRegionType.MODE:
@@ -100,7 +100,7 @@ namespace  Fusion.Aloha22
           {
             // The program's own control vector is read first, so a MODE query with no physical
             // mode yet falls back to the program value.
-            regionNumber = (base._fusionChip.EepromSimul as LogicalEepromLayout).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1].Value;
+            regionNumber = (base._fusionChip.EepromSimul as LogicalEepromLayout).PhysicalPrograms[programNumber - 1].ControlVector[controlIndex - 1] ?? -1;
             
             // Passing false means a read never claims a free mode; 0 or -1 comes back when none is
             // assigned.
@@ -108,7 +108,7 @@ namespace  Fusion.Aloha22
             // Only a mode that is already assigned overrides the program value read above.
             if (physicalModeIndex > 0)
             {
-              regionNumber = (base._fusionChip.EepromSimul as LogicalEepromLayout).Modes[physicalModeIndex-1].ControlVector[controlIndex - 1].Value;
+              regionNumber = (base._fusionChip.EepromSimul as LogicalEepromLayout).Modes[physicalModeIndex-1].ControlVector[controlIndex - 1] ?? -1;
             }
           }
           break;
