@@ -347,6 +347,9 @@ namespace Evvonex.Tests.Fusion
 					table.SetValue(1, 1, 17);
 					program.SetGain(0, table);
 					Assert.Equal(17, program.GetGain(0).GetValue(1, 1));
+					// the control vectors of a program past the last are none
+					var chip = (FusionChip)hi.Left;
+					Assert.Empty(chip.GetControlVectors(eRegionType.PROG, chip.GetControlVectors(eRegionType.PROG, -1).Count));
 					hi.Left.CopySimulationLayoutFromSnapShoot(hi.Left.GetSimulationSnapShoot());
 					hi.Left.IChipSettings.LoadSettings(hi.Left.IChipSettings.GetSettingsAsXML(true), eDATA_SOURCE.STRING);
 				}
