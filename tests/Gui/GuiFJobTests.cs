@@ -184,7 +184,8 @@ namespace Evvonex.Tests.Gui
 				// the test box page shows the test-box response of each connected instrument; Cancel closes it
 				void Testbox(double gain = 0)
 				{
-					int curves = 0, shown = ui.Shown.Count;
+					int curves = 0;
+					bool answered = false;
 					ui.On("Testbox1PagePresenter", page =>
 					{
 						foreach (string graph in new[] { "graphLeft", "graphRight" })
@@ -196,9 +197,10 @@ namespace Evvonex.Tests.Gui
 						}
 						Ui.Click(page, "btnCancel");
 						Assert.False(page.Visible);
+						answered = true;
 					});
 					StartTests.Execute("StartTest");
-					for (int i = 0; i < 6000 && ui.Shown.Count == shown; i++)
+					for (int i = 0; i < 6000 && !answered; i++)
 					{
 						Application.DoEvents();
 						System.Threading.Thread.Sleep(20);
