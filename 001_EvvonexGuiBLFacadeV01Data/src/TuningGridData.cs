@@ -49,7 +49,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             _tuningData.RegisterGridData( this, side, controlName );
             // Only the upper-mid-frequency slot follows active slot changes; every grid follows
             // program linking and coupling changes.
-            if( _slotId == SlotId.UpperMidFreq )
+            if( _slotId == SlotId.Active )
             {
                 _slotsData.ActiveSlotChanged += TuningControl_TargetChanged;
             }
