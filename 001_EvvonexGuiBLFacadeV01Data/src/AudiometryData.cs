@@ -169,11 +169,11 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
 			}
 			set
 			{
-				AudiogramSource trans = GetCurrentAudiogramSource();
+				AudiogramSource audiogramSource = GetCurrentAudiogramSource();
 				// The index is positional in the list rebuilt from the business layer on each
 				// call; an index outside it throws ArgumentOutOfRangeException from the list
 				// indexer.
-				BlAudiogramSourceEditor.SetMeasurementTransducer( trans, GetBlMeasurementTransducers( trans )[ value ] );
+				BlAudiogramSourceEditor.SetMeasurementTransducer( audiogramSource, GetBlMeasurementTransducers( audiogramSource )[ value ] );
 			}
 		}
 		

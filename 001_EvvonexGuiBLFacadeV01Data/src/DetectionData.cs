@@ -70,11 +70,11 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
                     if(flowController!=null) {
                         // Checks each single side in Both; a side counts only if the controller
                         // has side information for it and that side reports an instrument.
-                        foreach(Side aside in Sides.Both) {
-                            if(flowController.HasStateSideInformation(aside)) {
-                                using(Evvonex.Flowcontroller.IFlowSideInformation sideInformation = flowController.GetStateSideInformation(aside)) {
+                        foreach(Side side in Sides.Both) {
+                            if(flowController.HasStateSideInformation(side)) {
+                                using(Evvonex.Flowcontroller.IFlowSideInformation sideInformation = flowController.GetStateSideInformation(side)) {
                                     if(sideInformation.IsHIAvailable()) {
-                                        sides|=aside;
+                                        sides|=side;
                                     }
                                 }
                             }

@@ -259,14 +259,14 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 
                 // The target exists only to create the control and is disposed right after. The
                 // control must not depend on it outliving this block.
-                using (IControlTarget bfCreationCkeckControlTarget = BlControlFactory.CreateBinauralTarget(appliesToTheseSlotsBlNames))
+                using (IControlTarget controlTarget = BlControlFactory.CreateBinauralTarget(appliesToTheseSlotsBlNames))
                 {
-                    if (bfCreationCkeckControlTarget == null)
+                    if (controlTarget == null)
                     {
                         Log.Error("DynamicData.BlFeaturesControl failed to CreateBinauralTarget()!");
                         throw new ApplicationException("DynamicData.BlFeaturesControl failed to CreateBinauralTarget()!");
                     }
-                    _blFeaturesControl = (IFeaturesControl)BlControlFactory.CreateControl(_controlName, bfCreationCkeckControlTarget);
+                    _blFeaturesControl = (IFeaturesControl)BlControlFactory.CreateControl(_controlName, controlTarget);
                     if (throwOnFailure && _blFeaturesControl == null)
                     {
                         string details = string.Format("DynamicData.BlFeaturesControl failed to CreateControl('{0}')!", _controlName);

@@ -44,22 +44,22 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             List<Token> tokens = new List<Token>();
             List<int> slotIndexes = new List<int>();
             int slotIndex = 0;
-            foreach (var idb in BlLoggingData.GetSlotIdList())
+            foreach (var slotId in BlLoggingData.GetSlotIdList())
             {
                 // Slots without a program statistic are left out of the band entirely; slotIndexes
                 // maps each band index to its SlotDatas index.
-                using (IProgramStatistic progStats = BlLoggingData.GetProgramStatistic(idb))
+                using (IProgramStatistic progStats = BlLoggingData.GetProgramStatistic(slotId))
                 {
                     if (progStats != null)
                     {
-                        ids.Add(idb);
+                        ids.Add(slotId);
                         slotIndexes.Add(slotIndex);
                         string content = progStats.GetProgramTemplateId();
                         // With a template id the label reads "slot template", for example "P1
                         // Quiet"; without one it is the slot name alone.
                         tokens.Add(content != null
-                                       ? new Token("{0} {1}", TranslationHelper.GetToken(idb), TranslationHelper.GetToken(content))
-                                       : TranslationHelper.GetToken(idb));
+                                       ? new Token("{0} {1}", TranslationHelper.GetToken(slotId), TranslationHelper.GetToken(content))
+                                       : TranslationHelper.GetToken(slotId));
                     }
                 }
                 slotIndex++;
@@ -278,15 +278,15 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 
                 string text = "LoggingPeriodSidesData.SlotUsage  <= ( ";
 
-                foreach (var idb in BlLoggingData.GetSlotIdList())
+                foreach (var slotId in BlLoggingData.GetSlotIdList())
                 {
-                    if (BlLoggingData.HasProgramStatistic(idb))
+                    if (BlLoggingData.HasProgramStatistic(slotId))
                     {
-                        using (var blProgStats = BlLoggingData.GetProgramStatistic(idb))
+                        using (var blProgStats = BlLoggingData.GetProgramStatistic(slotId))
                         {
                             int value = blProgStats.GetProgramUsagePercent();
-                            result.Points[TranslationHelper.GetToken(idb)] = value;
-                            text += string.Format("{0}: {1}, ", idb, value);
+                            result.Points[TranslationHelper.GetToken(slotId)] = value;
+                            text += string.Format("{0}: {1}, ", slotId, value);
                         }
                     }
                 }
@@ -370,13 +370,13 @@ namespace Evvonex.Gui.BLFacade.V01.Data
                     _loggingSlotDatas = new List<LoggingSlotData>();
                     _loggingSlotDatasStart = BlLoggingData.GetStartDate();
 
-                    foreach (var idb in BlLoggingData.GetSlotIdList())
+                    foreach (var slotId in BlLoggingData.GetSlotIdList())
                     {
-                        LoggingSlotData loggingSlotData = new LoggingSlotData { SlotName = TranslationHelper.GetToken(idb) };
+                        LoggingSlotData loggingSlotData = new LoggingSlotData { SlotName = TranslationHelper.GetToken(slotId) };
 
-                        if (BlLoggingData.HasProgramStatistic(idb))
+                        if (BlLoggingData.HasProgramStatistic(slotId))
                         {
-                            using (var blProgStats = BlLoggingData.GetProgramStatistic(idb))
+                            using (var blProgStats = BlLoggingData.GetProgramStatistic(slotId))
                             {
                                 if (blProgStats.HasProgramData())
                                 {

@@ -60,22 +60,22 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 							// If changing the current state has worked... post the state in all necessary slots.
 							foreach( Side side in affectedSides )
 							{
-								foreach( SlotId ass in affectedSlots )
+								foreach( SlotId affectedSlot in affectedSlots )
 								{
-									using( IEffectMap bep = this.GetDisposableBlEffectMap( ass, side ) )
+									using( IEffectMap affectedEffectMap = this.GetDisposableBlEffectMap( affectedSlot, side ) )
 									{
 										// Skips the effect that was already set above.
-										if( ( side != effectData.Side ) || ( ass != slotId ) )
+										if( ( side != effectData.Side ) || ( affectedSlot != slotId ) )
 										{
-											if( bep.HasEffect( effectData.Name ) )
+											if( affectedEffectMap.HasEffect( effectData.Name ) )
 											{
-												using( IEffect ef = bep.GetEffect( effectData.Name ) )
+												using( IEffect affectedEffect = affectedEffectMap.GetEffect( effectData.Name ) )
 												{
 													// Targets that lack the effect or refuse the state
 													// are skipped without affecting the result.
-													if( ef.CanSetActiveState( stateName ) )
+													if( affectedEffect.CanSetActiveState( stateName ) )
 													{
-														ef.SetActiveState( stateName );
+														affectedEffect.SetActiveState( stateName );
 													}
 												}
 											}
