@@ -30,7 +30,7 @@ namespace Evvonex.Gui.Views.V01
 		{
 			Keys key = keyData & Keys.KeyCode;
 			if (key == Keys.Space) { SpaceBarPressed?.Invoke(this, EventArgs.Empty); return true; }
-			KeyPressed?.Invoke(this, new KeyPresenterEventArgs((BfKeys)(int)key, (keyData & Keys.Control) != 0 ? BfModifierKeys.Control : BfModifierKeys.None));
+			KeyPressed?.Invoke(this, new KeyPresenterEventArgs((BfKeys)key, (keyData & Keys.Control) != 0 ? BfModifierKeys.Control : BfModifierKeys.None));
 			return base.ProcessCmdKey(ref msg, keyData);
 		}
 		protected override void OnKeyUp(KeyEventArgs e) { base.OnKeyUp(e); if (e.KeyCode == Keys.Space) SpaceBarReleased?.Invoke(this, EventArgs.Empty); }

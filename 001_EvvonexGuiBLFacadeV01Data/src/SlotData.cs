@@ -340,7 +340,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 							indenter.Context += string.Format( "  ==> {0}  ==> ", retVal );
 							retVal &= this._slotsData.ApplySlotContentAssignment();
 							indenter.Context += string.Format( "{0}", retVal );
-							( ( IBaseData )this._slotsData ).RaiseChanged();
+							this._slotsData.RaiseChanged();
 							return retVal;
 						}
 					}
@@ -393,7 +393,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 					indenter.Context += string.Format( "  ==> {0}  ==> ", retVal );
 					retVal &= this._slotsData.ApplySlotContentAssignment();
 					indenter.Context += string.Format( "{0}", retVal );
-					( ( IBaseData )this._slotsData ).RaiseChanged();
+					this._slotsData.RaiseChanged();
 					return retVal;
 				}
 			}
@@ -442,7 +442,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 						this._slotsData.ActiveSlot = this.SlotId;
 					}
 
-					( ( IBaseData )this._slotsData ).RaiseChanged();
+					this._slotsData.RaiseChanged();
 					return retVal;
 				}
 			}
@@ -484,7 +484,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 					indenter.Context += string.Format( "  ==> {0}  ==> ", retVal );
 					retVal &= this._slotsData.ApplySlotContentAssignment();
 					indenter.Context += string.Format( "{0}", retVal );
-					( ( IBaseData )this._slotsData ).RaiseChanged();
+					this._slotsData.RaiseChanged();
 					return retVal;
 				}
 			}
