@@ -178,8 +178,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             get
             {
                 // This returns -1 when the editor's age group is not a defined EAgeGroup value.
-                int index = this.AgeGroups.IndexOf(this.BlPrivatePersonalDataEditor.GetAgeGroup());
-                return index;
+                return this.AgeGroups.IndexOf(this.BlPrivatePersonalDataEditor.GetAgeGroup());
             }
             set
             {

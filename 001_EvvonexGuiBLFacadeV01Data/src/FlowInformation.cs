@@ -161,8 +161,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
         }
 
         protected string GetInformationValueRaw(string key) {
-            var raw=BlFlowBaseInformation.GetInformationValue(key);
-            return raw;
+            return BlFlowBaseInformation.GetInformationValue(key);
         }
         
         /// <summary>

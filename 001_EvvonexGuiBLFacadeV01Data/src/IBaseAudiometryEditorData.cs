@@ -74,8 +74,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
 				{
 					throw new InvalidOperationException( string.Format( "BaseAudiometryEditorData.ActiveSide.set: cannot set to {0}!", value ) );
 				}
-				Sides AllSides = AvailableSides;
-				foreach ( Side side in AllSides )
+				foreach ( Side side in AvailableSides )
 				{
 					if ( AudiogramDatas.ContainsKey( side ) )
 					{
@@ -244,8 +243,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data {
 		{
 			using ( Evvonex.Basetype.IPoint snapPoint = BlCursor.Snap( frequency, level ) )
 			{
-				var retVal = new PointD( snapPoint.GetX(), snapPoint.GetY() );
-				return retVal;
+				return new PointD( snapPoint.GetX(), snapPoint.GetY() );
 			}
 		}
 

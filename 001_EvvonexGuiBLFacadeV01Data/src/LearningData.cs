@@ -226,9 +226,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
         public bool GetLearningEnabled()
         {
             ThrowIfDisposed();
-            bool result = this.SessionData.BlDataLoggingControl.IsDataLearningEnabled();
-
-            return result;
+            return this.SessionData.BlDataLoggingControl.IsDataLearningEnabled();
         }
 
         public bool SetLearningEnabled(bool enable)

@@ -94,8 +94,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             get
             {
                 // Returns -1 when the current condition is not in the available list.
-                int index = BlMeasurementConditions.IndexOf(BlRemDataEditor.GetMeasurementCondition(Type, Side));
-                return index;
+                return BlMeasurementConditions.IndexOf(BlRemDataEditor.GetMeasurementCondition(Type, Side));
             }
             set
             {

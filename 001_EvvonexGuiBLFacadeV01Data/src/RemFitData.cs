@@ -200,8 +200,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 		IGraphView IGraphViewProviderDataInternal.GetDisposableBlGraphView( string graphType, Side side, string slotName )
 		{
 			ThrowIfDisposed();
-			IGraphView gv = _blRemFit.GetGraphView( graphType, side );
-			return gv;
+			return _blRemFit.GetGraphView( graphType, side );
 		}
 		#endregion
 

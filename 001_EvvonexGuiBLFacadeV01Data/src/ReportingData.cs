@@ -21,16 +21,12 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 		/// </summary>
 		internal IReportElement GetDisposableBLReport( string reportID )
 		{
-			IReportElement rootComponent = SessionData.BlReportManager.GetReport( reportID );
-
-			return rootComponent;
+			return SessionData.BlReportManager.GetReport( reportID );
 		}
 
 		public BfReport GetReport( string reportId )
 		{
-			BfReport rootComponent = CreateReport( reportId );
-
-			return rootComponent;
+			return CreateReport( reportId );
 		}
 
 		public StringCollection GetReportIdList()

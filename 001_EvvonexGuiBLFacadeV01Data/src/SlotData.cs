@@ -81,8 +81,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 		/// </summary>
 		public SlotId GetAudibleSlotId( Side side )
 		{
-			SlotId slotId = this._slotId;
-			switch( slotId )
+			switch( this._slotId )
 			{
 				case SlotId.Audible:
 					return this._slotsData.GetAudibleSlotId( side );

@@ -749,8 +749,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
 
             using ( IAssignedSlotContent blAssignedSlotContent = GetDisposableBlAssignedSlotContent( slotId ) ) {
                 // An empty slot gives a null description.
-                string description = ( null == blAssignedSlotContent ) ? null : blAssignedSlotContent.GetUserDescription();
-                return description;
+                return ( null == blAssignedSlotContent ) ? null : blAssignedSlotContent.GetUserDescription();
             }
         }
 

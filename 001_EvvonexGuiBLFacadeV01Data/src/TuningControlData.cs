@@ -151,8 +151,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
     {
       get
       {
-        var selection = GetFacadeSelectionFromBL(BlSelectionControl);
-        return selection;
+        return GetFacadeSelectionFromBL(BlSelectionControl);
       }
     }
 
@@ -162,13 +161,10 @@ namespace Evvonex.Gui.BLFacade.V01.Data
       get
       {
         // The MPO control uses the reduced grid, all others the standard grid.
-        var bounds =
-          Convert.SelectionBounds(
+        return Convert.SelectionBounds(
             TuningTypeHelper.Get(_tuningType),
             _controlName == "MPO" ? Convert.GridType.Reduced : Convert.GridType.Standard,
             ControlSelection);
-
-        return bounds;
       }
     }
 
@@ -477,8 +473,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
         using (var selectionFrame = selection.GetFrame())
         {
           ThrowIfBLReturnsNull(selectionFrame, "selection Frame");
-          var convert = Convert.BooleanMatrix(selection);
-          return convert;
+          return Convert.BooleanMatrix(selection);
         }
       }
     }
