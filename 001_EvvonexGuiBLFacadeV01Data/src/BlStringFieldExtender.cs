@@ -43,7 +43,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
                 {
                     string value = blStringField.GetValue();
 
-                    // transitory solution for the database string encoding problem #14146
+                    // transitory solution for the database string encoding problem
                     //
                     if (!string.IsNullOrEmpty(value) && !Regex.IsMatch(value, @"[^0-9a-zA-Z/\+=]"))
                     {
