@@ -47,7 +47,7 @@ namespace Evvonex.Gui.BLFacade.V01.Data
             _sideSelectionControl.SelectionChanged += SelectionControl_SelectionChanged;
             _bothSelectionControl.SelectionChanged += SelectionControl_SelectionChanged;
             _tuningData.RegisterGridData( this, side, controlName );
-            // Only the upper-mid-frequency slot follows active slot changes; every grid follows
+            // Only the grid of the active slot follows active slot changes; every grid follows
             // program linking and coupling changes.
             if( _slotId == SlotId.Active )
             {
