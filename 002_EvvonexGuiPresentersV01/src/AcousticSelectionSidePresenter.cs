@@ -221,7 +221,7 @@ namespace Evvonex.Gui.Presenters.V01
                 _labelsById.Clear();
                 _optionsById.Clear();
 
-                int index1 = 0;
+                int row = 0;
                 int index = 0;
 
                 if (_acoustics != null)
@@ -233,9 +233,9 @@ namespace Evvonex.Gui.Presenters.V01
                     // would go out of range on _options.
                     foreach (string key in idList)
                     {
-                        ISelectOne options = _options[index1];
-                        ILabel label = _labels[index1];
-                        ILabel singleItem = _singleItems[index1];
+                        ISelectOne options = _options[row];
+                        ILabel label = _labels[row];
+                        ILabel singleItem = _singleItems[row];
                         label.Token = _acoustics.Data.NameList[index];
                         var infoToken = _acoustics.Data.GetStateInfo(key);
                         View.SetInfoToken(label, infoToken);
@@ -247,7 +247,7 @@ namespace Evvonex.Gui.Presenters.V01
 
                         options.Tag = key;
 
-                        View.SetRecommendationType(index1, Side, AcousticRecommendationType.None, _isEditable);
+                        View.SetRecommendationType(row, Side, AcousticRecommendationType.None, _isEditable);
                         // With more than one state the row shows a selector filled with the
                         // states, their ratings and the recommended default. With exactly one
                         // state it shows a plain label instead. With no states the label is shown
@@ -256,13 +256,13 @@ namespace Evvonex.Gui.Presenters.V01
                         {
                             options.Items.Clear();
 
-                            int num = _acoustics.Data.GetStates(key).Count;
-                            for (int index2 = 0; index2 < num; index2++)
+                            int stateCount = _acoustics.Data.GetStates(key).Count;
+                            for (int stateIndex = 0; stateIndex < stateCount; stateIndex++)
                             {
-                                Token state = _acoustics.Data.GetStates(key)[index2];
+                                Token state = _acoustics.Data.GetStates(key)[stateIndex];
                                 options.Items.AddToken(state);
-                                AcousticsRating rating = _acoustics.Data.GetRating(_acoustics.Data.IdList.IndexOf(key), index2);
-                                View.SetRecommendationRating(index1, Side, index2, rating);
+                                AcousticsRating rating = _acoustics.Data.GetRating(_acoustics.Data.IdList.IndexOf(key), stateIndex);
+                                View.SetRecommendationRating(row, Side, stateIndex, rating);
                             }
 
                             foreach (var item in options.Items)
@@ -272,7 +272,7 @@ namespace Evvonex.Gui.Presenters.V01
 
                             if (_acoustics.Data.GetRecommendedStateIndex(key) >= 0)
                             {
-                                View.SetRecommendationType(index1, Side, AcousticRecommendationType.Recommended, _isEditable);
+                                View.SetRecommendationType(row, Side, AcousticRecommendationType.Recommended, _isEditable);
                                 options.Items[_acoustics.Data.GetRecommendedStateIndex(key)].IsDefault = true;
                             }
 
@@ -280,7 +280,7 @@ namespace Evvonex.Gui.Presenters.V01
                             // than one state.
                             if (_acoustics.Data.GetStates(key).Count == 1)
                             {
-                                View.SetRecommendationType(index1, Side, AcousticRecommendationType.Limited, false);
+                                View.SetRecommendationType(row, Side, AcousticRecommendationType.Limited, false);
                             }
 
                             options.SelectedIndex = _acoustics.Data.GetStateIndex(key);
@@ -295,21 +295,21 @@ namespace Evvonex.Gui.Presenters.V01
                         }
 
                         label.Visible = true;
-                        index1++;
+                        row++;
                     }
                 }
 
                 // Rows left without an id are hidden. For example, two ids hide rows 3 and 4; null
                 // acoustics hide all four.
-                while (index1 < MaxOptions)
+                while (row < MaxOptions)
                 {
-                    View.SetInfoToken(_labels[index1], null);
-                    _labels[index1].Visible = false;
+                    View.SetInfoToken(_labels[row], null);
+                    _labels[row].Visible = false;
 
-                    _options[index1].Visible = false;
+                    _options[row].Visible = false;
 
-                    _singleItems[index1].Visible = false;
-                    index1++;
+                    _singleItems[row].Visible = false;
+                    row++;
                 }
             }
         }

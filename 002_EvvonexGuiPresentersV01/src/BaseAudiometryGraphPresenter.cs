@@ -78,9 +78,9 @@ namespace Evvonex.Gui.Presenters.V01
             _audiogram = _audiometryEditor[Side];
 
             // The crosshairs start at the editor's current frequency and level.
-            float diff = (float)_audiometryEditor.Data.Frequency;
-            float diff1 = (float)_audiometryEditor.Data.Level;
-            _audioGraph.InitializeCrosshairs(diff, diff1);
+            float frequency = (float)_audiometryEditor.Data.Frequency;
+            float level = (float)_audiometryEditor.Data.Level;
+            _audioGraph.InitializeCrosshairs(frequency, level);
         }
 
         /// <summary>

@@ -309,14 +309,14 @@ namespace Evvonex.Gui.Presenters.V01 {
                         _toolTipHandler = delegate(object sender, Evvonex.Common.EventArgsWithResult<string, int> e) {
                             // EventArgs is Index
                             int i = 0;
-                            LoggingSlotData slotData1 = data.SlotDatas[SelectedSlotIndex];
-                            foreach (KeyValuePair<Token, double> point in slotData1.EnvironmentVCAdjust.Points) {
+                            LoggingSlotData toolTipSlotData = data.SlotDatas[SelectedSlotIndex];
+                            foreach (KeyValuePair<Token, double> point in toolTipSlotData.EnvironmentVCAdjust.Points) {
                                 // The event data is the point index, matched by counting through
                                 // the points in enumeration order.
                                 if (i == e.Data) {
                                     e.Result = string.Format("{0}{1} {2} {3}\n{4} ({5}{6})", Tokens.TT_DL_VC.Text, Tokens.SEPARATOR_COLON.Text
                                         , point.Value, Tokens.LBL_UNIT_DB.Text
-                                        , point.Key.Text, slotData1.EnvironmentUsage.Points[point.Key], Tokens.LBL_UNIT_PERCENT.Text);
+                                        , point.Key.Text, toolTipSlotData.EnvironmentUsage.Points[point.Key], Tokens.LBL_UNIT_PERCENT.Text);
                                 }
                                 i++;
                             }

@@ -140,7 +140,7 @@ namespace Evvonex.Gui.Presenters.V01
                 // Subscribed only on the slot active at registration; these handlers are not
                 // removed in UnregisterReset.
                 Session.Fitting.Slots.Active[command.Item1].ResetChanged +=
-                    ((param0, param1) => UpdateReset(s));
+                    ((sender, e) => UpdateReset(s));
             }
         }
 

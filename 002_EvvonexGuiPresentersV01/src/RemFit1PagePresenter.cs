@@ -133,8 +133,8 @@ namespace Evvonex.Gui.Presenters.V01 {
 		}
 
 		private bool measurementExists(Evvonex.Common.Side side) {
-			using (IFlowSideInformation state2Information = Parent.FlowController.GetDisposableStateSideInformation(side)) {
-				List<ISingleGroupBand> informationList = state2Information.InformationList;
+			using (IFlowSideInformation sideInformation = Parent.FlowController.GetDisposableStateSideInformation(side)) {
+				List<ISingleGroupBand> informationList = sideInformation.InformationList;
 				// Only the first information entry of the side's state is checked; an empty list
 				// means no measurement.
 				String firstElementId = informationList.Count > 0 ? informationList[0].Group.Id : null;

@@ -398,10 +398,10 @@ namespace Evvonex.Gui.Presenters.V01
 			{
 				// Unhooks each entry before disposing it. The dictionary is not cleared, so the
 				// holder is not meant to be used again after Dispose.
-				foreach (var temp in _stateSideInformations.Values)
+				foreach (var sideInformation in _stateSideInformations.Values)
 				{
-					temp.InformationListChanged -= OnInformationListChanged;
-					temp.Dispose();
+					sideInformation.InformationListChanged -= OnInformationListChanged;
+					sideInformation.Dispose();
 				}
 			}
 

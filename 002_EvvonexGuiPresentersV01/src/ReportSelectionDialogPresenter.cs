@@ -36,7 +36,7 @@ namespace Evvonex.Gui.Presenters.V01
 
             // With no side available there is no instrument to read, so the family id stays empty
             // and the lookup below falls back to the all-families profile.
-            var pf = Session.AvailableSides == Sides.None ? "" : Session[Session.PreferredSide].Instrument.Data.MarketingFamily.Id;
+            var familyId = Session.AvailableSides == Sides.None ? "" : Session[Session.PreferredSide].Instrument.Data.MarketingFamily.Id;
 
             // Pre-fitting sessions always use their own set; otherwise a set named after the
             // marketing family wins when configured, else the generic one.
@@ -45,9 +45,9 @@ namespace Evvonex.Gui.Presenters.V01
             {
                 profile = "PreFitting";
             }
-            else if (ReportConfiguration.Instance().ReportSetsByName.ContainsKey(pf))
+            else if (ReportConfiguration.Instance().ReportSetsByName.ContainsKey(familyId))
             {
-                profile = pf;            
+                profile = familyId;            
             }
             // Throws if the chosen profile name is not configured, so the set for the profile in
             // use must exist in the report configuration.

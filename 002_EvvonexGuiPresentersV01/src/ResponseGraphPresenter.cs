@@ -210,21 +210,21 @@ namespace Evvonex.Gui.Presenters.V01
             double yMax = 0;
             // The dictionaries are pre-filled with both sides, so reading both keys when both ears
             // are available never throws.
-            var leftScale = new Dictionary<Side, double> {{Side.Left, 0}, {Side.Right, 0}};
-            var rightScale = new Dictionary<Side, double> {{Side.Left, 0}, {Side.Right, 0}};
+            var minimumBySide = new Dictionary<Side, double> {{Side.Left, 0}, {Side.Right, 0}};
+            var maximumBySide = new Dictionary<Side, double> {{Side.Left, 0}, {Side.Right, 0}};
             foreach (var side in availableSides)
             {
                 // Every available side must have an entry in graphs; a missing key throws.
                 var g = graphs[side];
                 g.GetScale(out yMin, out yMax);
-                leftScale[side] = yMin;
-                rightScale[side] = yMax;
+                minimumBySide[side] = yMin;
+                maximumBySide[side] = yMax;
             }
 
             if (availableSides.HasBoth)
             {
-                yMin = System.Math.Min(leftScale[Side.Left], leftScale[Side.Right]);
-                yMax = System.Math.Max(rightScale[Side.Left], rightScale[Side.Right]);
+                yMin = System.Math.Min(minimumBySide[Side.Left], minimumBySide[Side.Right]);
+                yMax = System.Math.Max(maximumBySide[Side.Left], maximumBySide[Side.Right]);
             }
 
             foreach (var side in availableSides)
@@ -323,9 +323,9 @@ namespace Evvonex.Gui.Presenters.V01
                         var displayGainRemFitMeasured50 = data.GetCurve(BLCurveType.RemFitMeasuredReag1Signal, 50);
                         var displayGainRemFitMeasured65 = data.GetCurve(BLCurveType.RemFitMeasuredReag1Signal, 65);
                         var displayGainRemFitMeasured80 = data.GetCurve(BLCurveType.RemFitMeasuredReag1Signal, 80);
-                        var displayGainRemFitMeasured250 = data.GetCurve(BLCurveType.RemFitMeasuredReag2Signal, 50);
-                        var displayGainRemFitMeasured265 = data.GetCurve(BLCurveType.RemFitMeasuredReag2Signal, 65);
-                        var displayGainRemFitMeasured280 = data.GetCurve(BLCurveType.RemFitMeasuredReag2Signal, 80);
+                        var displayGainRemFitReag2Measured50 = data.GetCurve(BLCurveType.RemFitMeasuredReag2Signal, 50);
+                        var displayGainRemFitReag2Measured65 = data.GetCurve(BLCurveType.RemFitMeasuredReag2Signal, 65);
+                        var displayGainRemFitReag2Measured80 = data.GetCurve(BLCurveType.RemFitMeasuredReag2Signal, 80);
                         var displayGainRemFitPredicted = data.GetCurve(BLCurveType.RemFitPredicted);
                         // The tooltip is cleared first, so it is only shown when the compression
                         // data below supplies fresh values.
@@ -418,9 +418,9 @@ namespace Evvonex.Gui.Presenters.V01
                         AudioGraph.AddCurve(_attrCurveRemFitReag1Measured50dB, displayGainRemFitMeasured50.XValues, displayGainRemFitMeasured50.YValues, true, 0);
                         AudioGraph.AddCurve(_attrCurveRemFitReag1Measured65dB, displayGainRemFitMeasured65.XValues, displayGainRemFitMeasured65.YValues, true, 0);
                         AudioGraph.AddCurve(_attrCurveRemFitReag1Measured80dB, displayGainRemFitMeasured80.XValues, displayGainRemFitMeasured80.YValues, true, 0);
-                        AudioGraph.AddCurve(_attrCurveRemFitReag2Measured50dB, displayGainRemFitMeasured250.XValues, displayGainRemFitMeasured250.YValues, true, 0);
-                        AudioGraph.AddCurve(_attrCurveRemFitReag2Measured65dB, displayGainRemFitMeasured265.XValues, displayGainRemFitMeasured265.YValues, true, 0);
-                        AudioGraph.AddCurve(_attrCurveRemFitReag2Measured80dB, displayGainRemFitMeasured280.XValues, displayGainRemFitMeasured280.YValues, true, 0);
+                        AudioGraph.AddCurve(_attrCurveRemFitReag2Measured50dB, displayGainRemFitReag2Measured50.XValues, displayGainRemFitReag2Measured50.YValues, true, 0);
+                        AudioGraph.AddCurve(_attrCurveRemFitReag2Measured65dB, displayGainRemFitReag2Measured65.XValues, displayGainRemFitReag2Measured65.YValues, true, 0);
+                        AudioGraph.AddCurve(_attrCurveRemFitReag2Measured80dB, displayGainRemFitReag2Measured80.XValues, displayGainRemFitReag2Measured80.YValues, true, 0);
                         AudioGraph.AddCurve(_attrCurveRemFitPredictedReug, displayGainRemFitPredicted.XValues, displayGainRemFitPredicted.YValues, true, 0);
                         AudioGraph.AddCurve(_attrCurveMpoSnapshot, mpoSnapshot.XValues, mpoSnapshot.YValues, true, 0);
                         AudioGraph.AddCurve(_attrCurveSafeGainLimitSnapshot, saflgainSnapshot.XValues,saflgainSnapshot.YValues, true, 0);
@@ -430,9 +430,9 @@ namespace Evvonex.Gui.Presenters.V01
 
                         // When adding the feedback margin curve returns null, the curve is removed
                         // so the curve from an earlier update does not linger on the graph.
-                        var cur1 = AudioGraph.AddCurve(_attrCurveFeedbackMarginIndication, feedbMargin.XValues, feedbMargin.YValues, true, 0);
+                        var feedbackMarginCurve = AudioGraph.AddCurve(_attrCurveFeedbackMarginIndication, feedbMargin.XValues, feedbMargin.YValues, true, 0);
 
-                        if (cur1 == null)
+                        if (feedbackMarginCurve == null)
                             AudioGraph.RemoveCurve(_attrCurveFeedbackMarginIndication);
                         AudioGraph.AddCurve(_attrCurveCriticalGain, crit.XValues, crit.YValues, true, 0);
                     }

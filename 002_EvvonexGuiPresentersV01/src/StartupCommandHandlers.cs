@@ -424,7 +424,7 @@ namespace Evvonex.Gui.Presenters.V01
               = PresenterProvider.CreateAndInitializePresenter<HISelectionWizardPresenter>(
                 "HISelectionWizardPresenter", Owner))
             {
-              prefittingWizardPresenter.btnAccept.Click += (param0, param1) =>
+              prefittingWizardPresenter.btnAccept.Click += (sender, e) =>
               {
                 Context.ShowWaitCursor(true);
 
