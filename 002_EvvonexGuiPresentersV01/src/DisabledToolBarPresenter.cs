@@ -14,7 +14,7 @@ namespace Evvonex.Gui.Presenters.V01
         {
             // The toolbar is disabled after base activation, so activation cannot enable it again.
             base.OnActivate();
-            ((IToolBarView)(object)View).Enabled = false;
+            ((IToolBarView)View).Enabled = false;
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Evvonex.Gui.Presenters.V01
         {
             // The toolbar is hidden after base activation, so activation cannot show it again.
             base.OnActivate();
-            ((IToolBarView)(object)View).Visible = false;
+            ((IToolBarView)View).Visible = false;
         }
     }
 }

@@ -61,7 +61,7 @@ namespace Evvonex.Gui.Presenters.V01
         {
             using (Log.GetIndenter("DoInitialize()"))
             {
-                ((IControlBase)btnConfiguration).Enabled = true;
+                btnConfiguration.Enabled = true;
 
                 // The graphs are created and wired only once; later DoInitialize calls reuse them
                 // and skip straight to subscribing the editor and control events.

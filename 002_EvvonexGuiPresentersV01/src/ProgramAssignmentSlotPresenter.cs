@@ -344,7 +344,7 @@ namespace Evvonex.Gui.Presenters.V01
 			foreach(Token item in contentList)
 			{
 				// Items are cleared first so repeated calls do not accumulate entries.
-				control.Items.AddToken((Token)item);
+				control.Items.AddToken(item);
 			}
 		}
 

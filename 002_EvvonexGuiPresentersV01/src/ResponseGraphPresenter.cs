@@ -144,7 +144,7 @@ namespace Evvonex.Gui.Presenters.V01
 
             // Update the graph's data on display port data changes.
             if (Session.AvailableSides.Contains((Sides) Side))
-                Session[(Side) Side].Instrument.NodeChanged += Instrument_NodeChanged;
+                Session[Side].Instrument.NodeChanged += Instrument_NodeChanged;
 
             if (Session.SessionState == BLFacade.SessionState.Fitting)
             {
@@ -170,7 +170,7 @@ namespace Evvonex.Gui.Presenters.V01
             // Handlers are removed under the same conditions they were added in OnActivate; this
             // relies on side availability and session state being unchanged in between.
             if (Session.AvailableSides.Contains((Sides) Side))
-                Session[(Side) Side].Instrument.NodeChanged -= Instrument_NodeChanged;
+                Session[Side].Instrument.NodeChanged -= Instrument_NodeChanged;
 
             if (Session.SessionState == BLFacade.SessionState.Fitting)
                 Session.Fitting.Slots.NodeChanged -= Slots_NodeChanged;

@@ -94,7 +94,7 @@ namespace Evvonex.Mn.Controller.V01
                 _fittingModuleNavigator.DetectionProgress -= FittingModuleNavigator_DetectionProgress;
                 _fittingModuleNavigator.DetectionCompleted -= FittingModuleNavigator_DetectionCompleted;
                 _fittingModuleNavigator.DetectionAborted -= FittingModuleNavigator_DetectionAborted;
-                ((IDisposable)_fittingModuleNavigator).Dispose();
+                _fittingModuleNavigator.Dispose();
             }
 
             // The object is marked disposed even when isDisposing is false.
