@@ -267,14 +267,12 @@ namespace Evvonex.Gui.Presenters.V01
 
         double MinValue(double[] values)
         {
-            double min = values[0];
-            return min;
+            return values[0];
         }
 
         double MaxValue(double[] values)
         {
-            double max = values[values.Length - 1];
-            return max;
+            return values[values.Length - 1];
         }
     }
 }

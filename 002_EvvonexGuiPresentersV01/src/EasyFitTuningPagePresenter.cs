@@ -275,8 +275,7 @@ namespace Evvonex.Gui.Presenters.V01
 		{
 			if (UndoTokens.ContainsKey(trigger))
 			{
-				var undoToken = UndoTokens[trigger];
-				return undoToken;
+				return UndoTokens[trigger];
 			}
 			return default(Token);
 		}

@@ -108,10 +108,9 @@ namespace Evvonex.Gui.Presenters.V01
 
 		private void BtnImportFromNoah_Click(object sender, EventArgs e)
 		{
-			var dataOf1 = Session.Client.RemData.Data;
 			// No UI refresh is done here; the RemData change notification is expected to update
 			// both editors.
-			dataOf1.ImportOfficeRemData(_remDataType);
+			Session.Client.RemData.Data.ImportOfficeRemData(_remDataType);
 		}
 	}
 }

@@ -233,7 +233,6 @@ namespace Evvonex.Gui.Presenters.V01
                 // MinY is set before MaxY; a graph that checks MinY against the old MaxY may see a
                 // brief mismatch.
                 g.AudioGraph.MinY = yMin;
-                g = graphs[side];
                 g.AudioGraph.MaxY = yMax;
             }
         }
