@@ -719,13 +719,13 @@ namespace Evvonex.Gui.Presenters.V01
         #region Events
         /// <summary>
         /// Recomputes mute, feedback and REM availability whenever the slot node changes. The REM
-        /// command is enabled only while the active slot's numeric value is below 6.
+        /// command is enabled only while the active slot is below SlotId.Program6.
         /// </summary>
         private void Slots_NodeChanged(object sender, EventArgs e)
         {
             UpdateMute();
             UpdateMinimizeFeedback();
-            ExternalRemModeCommand.Enabled = ((int)Session.Fitting.Slots.Data.ActiveSlot < 6);
+            ExternalRemModeCommand.Enabled = (Session.Fitting.Slots.Data.ActiveSlot < SlotId.Program6);
         }
 
 
