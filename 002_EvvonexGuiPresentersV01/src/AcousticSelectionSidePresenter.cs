@@ -123,7 +123,7 @@ namespace Evvonex.Gui.Presenters.V01
         {
             base.OnActivate();
 
-            // Clear nodes so that audiogram have only requested side data (BfpLfb98640)
+            // Clear nodes so that audiogram have only requested side data
             DiscardSession();
 
             // Acoustics are taken only when this side is available. Otherwise the earlier value,
@@ -390,7 +390,7 @@ namespace Evvonex.Gui.Presenters.V01
             {
                 _acoustics.Data.SetStateIndex(id, options.SelectedIndex);
                 Update();
-                //#HSInt01_FI00102U - Headset acoustic mode list does not follow the results of an Adaptive Fitting
+                //Headset acoustic mode list does not follow the results of an Adaptive Fitting
                 base.Session.TransactionManager.Data.Reset();
             }
         }

@@ -63,7 +63,7 @@ namespace Evvonex.Gui.Presenters.V01
                 previouslyActiveStateId == "stateOptions" ||
                 previouslyActiveStateId == "stateEndSession")
             {
-                // TTUhd24306: Force show save and quit dialog
+                // Force show save and quit dialog
                 initStateId = "stateEasyFitSaveAndQuitFitting";
             }
             return initStateId;

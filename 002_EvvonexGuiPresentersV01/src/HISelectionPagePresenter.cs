@@ -301,7 +301,7 @@ namespace Evvonex.Gui.Presenters.V01
                 // Update list boxes
                 RefreshListBoxesContent();
             }
-            // No wizard button update needed because of TRIM#35391
+            // No wizard button update needed
         }
 
 

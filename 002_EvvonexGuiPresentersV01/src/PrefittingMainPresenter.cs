@@ -11,7 +11,7 @@ namespace Evvonex.Gui.Presenters.V01
     {
         public override string GetInitialStateId(string previouslyActiveStateId)
         {
-            // TTUhd24437: New options are available (it was never executed before, so do it once)
+            // New options are available (it was never executed before, so do it once)
             Session.Preferences.Data.LastTab.Clear();
 
             var initStateId = "statePersonalData";

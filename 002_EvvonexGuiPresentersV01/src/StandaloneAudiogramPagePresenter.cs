@@ -61,7 +61,7 @@ namespace Evvonex.Gui.Presenters.V01
         IsAudiogramEditorDialogPresenterStarted = ReportGraphData.IsStandaloneAudiogramEditorActive = true;
 
 
-        //%#3255 Problem with audiogram editor result handling and the stand alone audiogram view from
+        //Problem with audiogram editor result handling and the stand alone audiogram view from
         //Var settings. ViewOwner is set to nothing in flowcontrol mode
         using (var dialog = PresenterProvider.CreateAndInitializePresenter<AudiogramEditorDialogPresenter>("AudiogramEditorDialogPresenter", Context))
         {

@@ -1,7 +1,7 @@
 namespace Evvonex.Gui.Presenters.V01
 {
     /// <summary>
-    /// TTUhd24191: Abstract base class is needed
+    /// Abstract base class is needed
     /// </summary>
     public class ToolBarPresenter : BaseToolBarPresenter
     {
