@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Evvonex.Tests.Facade
 {
-	/// <summary>Issue 7: the business-layer stand-in, reached through the facade as the program joins it.</summary>
+	/// <summary>the business-layer stand-in, reached through the facade as the program joins it.</summary>
 	public class BusinessLayerTests : IDisposable
 	{
 		private readonly FacadeTestData _data = new FacadeTestData();

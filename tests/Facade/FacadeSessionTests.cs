@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Evvonex.Tests.Facade
 {
-	/// <summary>Issue 6: the facade session as the program opens it (FacadeV01, the session tree, Factory).</summary>
+	/// <summary>the facade session as the program opens it (FacadeV01, the session tree, Factory).</summary>
 	public class FacadeSessionTests : IDisposable
 	{
 		private readonly FacadeTestData _data = new FacadeTestData();

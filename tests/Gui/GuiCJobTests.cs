@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Evvonex.Tests.Gui
 {
-	/// <summary>GUI jobs G29-G37 of helper gui-c, run in the started program.</summary>
+	/// <summary>GUI jobs G29-G37, run in the started program.</summary>
 	public class GuiCJobTests
 	{
 		/// <summary>G37: an exception nothing caught in the GUI thread asks whether to report it; reporting opens the report,

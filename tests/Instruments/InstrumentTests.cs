@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Evvonex.Tests.Instruments
 {
-	/// <summary>Issue 8: the instruments through the facade session, the business-layer stand-in and Fusion, on the simulated device.</summary>
+	/// <summary>the instruments through the facade session, the business-layer stand-in and Fusion, on the simulated device.</summary>
 	public class InstrumentTests : IDisposable
 	{
 		private readonly FacadeTestData _data = new FacadeTestData();
