@@ -45,9 +45,7 @@ namespace Evvonex.Gui.Presenters.V01
 			base.DoInitialize();
 
 			_slots = Session.Fitting.Slots;
-			// Feedback is taken from the slot active at initialization and is not re-read later,
-			// so a later change of active slot does not move this presenter to the new slot's
-			// feedback.
+			// The active pseudo-slot's feedback, whose data follows the active slot.
 			_feedback = _slots.Active.Feedback;
 		}
 
