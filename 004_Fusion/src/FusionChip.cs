@@ -304,7 +304,7 @@ namespace Fusion
             // Initialize on each functionality is skipped unless CopyFrom brings in a false value.
             _chipFunctionalityIntilialized = true;
 
-			if (((int)Globals.LogFlags & (int)eLogFlags.GENERAL) > 0 && Log.IsDebugEnabled)
+			if (((int)Globals.LogFlags & (int)eLOG_FLAGS.GENERAL) > 0 && Log.IsDebugEnabled)
 			{
 				Log.DebugFlow("New chip " + SideText + " (id=" + _instnaceID.ToString() + ")");
 			}
@@ -601,7 +601,7 @@ namespace Fusion
 		{
 			// The casts to FusionChip assume the source chip is a FusionChip. Any other IChip
 			// throws InvalidCastException, both here and in the switch below.
-			if (Log.IsDebugEnabled && ((int)Globals.LogFlags & (int)eLogFlags.GENERAL) > 0)
+			if (Log.IsDebugEnabled && ((int)Globals.LogFlags & (int)eLOG_FLAGS.GENERAL) > 0)
 			{
 				string message = String.Format("Copy {0} Layout from chip {1}_{2} to chip {3}_{4}", memory_type, 
 				                               ((FusionChip)chip).SideText, ((FusionChip)chip).InstanceID, SideText, InstanceID);
@@ -653,7 +653,7 @@ namespace Fusion
 		/// </summary>
 		public void InvalidateSettings()
 		{
-			if (Log.IsDebugEnabled && ((int)Globals.LogFlags & (int)eLogFlags.GENERAL) > 0)
+			if (Log.IsDebugEnabled && ((int)Globals.LogFlags & (int)eLOG_FLAGS.GENERAL) > 0)
 			{
 				Log.DebugFlow("Invalidate setting " + SideText + "_" + InstanceID);
 			}
@@ -710,7 +710,7 @@ namespace Fusion
 					// hence all these invalid read protocols on the ESbus, which fails
 					if (e.MiscErrors == Fusion.eMISC_ERRORS.INVALID_PROG_NBR_IN_STATUS)
 					{
-						if (((int)Globals.LogFlags & (int)eLogFlags.GENERAL) > 0 && Log.IsWarnEnabled)
+						if (((int)Globals.LogFlags & (int)eLOG_FLAGS.GENERAL) > 0 && Log.IsWarnEnabled)
 						{
 							Log.Warning("Catched status reading error from InitialRead in InitialFittingSession, assuming wrong PST {0}_{1}", SideText, InstanceID);
 						}
@@ -797,14 +797,14 @@ namespace Fusion
 				{
 					_mutex.WaitOne();
                     _target = ChipFlowControl.CreateChipFlowControl(Eeprom.CoreVersion, _definedSide);
-					if (((int)Globals.LogFlags & (int)eLogFlags.GENERAL) > 0 && Log.IsDebugEnabled)
+					if (((int)Globals.LogFlags & (int)eLOG_FLAGS.GENERAL) > 0 && Log.IsDebugEnabled)
 					{
 						Log.DebugFlow("Target assigned successfully{0} ({1})", SideText, _instnaceID.ToString());
 					}
 				}
 				catch (Lego2Exception ex)
 				{
-					if (((int)Globals.LogFlags & (int)eLogFlags.GENERAL) > 0 && Log.IsDebugEnabled)
+					if (((int)Globals.LogFlags & (int)eLOG_FLAGS.GENERAL) > 0 && Log.IsDebugEnabled)
 					{
 						Log.DebugFlow("Could not assign target{0} ({1}). Reason: {2}", SideText, _instnaceID.ToString(), ex.Message);
 					}
@@ -1398,7 +1398,7 @@ namespace Fusion
 				try
 				{
 					_mutex.WaitOne();
-					if (((int)Globals.LogFlags & (int)eLogFlags.COMMUNICATION_READ) > 0 && Log.IsInfoEnabled)
+					if (((int)Globals.LogFlags & (int)eLOG_FLAGS.COMMUNICATION_READ) > 0 && Log.IsInfoEnabled)
 					{
 						Log.DetailedFlow("Read RAM {0}", SideText);
 					}
@@ -1449,7 +1449,7 @@ namespace Fusion
 					// cases the emulator receives the whole layout.
 					if (all)
 					{
-						if (((int)Globals.LogFlags & (int)eLogFlags.COMMUNICATION_WRITE) > 0 && Log.IsInfoEnabled)
+						if (((int)Globals.LogFlags & (int)eLOG_FLAGS.COMMUNICATION_WRITE) > 0 && Log.IsInfoEnabled)
 						{
 							Log.DetailedFlow("Write force to RAM " + SideText);
 						}
@@ -1470,7 +1470,7 @@ namespace Fusion
 					}
 					else
 					{
-						if (((int)Globals.LogFlags & (int)eLogFlags.COMMUNICATION_WRITE) > 0 && Log.IsInfoEnabled)
+						if (((int)Globals.LogFlags & (int)eLOG_FLAGS.COMMUNICATION_WRITE) > 0 && Log.IsInfoEnabled)
 						{
 							Log.DetailedFlow("Write to RAM {0}", SideText);
 						}
@@ -1484,7 +1484,7 @@ namespace Fusion
 							_communicationDevice.ChipEmulator.WriteRam(this, ram);
 						}
 					}
-					if (((int)Globals.LogFlags & (int)eLogFlags.GENERAL) > 0 && Log.IsDebugEnabled)
+					if (((int)Globals.LogFlags & (int)eLOG_FLAGS.GENERAL) > 0 && Log.IsDebugEnabled)
 					{
 						Log.DebugFlow("Write to RAM completed{0}", SideText);
 					}
@@ -1541,7 +1541,7 @@ namespace Fusion
 				}
 				try
 				{
-					if (((int)Globals.LogFlags & (int)eLogFlags.COMMUNICATION_READ) > 0 && Log.IsDebugEnabled)
+					if (((int)Globals.LogFlags & (int)eLOG_FLAGS.COMMUNICATION_READ) > 0 && Log.IsDebugEnabled)
 					{
 						Log.DebugFlow("Read attribute list from RAM {0}", SideText);
 					}
@@ -1634,7 +1634,7 @@ namespace Fusion
 					_mutex.WaitOne();
 					if (all)
 					{
-						if (((int)Globals.LogFlags & (int)eLogFlags.COMMUNICATION_WRITE) > 0 && Log.IsInfoEnabled)
+						if (((int)Globals.LogFlags & (int)eLOG_FLAGS.COMMUNICATION_WRITE) > 0 && Log.IsInfoEnabled)
 						{
 							Log.DetailedFlow("Write attribute list to RAM {0}", SideText);
 						}
@@ -1650,7 +1650,7 @@ namespace Fusion
 					}
 					else
 					{
-						if (((int)Globals.LogFlags & (int)eLogFlags.COMMUNICATION_WRITE) > 0 && Log.IsInfoEnabled)
+						if (((int)Globals.LogFlags & (int)eLOG_FLAGS.COMMUNICATION_WRITE) > 0 && Log.IsInfoEnabled)
 						{
 							Log.DetailedFlow("Write attribute list to RAM {0}", SideText);
 						}
@@ -1672,7 +1672,7 @@ namespace Fusion
 						_communicationDevice.ChipEmulator.WriteRam(this, RamWrite);
 					}
 
-					if (((int)Globals.LogFlags & (int)eLogFlags.GENERAL) > 0 && Log.IsDebugEnabled)
+					if (((int)Globals.LogFlags & (int)eLOG_FLAGS.GENERAL) > 0 && Log.IsDebugEnabled)
 					{
 						Log.DebugFlow("Write attribute list to RAM completed{0}", SideText);
 					}
@@ -1804,7 +1804,7 @@ namespace Fusion
 
 					if (all)
 					{
-						if (((int)Globals.LogFlags & (int)eLogFlags.EEPROM_WRITE) > 0 && Log.IsInfoEnabled)
+						if (((int)Globals.LogFlags & (int)eLOG_FLAGS.EEPROM_WRITE) > 0 && Log.IsInfoEnabled)
 						{
 							Log.DetailedFlow("Write force to EEPROM {0}", SideText);
 						}
@@ -1826,7 +1826,7 @@ namespace Fusion
 					}
 					else
 					{
-						if (((int)Globals.LogFlags & (int)eLogFlags.EEPROM_WRITE) > 0 && Log.IsInfoEnabled)
+						if (((int)Globals.LogFlags & (int)eLOG_FLAGS.EEPROM_WRITE) > 0 && Log.IsInfoEnabled)
 						{
 							Log.DetailedFlow("Write to EEPROM {0} (id={1})", SideText, _instnaceID.ToString());
 						}
@@ -1844,7 +1844,7 @@ namespace Fusion
 						{
 							_communicationDevice.ChipEmulator.WriteEeprom(this, Eeprom);
 						}
-						if (((int)Globals.LogFlags & (int)eLogFlags.GENERAL) > 0 && Log.IsDebugEnabled)
+						if (((int)Globals.LogFlags & (int)eLOG_FLAGS.GENERAL) > 0 && Log.IsDebugEnabled)
 						{
 							Log.DebugFlow("Write to EEPROM completed{0}", SideText);
 						}
@@ -1905,7 +1905,7 @@ namespace Fusion
 
 					if (force)
 					{
-						if (((int)Globals.LogFlags & (int)eLogFlags.EEPROM_WRITE) > 0 && Log.IsInfoEnabled)
+						if (((int)Globals.LogFlags & (int)eLOG_FLAGS.EEPROM_WRITE) > 0 && Log.IsInfoEnabled)
 						{
 							Log.DetailedFlow("Write force to EEPROM {0}", SideText);
 						}
@@ -1918,14 +1918,14 @@ namespace Fusion
 						{
 							_target.WriteEEPROMForce(eeprom);
 						}
-						if (((int)Globals.LogFlags & (int)eLogFlags.GENERAL) > 0 && Log.IsDebugEnabled)
+						if (((int)Globals.LogFlags & (int)eLOG_FLAGS.GENERAL) > 0 && Log.IsDebugEnabled)
 						{
 							Log.DebugFlow("Write force to EEPROM completed{0}", SideText);
 						}
 					}
 					else
 					{
-						if (((int)Globals.LogFlags & (int)eLogFlags.EEPROM_WRITE) > 0 && Log.IsInfoEnabled)
+						if (((int)Globals.LogFlags & (int)eLOG_FLAGS.EEPROM_WRITE) > 0 && Log.IsInfoEnabled)
 						{
 							Log.DetailedFlow("Write to EEPROM {0} (id={1})", SideText, _instnaceID.ToString());
 						}
@@ -1938,7 +1938,7 @@ namespace Fusion
 						{
 							_target.WriteEEPROM(eeprom);
 						}
-						if (((int)Globals.LogFlags & (int)eLogFlags.GENERAL) > 0 && Log.IsDebugEnabled)
+						if (((int)Globals.LogFlags & (int)eLOG_FLAGS.GENERAL) > 0 && Log.IsDebugEnabled)
 						{
 							Log.DebugFlow("Write force to EEPROM completed{0}", SideText);
 						}
@@ -2008,7 +2008,7 @@ namespace Fusion
 				try
 				{
 					_mutex.WaitOne();
-					if (((int)Globals.LogFlags & (int)eLogFlags.EEPROM_READ) > 0 && Log.IsInfoEnabled)
+					if (((int)Globals.LogFlags & (int)eLOG_FLAGS.EEPROM_READ) > 0 && Log.IsInfoEnabled)
 					{
 						Log.DetailedFlow("Read attribute list from EEPROM {0} Chip ID={1} Communication device ID={2}", SideText, _instnaceID.ToString(), _communicationDevice.InstanceNumber.ToString());
 					}

@@ -138,7 +138,7 @@ namespace Fusion
                         // No retry. There is a temporary communication error  
                         if (!DoRetry(e) || loop <= 1)
                         {
-                            if (((int)Globals.LogFlags & (int)CalLogFlag.COMMUNICATION) > 0 && Log.IsDebugEnabled)
+                            if (((int)Globals.LogFlags & (int)eLOG_FLAGS.COMMUNICATION) > 0 && Log.IsDebugEnabled)
                             {
                                 Log.DebugFlow("Could not execute PIF command {0} {1}({2}). Reason: {3} Type:{4}", command.ToString(), _fusionChip.SideText, _fusionChip.InstanceID, e.Message, e.ErrorType.ToString());
                             }
@@ -229,7 +229,7 @@ namespace Fusion
         {
             if (!_fusionChip.Simulation)
             {
-                if (((int)Globals.LogFlags & (int)CalLogFlag.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
+                if (((int)Globals.LogFlags & (int)eLOG_FLAGS.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
                 {
                     Log.DetailedFlow("Execute PIF command: {0} (logical) {1} {2}", ePIF_CMD.CHANGE_PROGRAM.ToString(), programNumber.ToString(), _fusionChip.SideText);
                 }
@@ -264,7 +264,7 @@ namespace Fusion
         {
             // Unlike ActivateProgram, this runs even in simulation; the called methods then skip
             // the chip themselves.
-            if (((int)Globals.LogFlags & (int)CalLogFlag.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
+            if (((int)Globals.LogFlags & (int)eLOG_FLAGS.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
             {
                 Log.DetailedFlow("Execute PIF command: {0} mode nbr. {1} {2}", _applicationCmd.GetName(_applicationCmd.FORCE_MODE), modeNumber.ToString(), _fusionChip.SideText);
             }
@@ -301,7 +301,7 @@ namespace Fusion
         {
             if (!_fusionChip.Simulation)
             {
-                if (((int)Globals.LogFlags & (int)CalLogFlag.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
+                if (((int)Globals.LogFlags & (int)eLOG_FLAGS.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
                 {
                     Log.DetailedFlow("Execute PIF command: {0} {1} Region '{2}'({3})",
                                                     _applicationCmd.GetName(_applicationCmd.REGION_EEPROM_TO_RAM),
@@ -327,7 +327,7 @@ namespace Fusion
         {
             if (!_fusionChip.Simulation)
             {
-                if (((int)Globals.LogFlags & (int)CalLogFlag.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
+                if (((int)Globals.LogFlags & (int)eLOG_FLAGS.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
                 {
                     Log.DetailedFlow("Execute PIF command: {0} {1}",
                                                 _applicationCmd.GetName(_applicationCmd.UPDATE_MODE_CACHE), _fusionChip.SideText);
@@ -372,7 +372,7 @@ namespace Fusion
 
         protected void DemonstrateIndicator(Byte pifIdx, byte indicator)
         {
-            if (((int)Globals.LogFlags & (int)CalLogFlag.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
+            if (((int)Globals.LogFlags & (int)eLOG_FLAGS.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
             {
                 // Logs the audible command name even when a visual indicator is demonstrated.
                 Log.DetailedFlow("Execute PIF command: {0} {1} {2}", _applicationCmd.GetName(_applicationCmd.DEMONSTRATE_AUDIBLE_INDICATORS),
@@ -398,7 +398,7 @@ namespace Fusion
         public void ResetRecordedData(eRESET_RECORDED_DATA_TYPE resetType)
         {
             
-            if (((int)Globals.LogFlags & (int)CalLogFlag.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
+            if (((int)Globals.LogFlags & (int)eLOG_FLAGS.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
             {
                 Log.DetailedFlow("Execute PIF command: {0} \"{1}\" {2}",
                                                 _applicationCmd.GetName(_applicationCmd.RESET_RECORDED_DATA), resetType.ToString(), _fusionChip.SideText);
@@ -435,7 +435,7 @@ namespace Fusion
         /// </summary>
         public void Mute(bool mute)
         {
-            if (((int)Globals.LogFlags & (int)CalLogFlag.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
+            if (((int)Globals.LogFlags & (int)eLOG_FLAGS.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
             {
                 Log.DetailedFlow("Execute PIF command: {0} {1} {2}",
                                                 _applicationCmd.GetName(_applicationCmd.MUTE),
@@ -472,7 +472,7 @@ namespace Fusion
         /// </summary>
         public void ResetStreaming()
         {
-            if (((int)Globals.LogFlags & (int)CalLogFlag.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
+            if (((int)Globals.LogFlags & (int)eLOG_FLAGS.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
             {
                 Log.DetailedFlow("Execute PIF command: {0} {1}", _platformCmd.GetName(_platformCmd.RESET_STREAMING), _fusionChip.SideText);
             }

@@ -38,7 +38,7 @@ namespace Fusion.Aloha01
         {
             if (!_fusionChip.Simulation)
             {
-                if (((int)Globals.LogFlags & (int)CalLogFlag.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
+                if (((int)Globals.LogFlags & (int)eLOG_FLAGS.PIF_COMMANDS) > 0 && Log.IsInfoEnabled)
                 {
                     Log.DetailedFlow("Execute PIF command: {0} {1} ", ePIF_CMD.RESET.ToString(), _fusionChip.SideText);
                 }

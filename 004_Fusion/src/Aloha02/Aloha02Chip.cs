@@ -94,7 +94,7 @@ namespace Fusion.Aloha02
 
             initialize();
 
-            if ((Globals.LogFlags & LOG_FLAGS.CONSTRUCTORS_DESTRUCTORS) > 0 && Evvonex.Common.Log.IsDebugEnabled)
+            if ((Globals.LogFlags & eLOG_FLAGS.CONSTRUCTORS_DESTRUCTORS) > 0 && Evvonex.Common.Log.IsDebugEnabled)
             {
                 Evvonex.Common.Log.DebugFlow("New chip instantiation done {0} (id={1})", SideText, _instnaceID.ToString()); 
             }            
@@ -124,7 +124,7 @@ namespace Fusion.Aloha02
         /// </summary>
         public override object Clone()
         {
-            if ((Globals.LogFlags & LOG_FLAGS.CONSTRUCTORS_DESTRUCTORS) > 0 && Evvonex.Common.Log.IsDebugEnabled)
+            if ((Globals.LogFlags & eLOG_FLAGS.CONSTRUCTORS_DESTRUCTORS) > 0 && Evvonex.Common.Log.IsDebugEnabled)
             {
                 Evvonex.Common.Log.DebugFlow("Clone chip {0}_{1}", this.SideText, this.InstanceID.ToString());
             }
@@ -171,7 +171,7 @@ namespace Fusion.Aloha02
             SnapShootLayout targetSnapShootLayout;
             targetSnapShootLayout = new SnapShootLayoutAloha02(_eeprom_simul);
 
-            if ((Globals.LogFlags & LOG_FLAGS.CONSTRUCTORS_DESTRUCTORS) > 0 && Evvonex.Common.Log.IsDebugEnabled)
+            if ((Globals.LogFlags & eLOG_FLAGS.CONSTRUCTORS_DESTRUCTORS) > 0 && Evvonex.Common.Log.IsDebugEnabled)
             {
                 Evvonex.Common.Log.DebugFlow("Get snap shoot layout ({0}) from chip {1}_{2}", targetSnapShootLayout.InstanceNumber.ToString(), this.SideText, this.InstanceID.ToString()); 
             }
@@ -184,7 +184,7 @@ namespace Fusion.Aloha02
         /// <param name="SnapShoot">Snap shoot layout</param>
         public override void CopySimulationLayoutFromSnapShoot(SnapShootLayout SnapShoot)
         {
-            if ((Globals.LogFlags & LOG_FLAGS.CONSTRUCTORS_DESTRUCTORS) > 0 && Evvonex.Common.Log.IsDebugEnabled)
+            if ((Globals.LogFlags & eLOG_FLAGS.CONSTRUCTORS_DESTRUCTORS) > 0 && Evvonex.Common.Log.IsDebugEnabled)
             {
                 Evvonex.Common.Log.DebugFlow("Copy from snap shoot ({0}) to chip layout {1}_{2}", SnapShoot.InstanceNumber.ToString(), this.SideText, this.InstanceID.ToString()); 
             }
@@ -554,11 +554,11 @@ namespace Fusion.Aloha02
                 {
                     CommMutex.WaitOne();
                         
-                    if ((Globals.LogFlags & LOG_FLAGS.SMART_READ) > 0 && Evvonex.Common.Log.IsInfoEnabled)
+                    if ((Globals.LogFlags & eLOG_FLAGS.SMART_READ) > 0 && Evvonex.Common.Log.IsInfoEnabled)
                     {
                         Evvonex.Common.Log.DetailedFlow("Smart read from EEPROM {0}", SideText); 
                     }
-                    if ((Globals.LogFlags & LOG_FLAGS.SMART_READ) > 0 && Evvonex.Common.Log.IsInfoEnabled)
+                    if ((Globals.LogFlags & eLOG_FLAGS.SMART_READ) > 0 && Evvonex.Common.Log.IsInfoEnabled)
                     {
                         Evvonex.Common.Log.DetailedFlow("Smart read structure {0}", SideText);
                     }
@@ -598,7 +598,7 @@ namespace Fusion.Aloha02
                                         d.Reset();
                                         d.Start();
                                     }
-                                if ((Globals.LogFlags & LOG_FLAGS.SMART_READ) > 0 && Evvonex.Common.Log.IsInfoEnabled)
+                                if ((Globals.LogFlags & eLOG_FLAGS.SMART_READ) > 0 && Evvonex.Common.Log.IsInfoEnabled)
                                 {
                                     Evvonex.Common.Log.DetailedFlow("Smart read read Eeprom {0} Region:{1}", SideText, region.EepromRegion.L2PRegion.Name);
                                 }

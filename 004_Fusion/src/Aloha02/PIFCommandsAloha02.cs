@@ -31,7 +31,7 @@ namespace Fusion.Aloha02
 		{
 			if (!_fusionChip.Simulation)
 			{
-				if ((Globals.LogFlags & LogFlag.HearingInstrument) > 0 && Evvonex.Common.Log.IsInfoEnabled)
+				if ((Globals.LogFlags & eLOG_FLAGS.HearingInstrument) > 0 && Evvonex.Common.Log.IsInfoEnabled)
 				{
 					Evvonex.Common.Log.DetailedFlow("Execute PIF command: {0} {1}", ePIF_CMD.RESET.ToString(), _fusionChip.SideText);
 				}

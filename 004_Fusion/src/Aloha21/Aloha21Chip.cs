@@ -91,7 +91,7 @@ namespace Fusion.Aloha21
             // 3 environment types give 4 x 3 entries.
             _environmentModes = new EnvironmentModesAloha21(this, numberOfPrograms, Enum.GetValues(typeof(eENVIRONMENT_TYPE)).GetLength(0), 40);
             initialize();
-            if ((Globals.LogFlags & eLogging.CHIP_INSTANTIATION) > 0 && Log.IsDebugEnabled)
+            if ((Globals.LogFlags & eLOG_FLAGS.CHIP_INSTANTIATION) > 0 && Log.IsDebugEnabled)
             {
                 Log.DebugFlow("New chip instantiation done {0} (id={1})", SideText, _instnaceID.ToString());
             }
@@ -109,7 +109,7 @@ namespace Fusion.Aloha21
 
         public override object Clone()
         {
-            if ((Globals.LogFlags & eLogging.CHIP_INSTANTIATION) > 0 && Log.IsDebugEnabled)
+            if ((Globals.LogFlags & eLOG_FLAGS.CHIP_INSTANTIATION) > 0 && Log.IsDebugEnabled)
             {
                 Log.DebugFlow("Clone chip {0}_{1}", SideText, InstanceID.ToString());
             }
@@ -153,7 +153,7 @@ namespace Fusion.Aloha21
             // The snapshot wraps the current simulated EEPROM. It can later be restored with
             // CopySimulationLayoutFromSnapShoot.
             SnapShootLayout returnValue = new SnapShootLayoutAloha21(_eeprom_simul);
-            if ((Globals.LogFlags & eLogging.CHIP_INSTANTIATION) > 0 && Log.IsDebugEnabled)
+            if ((Globals.LogFlags & eLOG_FLAGS.CHIP_INSTANTIATION) > 0 && Log.IsDebugEnabled)
             {
                 Log.DebugFlow("Get snap shoot layout ({0}) from chip {1}_{2}", returnValue.InstanceNumber.ToString(), SideText, InstanceID.ToString());
             }
@@ -162,7 +162,7 @@ namespace Fusion.Aloha21
         }
         public override void CopySimulationLayoutFromSnapShoot(SnapShootLayout SnapShoot)
         {
-            if ((Globals.LogFlags & eLogging.CHIP_INSTANTIATION) > 0 && Log.IsDebugEnabled)
+            if ((Globals.LogFlags & eLOG_FLAGS.CHIP_INSTANTIATION) > 0 && Log.IsDebugEnabled)
             {
                 Log.DebugFlow("Copy from snap shoot ({0}) to chip layout {1}_{2}", SnapShoot.InstanceNumber.ToString(), SideText, InstanceID.ToString());
             }
@@ -534,13 +534,13 @@ namespace Fusion.Aloha21
                 try
                 {
                     CommMutex.WaitOne();
-                    if ((Globals.LogFlags & eLogging.FITTING) > 0 && Log.IsInfoEnabled)
+                    if ((Globals.LogFlags & eLOG_FLAGS.FITTING) > 0 && Log.IsInfoEnabled)
                     {
                         Log.DetailedFlow("Smart read from EEPROM {0}", SideText);
                     }
                     // First of all read the the whole structure so we have the 
                     // base allign to all data, which are readed afterwards
-                    if ((Globals.LogFlags & eLogging.FITTING) > 0 && Log.IsInfoEnabled)
+                    if ((Globals.LogFlags & eLOG_FLAGS.FITTING) > 0 && Log.IsInfoEnabled)
                     {
                         Log.DetailedFlow("Smart read structure {0}" ,SideText);
                     }
@@ -581,7 +581,7 @@ namespace Fusion.Aloha21
                                     sw.Reset();
                                     sw.Start();
                                 }
-                                if ((Globals.LogFlags & eLogging.FITTING) > 0 && Log.IsInfoEnabled)
+                                if ((Globals.LogFlags & eLOG_FLAGS.FITTING) > 0 && Log.IsInfoEnabled)
                                 {
                                     Log.DetailedFlow("Smart read read Eeprom {0} Region:{1}", SideText, regionDescription.EepromRegion.L2PRegion.Name);
                                 }

@@ -45,7 +45,7 @@ namespace Fusion.Aloha21
 		{
 			if (!_fusionChip.Simulation)
 			{	
-				if ((Globals.LogFlags & eLogFlags.FUSION_PIF) > 0  && Log.IsInfoEnabled)
+				if ((Globals.LogFlags & eLOG_FLAGS.FUSION_PIF) > 0  && Log.IsInfoEnabled)
 				{
 					Log.DetailedFlow("Execute PIF command: {0} {1}", this._applicationCmd.GetName(this._applicationCmd.RESET_HI), _fusionChip.SideText);
 				}

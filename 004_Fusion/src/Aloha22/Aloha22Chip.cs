@@ -93,7 +93,7 @@ namespace Fusion.Aloha22
             // reach the layouts and functionality objects.
             initialize(); // Get all functions for the chip set
             
-            if ((Globals.LogFlags & LogFlagsEnum.CHIPINSTANTIATE) > 0 && Log.IsDebugEnabled)
+            if ((Globals.LogFlags & eLOG_FLAGS.CHIPINSTANTIATE) > 0 && Log.IsDebugEnabled)
             {
                 Log.DebugFlow("New chip instantiation done " + SideText + " (id=" + _instnaceID.ToString() + ")");
             }
@@ -114,7 +114,7 @@ namespace Fusion.Aloha22
         /// </summary>
         public override object Clone()
         {
-            if ((Globals.LogFlags & LogFlagsEnum.CHIPINSTANTIATE) > 0 && Log.IsDebugEnabled)
+            if ((Globals.LogFlags & eLOG_FLAGS.CHIPINSTANTIATE) > 0 && Log.IsDebugEnabled)
             {
                 Log.DebugFlow("Clone chip " + SideText + "_" + InstanceID.ToString());
             }
@@ -159,7 +159,7 @@ namespace Fusion.Aloha22
         {
             SnapShootLayout retSnapShoot = new SnapShootLayoutAloha22(_eeprom_simul);
 
-            if ((Globals.LogFlags & LogFlagsEnum.DETAILSTRACE) > 0 && Log.IsDebugEnabled)
+            if ((Globals.LogFlags & eLOG_FLAGS.DETAILSTRACE) > 0 && Log.IsDebugEnabled)
             {
                 Log.DebugFlow("Get snap shoot layout (" + retSnapShoot.InstanceNumber.ToString() + ") from chip " + SideText + "_" + InstanceID.ToString());
             }
@@ -172,7 +172,7 @@ namespace Fusion.Aloha22
         /// </summary>
         public override void CopySimulationLayoutFromSnapShoot(SnapShootLayout SnapShoot)
         {
-            if ((Globals.LogFlags & LogFlagsEnum.DETAILSTRACE) > 0 && Log.IsDebugEnabled)
+            if ((Globals.LogFlags & eLOG_FLAGS.DETAILSTRACE) > 0 && Log.IsDebugEnabled)
             {
                 Log.DebugFlow("Copy from snap shoot (" + SnapShoot.InstanceNumber.ToString() + ") to chip layout " + SideText + "_" + InstanceID.ToString());
             }
@@ -574,11 +574,11 @@ namespace Fusion.Aloha22
                 try
                 {
                     CommMutex.WaitOne();
-                    if ((Globals.LogFlags & LogFlagsEnum.COMMUNICATIONTRACE) > 0 && Log.IsInfoEnabled)
+                    if ((Globals.LogFlags & eLOG_FLAGS.COMMUNICATIONTRACE) > 0 && Log.IsInfoEnabled)
                     {
                         Log.DetailedFlow("Smart read from EEPROM " + SideText);
                     }
-                    if ((Globals.LogFlags & LogFlagsEnum.COMMUNICATIONTRACE) > 0 && Log.IsInfoEnabled)
+                    if ((Globals.LogFlags & eLOG_FLAGS.COMMUNICATIONTRACE) > 0 && Log.IsInfoEnabled)
                     {
                         Log.DetailedFlow("Smart read structure " + SideText);
                     }
@@ -621,7 +621,7 @@ namespace Fusion.Aloha22
                                     stopwatch.Start();
                                 }
 
-                                if ((Globals.LogFlags & LogFlagsEnum.COMMUNICATIONTRACE) > 0 && Log.IsInfoEnabled)
+                                if ((Globals.LogFlags & eLOG_FLAGS.COMMUNICATIONTRACE) > 0 && Log.IsInfoEnabled)
                                 {
                                     Log.DetailedFlow("Smart read read Eeprom " + SideText + " Region:" + regionDescription.EepromRegion.L2PRegion.Name);
                                 }

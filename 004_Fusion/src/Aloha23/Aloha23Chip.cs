@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using Belmerex.Lego2mm2;
 using Belverio.MemoryMaps.ALOHA23;
-using Fusion.LogFlags;
 using Fusion.Effects;
 using Evvonex.Common;
 using System.Diagnostics;
@@ -130,7 +129,7 @@ namespace Fusion.Aloha23
 
             _environmentModes = new EnvironmentModesAloha23(this, numberOfPrograms, Enum.GetValues(typeof(eENVIRONMENT_TYPE)).GetLength(0), 40);
             initialize();
-            if ((Globals.LogFlags & eFLAGS.CONSTRUCTOR_DESTRUCTOR_MESSAGES) > 0 && Log.IsDebugEnabled)
+            if ((Globals.LogFlags & eLOG_FLAGS.CONSTRUCTOR_DESTRUCTOR_MESSAGES) > 0 && Log.IsDebugEnabled)
                 Log.DebugFlow("New chip instantiation done " + SideText + " (id=" + _instnaceID + ")");
         }
 
@@ -151,7 +150,7 @@ namespace Fusion.Aloha23
         /// <returns>The cloned chip.</returns>
         public override object Clone()
         {
-            if ((Globals.LogFlags & eFLAGS.CONSTRUCTOR_DESTRUCTOR_MESSAGES) > 0 && Log.IsDebugEnabled)
+            if ((Globals.LogFlags & eLOG_FLAGS.CONSTRUCTOR_DESTRUCTOR_MESSAGES) > 0 && Log.IsDebugEnabled)
                 Log.DebugFlow("Clone chip " + SideText + "_" + InstanceID);
             // A new chip is built from the same identification and program list, so all
             // functionalities are created anew before the images are copied over.
@@ -193,7 +192,7 @@ namespace Fusion.Aloha23
         public override SnapShootLayout GetSimulationSnapShoot()
         {
             SnapShootLayout ssl = new SnapShootLayoutAloha23(_eeprom_simul);
-            if ((Globals.LogFlags & eFLAGS.CONSTRUCTOR_DESTRUCTOR_MESSAGES) > 0 && Log.IsDebugEnabled)
+            if ((Globals.LogFlags & eLOG_FLAGS.CONSTRUCTOR_DESTRUCTOR_MESSAGES) > 0 && Log.IsDebugEnabled)
                 Log.DebugFlow("Get snap shoot layout (" + ssl.InstanceNumber + ") from chip " + SideText + "_" + this.InstanceID);
             return ssl;
         }
@@ -206,7 +205,7 @@ namespace Fusion.Aloha23
         /// </param>
         public override void CopySimulationLayoutFromSnapShoot(SnapShootLayout SnapShoot)
         {
-            if ((Globals.LogFlags & eFLAGS.CONSTRUCTOR_DESTRUCTOR_MESSAGES) > 0 && Log.IsDebugEnabled)
+            if ((Globals.LogFlags & eLOG_FLAGS.CONSTRUCTOR_DESTRUCTOR_MESSAGES) > 0 && Log.IsDebugEnabled)
                 Log.DebugFlow("Copy from snap shoot (" + SnapShoot.InstanceNumber + ") to chip layout " + SideText + "_" + this.InstanceID);
             // The snapshot must be a SnapShootLayoutAloha23; any other type makes the cast yield
             // null and the copy fails.
@@ -670,9 +669,9 @@ namespace Fusion.Aloha23
                 {
                     // have to use CommMutex because this method is called from ApplyChanges.
                     CommMutex.WaitOne();
-                    if ((Globals.LogFlags & eFLAGS.EXCHANGE_SETTINGS_INFO) > 0 && Evvonex.Common.Log.IsInfoEnabled)
+                    if ((Globals.LogFlags & eLOG_FLAGS.EXCHANGE_SETTINGS_INFO) > 0 && Evvonex.Common.Log.IsInfoEnabled)
                         Evvonex.Common.Log.DetailedFlow("Smart read from EEPROM " + SideText);
-                    if ((Globals.LogFlags & eFLAGS.EXCHANGE_SETTINGS_INFO) > 0 && Log.IsInfoEnabled)
+                    if ((Globals.LogFlags & eLOG_FLAGS.EXCHANGE_SETTINGS_INFO) > 0 && Log.IsInfoEnabled)
                         Log.DetailedFlow("Smart read structure " + SideText);
                     stopWatch.Start();
 
@@ -703,7 +702,7 @@ namespace Fusion.Aloha23
                                     stopWatch.Start();
                                 }
 
-                                if ((Globals.LogFlags & eFLAGS.EXCHANGE_SETTINGS_INFO) > 0 && Evvonex.Common.Log.IsInfoEnabled)
+                                if ((Globals.LogFlags & eLOG_FLAGS.EXCHANGE_SETTINGS_INFO) > 0 && Evvonex.Common.Log.IsInfoEnabled)
                                     Evvonex.Common.Log.DetailedFlow("Smart read read Eeprom " + SideText + " Region:" + region.EepromRegion.L2PRegion.Name);
                                 if (!ChipEmulatorIsActive)
                                     _target.ReadEEPROM(region.EepromRegion.Attributes);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Belmerex.Lego2mm2;
-using Fusion.LogFlags;
 using Fusion.Effects;
 using Evvonex.Common;
 

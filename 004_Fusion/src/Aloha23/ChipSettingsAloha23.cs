@@ -1,6 +1,5 @@
 using Belmerex.Lego2mm2;
 using Belverio.MemoryMaps.ALOHA23;
-using Fusion.LogFlags;
 
 namespace Fusion.Aloha23
 {

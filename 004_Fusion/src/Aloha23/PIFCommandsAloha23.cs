@@ -55,7 +55,7 @@ namespace Fusion.Aloha23
             // In simulation no command is sent and no acknowledgement is awaited.
             if (!_fusionChip.Simulation)
             {
-                if (((int)Globals.LogFlags & (int)eLOG.HARDWARE) > 0)
+                if (((int)Globals.LogFlags & (int)eLOG_FLAGS.HARDWARE) > 0)
                 {
                     if (Evvonex.Common.Log.IsInfoEnabled)
                     {
@@ -267,7 +267,7 @@ namespace Fusion.Aloha23
         {
             if (!_fusionChip.Simulation)
             {
-                if (((int)Globals.LogFlags & (int)eLOG.HARDWARE) > 0) 
+                if (((int)Globals.LogFlags & (int)eLOG_FLAGS.HARDWARE) > 0) 
                 {
                     if (Evvonex.Common.Log.IsInfoEnabled)
                     {
