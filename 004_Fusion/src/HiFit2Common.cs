@@ -42,7 +42,6 @@ namespace Fusion
     public enum ePST_GROUP
     {
         NORMAL,
-        PST_NORMAL = NORMAL, OMNIDIRECTIONAL = NORMAL, NO_PST = NORMAL,
         FACTORY,
         ANALOG_SHOE,
         DIGITAL_SHOE,

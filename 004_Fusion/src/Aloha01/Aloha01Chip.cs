@@ -261,7 +261,7 @@ namespace Fusion.Aloha01
         const int _MAX_RETRY = 2;
         // The chip is reset only when the current PST is outside these four groups; any of them is
         // accepted as is.
-        if ((ChipStatus.CurrentPST != ePST_GROUP.OMNIDIRECTIONAL)
+        if ((ChipStatus.CurrentPST != ePST_GROUP.NORMAL)
         && (ChipStatus.CurrentPST != ePST_GROUP.PHONECLIP_MUSIC)
         && (ChipStatus.CurrentPST != ePST_GROUP.PHONECLIP_PHONE)
         && (ChipStatus.CurrentPST != ePST_GROUP.PHONECLIP_TV))
@@ -269,13 +269,13 @@ namespace Fusion.Aloha01
           for (int indexReset = 0; indexReset < _MAX_RETRY; indexReset++)
           {
             Evvonex.Common.Log.DetailedFlow("Change to PST normal " + SideText + " Retry=" + indexReset.ToString());
-            // Only the first pass writes the OMNIDIRECTIONAL value to EEPROM. Later passes only
+            // Only the first pass writes the NORMAL value to EEPROM. Later passes only
             // reset and re-read the status.
             if (0 == indexReset)
             {
               // set PST to "normal
               Belverio.MemoryMaps.ALOHA01.LogicalEepromLayout logicalEepromLayout = new Belverio.MemoryMaps.ALOHA01.LogicalEepromLayout();
-              logicalEepromLayout.Fixed.FixedRegions.Mcs_internal.WindowProgctrl_internal.Pst_flags.RawValue.Scalar = (uint)ePST_GROUP.OMNIDIRECTIONAL;
+              logicalEepromLayout.Fixed.FixedRegions.Mcs_internal.WindowProgctrl_internal.Pst_flags.RawValue.Scalar = (uint)ePST_GROUP.NORMAL;
               CommMutex.WaitOne();
               try
               {
@@ -290,13 +290,13 @@ namespace Fusion.Aloha01
             PIFCommands.Reset(true);
             ChipStatus.ReadChipStatus();
             // Setting the index to the limit ends the loop once the PST matches.
-            if (ChipStatus.CurrentPST == ePST_GROUP.OMNIDIRECTIONAL)
+            if (ChipStatus.CurrentPST == ePST_GROUP.NORMAL)
               indexReset = _MAX_RETRY;
           }
           // The status is read again after the loop, so the exception below reflects the chip's
           // state after the last reset.
           ChipStatus.ReadChipStatus();
-          if (ChipStatus.CurrentPST != ePST_GROUP.OMNIDIRECTIONAL)
+          if (ChipStatus.CurrentPST != ePST_GROUP.NORMAL)
           {
             string errString = String.Format("Couldn't change to PST normal. Active PST=\"{0}\"", ChipStatus.CurrentPST.ToString());
             throw new MiscChipException(errString, eMISC_ERRORS.PST_TABLE_CHANGE_ERROR);

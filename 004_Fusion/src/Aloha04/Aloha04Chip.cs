@@ -389,7 +389,7 @@ namespace Fusion.Aloha04
                 EEPromAttributesToChange.Clear();
 
                 // second: Switch personailzationtable to standard...
-                if (ChipStatus.CurrentPST != ePST_GROUP.PST_NORMAL && ChipStatus.CurrentPST != ePST_GROUP.PHONECLIP_MUSIC && ChipStatus.CurrentPST != ePST_GROUP.PHONECLIP_PHONE && ChipStatus.CurrentPST != ePST_GROUP.PHONECLIP_TV)
+                if (ChipStatus.CurrentPST != ePST_GROUP.NORMAL && ChipStatus.CurrentPST != ePST_GROUP.PHONECLIP_MUSIC && ChipStatus.CurrentPST != ePST_GROUP.PHONECLIP_PHONE && ChipStatus.CurrentPST != ePST_GROUP.PHONECLIP_TV)
                 {
                     // There are at most two attempts, and only the first writes the zeroed flags
                     // and tables. The second attempt only resets and re-reads the status.
@@ -432,7 +432,7 @@ namespace Fusion.Aloha04
                         this.PIFCommands.Reset(true);
                         this.ChipStatus.ReadChipStatus();
 
-                        if (ChipStatus.CurrentPST == ePST_GROUP.PST_NORMAL)
+                        if (ChipStatus.CurrentPST == ePST_GROUP.NORMAL)
                         {
                             // Setting the counter to its limit ends the loop early once PST normal
                             // is confirmed.
@@ -442,7 +442,7 @@ namespace Fusion.Aloha04
                     this.ChipStatus.ReadChipStatus();
                     // The status is read again after the loop. A table other than normal aborts
                     // the whole setup with PST_TABLE_CHANGE_ERROR.
-                    if (ChipStatus.CurrentPST != ePST_GROUP.PST_NORMAL)
+                    if (ChipStatus.CurrentPST != ePST_GROUP.NORMAL)
                     {
                         string err = string.Format("Couldn't change to PST normal. Active PST=\"{0}\"", ChipStatus.CurrentPST.ToString());
                         throw new MiscChipException(err, eMISC_ERRORS.PST_TABLE_CHANGE_ERROR);

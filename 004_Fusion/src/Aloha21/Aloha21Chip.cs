@@ -319,7 +319,7 @@ namespace Fusion.Aloha21
                 controlList.Clear();
 
                 // check chip status: in PST normal
-                if ((this.ChipStatus.CurrentPST != ePST_GROUP.NO_PST)
+                if ((this.ChipStatus.CurrentPST != ePST_GROUP.NORMAL)
                     && (this.ChipStatus.CurrentPST != ePST_GROUP.PHONECLIP_MUSIC)
                     && (this.ChipStatus.CurrentPST != ePST_GROUP.PHONECLIP_PHONE)
                     && (this.ChipStatus.CurrentPST != ePST_GROUP.PHONECLIP_TV))
@@ -357,7 +357,7 @@ namespace Fusion.Aloha21
                         }
                         this.PIFCommands.Reset(true);
                         this.ChipStatus.ReadChipStatus();
-                        if (this.ChipStatus.CurrentPST == ePST_GROUP.NO_PST)
+                        if (this.ChipStatus.CurrentPST == ePST_GROUP.NORMAL)
                         {
                             // Setting i to 2 ends the retry loop early once the device reports
                             // normal PST.
@@ -367,7 +367,7 @@ namespace Fusion.Aloha21
                     // The status is read again after the retries. If the device still reports a
                     // table that is not normal, fitting is aborted with an exception.
                     this.ChipStatus.ReadChipStatus();
-                    if (this.ChipStatus.CurrentPST != ePST_GROUP.NO_PST)
+                    if (this.ChipStatus.CurrentPST != ePST_GROUP.NORMAL)
                     {
                         string message = string.Format("Couldn't change to PST normal. Active PST=\"{0}\"", this.ChipStatus.CurrentPST.ToString());
                         throw new MiscChipException(message, eMISC_ERRORS.PST_TABLE_CHANGE_ERROR);
