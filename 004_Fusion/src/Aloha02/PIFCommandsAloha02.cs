@@ -37,7 +37,7 @@ namespace Fusion.Aloha02
 				}
 				// Clears bit 64 before the reset is sent, so that a set bit seen afterwards can
 				// only come from this reset and not from an earlier command.
-				ResetCommandStatus(64u);
+				ResetCommandStatus(RESET_HI);
 
 				byte[] buf = { 2 };
 				Execute(ePIF_CMD.RESET, buf);
@@ -49,7 +49,7 @@ namespace Fusion.Aloha02
 					// Fixed pause so the chip can restart before the status register is polled.
 					int howLong = 500;
 					System.Threading.Thread.Sleep(howLong);
-					WaitAcknowledgement(64u);
+					WaitAcknowledgement(RESET_HI);
                 }
             }
         }

@@ -52,7 +52,7 @@ namespace Fusion.Aloha04
 
 				// Clears status bit 64 before sending, so that a stale bit from an earlier reset
 				// cannot be taken as the acknowledgement of this one.
-				ResetCommandStatus(64);
+				ResetCommandStatus(RESET_HI);
 				// pack command and parameters in a byte array
 				byte[] pifCmdBuffer = new byte[]
 				           {(byte)this._applicationCmd.RESET_HI,
@@ -67,7 +67,7 @@ namespace Fusion.Aloha04
 					// The fixed half-second pause gives the chip time to reset before polling
 					// begins; WaitAcknowledgement then adds its own retries on top of this.
 					System.Threading.Thread.Sleep(500);//wait for reset
-					WaitAcknowledgement(64);
+					WaitAcknowledgement(RESET_HI);
 				}			
 			}
 		 

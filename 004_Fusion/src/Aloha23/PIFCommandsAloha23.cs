@@ -63,7 +63,7 @@ namespace Fusion.Aloha23
                     }
                 }
                 // reset the status
-                ResetCommandStatus(64u);
+                ResetCommandStatus(RESET_HI);
 
                 // execute the PIF command which will issue the reset
                 byte[] dataPart = { (byte)_applicationCmd.RESET_HI, 3, 0 }; // write byte 3 instead of 0 to enable AND LPF current source.
@@ -81,7 +81,7 @@ namespace Fusion.Aloha23
                     // the retries in WaitAcknowledgement.
                     Thread.Sleep(systemStartupTime);
 
-                    WaitAcknowledgement(64u);                   
+                    WaitAcknowledgement(RESET_HI);                   
                 }
             }
         }
