@@ -1533,7 +1533,7 @@ namespace Fusion
 				_communicationDevice.HasCommunicationError(true);
 				// This is the only method here that bounds its wait on the mutex. After 60000 ms
 				// it fails with ERR_READ_RAM_TIMEOUT instead of blocking indefinitely.
-				if (!_mutex.WaitOne(60000))
+				if (!_mutex.WaitOne(Fusion.CommunicationDevice.MAX_COMMUNICATION_TIME_IN_MILLISEC))
 				{
 					str = "Time out waiting for communication device " + SideText + " id=" + InstanceID;
 
