@@ -136,7 +136,7 @@ namespace Fusion
 		internal void Connect(StrictSide side)
 		{
 			ChipEmulationCln.eSIDE emuSide = ChipEmulationCln.eSIDE.left;
-			if (StrictSide.Right == (StrictSide)side)
+			if (StrictSide.Right == side)
 			{
 				emuSide = ChipEmulationCln.eSIDE.right;
 			}
@@ -152,7 +152,7 @@ namespace Fusion
 		internal void DisconnectHI(StrictSide side)
 		{
 			ChipEmulationCln.eSIDE emuSide = ChipEmulationCln.eSIDE.left;
-			if (StrictSide.Right == (StrictSide)side)
+			if (StrictSide.Right == side)
 			{
 				emuSide = ChipEmulationCln.eSIDE.right;
 			}
@@ -427,7 +427,7 @@ namespace Fusion
 			StringBuilder targetNameString = new StringBuilder(35);
 
 			ChipEmulationCln.eSIDE emuSide = ChipEmulationCln.eSIDE.left;
-			if (StrictSide.Right == (StrictSide)side)
+			if (StrictSide.Right == side)
 			{
 				emuSide = ChipEmulationCln.eSIDE.right;
 			}

@@ -283,7 +283,7 @@ using Belmerex.BaseTypes;
             int val1 = HInumber % 256;
             int val2 = HInumber / 256;
 
-            int brandMask = (int)(brandId << 3);
+            int brandMask = brandId << 3;
 
             mergeResult[0] = (byte)val1;
             mergeResult[1] = (byte)(val2 | brandMask);

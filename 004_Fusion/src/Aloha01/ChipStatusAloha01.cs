@@ -133,19 +133,19 @@ namespace Fusion.Aloha01
                     // Any of three sources sets batteryLow. It is cleared only when the level is
                     // above 48, so for levels 45 to 48 with no flags set, the previous value is
                     // kept.
-                    if (_chipStatusValues._batteryLevel < (int)_battery_low_level ||
+                    if (_chipStatusValues._batteryLevel < _battery_low_level ||
                         this._battery_low_at_boot == true ||
                            IRam.Miscellaneous.System.Battery_status.StatusEol_fw_detector_flag.RawValue.Scalar != 0)
                         _chipStatusValues._batteryLow = true;
-                    else if (_chipStatusValues._batteryLevel > (int)_battery_warning)
+                    else if (_chipStatusValues._batteryLevel > _battery_warning)
                         _chipStatusValues._batteryLow = false;
 
                     // Between 48 and 51 inclusive with no prewarning flag, batteryWarning keeps
                     // its previous value.
-                    if (_chipStatusValues._batteryLevel < (int)_battery_warning ||
+                    if (_chipStatusValues._batteryLevel < _battery_warning ||
                            IRam.Miscellaneous.System.Battery_status.StatusEol_prewarning_flag.RawValue.Scalar != 0)
                         _chipStatusValues._batteryWarning = true;
-                    else if (_chipStatusValues._batteryLevel > (int)(_battery_warning + _battery_hysteresis))
+                    else if (_chipStatusValues._batteryLevel > (_battery_warning + _battery_hysteresis))
                         _chipStatusValues._batteryWarning = false;
                 }
                 else

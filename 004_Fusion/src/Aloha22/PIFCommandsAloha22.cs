@@ -100,7 +100,7 @@ namespace Fusion.Aloha22
 				uint status = ReadCommandStatus();
 
 				// remember to clear command status in firmware!
-				status &= ~(uint)commandStatus;
+				status &= ~commandStatus;
                 // The layout is invalidated first so that WriteRam sends only the status field set
                 // below and not leftover values from earlier writes.
                 _PIFRam.SetInvalid();

@@ -73,7 +73,7 @@ namespace Fusion.Aloha23
             {
                 if (attributePst.RawValue.IsValid(0, i) && attributePst.RawValue[0, i] == physicalProgramNumber)
                 {
-                    logicalProgramNumber = (int)i + 1;
+                    logicalProgramNumber = i + 1;
                     break;
                 }
             }
