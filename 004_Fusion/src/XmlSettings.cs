@@ -461,9 +461,9 @@ namespace Fusion
     /// Strips "Window" from the name, so "GainWindow" is stored as "gain"; SetWindowSettings strips
     /// it the same way for lookup.
     /// </summary>
-    private XmlElement AddWindow(Window W1, XmlElement regionEl)
+    private XmlElement AddWindow(Window window, XmlElement regionEl)
     {
-      string windowName = W1.L2PWindow.Name;
+      string windowName = window.L2PWindow.Name;
       windowName = windowName.Replace("Window", "");
 
       XmlElement windowElement = m_xmlDocument.CreateElement(_prefix, WINDOW, _URI);
@@ -475,12 +475,12 @@ namespace Fusion
     /// <summary>
     /// A window node is added first and then removed again if none of its attributes added a value.
     /// </summary>
-    private int GetWindowSettings(Window W1, Window WF1, XmlElement regionEl, bool validOnly)
+    private int GetWindowSettings(Window window, Window filterWindow, XmlElement regionEl, bool validOnly)
     {
-      XmlElement windowElement = AddWindow(W1, regionEl);
+      XmlElement windowElement = AddWindow(window, regionEl);
 
-      IEnumerator attributeEnumerator = W1.GetEnumerator();
-      IEnumerator attributeFiltered = WF1.GetEnumerator();
+      IEnumerator attributeEnumerator = window.GetEnumerator();
+      IEnumerator attributeFiltered = filterWindow.GetEnumerator();
 
       int temp = m_counter;
 
@@ -504,50 +504,50 @@ namespace Fusion
     /// register holding text. An element for an invalid value is written empty when validOnly is
     /// false.
     /// </summary>
-    private int GetAttributeSettings(Belmerex.Lego2mm2.Attribute A1, Belmerex.Lego2mm2.Attribute AF1, XmlElement windowEl, bool validOnly)
+    private int GetAttributeSettings(Belmerex.Lego2mm2.Attribute attribute, Belmerex.Lego2mm2.Attribute attributeF, XmlElement windowEl, bool validOnly)
     {
-      string attributeName = A1.L2P.Name;
+      string attributeName = attribute.L2P.Name;
 
       // Whenever an attribute list is set, it gets every attribute that passes the validity
       // filter, whether or not a node is written.
-      if ((_attributeList != null) && (!validOnly || A1.RawValue.IsValid(0, 0)))
+      if ((_attributeList != null) && (!validOnly || attribute.RawValue.IsValid(0, 0)))
       {
-        _attributeList.Add(A1);
+        _attributeList.Add(attribute);
       }
 
       // With row counter
-      if (((A1.RowCount > 1) || (A1.ColumnCount > 1)) && (AF1.RawValue.IsValid(0, 0) || !validOnly))
+      if (((attribute.RowCount > 1) || (attribute.ColumnCount > 1)) && (attributeF.RawValue.IsValid(0, 0) || !validOnly))
       {
         XmlElement registerElement = m_xmlDocument.CreateElement(_prefix, REGISTER, _URI);
         windowEl.AppendChild(registerElement);
         registerElement.SetAttribute(NAME, attributeName.ToLowerInvariant());
 
-        for (int row = 0; row < A1.RowCount; row++)
+        for (int row = 0; row < attribute.RowCount; row++)
         {
           XmlElement rowElement = m_xmlDocument.CreateElement(_prefix, ROW, _URI);
           registerElement.AppendChild(rowElement);
           int r = row + 1;
           rowElement.SetAttribute(NO, r.ToString());
 
-          for (int column = 0; column < A1.ColumnCount; column++)
+          for (int column = 0; column < attribute.ColumnCount; column++)
           {
-            if (AF1.RawValue.IsValid(row, column) || !validOnly)
+            if (attributeF.RawValue.IsValid(row, column) || !validOnly)
             {
               XmlElement elementElement = m_xmlDocument.CreateElement(_prefix, ELEMENT, _URI);
               rowElement.AppendChild(elementElement);
               int c = column + 1;
               elementElement.SetAttribute(NO, c.ToString());
 
-              if (AF1.RawValue.IsValid(row, column))
+              if (attributeF.RawValue.IsValid(row, column))
               {
                 XmlText text;
                 if (m_interpreted)
                 {
-                  text = m_xmlDocument.CreateTextNode(A1.CalculateInterpreted(A1.RawValue[row, column]).ToString());
+                  text = m_xmlDocument.CreateTextNode(attribute.CalculateInterpreted(attribute.RawValue[row, column]).ToString());
                 }
                 else
                 {
-                  text = m_xmlDocument.CreateTextNode(A1.RawValue[row, column].ToString());
+                  text = m_xmlDocument.CreateTextNode(attribute.RawValue[row, column].ToString());
                 }
                 elementElement.AppendChild(text);
               }
@@ -559,23 +559,23 @@ namespace Fusion
       }
       else // Without row counter
       {
-        if ((A1.RawValue.IsValid(0, 0) || !validOnly)
-          && ((AF1 != null && AF1.RawValue.IsValid(0, 0)) || AF1 == null || !validOnly))
+        if ((attribute.RawValue.IsValid(0, 0) || !validOnly)
+          && ((attributeF != null && attributeF.RawValue.IsValid(0, 0)) || attributeF == null || !validOnly))
         {
           XmlElement registerElement = m_xmlDocument.CreateElement(_prefix, REGISTER, _URI);
           windowEl.AppendChild(registerElement);
           registerElement.SetAttribute(NAME, attributeName.ToLowerInvariant());
 
-          if (A1.RawValue.IsValid(0, 0))
+          if (attribute.RawValue.IsValid(0, 0))
           {
             XmlText text;
             if (m_interpreted)
             {
-              text = m_xmlDocument.CreateTextNode(A1.CalculateInterpreted(A1.RawValue.Scalar).ToString());
+              text = m_xmlDocument.CreateTextNode(attribute.CalculateInterpreted(attribute.RawValue.Scalar).ToString());
             }
             else
             {
-              text = m_xmlDocument.CreateTextNode(A1.RawValue.Scalar.ToString());
+              text = m_xmlDocument.CreateTextNode(attribute.RawValue.Scalar.ToString());
             }
             registerElement.AppendChild(text);
           }
@@ -591,20 +591,20 @@ namespace Fusion
     /// Writes values from the XML into the attribute. Read-only attributes are skipped while
     /// ReadOnlyEnabled is set, unless their memory type is LazyCache.
     /// </summary>
-    private void SetAttributeSettings(Belmerex.Lego2mm2.Attribute A1, Belmerex.Lego2mm2.Attribute A1F, string regionName, string windowName, bool validOnly)
+    private void SetAttributeSettings(Belmerex.Lego2mm2.Attribute attribute, Belmerex.Lego2mm2.Attribute attributeF, string regionName, string windowName, bool validOnly)
     {
-      string attributeName = A1.L2P.Name.ToLowerInvariant();
+      string attributeName = attribute.L2P.Name.ToLowerInvariant();
 
       if ( (_attributeList != null)
-        && ((A1.L2P.FittingAccess != AccessEnum.ReadOnly) || !this._readOnlyEnabled) )
+        && ((attribute.L2P.FittingAccess != AccessEnum.ReadOnly) || !this._readOnlyEnabled) )
       {
-        _attributeList.Add(A1);
+        _attributeList.Add(attribute);
       }
 
       // With row counter
-      if ((A1.RowCount > 1) || (A1.ColumnCount > 1))
+      if ((attribute.RowCount > 1) || (attribute.ColumnCount > 1))
       {
-        for (int row = 0; row < A1.RowCount; row++)
+        for (int row = 0; row < attribute.RowCount; row++)
         {
           int r = row + 1;
           int c = 1;
@@ -619,30 +619,30 @@ namespace Fusion
 
           // If the row is missing, the whole row is skipped and its values keep their previous
           // content.
-          for (int column = 0; (rowNode != null && column < A1.ColumnCount); column++)
+          for (int column = 0; (rowNode != null && column < attribute.ColumnCount); column++)
           {
             if (rowNode != null)
             {
-              if (A1F.RawValue.IsValid(row, column) || !validOnly)
+              if (attributeF.RawValue.IsValid(row, column) || !validOnly)
               {
                 // support read only settings
-                if ((A1.L2P.FittingAccess != AccessEnum.ReadOnly) || (A1.L2P.MemType == MemTypeEnum.LazyCache) || (!this._readOnlyEnabled))
+                if ((attribute.L2P.FittingAccess != AccessEnum.ReadOnly) || (attribute.L2P.MemType == MemTypeEnum.LazyCache) || (!this._readOnlyEnabled))
                 {
                   // Set value
                   try
                   {
                     if (m_interpreted)
                     {
-                      A1.RawValue[row, column] = A1.CalculateRaw(Double.Parse(rowNode.InnerXml));
+                      attribute.RawValue[row, column] = attribute.CalculateRaw(Double.Parse(rowNode.InnerXml));
                     }
                     else
                     {
-                      A1.RawValue[row, column] = UInt32.Parse(rowNode.InnerXml);
+                      attribute.RawValue[row, column] = UInt32.Parse(rowNode.InnerXml);
                     }
                   }
                   catch (Exception ex)
                   {
-                    string stringToDisplay = string.Format("Invalid XML Settings value \"{0}\"=\"{1}\"", A1.L2P.Name, rowNode.InnerXml);
+                    string stringToDisplay = string.Format("Invalid XML Settings value \"{0}\"=\"{1}\"", attribute.L2P.Name, rowNode.InnerXml);
                     stringToDisplay = stringToDisplay + " (" + ex.Message + ")";
                     if (_ignoreInvalidXmlSettingsError)
                     {
@@ -658,11 +658,11 @@ namespace Fusion
                   // just set.
                   try
                   {
-                   A1.CalculateInterpreted(A1.RawValue.Scalar);
+                   attribute.CalculateInterpreted(attribute.RawValue.Scalar);
                   }
                   catch (Exception ex)
                   {
-                    string stringToDisplay = string.Format("Value\"{0}\" out of range\"{1}\"", A1.L2P.Name, rowNode.InnerXml);
+                    string stringToDisplay = string.Format("Value\"{0}\" out of range\"{1}\"", attribute.L2P.Name, rowNode.InnerXml);
                     stringToDisplay = stringToDisplay + " (" + ex.Message + ")";
                     if (_ignoreOutOfRangeXmlSettingsError)
                     {
@@ -693,10 +693,10 @@ namespace Fusion
 
         if (node != null)
         {
-          if (A1F.RawValue.IsValid(0, 0) || !validOnly)
+          if (attributeF.RawValue.IsValid(0, 0) || !validOnly)
           {
             // support read only settings
-            if ((A1.L2P.FittingAccess != AccessEnum.ReadOnly) || (A1.L2P.MemType == MemTypeEnum.LazyCache) || (!this._readOnlyEnabled))
+            if ((attribute.L2P.FittingAccess != AccessEnum.ReadOnly) || (attribute.L2P.MemType == MemTypeEnum.LazyCache) || (!this._readOnlyEnabled))
             {
               try
               {
@@ -704,16 +704,16 @@ namespace Fusion
                 // as UInt32 or the invalid-value path is taken.
                 if (m_interpreted)
                 {
-                  A1.RawValue.Scalar = A1.CalculateRaw(Double.Parse(node.InnerXml));
+                  attribute.RawValue.Scalar = attribute.CalculateRaw(Double.Parse(node.InnerXml));
                 }
                 else
                 {
-                  A1.RawValue.Scalar = UInt32.Parse(node.InnerXml);
+                  attribute.RawValue.Scalar = UInt32.Parse(node.InnerXml);
                 }
               }
               catch (Exception ex)
               {
-                string stringToDisplay = string.Format("Invalid XML Settings value \"{0}\"=\"{1}\"", A1.L2P.Name, node.InnerXml);
+                string stringToDisplay = string.Format("Invalid XML Settings value \"{0}\"=\"{1}\"", attribute.L2P.Name, node.InnerXml);
                 stringToDisplay = stringToDisplay + " (" + ex.Message + ")";
                 if (_ignoreInvalidXmlSettingsError)
                 {
@@ -727,11 +727,11 @@ namespace Fusion
 
               try
               {
-                A1.CalculateInterpreted(A1.RawValue.Scalar);
+                attribute.CalculateInterpreted(attribute.RawValue.Scalar);
               }
               catch (Exception ex)
               {
-                string stringToDisplay = string.Format("Value\"{0}\" out of range\"{1}\"", A1.L2P.Name, node.InnerXml);
+                string stringToDisplay = string.Format("Value\"{0}\" out of range\"{1}\"", attribute.L2P.Name, node.InnerXml);
                 stringToDisplay = stringToDisplay + " (" + ex.Message + ")";
                 if (_ignoreOutOfRangeXmlSettingsError)
                 {
@@ -753,9 +753,9 @@ namespace Fusion
     /// <summary>
     /// Looks up the window by the same lower-case, "Window"-stripped name that AddWindow writes.
     /// </summary>
-    private void SetWindowSettings(Window Win, Window WinF, string regionName, bool validOnly)
+    private void SetWindowSettings(Window window, Window filterWindow, string regionName, bool validOnly)
     {
-      string windowName = Win.L2PWindow.Name;
+      string windowName = window.L2PWindow.Name;
 
       windowName = windowName.Replace("Window", "");
       windowName = windowName.ToLowerInvariant();
@@ -766,8 +766,8 @@ namespace Fusion
 
       if (startNode != null)
       {
-        IEnumerator attributeEnumerator = Win.GetEnumerator();
-        IEnumerator attributeFiltered = WinF.GetEnumerator(); 
+        IEnumerator attributeEnumerator = window.GetEnumerator();
+        IEnumerator attributeFiltered = filterWindow.GetEnumerator(); 
 
         while (attributeEnumerator.MoveNext() &&  attributeFiltered.MoveNext())
         {
