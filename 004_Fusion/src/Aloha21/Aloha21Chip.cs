@@ -505,8 +505,8 @@ namespace Fusion.Aloha21
                 if (this.ChipStatus.SessionID == 0)
                 {
                     Random random = new Random();
-                    int rand100 = random.Next(255);
-                    _ram_write.Fixed.Software_fixed.WindowSoftware_flag.HI_Rebooted_flag.RawValue.Scalar = (uint)rand100;
+                    int randomValue = random.Next(255);
+                    _ram_write.Fixed.Software_fixed.WindowSoftware_flag.HI_Rebooted_flag.RawValue.Scalar = (uint)randomValue;
                 }
 
                 // Only the audible changes are applied, and that covers the collected attributes

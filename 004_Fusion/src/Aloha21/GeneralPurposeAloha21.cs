@@ -374,16 +374,16 @@ namespace Fusion.Aloha21
 
             if (TestType == 10)
             {
-                uint k = 99;
+                uint value = 99;
                 try
                 {
                     // A parameter that does not convert keeps the default of 99.
-                    k = Convert.ToUInt32(testParam);
+                    value = Convert.ToUInt32(testParam);
                 }
                 catch
                 {
                 }
-                EepromSimul.Miscellaneous.Software_audiology.WindowMiscellaneous.VCRange.RawValue.Scalar = k;
+                EepromSimul.Miscellaneous.Software_audiology.WindowMiscellaneous.VCRange.RawValue.Scalar = value;
                 EepromSimul.Miscellaneous.Software_audiology.WindowMiscellaneous.VCRange.InterpretedValue.Scalar = EepromSimul.Miscellaneous.Software_audiology.WindowMiscellaneous.VCRange.InterpretedValue.Scalar;
             }
 

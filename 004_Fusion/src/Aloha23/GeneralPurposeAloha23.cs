@@ -356,15 +356,15 @@ namespace Fusion.Aloha23
             }
             if (TestType == 10)
             {
-                uint tes1 = 99;
+                uint value = 99;
                 try
                 {
-                    tes1 = Convert.ToUInt32(testParam);
+                    value = Convert.ToUInt32(testParam);
                 }
                 catch (Exception)
                 {
                 }
-                EepromSimul.Miscellaneous.Software_audiology.WindowMiscellaneous.VCRange.RawValue.Scalar = tes1;
+                EepromSimul.Miscellaneous.Software_audiology.WindowMiscellaneous.VCRange.RawValue.Scalar = value;
                 EepromSimul.Miscellaneous.Software_audiology.WindowMiscellaneous.VCRange.InterpretedValue.Scalar = EepromSimul.Miscellaneous.Software_audiology.WindowMiscellaneous.VCRange.InterpretedValue.Scalar;
            }
             if (TestType == 11)
