@@ -35,8 +35,7 @@ namespace Fusion
         /// <returns>True if success</returns>
         public static bool Uninitialize()
         {
-            bool retValue = true;
-            return retValue;
+            return true;
         }
     }
 }

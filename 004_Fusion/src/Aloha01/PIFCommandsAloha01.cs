@@ -52,8 +52,7 @@ namespace Fusion.Aloha01
                 if (waitForAcknowlegment)
                 {
                     // Gives the chip 500 ms to restart before status polling starts.
-                    int waittime = 500;
-                    System.Threading.Thread.Sleep(waittime);
+                    System.Threading.Thread.Sleep(500);
                     WaitAcknowledgement(RESET_HI);
                 }
             }

@@ -47,8 +47,7 @@ namespace Fusion.Aloha02
                 if (waitForAcknowlegment)
 				{
 					// Fixed pause so the chip can restart before the status register is polled.
-					int howLong = 500;
-					System.Threading.Thread.Sleep(howLong);
+					System.Threading.Thread.Sleep(500);
 					WaitAcknowledgement(RESET_HI);
                 }
             }

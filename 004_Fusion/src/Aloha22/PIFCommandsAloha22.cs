@@ -84,8 +84,7 @@ namespace Fusion.Aloha22
 				{
                     // The chip is given 500 ms to get through the reset before polling starts,
                     // because reads made during the reset could fail or return stale status.
-                    int sleepTime = 500;
-					Thread.Sleep(sleepTime);       
+					Thread.Sleep(500);       
 					WaitAcknowledgement( (uint)eALOHA22_PIF_COMMAND_BITS.APPLICATION );
 				}
             }
