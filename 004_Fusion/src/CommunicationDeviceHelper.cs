@@ -12,7 +12,7 @@ namespace Fusion
     /// <summary>
     /// Helper to convert and extract values between EM (@Draco) and FiApps (@Loki/Hermione) related to communication devices
     /// NOTE: 
-    ///      DO NOT USE INFORMATION FROM THE OBJECT TypePrgDevice in DummyCommunicationDeviceHelper ({c41151,4896,2009-08-24})
+    ///      DO NOT USE INFORMATION FROM THE OBJECT TypePrgDevice in DummyCommunicationDeviceHelper
     //       The STREAMING_SERIAL_PORT_TYPE_DESCRIPTION only exist if the HiPro USB dongle is connected and powered on
     //       The STREAMING_FM_PORT_TYPE_DESCRIPTION only exist if a BTE is connected in FM mode
     ///      The reliable way to get information about the communication devices is:
@@ -60,7 +60,7 @@ namespace Fusion
         }
 
         // Mapping between Aloha type (ePRG_MEDIUM) and Lego type (ProgrammingMedium)
-        // NOTE: Check for ProgrammingMedium to cover updates ({c4944,4904,2010-01-07}) {c41119,5276,2010-04-07}
+        // NOTE: Check for ProgrammingMedium to cover updates
         public static ProgrammingMedium MapAlohaPrgTypeToLegoMediumType(ePRG_MEDIUM prgDeviceType)
         {
             // The mapping is one to one, and only these five mediums are supported. Adding a value

@@ -1,5 +1,5 @@
 using System.IO;
-using System.Xml;                           //{c41119,4423,2009-08-31}
+using System.Xml;
 
 using Belmerex.BaseTypes;
 using Belmerex.Lego2mm2;

@@ -6,12 +6,12 @@ namespace Fusion.Aloha04
     public class EffectNames : Fusion.Effects.EffectNames
     {
         /// <summary>
-        /// New effect name #TPT30868
+        /// New effect name
         /// </summary>
         public const string ENHANCED_LIVE_MUSIC = "EnhancedLiveMusic";
 
         /// <summary>
-        /// Temporaly Feature for  #TPT36234
+        /// Temporaly Feature
         /// </summary>
         public const string ENHANCED_LIVE_MUSIC_BASIC = "EnhancedLiveMusicBasic";
 

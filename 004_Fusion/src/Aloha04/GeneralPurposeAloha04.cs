@@ -169,7 +169,7 @@ namespace Fusion.Aloha04
             deviceInfo.MinorPacketNumber = EepromSimul.Miscellaneous.Software_settings_validity.WindowVersioning.PacketNumberMinor.RawValue.Scalar;
 
             // If the serial number cannot be extracted from core device identification
-            // an attempt is made according to "Device identification – EEPROM - 00" #TPT30868
+            // an attempt is made according to "Device identification – EEPROM - 00"
             // Use the serial number located in the resident data as alternative.
             //
             // esp. Flash NVP2 is not able to calculate the right serial number from Device identification 
@@ -203,7 +203,7 @@ namespace Fusion.Aloha04
 
         /// <summary> 
         /// Set the fitting mode for the device, NFF and first fit.
-        /// First Fit list will enable the transmission of all sequences and sounds to HI #TPT30868
+        /// First Fit list will enable the transmission of all sequences and sounds to HI
         /// </summary>
         /// <param name="fittingMode">The mode to set the device to.</param> 
         public override void SetFittingMode(eFITTING_MODE fittingMode)
@@ -289,7 +289,7 @@ namespace Fusion.Aloha04
         public string Test(int TestType, string testParam)
         {
             string returnval = "";
-            // Test to see that reg referencees information are updated correctly TPT-37316
+            // Test to see that reg referencees information are updated correctly
             if (TestType == 2)
             {
                 EepromSimul.PhysicalPrograms[0].ControlVector[15] = 146;
@@ -309,14 +309,13 @@ namespace Fusion.Aloha04
                 XmlFile.Close();
             }
 
-            // Test to see that modes are not affected by file reading correctly TPT-37316 - Key part 1
+            // Test to see that modes are not affected by file reading correctly - Key part 1
             if (TestType == 4)
             {
                 EepromSimul.Modes[0].ControlVector[0] = 150;
             }
 
             // Test to see that pst_mode information is not getting erased and that it is actually used correctly
-            // TPT - 37317
             // We write the device
             if (TestType == 5)
             {
@@ -331,7 +330,7 @@ namespace Fusion.Aloha04
                 m_fusionChip.WriteEeprom(false);
             }
 
-            // Test to see that modes are not affected by file reading correctly TPT-37316 - Key part 2
+            // Test to see that modes are not affected by file reading correctly - Key part 2
             if (TestType == 7)
             {
                 EepromSimul.Modes[0].ControlVector[0] = 151;
@@ -357,7 +356,7 @@ namespace Fusion.Aloha04
                 m_fusionChip.Target.WriteRAM(resultRamLogical);
             }
 
-            // Test to verify comment attribute on MemorySetting.xml @ TaskID TPT-37447
+            // Test to verify comment attribute on MemorySetting.xml
             if (TestType == 8)
             {
                 System.IO.StringWriter outStream = new System.IO.StringWriter();
@@ -367,7 +366,7 @@ namespace Fusion.Aloha04
                 returnval = outStream.ToString();
             }
 
-            // Test to verify Attribute references @ TaskID TPT-37447
+            // Test to verify Attribute references
             if (TestType == 9)
             {
                 System.Xml.XmlDocument attributeDoco = new System.Xml.XmlDocument();
@@ -396,7 +395,7 @@ namespace Fusion.Aloha04
                 ((Belverio.MemoryMaps.ALOHA04.LogicalEepromLayout)m_fusionChip.EepromSimul).Miscellaneous.Software_audiology.WindowMiscellaneous.VCRange.InterpretedValue.Scalar;
             }
 
-            // TestType==11 test -- Override the NOAH Job VC during setOffChipSettings fitting for every program change --TPT-37392
+            // TestType==11 test -- Override the NOAH Job VC during setOffChipSettings fitting for every program change
             if (TestType == 11)
             {
                 Belverio.MemoryMaps.ALOHA04.LogicalRamLayout theRam = _alohaChip.Ram as Belverio.MemoryMaps.ALOHA04.LogicalRamLayout;
@@ -416,7 +415,7 @@ namespace Fusion.Aloha04
                 m_fusionChip.ReadRAMAttributes(attrList);
             }
 
-            // t12 -- Test to see that file reading with path assignment works correctly TPT-37714
+            // t12 -- Test to see that file reading with path assignment works correctly
             if (12 == TestType)
             {
                 // requires full file path when parameter eDATA_SOURCE.FULLPATH_FILE is in use

@@ -82,9 +82,9 @@ namespace Fusion.Aloha22
       else
       {
         Log.DebugFlow("Unmute " + this._alohaChip.SideText);
-        //#BF_File #25062, mute is released after updating of blomgack, AGCo etc.
+        // mute is released after updating of blomgack, AGCo etc.
         this._alohaChip.PIFCommands.Mute(mute);
-        //#BF_File #28420 stop short mute
+        // stop short mute
         this._ramWrite.Miscellaneous.Frontend_status.WindowRbh_control.MuteirqMute_output.RawValue.Scalar = 0;
       }
       // The RAM write and the status update run for both mute and unmute, so the stored mute state
@@ -94,7 +94,7 @@ namespace Fusion.Aloha22
 
     }
 
-    //#BF_File #28420 added medthod used to do short mutes in the 16 KHz processing.
+    // added medthod used to do short mutes in the 16 KHz processing.
     internal override void DoShortMute(bool mute)
     {
       if (mute)
@@ -263,7 +263,7 @@ namespace Fusion.Aloha22
       // Only the second merged byte is written; Family_id_b0 is not touched here.
       byte[] bytes = HIIdentification.MergeBrandAndHiNumber(hiIdentification.BrandID, hiIdentification.HINumber);
       // accept resonably short lists of bytes only
-      // BF_File #29812; Len use was not valid.
+      // Len use was not valid.
       if (bytes.Length > 1)
       {
         (layout as LogicalEepromLayout).Miscellaneous.Device_id.WindowDevice_id.Family_id_b1.RawValue.Scalar = bytes[1];
