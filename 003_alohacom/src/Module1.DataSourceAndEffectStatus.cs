@@ -134,7 +134,7 @@ internal partial class Module1
                         constructed = true;
                         continue;
                     }
-                    *(int*)memory = -1234567;
+                    *(int*)memory = InvalidId;
                     constructed = true;
                 }
                 finally
@@ -176,7 +176,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe alohacom.DataSource* fwj(alohacom.DataSource* a)
     {
-        *(int*)a = -1234567;
+        *(int*)a = InvalidId;
         return a;
     }
 
@@ -193,7 +193,7 @@ internal partial class Module1
     internal static unsafe bool fwn(alohacom.DataSource* a)
     {
         // True for any stored value except the sentinel written by the default constructor.
-        return *(int*)a != -1234567;
+        return *(int*)a != InvalidId;
     }
 
     internal static unsafe void fwo(alohacom.DataSource* a, alohacom.DataSource.Id id)
@@ -653,7 +653,7 @@ internal partial class Module1
                         constructed = true;
                         continue;
                     }
-                    *(int*)memory = -1234567;
+                    *(int*)memory = InvalidId;
                     constructed = true;
                 }
                 finally
@@ -689,7 +689,7 @@ internal partial class Module1
 
     internal static unsafe alohacom.EffectStatus* fzv(alohacom.EffectStatus* a)
     {
-        *(int*)a = -1234567;
+        *(int*)a = InvalidId;
         return a;
     }
 
@@ -706,7 +706,7 @@ internal partial class Module1
     internal static unsafe bool fzz(alohacom.EffectStatus* a)
     {
         // False only for the sentinel written by the default constructor.
-        return *(int*)a != -1234567;
+        return *(int*)a != InvalidId;
     }
 
     internal static unsafe void gaa(alohacom.EffectStatus* a, alohacom.EffectStatus.Id id)
@@ -1147,7 +1147,7 @@ internal partial class Module1
                         constructed = true;
                         continue;
                     }
-                    *(int*)memory = -1234567;
+                    *(int*)memory = InvalidId;
                     constructed = true;
                 }
                 finally
@@ -1186,7 +1186,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe alohacom.EnvironmentType* gdh(alohacom.EnvironmentType* a)
     {
-        *(int*)a = -1234567;
+        *(int*)a = InvalidId;
         return a;
     }
 
@@ -1203,7 +1203,7 @@ internal partial class Module1
     internal static unsafe bool gdl(alohacom.EnvironmentType* a)
     {
         // Any value other than the sentinel counts as a valid identifier.
-        return *(int*)a != -1234567;
+        return *(int*)a != InvalidId;
     }
 
     internal static unsafe void gdm(alohacom.EnvironmentType* a, alohacom.EnvironmentType.Id id)

@@ -647,7 +647,7 @@ internal partial class Module1 {
         return strategy;
     }
     internal static unsafe ApplyChangesStrategy* InitStrategy(ApplyChangesStrategy* strategy) {
-        *(int*)strategy = -1234567;
+        *(int*)strategy = InvalidId;
         return strategy;
     }
     internal static unsafe ApplyChangesStrategy.Id* AssignStrategyId(ApplyChangesStrategy* strategy, ApplyChangesStrategy.Id* assign) {
@@ -659,7 +659,7 @@ internal partial class Module1 {
         bool result;
         // Only this marker fails. Any other stored integer counts as valid, because nothing here
         // checks it against the declared identifiers.
-        if (*(int*)strategy == -1234567) {
+        if (*(int*)strategy == InvalidId) {
             result = false;
             return result;
         }

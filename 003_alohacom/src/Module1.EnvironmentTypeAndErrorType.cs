@@ -492,7 +492,7 @@ internal partial class Module1
                         constructed = true;
                         continue;
                     }
-                    *(int*)slot = -1234567;
+                    *(int*)slot = InvalidId;
                     constructed = true;
                 }
                 finally
@@ -532,7 +532,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe alohacom.ErrorType* ggv(alohacom.ErrorType* self)
     {
-        *(int*)self = -1234567;
+        *(int*)self = InvalidId;
         return self;
     }
 
@@ -547,7 +547,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ggz(alohacom.ErrorType* self) {
         bool result;
-        if (*(int*)self == -1234567)
+        if (*(int*)self == InvalidId)
             result = false;
         else
             result = true;
@@ -1004,7 +1004,7 @@ internal partial class Module1
                         constructed = true;
                         continue;
                     }
-                    *(int*)slot = -1234567;
+                    *(int*)slot = InvalidId;
                     constructed = true;
                 }
                 finally
@@ -1041,7 +1041,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe alohacom.FittingMode* gkh(alohacom.FittingMode* self)
     {
-        *(int*)self = -1234567;
+        *(int*)self = InvalidId;
         return self;
     }
 
@@ -1054,7 +1054,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool gkl(alohacom.FittingMode* self) {
         bool result;
-        if (*(int*)self == -1234567)
+        if (*(int*)self == InvalidId)
             result = false;
         else
             result = true;

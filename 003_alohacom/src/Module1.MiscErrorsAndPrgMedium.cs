@@ -134,7 +134,7 @@ internal partial class Module1 {
 					if (_pp == null) {
 						deleted = true;
 					} else {
-						*(System.Int32*)_pp = -1234567;
+						*(System.Int32*)_pp = InvalidId;
 						deleted = true;
 					}
 				} finally {
@@ -161,7 +161,7 @@ internal partial class Module1 {
 		return a;
 	}
 	internal static unsafe alohacom.MiscErrors *InitMiscErrors(alohacom.MiscErrors *a) {
-		*(System.Int32*)a = -1234567;
+		*(System.Int32*)a = InvalidId;
 		return a;
 	}
 	internal static unsafe alohacom.MiscErrors.Id *AssignMiscErrors(alohacom.MiscErrors *a, alohacom.MiscErrors.Id *assign) {
@@ -172,7 +172,7 @@ internal partial class Module1 {
 	}
 	internal static unsafe System.Boolean IsMiscErrorsValid(alohacom.MiscErrors *a) {
 		// Any stored id other than -1234567 counts as valid, including zero and negative ids.
-		return !(*(System.Int32*)a == -1234567);
+		return !(*(System.Int32*)a == InvalidId);
 	}
 	internal static unsafe void SetMiscErrors(alohacom.MiscErrors *a, alohacom.MiscErrors.Id id) {
 		*(System.Int32*)a = (System.Int32)id;
@@ -442,7 +442,7 @@ internal partial class Module1 {
 					if (_pp == null) {
 						deleted = true;
 					} else {
-						*(System.Int32*)_pp = -1234567;
+						*(System.Int32*)_pp = InvalidId;
 						deleted = true;
 					}
 				} finally {
@@ -467,7 +467,7 @@ internal partial class Module1 {
 		return a;
 	}
 	internal static unsafe alohacom.PrgMedium *InitPrgMedium(alohacom.PrgMedium *a) {
-		*(System.Int32*)a = -1234567;
+		*(System.Int32*)a = InvalidId;
 		return a;
 	}
 	internal static unsafe alohacom.PrgMedium.Id *AssignPrgMedium(alohacom.PrgMedium *a, alohacom.PrgMedium.Id *assign) {
@@ -475,7 +475,7 @@ internal partial class Module1 {
 		return assign;
 	}
 	internal static unsafe System.Boolean IsPrgMediumValid(alohacom.PrgMedium *a) {
-		return !(*(System.Int32*)a == -1234567);
+		return !(*(System.Int32*)a == InvalidId);
 	}
 	internal static unsafe void SetPrgMedium(alohacom.PrgMedium *a, alohacom.PrgMedium.Id id) {
 		*(System.Int32*)a = (System.Int32)id;
