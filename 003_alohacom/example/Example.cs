@@ -1,6 +1,6 @@
-// Part 003 as its native caller uses it, on the device stand-in: A1 a gcroot around a Fusion chip factory, the
-// device and a chip made through it, the chip's root copied and the roots freed; A2 the Lego2mm2 controller
-// initialised and uninitialised through the bridge; A3 a value type's validity and comparison.
+// Part 003 as its native caller uses it, on the device stand-in: a gcroot around a Fusion chip factory, the
+// device and a chip made through it, the chip's root copied and the roots freed; the Lego2mm2 controller
+// initialised and uninitialised through the bridge; a value type's validity and comparison.
 using System;
 using System.Collections.Generic;
 using alohacom;

@@ -1,7 +1,7 @@
 // Stands in for the Qt 5 container templates the native half of the bridge instantiated: per value
 // type X of alohacom, QMap<X::Id, X::Item*> (map, node, data) and QVector<X> (vector, array data), plus
 // QMap<QString, BfEnumItem*> and QMap<int, BfEnumItem*>, all in their 32-bit layouts. The short names
-// are the decompiler's; the long ones are the names one slice gave the same types.
+// are the decompiler's; the long ones are the names one piece of Module1 gave the same types.
 
 global using ApplyChangesMap = aii;
 global using ApplyChangesMapNode = ail;

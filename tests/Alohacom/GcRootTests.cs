@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Evvonex.Tests.Alohacom
 {
-    /// <summary>A1: the bridge's gcroots hold real Fusion objects for native callers.</summary>
+    /// <summary>The bridge's gcroots hold real Fusion objects for native callers.</summary>
     public unsafe class GcRootTests
     {
         [Fact]
@@ -44,7 +44,7 @@ namespace Evvonex.Tests.Alohacom
         }
 
         [Fact]
-        public void AutomaticsRootWrittenByOneSliceIsReadByTheOther()
+        public void AutomaticsRootWrittenByOnePieceIsReadByTheOther()
         {
             using (var hi = new Evvonex.Tests.Fusion.Instruments())
             {

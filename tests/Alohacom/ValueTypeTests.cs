@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Evvonex.Tests.Alohacom
 {
-    /// <summary>A2 and A3: the controller through the bridge, and the bridge's value types.</summary>
+    /// <summary>The controller through the bridge, and the bridge's value types.</summary>
     public unsafe class ValueTypeTests
     {
         [Fact]
