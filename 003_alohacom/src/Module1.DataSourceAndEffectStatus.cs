@@ -252,13 +252,13 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool feq(alohacom.DataSource.Id* id, alohacom.DataSource* value)
+    internal static unsafe bool IdEquals(alohacom.DataSource.Id* id, alohacom.DataSource* value)
     {
         return *(int*)value == *(int*)id;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fer(alohacom.DataSource.Id* id, alohacom.DataSource* value)
+    internal static unsafe bool IdNotEquals(alohacom.DataSource.Id* id, alohacom.DataSource* value)
     {
         return *(int*)value != *(int*)id;
     }
@@ -763,13 +763,13 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool feq(alohacom.EffectStatus.Id* id, alohacom.EffectStatus* value)
+    internal static unsafe bool IdEquals(alohacom.EffectStatus.Id* id, alohacom.EffectStatus* value)
     {
         return *(int*)value == *(int*)id;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fer(alohacom.EffectStatus.Id* id, alohacom.EffectStatus* value)
+    internal static unsafe bool IdNotEquals(alohacom.EffectStatus.Id* id, alohacom.EffectStatus* value)
     {
         return *(int*)value != *(int*)id;
     }

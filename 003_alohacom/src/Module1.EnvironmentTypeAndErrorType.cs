@@ -84,7 +84,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool feq(alohacom.EnvironmentType.Id* id,
+    internal static unsafe bool IdEquals(alohacom.EnvironmentType.Id* id,
         alohacom.EnvironmentType* value)
     {
         bool result;
@@ -96,7 +96,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fer(alohacom.EnvironmentType.Id* id,
+    internal static unsafe bool IdNotEquals(alohacom.EnvironmentType.Id* id,
         alohacom.EnvironmentType* value)
     {
         bool result;
@@ -637,7 +637,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool feq(alohacom.ErrorType.Id* id, alohacom.ErrorType* value) {
+    internal static unsafe bool IdEquals(alohacom.ErrorType.Id* id, alohacom.ErrorType* value) {
         bool result;
         if (*(int*)value == *(int*)id)
             result = true;
@@ -647,7 +647,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fer(alohacom.ErrorType.Id* id, alohacom.ErrorType* value) {
+    internal static unsafe bool IdNotEquals(alohacom.ErrorType.Id* id, alohacom.ErrorType* value) {
         bool result;
         if (*(int*)value == *(int*)id)
             result = false;
@@ -1140,7 +1140,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool feq(alohacom.FittingMode.Id* id, alohacom.FittingMode* value) {
+    internal static unsafe bool IdEquals(alohacom.FittingMode.Id* id, alohacom.FittingMode* value) {
         bool result;
         if (*(int*)value == *(int*)id)
             result = true;
@@ -1150,7 +1150,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fer(alohacom.FittingMode.Id* id, alohacom.FittingMode* value) {
+    internal static unsafe bool IdNotEquals(alohacom.FittingMode.Id* id, alohacom.FittingMode* value) {
         bool result;
         if (*(int*)value == *(int*)id)
             result = false;
