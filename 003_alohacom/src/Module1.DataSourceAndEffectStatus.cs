@@ -8,14 +8,14 @@ internal partial class Module1
     /// node's key. For example, with keys 3, 5 and 8, looking up 4 gives lower bound 5, 4 &lt; 5,
     /// so the result is null.
     /// </summary>
-    internal static unsafe ake* fvw(akg* a, alohacom.ConnectionType.Id* akey)
+    internal static unsafe ConnectionTypeMapNode* ConnectionTypeMapFindNode(ConnectionTypeMapData* a, alohacom.ConnectionType.Id* akey)
     {
         // The root pointer sits 12 bytes into the map data. A null root means an empty map, and an
         // empty map always yields null.
-        ake* root = *(ake**)((byte*)a + 12);
+        ConnectionTypeMapNode* root = *(ConnectionTypeMapNode**)((byte*)a + 12);
         if (root != null)
         {
-            ake* lowerBound = fwd(root, akey);
+            ConnectionTypeMapNode* lowerBound = ConnectionTypeNodeLowerBound(root, akey);
             if (lowerBound != null && !(*(int*)akey < *(int*)((byte*)lowerBound + 12)))
             {
                 return lowerBound;
@@ -29,53 +29,53 @@ internal partial class Module1
     /// value at offset 16, then gets its left and right children copied recursively. Recursion
     /// depth equals the tree height.
     /// </summary>
-    internal static unsafe ake* fvx(ake* a, akg* d)
+    internal static unsafe ConnectionTypeMapNode* ConnectionTypeNodeCopy(ConnectionTypeMapNode* a, ConnectionTypeMapData* d)
     {
-        ake* copy = fwb(d, (alohacom.ConnectionType.Id*)((byte*)a + 12), (alohacom.ConnectionType.Item**)((byte*)a + 16), null, false);
+        ConnectionTypeMapNode* copy = ConnectionTypeMapDataCreateNode(d, (alohacom.ConnectionType.Id*)((byte*)a + 12), (alohacom.ConnectionType.Item**)((byte*)a + 16), null, false);
         // Carries a per-node field from the source node to its copy before the children are
         // linked.
         hul((QMapNodeBase*)copy, huk((QMapNodeBase*)a));
 
-        ake* left = *(ake**)((byte*)a + 4);
+        ConnectionTypeMapNode* left = *(ConnectionTypeMapNode**)((byte*)a + 4);
         if (left != null)
         {
-            ake* leftCopy = fvx(left, d);
-            *(ake**)((byte*)copy + 4) = leftCopy;
+            ConnectionTypeMapNode* leftCopy = ConnectionTypeNodeCopy(left, d);
+            *(ConnectionTypeMapNode**)((byte*)copy + 4) = leftCopy;
             // The child's parent link must point at the new copy, not at the source node, or the
             // copied tree would point back into the old one.
             hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
         }
         else
         {
-            *(ake**)((byte*)copy + 4) = null;
+            *(ConnectionTypeMapNode**)((byte*)copy + 4) = null;
         }
 
-        ake* right = *(ake**)((byte*)a + 8);
+        ConnectionTypeMapNode* right = *(ConnectionTypeMapNode**)((byte*)a + 8);
         if (right != null)
         {
-            ake* rightCopy = fvx(right, d);
-            *(ake**)((byte*)copy + 8) = rightCopy;
+            ConnectionTypeMapNode* rightCopy = ConnectionTypeNodeCopy(right, d);
+            *(ConnectionTypeMapNode**)((byte*)copy + 8) = rightCopy;
             hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
         }
         else
         {
-            *(ake**)((byte*)copy + 8) = null;
+            *(ConnectionTypeMapNode**)((byte*)copy + 8) = null;
         }
 
         return copy;
     }
 
-    internal static unsafe void fvz(akb* a, alohacom.ConnectionType* from, alohacom.ConnectionType* to)
+    internal static unsafe void ConnectionTypeRangeNoOp(ConnectionTypeVector* a, alohacom.ConnectionType* from, alohacom.ConnectionType* to)
     {
     }
 
-    internal static unsafe akf* fwa(uint capacity, fw options)
+    internal static unsafe ConnectionTypeVectorData* AllocateConnectionTypeArray(uint capacity, fw options)
     {
-        return (akf*)hvh(4u, 4u, capacity, options);
+        return (ConnectionTypeVectorData*)hvh(4u, 4u, capacity, options);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fwc(alohacom.ConnectionType.Id* key1, alohacom.ConnectionType.Id* key2)
+    internal static unsafe bool ConnectionTypeIdLess(alohacom.ConnectionType.Id* key1, alohacom.ConnectionType.Id* key2)
     {
         return *(int*)key1 < *(int*)key2;
     }
@@ -85,10 +85,10 @@ internal partial class Module1
     /// not less than the key sought, otherwise it goes right. With keys 3, 5 and 8, searching 5
     /// returns 5, searching 6 returns 8, and searching 9 returns null.
     /// </summary>
-    internal static unsafe ake* fwd(ake* a, alohacom.ConnectionType.Id* key)
+    internal static unsafe ConnectionTypeMapNode* ConnectionTypeNodeLowerBound(ConnectionTypeMapNode* a, alohacom.ConnectionType.Id* key)
     {
-        ake* node = a;
-        ake* lastNode = null;
+        ConnectionTypeMapNode* node = a;
+        ConnectionTypeMapNode* lastNode = null;
         if (a != null)
         {
             int keyValue = *(int*)key;
@@ -99,11 +99,11 @@ internal partial class Module1
                 if (!(*(int*)((byte*)node + 12) < keyValue))
                 {
                     lastNode = node;
-                    node = *(ake**)((byte*)node + 4);
+                    node = *(ConnectionTypeMapNode**)((byte*)node + 4);
                 }
                 else
                 {
-                    node = *(ake**)((byte*)node + 8);
+                    node = *(ConnectionTypeMapNode**)((byte*)node + 8);
                 }
             }
             while (node != null);
@@ -115,7 +115,7 @@ internal partial class Module1
     /// Places the invalid-identifier value in every 4-byte slot from 'from' up to, but not
     /// including, 'to'. A null slot pointer is skipped. If from equals to, nothing is written.
     /// </summary>
-    internal static unsafe void fwe(akb* a, alohacom.ConnectionType* from, alohacom.ConnectionType* to)
+    internal static unsafe void DestructConnectionTypeRange(ConnectionTypeVector* a, alohacom.ConnectionType* from, alohacom.ConnectionType* to)
     {
         if (from != to)
         {
@@ -538,7 +538,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Exact-key lookup for the data-source map. It follows the same rules as fvw: null for an
+    /// Exact-key lookup for the data-source map. It follows the same rules as ConnectionTypeMapFindNode: null for an
     /// empty map or a missing key.
     /// </summary>
     internal static unsafe akl* fzi(akn* a, alohacom.DataSource.Id* akey)
@@ -556,7 +556,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Deep copy for data-source nodes. Children are relinked to the copy exactly as in fvx.
+    /// Deep copy for data-source nodes. Children are relinked to the copy exactly as in ConnectionTypeNodeCopy.
     /// </summary>
     internal static unsafe akl* fzj(akl* a, akn* d)
     {

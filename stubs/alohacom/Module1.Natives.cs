@@ -225,7 +225,7 @@ internal unsafe partial class Module1
 
     internal static ApplyChangesMapNode* ApplyChangesMapDataCreateNode(ApplyChangesMapData* d, alohacom.ApplyChangesStrategy.Id* k, alohacom.ApplyChangesStrategy.Item** v, ApplyChangesMapNode* parent, bool left) => (ApplyChangesMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static CommunicationErrorsMapNode* CommunicationErrorsMapDataCreateNode(CommunicationErrorsMapData* d, alohacom.CommunicationErrors.Id* k, alohacom.CommunicationErrors.Item** v, CommunicationErrorsMapNode* parent, bool left) => (CommunicationErrorsMapNode*)CreateMapNode(d, k, v, parent, left);
-    internal static ake* fwb(akg* d, alohacom.ConnectionType.Id* k, alohacom.ConnectionType.Item** v, ake* parent, bool left) => (ake*)CreateMapNode(d, k, v, parent, left);
+    internal static ConnectionTypeMapNode* ConnectionTypeMapDataCreateNode(ConnectionTypeMapData* d, alohacom.ConnectionType.Id* k, alohacom.ConnectionType.Item** v, ConnectionTypeMapNode* parent, bool left) => (ConnectionTypeMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static akl* fzn(akn* d, alohacom.DataSource.Id* k, alohacom.DataSource.Item** v, akl* parent, bool left) => (akl*)CreateMapNode(d, k, v, parent, left);
     internal static aks* gcz(aku* d, alohacom.EffectStatus.Id* k, alohacom.EffectStatus.Item** v, aks* parent, bool left) => (aks*)CreateMapNode(d, k, v, parent, left);
     internal static akz* ggm(alb* d, alohacom.EnvironmentType.Id* k, alohacom.EnvironmentType.Item** v, akz* parent, bool left) => (akz*)CreateMapNode(d, k, v, parent, left);

@@ -37,13 +37,13 @@ internal struct ConnectionErrorsMapNode { public QMapNodeBase b; public int key,
 /// <summary>QMapData&lt;alohacom::ConnectionErrors::Id, alohacom::ConnectionErrors::Item*&gt;: a QMapDataBase.</summary>
 internal struct ConnectionErrorsMapData { public QMapDataBase b; }
 /// <summary>QMapNode&lt;alohacom::ConnectionType::Id, alohacom::ConnectionType::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
-internal struct ake { public QMapNodeBase b; public int key, value; }
+internal struct ConnectionTypeMapNode { public QMapNodeBase b; public int key, value; }
 /// <summary>QMapData&lt;alohacom::ConnectionType::Id, alohacom::ConnectionType::Item*&gt;: a QMapDataBase.</summary>
-internal struct akg { public QMapDataBase b; }
+internal struct ConnectionTypeMapData { public QMapDataBase b; }
 /// <summary>QVector&lt;alohacom::ConnectionType&gt;: one pointer to its array data.</summary>
-internal struct akb { public int d; }
+internal struct ConnectionTypeVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::ConnectionType&gt;: a QArrayData header, 4-byte elements.</summary>
-internal struct akf { public QArrayData header; }
+internal struct ConnectionTypeVectorData { public QArrayData header; }
 /// <summary>QMap&lt;alohacom::DataSource::Id, alohacom::DataSource::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
 internal struct akk { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;alohacom::DataSource::Id, alohacom::DataSource::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
