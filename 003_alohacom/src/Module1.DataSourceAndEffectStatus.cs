@@ -155,9 +155,9 @@ internal partial class Module1
     /// Runs the registry's destructor, then frees the memory only when bit 0 of flags is set. The
     /// pointer is returned either way, so the caller must not use it after a freeing call.
     /// </summary>
-    internal static unsafe void* fwf(alohacom.DataSource.Registry* a, uint flags)
+    internal static unsafe void* DeleteDataSourceRegistry(alohacom.DataSource.Registry* a, uint flags)
     {
-        fxa(a);
+        DataSourceRegistryDestruct(a);
         if ((flags & 1u) != 0u)
         {
             delete((void*)a);
@@ -165,16 +165,16 @@ internal partial class Module1
         return (void*)a;
     }
 
-    internal static unsafe alohacom.DataSource* fwj(alohacom.DataSource* a, alohacom.DataSource.Id id)
+    internal static unsafe alohacom.DataSource* InitDataSource(alohacom.DataSource* a, alohacom.DataSource.Id id)
     {
         *(int*)a = (int)id;
         return a;
     }
 
     /// <summary>
-    /// The default constructor stores the sentinel value that fwn treats as "no identifier".
+    /// The default constructor stores the sentinel value that IsDataSourceValid treats as "no identifier".
     /// </summary>
-    internal static unsafe alohacom.DataSource* fwj(alohacom.DataSource* a)
+    internal static unsafe alohacom.DataSource* InitDataSource(alohacom.DataSource* a)
     {
         *(int*)a = InvalidId;
         return a;
@@ -183,69 +183,69 @@ internal partial class Module1
     /// <summary>
     /// Returns the source pointer, not the object that was assigned.
     /// </summary>
-    internal static unsafe alohacom.DataSource.Id* dhh(alohacom.DataSource* a, alohacom.DataSource.Id* assign)
+    internal static unsafe alohacom.DataSource.Id* AssignDataSource(alohacom.DataSource* a, alohacom.DataSource.Id* assign)
     {
         *(int*)a = *(int*)assign;
         return assign;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fwn(alohacom.DataSource* a)
+    internal static unsafe bool IsDataSourceValid(alohacom.DataSource* a)
     {
         // True for any stored value except the sentinel written by the default constructor.
         return *(int*)a != InvalidId;
     }
 
-    internal static unsafe void fwo(alohacom.DataSource* a, alohacom.DataSource.Id id)
+    internal static unsafe void SetDataSource(alohacom.DataSource* a, alohacom.DataSource.Id id)
     {
         *(int*)a = (int)id;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fwr(alohacom.DataSource* a, alohacom.DataSource* compare)
+    internal static unsafe bool DataSourceEquals(alohacom.DataSource* a, alohacom.DataSource* compare)
     {
         return *(int*)a == *(int*)compare;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fwr(alohacom.DataSource* a, alohacom.DataSource.Id* id)
+    internal static unsafe bool DataSourceEquals(alohacom.DataSource* a, alohacom.DataSource.Id* id)
     {
         return *(int*)a == *(int*)id;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fws(alohacom.DataSource* a, alohacom.DataSource* compare)
+    internal static unsafe bool DataSourceNotEquals(alohacom.DataSource* a, alohacom.DataSource* compare)
     {
         return *(int*)a != *(int*)compare;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fws(alohacom.DataSource* a, alohacom.DataSource.Id* id)
+    internal static unsafe bool DataSourceNotEquals(alohacom.DataSource* a, alohacom.DataSource.Id* id)
     {
         return *(int*)a != *(int*)id;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fwt(alohacom.DataSource* a, alohacom.DataSource* compare)
+    internal static unsafe bool DataSourceLess(alohacom.DataSource* a, alohacom.DataSource* compare)
     {
         return *(int*)a < *(int*)compare;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fwu(alohacom.DataSource* a, alohacom.DataSource* compare)
+    internal static unsafe bool DataSourceLessOrEqual(alohacom.DataSource* a, alohacom.DataSource* compare)
     {
         // This is "less than or equal", written as the negation of "greater than".
         return !(*(int*)a > *(int*)compare);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fwv(alohacom.DataSource* a, alohacom.DataSource* compare)
+    internal static unsafe bool DataSourceGreater(alohacom.DataSource* a, alohacom.DataSource* compare)
     {
         return *(int*)a > *(int*)compare;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fww(alohacom.DataSource* a, alohacom.DataSource* compare)
+    internal static unsafe bool DataSourceGreaterOrEqual(alohacom.DataSource* a, alohacom.DataSource* compare)
     {
         // This is "greater than or equal", written as the negation of "less than".
         return !(*(int*)a < *(int*)compare);
@@ -263,7 +263,7 @@ internal partial class Module1
         return *(int*)value != *(int*)id;
     }
 
-    internal static unsafe alohacom.DataSource.Id fxk(alohacom.DataSource.Item* a)
+    internal static unsafe alohacom.DataSource.Id DataSourceItemId(alohacom.DataSource.Item* a)
     {
         // The identifier is read from offset 12 of the item.
         return (alohacom.DataSource.Id)(*(int*)((byte*)a + 12));
@@ -271,165 +271,165 @@ internal partial class Module1
 
     internal static unsafe uint qHash(alohacom.DataSource* value)
     {
-        return (uint)fwm(value);
+        return (uint)DataSourceValue(value);
     }
 
-    internal static unsafe boost.akj* fxl(boost.akj* a, alohacom.DataSource.Registry* p)
+    internal static unsafe boost.DataSourceRegistryPtr* InitDataSourceRegistryPtr(boost.DataSourceRegistryPtr* a, alohacom.DataSource.Registry* p)
     {
         *(alohacom.DataSource.Registry**)a = p;
         return a;
     }
 
-    internal static unsafe alohacom.DataSource.Registry* fxn(boost.akj* a)
+    internal static unsafe alohacom.DataSource.Registry* GetDataSourceRegistry(boost.DataSourceRegistryPtr* a)
     {
         return *(alohacom.DataSource.Registry**)a;
     }
 
     /// <summary>
-    /// Returns begin. The non-const form calls fya first, while the const form does not.
+    /// Returns begin. The non-const form calls DataSourceMapDetach first, while the const form does not.
     /// </summary>
-    internal static unsafe akk.iterator* fxq(akk* a, akk.iterator* b)
+    internal static unsafe DataSourceMap.iterator* DataSourceMapBegin(DataSourceMap* a, DataSourceMap.iterator* b)
     {
-        fya(a);
-        akn* data = *(akn**)a;
+        DataSourceMapDetach(a);
+        DataSourceMapData* data = *(DataSourceMapData**)a;
 
-        akl* first;
+        DataSourceMapNode* first;
         // When the count at offset 12 is non-zero, begin is the cached first node at offset 20.
         // Otherwise it is the header at offset 8, which is also end, so an empty map gives begin
         // == end.
         if (*(int*)((byte*)data + 12) != 0)
         {
-            first = *(akl**)((byte*)data + 20);
+            first = *(DataSourceMapNode**)((byte*)data + 20);
         }
         else
         {
-            first = (akl*)((byte*)data + 8);
+            first = (DataSourceMapNode*)((byte*)data + 8);
         }
-        *(akl**)b = first;
+        *(DataSourceMapNode**)b = first;
         return b;
     }
 
-    internal static unsafe akk.const_iterator* fxq(akk* a, akk.const_iterator* b)
+    internal static unsafe DataSourceMap.const_iterator* DataSourceMapBegin(DataSourceMap* a, DataSourceMap.const_iterator* b)
     {
-        akn* data = *(akn**)a;
+        DataSourceMapData* data = *(DataSourceMapData**)a;
 
-        akl* first;
+        DataSourceMapNode* first;
         if (*(int*)((byte*)data + 12) != 0)
         {
-            first = *(akl**)((byte*)data + 20);
+            first = *(DataSourceMapNode**)((byte*)data + 20);
         }
         else
         {
-            first = (akl*)((byte*)data + 8);
+            first = (DataSourceMapNode*)((byte*)data + 8);
         }
-        *(akl**)b = first;
+        *(DataSourceMapNode**)b = first;
         return b;
     }
 
     /// <summary>
     /// End is always the header node embedded 8 bytes into the map data.
     /// </summary>
-    internal static unsafe akk.iterator* fxr(akk* a, akk.iterator* b)
+    internal static unsafe DataSourceMap.iterator* DataSourceMapEnd(DataSourceMap* a, DataSourceMap.iterator* b)
     {
-        fya(a);
-        *(akl**)b = (akl*)((byte*)*(akn**)a + 8);
+        DataSourceMapDetach(a);
+        *(DataSourceMapNode**)b = (DataSourceMapNode*)((byte*)*(DataSourceMapData**)a + 8);
         return b;
     }
 
-    internal static unsafe akk.const_iterator* fxr(akk* a, akk.const_iterator* b)
+    internal static unsafe DataSourceMap.const_iterator* DataSourceMapEnd(DataSourceMap* a, DataSourceMap.const_iterator* b)
     {
-        *(akl**)b = (akl*)((byte*)*(akn**)a + 8);
+        *(DataSourceMapNode**)b = (DataSourceMapNode*)((byte*)*(DataSourceMapData**)a + 8);
         return b;
     }
 
     /// <summary>
     /// The mapped value sits 16 bytes into the node.
     /// </summary>
-    internal static unsafe alohacom.DataSource.Item** fxs(akk.iterator* a)
+    internal static unsafe alohacom.DataSource.Item** DataSourceIteratorValue(DataSourceMap.iterator* a)
     {
-        return (alohacom.DataSource.Item**)((byte*)*(akl**)a + 16);
+        return (alohacom.DataSource.Item**)((byte*)*(DataSourceMapNode**)a + 16);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fxt(akk.iterator* a, akk.iterator* o)
+    internal static unsafe bool DataSourceIteratorNotEquals(DataSourceMap.iterator* a, DataSourceMap.iterator* o)
     {
         // Iterators are compared by the node pointer they hold, read here as a 4-byte int.
         return *(int*)a != *(int*)o;
     }
 
-    internal static unsafe alohacom.DataSource.Item** fxv(akk.const_iterator* a)
+    internal static unsafe alohacom.DataSource.Item** DataSourceConstIteratorValue(DataSourceMap.const_iterator* a)
     {
-        return (alohacom.DataSource.Item**)((byte*)*(akl**)a + 16);
+        return (alohacom.DataSource.Item**)((byte*)*(DataSourceMapNode**)a + 16);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fxw(akk.const_iterator* a, akk.const_iterator* o)
+    internal static unsafe bool DataSourceConstIteratorNotEquals(DataSourceMap.const_iterator* a, DataSourceMap.const_iterator* o)
     {
         return *(int*)a != *(int*)o;
     }
 
-    internal static unsafe akk.iterator* fyb(akk.iterator* a, akl* node)
+    internal static unsafe DataSourceMap.iterator* InitDataSourceIterator(DataSourceMap.iterator* a, DataSourceMapNode* node)
     {
-        *(akl**)a = node;
+        *(DataSourceMapNode**)a = node;
         return a;
     }
 
-    internal static unsafe akk.const_iterator* fyc(akk.const_iterator* a, akl* node)
+    internal static unsafe DataSourceMap.const_iterator* InitDataSourceConstIterator(DataSourceMap.const_iterator* a, DataSourceMapNode* node)
     {
-        *(akl**)a = node;
+        *(DataSourceMapNode**)a = node;
         return a;
     }
 
-    internal static unsafe akl* fye(akn* a)
+    internal static unsafe DataSourceMapNode* DataSourceMapDataEnd(DataSourceMapData* a)
     {
-        return (akl*)((byte*)a + 8);
+        return (DataSourceMapNode*)((byte*)a + 8);
     }
 
-    internal static unsafe akl* fyf(akn* a)
+    internal static unsafe DataSourceMapNode* DataSourceMapDataBegin(DataSourceMapData* a)
     {
         if (*(int*)((byte*)a + 12) != 0)
         {
-            return *(akl**)((byte*)a + 20);
+            return *(DataSourceMapNode**)((byte*)a + 20);
         }
-        return (akl*)((byte*)a + 8);
+        return (DataSourceMapNode*)((byte*)a + 8);
     }
 
     /// <summary>
     /// Frees the whole tree when a root exists, then releases the map data itself. The order
     /// matters: nodes are released through the data block before it goes away.
     /// </summary>
-    internal static unsafe void fyg(akn* a)
+    internal static unsafe void DestroyDataSourceMapData(DataSourceMapData* a)
     {
-        akl* root = *(akl**)((byte*)a + 12);
+        DataSourceMapNode* root = *(DataSourceMapNode**)((byte*)a + 12);
         if (root != null)
         {
-            fyr(root);
-            hve((QMapDataBase*)a, (QMapNodeBase*)*(akl**)((byte*)a + 12), 4);
+            DestroyDataSourceSubTree(root);
+            hve((QMapDataBase*)a, (QMapNodeBase*)*(DataSourceMapNode**)((byte*)a + 12), 4);
         }
         hvg((QMapDataBase*)a);
     }
 
-    internal static unsafe akl* fyh(akl* a)
+    internal static unsafe DataSourceMapNode* DataSourceNodeNext(DataSourceMapNode* a)
     {
-        return (akl*)ibp((QMapNodeBase*)a);
+        return (DataSourceMapNode*)ibp((QMapNodeBase*)a);
     }
 
-    internal static unsafe akl* ian(akl* a)
+    internal static unsafe DataSourceMapNode* DataSourceNodePrevious(DataSourceMapNode* a)
     {
-        return (akl*)huj((QMapNodeBase*)a);
+        return (DataSourceMapNode*)huj((QMapNodeBase*)a);
     }
 
-    internal static unsafe akl* fyi(akn* a)
+    internal static unsafe DataSourceMapNode* DataSourceMapDataRoot(DataSourceMapData* a)
     {
-        return *(akl**)((byte*)a + 12);
+        return *(DataSourceMapNode**)((byte*)a + 12);
     }
 
     /// <summary>
     /// Returns null when the key is absent, so a stored null value and a missing key look the same.
     /// </summary>
-    internal static unsafe alohacom.DataSource.Item* fym(akk* a, alohacom.DataSource.Id* key)
+    internal static unsafe alohacom.DataSource.Item* DataSourceMapValue(DataSourceMap* a, alohacom.DataSource.Id* key)
     {
-        akl* node = fzi(*(akn**)a, key);
+        DataSourceMapNode* node = DataSourceMapFindNode(*(DataSourceMapData**)a, key);
 
         alohacom.DataSource.Item* result;
         if (node != null)
@@ -446,7 +446,7 @@ internal partial class Module1
     /// <summary>
     /// Releases the array data with 4-byte elements and 4-byte alignment.
     /// </summary>
-    internal static unsafe void fyp(aki* a, akm* d)
+    internal static unsafe void FreeDataSourceVectorData(DataSourceVector* a, DataSourceVectorData* d)
     {
         huf((QArrayData*)d);
         huf((QArrayData*)d);
@@ -457,27 +457,27 @@ internal partial class Module1
     /// Left subtrees are handled by recursion and right children by iteration, so the stack depth
     /// grows only with left-hand nesting.
     /// </summary>
-    internal static unsafe void fyr(akl* a)
+    internal static unsafe void DestroyDataSourceSubTree(DataSourceMapNode* a)
     {
         while (true)
         {
-            akl* left = *(akl**)((byte*)a + 4);
+            DataSourceMapNode* left = *(DataSourceMapNode**)((byte*)a + 4);
             if (left != null)
             {
-                fyr(left);
+                DestroyDataSourceSubTree(left);
             }
-            akl* right = *(akl**)((byte*)a + 8);
+            DataSourceMapNode* right = *(DataSourceMapNode**)((byte*)a + 8);
             if (right == null) break;
             a = right;
         }
     }
 
-    internal static unsafe alohacom.DataSource.Item** fyv(akk.iterator* a)
+    internal static unsafe alohacom.DataSource.Item** DataSourceIteratorDereference(DataSourceMap.iterator* a)
     {
-        return (alohacom.DataSource.Item**)((byte*)*(akl**)a + 16);
+        return (alohacom.DataSource.Item**)((byte*)*(DataSourceMapNode**)a + 16);
     }
 
-    internal static unsafe alohacom.DataSource* fyx(akm* a, alohacom.DataSource* unused)
+    internal static unsafe alohacom.DataSource* DataSourceArrayBegin(DataSourceVectorData* a, alohacom.DataSource* unused)
     {
         return (alohacom.DataSource*)huf((QArrayData*)a);
     }
@@ -486,33 +486,33 @@ internal partial class Module1
     /// End is begin plus size times 4, with the size at offset 4 of the array header. For example,
     /// a size of 3 gives begin + 12 bytes.
     /// </summary>
-    internal static unsafe alohacom.DataSource* fyy(akm* a, alohacom.DataSource* unused)
+    internal static unsafe alohacom.DataSource* DataSourceArrayEnd(DataSourceVectorData* a, alohacom.DataSource* unused)
     {
         alohacom.DataSource* begin = (alohacom.DataSource*)huf((QArrayData*)a);
         return (alohacom.DataSource*)((byte*)begin + *(int*)((byte*)a + 4) * 4);
     }
 
-    internal static unsafe void fyz(QArrayData* data)
+    internal static unsafe void DataSourceArrayDeallocate(QArrayData* data)
     {
         hvi(data, 4u, 4u);
     }
 
-    internal static unsafe akn* fza()
+    internal static unsafe DataSourceMapData* CreateDataSourceMapData()
     {
-        return (akn*)hvf();
+        return (DataSourceMapData*)hvf();
     }
 
-    internal static unsafe akl* fzb(akl* a)
+    internal static unsafe DataSourceMapNode* DataSourceNodeLeft(DataSourceMapNode* a)
     {
-        return *(akl**)((byte*)a + 4);
+        return *(DataSourceMapNode**)((byte*)a + 4);
     }
 
-    internal static unsafe akl* fzc(akl* a)
+    internal static unsafe DataSourceMapNode* DataSourceNodeRight(DataSourceMapNode* a)
     {
-        return *(akl**)((byte*)a + 8);
+        return *(DataSourceMapNode**)((byte*)a + 8);
     }
 
-    internal static unsafe alohacom.DataSource* fzd(akm* a)
+    internal static unsafe alohacom.DataSource* DataSourceArrayData(DataSourceVectorData* a)
     {
         return (alohacom.DataSource*)huf((QArrayData*)a);
     }
@@ -521,9 +521,9 @@ internal partial class Module1
     /// Same lookup, but returns the caller's default when the key is absent. The default is only
     /// read in that case.
     /// </summary>
-    internal static unsafe alohacom.DataSource.Item* fzg(akk* a, alohacom.DataSource.Id* key, alohacom.DataSource.Item** defaultValue)
+    internal static unsafe alohacom.DataSource.Item* DataSourceMapValueOrDefault(DataSourceMap* a, alohacom.DataSource.Id* key, alohacom.DataSource.Item** defaultValue)
     {
-        akl* node = fzi(*(akn**)a, key);
+        DataSourceMapNode* node = DataSourceMapFindNode(*(DataSourceMapData**)a, key);
 
         alohacom.DataSource.Item* result;
         if (node != null)
@@ -541,12 +541,12 @@ internal partial class Module1
     /// Exact-key lookup for the data-source map. It follows the same rules as ConnectionTypeMapFindNode: null for an
     /// empty map or a missing key.
     /// </summary>
-    internal static unsafe akl* fzi(akn* a, alohacom.DataSource.Id* akey)
+    internal static unsafe DataSourceMapNode* DataSourceMapFindNode(DataSourceMapData* a, alohacom.DataSource.Id* akey)
     {
-        akl* root = *(akl**)((byte*)a + 12);
+        DataSourceMapNode* root = *(DataSourceMapNode**)((byte*)a + 12);
         if (root != null)
         {
-            akl* lowerBound = fzp(root, akey);
+            DataSourceMapNode* lowerBound = DataSourceNodeLowerBound(root, akey);
             if (lowerBound != null && !(*(int*)akey < *(int*)((byte*)lowerBound + 12)))
             {
                 return lowerBound;
@@ -558,49 +558,49 @@ internal partial class Module1
     /// <summary>
     /// Deep copy for data-source nodes. Children are relinked to the copy exactly as in ConnectionTypeNodeCopy.
     /// </summary>
-    internal static unsafe akl* fzj(akl* a, akn* d)
+    internal static unsafe DataSourceMapNode* DataSourceNodeCopy(DataSourceMapNode* a, DataSourceMapData* d)
     {
-        akl* copy = fzn(d, (alohacom.DataSource.Id*)((byte*)a + 12), (alohacom.DataSource.Item**)((byte*)a + 16), null, false);
+        DataSourceMapNode* copy = DataSourceMapDataCreateNode(d, (alohacom.DataSource.Id*)((byte*)a + 12), (alohacom.DataSource.Item**)((byte*)a + 16), null, false);
         hul((QMapNodeBase*)copy, huk((QMapNodeBase*)a));
 
-        akl* left = *(akl**)((byte*)a + 4);
+        DataSourceMapNode* left = *(DataSourceMapNode**)((byte*)a + 4);
         if (left != null)
         {
-            akl* leftCopy = fzj(left, d);
-            *(akl**)((byte*)copy + 4) = leftCopy;
+            DataSourceMapNode* leftCopy = DataSourceNodeCopy(left, d);
+            *(DataSourceMapNode**)((byte*)copy + 4) = leftCopy;
             hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
         }
         else
         {
-            *(akl**)((byte*)copy + 4) = null;
+            *(DataSourceMapNode**)((byte*)copy + 4) = null;
         }
 
-        akl* right = *(akl**)((byte*)a + 8);
+        DataSourceMapNode* right = *(DataSourceMapNode**)((byte*)a + 8);
         if (right != null)
         {
-            akl* rightCopy = fzj(right, d);
-            *(akl**)((byte*)copy + 8) = rightCopy;
+            DataSourceMapNode* rightCopy = DataSourceNodeCopy(right, d);
+            *(DataSourceMapNode**)((byte*)copy + 8) = rightCopy;
             hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
         }
         else
         {
-            *(akl**)((byte*)copy + 8) = null;
+            *(DataSourceMapNode**)((byte*)copy + 8) = null;
         }
 
         return copy;
     }
 
-    internal static unsafe void fzl(aki* a, alohacom.DataSource* from, alohacom.DataSource* to)
+    internal static unsafe void DataSourceRangeNoOp(DataSourceVector* a, alohacom.DataSource* from, alohacom.DataSource* to)
     {
     }
 
-    internal static unsafe akm* fzm(uint capacity, fw options)
+    internal static unsafe DataSourceVectorData* AllocateDataSourceArray(uint capacity, fw options)
     {
-        return (akm*)hvh(4u, 4u, capacity, options);
+        return (DataSourceVectorData*)hvh(4u, 4u, capacity, options);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fzo(alohacom.DataSource.Id* key1, alohacom.DataSource.Id* key2)
+    internal static unsafe bool DataSourceIdLess(alohacom.DataSource.Id* key1, alohacom.DataSource.Id* key2)
     {
         return *(int*)key1 < *(int*)key2;
     }
@@ -609,10 +609,10 @@ internal partial class Module1
     /// Lower-bound walk for data-source keys. It returns the first node whose key is at least the
     /// key sought, or null.
     /// </summary>
-    internal static unsafe akl* fzp(akl* a, alohacom.DataSource.Id* key)
+    internal static unsafe DataSourceMapNode* DataSourceNodeLowerBound(DataSourceMapNode* a, alohacom.DataSource.Id* key)
     {
-        akl* node = a;
-        akl* lastNode = null;
+        DataSourceMapNode* node = a;
+        DataSourceMapNode* lastNode = null;
         if (a != null)
         {
             int keyValue = *(int*)key;
@@ -621,11 +621,11 @@ internal partial class Module1
                 if (!(*(int*)((byte*)node + 12) < keyValue))
                 {
                     lastNode = node;
-                    node = *(akl**)((byte*)node + 4);
+                    node = *(DataSourceMapNode**)((byte*)node + 4);
                 }
                 else
                 {
-                    node = *(akl**)((byte*)node + 8);
+                    node = *(DataSourceMapNode**)((byte*)node + 8);
                 }
             }
             while (node != null);
@@ -636,7 +636,7 @@ internal partial class Module1
     /// <summary>
     /// Fills each data-source slot in [from, to) with the sentinel identifier and skips null slots.
     /// </summary>
-    internal static unsafe void fzq(aki* a, alohacom.DataSource* from, alohacom.DataSource* to)
+    internal static unsafe void DestructDataSourceRange(DataSourceVector* a, alohacom.DataSource* from, alohacom.DataSource* to)
     {
         if (from != to)
         {

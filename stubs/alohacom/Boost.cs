@@ -37,7 +37,7 @@ namespace boost
     internal struct ur { public int px, pn; }
     /// <summary>scoped_ptr&lt;X::Registry&gt;: one pointer.</summary>
     internal struct aih { public int px; }
-    internal struct akj { public int px; }
+    internal struct DataSourceRegistryPtr { public int px; }
     internal struct akq { public int px; }
     internal struct akx { public int px; }
     internal struct alf { public int px; }

@@ -226,7 +226,7 @@ internal unsafe partial class Module1
     internal static ApplyChangesMapNode* ApplyChangesMapDataCreateNode(ApplyChangesMapData* d, alohacom.ApplyChangesStrategy.Id* k, alohacom.ApplyChangesStrategy.Item** v, ApplyChangesMapNode* parent, bool left) => (ApplyChangesMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static CommunicationErrorsMapNode* CommunicationErrorsMapDataCreateNode(CommunicationErrorsMapData* d, alohacom.CommunicationErrors.Id* k, alohacom.CommunicationErrors.Item** v, CommunicationErrorsMapNode* parent, bool left) => (CommunicationErrorsMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static ConnectionTypeMapNode* ConnectionTypeMapDataCreateNode(ConnectionTypeMapData* d, alohacom.ConnectionType.Id* k, alohacom.ConnectionType.Item** v, ConnectionTypeMapNode* parent, bool left) => (ConnectionTypeMapNode*)CreateMapNode(d, k, v, parent, left);
-    internal static akl* fzn(akn* d, alohacom.DataSource.Id* k, alohacom.DataSource.Item** v, akl* parent, bool left) => (akl*)CreateMapNode(d, k, v, parent, left);
+    internal static DataSourceMapNode* DataSourceMapDataCreateNode(DataSourceMapData* d, alohacom.DataSource.Id* k, alohacom.DataSource.Item** v, DataSourceMapNode* parent, bool left) => (DataSourceMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static aks* gcz(aku* d, alohacom.EffectStatus.Id* k, alohacom.EffectStatus.Item** v, aks* parent, bool left) => (aks*)CreateMapNode(d, k, v, parent, left);
     internal static akz* ggm(alb* d, alohacom.EnvironmentType.Id* k, alohacom.EnvironmentType.Item** v, akz* parent, bool left) => (akz*)CreateMapNode(d, k, v, parent, left);
     internal static alh* gjz(alj* d, alohacom.ErrorType.Id* k, alohacom.ErrorType.Item** v, alh* parent, bool left) => (alh*)CreateMapNode(d, k, v, parent, left);
@@ -272,7 +272,7 @@ internal unsafe partial class Module1
     internal static void ffw(aii* m) => DetachMap(m);
     internal static void CommunicationErrorsMapDetach(CommunicationErrorsMap* m) => DetachMap(m);
     internal static void ConnectionErrorsMapDetach(ConnectionErrorsMap* m) => DetachMap(m);
-    internal static void fya(akk* m) => DetachMap(m);
+    internal static void DataSourceMapDetach(DataSourceMap* m) => DetachMap(m);
     internal static void gbm(akr* m) => DetachMap(m);
     internal static void gez(aky* m) => DetachMap(m);
     internal static void gim(alg* m) => DetachMap(m);
@@ -284,7 +284,7 @@ internal unsafe partial class Module1
     internal static void fet(alohacom.ApplyChangesStrategy.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void CommunicationErrorsRegistryDestruct(alohacom.CommunicationErrors.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void ConnectionErrorsRegistryDestruct(alohacom.ConnectionErrors.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
-    internal static void fxa(alohacom.DataSource.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void DataSourceRegistryDestruct(alohacom.DataSource.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void gam(alohacom.EffectStatus.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void gdy(alohacom.EnvironmentType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void ghm(alohacom.ErrorType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
@@ -297,7 +297,7 @@ internal unsafe partial class Module1
     internal static int fed(alohacom.ApplyChangesStrategy* v) => v->id;
     internal static int CommunicationErrorsValue(alohacom.CommunicationErrors* v) => *(int*)v;
     internal static int ConnectionErrorsValue(alohacom.ConnectionErrors* v) => *(int*)v;
-    internal static int fwm(alohacom.DataSource* v) => v->id;
+    internal static int DataSourceValue(alohacom.DataSource* v) => v->id;
     internal static int fzy(alohacom.EffectStatus* v) => v->id;
     internal static int gdk(alohacom.EnvironmentType* v) => v->id;
     internal static int ggy(alohacom.ErrorType* v) => v->id;

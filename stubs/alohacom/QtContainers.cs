@@ -45,15 +45,15 @@ internal struct ConnectionTypeVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::ConnectionType&gt;: a QArrayData header, 4-byte elements.</summary>
 internal struct ConnectionTypeVectorData { public QArrayData header; }
 /// <summary>QMap&lt;alohacom::DataSource::Id, alohacom::DataSource::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
-internal struct akk { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+internal struct DataSourceMap { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;alohacom::DataSource::Id, alohacom::DataSource::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
-internal struct akl { public QMapNodeBase b; public int key, value; }
+internal struct DataSourceMapNode { public QMapNodeBase b; public int key, value; }
 /// <summary>QMapData&lt;alohacom::DataSource::Id, alohacom::DataSource::Item*&gt;: a QMapDataBase.</summary>
-internal struct akn { public QMapDataBase b; }
+internal struct DataSourceMapData { public QMapDataBase b; }
 /// <summary>QVector&lt;alohacom::DataSource&gt;: one pointer to its array data.</summary>
-internal struct aki { public int d; }
+internal struct DataSourceVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::DataSource&gt;: a QArrayData header, 4-byte elements.</summary>
-internal struct akm { public QArrayData header; }
+internal struct DataSourceVectorData { public QArrayData header; }
 /// <summary>QMap&lt;alohacom::EffectStatus::Id, alohacom::EffectStatus::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
 internal struct akr { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;alohacom::EffectStatus::Id, alohacom::EffectStatus::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
