@@ -671,9 +671,9 @@ internal partial class Module1
     /// <summary>
     /// Destroys an effect-status registry, and frees it only when bit 0 of flags is set.
     /// </summary>
-    internal static unsafe void* fzr(alohacom.EffectStatus.Registry* a, uint flags)
+    internal static unsafe void* DeleteEffectStatusRegistry(alohacom.EffectStatus.Registry* a, uint flags)
     {
-        gam(a);
+        EffectStatusRegistryDestruct(a);
         if ((flags & 1u) != 0u)
         {
             delete((void*)a);
@@ -681,13 +681,13 @@ internal partial class Module1
         return (void*)a;
     }
 
-    internal static unsafe alohacom.EffectStatus* fzv(alohacom.EffectStatus* a, alohacom.EffectStatus.Id id)
+    internal static unsafe alohacom.EffectStatus* InitEffectStatus(alohacom.EffectStatus* a, alohacom.EffectStatus.Id id)
     {
         *(int*)a = (int)id;
         return a;
     }
 
-    internal static unsafe alohacom.EffectStatus* fzv(alohacom.EffectStatus* a)
+    internal static unsafe alohacom.EffectStatus* InitEffectStatus(alohacom.EffectStatus* a)
     {
         *(int*)a = InvalidId;
         return a;
@@ -696,68 +696,68 @@ internal partial class Module1
     /// <summary>
     /// Returns the source pointer, not the target.
     /// </summary>
-    internal static unsafe alohacom.EffectStatus.Id* eko(alohacom.EffectStatus* a, alohacom.EffectStatus.Id* assign)
+    internal static unsafe alohacom.EffectStatus.Id* AssignEffectStatus(alohacom.EffectStatus* a, alohacom.EffectStatus.Id* assign)
     {
         *(int*)a = *(int*)assign;
         return assign;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fzz(alohacom.EffectStatus* a)
+    internal static unsafe bool IsEffectStatusValid(alohacom.EffectStatus* a)
     {
         // False only for the sentinel written by the default constructor.
         return *(int*)a != InvalidId;
     }
 
-    internal static unsafe void gaa(alohacom.EffectStatus* a, alohacom.EffectStatus.Id id)
+    internal static unsafe void SetEffectStatus(alohacom.EffectStatus* a, alohacom.EffectStatus.Id id)
     {
         *(int*)a = (int)id;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gad(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
+    internal static unsafe bool EffectStatusEquals(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
     {
         return *(int*)a == *(int*)compare;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gad(alohacom.EffectStatus* a, alohacom.EffectStatus.Id* id)
+    internal static unsafe bool EffectStatusEquals(alohacom.EffectStatus* a, alohacom.EffectStatus.Id* id)
     {
         return *(int*)a == *(int*)id;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gae(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
+    internal static unsafe bool EffectStatusNotEquals(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
     {
         return *(int*)a != *(int*)compare;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gae(alohacom.EffectStatus* a, alohacom.EffectStatus.Id* id)
+    internal static unsafe bool EffectStatusNotEquals(alohacom.EffectStatus* a, alohacom.EffectStatus.Id* id)
     {
         return *(int*)a != *(int*)id;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gaf(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
+    internal static unsafe bool EffectStatusLess(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
     {
         return *(int*)a < *(int*)compare;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gag(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
+    internal static unsafe bool EffectStatusLessOrEqual(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
     {
         return !(*(int*)a > *(int*)compare);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gah(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
+    internal static unsafe bool EffectStatusGreater(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
     {
         return *(int*)a > *(int*)compare;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gai(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
+    internal static unsafe bool EffectStatusGreaterOrEqual(alohacom.EffectStatus* a, alohacom.EffectStatus* compare)
     {
         return !(*(int*)a < *(int*)compare);
     }
@@ -774,23 +774,23 @@ internal partial class Module1
         return *(int*)value != *(int*)id;
     }
 
-    internal static unsafe alohacom.EffectStatus.Id gaw(alohacom.EffectStatus.Item* a)
+    internal static unsafe alohacom.EffectStatus.Id EffectStatusItemId(alohacom.EffectStatus.Item* a)
     {
         return (alohacom.EffectStatus.Id)(*(int*)((byte*)a + 12));
     }
 
     internal static unsafe uint qHash(alohacom.EffectStatus* value)
     {
-        return (uint)fzy(value);
+        return (uint)EffectStatusValue(value);
     }
 
-    internal static unsafe boost.akq* gax(boost.akq* a, alohacom.EffectStatus.Registry* p)
+    internal static unsafe boost.EffectStatusRegistryPtr* InitEffectStatusRegistryPtr(boost.EffectStatusRegistryPtr* a, alohacom.EffectStatus.Registry* p)
     {
         *(alohacom.EffectStatus.Registry**)a = p;
         return a;
     }
 
-    internal static unsafe alohacom.EffectStatus.Registry* gaz(boost.akq* a)
+    internal static unsafe alohacom.EffectStatus.Registry* GetEffectStatusRegistry(boost.EffectStatusRegistryPtr* a)
     {
         return *(alohacom.EffectStatus.Registry**)a;
     }
@@ -799,137 +799,137 @@ internal partial class Module1
     /// Begin for the effect-status map is the cached first node at offset 20 when the count is
     /// non-zero, otherwise the end header at offset 8.
     /// </summary>
-    internal static unsafe akr.iterator* gbc(akr* a, akr.iterator* b)
+    internal static unsafe EffectStatusMap.iterator* EffectStatusMapBegin(EffectStatusMap* a, EffectStatusMap.iterator* b)
     {
-        gbm(a);
-        aku* data = *(aku**)a;
+        EffectStatusMapDetach(a);
+        EffectStatusMapData* data = *(EffectStatusMapData**)a;
 
-        aks* first;
+        EffectStatusMapNode* first;
         if (*(int*)((byte*)data + 12) != 0)
         {
-            first = *(aks**)((byte*)data + 20);
+            first = *(EffectStatusMapNode**)((byte*)data + 20);
         }
         else
         {
-            first = (aks*)((byte*)data + 8);
+            first = (EffectStatusMapNode*)((byte*)data + 8);
         }
-        *(aks**)b = first;
+        *(EffectStatusMapNode**)b = first;
         return b;
     }
 
-    internal static unsafe akr.const_iterator* gbc(akr* a, akr.const_iterator* b)
+    internal static unsafe EffectStatusMap.const_iterator* EffectStatusMapBegin(EffectStatusMap* a, EffectStatusMap.const_iterator* b)
     {
-        aku* data = *(aku**)a;
+        EffectStatusMapData* data = *(EffectStatusMapData**)a;
 
-        aks* first;
+        EffectStatusMapNode* first;
         if (*(int*)((byte*)data + 12) != 0)
         {
-            first = *(aks**)((byte*)data + 20);
+            first = *(EffectStatusMapNode**)((byte*)data + 20);
         }
         else
         {
-            first = (aks*)((byte*)data + 8);
+            first = (EffectStatusMapNode*)((byte*)data + 8);
         }
-        *(aks**)b = first;
+        *(EffectStatusMapNode**)b = first;
         return b;
     }
 
-    internal static unsafe akr.iterator* gbd(akr* a, akr.iterator* b)
+    internal static unsafe EffectStatusMap.iterator* EffectStatusMapEnd(EffectStatusMap* a, EffectStatusMap.iterator* b)
     {
-        gbm(a);
-        *(aks**)b = (aks*)((byte*)*(aku**)a + 8);
+        EffectStatusMapDetach(a);
+        *(EffectStatusMapNode**)b = (EffectStatusMapNode*)((byte*)*(EffectStatusMapData**)a + 8);
         return b;
     }
 
-    internal static unsafe akr.const_iterator* gbd(akr* a, akr.const_iterator* b)
+    internal static unsafe EffectStatusMap.const_iterator* EffectStatusMapEnd(EffectStatusMap* a, EffectStatusMap.const_iterator* b)
     {
-        *(aks**)b = (aks*)((byte*)*(aku**)a + 8);
+        *(EffectStatusMapNode**)b = (EffectStatusMapNode*)((byte*)*(EffectStatusMapData**)a + 8);
         return b;
     }
 
-    internal static unsafe alohacom.EffectStatus.Item** gbe(akr.iterator* a)
+    internal static unsafe alohacom.EffectStatus.Item** EffectStatusIteratorValue(EffectStatusMap.iterator* a)
     {
-        return (alohacom.EffectStatus.Item**)((byte*)*(aks**)a + 16);
+        return (alohacom.EffectStatus.Item**)((byte*)*(EffectStatusMapNode**)a + 16);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gbf(akr.iterator* a, akr.iterator* o)
+    internal static unsafe bool EffectStatusIteratorNotEquals(EffectStatusMap.iterator* a, EffectStatusMap.iterator* o)
     {
         return *(int*)a != *(int*)o;
     }
 
-    internal static unsafe alohacom.EffectStatus.Item** gbh(akr.const_iterator* a)
+    internal static unsafe alohacom.EffectStatus.Item** EffectStatusConstIteratorValue(EffectStatusMap.const_iterator* a)
     {
-        return (alohacom.EffectStatus.Item**)((byte*)*(aks**)a + 16);
+        return (alohacom.EffectStatus.Item**)((byte*)*(EffectStatusMapNode**)a + 16);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gbi(akr.const_iterator* a, akr.const_iterator* o)
+    internal static unsafe bool EffectStatusConstIteratorNotEquals(EffectStatusMap.const_iterator* a, EffectStatusMap.const_iterator* o)
     {
         return *(int*)a != *(int*)o;
     }
 
-    internal static unsafe akr.iterator* gbn(akr.iterator* a, aks* node)
+    internal static unsafe EffectStatusMap.iterator* InitEffectStatusIterator(EffectStatusMap.iterator* a, EffectStatusMapNode* node)
     {
-        *(aks**)a = node;
+        *(EffectStatusMapNode**)a = node;
         return a;
     }
 
-    internal static unsafe akr.const_iterator* gbo(akr.const_iterator* a, aks* node)
+    internal static unsafe EffectStatusMap.const_iterator* InitEffectStatusConstIterator(EffectStatusMap.const_iterator* a, EffectStatusMapNode* node)
     {
-        *(aks**)a = node;
+        *(EffectStatusMapNode**)a = node;
         return a;
     }
 
-    internal static unsafe aks* gbq(aku* a)
+    internal static unsafe EffectStatusMapNode* EffectStatusMapDataEnd(EffectStatusMapData* a)
     {
-        return (aks*)((byte*)a + 8);
+        return (EffectStatusMapNode*)((byte*)a + 8);
     }
 
-    internal static unsafe aks* gbr(aku* a)
+    internal static unsafe EffectStatusMapNode* EffectStatusMapDataBegin(EffectStatusMapData* a)
     {
         if (*(int*)((byte*)a + 12) != 0)
         {
-            return *(aks**)((byte*)a + 20);
+            return *(EffectStatusMapNode**)((byte*)a + 20);
         }
-        return (aks*)((byte*)a + 8);
+        return (EffectStatusMapNode*)((byte*)a + 8);
     }
 
     /// <summary>
     /// Frees the tree, if there is one, before releasing the map data.
     /// </summary>
-    internal static unsafe void gbs(aku* a)
+    internal static unsafe void DestroyEffectStatusMapData(EffectStatusMapData* a)
     {
-        aks* root = *(aks**)((byte*)a + 12);
+        EffectStatusMapNode* root = *(EffectStatusMapNode**)((byte*)a + 12);
         if (root != null)
         {
-            gcd(root);
-            hve((QMapDataBase*)a, (QMapNodeBase*)*(aks**)((byte*)a + 12), 4);
+            DestroyEffectStatusSubTree(root);
+            hve((QMapDataBase*)a, (QMapNodeBase*)*(EffectStatusMapNode**)((byte*)a + 12), 4);
         }
         hvg((QMapDataBase*)a);
     }
 
-    internal static unsafe aks* gbt(aks* a)
+    internal static unsafe EffectStatusMapNode* EffectStatusNodeNext(EffectStatusMapNode* a)
     {
-        return (aks*)ibp((QMapNodeBase*)a);
+        return (EffectStatusMapNode*)ibp((QMapNodeBase*)a);
     }
 
-    internal static unsafe aks* iap(aks* a)
+    internal static unsafe EffectStatusMapNode* EffectStatusNodePrevious(EffectStatusMapNode* a)
     {
-        return (aks*)huj((QMapNodeBase*)a);
+        return (EffectStatusMapNode*)huj((QMapNodeBase*)a);
     }
 
-    internal static unsafe aks* gbu(aku* a)
+    internal static unsafe EffectStatusMapNode* EffectStatusMapDataRoot(EffectStatusMapData* a)
     {
-        return *(aks**)((byte*)a + 12);
+        return *(EffectStatusMapNode**)((byte*)a + 12);
     }
 
     /// <summary>
     /// Returns null when the key is missing.
     /// </summary>
-    internal static unsafe alohacom.EffectStatus.Item* gby(akr* a, alohacom.EffectStatus.Id* key)
+    internal static unsafe alohacom.EffectStatus.Item* EffectStatusMapValue(EffectStatusMap* a, alohacom.EffectStatus.Id* key)
     {
-        aks* node = gcu(*(aku**)a, key);
+        EffectStatusMapNode* node = EffectStatusMapFindNode(*(EffectStatusMapData**)a, key);
 
         alohacom.EffectStatus.Item* result;
         if (node != null)
@@ -943,7 +943,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void gcb(akp* a, akt* d)
+    internal static unsafe void FreeEffectStatusVectorData(EffectStatusVector* a, EffectStatusVectorData* d)
     {
         huf((QArrayData*)d);
         huf((QArrayData*)d);
@@ -953,27 +953,27 @@ internal partial class Module1
     /// <summary>
     /// Recurses on left children and loops down right children.
     /// </summary>
-    internal static unsafe void gcd(aks* a)
+    internal static unsafe void DestroyEffectStatusSubTree(EffectStatusMapNode* a)
     {
         while (true)
         {
-            aks* left = *(aks**)((byte*)a + 4);
+            EffectStatusMapNode* left = *(EffectStatusMapNode**)((byte*)a + 4);
             if (left != null)
             {
-                gcd(left);
+                DestroyEffectStatusSubTree(left);
             }
-            aks* right = *(aks**)((byte*)a + 8);
+            EffectStatusMapNode* right = *(EffectStatusMapNode**)((byte*)a + 8);
             if (right == null) break;
             a = right;
         }
     }
 
-    internal static unsafe alohacom.EffectStatus.Item** gch(akr.iterator* a)
+    internal static unsafe alohacom.EffectStatus.Item** EffectStatusIteratorDereference(EffectStatusMap.iterator* a)
     {
-        return (alohacom.EffectStatus.Item**)((byte*)*(aks**)a + 16);
+        return (alohacom.EffectStatus.Item**)((byte*)*(EffectStatusMapNode**)a + 16);
     }
 
-    internal static unsafe alohacom.EffectStatus* gcj(akt* a, alohacom.EffectStatus* unused)
+    internal static unsafe alohacom.EffectStatus* EffectStatusArrayBegin(EffectStatusVectorData* a, alohacom.EffectStatus* unused)
     {
         return (alohacom.EffectStatus*)huf((QArrayData*)a);
     }
@@ -981,33 +981,33 @@ internal partial class Module1
     /// <summary>
     /// End is begin + size * 4 bytes.
     /// </summary>
-    internal static unsafe alohacom.EffectStatus* gck(akt* a, alohacom.EffectStatus* unused)
+    internal static unsafe alohacom.EffectStatus* EffectStatusArrayEnd(EffectStatusVectorData* a, alohacom.EffectStatus* unused)
     {
         alohacom.EffectStatus* begin = (alohacom.EffectStatus*)huf((QArrayData*)a);
         return (alohacom.EffectStatus*)((byte*)begin + *(int*)((byte*)a + 4) * 4);
     }
 
-    internal static unsafe void gcl(QArrayData* data)
+    internal static unsafe void EffectStatusArrayDeallocate(QArrayData* data)
     {
         hvi(data, 4u, 4u);
     }
 
-    internal static unsafe aku* gcm()
+    internal static unsafe EffectStatusMapData* CreateEffectStatusMapData()
     {
-        return (aku*)hvf();
+        return (EffectStatusMapData*)hvf();
     }
 
-    internal static unsafe aks* gcn(aks* a)
+    internal static unsafe EffectStatusMapNode* EffectStatusNodeLeft(EffectStatusMapNode* a)
     {
-        return *(aks**)((byte*)a + 4);
+        return *(EffectStatusMapNode**)((byte*)a + 4);
     }
 
-    internal static unsafe aks* gco(aks* a)
+    internal static unsafe EffectStatusMapNode* EffectStatusNodeRight(EffectStatusMapNode* a)
     {
-        return *(aks**)((byte*)a + 8);
+        return *(EffectStatusMapNode**)((byte*)a + 8);
     }
 
-    internal static unsafe alohacom.EffectStatus* gcp(akt* a)
+    internal static unsafe alohacom.EffectStatus* EffectStatusArrayData(EffectStatusVectorData* a)
     {
         return (alohacom.EffectStatus*)huf((QArrayData*)a);
     }
@@ -1015,9 +1015,9 @@ internal partial class Module1
     /// <summary>
     /// Returns the caller's default value for a missing key.
     /// </summary>
-    internal static unsafe alohacom.EffectStatus.Item* gcs(akr* a, alohacom.EffectStatus.Id* key, alohacom.EffectStatus.Item** defaultValue)
+    internal static unsafe alohacom.EffectStatus.Item* EffectStatusMapValueOrDefault(EffectStatusMap* a, alohacom.EffectStatus.Id* key, alohacom.EffectStatus.Item** defaultValue)
     {
-        aks* node = gcu(*(aku**)a, key);
+        EffectStatusMapNode* node = EffectStatusMapFindNode(*(EffectStatusMapData**)a, key);
 
         alohacom.EffectStatus.Item* result;
         if (node != null)
@@ -1032,15 +1032,15 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Exact-key lookup built on the lower bound from gdb. It confirms the match by checking that
+    /// Exact-key lookup built on the lower bound from EffectStatusNodeLowerBound. It confirms the match by checking that
     /// the key is not less than the node's key.
     /// </summary>
-    internal static unsafe aks* gcu(aku* a, alohacom.EffectStatus.Id* akey)
+    internal static unsafe EffectStatusMapNode* EffectStatusMapFindNode(EffectStatusMapData* a, alohacom.EffectStatus.Id* akey)
     {
-        aks* root = *(aks**)((byte*)a + 12);
+        EffectStatusMapNode* root = *(EffectStatusMapNode**)((byte*)a + 12);
         if (root != null)
         {
-            aks* lowerBound = gdb(root, akey);
+            EffectStatusMapNode* lowerBound = EffectStatusNodeLowerBound(root, akey);
             if (lowerBound != null && !(*(int*)akey < *(int*)((byte*)lowerBound + 12)))
             {
                 return lowerBound;
@@ -1053,49 +1053,49 @@ internal partial class Module1
     /// Recursively copies effect-status nodes into d and points each child's parent link at its
     /// copy.
     /// </summary>
-    internal static unsafe aks* gcv(aks* a, aku* d)
+    internal static unsafe EffectStatusMapNode* EffectStatusNodeCopy(EffectStatusMapNode* a, EffectStatusMapData* d)
     {
-        aks* copy = gcz(d, (alohacom.EffectStatus.Id*)((byte*)a + 12), (alohacom.EffectStatus.Item**)((byte*)a + 16), null, false);
+        EffectStatusMapNode* copy = EffectStatusMapDataCreateNode(d, (alohacom.EffectStatus.Id*)((byte*)a + 12), (alohacom.EffectStatus.Item**)((byte*)a + 16), null, false);
         hul((QMapNodeBase*)copy, huk((QMapNodeBase*)a));
 
-        aks* left = *(aks**)((byte*)a + 4);
+        EffectStatusMapNode* left = *(EffectStatusMapNode**)((byte*)a + 4);
         if (left != null)
         {
-            aks* leftCopy = gcv(left, d);
-            *(aks**)((byte*)copy + 4) = leftCopy;
+            EffectStatusMapNode* leftCopy = EffectStatusNodeCopy(left, d);
+            *(EffectStatusMapNode**)((byte*)copy + 4) = leftCopy;
             hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
         }
         else
         {
-            *(aks**)((byte*)copy + 4) = null;
+            *(EffectStatusMapNode**)((byte*)copy + 4) = null;
         }
 
-        aks* right = *(aks**)((byte*)a + 8);
+        EffectStatusMapNode* right = *(EffectStatusMapNode**)((byte*)a + 8);
         if (right != null)
         {
-            aks* rightCopy = gcv(right, d);
-            *(aks**)((byte*)copy + 8) = rightCopy;
+            EffectStatusMapNode* rightCopy = EffectStatusNodeCopy(right, d);
+            *(EffectStatusMapNode**)((byte*)copy + 8) = rightCopy;
             hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
         }
         else
         {
-            *(aks**)((byte*)copy + 8) = null;
+            *(EffectStatusMapNode**)((byte*)copy + 8) = null;
         }
 
         return copy;
     }
 
-    internal static unsafe void gcx(akp* a, alohacom.EffectStatus* from, alohacom.EffectStatus* to)
+    internal static unsafe void EffectStatusRangeNoOp(EffectStatusVector* a, alohacom.EffectStatus* from, alohacom.EffectStatus* to)
     {
     }
 
-    internal static unsafe akt* gcy(uint capacity, fw options)
+    internal static unsafe EffectStatusVectorData* AllocateEffectStatusArray(uint capacity, fw options)
     {
-        return (akt*)hvh(4u, 4u, capacity, options);
+        return (EffectStatusVectorData*)hvh(4u, 4u, capacity, options);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gda(alohacom.EffectStatus.Id* key1, alohacom.EffectStatus.Id* key2)
+    internal static unsafe bool EffectStatusIdLess(alohacom.EffectStatus.Id* key1, alohacom.EffectStatus.Id* key2)
     {
         return *(int*)key1 < *(int*)key2;
     }
@@ -1103,10 +1103,10 @@ internal partial class Module1
     /// <summary>
     /// Lower bound: returns the leftmost node whose key is not less than the key sought.
     /// </summary>
-    internal static unsafe aks* gdb(aks* a, alohacom.EffectStatus.Id* key)
+    internal static unsafe EffectStatusMapNode* EffectStatusNodeLowerBound(EffectStatusMapNode* a, alohacom.EffectStatus.Id* key)
     {
-        aks* node = a;
-        aks* lastNode = null;
+        EffectStatusMapNode* node = a;
+        EffectStatusMapNode* lastNode = null;
         if (a != null)
         {
             int keyValue = *(int*)key;
@@ -1115,11 +1115,11 @@ internal partial class Module1
                 if (!(*(int*)((byte*)node + 12) < keyValue))
                 {
                     lastNode = node;
-                    node = *(aks**)((byte*)node + 4);
+                    node = *(EffectStatusMapNode**)((byte*)node + 4);
                 }
                 else
                 {
-                    node = *(aks**)((byte*)node + 8);
+                    node = *(EffectStatusMapNode**)((byte*)node + 8);
                 }
             }
             while (node != null);
@@ -1130,7 +1130,7 @@ internal partial class Module1
     /// <summary>
     /// Writes the sentinel identifier into each 4-byte effect-status slot in [from, to).
     /// </summary>
-    internal static unsafe void gdc(akp* a, alohacom.EffectStatus* from, alohacom.EffectStatus* to)
+    internal static unsafe void DestructEffectStatusRange(EffectStatusVector* a, alohacom.EffectStatus* from, alohacom.EffectStatus* to)
     {
         if (from != to)
         {

@@ -38,7 +38,7 @@ namespace boost
     /// <summary>scoped_ptr&lt;X::Registry&gt;: one pointer.</summary>
     internal struct aih { public int px; }
     internal struct DataSourceRegistryPtr { public int px; }
-    internal struct akq { public int px; }
+    internal struct EffectStatusRegistryPtr { public int px; }
     internal struct akx { public int px; }
     internal struct alf { public int px; }
     internal struct alv { public int px; }

@@ -227,7 +227,7 @@ internal unsafe partial class Module1
     internal static CommunicationErrorsMapNode* CommunicationErrorsMapDataCreateNode(CommunicationErrorsMapData* d, alohacom.CommunicationErrors.Id* k, alohacom.CommunicationErrors.Item** v, CommunicationErrorsMapNode* parent, bool left) => (CommunicationErrorsMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static ConnectionTypeMapNode* ConnectionTypeMapDataCreateNode(ConnectionTypeMapData* d, alohacom.ConnectionType.Id* k, alohacom.ConnectionType.Item** v, ConnectionTypeMapNode* parent, bool left) => (ConnectionTypeMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static DataSourceMapNode* DataSourceMapDataCreateNode(DataSourceMapData* d, alohacom.DataSource.Id* k, alohacom.DataSource.Item** v, DataSourceMapNode* parent, bool left) => (DataSourceMapNode*)CreateMapNode(d, k, v, parent, left);
-    internal static aks* gcz(aku* d, alohacom.EffectStatus.Id* k, alohacom.EffectStatus.Item** v, aks* parent, bool left) => (aks*)CreateMapNode(d, k, v, parent, left);
+    internal static EffectStatusMapNode* EffectStatusMapDataCreateNode(EffectStatusMapData* d, alohacom.EffectStatus.Id* k, alohacom.EffectStatus.Item** v, EffectStatusMapNode* parent, bool left) => (EffectStatusMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static akz* ggm(alb* d, alohacom.EnvironmentType.Id* k, alohacom.EnvironmentType.Item** v, akz* parent, bool left) => (akz*)CreateMapNode(d, k, v, parent, left);
     internal static alh* gjz(alj* d, alohacom.ErrorType.Id* k, alohacom.ErrorType.Item** v, alh* parent, bool left) => (alh*)CreateMapNode(d, k, v, parent, left);
     internal static aml* guj(amn* d, alohacom.MemoryType.Id* k, alohacom.MemoryType.Item** v, aml* parent, bool left) => (aml*)CreateMapNode(d, k, v, parent, left);
@@ -273,7 +273,7 @@ internal unsafe partial class Module1
     internal static void CommunicationErrorsMapDetach(CommunicationErrorsMap* m) => DetachMap(m);
     internal static void ConnectionErrorsMapDetach(ConnectionErrorsMap* m) => DetachMap(m);
     internal static void DataSourceMapDetach(DataSourceMap* m) => DetachMap(m);
-    internal static void gbm(akr* m) => DetachMap(m);
+    internal static void EffectStatusMapDetach(EffectStatusMap* m) => DetachMap(m);
     internal static void gez(aky* m) => DetachMap(m);
     internal static void gim(alg* m) => DetachMap(m);
     internal static void gwj(ams* m) => DetachMap(m);
@@ -285,7 +285,7 @@ internal unsafe partial class Module1
     internal static void CommunicationErrorsRegistryDestruct(alohacom.CommunicationErrors.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void ConnectionErrorsRegistryDestruct(alohacom.ConnectionErrors.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void DataSourceRegistryDestruct(alohacom.DataSource.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
-    internal static void gam(alohacom.EffectStatus.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void EffectStatusRegistryDestruct(alohacom.EffectStatus.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void gdy(alohacom.EnvironmentType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void ghm(alohacom.ErrorType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void gky(alohacom.FittingMode.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
@@ -298,7 +298,7 @@ internal unsafe partial class Module1
     internal static int CommunicationErrorsValue(alohacom.CommunicationErrors* v) => *(int*)v;
     internal static int ConnectionErrorsValue(alohacom.ConnectionErrors* v) => *(int*)v;
     internal static int DataSourceValue(alohacom.DataSource* v) => v->id;
-    internal static int fzy(alohacom.EffectStatus* v) => v->id;
+    internal static int EffectStatusValue(alohacom.EffectStatus* v) => v->id;
     internal static int gdk(alohacom.EnvironmentType* v) => v->id;
     internal static int ggy(alohacom.ErrorType* v) => v->id;
     internal static int gkk(alohacom.FittingMode* v) => v->id;

@@ -55,15 +55,15 @@ internal struct DataSourceVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::DataSource&gt;: a QArrayData header, 4-byte elements.</summary>
 internal struct DataSourceVectorData { public QArrayData header; }
 /// <summary>QMap&lt;alohacom::EffectStatus::Id, alohacom::EffectStatus::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
-internal struct akr { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+internal struct EffectStatusMap { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;alohacom::EffectStatus::Id, alohacom::EffectStatus::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
-internal struct aks { public QMapNodeBase b; public int key, value; }
+internal struct EffectStatusMapNode { public QMapNodeBase b; public int key, value; }
 /// <summary>QMapData&lt;alohacom::EffectStatus::Id, alohacom::EffectStatus::Item*&gt;: a QMapDataBase.</summary>
-internal struct aku { public QMapDataBase b; }
+internal struct EffectStatusMapData { public QMapDataBase b; }
 /// <summary>QVector&lt;alohacom::EffectStatus&gt;: one pointer to its array data.</summary>
-internal struct akp { public int d; }
+internal struct EffectStatusVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::EffectStatus&gt;: a QArrayData header, 4-byte elements.</summary>
-internal struct akt { public QArrayData header; }
+internal struct EffectStatusVectorData { public QArrayData header; }
 /// <summary>QMap&lt;alohacom::EnvironmentType::Id, alohacom::EnvironmentType::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
 internal struct aky { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;alohacom::EnvironmentType::Id, alohacom::EnvironmentType::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
