@@ -1165,9 +1165,9 @@ internal partial class Module1
     /// <summary>
     /// Destroys an environment-type registry, and frees it only when bit 0 of flags is set.
     /// </summary>
-    internal static unsafe void* gdd(alohacom.EnvironmentType.Registry* a, uint flags)
+    internal static unsafe void* DeleteEnvironmentTypeRegistry(alohacom.EnvironmentType.Registry* a, uint flags)
     {
-        gdy(a);
+        EnvironmentTypeRegistryDestruct(a);
         if ((flags & 1u) != 0u)
         {
             delete((void*)a);
@@ -1175,7 +1175,7 @@ internal partial class Module1
         return (void*)a;
     }
 
-    internal static unsafe alohacom.EnvironmentType* gdh(alohacom.EnvironmentType* a, alohacom.EnvironmentType.Id id)
+    internal static unsafe alohacom.EnvironmentType* InitEnvironmentType(alohacom.EnvironmentType* a, alohacom.EnvironmentType.Id id)
     {
         *(int*)a = (int)id;
         return a;
@@ -1184,7 +1184,7 @@ internal partial class Module1
     /// <summary>
     /// Marks the identifier as unset with the sentinel value.
     /// </summary>
-    internal static unsafe alohacom.EnvironmentType* gdh(alohacom.EnvironmentType* a)
+    internal static unsafe alohacom.EnvironmentType* InitEnvironmentType(alohacom.EnvironmentType* a)
     {
         *(int*)a = InvalidId;
         return a;
@@ -1193,20 +1193,20 @@ internal partial class Module1
     /// <summary>
     /// Returns the source pointer after copying its value.
     /// </summary>
-    internal static unsafe alohacom.EnvironmentType.Id* dcw(alohacom.EnvironmentType* a, alohacom.EnvironmentType.Id* assign)
+    internal static unsafe alohacom.EnvironmentType.Id* AssignEnvironmentType(alohacom.EnvironmentType* a, alohacom.EnvironmentType.Id* assign)
     {
         *(int*)a = *(int*)assign;
         return assign;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gdl(alohacom.EnvironmentType* a)
+    internal static unsafe bool IsEnvironmentTypeValid(alohacom.EnvironmentType* a)
     {
         // Any value other than the sentinel counts as a valid identifier.
         return *(int*)a != InvalidId;
     }
 
-    internal static unsafe void gdm(alohacom.EnvironmentType* a, alohacom.EnvironmentType.Id id)
+    internal static unsafe void SetEnvironmentType(alohacom.EnvironmentType* a, alohacom.EnvironmentType.Id id)
     {
         *(int*)a = (int)id;
     }

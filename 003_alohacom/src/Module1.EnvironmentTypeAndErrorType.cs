@@ -7,7 +7,7 @@ internal partial class Module1
     /// elsewhere still compare equal.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gdp(alohacom.EnvironmentType* self,
+    internal static unsafe bool EnvironmentTypeEquals(alohacom.EnvironmentType* self,
         alohacom.EnvironmentType* compare)
     {
         bool result;
@@ -19,7 +19,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gdp(alohacom.EnvironmentType* self,
+    internal static unsafe bool EnvironmentTypeEquals(alohacom.EnvironmentType* self,
         alohacom.EnvironmentType.Id* id)
     {
         bool result;
@@ -31,7 +31,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gdq(alohacom.EnvironmentType* self,
+    internal static unsafe bool EnvironmentTypeNotEquals(alohacom.EnvironmentType* self,
         alohacom.EnvironmentType* compare)
     {
         bool result;
@@ -43,7 +43,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gdq(alohacom.EnvironmentType* self,
+    internal static unsafe bool EnvironmentTypeNotEquals(alohacom.EnvironmentType* self,
         alohacom.EnvironmentType.Id* id)
     {
         bool result;
@@ -55,29 +55,29 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gdr(alohacom.EnvironmentType* self,
+    internal static unsafe bool EnvironmentTypeLess(alohacom.EnvironmentType* self,
         alohacom.EnvironmentType* compare)
     {
         return *(int*)self < *(int*)compare;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gds(alohacom.EnvironmentType* self,
+    internal static unsafe bool EnvironmentTypeLessOrEqual(alohacom.EnvironmentType* self,
         alohacom.EnvironmentType* compare)
     {
-        // "Not greater" written out as <=; gdu below is >= in the same way.
+        // "Not greater" written out as <=; EnvironmentTypeGreaterOrEqual below is >= in the same way.
         return !(*(int*)self > *(int*)compare);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gdt(alohacom.EnvironmentType* self,
+    internal static unsafe bool EnvironmentTypeGreater(alohacom.EnvironmentType* self,
         alohacom.EnvironmentType* compare)
     {
         return *(int*)self > *(int*)compare;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gdu(alohacom.EnvironmentType* self,
+    internal static unsafe bool EnvironmentTypeGreaterOrEqual(alohacom.EnvironmentType* self,
         alohacom.EnvironmentType* compare)
     {
         return !(*(int*)self < *(int*)compare);
@@ -110,84 +110,84 @@ internal partial class Module1
     /// <summary>
     /// The item's id is the int stored at offset 12 of the item.
     /// </summary>
-    internal static unsafe alohacom.EnvironmentType.Id gei(alohacom.EnvironmentType.Item* item)
+    internal static unsafe alohacom.EnvironmentType.Id EnvironmentTypeItemId(alohacom.EnvironmentType.Item* item)
     {
         return (alohacom.EnvironmentType.Id)(*(int*)((nint)item + 12));
     }
 
     internal static unsafe uint qHash(alohacom.EnvironmentType* value)
     {
-        return (uint)gdk(value);
+        return (uint)EnvironmentTypeValue(value);
     }
 
     /// <summary>
     /// Stores the raw registry pointer in the holder without taking or releasing any other
-    /// reference; gel reads it back unchanged.
+    /// reference; GetEnvironmentTypeRegistry reads it back unchanged.
     /// </summary>
-    internal static unsafe boost.akx* gej(boost.akx* pointer, alohacom.EnvironmentType.Registry* p) {
+    internal static unsafe boost.EnvironmentTypeRegistryPtr* InitEnvironmentTypeRegistryPtr(boost.EnvironmentTypeRegistryPtr* pointer, alohacom.EnvironmentType.Registry* p) {
         *(alohacom.EnvironmentType.Registry**)pointer = p;
         return pointer;
     }
 
-    internal static unsafe alohacom.EnvironmentType.Registry* gel(boost.akx* pointer) {
+    internal static unsafe alohacom.EnvironmentType.Registry* GetEnvironmentTypeRegistry(boost.EnvironmentTypeRegistryPtr* pointer) {
         return *(alohacom.EnvironmentType.Registry**)pointer;
     }
 
-    internal static unsafe aky.iterator* geo(aky* map,
-        aky.iterator* iterator)
+    internal static unsafe EnvironmentTypeMap.iterator* EnvironmentTypeMapBegin(EnvironmentTypeMap* map,
+        EnvironmentTypeMap.iterator* iterator)
     {
         // Called before the begin node is read on the mutable overload only; the const overload
         // below skips it and reads the shared data as is.
-        gez(map);
-        alb* data = *(alb**)map;
-        akz* node;
+        EnvironmentTypeMapDetach(map);
+        EnvironmentTypeMapData* data = *(EnvironmentTypeMapData**)map;
+        EnvironmentTypeMapNode* node;
         // A non-zero root field means the tree is non-empty and the cached leftmost node at offset
         // 20 is the first element; an empty map starts at the header node, so begin equals end.
         if (*(int*)((nint)data + 12) != 0)
-            node = *(akz**)((nint)data + 20);
+            node = *(EnvironmentTypeMapNode**)((nint)data + 20);
         else
-            node = (akz*)((nint)data + 8);
-        *(akz**)iterator = node;
+            node = (EnvironmentTypeMapNode*)((nint)data + 8);
+        *(EnvironmentTypeMapNode**)iterator = node;
         return iterator;
     }
 
-    internal static unsafe aky.const_iterator* geo(aky* map,
-        aky.const_iterator* iterator)
+    internal static unsafe EnvironmentTypeMap.const_iterator* EnvironmentTypeMapBegin(EnvironmentTypeMap* map,
+        EnvironmentTypeMap.const_iterator* iterator)
     {
-        alb* data = *(alb**)map;
-        akz* node;
+        EnvironmentTypeMapData* data = *(EnvironmentTypeMapData**)map;
+        EnvironmentTypeMapNode* node;
         if (*(int*)((nint)data + 12) != 0)
-            node = *(akz**)((nint)data + 20);
+            node = *(EnvironmentTypeMapNode**)((nint)data + 20);
         else
-            node = (akz*)((nint)data + 8);
-        *(akz**)iterator = node;
+            node = (EnvironmentTypeMapNode*)((nint)data + 8);
+        *(EnvironmentTypeMapNode**)iterator = node;
         return iterator;
     }
 
-    internal static unsafe aky.iterator* gep(aky* map,
-        aky.iterator* iterator)
+    internal static unsafe EnvironmentTypeMap.iterator* EnvironmentTypeMapEnd(EnvironmentTypeMap* map,
+        EnvironmentTypeMap.iterator* iterator)
     {
-        gez(map);
+        EnvironmentTypeMapDetach(map);
         *(int*)iterator = *(int*)map + 8;
         return iterator;
     }
 
-    internal static unsafe aky.const_iterator* gep(aky* map,
-        aky.const_iterator* iterator)
+    internal static unsafe EnvironmentTypeMap.const_iterator* EnvironmentTypeMapEnd(EnvironmentTypeMap* map,
+        EnvironmentTypeMap.const_iterator* iterator)
     {
         *(int*)iterator = *(int*)map + 8;
         return iterator;
     }
 
-    internal static unsafe alohacom.EnvironmentType.Item** geq(aky.iterator* iterator)
+    internal static unsafe alohacom.EnvironmentType.Item** EnvironmentTypeIteratorValue(EnvironmentTypeMap.iterator* iterator)
     {
         // The node's value slot sits at offset 16, after the key at offset 12.
         return (alohacom.EnvironmentType.Item**)(*(int*)iterator + 16);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ger(aky.iterator* iterator,
-        aky.iterator* o)
+    internal static unsafe bool EnvironmentTypeIteratorNotEquals(EnvironmentTypeMap.iterator* iterator,
+        EnvironmentTypeMap.iterator* o)
     {
         bool result;
         if (*(int*)iterator == *(int*)o)
@@ -197,14 +197,14 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe alohacom.EnvironmentType.Item** geu(aky.const_iterator* iterator)
+    internal static unsafe alohacom.EnvironmentType.Item** EnvironmentTypeConstIteratorValue(EnvironmentTypeMap.const_iterator* iterator)
     {
         return (alohacom.EnvironmentType.Item**)(*(int*)iterator + 16);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gev(aky.const_iterator* iterator,
-        aky.const_iterator* o)
+    internal static unsafe bool EnvironmentTypeConstIteratorNotEquals(EnvironmentTypeMap.const_iterator* iterator,
+        EnvironmentTypeMap.const_iterator* o)
     {
         bool result;
         if (*(int*)iterator == *(int*)o)
@@ -214,64 +214,64 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe aky.iterator* gfa(aky.iterator* iterator, akz* node) {
-        *(akz**)iterator = node;
+    internal static unsafe EnvironmentTypeMap.iterator* InitEnvironmentTypeIterator(EnvironmentTypeMap.iterator* iterator, EnvironmentTypeMapNode* node) {
+        *(EnvironmentTypeMapNode**)iterator = node;
         return iterator;
     }
 
-    internal static unsafe aky.const_iterator* gfb(aky.const_iterator* iterator,
-        akz* node) {
-        *(akz**)iterator = node;
+    internal static unsafe EnvironmentTypeMap.const_iterator* InitEnvironmentTypeConstIterator(EnvironmentTypeMap.const_iterator* iterator,
+        EnvironmentTypeMapNode* node) {
+        *(EnvironmentTypeMapNode**)iterator = node;
         return iterator;
     }
 
-    internal static unsafe akz* gfd(alb* data) {
-        return (akz*)((nint)data + 8);
+    internal static unsafe EnvironmentTypeMapNode* EnvironmentTypeMapDataEnd(EnvironmentTypeMapData* data) {
+        return (EnvironmentTypeMapNode*)((nint)data + 8);
     }
 
-    internal static unsafe akz* gfe(alb* data) {
+    internal static unsafe EnvironmentTypeMapNode* EnvironmentTypeMapDataBegin(EnvironmentTypeMapData* data) {
         if (*(int*)((nint)data + 12) != 0)
-            return *(akz**)((nint)data + 20);
-        return (akz*)((nint)data + 8);
+            return *(EnvironmentTypeMapNode**)((nint)data + 20);
+        return (EnvironmentTypeMapNode*)((nint)data + 8);
     }
 
     /// <summary>
     /// The node walk runs before the tree memory is handed back; reversing the order would read
     /// nodes after they are released.
     /// </summary>
-    internal static unsafe void gff(alb* data) {
+    internal static unsafe void DestroyEnvironmentTypeMapData(EnvironmentTypeMapData* data) {
         int root = *(int*)((nint)data + 12);
         if (root != 0)
         {
-            gfq((akz*)root);
+            DestroyEnvironmentTypeSubTree((EnvironmentTypeMapNode*)root);
             hve((QMapDataBase*)data, *(int*)((nint)data + 12), 4);
         }
         hvg((QMapDataBase*)data);
     }
 
-    internal static unsafe akz* gfg(akz* node)
+    internal static unsafe EnvironmentTypeMapNode* EnvironmentTypeNodeNext(EnvironmentTypeMapNode* node)
     {
-        return (akz*)ibp((QMapNodeBase*)node);
+        return (EnvironmentTypeMapNode*)ibp((QMapNodeBase*)node);
     }
 
-    internal static unsafe akz* iar(akz* node)
+    internal static unsafe EnvironmentTypeMapNode* EnvironmentTypeNodePrevious(EnvironmentTypeMapNode* node)
     {
-        return (akz*)huj((QMapNodeBase*)node);
+        return (EnvironmentTypeMapNode*)huj((QMapNodeBase*)node);
     }
 
     /// <summary>
     /// Reads the root field; null means the tree is empty.
     /// </summary>
-    internal static unsafe akz* gfh(alb* data) {
-        return *(akz**)((nint)data + 12);
+    internal static unsafe EnvironmentTypeMapNode* EnvironmentTypeMapDataRoot(EnvironmentTypeMapData* data) {
+        return *(EnvironmentTypeMapNode**)((nint)data + 12);
     }
 
-    internal static unsafe alohacom.EnvironmentType.Item* gfl(aky* map,
+    internal static unsafe alohacom.EnvironmentType.Item* EnvironmentTypeMapValue(EnvironmentTypeMap* map,
         alohacom.EnvironmentType.Id* key)
     {
         // Returns the stored item pointer for an exact key match, or null when the key is absent,
         // so null cannot tell a missing key from a stored null item.
-        akz* node = ggh(*(alb**)map, key);
+        EnvironmentTypeMapNode* node = EnvironmentTypeMapFindNode(*(EnvironmentTypeMapData**)map, key);
         alohacom.EnvironmentType.Item* result;
         if (node != null)
             result = *(alohacom.EnvironmentType.Item**)((nint)node + 16);
@@ -284,7 +284,7 @@ internal partial class Module1
     /// Drops the list's array data; the element size and alignment of 4 given to hvi must match the
     /// 4-byte id element.
     /// </summary>
-    internal static unsafe void gfo(akw* list, ala* d)
+    internal static unsafe void FreeEnvironmentTypeVectorData(EnvironmentTypeVector* list, EnvironmentTypeVectorData* d)
     {
         huf((QArrayData*)d);
         huf((QArrayData*)d);
@@ -295,31 +295,31 @@ internal partial class Module1
     /// Visits every node depth-first: it recurses on left children and loops on right children, so
     /// stack depth follows left-chain length, not node count.
     /// </summary>
-    internal static unsafe void gfq(akz* node) {
+    internal static unsafe void DestroyEnvironmentTypeSubTree(EnvironmentTypeMapNode* node) {
         while (true)
         {
             uint left = (uint)(*(int*)((nint)node + 4));
             if (left != 0u)
-                gfq((akz*)left);
+                DestroyEnvironmentTypeSubTree((EnvironmentTypeMapNode*)left);
             uint right = (uint)(*(int*)((nint)node + 8));
             if (right == 0u)
                 break;
-            node = (akz*)right;
+            node = (EnvironmentTypeMapNode*)right;
         }
     }
 
-    internal static unsafe alohacom.EnvironmentType.Item** gfu(aky.iterator* iterator)
+    internal static unsafe alohacom.EnvironmentType.Item** EnvironmentTypeIteratorDereference(EnvironmentTypeMap.iterator* iterator)
     {
         return (alohacom.EnvironmentType.Item**)(*(int*)iterator + 16);
     }
 
-    internal static unsafe alohacom.EnvironmentType* gfw(ala* array,
+    internal static unsafe alohacom.EnvironmentType* EnvironmentTypeArrayBegin(EnvironmentTypeVectorData* array,
         alohacom.EnvironmentType* buffer)
     {
         return (alohacom.EnvironmentType*)huf((QArrayData*)array);
     }
 
-    internal static unsafe alohacom.EnvironmentType* gfx(ala* array,
+    internal static unsafe alohacom.EnvironmentType* EnvironmentTypeArrayEnd(EnvironmentTypeVectorData* array,
         alohacom.EnvironmentType* buffer)
     {
         alohacom.EnvironmentType* begin = (alohacom.EnvironmentType*)huf((QArrayData*)array);
@@ -328,37 +328,37 @@ internal partial class Module1
         return (alohacom.EnvironmentType*)(*(int*)((nint)array + 4) * 4 + (nint)begin);
     }
 
-    internal static unsafe void gfy(QArrayData* data)
+    internal static unsafe void EnvironmentTypeArrayDeallocate(QArrayData* data)
     {
         hvi(data, 4u, 4u);
     }
 
-    internal static unsafe alb* gfz()
+    internal static unsafe EnvironmentTypeMapData* CreateEnvironmentTypeMapData()
     {
-        return (alb*)hvf();
+        return (EnvironmentTypeMapData*)hvf();
     }
 
-    internal static unsafe akz* gga(akz* node)
+    internal static unsafe EnvironmentTypeMapNode* EnvironmentTypeNodeLeft(EnvironmentTypeMapNode* node)
     {
-        return *(akz**)((nint)node + 4);
+        return *(EnvironmentTypeMapNode**)((nint)node + 4);
     }
 
-    internal static unsafe akz* ggb(akz* node)
+    internal static unsafe EnvironmentTypeMapNode* EnvironmentTypeNodeRight(EnvironmentTypeMapNode* node)
     {
-        return *(akz**)((nint)node + 8);
+        return *(EnvironmentTypeMapNode**)((nint)node + 8);
     }
 
-    internal static unsafe alohacom.EnvironmentType* ggc(ala* array)
+    internal static unsafe alohacom.EnvironmentType* EnvironmentTypeArrayData(EnvironmentTypeVectorData* array)
     {
         return (alohacom.EnvironmentType*)huf((QArrayData*)array);
     }
 
-    internal static unsafe alohacom.EnvironmentType.Item* ggf(aky* map, alohacom.EnvironmentType.Id* key,
+    internal static unsafe alohacom.EnvironmentType.Item* EnvironmentTypeMapValueOrDefault(EnvironmentTypeMap* map, alohacom.EnvironmentType.Id* key,
        alohacom.EnvironmentType.Item** defaultValue)
     {
         // Same lookup, but a missing key yields the caller's default; a present key whose stored
         // item is null still returns null, not the default.
-        akz* node = ggh(*(alb**)map, key);
+        EnvironmentTypeMapNode* node = EnvironmentTypeMapFindNode(*(EnvironmentTypeMapData**)map, key);
         alohacom.EnvironmentType.Item* result;
         if (node != null)
             result = *(alohacom.EnvironmentType.Item**)((nint)node + 16);
@@ -370,11 +370,11 @@ internal partial class Module1
     /// <summary>
     /// Exact lookup by id in the map data; null when the tree has no root or the id is absent.
     /// </summary>
-    internal static unsafe akz* ggh(alb* data, alohacom.EnvironmentType.Id* akey) {
-        akz* root = *(akz**)((nint)data + 12);
+    internal static unsafe EnvironmentTypeMapNode* EnvironmentTypeMapFindNode(EnvironmentTypeMapData* data, alohacom.EnvironmentType.Id* akey) {
+        EnvironmentTypeMapNode* root = *(EnvironmentTypeMapNode**)((nint)data + 12);
         if (root != null)
         {
-            akz* node = ggo(root, akey);
+            EnvironmentTypeMapNode* node = EnvironmentTypeNodeLowerBound(root, akey);
             // The lower bound can hold a larger key; the extra check "key is not less than node
             // key" turns it into an exact match. For keys 3 and 7 and key 5, the lower bound is 7
             // and null is returned.
@@ -388,16 +388,16 @@ internal partial class Module1
     /// Deep copy of a subtree into data d. Child links are always written, either with a copy or
     /// with 0, because the new node comes back with undefined links.
     /// </summary>
-    internal static unsafe akz* ggi(akz* node, alb* d) {
-        akz* copy = ggm(d, (alohacom.EnvironmentType.Id*)((nint)node + 12),
+    internal static unsafe EnvironmentTypeMapNode* EnvironmentTypeNodeCopy(EnvironmentTypeMapNode* node, EnvironmentTypeMapData* d) {
+        EnvironmentTypeMapNode* copy = EnvironmentTypeMapDataCreateNode(d, (alohacom.EnvironmentType.Id*)((nint)node + 12),
             (alohacom.EnvironmentType.Item**)((nint)node + 16), null, false);
         // The flag copied from the source node has to be set before the children are attached.
         hul((QMapNodeBase*)copy, huk((QMapNodeBase*)node));
         uint left = (uint)(*(int*)((nint)node + 4));
         if (left != 0u)
         {
-            akz* leftCopy = ggi((akz*)left, d);
-            *(akz**)((nint)copy + 4) = leftCopy;
+            EnvironmentTypeMapNode* leftCopy = EnvironmentTypeNodeCopy((EnvironmentTypeMapNode*)left, d);
+            *(EnvironmentTypeMapNode**)((nint)copy + 4) = leftCopy;
             // Every copied child is re-pointed at its new parent copy, so no link back into the
             // source tree is left.
             hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
@@ -409,8 +409,8 @@ internal partial class Module1
         uint right = (uint)(*(int*)((nint)node + 8));
         if (right != 0u)
         {
-            akz* rightCopy = ggi((akz*)right, d);
-            *(akz**)((nint)copy + 8) = rightCopy;
+            EnvironmentTypeMapNode* rightCopy = EnvironmentTypeNodeCopy((EnvironmentTypeMapNode*)right, d);
+            *(EnvironmentTypeMapNode**)((nint)copy + 8) = rightCopy;
             hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
         }
         else
@@ -420,29 +420,29 @@ internal partial class Module1
         return copy;
     }
 
-    internal static unsafe void ggk(akw* list,
+    internal static unsafe void EnvironmentTypeRangeNoOp(EnvironmentTypeVector* list,
         alohacom.EnvironmentType* from,
         alohacom.EnvironmentType* to)
     {
     }
 
-    internal static unsafe ala* ggl(uint capacity, fw options)
+    internal static unsafe EnvironmentTypeVectorData* AllocateEnvironmentTypeArray(uint capacity, fw options)
     {
         // Allocates array data for 4-byte elements with 4-byte alignment; capacity counts
         // elements, not bytes.
-        return (ala*)hvh(4u, 4u, capacity, options);
+        return (EnvironmentTypeVectorData*)hvh(4u, 4u, capacity, options);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ggn(alohacom.EnvironmentType.Id* key1,
+    internal static unsafe bool EnvironmentTypeIdLess(alohacom.EnvironmentType.Id* key1,
         alohacom.EnvironmentType.Id* key2)
     {
         return *(int*)key1 < *(int*)key2;
     }
 
-    internal static unsafe akz* ggo(akz* root, alohacom.EnvironmentType.Id* key) {
-        akz* current = root;
-        akz* lastNode = null;
+    internal static unsafe EnvironmentTypeMapNode* EnvironmentTypeNodeLowerBound(EnvironmentTypeMapNode* root, alohacom.EnvironmentType.Id* key) {
+        EnvironmentTypeMapNode* current = root;
+        EnvironmentTypeMapNode* lastNode = null;
         // Walks down from the root keeping the last node whose key is not less than the search
         // key, so the result is the lower bound: the leftmost node with key >= key, or null when
         // every key is smaller.
@@ -456,11 +456,11 @@ internal partial class Module1
                 if (!(*(int*)((nint)current + 12) < keyValue))
                 {
                     lastNode = current;
-                    current = *(akz**)((nint)current + 4);
+                    current = *(EnvironmentTypeMapNode**)((nint)current + 4);
                 }
                 else
                 {
-                    current = *(akz**)((nint)current + 8);
+                    current = *(EnvironmentTypeMapNode**)((nint)current + 8);
                 }
             }
             while (current != null);
@@ -472,7 +472,7 @@ internal partial class Module1
     /// Marks each 4-byte slot in [from, to) with the sentinel -1234567, which the "is set" checks
     /// read as "no value". from must reach to in steps of 4, or the loop does not stop.
     /// </summary>
-    internal static unsafe void ggp(akw* list, alohacom.EnvironmentType* from,
+    internal static unsafe void DestructEnvironmentTypeRange(EnvironmentTypeVector* list, alohacom.EnvironmentType* from,
         alohacom.EnvironmentType* to)
     {
         if ((nint)from != (nint)to)
@@ -678,7 +678,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Error-type map begin: same shape as geo, with the detach on the mutable overload only.
+    /// Error-type map begin: same shape as EnvironmentTypeMapBegin, with the detach on the mutable overload only.
     /// </summary>
     internal static unsafe alg.iterator* gic(alg* map,
         alg.iterator* iterator)
@@ -778,7 +778,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Releases the nodes before the tree memory, the same order as gff.
+    /// Releases the nodes before the tree memory, the same order as DestroyEnvironmentTypeMapData.
     /// </summary>
     internal static unsafe void gis(alj* data) {
         int root = *(int*)((nint)data + 12);
@@ -823,7 +823,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Same traversal as gfq: recursion on the left child, a loop on the right.
+    /// Same traversal as DestroyEnvironmentTypeSubTree: recursion on the left child, a loop on the right.
     /// </summary>
     internal static unsafe void gjd(alh* node) {
         while (true)
@@ -909,7 +909,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Error-type deep copy; child links are always written, with a copy or with 0, as in ggi.
+    /// Error-type deep copy; child links are always written, with a copy or with 0, as in EnvironmentTypeNodeCopy.
     /// </summary>
     internal static unsafe alh* gjv(alh* node, alj* d) {
         alh* copy = gjz(d, (alohacom.ErrorType.Id*)((nint)node + 12),
@@ -984,7 +984,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Sentinel fill for error-type slots, with the same 4-byte stride and null-slot skip as ggp.
+    /// Sentinel fill for error-type slots, with the same 4-byte stride and null-slot skip as DestructEnvironmentTypeRange.
     /// </summary>
     internal static unsafe void gkc(ale* list, alohacom.ErrorType* from,
         alohacom.ErrorType* to)

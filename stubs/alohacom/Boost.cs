@@ -39,7 +39,7 @@ namespace boost
     internal struct aih { public int px; }
     internal struct DataSourceRegistryPtr { public int px; }
     internal struct EffectStatusRegistryPtr { public int px; }
-    internal struct akx { public int px; }
+    internal struct EnvironmentTypeRegistryPtr { public int px; }
     internal struct alf { public int px; }
     internal struct alv { public int px; }
     internal struct amr { public int px; }

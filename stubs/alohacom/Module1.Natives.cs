@@ -228,7 +228,7 @@ internal unsafe partial class Module1
     internal static ConnectionTypeMapNode* ConnectionTypeMapDataCreateNode(ConnectionTypeMapData* d, alohacom.ConnectionType.Id* k, alohacom.ConnectionType.Item** v, ConnectionTypeMapNode* parent, bool left) => (ConnectionTypeMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static DataSourceMapNode* DataSourceMapDataCreateNode(DataSourceMapData* d, alohacom.DataSource.Id* k, alohacom.DataSource.Item** v, DataSourceMapNode* parent, bool left) => (DataSourceMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static EffectStatusMapNode* EffectStatusMapDataCreateNode(EffectStatusMapData* d, alohacom.EffectStatus.Id* k, alohacom.EffectStatus.Item** v, EffectStatusMapNode* parent, bool left) => (EffectStatusMapNode*)CreateMapNode(d, k, v, parent, left);
-    internal static akz* ggm(alb* d, alohacom.EnvironmentType.Id* k, alohacom.EnvironmentType.Item** v, akz* parent, bool left) => (akz*)CreateMapNode(d, k, v, parent, left);
+    internal static EnvironmentTypeMapNode* EnvironmentTypeMapDataCreateNode(EnvironmentTypeMapData* d, alohacom.EnvironmentType.Id* k, alohacom.EnvironmentType.Item** v, EnvironmentTypeMapNode* parent, bool left) => (EnvironmentTypeMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static alh* gjz(alj* d, alohacom.ErrorType.Id* k, alohacom.ErrorType.Item** v, alh* parent, bool left) => (alh*)CreateMapNode(d, k, v, parent, left);
     internal static aml* guj(amn* d, alohacom.MemoryType.Id* k, alohacom.MemoryType.Item** v, aml* parent, bool left) => (aml*)CreateMapNode(d, k, v, parent, left);
     internal static amt* gxw(amv* d, alohacom.MiscErrors.Id* k, alohacom.MiscErrors.Item** v, amt* parent, bool left) => (amt*)CreateMapNode(d, k, v, parent, left);
@@ -274,7 +274,7 @@ internal unsafe partial class Module1
     internal static void ConnectionErrorsMapDetach(ConnectionErrorsMap* m) => DetachMap(m);
     internal static void DataSourceMapDetach(DataSourceMap* m) => DetachMap(m);
     internal static void EffectStatusMapDetach(EffectStatusMap* m) => DetachMap(m);
-    internal static void gez(aky* m) => DetachMap(m);
+    internal static void EnvironmentTypeMapDetach(EnvironmentTypeMap* m) => DetachMap(m);
     internal static void gim(alg* m) => DetachMap(m);
     internal static void gwj(ams* m) => DetachMap(m);
     internal static void gzv(anj* m) => DetachMap(m);
@@ -286,7 +286,7 @@ internal unsafe partial class Module1
     internal static void ConnectionErrorsRegistryDestruct(alohacom.ConnectionErrors.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void DataSourceRegistryDestruct(alohacom.DataSource.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void EffectStatusRegistryDestruct(alohacom.EffectStatus.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
-    internal static void gdy(alohacom.EnvironmentType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void EnvironmentTypeRegistryDestruct(alohacom.EnvironmentType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void ghm(alohacom.ErrorType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void gky(alohacom.FittingMode.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void gvj(alohacom.MiscErrors.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
@@ -299,7 +299,7 @@ internal unsafe partial class Module1
     internal static int ConnectionErrorsValue(alohacom.ConnectionErrors* v) => *(int*)v;
     internal static int DataSourceValue(alohacom.DataSource* v) => v->id;
     internal static int EffectStatusValue(alohacom.EffectStatus* v) => v->id;
-    internal static int gdk(alohacom.EnvironmentType* v) => v->id;
+    internal static int EnvironmentTypeValue(alohacom.EnvironmentType* v) => v->id;
     internal static int ggy(alohacom.ErrorType* v) => v->id;
     internal static int gkk(alohacom.FittingMode* v) => v->id;
     internal static int guv(alohacom.MiscErrors* v) => v->id;

@@ -65,15 +65,15 @@ internal struct EffectStatusVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::EffectStatus&gt;: a QArrayData header, 4-byte elements.</summary>
 internal struct EffectStatusVectorData { public QArrayData header; }
 /// <summary>QMap&lt;alohacom::EnvironmentType::Id, alohacom::EnvironmentType::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
-internal struct aky { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+internal struct EnvironmentTypeMap { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;alohacom::EnvironmentType::Id, alohacom::EnvironmentType::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
-internal struct akz { public QMapNodeBase b; public int key, value; }
+internal struct EnvironmentTypeMapNode { public QMapNodeBase b; public int key, value; }
 /// <summary>QMapData&lt;alohacom::EnvironmentType::Id, alohacom::EnvironmentType::Item*&gt;: a QMapDataBase.</summary>
-internal struct alb { public QMapDataBase b; }
+internal struct EnvironmentTypeMapData { public QMapDataBase b; }
 /// <summary>QVector&lt;alohacom::EnvironmentType&gt;: one pointer to its array data.</summary>
-internal struct akw { public int d; }
+internal struct EnvironmentTypeVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::EnvironmentType&gt;: a QArrayData header, 4-byte elements.</summary>
-internal struct ala { public QArrayData header; }
+internal struct EnvironmentTypeVectorData { public QArrayData header; }
 /// <summary>QMap&lt;alohacom::ErrorType::Id, alohacom::ErrorType::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
 internal struct alg { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;alohacom::ErrorType::Id, alohacom::ErrorType::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
