@@ -511,16 +511,16 @@ internal partial class Module1
     /// Clears the registry, then frees its memory only when bit 0 of flags is set; the pointer is
     /// returned either way, and it dangles if the memory was freed.
     /// </summary>
-    internal static unsafe void* ggr(alohacom.ErrorType.Registry* registry,
+    internal static unsafe void* DeleteErrorTypeRegistry(alohacom.ErrorType.Registry* registry,
         uint flags)
     {
-        ghm(registry);
+        ErrorTypeRegistryDestruct(registry);
         if ((flags & 1u) != 0u)
             delete((void*)registry);
         return (void*)registry;
     }
 
-    internal static unsafe alohacom.ErrorType* ggv(alohacom.ErrorType* self,
+    internal static unsafe alohacom.ErrorType* InitErrorType(alohacom.ErrorType* self,
         alohacom.ErrorType.Id id)
     {
         *(int*)self = (int)id;
@@ -528,9 +528,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// With no id the value starts as -1234567, which ggz reads as "not set".
+    /// With no id the value starts as -1234567, which IsErrorTypeValid reads as "not set".
     /// </summary>
-    internal static unsafe alohacom.ErrorType* ggv(alohacom.ErrorType* self)
+    internal static unsafe alohacom.ErrorType* InitErrorType(alohacom.ErrorType* self)
     {
         *(int*)self = InvalidId;
         return self;
@@ -539,13 +539,13 @@ internal partial class Module1
     /// <summary>
     /// Returns the assigned-from pointer, not self.
     /// </summary>
-    internal static unsafe alohacom.ErrorType.Id* ggq(alohacom.ErrorType* self, alohacom.ErrorType.Id* assign) {
+    internal static unsafe alohacom.ErrorType.Id* AssignErrorType(alohacom.ErrorType* self, alohacom.ErrorType.Id* assign) {
         *(int*)self = *(int*)assign;
         return assign;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ggz(alohacom.ErrorType* self) {
+    internal static unsafe bool IsErrorTypeValid(alohacom.ErrorType* self) {
         bool result;
         if (*(int*)self == InvalidId)
             result = false;
@@ -554,14 +554,14 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void gha(alohacom.ErrorType* self,
+    internal static unsafe void SetErrorType(alohacom.ErrorType* self,
         alohacom.ErrorType.Id id)
     {
         *(int*)self = (int)id;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ghd(alohacom.ErrorType* self,
+    internal static unsafe bool ErrorTypeEquals(alohacom.ErrorType* self,
         alohacom.ErrorType* compare)
     {
         bool result;
@@ -573,7 +573,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ghd(alohacom.ErrorType* self,
+    internal static unsafe bool ErrorTypeEquals(alohacom.ErrorType* self,
         alohacom.ErrorType.Id* id)
     {
         bool result;
@@ -585,7 +585,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ghe(alohacom.ErrorType* self,
+    internal static unsafe bool ErrorTypeNotEquals(alohacom.ErrorType* self,
         alohacom.ErrorType* compare)
     {
         bool result;
@@ -597,7 +597,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ghe(alohacom.ErrorType* self,
+    internal static unsafe bool ErrorTypeNotEquals(alohacom.ErrorType* self,
         alohacom.ErrorType.Id* id)
     {
         bool result;
@@ -609,28 +609,28 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ghf(alohacom.ErrorType* self,
+    internal static unsafe bool ErrorTypeLess(alohacom.ErrorType* self,
         alohacom.ErrorType* compare)
     {
         return *(int*)self < *(int*)compare;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ghg(alohacom.ErrorType* self,
+    internal static unsafe bool ErrorTypeLessOrEqual(alohacom.ErrorType* self,
         alohacom.ErrorType* compare)
     {
         return !(*(int*)self > *(int*)compare);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ghh(alohacom.ErrorType* self,
+    internal static unsafe bool ErrorTypeGreater(alohacom.ErrorType* self,
         alohacom.ErrorType* compare)
     {
         return *(int*)self > *(int*)compare;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ghi(alohacom.ErrorType* self,
+    internal static unsafe bool ErrorTypeGreaterOrEqual(alohacom.ErrorType* self,
         alohacom.ErrorType* compare)
     {
         return !(*(int*)self < *(int*)compare);
@@ -656,80 +656,80 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe alohacom.ErrorType.Id ghw(alohacom.ErrorType.Item* item) {
+    internal static unsafe alohacom.ErrorType.Id ErrorTypeItemId(alohacom.ErrorType.Item* item) {
         return (alohacom.ErrorType.Id)(*(int*)((nint)item + 12));
     }
 
     /// <summary>
-    /// The hash is the 32-bit value from ggy taken as unsigned, so negative values wrap around
+    /// The hash is the 32-bit value from ErrorTypeValue taken as unsigned, so negative values wrap around
     /// rather than fail.
     /// </summary>
     internal static unsafe uint qHash(alohacom.ErrorType* value) {
-        return (uint)ggy(value);
+        return (uint)ErrorTypeValue(value);
     }
 
-    internal static unsafe boost.alf* ghx(boost.alf* pointer, alohacom.ErrorType.Registry* p) {
+    internal static unsafe boost.ErrorTypeRegistryPtr* InitErrorTypeRegistryPtr(boost.ErrorTypeRegistryPtr* pointer, alohacom.ErrorType.Registry* p) {
         *(alohacom.ErrorType.Registry**)pointer = p;
         return pointer;
     }
 
-    internal static unsafe alohacom.ErrorType.Registry* ghz(boost.alf* pointer) {
+    internal static unsafe alohacom.ErrorType.Registry* GetErrorTypeRegistry(boost.ErrorTypeRegistryPtr* pointer) {
         return *(alohacom.ErrorType.Registry**)pointer;
     }
 
     /// <summary>
     /// Error-type map begin: same shape as EnvironmentTypeMapBegin, with the detach on the mutable overload only.
     /// </summary>
-    internal static unsafe alg.iterator* gic(alg* map,
-        alg.iterator* iterator)
+    internal static unsafe ErrorTypeMap.iterator* ErrorTypeMapBegin(ErrorTypeMap* map,
+        ErrorTypeMap.iterator* iterator)
     {
-        gim(map);
-        alj* data = *(alj**)map;
-        alh* node;
+        ErrorTypeMapDetach(map);
+        ErrorTypeMapData* data = *(ErrorTypeMapData**)map;
+        ErrorTypeMapNode* node;
         if (*(int*)((nint)data + 12) != 0)
-            node = *(alh**)((nint)data + 20);
+            node = *(ErrorTypeMapNode**)((nint)data + 20);
         else
-            node = (alh*)((nint)data + 8);
-        *(alh**)iterator = node;
+            node = (ErrorTypeMapNode*)((nint)data + 8);
+        *(ErrorTypeMapNode**)iterator = node;
         return iterator;
     }
 
-    internal static unsafe alg.const_iterator* gic(alg* map,
-        alg.const_iterator* iterator)
+    internal static unsafe ErrorTypeMap.const_iterator* ErrorTypeMapBegin(ErrorTypeMap* map,
+        ErrorTypeMap.const_iterator* iterator)
     {
-        alj* data = *(alj**)map;
-        alh* node;
+        ErrorTypeMapData* data = *(ErrorTypeMapData**)map;
+        ErrorTypeMapNode* node;
         if (*(int*)((nint)data + 12) != 0)
-            node = *(alh**)((nint)data + 20);
+            node = *(ErrorTypeMapNode**)((nint)data + 20);
         else
-            node = (alh*)((nint)data + 8);
-        *(alh**)iterator = node;
+            node = (ErrorTypeMapNode*)((nint)data + 8);
+        *(ErrorTypeMapNode**)iterator = node;
         return iterator;
     }
 
-    internal static unsafe alg.iterator* gid(alg* map,
-        alg.iterator* iterator)
+    internal static unsafe ErrorTypeMap.iterator* ErrorTypeMapEnd(ErrorTypeMap* map,
+        ErrorTypeMap.iterator* iterator)
     {
-        gim(map);
+        ErrorTypeMapDetach(map);
         *(int*)iterator = *(int*)map + 8;
         return iterator;
     }
 
-    internal static unsafe alg.const_iterator* gid(alg* map,
-        alg.const_iterator* iterator)
+    internal static unsafe ErrorTypeMap.const_iterator* ErrorTypeMapEnd(ErrorTypeMap* map,
+        ErrorTypeMap.const_iterator* iterator)
     {
         *(int*)iterator = *(int*)map + 8;
         return iterator;
     }
 
-    internal static unsafe alohacom.ErrorType.Item** gie(alg.iterator* iterator)
+    internal static unsafe alohacom.ErrorType.Item** ErrorTypeIteratorValue(ErrorTypeMap.iterator* iterator)
     {
         return (alohacom.ErrorType.Item**)(*(int*)iterator + 16);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gif(alg.iterator* iterator,
-        alg.iterator* o)
+    internal static unsafe bool ErrorTypeIteratorNotEquals(ErrorTypeMap.iterator* iterator,
+        ErrorTypeMap.iterator* o)
     {
         bool result;
         if (*(int*)iterator == *(int*)o)
@@ -739,14 +739,14 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe alohacom.ErrorType.Item** gih(alg.const_iterator* iterator)
+    internal static unsafe alohacom.ErrorType.Item** ErrorTypeConstIteratorValue(ErrorTypeMap.const_iterator* iterator)
     {
         return (alohacom.ErrorType.Item**)(*(int*)iterator + 16);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gii(alg.const_iterator* iterator,
-        alg.const_iterator* o)
+    internal static unsafe bool ErrorTypeConstIteratorNotEquals(ErrorTypeMap.const_iterator* iterator,
+        ErrorTypeMap.const_iterator* o)
     {
         bool result;
         if (*(int*)iterator == *(int*)o)
@@ -756,57 +756,57 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe alg.iterator* gin(alg.iterator* iterator, alh* node) {
-        *(alh**)iterator = node;
+    internal static unsafe ErrorTypeMap.iterator* InitErrorTypeIterator(ErrorTypeMap.iterator* iterator, ErrorTypeMapNode* node) {
+        *(ErrorTypeMapNode**)iterator = node;
         return iterator;
     }
 
-    internal static unsafe alg.const_iterator* gio(alg.const_iterator* iterator,
-        alh* node) {
-        *(alh**)iterator = node;
+    internal static unsafe ErrorTypeMap.const_iterator* InitErrorTypeConstIterator(ErrorTypeMap.const_iterator* iterator,
+        ErrorTypeMapNode* node) {
+        *(ErrorTypeMapNode**)iterator = node;
         return iterator;
     }
 
-    internal static unsafe alh* giq(alj* data) {
-        return (alh*)((nint)data + 8);
+    internal static unsafe ErrorTypeMapNode* ErrorTypeMapDataEnd(ErrorTypeMapData* data) {
+        return (ErrorTypeMapNode*)((nint)data + 8);
     }
 
-    internal static unsafe alh* gir(alj* data) {
+    internal static unsafe ErrorTypeMapNode* ErrorTypeMapDataBegin(ErrorTypeMapData* data) {
         if (*(int*)((nint)data + 12) != 0)
-            return *(alh**)((nint)data + 20);
-        return (alh*)((nint)data + 8);
+            return *(ErrorTypeMapNode**)((nint)data + 20);
+        return (ErrorTypeMapNode*)((nint)data + 8);
     }
 
     /// <summary>
     /// Releases the nodes before the tree memory, the same order as DestroyEnvironmentTypeMapData.
     /// </summary>
-    internal static unsafe void gis(alj* data) {
+    internal static unsafe void DestroyErrorTypeMapData(ErrorTypeMapData* data) {
         int root = *(int*)((nint)data + 12);
         if (root != 0)
         {
-            gjd((alh*)root);
+            DestroyErrorTypeSubTree((ErrorTypeMapNode*)root);
             hve((QMapDataBase*)data, *(int*)((nint)data + 12), 4);
         }
         hvg((QMapDataBase*)data);
     }
 
-    internal static unsafe alh* git(alh* node)
+    internal static unsafe ErrorTypeMapNode* ErrorTypeNodeNext(ErrorTypeMapNode* node)
     {
-        return (alh*)ibp((QMapNodeBase*)node);
+        return (ErrorTypeMapNode*)ibp((QMapNodeBase*)node);
     }
 
-    internal static unsafe alh* iat(alh* node)
+    internal static unsafe ErrorTypeMapNode* ErrorTypeNodePrevious(ErrorTypeMapNode* node)
     {
-        return (alh*)huj((QMapNodeBase*)node);
+        return (ErrorTypeMapNode*)huj((QMapNodeBase*)node);
     }
 
-    internal static unsafe alh* giu(alj* data) {
-        return *(alh**)((nint)data + 12);
+    internal static unsafe ErrorTypeMapNode* ErrorTypeMapDataRoot(ErrorTypeMapData* data) {
+        return *(ErrorTypeMapNode**)((nint)data + 12);
     }
 
-    internal static unsafe alohacom.ErrorType.Item* giy(alg* map, alohacom.ErrorType.Id* key)
+    internal static unsafe alohacom.ErrorType.Item* ErrorTypeMapValue(ErrorTypeMap* map, alohacom.ErrorType.Id* key)
     {
-        alh* node = gju(*(alj**)map, key);
+        ErrorTypeMapNode* node = ErrorTypeMapFindNode(*(ErrorTypeMapData**)map, key);
         alohacom.ErrorType.Item* result;
         if (node != null)
             result = *(alohacom.ErrorType.Item**)((nint)node + 16);
@@ -815,7 +815,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void gjb(ale* list, ali* d)
+    internal static unsafe void FreeErrorTypeVectorData(ErrorTypeVector* list, ErrorTypeVectorData* d)
     {
         huf((QArrayData*)d);
         huf((QArrayData*)d);
@@ -825,68 +825,68 @@ internal partial class Module1
     /// <summary>
     /// Same traversal as DestroyEnvironmentTypeSubTree: recursion on the left child, a loop on the right.
     /// </summary>
-    internal static unsafe void gjd(alh* node) {
+    internal static unsafe void DestroyErrorTypeSubTree(ErrorTypeMapNode* node) {
         while (true)
         {
             uint left = (uint)(*(int*)((nint)node + 4));
             if (left != 0u)
-                gjd((alh*)left);
+                DestroyErrorTypeSubTree((ErrorTypeMapNode*)left);
             uint right = (uint)(*(int*)((nint)node + 8));
             if (right == 0u)
                 break;
-            node = (alh*)right;
+            node = (ErrorTypeMapNode*)right;
         }
     }
 
-    internal static unsafe alohacom.ErrorType.Item** gjh(alg.iterator* iterator)
+    internal static unsafe alohacom.ErrorType.Item** ErrorTypeIteratorDereference(ErrorTypeMap.iterator* iterator)
     {
         return (alohacom.ErrorType.Item**)(*(int*)iterator + 16);
     }
 
-    internal static unsafe alohacom.ErrorType* gjj(ali* array,
+    internal static unsafe alohacom.ErrorType* ErrorTypeArrayBegin(ErrorTypeVectorData* array,
         alohacom.ErrorType* buffer)
     {
         return (alohacom.ErrorType*)huf((QArrayData*)array);
     }
 
-    internal static unsafe alohacom.ErrorType* gjk(ali* array,
+    internal static unsafe alohacom.ErrorType* ErrorTypeArrayEnd(ErrorTypeVectorData* array,
         alohacom.ErrorType* buffer)
     {
         alohacom.ErrorType* begin = (alohacom.ErrorType*)huf((QArrayData*)array);
         return (alohacom.ErrorType*)(*(int*)((nint)array + 4) * 4 + (nint)begin);
     }
 
-    internal static unsafe void gjl(QArrayData* data)
+    internal static unsafe void ErrorTypeArrayDeallocate(QArrayData* data)
     {
         hvi(data, 4u, 4u);
     }
 
-    internal static unsafe alj* gjm()
+    internal static unsafe ErrorTypeMapData* CreateErrorTypeMapData()
     {
-        return (alj*)hvf();
+        return (ErrorTypeMapData*)hvf();
     }
 
-    internal static unsafe alh* gjn(alh* node)
+    internal static unsafe ErrorTypeMapNode* ErrorTypeNodeLeft(ErrorTypeMapNode* node)
     {
-        return *(alh**)((nint)node + 4);
+        return *(ErrorTypeMapNode**)((nint)node + 4);
     }
 
-    internal static unsafe alh* gjo(alh* node)
+    internal static unsafe ErrorTypeMapNode* ErrorTypeNodeRight(ErrorTypeMapNode* node)
     {
-        return *(alh**)((nint)node + 8);
+        return *(ErrorTypeMapNode**)((nint)node + 8);
     }
 
-    internal static unsafe alohacom.ErrorType* gjp(ali* array)
+    internal static unsafe alohacom.ErrorType* ErrorTypeArrayData(ErrorTypeVectorData* array)
     {
         return (alohacom.ErrorType*)huf((QArrayData*)array);
     }
 
-    internal static unsafe alohacom.ErrorType.Item* gjs(alg* map, alohacom.ErrorType.Id* key,
+    internal static unsafe alohacom.ErrorType.Item* ErrorTypeMapValueOrDefault(ErrorTypeMap* map, alohacom.ErrorType.Id* key,
        alohacom.ErrorType.Item** defaultValue)
     {
         // A missing key yields *defaultValue; a present key returns its stored item even when that
         // item is null.
-        alh* node = gju(*(alj**)map, key);
+        ErrorTypeMapNode* node = ErrorTypeMapFindNode(*(ErrorTypeMapData**)map, key);
         alohacom.ErrorType.Item* result;
         if (node != null)
             result = *(alohacom.ErrorType.Item**)((nint)node + 16);
@@ -895,11 +895,11 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe alh* gju(alj* data, alohacom.ErrorType.Id* akey) {
-        alh* root = *(alh**)((nint)data + 12);
+    internal static unsafe ErrorTypeMapNode* ErrorTypeMapFindNode(ErrorTypeMapData* data, alohacom.ErrorType.Id* akey) {
+        ErrorTypeMapNode* root = *(ErrorTypeMapNode**)((nint)data + 12);
         if (root != null)
         {
-            alh* node = gkb(root, akey);
+            ErrorTypeMapNode* node = ErrorTypeNodeLowerBound(root, akey);
             // Turns the lower bound into an exact match; a larger key at the bound means the id is
             // absent and null is returned.
             if (node != null && !(*(int*)akey < *(int*)((nint)node + 12)))
@@ -911,15 +911,15 @@ internal partial class Module1
     /// <summary>
     /// Error-type deep copy; child links are always written, with a copy or with 0, as in EnvironmentTypeNodeCopy.
     /// </summary>
-    internal static unsafe alh* gjv(alh* node, alj* d) {
-        alh* copy = gjz(d, (alohacom.ErrorType.Id*)((nint)node + 12),
+    internal static unsafe ErrorTypeMapNode* ErrorTypeNodeCopy(ErrorTypeMapNode* node, ErrorTypeMapData* d) {
+        ErrorTypeMapNode* copy = ErrorTypeMapDataCreateNode(d, (alohacom.ErrorType.Id*)((nint)node + 12),
             (alohacom.ErrorType.Item**)((nint)node + 16), null, false);
         hul((QMapNodeBase*)copy, huk((QMapNodeBase*)node));
         uint left = (uint)(*(int*)((nint)node + 4));
         if (left != 0u)
         {
-            alh* leftCopy = gjv((alh*)left, d);
-            *(alh**)((nint)copy + 4) = leftCopy;
+            ErrorTypeMapNode* leftCopy = ErrorTypeNodeCopy((ErrorTypeMapNode*)left, d);
+            *(ErrorTypeMapNode**)((nint)copy + 4) = leftCopy;
             hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
         }
         else
@@ -929,8 +929,8 @@ internal partial class Module1
         uint right = (uint)(*(int*)((nint)node + 8));
         if (right != 0u)
         {
-            alh* rightCopy = gjv((alh*)right, d);
-            *(alh**)((nint)copy + 8) = rightCopy;
+            ErrorTypeMapNode* rightCopy = ErrorTypeNodeCopy((ErrorTypeMapNode*)right, d);
+            *(ErrorTypeMapNode**)((nint)copy + 8) = rightCopy;
             hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
         }
         else
@@ -940,27 +940,27 @@ internal partial class Module1
         return copy;
     }
 
-    internal static unsafe void gjx(ale* list,
+    internal static unsafe void ErrorTypeRangeNoOp(ErrorTypeVector* list,
         alohacom.ErrorType* from,
         alohacom.ErrorType* to)
     {
     }
 
-    internal static unsafe ali* gjy(uint capacity, fw options)
+    internal static unsafe ErrorTypeVectorData* AllocateErrorTypeArray(uint capacity, fw options)
     {
-        return (ali*)hvh(4u, 4u, capacity, options);
+        return (ErrorTypeVectorData*)hvh(4u, 4u, capacity, options);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gka(alohacom.ErrorType.Id* key1,
+    internal static unsafe bool ErrorTypeIdLess(alohacom.ErrorType.Id* key1,
         alohacom.ErrorType.Id* key2)
     {
         return *(int*)key1 < *(int*)key2;
     }
 
-    internal static unsafe alh* gkb(alh* root, alohacom.ErrorType.Id* key) {
-        alh* current = root;
-        alh* lastNode = null;
+    internal static unsafe ErrorTypeMapNode* ErrorTypeNodeLowerBound(ErrorTypeMapNode* root, alohacom.ErrorType.Id* key) {
+        ErrorTypeMapNode* current = root;
+        ErrorTypeMapNode* lastNode = null;
         // Lower-bound search, the same as the EnvironmentType walk: returns the leftmost node
         // whose key is >= key, or null.
         if (root != null)
@@ -971,11 +971,11 @@ internal partial class Module1
                 if (!(*(int*)((nint)current + 12) < keyValue))
                 {
                     lastNode = current;
-                    current = *(alh**)((nint)current + 4);
+                    current = *(ErrorTypeMapNode**)((nint)current + 4);
                 }
                 else
                 {
-                    current = *(alh**)((nint)current + 8);
+                    current = *(ErrorTypeMapNode**)((nint)current + 8);
                 }
             }
             while (current != null);
@@ -986,7 +986,7 @@ internal partial class Module1
     /// <summary>
     /// Sentinel fill for error-type slots, with the same 4-byte stride and null-slot skip as DestructEnvironmentTypeRange.
     /// </summary>
-    internal static unsafe void gkc(ale* list, alohacom.ErrorType* from,
+    internal static unsafe void DestructErrorTypeRange(ErrorTypeVector* list, alohacom.ErrorType* from,
         alohacom.ErrorType* to)
     {
         if ((nint)from != (nint)to)
@@ -1018,7 +1018,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Same contract as ggr: clear, then free only when bit 0 of flags is set.
+    /// Same contract as DeleteErrorTypeRegistry: clear, then free only when bit 0 of flags is set.
     /// </summary>
     internal static unsafe void* gkd(alohacom.FittingMode.Registry* registry,
         uint flags)

@@ -40,7 +40,7 @@ namespace boost
     internal struct DataSourceRegistryPtr { public int px; }
     internal struct EffectStatusRegistryPtr { public int px; }
     internal struct EnvironmentTypeRegistryPtr { public int px; }
-    internal struct alf { public int px; }
+    internal struct ErrorTypeRegistryPtr { public int px; }
     internal struct alv { public int px; }
     internal struct amr { public int px; }
     internal struct ani { public int px; }

@@ -229,7 +229,7 @@ internal unsafe partial class Module1
     internal static DataSourceMapNode* DataSourceMapDataCreateNode(DataSourceMapData* d, alohacom.DataSource.Id* k, alohacom.DataSource.Item** v, DataSourceMapNode* parent, bool left) => (DataSourceMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static EffectStatusMapNode* EffectStatusMapDataCreateNode(EffectStatusMapData* d, alohacom.EffectStatus.Id* k, alohacom.EffectStatus.Item** v, EffectStatusMapNode* parent, bool left) => (EffectStatusMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static EnvironmentTypeMapNode* EnvironmentTypeMapDataCreateNode(EnvironmentTypeMapData* d, alohacom.EnvironmentType.Id* k, alohacom.EnvironmentType.Item** v, EnvironmentTypeMapNode* parent, bool left) => (EnvironmentTypeMapNode*)CreateMapNode(d, k, v, parent, left);
-    internal static alh* gjz(alj* d, alohacom.ErrorType.Id* k, alohacom.ErrorType.Item** v, alh* parent, bool left) => (alh*)CreateMapNode(d, k, v, parent, left);
+    internal static ErrorTypeMapNode* ErrorTypeMapDataCreateNode(ErrorTypeMapData* d, alohacom.ErrorType.Id* k, alohacom.ErrorType.Item** v, ErrorTypeMapNode* parent, bool left) => (ErrorTypeMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static aml* guj(amn* d, alohacom.MemoryType.Id* k, alohacom.MemoryType.Item** v, aml* parent, bool left) => (aml*)CreateMapNode(d, k, v, parent, left);
     internal static amt* gxw(amv* d, alohacom.MiscErrors.Id* k, alohacom.MiscErrors.Item** v, amt* parent, bool left) => (amt*)CreateMapNode(d, k, v, parent, left);
     internal static ank* hbi(anm* d, alohacom.PrgMedium.Id* k, alohacom.PrgMedium.Item** v, ank* parent, bool left) => (ank*)CreateMapNode(d, k, v, parent, left);
@@ -275,7 +275,7 @@ internal unsafe partial class Module1
     internal static void DataSourceMapDetach(DataSourceMap* m) => DetachMap(m);
     internal static void EffectStatusMapDetach(EffectStatusMap* m) => DetachMap(m);
     internal static void EnvironmentTypeMapDetach(EnvironmentTypeMap* m) => DetachMap(m);
-    internal static void gim(alg* m) => DetachMap(m);
+    internal static void ErrorTypeMapDetach(ErrorTypeMap* m) => DetachMap(m);
     internal static void gwj(ams* m) => DetachMap(m);
     internal static void gzv(anj* m) => DetachMap(m);
 
@@ -287,7 +287,7 @@ internal unsafe partial class Module1
     internal static void DataSourceRegistryDestruct(alohacom.DataSource.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void EffectStatusRegistryDestruct(alohacom.EffectStatus.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void EnvironmentTypeRegistryDestruct(alohacom.EnvironmentType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
-    internal static void ghm(alohacom.ErrorType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void ErrorTypeRegistryDestruct(alohacom.ErrorType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void gky(alohacom.FittingMode.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void gvj(alohacom.MiscErrors.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void gyv(alohacom.PrgMedium.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
@@ -300,7 +300,7 @@ internal unsafe partial class Module1
     internal static int DataSourceValue(alohacom.DataSource* v) => v->id;
     internal static int EffectStatusValue(alohacom.EffectStatus* v) => v->id;
     internal static int EnvironmentTypeValue(alohacom.EnvironmentType* v) => v->id;
-    internal static int ggy(alohacom.ErrorType* v) => v->id;
+    internal static int ErrorTypeValue(alohacom.ErrorType* v) => v->id;
     internal static int gkk(alohacom.FittingMode* v) => v->id;
     internal static int guv(alohacom.MiscErrors* v) => v->id;
     internal static int gyh(alohacom.PrgMedium* v) => v->id;

@@ -75,15 +75,15 @@ internal struct EnvironmentTypeVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::EnvironmentType&gt;: a QArrayData header, 4-byte elements.</summary>
 internal struct EnvironmentTypeVectorData { public QArrayData header; }
 /// <summary>QMap&lt;alohacom::ErrorType::Id, alohacom::ErrorType::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
-internal struct alg { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+internal struct ErrorTypeMap { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;alohacom::ErrorType::Id, alohacom::ErrorType::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
-internal struct alh { public QMapNodeBase b; public int key, value; }
+internal struct ErrorTypeMapNode { public QMapNodeBase b; public int key, value; }
 /// <summary>QMapData&lt;alohacom::ErrorType::Id, alohacom::ErrorType::Item*&gt;: a QMapDataBase.</summary>
-internal struct alj { public QMapDataBase b; }
+internal struct ErrorTypeMapData { public QMapDataBase b; }
 /// <summary>QVector&lt;alohacom::ErrorType&gt;: one pointer to its array data.</summary>
-internal struct ale { public int d; }
+internal struct ErrorTypeVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::ErrorType&gt;: a QArrayData header, 4-byte elements.</summary>
-internal struct ali { public QArrayData header; }
+internal struct ErrorTypeVectorData { public QArrayData header; }
 /// <summary>QMap&lt;alohacom::MemoryType::Id, alohacom::MemoryType::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
 internal struct amk { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;alohacom::MemoryType::Id, alohacom::MemoryType::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
