@@ -1020,16 +1020,16 @@ internal partial class Module1
     /// <summary>
     /// Same contract as DeleteErrorTypeRegistry: clear, then free only when bit 0 of flags is set.
     /// </summary>
-    internal static unsafe void* gkd(alohacom.FittingMode.Registry* registry,
+    internal static unsafe void* DeleteFittingModeRegistry(alohacom.FittingMode.Registry* registry,
         uint flags)
     {
-        gky(registry);
+        FittingModeRegistryDestruct(registry);
         if ((flags & 1u) != 0u)
             delete((void*)registry);
         return (void*)registry;
     }
 
-    internal static unsafe alohacom.FittingMode* gkh(alohacom.FittingMode* self,
+    internal static unsafe alohacom.FittingMode* InitFittingMode(alohacom.FittingMode* self,
         alohacom.FittingMode.Id id)
     {
         *(int*)self = (int)id;
@@ -1037,22 +1037,22 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// A FittingMode built with no id holds the sentinel -1234567 and gkl reports it as not set.
+    /// A FittingMode built with no id holds the sentinel -1234567 and IsFittingModeValid reports it as not set.
     /// </summary>
-    internal static unsafe alohacom.FittingMode* gkh(alohacom.FittingMode* self)
+    internal static unsafe alohacom.FittingMode* InitFittingMode(alohacom.FittingMode* self)
     {
         *(int*)self = InvalidId;
         return self;
     }
 
-    internal static unsafe alohacom.FittingMode.Id* dhg(alohacom.FittingMode* self,
+    internal static unsafe alohacom.FittingMode.Id* AssignFittingMode(alohacom.FittingMode* self,
         alohacom.FittingMode.Id* assign) {
         *(int*)self = *(int*)assign;
         return assign;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gkl(alohacom.FittingMode* self) {
+    internal static unsafe bool IsFittingModeValid(alohacom.FittingMode* self) {
         bool result;
         if (*(int*)self == InvalidId)
             result = false;
@@ -1061,14 +1061,14 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void gkm(alohacom.FittingMode* self,
+    internal static unsafe void SetFittingMode(alohacom.FittingMode* self,
         alohacom.FittingMode.Id id)
     {
         *(int*)self = (int)id;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gkp(alohacom.FittingMode* self,
+    internal static unsafe bool FittingModeEquals(alohacom.FittingMode* self,
         alohacom.FittingMode* compare)
     {
         bool result;
@@ -1080,7 +1080,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gkp(alohacom.FittingMode* self, alohacom.FittingMode.Id* id) {
+    internal static unsafe bool FittingModeEquals(alohacom.FittingMode* self, alohacom.FittingMode.Id* id) {
         bool result;
         if (*(int*)self == *(int*)id)
             result = true;
@@ -1090,7 +1090,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gkq(alohacom.FittingMode* self,
+    internal static unsafe bool FittingModeNotEquals(alohacom.FittingMode* self,
         alohacom.FittingMode* compare)
     {
         bool result;
@@ -1102,7 +1102,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gkq(alohacom.FittingMode* self, alohacom.FittingMode.Id* id) {
+    internal static unsafe bool FittingModeNotEquals(alohacom.FittingMode* self, alohacom.FittingMode.Id* id) {
         bool result;
         if (*(int*)self == *(int*)id)
             result = false;
@@ -1112,28 +1112,28 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gkr(alohacom.FittingMode* self,
+    internal static unsafe bool FittingModeLess(alohacom.FittingMode* self,
         alohacom.FittingMode* compare)
     {
         return *(int*)self < *(int*)compare;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gks(alohacom.FittingMode* self,
+    internal static unsafe bool FittingModeLessOrEqual(alohacom.FittingMode* self,
         alohacom.FittingMode* compare)
     {
         return !(*(int*)self > *(int*)compare);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gkt(alohacom.FittingMode* self,
+    internal static unsafe bool FittingModeGreater(alohacom.FittingMode* self,
         alohacom.FittingMode* compare)
     {
         return *(int*)self > *(int*)compare;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gku(alohacom.FittingMode* self,
+    internal static unsafe bool FittingModeGreaterOrEqual(alohacom.FittingMode* self,
         alohacom.FittingMode* compare)
     {
         return !(*(int*)self < *(int*)compare);
@@ -1159,20 +1159,20 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe alohacom.FittingMode.Id gli(alohacom.FittingMode.Item* item) {
+    internal static unsafe alohacom.FittingMode.Id FittingModeItemId(alohacom.FittingMode.Item* item) {
         return (alohacom.FittingMode.Id)(*(int*)((nint)item + 12));
     }
 
     internal static unsafe uint qHash(alohacom.FittingMode* value) {
-        return (uint)gkk(value);
+        return (uint)FittingModeValue(value);
     }
 
-    internal static unsafe boost.alv* glj(boost.alv* pointer, alohacom.FittingMode.Registry* p) {
+    internal static unsafe boost.FittingModeRegistryPtr* InitFittingModeRegistryPtr(boost.FittingModeRegistryPtr* pointer, alohacom.FittingMode.Registry* p) {
         *(alohacom.FittingMode.Registry**)pointer = p;
         return pointer;
     }
 
-    internal static unsafe alohacom.FittingMode.Registry* gll(boost.alv* pointer) {
+    internal static unsafe alohacom.FittingMode.Registry* GetFittingModeRegistry(boost.FittingModeRegistryPtr* pointer) {
         return *(alohacom.FittingMode.Registry**)pointer;
     }
 }

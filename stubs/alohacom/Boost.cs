@@ -41,7 +41,7 @@ namespace boost
     internal struct EffectStatusRegistryPtr { public int px; }
     internal struct EnvironmentTypeRegistryPtr { public int px; }
     internal struct ErrorTypeRegistryPtr { public int px; }
-    internal struct alv { public int px; }
+    internal struct FittingModeRegistryPtr { public int px; }
     internal struct amr { public int px; }
     internal struct ani { public int px; }
     internal struct CommunicationErrorsRegistryPtr { public int px; }

@@ -288,7 +288,7 @@ internal unsafe partial class Module1
     internal static void EffectStatusRegistryDestruct(alohacom.EffectStatus.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void EnvironmentTypeRegistryDestruct(alohacom.EnvironmentType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void ErrorTypeRegistryDestruct(alohacom.ErrorType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
-    internal static void gky(alohacom.FittingMode.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void FittingModeRegistryDestruct(alohacom.FittingMode.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void gvj(alohacom.MiscErrors.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void gyv(alohacom.PrgMedium.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
 
@@ -301,7 +301,7 @@ internal unsafe partial class Module1
     internal static int EffectStatusValue(alohacom.EffectStatus* v) => v->id;
     internal static int EnvironmentTypeValue(alohacom.EnvironmentType* v) => v->id;
     internal static int ErrorTypeValue(alohacom.ErrorType* v) => v->id;
-    internal static int gkk(alohacom.FittingMode* v) => v->id;
+    internal static int FittingModeValue(alohacom.FittingMode* v) => v->id;
     internal static int guv(alohacom.MiscErrors* v) => v->id;
     internal static int gyh(alohacom.PrgMedium* v) => v->id;
 
