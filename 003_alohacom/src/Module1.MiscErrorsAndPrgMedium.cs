@@ -5,10 +5,10 @@ using boost;
 using alohacom;
 
 internal partial class Module1 {
-	internal static unsafe alohacom.MemoryType* MemoryTypeArrayBegin(amm *a, alohacom.MemoryType *unused) {
+	internal static unsafe alohacom.MemoryType* MemoryTypeArrayBegin(MemoryTypeVectorData *a, alohacom.MemoryType *unused) {
 		return (alohacom.MemoryType*)Module1.huf((QArrayData*)a);
 	}
-	internal static unsafe alohacom.MemoryType* MemoryTypeArrayEnd(amm *a, alohacom.MemoryType *unused) {
+	internal static unsafe alohacom.MemoryType* MemoryTypeArrayEnd(MemoryTypeVectorData *a, alohacom.MemoryType *unused) {
 		alohacom.MemoryType* result = (alohacom.MemoryType*)Module1.huf((QArrayData*)a);
 		// The end pointer is the data start plus the element count read at offset 4 of the array
 		// header. Example: with 3 elements of 4 bytes each, the end lies 12 bytes past the start.
@@ -18,35 +18,35 @@ internal partial class Module1 {
 		// The size and alignment of 4 must match the values used when the array was allocated.
 		Module1.hvi(data, 4, 4);
 	}
-	internal static unsafe amn *CreateMemoryTypeMapData() {
-		return (amn*)Module1.hvf();
+	internal static unsafe MemoryTypeMapData *CreateMemoryTypeMapData() {
+		return (MemoryTypeMapData*)Module1.hvf();
 	}
-	internal static unsafe aml *MemoryTypeNodeLeft(aml *a) {
-		return (aml*)(*(System.Int32*)((IntPtr)(void*)a + 4));
+	internal static unsafe MemoryTypeMapNode *MemoryTypeNodeLeft(MemoryTypeMapNode *a) {
+		return (MemoryTypeMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 4));
 	}
-	internal static unsafe aml *MemoryTypeNodeRight(aml *a) {
-		return (aml*)(*(System.Int32*)((IntPtr)(void*)a + 8));
+	internal static unsafe MemoryTypeMapNode *MemoryTypeNodeRight(MemoryTypeMapNode *a) {
+		return (MemoryTypeMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 8));
 	}
-	internal static unsafe alohacom.MemoryType* MemoryTypeArrayData(amm *a) {
+	internal static unsafe alohacom.MemoryType* MemoryTypeArrayData(MemoryTypeVectorData *a) {
 		return (alohacom.MemoryType*)Module1.huf((QArrayData*)a);
 	}
 	/// <summary>
 	/// This returns the value pointer stored at offset 16 of the matching node. When the key is
 	/// absent, it returns the pointer held in defaultValue, and the map is not changed.
 	/// </summary>
-	internal static unsafe alohacom.MemoryType.Item* MemoryTypeMapValueOrDefault(amk *a, alohacom.MemoryType.Id *key, alohacom.MemoryType.Item **defaultValue) {
+	internal static unsafe alohacom.MemoryType.Item* MemoryTypeMapValueOrDefault(MemoryTypeMap *a, alohacom.MemoryType.Id *key, alohacom.MemoryType.Item **defaultValue) {
 		// The first word of the map object holds the pointer to its shared map data.
-		aml* node = Module1.MemoryTypeMapFindNode((amn*)(*(System.Int32*)a), key);
+		MemoryTypeMapNode* node = Module1.MemoryTypeMapFindNode((MemoryTypeMapData*)(*(System.Int32*)a), key);
 		if (node != null) {
 			return (alohacom.MemoryType.Item*)(*(System.Int32*)((IntPtr)(void*)node + 16));
 		}
 		return (alohacom.MemoryType.Item*)(*(System.Int32*)defaultValue);
 	}
-	internal static unsafe aml *MemoryTypeMapFindNode(amn *a, alohacom.MemoryType.Id *akey) {
+	internal static unsafe MemoryTypeMapNode *MemoryTypeMapFindNode(MemoryTypeMapData *a, alohacom.MemoryType.Id *akey) {
 		// An empty map has a zero root pointer at offset 12, and the search is skipped so the
 		// lower-bound walk never starts from null.
 		if (*(System.Int32*)((IntPtr)(void*)a + 12) != 0) {
-			aml* y = Module1.MemoryTypeNodeLowerBound((aml*)(*(System.Int32*)((IntPtr)(void*)a + 12)), akey);
+			MemoryTypeMapNode* y = Module1.MemoryTypeNodeLowerBound((MemoryTypeMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 12)), akey);
 			// A node is a match only when its key is not greater than the searched key. The lower
 			// bound already guarantees the key is not smaller, so together this means equal.
 			// Example: with keys 3, 7, 9, searching 5 finds 7, and 5 < 7 rejects it.
@@ -61,12 +61,12 @@ internal partial class Module1 {
 	/// the value pointer at offset 16. Child links are always rewritten, so a copy never keeps a
 	/// pointer into the source tree.
 	/// </summary>
-	internal static unsafe aml *MemoryTypeNodeCopy(aml *a, amn *d) {
-		aml* cur = Module1.guj(d, (alohacom.MemoryType.Id*)((IntPtr)(void*)a + 12), (alohacom.MemoryType.Item**)((IntPtr)(void*)a + 16), null, false);
+	internal static unsafe MemoryTypeMapNode *MemoryTypeNodeCopy(MemoryTypeMapNode *a, MemoryTypeMapData *d) {
+		MemoryTypeMapNode* cur = Module1.MemoryTypeMapDataCreateNode(d, (alohacom.MemoryType.Id*)((IntPtr)(void*)a + 12), (alohacom.MemoryType.Item**)((IntPtr)(void*)a + 16), null, false);
 		// The copy takes over the source node's extra state before its children are attached.
 		Module1.hul((QMapNodeBase*)cur, Module1.huk((QMapNodeBase*)a));
 		if (*(System.UInt32*)((IntPtr)(void*)a + 4) != 0) {
-			aml* leftCopy = Module1.MemoryTypeNodeCopy((aml*)(*(System.UInt32*)((IntPtr)(void*)a + 4)), d);
+			MemoryTypeMapNode* leftCopy = Module1.MemoryTypeNodeCopy((MemoryTypeMapNode*)(*(System.UInt32*)((IntPtr)(void*)a + 4)), d);
 			*(System.Int32*)((IntPtr)(void*)cur + 4) = (System.Int32)leftCopy;
 			// The child's parent link is set to the new node, so walking upward stays inside the
 			// copied tree.
@@ -75,7 +75,7 @@ internal partial class Module1 {
 			*(System.Int32*)((IntPtr)(void*)cur + 4) = 0;
 		}
 		if (*(System.UInt32*)((IntPtr)(void*)a + 8) != 0) {
-			aml* rightCopy = Module1.MemoryTypeNodeCopy((aml*)(*(System.UInt32*)((IntPtr)(void*)a + 8)), d);
+			MemoryTypeMapNode* rightCopy = Module1.MemoryTypeNodeCopy((MemoryTypeMapNode*)(*(System.UInt32*)((IntPtr)(void*)a + 8)), d);
 			*(System.Int32*)((IntPtr)(void*)cur + 8) = (System.Int32)rightCopy;
 			Module1.hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)cur);
 		} else {
@@ -83,12 +83,12 @@ internal partial class Module1 {
 		}
 		return cur;
 	}
-	internal static unsafe void MemoryTypeRangeNoOp(ami *a, alohacom.MemoryType *from, alohacom.MemoryType *to) {
+	internal static unsafe void MemoryTypeRangeNoOp(MemoryTypeVector *a, alohacom.MemoryType *from, alohacom.MemoryType *to) {
 	}
-	internal static unsafe amm *AllocateMemoryTypeArray(System.UInt32 capacity, fw options) {
+	internal static unsafe MemoryTypeVectorData *AllocateMemoryTypeArray(System.UInt32 capacity, fw options) {
 		// Elements are 4 bytes wide with 4-byte alignment, matching the single int each value type
 		// holds.
-		return (amm*)Module1.hvh(4, 4, capacity, options);
+		return (MemoryTypeVectorData*)Module1.hvh(4, 4, capacity, options);
 	}
 	internal static unsafe System.Boolean MemoryTypeIdLess(alohacom.MemoryType.Id *key1, alohacom.MemoryType.Id *key2) {
 		return *(System.Int32*)key1 < *(System.Int32*)key2;
@@ -99,9 +99,9 @@ internal partial class Module1 {
 	/// at offset 8, and keys at offset 12. Example: with keys 3, 7, 9 and searching 8, the walk
 	/// passes 7 going right, then records 9, so 9 is returned.
 	/// </summary>
-	internal static unsafe aml *MemoryTypeNodeLowerBound(aml *a, alohacom.MemoryType.Id *key) {
-		aml* lastNode = a;
-		aml* near = null;
+	internal static unsafe MemoryTypeMapNode *MemoryTypeNodeLowerBound(MemoryTypeMapNode *a, alohacom.MemoryType.Id *key) {
+		MemoryTypeMapNode* lastNode = a;
+		MemoryTypeMapNode* near = null;
 		if (a != null) {
 			System.Int32 _key = *(System.Int32*)key;
 			do {
@@ -109,10 +109,10 @@ internal partial class Module1 {
 				// above the key become candidates, so the last candidate recorded is the nearest
 				// one.
 				if (*(System.Int32*)((IntPtr)(void*)lastNode + 12) < _key) {
-					lastNode = (aml*)(*(System.Int32*)((IntPtr)(void*)lastNode + 8));
+					lastNode = (MemoryTypeMapNode*)(*(System.Int32*)((IntPtr)(void*)lastNode + 8));
 				} else {
 					near = lastNode;
-					lastNode = (aml*)(*(System.Int32*)((IntPtr)(void*)lastNode + 4));
+					lastNode = (MemoryTypeMapNode*)(*(System.Int32*)((IntPtr)(void*)lastNode + 4));
 				}
 			} while (lastNode != null);
 		}
@@ -122,7 +122,7 @@ internal partial class Module1 {
 	/// Each element in [from, to) is overwritten with the sentinel -1234567, so a destroyed slot
 	/// reads as invalid through the validity check. An empty range does nothing.
 	/// </summary>
-	internal static unsafe void DestructMemoryTypeRange(ami *a, alohacom.MemoryType *from, alohacom.MemoryType *to) {
+	internal static unsafe void DestructMemoryTypeRange(MemoryTypeVector *a, alohacom.MemoryType *from, alohacom.MemoryType *to) {
 		if (from != to) {
 			do {
 				alohacom.MemoryType* tmp = from++;

@@ -230,7 +230,7 @@ internal unsafe partial class Module1
     internal static EffectStatusMapNode* EffectStatusMapDataCreateNode(EffectStatusMapData* d, alohacom.EffectStatus.Id* k, alohacom.EffectStatus.Item** v, EffectStatusMapNode* parent, bool left) => (EffectStatusMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static EnvironmentTypeMapNode* EnvironmentTypeMapDataCreateNode(EnvironmentTypeMapData* d, alohacom.EnvironmentType.Id* k, alohacom.EnvironmentType.Item** v, EnvironmentTypeMapNode* parent, bool left) => (EnvironmentTypeMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static ErrorTypeMapNode* ErrorTypeMapDataCreateNode(ErrorTypeMapData* d, alohacom.ErrorType.Id* k, alohacom.ErrorType.Item** v, ErrorTypeMapNode* parent, bool left) => (ErrorTypeMapNode*)CreateMapNode(d, k, v, parent, left);
-    internal static aml* guj(amn* d, alohacom.MemoryType.Id* k, alohacom.MemoryType.Item** v, aml* parent, bool left) => (aml*)CreateMapNode(d, k, v, parent, left);
+    internal static MemoryTypeMapNode* MemoryTypeMapDataCreateNode(MemoryTypeMapData* d, alohacom.MemoryType.Id* k, alohacom.MemoryType.Item** v, MemoryTypeMapNode* parent, bool left) => (MemoryTypeMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static amt* gxw(amv* d, alohacom.MiscErrors.Id* k, alohacom.MiscErrors.Item** v, amt* parent, bool left) => (amt*)CreateMapNode(d, k, v, parent, left);
     internal static ank* hbi(anm* d, alohacom.PrgMedium.Id* k, alohacom.PrgMedium.Item** v, ank* parent, bool left) => (ank*)CreateMapNode(d, k, v, parent, left);
 

@@ -85,15 +85,15 @@ internal struct ErrorTypeVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::ErrorType&gt;: a QArrayData header, 4-byte elements.</summary>
 internal struct ErrorTypeVectorData { public QArrayData header; }
 /// <summary>QMap&lt;alohacom::MemoryType::Id, alohacom::MemoryType::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
-internal struct amk { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+internal struct MemoryTypeMap { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;alohacom::MemoryType::Id, alohacom::MemoryType::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
-internal struct aml { public QMapNodeBase b; public int key, value; }
+internal struct MemoryTypeMapNode { public QMapNodeBase b; public int key, value; }
 /// <summary>QMapData&lt;alohacom::MemoryType::Id, alohacom::MemoryType::Item*&gt;: a QMapDataBase.</summary>
-internal struct amn { public QMapDataBase b; }
+internal struct MemoryTypeMapData { public QMapDataBase b; }
 /// <summary>QVector&lt;alohacom::MemoryType&gt;: one pointer to its array data.</summary>
-internal struct ami { public int d; }
+internal struct MemoryTypeVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::MemoryType&gt;: a QArrayData header, 4-byte elements.</summary>
-internal struct amm { public QArrayData header; }
+internal struct MemoryTypeVectorData { public QArrayData header; }
 /// <summary>QMap&lt;alohacom::MiscErrors::Id, alohacom::MiscErrors::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
 internal struct ams { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;alohacom::MiscErrors::Id, alohacom::MiscErrors::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
