@@ -150,7 +150,7 @@ internal partial class Module1 {
 	/// The pointer is returned in both cases, and after release it must not be dereferenced.
 	/// </summary>
 	internal static unsafe void* DeleteMiscErrorsRegistry(alohacom.MiscErrors.Registry *a, System.UInt32 flags) {
-		Module1.gvj(a);
+		Module1.MiscErrorsRegistryDestruct(a);
 		if ((flags & 1) != 0) {
 			Module1.delete(a);
 		}
@@ -217,114 +217,114 @@ internal partial class Module1 {
 		return (alohacom.MiscErrors.Id)(*(System.Int32*)((IntPtr)(void*)a + 12));
 	}
 	internal static unsafe uint qHash(alohacom.MiscErrors *value) {
-		return (System.UInt32)Module1.guv(value);
+		return (System.UInt32)Module1.MiscErrorsValue(value);
 	}
-	internal static unsafe boost.amr *InitMiscErrorsRegistryPtr(boost.amr *a, alohacom.MiscErrors.Registry *p) {
+	internal static unsafe boost.MiscErrorsRegistryPtr *InitMiscErrorsRegistryPtr(boost.MiscErrorsRegistryPtr *a, alohacom.MiscErrors.Registry *p) {
 		*(System.Int32*)a = (System.Int32)p;
 		return a;
 	}
-	internal static unsafe alohacom.MiscErrors.Registry *GetMiscErrorsRegistry(boost.amr *a) {
+	internal static unsafe alohacom.MiscErrors.Registry *GetMiscErrorsRegistry(boost.MiscErrorsRegistryPtr *a) {
 		return *(alohacom.MiscErrors.Registry**)a;
 	}
-	internal static unsafe ams.iterator *MiscErrorsMapBegin(ams *a, ams.iterator *b) {
+	internal static unsafe MiscErrorsMap.iterator *MiscErrorsMapBegin(MiscErrorsMap *a, MiscErrorsMap.iterator *b) {
 		// The non-const overload calls this first and the const overload does not, so the two can
 		// differ when the data is shared.
-		Module1.gwj(a);
-		amt* d;
+		Module1.MiscErrorsMapDetach(a);
+		MiscErrorsMapNode* d;
 		// Offset 12 of the map data is the root. When the root is zero, begin is the header at
 		// offset 8, which equals end, so iteration over an empty map runs zero times.
 		if (*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 12) != 0) {
 			// Offset 20 caches the first node in order, so begin costs no tree walk.
-			d = (amt*)(*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 20));
+			d = (MiscErrorsMapNode*)(*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 20));
 		} else {
-			d = (amt*)((IntPtr)(void*)*(System.Int32*)a + 8);
+			d = (MiscErrorsMapNode*)((IntPtr)(void*)*(System.Int32*)a + 8);
 		}
 		*(System.Int32*)b = (System.Int32)d;
 		return b;
 	}
-	internal static unsafe ams.const_iterator *MiscErrorsMapBegin(ams *a, ams.const_iterator *b) {
-		amt* d;
+	internal static unsafe MiscErrorsMap.const_iterator *MiscErrorsMapBegin(MiscErrorsMap *a, MiscErrorsMap.const_iterator *b) {
+		MiscErrorsMapNode* d;
 		if (*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 12) != 0) {
-			d = (amt*)(*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 20));
+			d = (MiscErrorsMapNode*)(*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 20));
 		} else {
-			d = (amt*)((IntPtr)(void*)*(System.Int32*)a + 8);
+			d = (MiscErrorsMapNode*)((IntPtr)(void*)*(System.Int32*)a + 8);
 		}
 		*(System.Int32*)b = (System.Int32)d;
 		return b;
 	}
-	internal static unsafe ams.iterator *MiscErrorsMapEnd(ams *a, ams.iterator *b) {
-		Module1.gwj(a);
+	internal static unsafe MiscErrorsMap.iterator *MiscErrorsMapEnd(MiscErrorsMap *a, MiscErrorsMap.iterator *b) {
+		Module1.MiscErrorsMapDetach(a);
 		*(System.Int32*)b = *(System.Int32*)a + 8;
 		return b;
 	}
-	internal static unsafe ams.const_iterator *MiscErrorsMapEnd(ams *a, ams.const_iterator *b) {
+	internal static unsafe MiscErrorsMap.const_iterator *MiscErrorsMapEnd(MiscErrorsMap *a, MiscErrorsMap.const_iterator *b) {
 		*(System.Int32*)b = *(System.Int32*)a + 8;
 		return b;
 	}
-	internal static unsafe alohacom.MiscErrors.Item **MiscErrorsIteratorValue(ams.iterator *a) {
+	internal static unsafe alohacom.MiscErrors.Item **MiscErrorsIteratorValue(MiscErrorsMap.iterator *a) {
 		// The value pointer of the node sits at offset 16. The address of that slot is returned so
 		// callers can read or replace it.
 		return (alohacom.MiscErrors.Item**)(*(System.Int32*)a + 16);
 	}
-	internal static unsafe System.Boolean MiscErrorsIteratorNotEquals(ams.iterator *a, ams.iterator *o) {
+	internal static unsafe System.Boolean MiscErrorsIteratorNotEquals(MiscErrorsMap.iterator *a, MiscErrorsMap.iterator *o) {
 		// Iterators are equal exactly when they point to the same node, so iterators from
 		// different maps never compare equal.
 		return *(System.Int32*)a != *(System.Int32*)o;
 	}
-	internal static unsafe alohacom.MiscErrors.Item **MiscErrorsConstIteratorValue(ams.const_iterator *a) {
+	internal static unsafe alohacom.MiscErrors.Item **MiscErrorsConstIteratorValue(MiscErrorsMap.const_iterator *a) {
 		return (alohacom.MiscErrors.Item**)(*(System.Int32*)a + 16);
 	}
-	internal static unsafe System.Boolean MiscErrorsConstIteratorNotEquals(ams.const_iterator *a, ams.const_iterator *o) {
+	internal static unsafe System.Boolean MiscErrorsConstIteratorNotEquals(MiscErrorsMap.const_iterator *a, MiscErrorsMap.const_iterator *o) {
 		return *(System.Int32*)a != *(System.Int32*)o;
 	}
-	internal static unsafe ams.iterator *InitMiscErrorsIterator(ams.iterator *a, amt *node) {
+	internal static unsafe MiscErrorsMap.iterator *InitMiscErrorsIterator(MiscErrorsMap.iterator *a, MiscErrorsMapNode *node) {
 		*(System.Int32*)a = (System.Int32)node;
 		return a;
 	}
-	internal static unsafe ams.const_iterator *InitMiscErrorsConstIterator(ams.const_iterator *a, amt *node) {
+	internal static unsafe MiscErrorsMap.const_iterator *InitMiscErrorsConstIterator(MiscErrorsMap.const_iterator *a, MiscErrorsMapNode *node) {
 		*(System.Int32*)a = (System.Int32)node;
 		return a;
 	}
-	internal static unsafe amt *MiscErrorsMapDataEnd(amv *a) {
-		return (amt*)((IntPtr)(void*)a + 8);
+	internal static unsafe MiscErrorsMapNode *MiscErrorsMapDataEnd(MiscErrorsMapData *a) {
+		return (MiscErrorsMapNode*)((IntPtr)(void*)a + 8);
 	}
-	internal static unsafe amt *MiscErrorsMapDataBegin(amv *a) {
+	internal static unsafe MiscErrorsMapNode *MiscErrorsMapDataBegin(MiscErrorsMapData *a) {
 		if (*(System.Int32*)((IntPtr)(void*)a + 12) != 0) {
-			return (amt*)(*(System.Int32*)((IntPtr)(void*)a + 20));
+			return (MiscErrorsMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 20));
 		} else {
-			return (amt*)((IntPtr)(void*)a + 8);
+			return (MiscErrorsMapNode*)((IntPtr)(void*)a + 8);
 		}
 	}
-	internal static unsafe void DestroyMiscErrorsMapData(amv *a) {
+	internal static unsafe void DestroyMiscErrorsMapData(MiscErrorsMapData *a) {
 		// The root is read before anything is released. A zero root skips the tree teardown, and
 		// the final call on the map data still runs.
 		System.Int32 deleteNode = *(System.Int32*)((IntPtr)(void*)a + 12);
 		if (deleteNode != 0) {
-			Module1.DestroyMiscErrorsSubTree((amt*)deleteNode);
+			Module1.DestroyMiscErrorsSubTree((MiscErrorsMapNode*)deleteNode);
 			Module1.hve((QMapDataBase*)a, (QMapNodeBase*)(*(System.Int32*)((IntPtr)(void*)a + 12)), 4);
 		}
 		Module1.hvg((QMapDataBase*)a);
 	}
-	internal static unsafe amt *MiscErrorsNodeNext(amt *a) {
-		return (amt*)Module1.ibp((QMapNodeBase*)a);
+	internal static unsafe MiscErrorsMapNode *MiscErrorsNodeNext(MiscErrorsMapNode *a) {
+		return (MiscErrorsMapNode*)Module1.ibp((QMapNodeBase*)a);
 	}
-	internal static unsafe amt *MiscErrorsNodePrevious(amt *a) {
-		return (amt*)Module1.huj((QMapNodeBase*)a);
+	internal static unsafe MiscErrorsMapNode *MiscErrorsNodePrevious(MiscErrorsMapNode *a) {
+		return (MiscErrorsMapNode*)Module1.huj((QMapNodeBase*)a);
 	}
-	internal static unsafe amt *MiscErrorsMapDataRoot(amv *a) {
-		return (amt*)(*(System.Int32*)((IntPtr)(void*)a + 12));
+	internal static unsafe MiscErrorsMapNode *MiscErrorsMapDataRoot(MiscErrorsMapData *a) {
+		return (MiscErrorsMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 12));
 	}
 	/// <summary>
 	/// A missing key yields null rather than inserting an entry.
 	/// </summary>
-	internal static unsafe alohacom.MiscErrors.Item *MiscErrorsMapValue(ams *a, alohacom.MiscErrors.Id *key) {
-		amt* node = Module1.MiscErrorsMapFindNode((amv*)(*(System.Int32*)a), key);
+	internal static unsafe alohacom.MiscErrors.Item *MiscErrorsMapValue(MiscErrorsMap *a, alohacom.MiscErrors.Id *key) {
+		MiscErrorsMapNode* node = Module1.MiscErrorsMapFindNode((MiscErrorsMapData*)(*(System.Int32*)a), key);
 		if (node != null) {
 			return (alohacom.MiscErrors.Item*)(*(System.Int32*)((IntPtr)(void*)node + 16));
 		}
 		return null;
 	}
-	internal static unsafe void FreeMiscErrorsVectorData(amq *a, amu *d) {
+	internal static unsafe void FreeMiscErrorsVectorData(MiscErrorsVector *a, MiscErrorsVectorData *d) {
 		Module1.huf((QArrayData*)d);
 		Module1.huf((QArrayData*)d);
 		Module1.hvi((QArrayData*)d, 4, 4);
@@ -333,72 +333,72 @@ internal partial class Module1 {
 	/// This visits the left subtree recursively and loops down the right side, so recursion depth
 	/// follows left links only.
 	/// </summary>
-	internal static unsafe void DestroyMiscErrorsSubTree(amt *a) {
+	internal static unsafe void DestroyMiscErrorsSubTree(MiscErrorsMapNode *a) {
 		while (true) {
 			System.UInt32 left = *(System.UInt32*)((IntPtr)(void*)a + 4);
 			if (left != 0) {
-				Module1.DestroyMiscErrorsSubTree((amt*)left);
+				Module1.DestroyMiscErrorsSubTree((MiscErrorsMapNode*)left);
 			}
 			System.UInt32 right = *(System.UInt32*)((IntPtr)(void*)a + 8);
 			if (right == 0) {
 				break;
 			}
-			a = (amt*)right;
+			a = (MiscErrorsMapNode*)right;
 		}
 	}
-	internal static unsafe alohacom.MiscErrors.Item **MiscErrorsIteratorDereference(ams.iterator *a) {
+	internal static unsafe alohacom.MiscErrors.Item **MiscErrorsIteratorDereference(MiscErrorsMap.iterator *a) {
 		return (alohacom.MiscErrors.Item**)(*(System.Int32*)a + 16);
 	}
-	internal static unsafe alohacom.MiscErrors *MiscErrorsArrayBegin(amu *a, alohacom.MiscErrors *unused) {
+	internal static unsafe alohacom.MiscErrors *MiscErrorsArrayBegin(MiscErrorsVectorData *a, alohacom.MiscErrors *unused) {
 		return (alohacom.MiscErrors*)Module1.huf((QArrayData*)a);
 	}
-	internal static unsafe alohacom.MiscErrors *MiscErrorsArrayEnd(amu *a, alohacom.MiscErrors *unused) {
+	internal static unsafe alohacom.MiscErrors *MiscErrorsArrayEnd(MiscErrorsVectorData *a, alohacom.MiscErrors *unused) {
 		alohacom.MiscErrors* result = (alohacom.MiscErrors*)Module1.huf((QArrayData*)a);
 		return result + *(System.Int32*)((IntPtr)(void*)a + 4);
 	}
 	internal static unsafe void MiscErrorsArrayDeallocate(QArrayData *data) {
 		Module1.hvi(data, 4, 4);
 	}
-	internal static unsafe amv *CreateMiscErrorsMapData() {
-		return (amv*)Module1.hvf();
+	internal static unsafe MiscErrorsMapData *CreateMiscErrorsMapData() {
+		return (MiscErrorsMapData*)Module1.hvf();
 	}
-	internal static unsafe amt *MiscErrorsNodeLeft(amt *a) {
-		return (amt*)(*(System.Int32*)((IntPtr)(void*)a + 4));
+	internal static unsafe MiscErrorsMapNode *MiscErrorsNodeLeft(MiscErrorsMapNode *a) {
+		return (MiscErrorsMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 4));
 	}
-	internal static unsafe amt *MiscErrorsNodeRight(amt *a) {
-		return (amt*)(*(System.Int32*)((IntPtr)(void*)a + 8));
+	internal static unsafe MiscErrorsMapNode *MiscErrorsNodeRight(MiscErrorsMapNode *a) {
+		return (MiscErrorsMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 8));
 	}
-	internal static unsafe alohacom.MiscErrors *MiscErrorsArrayData(amu *a) {
+	internal static unsafe alohacom.MiscErrors *MiscErrorsArrayData(MiscErrorsVectorData *a) {
 		return (alohacom.MiscErrors*)Module1.huf((QArrayData*)a);
 	}
-	internal static unsafe alohacom.MiscErrors.Item *MiscErrorsMapValueOrDefault(ams *a, alohacom.MiscErrors.Id *key, alohacom.MiscErrors.Item **defaultValue) {
-		amt* node = Module1.MiscErrorsMapFindNode((amv*)(*(System.Int32*)a), key);
+	internal static unsafe alohacom.MiscErrors.Item *MiscErrorsMapValueOrDefault(MiscErrorsMap *a, alohacom.MiscErrors.Id *key, alohacom.MiscErrors.Item **defaultValue) {
+		MiscErrorsMapNode* node = Module1.MiscErrorsMapFindNode((MiscErrorsMapData*)(*(System.Int32*)a), key);
 		if (node != null) {
 			return (alohacom.MiscErrors.Item*)(*(System.Int32*)((IntPtr)(void*)node + 16));
 		}
 		return (alohacom.MiscErrors.Item*)(*(System.Int32*)defaultValue);
 	}
-	internal static unsafe amt *MiscErrorsMapFindNode(amv *a, alohacom.MiscErrors.Id *akey) {
+	internal static unsafe MiscErrorsMapNode *MiscErrorsMapFindNode(MiscErrorsMapData *a, alohacom.MiscErrors.Id *akey) {
 		if (*(System.Int32*)((IntPtr)(void*)a + 12) != 0) {
-			amt* y = Module1.MiscErrorsNodeLowerBound((amt*)(*(System.Int32*)((IntPtr)(void*)a + 12)), akey);
+			MiscErrorsMapNode* y = Module1.MiscErrorsNodeLowerBound((MiscErrorsMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 12)), akey);
 			if (y != null && !(*(System.Int32*)akey < *(System.Int32*)((IntPtr)(void*)y + 12))) {
 				return y;
 			}
 		}
 		return null;
 	}
-	internal static unsafe amt *MiscErrorsNodeCopy(amt *a, amv *d) {
-		amt* cur = Module1.gxw(d, (alohacom.MiscErrors.Id*)((IntPtr)(void*)a + 12), (alohacom.MiscErrors.Item**)((IntPtr)(void*)a + 16), null, false);
+	internal static unsafe MiscErrorsMapNode *MiscErrorsNodeCopy(MiscErrorsMapNode *a, MiscErrorsMapData *d) {
+		MiscErrorsMapNode* cur = Module1.MiscErrorsMapDataCreateNode(d, (alohacom.MiscErrors.Id*)((IntPtr)(void*)a + 12), (alohacom.MiscErrors.Item**)((IntPtr)(void*)a + 16), null, false);
 		Module1.hul((QMapNodeBase*)cur, Module1.huk((QMapNodeBase*)a));
 		if (*(System.UInt32*)((IntPtr)(void*)a + 4) != 0) {
-			amt* leftCopy = Module1.MiscErrorsNodeCopy((amt*)(*(System.UInt32*)((IntPtr)(void*)a + 4)), d);
+			MiscErrorsMapNode* leftCopy = Module1.MiscErrorsNodeCopy((MiscErrorsMapNode*)(*(System.UInt32*)((IntPtr)(void*)a + 4)), d);
 			*(System.Int32*)((IntPtr)(void*)cur + 4) = (System.Int32)leftCopy;
 			Module1.hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)cur);
 		} else {
 			*(System.Int32*)((IntPtr)(void*)cur + 4) = 0;
 		}
 		if (*(System.UInt32*)((IntPtr)(void*)a + 8) != 0) {
-			amt* rightCopy = Module1.MiscErrorsNodeCopy((amt*)(*(System.UInt32*)((IntPtr)(void*)a + 8)), d);
+			MiscErrorsMapNode* rightCopy = Module1.MiscErrorsNodeCopy((MiscErrorsMapNode*)(*(System.UInt32*)((IntPtr)(void*)a + 8)), d);
 			*(System.Int32*)((IntPtr)(void*)cur + 8) = (System.Int32)rightCopy;
 			Module1.hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)cur);
 		} else {
@@ -406,31 +406,31 @@ internal partial class Module1 {
 		}
 		return cur;
 	}
-	internal static unsafe void MiscErrorsRangeNoOp(amq *a, alohacom.MiscErrors *from, alohacom.MiscErrors *to) {
+	internal static unsafe void MiscErrorsRangeNoOp(MiscErrorsVector *a, alohacom.MiscErrors *from, alohacom.MiscErrors *to) {
 	}
-	internal static unsafe amu *AllocateMiscErrorsArray(System.UInt32 capacity, fw options) {
-		return (amu*)Module1.hvh(4, 4, capacity, options);
+	internal static unsafe MiscErrorsVectorData *AllocateMiscErrorsArray(System.UInt32 capacity, fw options) {
+		return (MiscErrorsVectorData*)Module1.hvh(4, 4, capacity, options);
 	}
 	internal static unsafe System.Boolean MiscErrorsIdLess(alohacom.MiscErrors.Id *key1, alohacom.MiscErrors.Id *key2) {
 		return *(System.Int32*)key1 < *(System.Int32*)key2;
 	}
-	internal static unsafe amt *MiscErrorsNodeLowerBound(amt *a, alohacom.MiscErrors.Id *key) {
-		amt* lastNode = a;
-		amt* near = null;
+	internal static unsafe MiscErrorsMapNode *MiscErrorsNodeLowerBound(MiscErrorsMapNode *a, alohacom.MiscErrors.Id *key) {
+		MiscErrorsMapNode* lastNode = a;
+		MiscErrorsMapNode* near = null;
 		if (a != null) {
 			System.Int32 _key = *(System.Int32*)key;
 			do {
 				if (*(System.Int32*)((IntPtr)(void*)lastNode + 12) < _key) {
-					lastNode = (amt*)(*(System.Int32*)((IntPtr)(void*)lastNode + 8));
+					lastNode = (MiscErrorsMapNode*)(*(System.Int32*)((IntPtr)(void*)lastNode + 8));
 				} else {
 					near = lastNode;
-					lastNode = (amt*)(*(System.Int32*)((IntPtr)(void*)lastNode + 4));
+					lastNode = (MiscErrorsMapNode*)(*(System.Int32*)((IntPtr)(void*)lastNode + 4));
 				}
 			} while (lastNode != null);
 		}
 		return near;
 	}
-	internal static unsafe void DestructMiscErrorsRange(amq *a, alohacom.MiscErrors *from, alohacom.MiscErrors *to) {
+	internal static unsafe void DestructMiscErrorsRange(MiscErrorsVector *a, alohacom.MiscErrors *from, alohacom.MiscErrors *to) {
 		if (from != to) {
 			do {
 				alohacom.MiscErrors* tmp = from++;

@@ -42,7 +42,7 @@ namespace boost
     internal struct EnvironmentTypeRegistryPtr { public int px; }
     internal struct ErrorTypeRegistryPtr { public int px; }
     internal struct FittingModeRegistryPtr { public int px; }
-    internal struct amr { public int px; }
+    internal struct MiscErrorsRegistryPtr { public int px; }
     internal struct ani { public int px; }
     internal struct CommunicationErrorsRegistryPtr { public int px; }
     internal struct ConnectionErrorsRegistryPtr { public int px; }

@@ -231,7 +231,7 @@ internal unsafe partial class Module1
     internal static EnvironmentTypeMapNode* EnvironmentTypeMapDataCreateNode(EnvironmentTypeMapData* d, alohacom.EnvironmentType.Id* k, alohacom.EnvironmentType.Item** v, EnvironmentTypeMapNode* parent, bool left) => (EnvironmentTypeMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static ErrorTypeMapNode* ErrorTypeMapDataCreateNode(ErrorTypeMapData* d, alohacom.ErrorType.Id* k, alohacom.ErrorType.Item** v, ErrorTypeMapNode* parent, bool left) => (ErrorTypeMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static MemoryTypeMapNode* MemoryTypeMapDataCreateNode(MemoryTypeMapData* d, alohacom.MemoryType.Id* k, alohacom.MemoryType.Item** v, MemoryTypeMapNode* parent, bool left) => (MemoryTypeMapNode*)CreateMapNode(d, k, v, parent, left);
-    internal static amt* gxw(amv* d, alohacom.MiscErrors.Id* k, alohacom.MiscErrors.Item** v, amt* parent, bool left) => (amt*)CreateMapNode(d, k, v, parent, left);
+    internal static MiscErrorsMapNode* MiscErrorsMapDataCreateNode(MiscErrorsMapData* d, alohacom.MiscErrors.Id* k, alohacom.MiscErrors.Item** v, MiscErrorsMapNode* parent, bool left) => (MiscErrorsMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static ank* hbi(anm* d, alohacom.PrgMedium.Id* k, alohacom.PrgMedium.Item** v, ank* parent, bool left) => (ank*)CreateMapNode(d, k, v, parent, left);
 
     private static QMapNodeBase* CopyTree(QMapNodeBase* n, QMapDataBase* d)
@@ -276,7 +276,7 @@ internal unsafe partial class Module1
     internal static void EffectStatusMapDetach(EffectStatusMap* m) => DetachMap(m);
     internal static void EnvironmentTypeMapDetach(EnvironmentTypeMap* m) => DetachMap(m);
     internal static void ErrorTypeMapDetach(ErrorTypeMap* m) => DetachMap(m);
-    internal static void gwj(ams* m) => DetachMap(m);
+    internal static void MiscErrorsMapDetach(MiscErrorsMap* m) => DetachMap(m);
     internal static void gzv(anj* m) => DetachMap(m);
 
     // ---- the registries of the value types: each holds the QMap of its items ----
@@ -289,7 +289,7 @@ internal unsafe partial class Module1
     internal static void EnvironmentTypeRegistryDestruct(alohacom.EnvironmentType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void ErrorTypeRegistryDestruct(alohacom.ErrorType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void FittingModeRegistryDestruct(alohacom.FittingMode.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
-    internal static void gvj(alohacom.MiscErrors.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void MiscErrorsRegistryDestruct(alohacom.MiscErrors.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void gyv(alohacom.PrgMedium.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
 
     // ---- value(): the id a value type holds ----
@@ -302,7 +302,7 @@ internal unsafe partial class Module1
     internal static int EnvironmentTypeValue(alohacom.EnvironmentType* v) => v->id;
     internal static int ErrorTypeValue(alohacom.ErrorType* v) => v->id;
     internal static int FittingModeValue(alohacom.FittingMode* v) => v->id;
-    internal static int guv(alohacom.MiscErrors* v) => v->id;
+    internal static int MiscErrorsValue(alohacom.MiscErrors* v) => v->id;
     internal static int gyh(alohacom.PrgMedium* v) => v->id;
 
     // ---- QString: d points to a QArrayData of UTF-16 units ----

@@ -95,15 +95,15 @@ internal struct MemoryTypeVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::MemoryType&gt;: a QArrayData header, 4-byte elements.</summary>
 internal struct MemoryTypeVectorData { public QArrayData header; }
 /// <summary>QMap&lt;alohacom::MiscErrors::Id, alohacom::MiscErrors::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
-internal struct ams { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+internal struct MiscErrorsMap { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;alohacom::MiscErrors::Id, alohacom::MiscErrors::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
-internal struct amt { public QMapNodeBase b; public int key, value; }
+internal struct MiscErrorsMapNode { public QMapNodeBase b; public int key, value; }
 /// <summary>QMapData&lt;alohacom::MiscErrors::Id, alohacom::MiscErrors::Item*&gt;: a QMapDataBase.</summary>
-internal struct amv { public QMapDataBase b; }
+internal struct MiscErrorsMapData { public QMapDataBase b; }
 /// <summary>QVector&lt;alohacom::MiscErrors&gt;: one pointer to its array data.</summary>
-internal struct amq { public int d; }
+internal struct MiscErrorsVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::MiscErrors&gt;: a QArrayData header, 4-byte elements.</summary>
-internal struct amu { public QArrayData header; }
+internal struct MiscErrorsVectorData { public QArrayData header; }
 /// <summary>QMap&lt;alohacom::PrgMedium::Id, alohacom::PrgMedium::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
 internal struct anj { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;alohacom::PrgMedium::Id, alohacom::PrgMedium::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
