@@ -999,12 +999,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Returns egw's verdict for the medium, marshalled as a one-byte bool.
+	/// Returns IsPrgMediumValid's verdict for the medium, marshalled as a one-byte bool.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool CheckProgMedium(alohacom.PrgMedium medium)
 	{
-		return egw(medium);
+		return IsPrgMediumValid(medium);
 	}
 
 	[SecuritySafeCritical]

@@ -456,7 +456,7 @@ internal partial class Module1 {
 	internal static unsafe void* DeletePrgMediumRegistry(alohacom.PrgMedium.Registry *a, System.UInt32 flags) {
 		// The registry is always torn down, and freed only when bit 0 of flags is set. The same
 		// pointer is returned either way.
-		Module1.gyv(a);
+		Module1.PrgMediumRegistryDestruct(a);
 		if ((flags & 1) != 0) {
 			Module1.delete(a);
 		}
@@ -514,106 +514,106 @@ internal partial class Module1 {
 		return (alohacom.PrgMedium.Id)(*(System.Int32*)((IntPtr)(void*)a + 12));
 	}
 	internal static unsafe uint qHash(alohacom.PrgMedium *value) {
-		return (System.UInt32)Module1.gyh(value);
+		return (System.UInt32)Module1.PrgMediumValue(value);
 	}
-	internal static unsafe boost.ani *InitPrgMediumRegistryPtr(boost.ani *a, alohacom.PrgMedium.Registry *p) {
+	internal static unsafe boost.PrgMediumRegistryPtr *InitPrgMediumRegistryPtr(boost.PrgMediumRegistryPtr *a, alohacom.PrgMedium.Registry *p) {
 		*(System.Int32*)a = (System.Int32)p;
 		return a;
 	}
-	internal static unsafe alohacom.PrgMedium.Registry *GetPrgMediumRegistry(boost.ani *a) {
+	internal static unsafe alohacom.PrgMedium.Registry *GetPrgMediumRegistry(boost.PrgMediumRegistryPtr *a) {
 		return *(alohacom.PrgMedium.Registry**)a;
 	}
-	internal static unsafe anj.iterator *PrgMediumMapBegin(anj *a, anj.iterator *b) {
+	internal static unsafe PrgMediumMap.iterator *PrgMediumMapBegin(PrgMediumMap *a, PrgMediumMap.iterator *b) {
 		// The non-const overload calls this first and the const overload does not, so the two can
 		// differ when the data is shared.
-		Module1.gzv(a);
-		ank* d;
+		Module1.PrgMediumMapDetach(a);
+		PrgMediumMapNode* d;
 		// The begin node is taken from offset 20 when the root at offset 12 is non-zero, and
 		// otherwise from the header at offset 8, so an empty map yields begin equal to end.
 		if (*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 12) != 0) {
-			d = (ank*)(*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 20));
+			d = (PrgMediumMapNode*)(*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 20));
 		} else {
-			d = (ank*)((IntPtr)(void*)*(System.Int32*)a + 8);
+			d = (PrgMediumMapNode*)((IntPtr)(void*)*(System.Int32*)a + 8);
 		}
 		*(System.Int32*)b = (System.Int32)d;
 		return b;
 	}
-	internal static unsafe anj.const_iterator *PrgMediumMapBegin(anj *a, anj.const_iterator *b) {
-		ank* d;
+	internal static unsafe PrgMediumMap.const_iterator *PrgMediumMapBegin(PrgMediumMap *a, PrgMediumMap.const_iterator *b) {
+		PrgMediumMapNode* d;
 		if (*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 12) != 0) {
-			d = (ank*)(*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 20));
+			d = (PrgMediumMapNode*)(*(System.Int32*)((IntPtr)(void*)*(System.Int32*)a + 20));
 		} else {
-			d = (ank*)((IntPtr)(void*)*(System.Int32*)a + 8);
+			d = (PrgMediumMapNode*)((IntPtr)(void*)*(System.Int32*)a + 8);
 		}
 		*(System.Int32*)b = (System.Int32)d;
 		return b;
 	}
-	internal static unsafe anj.iterator *PrgMediumMapEnd(anj *a, anj.iterator *b) {
-		Module1.gzv(a);
+	internal static unsafe PrgMediumMap.iterator *PrgMediumMapEnd(PrgMediumMap *a, PrgMediumMap.iterator *b) {
+		Module1.PrgMediumMapDetach(a);
 		*(System.Int32*)b = *(System.Int32*)a + 8;
 		return b;
 	}
-	internal static unsafe anj.const_iterator *PrgMediumMapEnd(anj *a, anj.const_iterator *b) {
+	internal static unsafe PrgMediumMap.const_iterator *PrgMediumMapEnd(PrgMediumMap *a, PrgMediumMap.const_iterator *b) {
 		*(System.Int32*)b = *(System.Int32*)a + 8;
 		return b;
 	}
-	internal static unsafe alohacom.PrgMedium.Item **PrgMediumIteratorValue(anj.iterator *a) {
+	internal static unsafe alohacom.PrgMedium.Item **PrgMediumIteratorValue(PrgMediumMap.iterator *a) {
 		return (alohacom.PrgMedium.Item**)(*(System.Int32*)a + 16);
 	}
-	internal static unsafe System.Boolean PrgMediumIteratorNotEquals(anj.iterator *a, anj.iterator *o) {
+	internal static unsafe System.Boolean PrgMediumIteratorNotEquals(PrgMediumMap.iterator *a, PrgMediumMap.iterator *o) {
 		return *(System.Int32*)a != *(System.Int32*)o;
 	}
-	internal static unsafe alohacom.PrgMedium.Item **PrgMediumConstIteratorValue(anj.const_iterator *a) {
+	internal static unsafe alohacom.PrgMedium.Item **PrgMediumConstIteratorValue(PrgMediumMap.const_iterator *a) {
 		return (alohacom.PrgMedium.Item**)(*(System.Int32*)a + 16);
 	}
-	internal static unsafe System.Boolean PrgMediumConstIteratorNotEquals(anj.const_iterator *a, anj.const_iterator *o) {
+	internal static unsafe System.Boolean PrgMediumConstIteratorNotEquals(PrgMediumMap.const_iterator *a, PrgMediumMap.const_iterator *o) {
 		return *(System.Int32*)a != *(System.Int32*)o;
 	}
-	internal static unsafe anj.iterator *InitPrgMediumIterator(anj.iterator *a, ank *node) {
+	internal static unsafe PrgMediumMap.iterator *InitPrgMediumIterator(PrgMediumMap.iterator *a, PrgMediumMapNode *node) {
 		*(System.Int32*)a = (System.Int32)node;
 		return a;
 	}
-	internal static unsafe anj.const_iterator *InitPrgMediumConstIterator(anj.const_iterator *a, ank *node) {
+	internal static unsafe PrgMediumMap.const_iterator *InitPrgMediumConstIterator(PrgMediumMap.const_iterator *a, PrgMediumMapNode *node) {
 		*(System.Int32*)a = (System.Int32)node;
 		return a;
 	}
-	internal static unsafe ank *PrgMediumMapDataEnd(anm *a) {
-		return (ank*)((IntPtr)(void*)a + 8);
+	internal static unsafe PrgMediumMapNode *PrgMediumMapDataEnd(PrgMediumMapData *a) {
+		return (PrgMediumMapNode*)((IntPtr)(void*)a + 8);
 	}
-	internal static unsafe ank *PrgMediumMapDataBegin(anm *a) {
+	internal static unsafe PrgMediumMapNode *PrgMediumMapDataBegin(PrgMediumMapData *a) {
 		if (*(System.Int32*)((IntPtr)(void*)a + 12) != 0) {
-			return (ank*)(*(System.Int32*)((IntPtr)(void*)a + 20));
+			return (PrgMediumMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 20));
 		} else {
-			return (ank*)((IntPtr)(void*)a + 8);
+			return (PrgMediumMapNode*)((IntPtr)(void*)a + 8);
 		}
 	}
-	internal static unsafe void DestroyPrgMediumMapData(anm *a) {
+	internal static unsafe void DestroyPrgMediumMapData(PrgMediumMapData *a) {
 		// The root is captured first. An empty tree skips node teardown, and the map data is still
 		// handed on at the end.
 		System.Int32 deleteNode = *(System.Int32*)((IntPtr)(void*)a + 12);
 		if (deleteNode != 0) {
-			Module1.DestroyPrgMediumSubTree((ank*)deleteNode);
+			Module1.DestroyPrgMediumSubTree((PrgMediumMapNode*)deleteNode);
 			Module1.hve((QMapDataBase*)a, (QMapNodeBase*)(*(System.Int32*)((IntPtr)(void*)a + 12)), 4);
 		}
 		Module1.hvg((QMapDataBase*)a);
 	}
-	internal static unsafe ank *PrgMediumNodeNext(ank *a) {
-		return (ank*)Module1.ibp((QMapNodeBase*)a);
+	internal static unsafe PrgMediumMapNode *PrgMediumNodeNext(PrgMediumMapNode *a) {
+		return (PrgMediumMapNode*)Module1.ibp((QMapNodeBase*)a);
 	}
-	internal static unsafe ank *PrgMediumNodePrevious(ank *a) {
-		return (ank*)Module1.huj((QMapNodeBase*)a);
+	internal static unsafe PrgMediumMapNode *PrgMediumNodePrevious(PrgMediumMapNode *a) {
+		return (PrgMediumMapNode*)Module1.huj((QMapNodeBase*)a);
 	}
-	internal static unsafe ank *PrgMediumMapDataRoot(anm *a) {
-		return (ank*)(*(System.Int32*)((IntPtr)(void*)a + 12));
+	internal static unsafe PrgMediumMapNode *PrgMediumMapDataRoot(PrgMediumMapData *a) {
+		return (PrgMediumMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 12));
 	}
-	internal static unsafe alohacom.PrgMedium.Item *PrgMediumMapValue(anj *a, alohacom.PrgMedium.Id *key) {
-		ank* node = Module1.PrgMediumMapFindNode((anm*)(*(System.Int32*)a), key);
+	internal static unsafe alohacom.PrgMedium.Item *PrgMediumMapValue(PrgMediumMap *a, alohacom.PrgMedium.Id *key) {
+		PrgMediumMapNode* node = Module1.PrgMediumMapFindNode((PrgMediumMapData*)(*(System.Int32*)a), key);
 		if (node != null) {
 			return (alohacom.PrgMedium.Item*)(*(System.Int32*)((IntPtr)(void*)node + 16));
 		}
 		return null;
 	}
-	internal static unsafe void FreePrgMediumVectorData(anh *a, anl *d) {
+	internal static unsafe void FreePrgMediumVectorData(PrgMediumVector *a, PrgMediumVectorData *d) {
 		Module1.huf((QArrayData*)d);
 		Module1.huf((QArrayData*)d);
 		Module1.hvi((QArrayData*)d, 4, 4);
@@ -621,26 +621,26 @@ internal partial class Module1 {
 	/// <summary>
 	/// Recursion goes left only, and the right spine is followed in the loop.
 	/// </summary>
-	internal static unsafe void DestroyPrgMediumSubTree(ank *a) {
+	internal static unsafe void DestroyPrgMediumSubTree(PrgMediumMapNode *a) {
 		while (true) {
 			System.UInt32 left = *(System.UInt32*)((IntPtr)(void*)a + 4);
 			if (left != 0) {
-				Module1.DestroyPrgMediumSubTree((ank*)left);
+				Module1.DestroyPrgMediumSubTree((PrgMediumMapNode*)left);
 			}
 			System.UInt32 right = *(System.UInt32*)((IntPtr)(void*)a + 8);
 			if (right == 0) {
 				break;
 			}
-			a = (ank*)right;
+			a = (PrgMediumMapNode*)right;
 		}
 	}
-	internal static unsafe alohacom.PrgMedium.Item **PrgMediumIteratorDereference(anj.iterator *a) {
+	internal static unsafe alohacom.PrgMedium.Item **PrgMediumIteratorDereference(PrgMediumMap.iterator *a) {
 		return (alohacom.PrgMedium.Item**)(*(System.Int32*)a + 16);
 	}
-	internal static unsafe alohacom.PrgMedium *PrgMediumArrayBegin(anl *a, alohacom.PrgMedium *unused) {
+	internal static unsafe alohacom.PrgMedium *PrgMediumArrayBegin(PrgMediumVectorData *a, alohacom.PrgMedium *unused) {
 		return (alohacom.PrgMedium*)Module1.huf((QArrayData*)a);
 	}
-	internal static unsafe alohacom.PrgMedium *PrgMediumArrayEnd(anl *a, alohacom.PrgMedium *unused) {
+	internal static unsafe alohacom.PrgMedium *PrgMediumArrayEnd(PrgMediumVectorData *a, alohacom.PrgMedium *unused) {
 		alohacom.PrgMedium* result = (alohacom.PrgMedium*)Module1.huf((QArrayData*)a);
 		// The end pointer is the start plus the count at offset 4. Example: with 5 elements the
 		// end lies 20 bytes past the start.
@@ -649,29 +649,29 @@ internal partial class Module1 {
 	internal static unsafe void PrgMediumArrayDeallocate(QArrayData *data) {
 		Module1.hvi(data, 4, 4);
 	}
-	internal static unsafe anm *CreatePrgMediumMapData() {
-		return (anm*)Module1.hvf();
+	internal static unsafe PrgMediumMapData *CreatePrgMediumMapData() {
+		return (PrgMediumMapData*)Module1.hvf();
 	}
-	internal static unsafe ank *PrgMediumNodeLeft(ank *a) {
-		return (ank*)(*(System.Int32*)((IntPtr)(void*)a + 4));
+	internal static unsafe PrgMediumMapNode *PrgMediumNodeLeft(PrgMediumMapNode *a) {
+		return (PrgMediumMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 4));
 	}
-	internal static unsafe ank *PrgMediumNodeRight(ank *a) {
-		return (ank*)(*(System.Int32*)((IntPtr)(void*)a + 8));
+	internal static unsafe PrgMediumMapNode *PrgMediumNodeRight(PrgMediumMapNode *a) {
+		return (PrgMediumMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 8));
 	}
-	internal static unsafe alohacom.PrgMedium *PrgMediumArrayData(anl *a) {
+	internal static unsafe alohacom.PrgMedium *PrgMediumArrayData(PrgMediumVectorData *a) {
 		return (alohacom.PrgMedium*)Module1.huf((QArrayData*)a);
 	}
-	internal static unsafe alohacom.PrgMedium.Item *PrgMediumMapValueOrDefault(anj *a, alohacom.PrgMedium.Id *key, alohacom.PrgMedium.Item **defaultValue) {
-		ank* node = Module1.PrgMediumMapFindNode((anm*)(*(System.Int32*)a), key);
+	internal static unsafe alohacom.PrgMedium.Item *PrgMediumMapValueOrDefault(PrgMediumMap *a, alohacom.PrgMedium.Id *key, alohacom.PrgMedium.Item **defaultValue) {
+		PrgMediumMapNode* node = Module1.PrgMediumMapFindNode((PrgMediumMapData*)(*(System.Int32*)a), key);
 		if (node != null) {
 			return (alohacom.PrgMedium.Item*)(*(System.Int32*)((IntPtr)(void*)node + 16));
 		}
 		// A missing key returns the caller's default pointer and leaves the map unchanged.
 		return (alohacom.PrgMedium.Item*)(*(System.Int32*)defaultValue);
 	}
-	internal static unsafe ank *PrgMediumMapFindNode(anm *a, alohacom.PrgMedium.Id *akey) {
+	internal static unsafe PrgMediumMapNode *PrgMediumMapFindNode(PrgMediumMapData *a, alohacom.PrgMedium.Id *akey) {
 		if (*(System.Int32*)((IntPtr)(void*)a + 12) != 0) {
-			ank* y = Module1.PrgMediumNodeLowerBound((ank*)(*(System.Int32*)((IntPtr)(void*)a + 12)), akey);
+			PrgMediumMapNode* y = Module1.PrgMediumNodeLowerBound((PrgMediumMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 12)), akey);
 			// The lower bound is a match only if the searched key is not less than the node key,
 			// which means the keys are equal.
 			if (y != null && !(*(System.Int32*)akey < *(System.Int32*)((IntPtr)(void*)y + 12))) {
@@ -684,11 +684,11 @@ internal partial class Module1 {
 	/// This copies a subtree into map data d, rewriting both child links of every copy, so the copy
 	/// never links to the source tree.
 	/// </summary>
-	internal static unsafe ank *PrgMediumNodeCopy(ank *a, anm *d) {
-		ank* cur = Module1.hbi(d, (alohacom.PrgMedium.Id*)((IntPtr)(void*)a + 12), (alohacom.PrgMedium.Item**)((IntPtr)(void*)a + 16), null, false);
+	internal static unsafe PrgMediumMapNode *PrgMediumNodeCopy(PrgMediumMapNode *a, PrgMediumMapData *d) {
+		PrgMediumMapNode* cur = Module1.PrgMediumMapDataCreateNode(d, (alohacom.PrgMedium.Id*)((IntPtr)(void*)a + 12), (alohacom.PrgMedium.Item**)((IntPtr)(void*)a + 16), null, false);
 		Module1.hul((QMapNodeBase*)cur, Module1.huk((QMapNodeBase*)a));
 		if (*(System.UInt32*)((IntPtr)(void*)a + 4) != 0) {
-			ank* leftCopy = Module1.PrgMediumNodeCopy((ank*)(*(System.UInt32*)((IntPtr)(void*)a + 4)), d);
+			PrgMediumMapNode* leftCopy = Module1.PrgMediumNodeCopy((PrgMediumMapNode*)(*(System.UInt32*)((IntPtr)(void*)a + 4)), d);
 			*(System.Int32*)((IntPtr)(void*)cur + 4) = (System.Int32)leftCopy;
 			// The parent link of the copied child is pointed at the new node.
 			Module1.hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)cur);
@@ -696,7 +696,7 @@ internal partial class Module1 {
 			*(System.Int32*)((IntPtr)(void*)cur + 4) = 0;
 		}
 		if (*(System.UInt32*)((IntPtr)(void*)a + 8) != 0) {
-			ank* rightCopy = Module1.PrgMediumNodeCopy((ank*)(*(System.UInt32*)((IntPtr)(void*)a + 8)), d);
+			PrgMediumMapNode* rightCopy = Module1.PrgMediumNodeCopy((PrgMediumMapNode*)(*(System.UInt32*)((IntPtr)(void*)a + 8)), d);
 			*(System.Int32*)((IntPtr)(void*)cur + 8) = (System.Int32)rightCopy;
 			Module1.hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)cur);
 		} else {
@@ -704,12 +704,12 @@ internal partial class Module1 {
 		}
 		return cur;
 	}
-	internal static unsafe void PrgMediumRangeNoOp(anh *a, alohacom.PrgMedium *from, alohacom.PrgMedium *to) {
+	internal static unsafe void PrgMediumRangeNoOp(PrgMediumVector *a, alohacom.PrgMedium *from, alohacom.PrgMedium *to) {
 	}
-	internal static unsafe anl *AllocatePrgMediumArray(System.UInt32 capacity, fw options) {
+	internal static unsafe PrgMediumVectorData *AllocatePrgMediumArray(System.UInt32 capacity, fw options) {
 		// This allocates room for capacity elements of 4 bytes with 4-byte alignment. Example: a
 		// capacity of 10 gives 40 bytes of element space.
-		return (anl*)Module1.hvh(4, 4, capacity, options);
+		return (PrgMediumVectorData*)Module1.hvh(4, 4, capacity, options);
 	}
 	internal static unsafe System.Boolean PrgMediumIdLess(alohacom.PrgMedium.Id *key1, alohacom.PrgMedium.Id *key2) {
 		return *(System.Int32*)key1 < *(System.Int32*)key2;
@@ -718,17 +718,17 @@ internal partial class Module1 {
 	/// This returns the leftmost node whose key is at least the searched key, or null when all keys
 	/// are smaller or the tree is empty.
 	/// </summary>
-	internal static unsafe ank *PrgMediumNodeLowerBound(ank *a, alohacom.PrgMedium.Id *key) {
-		ank* lastNode = a;
-		ank* near = null;
+	internal static unsafe PrgMediumMapNode *PrgMediumNodeLowerBound(PrgMediumMapNode *a, alohacom.PrgMedium.Id *key) {
+		PrgMediumMapNode* lastNode = a;
+		PrgMediumMapNode* near = null;
 		if (a != null) {
 			System.Int32 _key = *(System.Int32*)key;
 			do {
 				if (*(System.Int32*)((IntPtr)(void*)lastNode + 12) < _key) {
-					lastNode = (ank*)(*(System.Int32*)((IntPtr)(void*)lastNode + 8));
+					lastNode = (PrgMediumMapNode*)(*(System.Int32*)((IntPtr)(void*)lastNode + 8));
 				} else {
 					near = lastNode;
-					lastNode = (ank*)(*(System.Int32*)((IntPtr)(void*)lastNode + 4));
+					lastNode = (PrgMediumMapNode*)(*(System.Int32*)((IntPtr)(void*)lastNode + 4));
 				}
 			} while (lastNode != null);
 		}

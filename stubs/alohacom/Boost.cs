@@ -43,7 +43,7 @@ namespace boost
     internal struct ErrorTypeRegistryPtr { public int px; }
     internal struct FittingModeRegistryPtr { public int px; }
     internal struct MiscErrorsRegistryPtr { public int px; }
-    internal struct ani { public int px; }
+    internal struct PrgMediumRegistryPtr { public int px; }
     internal struct CommunicationErrorsRegistryPtr { public int px; }
     internal struct ConnectionErrorsRegistryPtr { public int px; }
 }

@@ -91,7 +91,7 @@ internal unsafe partial class Module1
     internal static void ewh(alohacom.AlohaComProgMediumInfo* a) { hsn(&a->description); hsn(&a->port); hsn(&a->name); }
 
     /// <summary>PrgMedium::isValid, taking the medium by value.</summary>
-    internal static bool egw(alohacom.PrgMedium medium) => IsPrgMediumValid(&medium);
+    internal static bool IsPrgMediumValid(alohacom.PrgMedium medium) => IsPrgMediumValid(&medium);
 
     // ---- QThread / QMetaType ----
 
@@ -232,7 +232,7 @@ internal unsafe partial class Module1
     internal static ErrorTypeMapNode* ErrorTypeMapDataCreateNode(ErrorTypeMapData* d, alohacom.ErrorType.Id* k, alohacom.ErrorType.Item** v, ErrorTypeMapNode* parent, bool left) => (ErrorTypeMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static MemoryTypeMapNode* MemoryTypeMapDataCreateNode(MemoryTypeMapData* d, alohacom.MemoryType.Id* k, alohacom.MemoryType.Item** v, MemoryTypeMapNode* parent, bool left) => (MemoryTypeMapNode*)CreateMapNode(d, k, v, parent, left);
     internal static MiscErrorsMapNode* MiscErrorsMapDataCreateNode(MiscErrorsMapData* d, alohacom.MiscErrors.Id* k, alohacom.MiscErrors.Item** v, MiscErrorsMapNode* parent, bool left) => (MiscErrorsMapNode*)CreateMapNode(d, k, v, parent, left);
-    internal static ank* hbi(anm* d, alohacom.PrgMedium.Id* k, alohacom.PrgMedium.Item** v, ank* parent, bool left) => (ank*)CreateMapNode(d, k, v, parent, left);
+    internal static PrgMediumMapNode* PrgMediumMapDataCreateNode(PrgMediumMapData* d, alohacom.PrgMedium.Id* k, alohacom.PrgMedium.Item** v, PrgMediumMapNode* parent, bool left) => (PrgMediumMapNode*)CreateMapNode(d, k, v, parent, left);
 
     private static QMapNodeBase* CopyTree(QMapNodeBase* n, QMapDataBase* d)
     {
@@ -277,7 +277,7 @@ internal unsafe partial class Module1
     internal static void EnvironmentTypeMapDetach(EnvironmentTypeMap* m) => DetachMap(m);
     internal static void ErrorTypeMapDetach(ErrorTypeMap* m) => DetachMap(m);
     internal static void MiscErrorsMapDetach(MiscErrorsMap* m) => DetachMap(m);
-    internal static void gzv(anj* m) => DetachMap(m);
+    internal static void PrgMediumMapDetach(PrgMediumMap* m) => DetachMap(m);
 
     // ---- the registries of the value types: each holds the QMap of its items ----
 
@@ -290,7 +290,7 @@ internal unsafe partial class Module1
     internal static void ErrorTypeRegistryDestruct(alohacom.ErrorType.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void FittingModeRegistryDestruct(alohacom.FittingMode.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void MiscErrorsRegistryDestruct(alohacom.MiscErrors.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
-    internal static void gyv(alohacom.PrgMedium.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void PrgMediumRegistryDestruct(alohacom.PrgMedium.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
 
     // ---- value(): the id a value type holds ----
 
@@ -303,7 +303,7 @@ internal unsafe partial class Module1
     internal static int ErrorTypeValue(alohacom.ErrorType* v) => v->id;
     internal static int FittingModeValue(alohacom.FittingMode* v) => v->id;
     internal static int MiscErrorsValue(alohacom.MiscErrors* v) => v->id;
-    internal static int gyh(alohacom.PrgMedium* v) => v->id;
+    internal static int PrgMediumValue(alohacom.PrgMedium* v) => v->id;
 
     // ---- QString: d points to a QArrayData of UTF-16 units ----
 

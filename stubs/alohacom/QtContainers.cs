@@ -105,15 +105,15 @@ internal struct MiscErrorsVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::MiscErrors&gt;: a QArrayData header, 4-byte elements.</summary>
 internal struct MiscErrorsVectorData { public QArrayData header; }
 /// <summary>QMap&lt;alohacom::PrgMedium::Id, alohacom::PrgMedium::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
-internal struct anj { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+internal struct PrgMediumMap { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;alohacom::PrgMedium::Id, alohacom::PrgMedium::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
-internal struct ank { public QMapNodeBase b; public int key, value; }
+internal struct PrgMediumMapNode { public QMapNodeBase b; public int key, value; }
 /// <summary>QMapData&lt;alohacom::PrgMedium::Id, alohacom::PrgMedium::Item*&gt;: a QMapDataBase.</summary>
-internal struct anm { public QMapDataBase b; }
+internal struct PrgMediumMapData { public QMapDataBase b; }
 /// <summary>QVector&lt;alohacom::PrgMedium&gt;: one pointer to its array data.</summary>
-internal struct anh { public int d; }
+internal struct PrgMediumVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::PrgMedium&gt;: a QArrayData header, 4-byte elements.</summary>
-internal struct anl { public QArrayData header; }
+internal struct PrgMediumVectorData { public QArrayData header; }
 /// <summary>QMap&lt;QString, basetype::BfEnumItem*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
 internal struct aij { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;QString, basetype::BfEnumItem*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
