@@ -632,11 +632,11 @@ internal partial class Module1 {
         return latin1Char;
     }
     /// <summary>
-    /// The registry's contents are torn down by fet before the optional free. Bit 0 of flags
+    /// The registry's contents are torn down by ApplyChangesStrategyRegistryDestruct before the optional free. Bit 0 of flags
     /// requests freeing the registry memory itself, as in DestroySharedPointer.
     /// </summary>
     internal static unsafe void* DestroyRegistry(ApplyChangesStrategy.Registry* registry, uint flags) {
-        fet(registry);
+        ApplyChangesStrategyRegistryDestruct(registry);
         if ((flags & 1u) != 0u) {
             delete((void*)registry);
         }
@@ -742,67 +742,67 @@ internal partial class Module1 {
         return (ApplyChangesStrategy.Id)(*(int*)((int)item + 12));
     }
     /// <summary>
-    /// Hashing goes through fed. If equality here compares only the stored integer, the hash must
+    /// Hashing goes through ApplyChangesStrategyValue. If equality here compares only the stored integer, the hash must
     /// also depend only on it, or hashed containers will miss entries.
     /// </summary>
     internal static unsafe uint qHash(ApplyChangesStrategy* value) {
-        return (uint)fed(value);
+        return (uint)ApplyChangesStrategyValue(value);
     }
     internal static unsafe fw* InitAllocationOptions(fw* options, QArrayData.AllocationOption f) {
         *(int*)options = (int)f;
         return options;
     }
-    internal static unsafe boost.aih* InitRegistryPointer(boost.aih* pointer, ApplyChangesStrategy.Registry* p) {
+    internal static unsafe boost.ApplyChangesStrategyRegistryPtr* InitRegistryPointer(boost.ApplyChangesStrategyRegistryPtr* pointer, ApplyChangesStrategy.Registry* p) {
         *(ApplyChangesStrategy.Registry**)pointer = p;
         return pointer;
     }
-    internal static unsafe ApplyChangesStrategy.Registry* GetRegistry(boost.aih* pointer) {
+    internal static unsafe ApplyChangesStrategy.Registry* GetRegistry(boost.ApplyChangesStrategyRegistryPtr* pointer) {
         return *(ApplyChangesStrategy.Registry**)pointer;
     }
     /// <summary>
-    /// Unlike the const overload, ffw is called on the map first. Only the mutable iterators need
+    /// Unlike the const overload, ApplyChangesMapDetach is called on the map first. Only the mutable iterators need
     /// this, so iterators taken after it refer to the map data read on the next line.
     /// </summary>
-    internal static unsafe aii.iterator* MapBegin(aii* map, aii.iterator* b) {
-        ffw(map);
-        // The map data is read after ffw, since that call may replace the data pointer stored in
+    internal static unsafe ApplyChangesMap.iterator* MapBegin(ApplyChangesMap* map, ApplyChangesMap.iterator* b) {
+        ApplyChangesMapDetach(map);
+        // The map data is read after ApplyChangesMapDetach, since that call may replace the data pointer stored in
         // the map.
-        ain* mapData = *(ain**)map;
-        ail* nodePointer;
+        ApplyChangesMapData* mapData = *(ApplyChangesMapData**)map;
+        ApplyChangesMapNode* nodePointer;
         // A non-zero root at offset 12 means the tree has nodes, and the cached first node at
         // offset 20 is used. An empty map begins at the header node at offset 8, so begin equals
         // end.
         if (*(int*)((int)mapData + 12) != 0) {
-            nodePointer = *(ail**)((int)mapData + 20);
+            nodePointer = *(ApplyChangesMapNode**)((int)mapData + 20);
         }
         else {
-            nodePointer = (ail*)((int)mapData + 8);
+            nodePointer = (ApplyChangesMapNode*)((int)mapData + 8);
         }
-        *(ail**)b = nodePointer;
+        *(ApplyChangesMapNode**)b = nodePointer;
         return b;
     }
-    internal static unsafe aii.const_iterator* MapBegin(aii* map, aii.const_iterator* b) {
-        ain* mapData = *(ain**)map;
-        ail* nodePointer;
+    internal static unsafe ApplyChangesMap.const_iterator* MapBegin(ApplyChangesMap* map, ApplyChangesMap.const_iterator* b) {
+        ApplyChangesMapData* mapData = *(ApplyChangesMapData**)map;
+        ApplyChangesMapNode* nodePointer;
         if (*(int*)((int)mapData + 12) != 0) {
-            nodePointer = *(ail**)((int)mapData + 20);
+            nodePointer = *(ApplyChangesMapNode**)((int)mapData + 20);
         }
         else {
-            nodePointer = (ail*)((int)mapData + 8);
+            nodePointer = (ApplyChangesMapNode*)((int)mapData + 8);
         }
-        *(ail**)b = nodePointer;
+        *(ApplyChangesMapNode**)b = nodePointer;
         return b;
     }
     /// <summary>
-    /// ffw runs here too, so that end is computed from the same map data that MapBegin used.
+    /// ApplyChangesMapDetach runs here too, so that end is computed from the same map data that MapBegin used.
     /// Comparing a begin and an end taken from different data would never match.
     /// </summary>
-    internal static unsafe aii.iterator* MapEnd(aii* map, aii.iterator* b) {
-        ffw(map);
+    internal static unsafe ApplyChangesMap.iterator* MapEnd(ApplyChangesMap* map, ApplyChangesMap.iterator* b) {
+        ApplyChangesMapDetach(map);
         *(int*)b = *(int*)map + 8;
         return b;
     }
-    internal static unsafe aii.const_iterator* MapEnd(aii* map, aii.const_iterator* b) {
+    internal static unsafe ApplyChangesMap.const_iterator* MapEnd(ApplyChangesMap* map, ApplyChangesMap.const_iterator* b) {
         *(int*)b = *(int*)map + 8;
         return b;
     }
@@ -810,11 +810,11 @@ internal partial class Module1 {
     /// A node's payload sits 16 bytes past its start. This is the address of the stored Item
     /// pointer, not the Item itself.
     /// </summary>
-    internal static unsafe ApplyChangesStrategy.Item** IteratorValue(aii.iterator* iterator) {
+    internal static unsafe ApplyChangesStrategy.Item** IteratorValue(ApplyChangesMap.iterator* iterator) {
         return (ApplyChangesStrategy.Item**)(*(int*)iterator + 16);
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IteratorNotEquals(aii.iterator* iterator, aii.iterator* o) {
+    internal static unsafe bool IteratorNotEquals(ApplyChangesMap.iterator* iterator, ApplyChangesMap.iterator* o) {
         // Iterators are equal only when they hold the same node address. Iterators from different
         // map data never compare equal.
         bool result;
@@ -825,11 +825,11 @@ internal partial class Module1 {
         result = true;
         return result;
     }
-    internal static unsafe ApplyChangesStrategy.Item** IteratorValue(aii.const_iterator* iterator) {
+    internal static unsafe ApplyChangesStrategy.Item** IteratorValue(ApplyChangesMap.const_iterator* iterator) {
         return (ApplyChangesStrategy.Item**)(*(int*)iterator + 16);
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IteratorNotEquals(aii.const_iterator* iterator, aii.const_iterator* o) {
+    internal static unsafe bool IteratorNotEquals(ApplyChangesMap.const_iterator* iterator, ApplyChangesMap.const_iterator* o) {
         bool result;
         if (*(int*)iterator == *(int*)o) {
             result = false;
@@ -844,28 +844,28 @@ internal partial class Module1 {
     internal static unsafe basetype.BfEnumItem** IteratorValue(aik.const_iterator* iterator) {
         return (basetype.BfEnumItem**)(*(int*)iterator + 16);
     }
-    internal static unsafe aii.iterator* InitIterator(aii.iterator* iterator, ail* node) {
-        *(ail**)iterator = node;
+    internal static unsafe ApplyChangesMap.iterator* InitIterator(ApplyChangesMap.iterator* iterator, ApplyChangesMapNode* node) {
+        *(ApplyChangesMapNode**)iterator = node;
         return iterator;
     }
-    internal static unsafe aii.const_iterator* InitIterator(aii.const_iterator* iterator, ail* node) {
-        *(ail**)iterator = node;
+    internal static unsafe ApplyChangesMap.const_iterator* InitIterator(ApplyChangesMap.const_iterator* iterator, ApplyChangesMapNode* node) {
+        *(ApplyChangesMapNode**)iterator = node;
         return iterator;
     }
-    internal static unsafe ail* MapEndNode(ain* mapData) {
-        return (ail*)((int)mapData + 8);
+    internal static unsafe ApplyChangesMapNode* MapEndNode(ApplyChangesMapData* mapData) {
+        return (ApplyChangesMapNode*)((int)mapData + 8);
     }
-    internal static unsafe ail* MapBeginNode(ain* mapData) {
+    internal static unsafe ApplyChangesMapNode* MapBeginNode(ApplyChangesMapData* mapData) {
         if (*(int*)((int)mapData + 12) != 0) {
-            return *(ail**)((int)mapData + 20);
+            return *(ApplyChangesMapNode**)((int)mapData + 20);
         }
-        return (ail*)((int)mapData + 8);
+        return (ApplyChangesMapNode*)((int)mapData + 8);
     }
     /// <summary>
     /// Nodes are freed only when a root exists. The root offset is read a second time for hve, so
     /// fgp must not modify it.
     /// </summary>
-    internal static unsafe void DestroyMapData(ain* mapData) {
+    internal static unsafe void DestroyMapData(ApplyChangesMapData* mapData) {
         int num = *(int*)((int)mapData + 12);
         if (num != 0) {
             ApplyChangesMapNodeDestroySubTree((ApplyChangesMapNode*)num);
@@ -874,13 +874,13 @@ internal partial class Module1 {
         // hvg runs whether or not the map has nodes, so an empty map's data is still released.
         hvg((QMapDataBase*)mapData);
     }
-    internal static unsafe ail* NextNode(ail* node) {
-        return (ail*)ibp((QMapNodeBase*)node);
+    internal static unsafe ApplyChangesMapNode* NextNode(ApplyChangesMapNode* node) {
+        return (ApplyChangesMapNode*)ibp((QMapNodeBase*)node);
     }
-    internal static unsafe ail* PreviousNode(ail* node) {
-        return (ail*)huj((QMapNodeBase*)node);
+    internal static unsafe ApplyChangesMapNode* PreviousNode(ApplyChangesMapNode* node) {
+        return (ApplyChangesMapNode*)huj((QMapNodeBase*)node);
     }
-    internal static unsafe ail* MapRoot(ain* mapData) {
-        return *(ail**)((int)mapData + 12);
+    internal static unsafe ApplyChangesMapNode* MapRoot(ApplyChangesMapData* mapData) {
+        return *(ApplyChangesMapNode**)((int)mapData + 12);
     }
 }

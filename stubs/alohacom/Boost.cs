@@ -36,7 +36,7 @@ namespace boost
     internal struct uq { public int px, pn; }
     internal struct ur { public int px, pn; }
     /// <summary>scoped_ptr&lt;X::Registry&gt;: one pointer.</summary>
-    internal struct aih { public int px; }
+    internal struct ApplyChangesStrategyRegistryPtr { public int px; }
     internal struct DataSourceRegistryPtr { public int px; }
     internal struct EffectStatusRegistryPtr { public int px; }
     internal struct EnvironmentTypeRegistryPtr { public int px; }

@@ -269,7 +269,7 @@ internal unsafe partial class Module1
         *(QMapDataBase**)map = x;
     }
 
-    internal static void ffw(aii* m) => DetachMap(m);
+    internal static void ApplyChangesMapDetach(ApplyChangesMap* m) => DetachMap(m);
     internal static void CommunicationErrorsMapDetach(CommunicationErrorsMap* m) => DetachMap(m);
     internal static void ConnectionErrorsMapDetach(ConnectionErrorsMap* m) => DetachMap(m);
     internal static void DataSourceMapDetach(DataSourceMap* m) => DetachMap(m);
@@ -281,7 +281,7 @@ internal unsafe partial class Module1
 
     // ---- the registries of the value types: each holds the QMap of its items ----
 
-    internal static void fet(alohacom.ApplyChangesStrategy.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
+    internal static void ApplyChangesStrategyRegistryDestruct(alohacom.ApplyChangesStrategy.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void CommunicationErrorsRegistryDestruct(alohacom.CommunicationErrors.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void ConnectionErrorsRegistryDestruct(alohacom.ConnectionErrors.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
     internal static void DataSourceRegistryDestruct(alohacom.DataSource.Registry* r) => ReleaseMapData((QMapDataBase*)r->items);
@@ -294,7 +294,7 @@ internal unsafe partial class Module1
 
     // ---- value(): the id a value type holds ----
 
-    internal static int fed(alohacom.ApplyChangesStrategy* v) => v->id;
+    internal static int ApplyChangesStrategyValue(alohacom.ApplyChangesStrategy* v) => v->id;
     internal static int CommunicationErrorsValue(alohacom.CommunicationErrors* v) => *(int*)v;
     internal static int ConnectionErrorsValue(alohacom.ConnectionErrors* v) => *(int*)v;
     internal static int DataSourceValue(alohacom.DataSource* v) => v->id;

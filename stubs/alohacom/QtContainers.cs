@@ -3,19 +3,16 @@
 // QMap<QString, BfEnumItem*> and QMap<int, BfEnumItem*>, all in their 32-bit layouts. The short names
 // are the decompiler's; the long ones are the names one piece of Module1 gave the same types.
 
-global using ApplyChangesMap = aii;
-global using ApplyChangesMapNode = ail;
-global using ApplyChangesMapData = ain;
 global using StringKeyMap = aij;
 global using IntKeyMap = aik;
 global using QArrayDataAllocationOptions = fw;
 
 /// <summary>QMap&lt;alohacom::ApplyChangesStrategy::Id, alohacom::ApplyChangesStrategy::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
-internal struct aii { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+internal struct ApplyChangesMap { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;alohacom::ApplyChangesStrategy::Id, alohacom::ApplyChangesStrategy::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
-internal struct ail { public QMapNodeBase b; public int key, value; }
+internal struct ApplyChangesMapNode { public QMapNodeBase b; public int key, value; }
 /// <summary>QMapData&lt;alohacom::ApplyChangesStrategy::Id, alohacom::ApplyChangesStrategy::Item*&gt;: a QMapDataBase.</summary>
-internal struct ain { public QMapDataBase b; }
+internal struct ApplyChangesMapData { public QMapDataBase b; }
 /// <summary>QVector&lt;alohacom::ApplyChangesStrategy&gt;: one pointer to its array data.</summary>
 internal struct ApplyChangesVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::ApplyChangesStrategy&gt;: a QArrayData header, 4-byte elements.</summary>
