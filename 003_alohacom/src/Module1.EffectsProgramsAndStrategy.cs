@@ -838,10 +838,10 @@ internal partial class Module1 {
         result = true;
         return result;
     }
-    internal static unsafe basetype.BfEnumItem** IteratorValue(aij.const_iterator* iterator) {
+    internal static unsafe basetype.BfEnumItem** IteratorValue(StringKeyMap.const_iterator* iterator) {
         return (basetype.BfEnumItem**)(*(int*)iterator + 16);
     }
-    internal static unsafe basetype.BfEnumItem** IteratorValue(aik.const_iterator* iterator) {
+    internal static unsafe basetype.BfEnumItem** IteratorValue(IntKeyMap.const_iterator* iterator) {
         return (basetype.BfEnumItem**)(*(int*)iterator + 16);
     }
     internal static unsafe ApplyChangesMap.iterator* InitIterator(ApplyChangesMap.iterator* iterator, ApplyChangesMapNode* node) {

@@ -1,10 +1,7 @@
 // Stands in for the Qt 5 container templates the native half of the bridge instantiated: per value
 // type X of alohacom, QMap<X::Id, X::Item*> (map, node, data) and QVector<X> (vector, array data), plus
-// QMap<QString, BfEnumItem*> and QMap<int, BfEnumItem*>, all in their 32-bit layouts. The short names
-// are the decompiler's; the long ones are the names one piece of Module1 gave the same types.
+// QMap<QString, BfEnumItem*> and QMap<int, BfEnumItem*>, all in their 32-bit layouts.
 
-global using StringKeyMap = aij;
-global using IntKeyMap = aik;
 global using QArrayDataAllocationOptions = fw;
 
 /// <summary>QMap&lt;alohacom::ApplyChangesStrategy::Id, alohacom::ApplyChangesStrategy::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
@@ -112,13 +109,13 @@ internal struct PrgMediumVector { public int d; }
 /// <summary>QTypedArrayData&lt;alohacom::PrgMedium&gt;: a QArrayData header, 4-byte elements.</summary>
 internal struct PrgMediumVectorData { public QArrayData header; }
 /// <summary>QMap&lt;QString, basetype::BfEnumItem*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
-internal struct aij { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+internal struct StringKeyMap { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;QString, basetype::BfEnumItem*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
 internal struct StringKeyMapNode { public QMapNodeBase b; public int key, value; }
 /// <summary>QMapData&lt;QString, basetype::BfEnumItem*&gt;: a QMapDataBase.</summary>
 internal struct StringKeyMapData { public QMapDataBase b; }
 /// <summary>QMap&lt;int, basetype::BfEnumItem*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
-internal struct aik { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
+internal struct IntKeyMap { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;int, basetype::BfEnumItem*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
 internal struct IntKeyMapNode { public QMapNodeBase b; public int key, value; }
 /// <summary>QMapData&lt;int, basetype::BfEnumItem*&gt;: a QMapDataBase.</summary>
