@@ -34,7 +34,7 @@ internal partial class Module1
         ConnectionTypeMapNode* copy = ConnectionTypeMapDataCreateNode(d, (alohacom.ConnectionType.Id*)((byte*)a + 12), (alohacom.ConnectionType.Item**)((byte*)a + 16), null, false);
         // Carries a per-node field from the source node to its copy before the children are
         // linked.
-        hul((QMapNodeBase*)copy, huk((QMapNodeBase*)a));
+        NodeSetColor((QMapNodeBase*)copy, NodeColor((QMapNodeBase*)a));
 
         ConnectionTypeMapNode* left = *(ConnectionTypeMapNode**)((byte*)a + 4);
         if (left != null)
@@ -43,7 +43,7 @@ internal partial class Module1
             *(ConnectionTypeMapNode**)((byte*)copy + 4) = leftCopy;
             // The child's parent link must point at the new copy, not at the source node, or the
             // copied tree would point back into the old one.
-            hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
+            NodeSetParent((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
         }
         else
         {
@@ -55,7 +55,7 @@ internal partial class Module1
         {
             ConnectionTypeMapNode* rightCopy = ConnectionTypeNodeCopy(right, d);
             *(ConnectionTypeMapNode**)((byte*)copy + 8) = rightCopy;
-            hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
+            NodeSetParent((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
         }
         else
         {
@@ -69,9 +69,9 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe ConnectionTypeVectorData* AllocateConnectionTypeArray(uint capacity, fw options)
+    internal static unsafe ConnectionTypeVectorData* AllocateConnectionTypeArray(uint capacity, QArrayDataAllocationOptions options)
     {
-        return (ConnectionTypeVectorData*)hvh(4u, 4u, capacity, options);
+        return (ConnectionTypeVectorData*)ArrayDataAllocate(4u, 4u, capacity, options);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -404,19 +404,19 @@ internal partial class Module1
         if (root != null)
         {
             DestroyDataSourceSubTree(root);
-            hve((QMapDataBase*)a, (QMapNodeBase*)*(DataSourceMapNode**)((byte*)a + 12), 4);
+            MapDataFreeTree((QMapDataBase*)a, (QMapNodeBase*)*(DataSourceMapNode**)((byte*)a + 12), 4);
         }
-        hvg((QMapDataBase*)a);
+        MapDataFreeData((QMapDataBase*)a);
     }
 
     internal static unsafe DataSourceMapNode* DataSourceNodeNext(DataSourceMapNode* a)
     {
-        return (DataSourceMapNode*)ibp((QMapNodeBase*)a);
+        return (DataSourceMapNode*)NodeNext((QMapNodeBase*)a);
     }
 
     internal static unsafe DataSourceMapNode* DataSourceNodePrevious(DataSourceMapNode* a)
     {
-        return (DataSourceMapNode*)huj((QMapNodeBase*)a);
+        return (DataSourceMapNode*)NodePrevious((QMapNodeBase*)a);
     }
 
     internal static unsafe DataSourceMapNode* DataSourceMapDataRoot(DataSourceMapData* a)
@@ -448,9 +448,9 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void FreeDataSourceVectorData(DataSourceVector* a, DataSourceVectorData* d)
     {
-        huf((QArrayData*)d);
-        huf((QArrayData*)d);
-        hvi((QArrayData*)d, 4u, 4u);
+        ArrayDataPointer((QArrayData*)d);
+        ArrayDataPointer((QArrayData*)d);
+        ArrayDataDeallocate((QArrayData*)d, 4u, 4u);
     }
 
     /// <summary>
@@ -479,7 +479,7 @@ internal partial class Module1
 
     internal static unsafe alohacom.DataSource* DataSourceArrayBegin(DataSourceVectorData* a, alohacom.DataSource* unused)
     {
-        return (alohacom.DataSource*)huf((QArrayData*)a);
+        return (alohacom.DataSource*)ArrayDataPointer((QArrayData*)a);
     }
 
     /// <summary>
@@ -488,18 +488,18 @@ internal partial class Module1
     /// </summary>
     internal static unsafe alohacom.DataSource* DataSourceArrayEnd(DataSourceVectorData* a, alohacom.DataSource* unused)
     {
-        alohacom.DataSource* begin = (alohacom.DataSource*)huf((QArrayData*)a);
+        alohacom.DataSource* begin = (alohacom.DataSource*)ArrayDataPointer((QArrayData*)a);
         return (alohacom.DataSource*)((byte*)begin + *(int*)((byte*)a + 4) * 4);
     }
 
     internal static unsafe void DataSourceArrayDeallocate(QArrayData* data)
     {
-        hvi(data, 4u, 4u);
+        ArrayDataDeallocate(data, 4u, 4u);
     }
 
     internal static unsafe DataSourceMapData* CreateDataSourceMapData()
     {
-        return (DataSourceMapData*)hvf();
+        return (DataSourceMapData*)MapDataCreate();
     }
 
     internal static unsafe DataSourceMapNode* DataSourceNodeLeft(DataSourceMapNode* a)
@@ -514,7 +514,7 @@ internal partial class Module1
 
     internal static unsafe alohacom.DataSource* DataSourceArrayData(DataSourceVectorData* a)
     {
-        return (alohacom.DataSource*)huf((QArrayData*)a);
+        return (alohacom.DataSource*)ArrayDataPointer((QArrayData*)a);
     }
 
     /// <summary>
@@ -561,14 +561,14 @@ internal partial class Module1
     internal static unsafe DataSourceMapNode* DataSourceNodeCopy(DataSourceMapNode* a, DataSourceMapData* d)
     {
         DataSourceMapNode* copy = DataSourceMapDataCreateNode(d, (alohacom.DataSource.Id*)((byte*)a + 12), (alohacom.DataSource.Item**)((byte*)a + 16), null, false);
-        hul((QMapNodeBase*)copy, huk((QMapNodeBase*)a));
+        NodeSetColor((QMapNodeBase*)copy, NodeColor((QMapNodeBase*)a));
 
         DataSourceMapNode* left = *(DataSourceMapNode**)((byte*)a + 4);
         if (left != null)
         {
             DataSourceMapNode* leftCopy = DataSourceNodeCopy(left, d);
             *(DataSourceMapNode**)((byte*)copy + 4) = leftCopy;
-            hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
+            NodeSetParent((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
         }
         else
         {
@@ -580,7 +580,7 @@ internal partial class Module1
         {
             DataSourceMapNode* rightCopy = DataSourceNodeCopy(right, d);
             *(DataSourceMapNode**)((byte*)copy + 8) = rightCopy;
-            hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
+            NodeSetParent((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
         }
         else
         {
@@ -594,9 +594,9 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe DataSourceVectorData* AllocateDataSourceArray(uint capacity, fw options)
+    internal static unsafe DataSourceVectorData* AllocateDataSourceArray(uint capacity, QArrayDataAllocationOptions options)
     {
-        return (DataSourceVectorData*)hvh(4u, 4u, capacity, options);
+        return (DataSourceVectorData*)ArrayDataAllocate(4u, 4u, capacity, options);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -904,19 +904,19 @@ internal partial class Module1
         if (root != null)
         {
             DestroyEffectStatusSubTree(root);
-            hve((QMapDataBase*)a, (QMapNodeBase*)*(EffectStatusMapNode**)((byte*)a + 12), 4);
+            MapDataFreeTree((QMapDataBase*)a, (QMapNodeBase*)*(EffectStatusMapNode**)((byte*)a + 12), 4);
         }
-        hvg((QMapDataBase*)a);
+        MapDataFreeData((QMapDataBase*)a);
     }
 
     internal static unsafe EffectStatusMapNode* EffectStatusNodeNext(EffectStatusMapNode* a)
     {
-        return (EffectStatusMapNode*)ibp((QMapNodeBase*)a);
+        return (EffectStatusMapNode*)NodeNext((QMapNodeBase*)a);
     }
 
     internal static unsafe EffectStatusMapNode* EffectStatusNodePrevious(EffectStatusMapNode* a)
     {
-        return (EffectStatusMapNode*)huj((QMapNodeBase*)a);
+        return (EffectStatusMapNode*)NodePrevious((QMapNodeBase*)a);
     }
 
     internal static unsafe EffectStatusMapNode* EffectStatusMapDataRoot(EffectStatusMapData* a)
@@ -945,9 +945,9 @@ internal partial class Module1
 
     internal static unsafe void FreeEffectStatusVectorData(EffectStatusVector* a, EffectStatusVectorData* d)
     {
-        huf((QArrayData*)d);
-        huf((QArrayData*)d);
-        hvi((QArrayData*)d, 4u, 4u);
+        ArrayDataPointer((QArrayData*)d);
+        ArrayDataPointer((QArrayData*)d);
+        ArrayDataDeallocate((QArrayData*)d, 4u, 4u);
     }
 
     /// <summary>
@@ -975,7 +975,7 @@ internal partial class Module1
 
     internal static unsafe alohacom.EffectStatus* EffectStatusArrayBegin(EffectStatusVectorData* a, alohacom.EffectStatus* unused)
     {
-        return (alohacom.EffectStatus*)huf((QArrayData*)a);
+        return (alohacom.EffectStatus*)ArrayDataPointer((QArrayData*)a);
     }
 
     /// <summary>
@@ -983,18 +983,18 @@ internal partial class Module1
     /// </summary>
     internal static unsafe alohacom.EffectStatus* EffectStatusArrayEnd(EffectStatusVectorData* a, alohacom.EffectStatus* unused)
     {
-        alohacom.EffectStatus* begin = (alohacom.EffectStatus*)huf((QArrayData*)a);
+        alohacom.EffectStatus* begin = (alohacom.EffectStatus*)ArrayDataPointer((QArrayData*)a);
         return (alohacom.EffectStatus*)((byte*)begin + *(int*)((byte*)a + 4) * 4);
     }
 
     internal static unsafe void EffectStatusArrayDeallocate(QArrayData* data)
     {
-        hvi(data, 4u, 4u);
+        ArrayDataDeallocate(data, 4u, 4u);
     }
 
     internal static unsafe EffectStatusMapData* CreateEffectStatusMapData()
     {
-        return (EffectStatusMapData*)hvf();
+        return (EffectStatusMapData*)MapDataCreate();
     }
 
     internal static unsafe EffectStatusMapNode* EffectStatusNodeLeft(EffectStatusMapNode* a)
@@ -1009,7 +1009,7 @@ internal partial class Module1
 
     internal static unsafe alohacom.EffectStatus* EffectStatusArrayData(EffectStatusVectorData* a)
     {
-        return (alohacom.EffectStatus*)huf((QArrayData*)a);
+        return (alohacom.EffectStatus*)ArrayDataPointer((QArrayData*)a);
     }
 
     /// <summary>
@@ -1056,14 +1056,14 @@ internal partial class Module1
     internal static unsafe EffectStatusMapNode* EffectStatusNodeCopy(EffectStatusMapNode* a, EffectStatusMapData* d)
     {
         EffectStatusMapNode* copy = EffectStatusMapDataCreateNode(d, (alohacom.EffectStatus.Id*)((byte*)a + 12), (alohacom.EffectStatus.Item**)((byte*)a + 16), null, false);
-        hul((QMapNodeBase*)copy, huk((QMapNodeBase*)a));
+        NodeSetColor((QMapNodeBase*)copy, NodeColor((QMapNodeBase*)a));
 
         EffectStatusMapNode* left = *(EffectStatusMapNode**)((byte*)a + 4);
         if (left != null)
         {
             EffectStatusMapNode* leftCopy = EffectStatusNodeCopy(left, d);
             *(EffectStatusMapNode**)((byte*)copy + 4) = leftCopy;
-            hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
+            NodeSetParent((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
         }
         else
         {
@@ -1075,7 +1075,7 @@ internal partial class Module1
         {
             EffectStatusMapNode* rightCopy = EffectStatusNodeCopy(right, d);
             *(EffectStatusMapNode**)((byte*)copy + 8) = rightCopy;
-            hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
+            NodeSetParent((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
         }
         else
         {
@@ -1089,9 +1089,9 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe EffectStatusVectorData* AllocateEffectStatusArray(uint capacity, fw options)
+    internal static unsafe EffectStatusVectorData* AllocateEffectStatusArray(uint capacity, QArrayDataAllocationOptions options)
     {
-        return (EffectStatusVectorData*)hvh(4u, 4u, capacity, options);
+        return (EffectStatusVectorData*)ArrayDataAllocate(4u, 4u, capacity, options);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]

@@ -748,7 +748,7 @@ internal partial class Module1 {
     internal static unsafe uint qHash(ApplyChangesStrategy* value) {
         return (uint)ApplyChangesStrategyValue(value);
     }
-    internal static unsafe fw* InitAllocationOptions(fw* options, QArrayData.AllocationOption f) {
+    internal static unsafe QArrayDataAllocationOptions* InitAllocationOptions(QArrayDataAllocationOptions* options, QArrayData.AllocationOption f) {
         *(int*)options = (int)f;
         return options;
     }
@@ -862,23 +862,23 @@ internal partial class Module1 {
         return (ApplyChangesMapNode*)((int)mapData + 8);
     }
     /// <summary>
-    /// Nodes are freed only when a root exists. The root offset is read a second time for hve, so
+    /// Nodes are freed only when a root exists. The root offset is read a second time for MapDataFreeTree, so
     /// fgp must not modify it.
     /// </summary>
     internal static unsafe void DestroyMapData(ApplyChangesMapData* mapData) {
         int num = *(int*)((int)mapData + 12);
         if (num != 0) {
             ApplyChangesMapNodeDestroySubTree((ApplyChangesMapNode*)num);
-            hve((QMapDataBase*)mapData, *(int*)((int)mapData + 12), 4);
+            MapDataFreeTree((QMapDataBase*)mapData, *(int*)((int)mapData + 12), 4);
         }
-        // hvg runs whether or not the map has nodes, so an empty map's data is still released.
-        hvg((QMapDataBase*)mapData);
+        // MapDataFreeData runs whether or not the map has nodes, so an empty map's data is still released.
+        MapDataFreeData((QMapDataBase*)mapData);
     }
     internal static unsafe ApplyChangesMapNode* NextNode(ApplyChangesMapNode* node) {
-        return (ApplyChangesMapNode*)ibp((QMapNodeBase*)node);
+        return (ApplyChangesMapNode*)NodeNext((QMapNodeBase*)node);
     }
     internal static unsafe ApplyChangesMapNode* PreviousNode(ApplyChangesMapNode* node) {
-        return (ApplyChangesMapNode*)huj((QMapNodeBase*)node);
+        return (ApplyChangesMapNode*)NodePrevious((QMapNodeBase*)node);
     }
     internal static unsafe ApplyChangesMapNode* MapRoot(ApplyChangesMapData* mapData) {
         return *(ApplyChangesMapNode**)((int)mapData + 12);

@@ -244,19 +244,19 @@ internal partial class Module1
         if (root != 0)
         {
             DestroyEnvironmentTypeSubTree((EnvironmentTypeMapNode*)root);
-            hve((QMapDataBase*)data, *(int*)((nint)data + 12), 4);
+            MapDataFreeTree((QMapDataBase*)data, *(int*)((nint)data + 12), 4);
         }
-        hvg((QMapDataBase*)data);
+        MapDataFreeData((QMapDataBase*)data);
     }
 
     internal static unsafe EnvironmentTypeMapNode* EnvironmentTypeNodeNext(EnvironmentTypeMapNode* node)
     {
-        return (EnvironmentTypeMapNode*)ibp((QMapNodeBase*)node);
+        return (EnvironmentTypeMapNode*)NodeNext((QMapNodeBase*)node);
     }
 
     internal static unsafe EnvironmentTypeMapNode* EnvironmentTypeNodePrevious(EnvironmentTypeMapNode* node)
     {
-        return (EnvironmentTypeMapNode*)huj((QMapNodeBase*)node);
+        return (EnvironmentTypeMapNode*)NodePrevious((QMapNodeBase*)node);
     }
 
     /// <summary>
@@ -281,14 +281,14 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Drops the list's array data; the element size and alignment of 4 given to hvi must match the
+    /// Drops the list's array data; the element size and alignment of 4 given to ArrayDataDeallocate must match the
     /// 4-byte id element.
     /// </summary>
     internal static unsafe void FreeEnvironmentTypeVectorData(EnvironmentTypeVector* list, EnvironmentTypeVectorData* d)
     {
-        huf((QArrayData*)d);
-        huf((QArrayData*)d);
-        hvi((QArrayData*)d, 4u, 4u);
+        ArrayDataPointer((QArrayData*)d);
+        ArrayDataPointer((QArrayData*)d);
+        ArrayDataDeallocate((QArrayData*)d, 4u, 4u);
     }
 
     /// <summary>
@@ -316,13 +316,13 @@ internal partial class Module1
     internal static unsafe alohacom.EnvironmentType* EnvironmentTypeArrayBegin(EnvironmentTypeVectorData* array,
         alohacom.EnvironmentType* buffer)
     {
-        return (alohacom.EnvironmentType*)huf((QArrayData*)array);
+        return (alohacom.EnvironmentType*)ArrayDataPointer((QArrayData*)array);
     }
 
     internal static unsafe alohacom.EnvironmentType* EnvironmentTypeArrayEnd(EnvironmentTypeVectorData* array,
         alohacom.EnvironmentType* buffer)
     {
-        alohacom.EnvironmentType* begin = (alohacom.EnvironmentType*)huf((QArrayData*)array);
+        alohacom.EnvironmentType* begin = (alohacom.EnvironmentType*)ArrayDataPointer((QArrayData*)array);
         // End pointer = begin + size * 4 bytes; the size is read from offset 4 of the array
         // header. For 3 elements and begin 0x1000 this gives 0x100C.
         return (alohacom.EnvironmentType*)(*(int*)((nint)array + 4) * 4 + (nint)begin);
@@ -330,12 +330,12 @@ internal partial class Module1
 
     internal static unsafe void EnvironmentTypeArrayDeallocate(QArrayData* data)
     {
-        hvi(data, 4u, 4u);
+        ArrayDataDeallocate(data, 4u, 4u);
     }
 
     internal static unsafe EnvironmentTypeMapData* CreateEnvironmentTypeMapData()
     {
-        return (EnvironmentTypeMapData*)hvf();
+        return (EnvironmentTypeMapData*)MapDataCreate();
     }
 
     internal static unsafe EnvironmentTypeMapNode* EnvironmentTypeNodeLeft(EnvironmentTypeMapNode* node)
@@ -350,7 +350,7 @@ internal partial class Module1
 
     internal static unsafe alohacom.EnvironmentType* EnvironmentTypeArrayData(EnvironmentTypeVectorData* array)
     {
-        return (alohacom.EnvironmentType*)huf((QArrayData*)array);
+        return (alohacom.EnvironmentType*)ArrayDataPointer((QArrayData*)array);
     }
 
     internal static unsafe alohacom.EnvironmentType.Item* EnvironmentTypeMapValueOrDefault(EnvironmentTypeMap* map, alohacom.EnvironmentType.Id* key,
@@ -392,7 +392,7 @@ internal partial class Module1
         EnvironmentTypeMapNode* copy = EnvironmentTypeMapDataCreateNode(d, (alohacom.EnvironmentType.Id*)((nint)node + 12),
             (alohacom.EnvironmentType.Item**)((nint)node + 16), null, false);
         // The flag copied from the source node has to be set before the children are attached.
-        hul((QMapNodeBase*)copy, huk((QMapNodeBase*)node));
+        NodeSetColor((QMapNodeBase*)copy, NodeColor((QMapNodeBase*)node));
         uint left = (uint)(*(int*)((nint)node + 4));
         if (left != 0u)
         {
@@ -400,7 +400,7 @@ internal partial class Module1
             *(EnvironmentTypeMapNode**)((nint)copy + 4) = leftCopy;
             // Every copied child is re-pointed at its new parent copy, so no link back into the
             // source tree is left.
-            hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
+            NodeSetParent((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
         }
         else
         {
@@ -411,7 +411,7 @@ internal partial class Module1
         {
             EnvironmentTypeMapNode* rightCopy = EnvironmentTypeNodeCopy((EnvironmentTypeMapNode*)right, d);
             *(EnvironmentTypeMapNode**)((nint)copy + 8) = rightCopy;
-            hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
+            NodeSetParent((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
         }
         else
         {
@@ -426,11 +426,11 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe EnvironmentTypeVectorData* AllocateEnvironmentTypeArray(uint capacity, fw options)
+    internal static unsafe EnvironmentTypeVectorData* AllocateEnvironmentTypeArray(uint capacity, QArrayDataAllocationOptions options)
     {
         // Allocates array data for 4-byte elements with 4-byte alignment; capacity counts
         // elements, not bytes.
-        return (EnvironmentTypeVectorData*)hvh(4u, 4u, capacity, options);
+        return (EnvironmentTypeVectorData*)ArrayDataAllocate(4u, 4u, capacity, options);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -785,19 +785,19 @@ internal partial class Module1
         if (root != 0)
         {
             DestroyErrorTypeSubTree((ErrorTypeMapNode*)root);
-            hve((QMapDataBase*)data, *(int*)((nint)data + 12), 4);
+            MapDataFreeTree((QMapDataBase*)data, *(int*)((nint)data + 12), 4);
         }
-        hvg((QMapDataBase*)data);
+        MapDataFreeData((QMapDataBase*)data);
     }
 
     internal static unsafe ErrorTypeMapNode* ErrorTypeNodeNext(ErrorTypeMapNode* node)
     {
-        return (ErrorTypeMapNode*)ibp((QMapNodeBase*)node);
+        return (ErrorTypeMapNode*)NodeNext((QMapNodeBase*)node);
     }
 
     internal static unsafe ErrorTypeMapNode* ErrorTypeNodePrevious(ErrorTypeMapNode* node)
     {
-        return (ErrorTypeMapNode*)huj((QMapNodeBase*)node);
+        return (ErrorTypeMapNode*)NodePrevious((QMapNodeBase*)node);
     }
 
     internal static unsafe ErrorTypeMapNode* ErrorTypeMapDataRoot(ErrorTypeMapData* data) {
@@ -817,9 +817,9 @@ internal partial class Module1
 
     internal static unsafe void FreeErrorTypeVectorData(ErrorTypeVector* list, ErrorTypeVectorData* d)
     {
-        huf((QArrayData*)d);
-        huf((QArrayData*)d);
-        hvi((QArrayData*)d, 4u, 4u);
+        ArrayDataPointer((QArrayData*)d);
+        ArrayDataPointer((QArrayData*)d);
+        ArrayDataDeallocate((QArrayData*)d, 4u, 4u);
     }
 
     /// <summary>
@@ -846,24 +846,24 @@ internal partial class Module1
     internal static unsafe alohacom.ErrorType* ErrorTypeArrayBegin(ErrorTypeVectorData* array,
         alohacom.ErrorType* buffer)
     {
-        return (alohacom.ErrorType*)huf((QArrayData*)array);
+        return (alohacom.ErrorType*)ArrayDataPointer((QArrayData*)array);
     }
 
     internal static unsafe alohacom.ErrorType* ErrorTypeArrayEnd(ErrorTypeVectorData* array,
         alohacom.ErrorType* buffer)
     {
-        alohacom.ErrorType* begin = (alohacom.ErrorType*)huf((QArrayData*)array);
+        alohacom.ErrorType* begin = (alohacom.ErrorType*)ArrayDataPointer((QArrayData*)array);
         return (alohacom.ErrorType*)(*(int*)((nint)array + 4) * 4 + (nint)begin);
     }
 
     internal static unsafe void ErrorTypeArrayDeallocate(QArrayData* data)
     {
-        hvi(data, 4u, 4u);
+        ArrayDataDeallocate(data, 4u, 4u);
     }
 
     internal static unsafe ErrorTypeMapData* CreateErrorTypeMapData()
     {
-        return (ErrorTypeMapData*)hvf();
+        return (ErrorTypeMapData*)MapDataCreate();
     }
 
     internal static unsafe ErrorTypeMapNode* ErrorTypeNodeLeft(ErrorTypeMapNode* node)
@@ -878,7 +878,7 @@ internal partial class Module1
 
     internal static unsafe alohacom.ErrorType* ErrorTypeArrayData(ErrorTypeVectorData* array)
     {
-        return (alohacom.ErrorType*)huf((QArrayData*)array);
+        return (alohacom.ErrorType*)ArrayDataPointer((QArrayData*)array);
     }
 
     internal static unsafe alohacom.ErrorType.Item* ErrorTypeMapValueOrDefault(ErrorTypeMap* map, alohacom.ErrorType.Id* key,
@@ -914,13 +914,13 @@ internal partial class Module1
     internal static unsafe ErrorTypeMapNode* ErrorTypeNodeCopy(ErrorTypeMapNode* node, ErrorTypeMapData* d) {
         ErrorTypeMapNode* copy = ErrorTypeMapDataCreateNode(d, (alohacom.ErrorType.Id*)((nint)node + 12),
             (alohacom.ErrorType.Item**)((nint)node + 16), null, false);
-        hul((QMapNodeBase*)copy, huk((QMapNodeBase*)node));
+        NodeSetColor((QMapNodeBase*)copy, NodeColor((QMapNodeBase*)node));
         uint left = (uint)(*(int*)((nint)node + 4));
         if (left != 0u)
         {
             ErrorTypeMapNode* leftCopy = ErrorTypeNodeCopy((ErrorTypeMapNode*)left, d);
             *(ErrorTypeMapNode**)((nint)copy + 4) = leftCopy;
-            hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
+            NodeSetParent((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
         }
         else
         {
@@ -931,7 +931,7 @@ internal partial class Module1
         {
             ErrorTypeMapNode* rightCopy = ErrorTypeNodeCopy((ErrorTypeMapNode*)right, d);
             *(ErrorTypeMapNode**)((nint)copy + 8) = rightCopy;
-            hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
+            NodeSetParent((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
         }
         else
         {
@@ -946,9 +946,9 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe ErrorTypeVectorData* AllocateErrorTypeArray(uint capacity, fw options)
+    internal static unsafe ErrorTypeVectorData* AllocateErrorTypeArray(uint capacity, QArrayDataAllocationOptions options)
     {
-        return (ErrorTypeVectorData*)hvh(4u, 4u, capacity, options);
+        return (ErrorTypeVectorData*)ArrayDataAllocate(4u, 4u, capacity, options);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]

@@ -6,20 +6,20 @@ using alohacom;
 
 internal partial class Module1 {
 	internal static unsafe alohacom.MemoryType* MemoryTypeArrayBegin(MemoryTypeVectorData *a, alohacom.MemoryType *unused) {
-		return (alohacom.MemoryType*)Module1.huf((QArrayData*)a);
+		return (alohacom.MemoryType*)Module1.ArrayDataPointer((QArrayData*)a);
 	}
 	internal static unsafe alohacom.MemoryType* MemoryTypeArrayEnd(MemoryTypeVectorData *a, alohacom.MemoryType *unused) {
-		alohacom.MemoryType* result = (alohacom.MemoryType*)Module1.huf((QArrayData*)a);
+		alohacom.MemoryType* result = (alohacom.MemoryType*)Module1.ArrayDataPointer((QArrayData*)a);
 		// The end pointer is the data start plus the element count read at offset 4 of the array
 		// header. Example: with 3 elements of 4 bytes each, the end lies 12 bytes past the start.
 		return result + *(System.Int32*)((IntPtr)(void*)a + 4);
 	}
 	internal static unsafe void MemoryTypeArrayDeallocate(QArrayData *data) {
 		// The size and alignment of 4 must match the values used when the array was allocated.
-		Module1.hvi(data, 4, 4);
+		Module1.ArrayDataDeallocate(data, 4, 4);
 	}
 	internal static unsafe MemoryTypeMapData *CreateMemoryTypeMapData() {
-		return (MemoryTypeMapData*)Module1.hvf();
+		return (MemoryTypeMapData*)Module1.MapDataCreate();
 	}
 	internal static unsafe MemoryTypeMapNode *MemoryTypeNodeLeft(MemoryTypeMapNode *a) {
 		return (MemoryTypeMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 4));
@@ -28,7 +28,7 @@ internal partial class Module1 {
 		return (MemoryTypeMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 8));
 	}
 	internal static unsafe alohacom.MemoryType* MemoryTypeArrayData(MemoryTypeVectorData *a) {
-		return (alohacom.MemoryType*)Module1.huf((QArrayData*)a);
+		return (alohacom.MemoryType*)Module1.ArrayDataPointer((QArrayData*)a);
 	}
 	/// <summary>
 	/// This returns the value pointer stored at offset 16 of the matching node. When the key is
@@ -64,20 +64,20 @@ internal partial class Module1 {
 	internal static unsafe MemoryTypeMapNode *MemoryTypeNodeCopy(MemoryTypeMapNode *a, MemoryTypeMapData *d) {
 		MemoryTypeMapNode* cur = Module1.MemoryTypeMapDataCreateNode(d, (alohacom.MemoryType.Id*)((IntPtr)(void*)a + 12), (alohacom.MemoryType.Item**)((IntPtr)(void*)a + 16), null, false);
 		// The copy takes over the source node's extra state before its children are attached.
-		Module1.hul((QMapNodeBase*)cur, Module1.huk((QMapNodeBase*)a));
+		Module1.NodeSetColor((QMapNodeBase*)cur, Module1.NodeColor((QMapNodeBase*)a));
 		if (*(System.UInt32*)((IntPtr)(void*)a + 4) != 0) {
 			MemoryTypeMapNode* leftCopy = Module1.MemoryTypeNodeCopy((MemoryTypeMapNode*)(*(System.UInt32*)((IntPtr)(void*)a + 4)), d);
 			*(System.Int32*)((IntPtr)(void*)cur + 4) = (System.Int32)leftCopy;
 			// The child's parent link is set to the new node, so walking upward stays inside the
 			// copied tree.
-			Module1.hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)cur);
+			Module1.NodeSetParent((QMapNodeBase*)leftCopy, (QMapNodeBase*)cur);
 		} else {
 			*(System.Int32*)((IntPtr)(void*)cur + 4) = 0;
 		}
 		if (*(System.UInt32*)((IntPtr)(void*)a + 8) != 0) {
 			MemoryTypeMapNode* rightCopy = Module1.MemoryTypeNodeCopy((MemoryTypeMapNode*)(*(System.UInt32*)((IntPtr)(void*)a + 8)), d);
 			*(System.Int32*)((IntPtr)(void*)cur + 8) = (System.Int32)rightCopy;
-			Module1.hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)cur);
+			Module1.NodeSetParent((QMapNodeBase*)rightCopy, (QMapNodeBase*)cur);
 		} else {
 			*(System.Int32*)((IntPtr)(void*)cur + 8) = 0;
 		}
@@ -85,10 +85,10 @@ internal partial class Module1 {
 	}
 	internal static unsafe void MemoryTypeRangeNoOp(MemoryTypeVector *a, alohacom.MemoryType *from, alohacom.MemoryType *to) {
 	}
-	internal static unsafe MemoryTypeVectorData *AllocateMemoryTypeArray(System.UInt32 capacity, fw options) {
+	internal static unsafe MemoryTypeVectorData *AllocateMemoryTypeArray(System.UInt32 capacity, QArrayDataAllocationOptions options) {
 		// Elements are 4 bytes wide with 4-byte alignment, matching the single int each value type
 		// holds.
-		return (MemoryTypeVectorData*)Module1.hvh(4, 4, capacity, options);
+		return (MemoryTypeVectorData*)Module1.ArrayDataAllocate(4, 4, capacity, options);
 	}
 	internal static unsafe System.Boolean MemoryTypeIdLess(alohacom.MemoryType.Id *key1, alohacom.MemoryType.Id *key2) {
 		return *(System.Int32*)key1 < *(System.Int32*)key2;
@@ -301,15 +301,15 @@ internal partial class Module1 {
 		System.Int32 deleteNode = *(System.Int32*)((IntPtr)(void*)a + 12);
 		if (deleteNode != 0) {
 			Module1.DestroyMiscErrorsSubTree((MiscErrorsMapNode*)deleteNode);
-			Module1.hve((QMapDataBase*)a, (QMapNodeBase*)(*(System.Int32*)((IntPtr)(void*)a + 12)), 4);
+			Module1.MapDataFreeTree((QMapDataBase*)a, (QMapNodeBase*)(*(System.Int32*)((IntPtr)(void*)a + 12)), 4);
 		}
-		Module1.hvg((QMapDataBase*)a);
+		Module1.MapDataFreeData((QMapDataBase*)a);
 	}
 	internal static unsafe MiscErrorsMapNode *MiscErrorsNodeNext(MiscErrorsMapNode *a) {
-		return (MiscErrorsMapNode*)Module1.ibp((QMapNodeBase*)a);
+		return (MiscErrorsMapNode*)Module1.NodeNext((QMapNodeBase*)a);
 	}
 	internal static unsafe MiscErrorsMapNode *MiscErrorsNodePrevious(MiscErrorsMapNode *a) {
-		return (MiscErrorsMapNode*)Module1.huj((QMapNodeBase*)a);
+		return (MiscErrorsMapNode*)Module1.NodePrevious((QMapNodeBase*)a);
 	}
 	internal static unsafe MiscErrorsMapNode *MiscErrorsMapDataRoot(MiscErrorsMapData *a) {
 		return (MiscErrorsMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 12));
@@ -325,9 +325,9 @@ internal partial class Module1 {
 		return null;
 	}
 	internal static unsafe void FreeMiscErrorsVectorData(MiscErrorsVector *a, MiscErrorsVectorData *d) {
-		Module1.huf((QArrayData*)d);
-		Module1.huf((QArrayData*)d);
-		Module1.hvi((QArrayData*)d, 4, 4);
+		Module1.ArrayDataPointer((QArrayData*)d);
+		Module1.ArrayDataPointer((QArrayData*)d);
+		Module1.ArrayDataDeallocate((QArrayData*)d, 4, 4);
 	}
 	/// <summary>
 	/// This visits the left subtree recursively and loops down the right side, so recursion depth
@@ -350,17 +350,17 @@ internal partial class Module1 {
 		return (alohacom.MiscErrors.Item**)(*(System.Int32*)a + 16);
 	}
 	internal static unsafe alohacom.MiscErrors *MiscErrorsArrayBegin(MiscErrorsVectorData *a, alohacom.MiscErrors *unused) {
-		return (alohacom.MiscErrors*)Module1.huf((QArrayData*)a);
+		return (alohacom.MiscErrors*)Module1.ArrayDataPointer((QArrayData*)a);
 	}
 	internal static unsafe alohacom.MiscErrors *MiscErrorsArrayEnd(MiscErrorsVectorData *a, alohacom.MiscErrors *unused) {
-		alohacom.MiscErrors* result = (alohacom.MiscErrors*)Module1.huf((QArrayData*)a);
+		alohacom.MiscErrors* result = (alohacom.MiscErrors*)Module1.ArrayDataPointer((QArrayData*)a);
 		return result + *(System.Int32*)((IntPtr)(void*)a + 4);
 	}
 	internal static unsafe void MiscErrorsArrayDeallocate(QArrayData *data) {
-		Module1.hvi(data, 4, 4);
+		Module1.ArrayDataDeallocate(data, 4, 4);
 	}
 	internal static unsafe MiscErrorsMapData *CreateMiscErrorsMapData() {
-		return (MiscErrorsMapData*)Module1.hvf();
+		return (MiscErrorsMapData*)Module1.MapDataCreate();
 	}
 	internal static unsafe MiscErrorsMapNode *MiscErrorsNodeLeft(MiscErrorsMapNode *a) {
 		return (MiscErrorsMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 4));
@@ -369,7 +369,7 @@ internal partial class Module1 {
 		return (MiscErrorsMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 8));
 	}
 	internal static unsafe alohacom.MiscErrors *MiscErrorsArrayData(MiscErrorsVectorData *a) {
-		return (alohacom.MiscErrors*)Module1.huf((QArrayData*)a);
+		return (alohacom.MiscErrors*)Module1.ArrayDataPointer((QArrayData*)a);
 	}
 	internal static unsafe alohacom.MiscErrors.Item *MiscErrorsMapValueOrDefault(MiscErrorsMap *a, alohacom.MiscErrors.Id *key, alohacom.MiscErrors.Item **defaultValue) {
 		MiscErrorsMapNode* node = Module1.MiscErrorsMapFindNode((MiscErrorsMapData*)(*(System.Int32*)a), key);
@@ -389,18 +389,18 @@ internal partial class Module1 {
 	}
 	internal static unsafe MiscErrorsMapNode *MiscErrorsNodeCopy(MiscErrorsMapNode *a, MiscErrorsMapData *d) {
 		MiscErrorsMapNode* cur = Module1.MiscErrorsMapDataCreateNode(d, (alohacom.MiscErrors.Id*)((IntPtr)(void*)a + 12), (alohacom.MiscErrors.Item**)((IntPtr)(void*)a + 16), null, false);
-		Module1.hul((QMapNodeBase*)cur, Module1.huk((QMapNodeBase*)a));
+		Module1.NodeSetColor((QMapNodeBase*)cur, Module1.NodeColor((QMapNodeBase*)a));
 		if (*(System.UInt32*)((IntPtr)(void*)a + 4) != 0) {
 			MiscErrorsMapNode* leftCopy = Module1.MiscErrorsNodeCopy((MiscErrorsMapNode*)(*(System.UInt32*)((IntPtr)(void*)a + 4)), d);
 			*(System.Int32*)((IntPtr)(void*)cur + 4) = (System.Int32)leftCopy;
-			Module1.hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)cur);
+			Module1.NodeSetParent((QMapNodeBase*)leftCopy, (QMapNodeBase*)cur);
 		} else {
 			*(System.Int32*)((IntPtr)(void*)cur + 4) = 0;
 		}
 		if (*(System.UInt32*)((IntPtr)(void*)a + 8) != 0) {
 			MiscErrorsMapNode* rightCopy = Module1.MiscErrorsNodeCopy((MiscErrorsMapNode*)(*(System.UInt32*)((IntPtr)(void*)a + 8)), d);
 			*(System.Int32*)((IntPtr)(void*)cur + 8) = (System.Int32)rightCopy;
-			Module1.hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)cur);
+			Module1.NodeSetParent((QMapNodeBase*)rightCopy, (QMapNodeBase*)cur);
 		} else {
 			*(System.Int32*)((IntPtr)(void*)cur + 8) = 0;
 		}
@@ -408,8 +408,8 @@ internal partial class Module1 {
 	}
 	internal static unsafe void MiscErrorsRangeNoOp(MiscErrorsVector *a, alohacom.MiscErrors *from, alohacom.MiscErrors *to) {
 	}
-	internal static unsafe MiscErrorsVectorData *AllocateMiscErrorsArray(System.UInt32 capacity, fw options) {
-		return (MiscErrorsVectorData*)Module1.hvh(4, 4, capacity, options);
+	internal static unsafe MiscErrorsVectorData *AllocateMiscErrorsArray(System.UInt32 capacity, QArrayDataAllocationOptions options) {
+		return (MiscErrorsVectorData*)Module1.ArrayDataAllocate(4, 4, capacity, options);
 	}
 	internal static unsafe System.Boolean MiscErrorsIdLess(alohacom.MiscErrors.Id *key1, alohacom.MiscErrors.Id *key2) {
 		return *(System.Int32*)key1 < *(System.Int32*)key2;
@@ -593,15 +593,15 @@ internal partial class Module1 {
 		System.Int32 deleteNode = *(System.Int32*)((IntPtr)(void*)a + 12);
 		if (deleteNode != 0) {
 			Module1.DestroyPrgMediumSubTree((PrgMediumMapNode*)deleteNode);
-			Module1.hve((QMapDataBase*)a, (QMapNodeBase*)(*(System.Int32*)((IntPtr)(void*)a + 12)), 4);
+			Module1.MapDataFreeTree((QMapDataBase*)a, (QMapNodeBase*)(*(System.Int32*)((IntPtr)(void*)a + 12)), 4);
 		}
-		Module1.hvg((QMapDataBase*)a);
+		Module1.MapDataFreeData((QMapDataBase*)a);
 	}
 	internal static unsafe PrgMediumMapNode *PrgMediumNodeNext(PrgMediumMapNode *a) {
-		return (PrgMediumMapNode*)Module1.ibp((QMapNodeBase*)a);
+		return (PrgMediumMapNode*)Module1.NodeNext((QMapNodeBase*)a);
 	}
 	internal static unsafe PrgMediumMapNode *PrgMediumNodePrevious(PrgMediumMapNode *a) {
-		return (PrgMediumMapNode*)Module1.huj((QMapNodeBase*)a);
+		return (PrgMediumMapNode*)Module1.NodePrevious((QMapNodeBase*)a);
 	}
 	internal static unsafe PrgMediumMapNode *PrgMediumMapDataRoot(PrgMediumMapData *a) {
 		return (PrgMediumMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 12));
@@ -614,9 +614,9 @@ internal partial class Module1 {
 		return null;
 	}
 	internal static unsafe void FreePrgMediumVectorData(PrgMediumVector *a, PrgMediumVectorData *d) {
-		Module1.huf((QArrayData*)d);
-		Module1.huf((QArrayData*)d);
-		Module1.hvi((QArrayData*)d, 4, 4);
+		Module1.ArrayDataPointer((QArrayData*)d);
+		Module1.ArrayDataPointer((QArrayData*)d);
+		Module1.ArrayDataDeallocate((QArrayData*)d, 4, 4);
 	}
 	/// <summary>
 	/// Recursion goes left only, and the right spine is followed in the loop.
@@ -638,19 +638,19 @@ internal partial class Module1 {
 		return (alohacom.PrgMedium.Item**)(*(System.Int32*)a + 16);
 	}
 	internal static unsafe alohacom.PrgMedium *PrgMediumArrayBegin(PrgMediumVectorData *a, alohacom.PrgMedium *unused) {
-		return (alohacom.PrgMedium*)Module1.huf((QArrayData*)a);
+		return (alohacom.PrgMedium*)Module1.ArrayDataPointer((QArrayData*)a);
 	}
 	internal static unsafe alohacom.PrgMedium *PrgMediumArrayEnd(PrgMediumVectorData *a, alohacom.PrgMedium *unused) {
-		alohacom.PrgMedium* result = (alohacom.PrgMedium*)Module1.huf((QArrayData*)a);
+		alohacom.PrgMedium* result = (alohacom.PrgMedium*)Module1.ArrayDataPointer((QArrayData*)a);
 		// The end pointer is the start plus the count at offset 4. Example: with 5 elements the
 		// end lies 20 bytes past the start.
 		return result + *(System.Int32*)((IntPtr)(void*)a + 4);
 	}
 	internal static unsafe void PrgMediumArrayDeallocate(QArrayData *data) {
-		Module1.hvi(data, 4, 4);
+		Module1.ArrayDataDeallocate(data, 4, 4);
 	}
 	internal static unsafe PrgMediumMapData *CreatePrgMediumMapData() {
-		return (PrgMediumMapData*)Module1.hvf();
+		return (PrgMediumMapData*)Module1.MapDataCreate();
 	}
 	internal static unsafe PrgMediumMapNode *PrgMediumNodeLeft(PrgMediumMapNode *a) {
 		return (PrgMediumMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 4));
@@ -659,7 +659,7 @@ internal partial class Module1 {
 		return (PrgMediumMapNode*)(*(System.Int32*)((IntPtr)(void*)a + 8));
 	}
 	internal static unsafe alohacom.PrgMedium *PrgMediumArrayData(PrgMediumVectorData *a) {
-		return (alohacom.PrgMedium*)Module1.huf((QArrayData*)a);
+		return (alohacom.PrgMedium*)Module1.ArrayDataPointer((QArrayData*)a);
 	}
 	internal static unsafe alohacom.PrgMedium.Item *PrgMediumMapValueOrDefault(PrgMediumMap *a, alohacom.PrgMedium.Id *key, alohacom.PrgMedium.Item **defaultValue) {
 		PrgMediumMapNode* node = Module1.PrgMediumMapFindNode((PrgMediumMapData*)(*(System.Int32*)a), key);
@@ -686,19 +686,19 @@ internal partial class Module1 {
 	/// </summary>
 	internal static unsafe PrgMediumMapNode *PrgMediumNodeCopy(PrgMediumMapNode *a, PrgMediumMapData *d) {
 		PrgMediumMapNode* cur = Module1.PrgMediumMapDataCreateNode(d, (alohacom.PrgMedium.Id*)((IntPtr)(void*)a + 12), (alohacom.PrgMedium.Item**)((IntPtr)(void*)a + 16), null, false);
-		Module1.hul((QMapNodeBase*)cur, Module1.huk((QMapNodeBase*)a));
+		Module1.NodeSetColor((QMapNodeBase*)cur, Module1.NodeColor((QMapNodeBase*)a));
 		if (*(System.UInt32*)((IntPtr)(void*)a + 4) != 0) {
 			PrgMediumMapNode* leftCopy = Module1.PrgMediumNodeCopy((PrgMediumMapNode*)(*(System.UInt32*)((IntPtr)(void*)a + 4)), d);
 			*(System.Int32*)((IntPtr)(void*)cur + 4) = (System.Int32)leftCopy;
 			// The parent link of the copied child is pointed at the new node.
-			Module1.hum((QMapNodeBase*)leftCopy, (QMapNodeBase*)cur);
+			Module1.NodeSetParent((QMapNodeBase*)leftCopy, (QMapNodeBase*)cur);
 		} else {
 			*(System.Int32*)((IntPtr)(void*)cur + 4) = 0;
 		}
 		if (*(System.UInt32*)((IntPtr)(void*)a + 8) != 0) {
 			PrgMediumMapNode* rightCopy = Module1.PrgMediumNodeCopy((PrgMediumMapNode*)(*(System.UInt32*)((IntPtr)(void*)a + 8)), d);
 			*(System.Int32*)((IntPtr)(void*)cur + 8) = (System.Int32)rightCopy;
-			Module1.hum((QMapNodeBase*)rightCopy, (QMapNodeBase*)cur);
+			Module1.NodeSetParent((QMapNodeBase*)rightCopy, (QMapNodeBase*)cur);
 		} else {
 			*(System.Int32*)((IntPtr)(void*)cur + 8) = 0;
 		}
@@ -706,10 +706,10 @@ internal partial class Module1 {
 	}
 	internal static unsafe void PrgMediumRangeNoOp(PrgMediumVector *a, alohacom.PrgMedium *from, alohacom.PrgMedium *to) {
 	}
-	internal static unsafe PrgMediumVectorData *AllocatePrgMediumArray(System.UInt32 capacity, fw options) {
+	internal static unsafe PrgMediumVectorData *AllocatePrgMediumArray(System.UInt32 capacity, QArrayDataAllocationOptions options) {
 		// This allocates room for capacity elements of 4 bytes with 4-byte alignment. Example: a
 		// capacity of 10 gives 40 bytes of element space.
-		return (PrgMediumVectorData*)Module1.hvh(4, 4, capacity, options);
+		return (PrgMediumVectorData*)Module1.ArrayDataAllocate(4, 4, capacity, options);
 	}
 	internal static unsafe System.Boolean PrgMediumIdLess(alohacom.PrgMedium.Id *key1, alohacom.PrgMedium.Id *key2) {
 		return *(System.Int32*)key1 < *(System.Int32*)key2;

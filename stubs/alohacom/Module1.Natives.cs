@@ -119,7 +119,7 @@ internal unsafe partial class Module1
 
     internal static void* ArrayDataPointer(QArrayData* d) => (byte*)d + d->offset;
 
-    internal static QArrayData* ArrayDataAllocate(uint objectSize, uint alignment, uint capacity, fw options)
+    internal static QArrayData* ArrayDataAllocate(uint objectSize, uint alignment, uint capacity, QArrayDataAllocationOptions options)
     {
         QArrayData* d = (QArrayData*)New(16 + (int)(objectSize * capacity));
         d->@ref = 1;
@@ -133,10 +133,6 @@ internal unsafe partial class Module1
     {
         if (d->@ref != -1) delete(d);
     }
-
-    internal static void* huf(QArrayData* d) => ArrayDataPointer(d);
-    internal static QArrayData* hvh(uint objectSize, uint alignment, uint capacity, fw options) => ArrayDataAllocate(objectSize, alignment, capacity, options);
-    internal static void hvi(QArrayData* d, uint objectSize, uint alignment) => ArrayDataDeallocate(d, objectSize, alignment);
 
     // ---- QMapDataBase / QMapNodeBase ----
 
@@ -187,15 +183,7 @@ internal unsafe partial class Module1
     internal static void NodeSetColor(QMapNodeBase* n, int color) => n->p = (n->p & ~1) | color;
     internal static void NodeSetParent(QMapNodeBase* n, QMapNodeBase* parent) => n->p = (n->p & 3) | (int)parent;
 
-    internal static void hvg(QMapDataBase* d) => MapDataFreeData(d);
-    internal static QMapDataBase* hvf() => MapDataCreate();
-    internal static void hve(QMapDataBase* d, QMapNodeBase* root, int alignment) => MapDataFreeTree(d, root, alignment);
-    internal static void hve(QMapDataBase* d, int root, int alignment) => MapDataFreeTree(d, (QMapNodeBase*)root, alignment);
-    internal static QMapNodeBase* ibp(QMapNodeBase* n) => NodeNext(n);
-    internal static QMapNodeBase* huj(QMapNodeBase* n) => NodePrevious(n);
-    internal static int huk(QMapNodeBase* n) => NodeColor(n);
-    internal static void hul(QMapNodeBase* n, int color) => NodeSetColor(n, color);
-    internal static void hum(QMapNodeBase* n, QMapNodeBase* parent) => NodeSetParent(n, parent);
+    internal static void MapDataFreeTree(QMapDataBase* d, int root, int alignment) => MapDataFreeTree(d, (QMapNodeBase*)root, alignment);
 
     /// <summary>
     /// QMapData::createNode: a 20-byte node holding key and value; under a parent it becomes that

@@ -50,7 +50,7 @@ internal struct QMetaType { internal enum TypeFlag { NeedsConstruction = 1, Need
 namespace QtPrivate { internal struct RefCount { public int atomic; } }
 
 /// <summary>QFlags&lt;QArrayData::AllocationOption&gt;.</summary>
-internal struct fw { public int i; }
+internal struct QArrayDataAllocationOptions { public int i; }
 /// <summary>QFlags&lt;QMetaType::TypeFlag&gt;.</summary>
 internal struct oc { public int i; }
 /// <summary>A QFlags over an int.</summary>

@@ -2,8 +2,6 @@
 // type X of alohacom, QMap<X::Id, X::Item*> (map, node, data) and QVector<X> (vector, array data), plus
 // QMap<QString, BfEnumItem*> and QMap<int, BfEnumItem*>, all in their 32-bit layouts.
 
-global using QArrayDataAllocationOptions = fw;
-
 /// <summary>QMap&lt;alohacom::ApplyChangesStrategy::Id, alohacom::ApplyChangesStrategy::Item*&gt;: one pointer to its data; an iterator is one node pointer.</summary>
 internal struct ApplyChangesMap { public int d; internal struct iterator { public int i; } internal struct const_iterator { public int i; } }
 /// <summary>QMapNode&lt;alohacom::ApplyChangesStrategy::Id, alohacom::ApplyChangesStrategy::Item*&gt;: parent and colour@0, left@4, right@8, key@12, value@16.</summary>
