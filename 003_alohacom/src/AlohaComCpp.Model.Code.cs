@@ -344,11 +344,11 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Destroys the list through cxq, reinterpreting the QStringList as its underlying ov data.
+	/// Destroys the list through StringListDestruct, reinterpreting the QStringList as its underlying StringList data.
 	/// </summary>
 	internal static unsafe void DestroyStringList(QStringList* a)
 	{
-		cxq((ov*)a);
+		StringListDestruct((StringList*)a);
 	}
 
 	/// <summary>
@@ -390,11 +390,11 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The assignment is delegated to dvn. b is returned so that assignments can be chained.
+	/// The assignment is delegated to StringListAssign. b is returned so that assignments can be chained.
 	/// </summary>
 	internal static unsafe QStringList* AssignStringList(QStringList* b, QStringList* A_0)
 	{
-		dvn((ov*)b, (ov*)A_0);
+		StringListAssign((StringList*)b, (StringList*)A_0);
 		return b;
 	}
 
@@ -449,7 +449,7 @@ internal partial class Module1
 	/// Swaps only the shared data pointers, so no list contents are copied and no reference counts
 	/// change.
 	/// </summary>
-	internal static unsafe void SwapStringListData(ov* a, ov* other)
+	internal static unsafe void SwapStringListData(StringList* a, StringList* other)
 	{
 		QListData.Data* ptr = (QListData.Data*)(*(int*)a);
 		*(int*)a = *(int*)other;

@@ -243,7 +243,7 @@ internal partial class Module1 {
     /// at 20. These offsets must match the native layout.
     /// </summary>
     internal static unsafe void SetTargetName(AlohaComHIIdentification* identification, QString* targetName) {
-        hsq((QString*)((int)identification + 4), targetName);
+        QStringAssign((QString*)((int)identification + 4), targetName);
     }
     internal static unsafe int GetTargetVersion(AlohaComHIIdentification* identification) {
         return *(int*)((int)identification + 8);
@@ -269,33 +269,33 @@ internal partial class Module1 {
     internal static unsafe void SetBrandId(AlohaComHIIdentification* identification, int BrandID) {
         *(int*)((int)identification + 20) = BrandID;
     }
-    internal static unsafe int ListSize(ov* list) {
-        return htn((QListData*)list);
+    internal static unsafe int ListSize(StringList* list) {
+        return ListDataSize((QListData*)list);
     }
-    internal static unsafe void AppendToList(ov* list, QString* t) {
-        evv(list, t);
+    internal static unsafe void AppendToList(StringList* list, QString* t) {
+        StringListAppend(list, t);
     }
-    internal static unsafe void AppendToList(nz* list, int* t) {
-        evw(list, t);
+    internal static unsafe void AppendToList(IntList* list, int* t) {
+        IntListAppend(list, t);
     }
-    internal static unsafe QString* ListAt(ov* list, int i) {
-        return (QString*)hto((QListData*)list, i);
+    internal static unsafe QString* ListAt(StringList* list, int i) {
+        return (QString*)ListDataAt((QListData*)list, i);
     }
-    internal static unsafe QString* NodeValue(ov.Node* node) {
+    internal static unsafe QString* NodeValue(StringList.Node* node) {
         return (QString*)node;
     }
     /// <summary>
     /// nodePointer keeps the original address so that the finally block can free the node if the
     /// copy throws. The flag is set only after a successful copy.
     /// </summary>
-    internal static unsafe void ConstructNode(ov* list, ov.Node* n, QString* t) {
+    internal static unsafe void ConstructNode(StringList* list, StringList.Node* n, QString* t) {
         QString* nodePointer = (QString*)n;
         bool flag = false;
         try {
             // For a null node the copy is skipped but still counts as success, so nothing is
             // deleted.
             if (n != null) {
-                hsm((QString*)n, t);
+                QStringCopy((QString*)n, t);
             }
             flag = true;
         }
@@ -305,20 +305,20 @@ internal partial class Module1 {
             }
         }
     }
-    internal static unsafe void DestructNode(ov* list, ov.Node* n) {
-        hsn((QString*)n);
+    internal static unsafe void DestructNode(StringList* list, StringList.Node* n) {
+        QStringDestruct((QString*)n);
     }
     /// <summary>
     /// Nodes holding ints own nothing, so there is nothing to destroy.
     /// </summary>
-    internal static unsafe void DestructNode(nz* list, nz.Node* n) {
+    internal static unsafe void DestructNode(IntList* list, IntList.Node* n) {
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ProgMediumInfoEquals(AlohaComProgMediumInfo* info, AlohaComProgMediumInfo* other) {
         bool result;
         // Two infos are equal only when all three strings at offsets 4, 8 and 12 and the medium at
         // offset 16 are equal. The && chain stops at the first mismatch.
-        if (htm((QString*)((int)info + 4), (QString*)((int)other + 4)) && htm((QString*)((int)info + 8), (QString*)((int)other + 8)) && htm((QString*)((int)info + 12), (QString*)((int)other + 12)) && PrgMediumEquals((PrgMedium*)((int)info + 16), (PrgMedium*)((int)other + 16))) {
+        if (QStringEquals((QString*)((int)info + 4), (QString*)((int)other + 4)) && QStringEquals((QString*)((int)info + 8), (QString*)((int)other + 8)) && QStringEquals((QString*)((int)info + 12), (QString*)((int)other + 12)) && PrgMediumEquals((PrgMedium*)((int)info + 16), (PrgMedium*)((int)other + 16))) {
             result = true;
             return result;
         }

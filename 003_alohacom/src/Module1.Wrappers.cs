@@ -93,23 +93,23 @@ internal unsafe partial class Module1
         alohacom.AlohaComEnvironmentImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
     }
 
-    internal static unsafe void ddx(rn* a, QListData.Data* d)
+    internal static unsafe void DeallocList(EnvironmentTypeList* a, QListData.Data* d)
     {
         // Node slots are 4 bytes wide and start 16 bytes into the block; the ints at offsets 8 and
         // 12 are the begin and end indices. For example, begin 2 and end 5 give slots at d+24,
         // d+28 and d+32, so three nodes are deleted.
-        rn.Node* end = (rn.Node*)((byte*)d + 16 + *(int*)((byte*)d + 12) * 4);
-        rn.Node* begin = (rn.Node*)((byte*)d + 16 + *(int*)((byte*)d + 8) * 4);
+        EnvironmentTypeList.Node* end = (EnvironmentTypeList.Node*)((byte*)d + 16 + *(int*)((byte*)d + 12) * 4);
+        EnvironmentTypeList.Node* begin = (EnvironmentTypeList.Node*)((byte*)d + 16 + *(int*)((byte*)d + 8) * 4);
         // Walks backwards from end to begin, deleting the object each slot points to. When begin
         // equals end, nothing is deleted and only the block is released.
         while (end != begin)
         {
-            end = (rn.Node*)((byte*)end - 4);
+            end = (EnvironmentTypeList.Node*)((byte*)end - 4);
             delete(*(void**)end);
         }
         // The block is released only after every node it holds has been deleted, because the loop
         // reads the slots that live inside it.
-        hss(d);
+        ListDataDispose(d);
     }
 
     /// <summary>
@@ -124,7 +124,7 @@ internal unsafe partial class Module1
     /// Deletes the objects in the half-open slot range [from, to), last slot first. When from
     /// equals to, the loop body never runs.
     /// </summary>
-    internal static unsafe void deb(rn* a, rn.Node* from, rn.Node* to)
+    internal static unsafe void DestructNode(EnvironmentTypeList* a, EnvironmentTypeList.Node* from, EnvironmentTypeList.Node* to)
     {
         if (from != to)
         {
@@ -132,7 +132,7 @@ internal unsafe partial class Module1
             {
                 // The step comes before the delete because 'to' points one slot past the last live
                 // node.
-                to = (rn.Node*)((byte*)to - 4);
+                to = (EnvironmentTypeList.Node*)((byte*)to - 4);
                 delete(*(void**)to);
             } while (to != from);
         }
@@ -257,7 +257,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Swaps only the data-block pointers, so no nodes are copied and no counts change.
     /// </summary>
-    internal static unsafe rn* dfe(rn* a, rn* other)
+    internal static unsafe EnvironmentTypeList* Swap(EnvironmentTypeList* a, EnvironmentTypeList* other)
     {
         QListData.Data* tmp_d = *(QListData.Data**)a;
         *(QListData.Data**)a = *(QListData.Data**)other;
@@ -265,20 +265,20 @@ internal unsafe partial class Module1
         return a;
     }
 
-    internal static unsafe void dfm(sy* a)
+    internal static unsafe void DestroyList(sy* a)
     {
-        ddp((rn*)a);
+        EnvironmentTypeListDestruct((EnvironmentTypeList*)a);
     }
 
-    internal static unsafe void dfn(rn* a, alohacom.EnvironmentType* t)
+    internal static unsafe void AppendToList(EnvironmentTypeList* a, alohacom.EnvironmentType* t)
     {
-        dfz(a, t);
+        EnvironmentTypeListAppend(a, t);
     }
 
     /// <summary>
     /// Two iterators are compared only by the node address they hold.
     /// </summary>
-    internal static unsafe bool dfq(rn.const_iterator* a, rn.const_iterator* o)
+    internal static unsafe bool IteratorNotEquals(EnvironmentTypeList.const_iterator* a, EnvironmentTypeList.const_iterator* o)
     {
         return *(void**)a != *(void**)o;
     }
@@ -286,35 +286,35 @@ internal unsafe partial class Module1
     /// <summary>
     /// Advances by 4 bytes, which is one node slot as used by the list release above.
     /// </summary>
-    internal static unsafe rn.const_iterator* dfr(rn.const_iterator* a)
+    internal static unsafe EnvironmentTypeList.const_iterator* IteratorIncrement(EnvironmentTypeList.const_iterator* a)
     {
         *(byte**)a = *(byte**)a + 4;
         return a;
     }
 
-    internal static unsafe rn.const_iterator* dfs(rn* a, rn.const_iterator* b)
+    internal static unsafe EnvironmentTypeList.const_iterator* ListBegin(EnvironmentTypeList* a, EnvironmentTypeList.const_iterator* b)
     {
-        *(void**)b = hso((QListData*)a);
+        *(void**)b = ListDataBegin((QListData*)a);
         return b;
     }
 
-    internal static unsafe rn.const_iterator* dft(rn* a, rn.const_iterator* b)
+    internal static unsafe EnvironmentTypeList.const_iterator* ListEnd(EnvironmentTypeList* a, EnvironmentTypeList.const_iterator* b)
     {
-        *(void**)b = hsp((QListData*)a);
+        *(void**)b = ListDataEnd((QListData*)a);
         return b;
     }
 
     /// <summary>
     /// A node slot holds a pointer to the element, not the element itself.
     /// </summary>
-    internal static unsafe alohacom.EnvironmentType* dfu(rn.Node* a)
+    internal static unsafe alohacom.EnvironmentType* NodeValue(EnvironmentTypeList.Node* a)
     {
         return *(alohacom.EnvironmentType**)a;
     }
 
-    internal static unsafe rn.const_iterator* dfv(rn.const_iterator* a, rn.Node* n)
+    internal static unsafe EnvironmentTypeList.const_iterator* InitIterator(EnvironmentTypeList.const_iterator* a, EnvironmentTypeList.Node* n)
     {
-        *(rn.Node**)a = n;
+        *(EnvironmentTypeList.Node**)a = n;
         return a;
     }
 
@@ -331,7 +331,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Deletes only the pointed-to element; the slot itself is not cleared.
     /// </summary>
-    internal static unsafe void deb(rn* a, rn.Node* n)
+    internal static unsafe void DestructNode(EnvironmentTypeList* a, EnvironmentTypeList.Node* n)
     {
         delete(*(void**)n);
     }

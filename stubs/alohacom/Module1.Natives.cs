@@ -88,7 +88,7 @@ internal unsafe partial class Module1
     internal static void etb(alohacom.AlohaComGeneralPurpose* a) { ReleaseShared(&a->impl); ReleaseShared(&a->functionality); }
     internal static void ejb(alohacom.AlohaComDataRecording* a) { ReleaseShared(&a->impl); ReleaseShared(&a->functionality); }
     internal static void fbg(alohacom.AlohaComWirelessChipInfo* a) { }
-    internal static void ewh(alohacom.AlohaComProgMediumInfo* a) { hsn(&a->description); hsn(&a->port); hsn(&a->name); }
+    internal static void ewh(alohacom.AlohaComProgMediumInfo* a) { QStringDestruct(&a->description); QStringDestruct(&a->port); QStringDestruct(&a->name); }
 
     /// <summary>PrgMedium::isValid, taking the medium by value.</summary>
     internal static bool IsPrgMediumValid(alohacom.PrgMedium medium) => IsPrgMediumValid(&medium);
@@ -295,23 +295,23 @@ internal unsafe partial class Module1
 
     // ---- QString: d points to a QArrayData of UTF-16 units ----
 
-    internal static void hsm(QString* a, QString* other)
+    internal static void QStringCopy(QString* a, QString* other)
     {
         a->d = other->d;
         if (a->d != 0 && ((QArrayData*)a->d)->@ref != -1) ((QArrayData*)a->d)->@ref++;
     }
 
-    internal static void hsn(QString* a)
+    internal static void QStringDestruct(QString* a)
     {
         QArrayData* d = (QArrayData*)a->d;
         if (d != null && d->@ref != -1 && --d->@ref == 0) ArrayDataDeallocate(d, 2, 4);
     }
 
-    internal static QString* hsq(QString* a, QString* other)
+    internal static QString* QStringAssign(QString* a, QString* other)
     {
         QString old = *a;
-        hsm(a, other);
-        hsn(&old);
+        QStringCopy(a, other);
+        QStringDestruct(&old);
         return a;
     }
 
@@ -321,16 +321,16 @@ internal unsafe partial class Module1
         return d == null ? "" : new string((char*)ArrayDataPointer(d), 0, d->size);
     }
 
-    internal static bool htm(QString* a, QString* b) => QStringText(a) == QStringText(b);
+    internal static bool QStringEquals(QString* a, QString* b) => QStringText(a) == QStringText(b);
     internal static bool QStringLess(QString* a, QString* b) => string.CompareOrdinal(QStringText(a), QStringText(b)) < 0;
 
     // ---- QListData: ref@0, alloc@4, begin@8, end@12, 4-byte slots from 16 ----
 
-    internal static void** hso(QListData* l) => (void**)(&((QListData.Data*)l->d)->array + ((QListData.Data*)l->d)->begin);
-    internal static void** hsp(QListData* l) => (void**)(&((QListData.Data*)l->d)->array + ((QListData.Data*)l->d)->end);
-    internal static void hss(QListData.Data* d) => delete(d);
-    internal static int htn(QListData* l) => l->d == 0 ? 0 : ((QListData.Data*)l->d)->end - ((QListData.Data*)l->d)->begin;
-    internal static void** hto(QListData* l, int i) => (void**)((int*)hso(l) + i);
+    internal static void** ListDataBegin(QListData* l) => (void**)(&((QListData.Data*)l->d)->array + ((QListData.Data*)l->d)->begin);
+    internal static void** ListDataEnd(QListData* l) => (void**)(&((QListData.Data*)l->d)->array + ((QListData.Data*)l->d)->end);
+    internal static void ListDataDispose(QListData.Data* d) => delete(d);
+    internal static int ListDataSize(QListData* l) => l->d == 0 ? 0 : ((QListData.Data*)l->d)->end - ((QListData.Data*)l->d)->begin;
+    internal static void** ListDataAt(QListData* l, int i) => (void**)((int*)ListDataBegin(l) + i);
 
     /// <summary>
     /// QList::append: the list gets its own, larger block when the block is shared or full (a shared
@@ -348,7 +348,7 @@ internal unsafe partial class Module1
             x->end = n;
             for (int i = 0; i < n; i++)
                 (&x->array)[i] = d->@ref == 1 ? (&d->array)[d->begin + i] : copySlot((&d->array)[d->begin + i]);
-            if (d != null && d->@ref == 1) hss(d);
+            if (d != null && d->@ref == 1) ListDataDispose(d);
             else if (d != null && d->@ref != -1) d->@ref--;
             *list = (int)x;
             d = x;
@@ -361,7 +361,7 @@ internal unsafe partial class Module1
     private static int CopyQStringSlot(int slot)
     {
         QString copy;
-        hsm(&copy, (QString*)&slot);
+        QStringCopy(&copy, (QString*)&slot);
         return copy.d;
     }
 
@@ -373,31 +373,31 @@ internal unsafe partial class Module1
     }
 
     /// <summary>QList&lt;QString&gt;::~QList: the last owner destroys the strings and frees the block.</summary>
-    internal static void cxq(ov* a)
+    internal static void StringListDestruct(StringList* a)
     {
         QListData.Data* d = (QListData.Data*)a->d;
         if (d == null || d->@ref == -1 || --d->@ref != 0) return;
-        for (int i = d->end; i-- > d->begin;) hsn((QString*)(&d->array + i));
-        hss(d);
+        for (int i = d->end; i-- > d->begin;) QStringDestruct((QString*)(&d->array + i));
+        ListDataDispose(d);
     }
 
-    internal static ov* dvn(ov* a, ov* other)
+    internal static StringList* StringListAssign(StringList* a, StringList* other)
     {
         if (other->d != 0 && ((QListData.Data*)other->d)->@ref != -1) ((QListData.Data*)other->d)->@ref++;
-        cxq(a);
+        StringListDestruct(a);
         a->d = other->d;
         return a;
     }
 
-    internal static void evv(ov* list, QString* t) => hsm((QString*)ListAppend(&list->d, &CopyQStringSlot), t);
-    internal static void evw(nz* list, int* t) => *ListAppend(&list->d, &SameSlot) = *t;
+    internal static void StringListAppend(StringList* list, QString* t) => QStringCopy((QString*)ListAppend(&list->d, &CopyQStringSlot), t);
+    internal static void IntListAppend(IntList* list, int* t) => *ListAppend(&list->d, &SameSlot) = *t;
 
-    /// <summary>QList&lt;EnvironmentType&gt;::~QList: the last owner deletes the elements and the block (ddx).</summary>
-    internal static void ddp(rn* a)
+    /// <summary>QList&lt;EnvironmentType&gt;::~QList: the last owner deletes the elements and the block (DeallocList).</summary>
+    internal static void EnvironmentTypeListDestruct(EnvironmentTypeList* a)
     {
         QListData.Data* d = (QListData.Data*)a->d;
-        if (d != null && d->@ref != -1 && --d->@ref == 0) ddx(a, d);
+        if (d != null && d->@ref != -1 && --d->@ref == 0) DeallocList(a, d);
     }
 
-    internal static void dfz(rn* list, alohacom.EnvironmentType* t) => *ListAppend(&list->d, &CopyEnvironmentTypeSlot) = CopyEnvironmentTypeSlot((int)t);
+    internal static void EnvironmentTypeListAppend(EnvironmentTypeList* list, alohacom.EnvironmentType* t) => *ListAppend(&list->d, &CopyEnvironmentTypeSlot) = CopyEnvironmentTypeSlot((int)t);
 }

@@ -25,14 +25,14 @@ internal struct QListData
 }
 
 /// <summary>QStringList: a QList&lt;QString&gt;.</summary>
-internal struct QStringList { public ov list; }
+internal struct QStringList { public StringList list; }
 
 /// <summary>QList&lt;QString&gt;.</summary>
-internal struct ov { public int d; internal struct Node { public int v; } }
+internal struct StringList { public int d; internal struct Node { public int v; } }
 /// <summary>QList&lt;int&gt;.</summary>
-internal struct nz { public int d; internal struct Node { public int v; } }
+internal struct IntList { public int d; internal struct Node { public int v; } }
 /// <summary>QList&lt;alohacom::EnvironmentType&gt;.</summary>
-internal struct rn { public int d; internal struct Node { public int v; } internal struct const_iterator { public int i; } }
+internal struct EnvironmentTypeList { public int d; internal struct Node { public int v; } internal struct const_iterator { public int i; } }
 /// <summary>QList&lt;alohacom::EnvironmentType&gt; as a second instance.</summary>
 internal struct sy { public int d; }
 
