@@ -442,7 +442,7 @@ internal partial class Module1 {
     /// The flag word is replaced outright, not merged. Compare AddTypeFlag, which ORs into the
     /// existing bits.
     /// </summary>
-    internal static unsafe ahg* InitProcessEventsFlags(ahg* flags, QEventLoop.ProcessEventsFlag f) {
+    internal static unsafe QEventLoopProcessEventsFlags* InitProcessEventsFlags(QEventLoopProcessEventsFlags* flags, QEventLoop.ProcessEventsFlag f) {
         *(int*)flags = (int)f;
         return flags;
     }
@@ -492,7 +492,7 @@ internal partial class Module1 {
     /// <summary>
     /// Bits are ORed in, so flags accumulate and are never cleared. For example, 1 then 4 gives 5.
     /// </summary>
-    internal static unsafe oc* AddTypeFlag(oc* flags, QMetaType.TypeFlag f) {
+    internal static unsafe QMetaTypeTypeFlags* AddTypeFlag(QMetaTypeTypeFlags* flags, QMetaType.TypeFlag f) {
         *(int*)flags = *(int*)flags | (int)f;
         return flags;
     }

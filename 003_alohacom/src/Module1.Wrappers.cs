@@ -165,7 +165,7 @@ internal unsafe partial class Module1
     /// Returns true for any count other than 1 or 0, so counts above 1 and negative counts are both
     /// treated as shared.
     /// </summary>
-    internal static unsafe bool dem(QtPrivate.RefCount* a)
+    internal static unsafe bool IsShared(QtPrivate.RefCount* a)
     {
         int count = *(int*)a;
         return count != 1 && count != 0;
@@ -349,7 +349,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Performs a plain store of the value with no atomic operation.
     /// </summary>
-    internal static unsafe QAtomicInt* dgm(QAtomicInt* a, int value)
+    internal static unsafe QAtomicInt* InitAtomicInt(QAtomicInt* a, int value)
     {
         *(int*)a = value;
         return a;
@@ -739,7 +739,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Performs a plain store of the int and returns the same object so calls can be chained.
     /// </summary>
-    internal static unsafe ix* djz(ix* a, int value)
+    internal static unsafe ix* InitFlags(ix* a, int value)
     {
         *(int*)a = value;
         return a;

@@ -52,11 +52,11 @@ namespace QtPrivate { internal struct RefCount { public int atomic; } }
 /// <summary>QFlags&lt;QArrayData::AllocationOption&gt;.</summary>
 internal struct QArrayDataAllocationOptions { public int i; }
 /// <summary>QFlags&lt;QMetaType::TypeFlag&gt;.</summary>
-internal struct oc { public int i; }
+internal struct QMetaTypeTypeFlags { public int i; }
 /// <summary>A QFlags over an int.</summary>
 internal struct ix { public int i; }
 /// <summary>QFlags&lt;QEventLoop::ProcessEventsFlag&gt;.</summary>
-internal struct ahg { public int i; }
+internal struct QEventLoopProcessEventsFlags { public int i; }
 
 /// <summary>The C++ runtime's type_info, only ever passed by pointer.</summary>
 internal struct type_info { }
