@@ -10,15 +10,15 @@ internal static class Example
 {
 	private static unsafe int Main()
 	{
-		abf factoryRoot;
+		ChipFactoryRoot factoryRoot;
 		Module1.InitChipFactoryRoot(&factoryRoot);
 		Module1.SetChipFactoryRoot(&factoryRoot, new ChipFactory());
 		IChipFactory factory = Module1.GetChipFactory(&factoryRoot);
-		abe deviceRoot;
+		CommunicationDeviceRoot deviceRoot;
 		Module1.InitCommunicationDeviceRoot(&deviceRoot, factory.CreateCommunicationDevice());
 		ICommunicationDevice device = Module1.GetCommunicationDevice(&deviceRoot);
 		device.ConnectHI(ePRG_MEDIUM.HIPRO, eSIDE.LEFT);
-		abd chipRoot, chipCopy;
+		ChipRoot chipRoot, chipCopy;
 		Module1.InitChipRoot(&chipRoot, factory.CreateChip(device.GetLeftChipID(), new List<int> { 1 }));
 		Module1.InitChipRoot(&chipCopy, &chipRoot);
 		Module1.FreeChipRoot(&chipRoot);

@@ -174,7 +174,7 @@ internal partial class Module1
 	/// </summary>
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal static unsafe abf* InitChipFactoryRoot(abf* a)
+	internal static unsafe ChipFactoryRoot* InitChipFactoryRoot(ChipFactoryRoot* a)
 	{
 		// The handle is stored as a 32-bit int, so this layout assumes a 32-bit process. ToInt32
 		// throws if the pointer does not fit.
@@ -189,7 +189,7 @@ internal partial class Module1
 	/// </summary>
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void FreeChipFactoryRoot(abf* a)
+	internal static unsafe void FreeChipFactoryRoot(ChipFactoryRoot* a)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -203,7 +203,7 @@ internal partial class Module1
 	/// </summary>
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe abf* SetChipFactoryRoot(abf* a, Fusion.IChipFactory t)
+	internal static unsafe ChipFactoryRoot* SetChipFactoryRoot(ChipFactoryRoot* a, Fusion.IChipFactory t)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -216,7 +216,7 @@ internal partial class Module1
 	/// cast throw.
 	/// </summary>
 	[SecuritySafeCritical]
-	internal static unsafe Fusion.IChipFactory GetChipFactory(abf* a)
+	internal static unsafe Fusion.IChipFactory GetChipFactory(ChipFactoryRoot* a)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -227,7 +227,7 @@ internal partial class Module1
 	/// Each Init*Root overload that takes an object allocates a new handle. Every one needs a
 	/// matching Free*Root call.
 	/// </summary>
-	internal static unsafe abe* InitCommunicationDeviceRoot(abe* __result, Fusion.ICommunicationDevice t)
+	internal static unsafe CommunicationDeviceRoot* InitCommunicationDeviceRoot(CommunicationDeviceRoot* __result, Fusion.ICommunicationDevice t)
 	{
 		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
 		*(int*)__result = pointer.ToInt32();
@@ -240,7 +240,7 @@ internal partial class Module1
 	/// valid.
 	/// </summary>
 	[SpecialName]
-	internal static unsafe abe* InitCommunicationDeviceRoot(abe* __result, abe* r)
+	internal static unsafe CommunicationDeviceRoot* InitCommunicationDeviceRoot(CommunicationDeviceRoot* __result, CommunicationDeviceRoot* r)
 	{
 		IntPtr pointer = new IntPtr(*(int*)r);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -251,7 +251,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeCommunicationDeviceRoot(abe* a)
+	internal static unsafe void FreeCommunicationDeviceRoot(CommunicationDeviceRoot* a)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -269,7 +269,7 @@ internal partial class Module1
 		return a;
 	}
 
-	internal static unsafe abd* InitChipRoot(abd* __result, Fusion.IChip t)
+	internal static unsafe ChipRoot* InitChipRoot(ChipRoot* __result, Fusion.IChip t)
 	{
 		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
 		*(int*)__result = pointer.ToInt32();
@@ -277,7 +277,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal static unsafe abd* InitChipRoot(abd* __result, abd* r)
+	internal static unsafe ChipRoot* InitChipRoot(ChipRoot* __result, ChipRoot* r)
 	{
 		IntPtr pointer = new IntPtr(*(int*)r);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -288,7 +288,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeChipRoot(abd* a)
+	internal static unsafe void FreeChipRoot(ChipRoot* a)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -399,7 +399,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Fusion.IChipFunctionality GetChipFunctionality(oq* __result)
+	internal static unsafe Fusion.IChipFunctionality GetChipFunctionality(ChipFunctionalityRoot* __result)
 	{
 		IntPtr pointer = new IntPtr(*(int*)__result);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -408,7 +408,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe abt* InitEffectRoot(abt* a)
+	internal static unsafe EffectRoot* InitEffectRoot(EffectRoot* a)
 	{
 		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(null));
 		*(int*)a = pointer.ToInt32();
@@ -416,7 +416,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal static unsafe abt* InitEffectRoot(abt* a, abt* r)
+	internal static unsafe EffectRoot* InitEffectRoot(EffectRoot* a, EffectRoot* r)
 	{
 		IntPtr pointer = new IntPtr(*(int*)r);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -427,7 +427,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeEffectRoot(abt* a)
+	internal static unsafe void FreeEffectRoot(EffectRoot* a)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -437,7 +437,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe abt* SetEffectRoot(abt* a, Fusion.Effects.IEffect t)
+	internal static unsafe EffectRoot* SetEffectRoot(EffectRoot* a, Fusion.Effects.IEffect t)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -478,7 +478,7 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal static unsafe abe* InitCommunicationDeviceRoot(abe* __result)
+	internal static unsafe CommunicationDeviceRoot* InitCommunicationDeviceRoot(CommunicationDeviceRoot* __result)
 	{
 		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(null));
 		*(int*)__result = pointer.ToInt32();
@@ -486,7 +486,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Fusion.ICommunicationDevice GetCommunicationDevice(abe* __result)
+	internal static unsafe Fusion.ICommunicationDevice GetCommunicationDevice(CommunicationDeviceRoot* __result)
 	{
 		IntPtr pointer = new IntPtr(*(int*)__result);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -502,14 +502,14 @@ internal partial class Module1
 	/// Unlike most roots, this one has no matching copy or free helper here, so whoever owns the
 	/// slot must release the handle.
 	/// </summary>
-	internal static unsafe op* InitAccousticsRoot(op* __result, Fusion.IAccoustics t)
+	internal static unsafe AccousticsRoot* InitAccousticsRoot(AccousticsRoot* __result, Fusion.IAccoustics t)
 	{
 		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
 		*(int*)__result = pointer.ToInt32();
 		return __result;
 	}
 
-	internal static unsafe abz* InitGeneralPurposeRoot(abz* __result, Fusion.IGeneralPurpose t)
+	internal static unsafe GeneralPurposeRoot* InitGeneralPurposeRoot(GeneralPurposeRoot* __result, Fusion.IGeneralPurpose t)
 	{
 		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
 		*(int*)__result = pointer.ToInt32();
@@ -517,7 +517,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal static unsafe abz* InitGeneralPurposeRoot(abz* __result, abz* r)
+	internal static unsafe GeneralPurposeRoot* InitGeneralPurposeRoot(GeneralPurposeRoot* __result, GeneralPurposeRoot* r)
 	{
 		IntPtr pointer = new IntPtr(*(int*)r);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -528,7 +528,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeGeneralPurposeRoot(abz* a)
+	internal static unsafe void FreeGeneralPurposeRoot(GeneralPurposeRoot* a)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -536,7 +536,7 @@ internal partial class Module1
 		*(int*)a = 0;
 	}
 
-	internal static unsafe aca* InitChipStatusRoot(aca* __result, Fusion.IChipStatus t)
+	internal static unsafe ChipStatusRoot* InitChipStatusRoot(ChipStatusRoot* __result, Fusion.IChipStatus t)
 	{
 		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
 		*(int*)__result = pointer.ToInt32();
@@ -544,7 +544,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal static unsafe aca* InitChipStatusRoot(aca* __result, aca* r)
+	internal static unsafe ChipStatusRoot* InitChipStatusRoot(ChipStatusRoot* __result, ChipStatusRoot* r)
 	{
 		IntPtr pointer = new IntPtr(*(int*)r);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -555,7 +555,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void FreeChipStatusRoot(aca* a)
+	internal static unsafe void FreeChipStatusRoot(ChipStatusRoot* a)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -563,7 +563,7 @@ internal partial class Module1
 		*(int*)a = 0;
 	}
 
-	internal static unsafe acb* InitDataRecordingRoot(acb* __result, Fusion.IDataRecording t)
+	internal static unsafe DataRecordingRoot* InitDataRecordingRoot(DataRecordingRoot* __result, Fusion.IDataRecording t)
 	{
 		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
 		*(int*)__result = pointer.ToInt32();
@@ -571,7 +571,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal static unsafe acb* InitDataRecordingRoot(acb* __result, acb* r)
+	internal static unsafe DataRecordingRoot* InitDataRecordingRoot(DataRecordingRoot* __result, DataRecordingRoot* r)
 	{
 		IntPtr pointer = new IntPtr(*(int*)r);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -582,7 +582,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeDataRecordingRoot(acb* a)
+	internal static unsafe void FreeDataRecordingRoot(DataRecordingRoot* a)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -590,7 +590,7 @@ internal partial class Module1
 		*(int*)a = 0;
 	}
 
-	internal static unsafe acd* InitSnapShootLayoutRoot(acd* __result, Fusion.SnapShootLayout t)
+	internal static unsafe SnapShootLayoutRoot* InitSnapShootLayoutRoot(SnapShootLayoutRoot* __result, Fusion.SnapShootLayout t)
 	{
 		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
 		*(int*)__result = pointer.ToInt32();
@@ -598,7 +598,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal static unsafe acd* InitSnapShootLayoutRoot(acd* __result, acd* r)
+	internal static unsafe SnapShootLayoutRoot* InitSnapShootLayoutRoot(SnapShootLayoutRoot* __result, SnapShootLayoutRoot* r)
 	{
 		IntPtr pointer = new IntPtr(*(int*)r);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -609,7 +609,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void FreeSnapShootLayoutRoot(acd* a)
+	internal static unsafe void FreeSnapShootLayoutRoot(SnapShootLayoutRoot* a)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -618,14 +618,14 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Fusion.SnapShootLayout GetSnapShootLayout(acd* a)
+	internal static unsafe Fusion.SnapShootLayout GetSnapShootLayout(SnapShootLayoutRoot* a)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
 		return (Fusion.SnapShootLayout)gCHandle.Target;
 	}
 
-	internal static unsafe acc* InitChipSettingsRoot(acc* __result, Fusion.IChipSettings t)
+	internal static unsafe ChipSettingsRoot* InitChipSettingsRoot(ChipSettingsRoot* __result, Fusion.IChipSettings t)
 	{
 		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
 		*(int*)__result = pointer.ToInt32();
@@ -633,7 +633,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal static unsafe acc* InitChipSettingsRoot(acc* __result, acc* r)
+	internal static unsafe ChipSettingsRoot* InitChipSettingsRoot(ChipSettingsRoot* __result, ChipSettingsRoot* r)
 	{
 		IntPtr pointer = new IntPtr(*(int*)r);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -644,7 +644,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeChipSettingsRoot(acc* a)
+	internal static unsafe void FreeChipSettingsRoot(ChipSettingsRoot* a)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -657,7 +657,7 @@ internal partial class Module1
 	/// unset.
 	/// </summary>
 	[SecuritySafeCritical]
-	internal static unsafe Fusion.IChip GetChip(abd* a)
+	internal static unsafe Fusion.IChip GetChip(ChipRoot* a)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -665,7 +665,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Fusion.IChip GetChipTarget(abd* a)
+	internal static unsafe Fusion.IChip GetChipTarget(ChipRoot* a)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -676,7 +676,7 @@ internal partial class Module1
 	/// The handle allocated here must be freed by whoever owns the slot, since no free helper
 	/// exists for it here.
 	/// </summary>
-	internal static unsafe rt* InitAllProgramsRoot(rt* __result, Fusion.IAllPrograms t)
+	internal static unsafe AllProgramsRoot* InitAllProgramsRoot(AllProgramsRoot* __result, Fusion.IAllPrograms t)
 	{
 		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(t));
 		*(int*)__result = pointer.ToInt32();
@@ -930,7 +930,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Fusion.IChipSettings GetChipSettings(acc* a)
+	internal static unsafe Fusion.IChipSettings GetChipSettings(ChipSettingsRoot* a)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -967,7 +967,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Fusion.IChipStatus GetChipStatus(aca* __result)
+	internal static unsafe Fusion.IChipStatus GetChipStatus(ChipStatusRoot* __result)
 	{
 		IntPtr pointer = new IntPtr(*(int*)__result);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -1008,7 +1008,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Fusion.ICommunicationDevice GetCommunicationDeviceTarget(abe* a)
+	internal static unsafe Fusion.ICommunicationDevice GetCommunicationDeviceTarget(CommunicationDeviceRoot* a)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -1045,7 +1045,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe ado* InitIdentificationRoot(ado* a)
+	internal static unsafe IdentificationRoot* InitIdentificationRoot(IdentificationRoot* a)
 	{
 		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(null));
 		*(int*)a = pointer.ToInt32();
@@ -1054,7 +1054,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void FreeIdentificationRoot(ado* a)
+	internal static unsafe void FreeIdentificationRoot(IdentificationRoot* a)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -1068,7 +1068,7 @@ internal partial class Module1
 	/// </summary>
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe ado* SetIdentificationRoot(ado* a, Fusion.HIIdentification t)
+	internal static unsafe IdentificationRoot* SetIdentificationRoot(IdentificationRoot* a, Fusion.HIIdentification t)
 	{
 		IntPtr pointer = new IntPtr(*(int*)a);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -1105,7 +1105,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Fusion.IDataRecording GetDataRecording(acb* __result)
+	internal static unsafe Fusion.IDataRecording GetDataRecording(DataRecordingRoot* __result)
 	{
 		IntPtr pointer = new IntPtr(*(int*)__result);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);
@@ -1113,7 +1113,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Fusion.IDataRecording GetDataRecordingTarget(acb* __result)
+	internal static unsafe Fusion.IDataRecording GetDataRecordingTarget(DataRecordingRoot* __result)
 	{
 		IntPtr pointer = new IntPtr(*(int*)__result);
 		GCHandle gCHandle = GCHandle.FromIntPtr(pointer);

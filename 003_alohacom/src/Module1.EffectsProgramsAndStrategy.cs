@@ -27,7 +27,7 @@ internal partial class Module1 {
         return null;
     }
     [SecuritySafeCritical]
-    internal static unsafe IEffect GetTarget(abt* root) {
+    internal static unsafe IEffect GetTarget(EffectRoot* root) {
         // The first word holds the handle; the cast throws if the target does not implement
         // IEffect.
         @IntPtr @value = new @IntPtr(*(int*)root);
@@ -35,7 +35,7 @@ internal partial class Module1 {
         return (IEffect)@object.Target;
     }
     [SecuritySafeCritical]
-    internal static unsafe IEffect GetTargetValue(abt* root) {
+    internal static unsafe IEffect GetTargetValue(EffectRoot* root) {
         @IntPtr @value = new @IntPtr(*(int*)root);
         @GCHandle @object = (@GCHandle)@value;
         return (IEffect)@object.Target;
@@ -44,13 +44,13 @@ internal partial class Module1 {
     /// The handle is stored as a 32-bit int in the root's first word, so this only fits a 32-bit
     /// process. Every root must later be passed to FreeGcRoot, or the handle leaks.
     /// </summary>
-    internal static unsafe afc* InitGcRoot(afc* root, IEffectState target) {
+    internal static unsafe EffectStateRoot* InitGcRoot(EffectStateRoot* root, IEffectState target) {
         @IntPtr @object = @GCHandle.ToIntPtr(@GCHandle.Alloc(target));
         *(int*)root = @object.ToInt32();
         return root;
     }
     [SpecialName]
-    internal static unsafe afc* InitGcRoot(afc* root, afc* other) {
+    internal static unsafe EffectStateRoot* InitGcRoot(EffectStateRoot* root, EffectStateRoot* other) {
         @IntPtr @value = new @IntPtr(*(int*)other);
         @IntPtr @item;
         @GCHandle @handle = (@GCHandle)@value;
@@ -60,7 +60,7 @@ internal partial class Module1 {
     }
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void FreeGcRoot(afc* root) {
+    internal static unsafe void FreeGcRoot(EffectStateRoot* root) {
         @IntPtr @value = new @IntPtr(*(int*)root);
         @GCHandle @object = (@GCHandle)@value;
         @object.Free();
@@ -68,7 +68,7 @@ internal partial class Module1 {
     }
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe afc* AssignGcRoot(afc* root, IEffectState target) {
+    internal static unsafe EffectStateRoot* AssignGcRoot(EffectStateRoot* root, IEffectState target) {
         @IntPtr @value = new @IntPtr(*(int*)root);
         @GCHandle @object = (@GCHandle)@value;
         @object.Target = target;
@@ -119,7 +119,7 @@ internal partial class Module1 {
         return *(AlohaComEffectStateImpl**)sharedPointer;
     }
     [SecuritySafeCritical]
-    internal static unsafe IEffectState GetTarget(afc* root) {
+    internal static unsafe IEffectState GetTarget(EffectStateRoot* root) {
         @IntPtr @value = new @IntPtr(*(int*)root);
         @GCHandle @object = (@GCHandle)@value;
         return (IEffectState)@object.Target;
@@ -127,7 +127,7 @@ internal partial class Module1 {
     internal static void DoNothing1() {
     }
     [SecuritySafeCritical]
-    internal static unsafe IEnvironment GetTarget(sw* root) {
+    internal static unsafe IEnvironment GetTarget(EnvironmentRoot* root) {
         @IntPtr @value = new @IntPtr(*(void**)root);
         @GCHandle @object = (@GCHandle)@value;
         return (IEnvironment)@object.Target;
@@ -166,13 +166,13 @@ internal partial class Module1 {
     internal static unsafe void* GetUntypedDeleter(boost.detail.afw* counter) {
         return null;
     }
-    internal static unsafe agb* InitGcRoot(agb* root, IGainTable target) {
+    internal static unsafe GainTableRoot* InitGcRoot(GainTableRoot* root, IGainTable target) {
         @IntPtr @object = @GCHandle.ToIntPtr(@GCHandle.Alloc(target));
         *(int*)root = @object.ToInt32();
         return root;
     }
     [SpecialName]
-    internal static unsafe agb* InitGcRoot(agb* root, agb* other) {
+    internal static unsafe GainTableRoot* InitGcRoot(GainTableRoot* root, GainTableRoot* other) {
         @IntPtr @value = new @IntPtr(*(int*)other);
         @IntPtr @item;
         @GCHandle @handle = (@GCHandle)@value;
@@ -182,20 +182,20 @@ internal partial class Module1 {
     }
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void FreeGcRoot(agb* root) {
+    internal static unsafe void FreeGcRoot(GainTableRoot* root) {
         @IntPtr @value = new @IntPtr(*(int*)root);
         @GCHandle @object = (@GCHandle)@value;
         @object.Free();
         *(int*)root = 0;
     }
     [SecuritySafeCritical]
-    internal static unsafe IGainTable GetTarget(agb* root) {
+    internal static unsafe IGainTable GetTarget(GainTableRoot* root) {
         @IntPtr @value = new @IntPtr(*(int*)root);
         @GCHandle @object = (@GCHandle)@value;
         return (IGainTable)@object.Target;
     }
     [SecuritySafeCritical]
-    internal static unsafe IGainTable GetTargetValue(agb* root) {
+    internal static unsafe IGainTable GetTargetValue(GainTableRoot* root) {
         @IntPtr @value = new @IntPtr(*(int*)root);
         @GCHandle @object = (@GCHandle)@value;
         return (IGainTable)@object.Target;
@@ -227,13 +227,13 @@ internal partial class Module1 {
     internal static void DoNothing2() {
     }
     [SecuritySafeCritical]
-    internal static unsafe IGeneralPurpose GetTarget(abz* root) {
+    internal static unsafe IGeneralPurpose GetTarget(GeneralPurposeRoot* root) {
         @IntPtr @value = new @IntPtr(*(int*)root);
         @GCHandle @object = (@GCHandle)@value;
         return (IGeneralPurpose)@object.Target;
     }
     [SecuritySafeCritical]
-    internal static unsafe IGeneralPurpose GetTargetValue(abz* root) {
+    internal static unsafe IGeneralPurpose GetTargetValue(GeneralPurposeRoot* root) {
         @IntPtr @value = new @IntPtr(*(int*)root);
         @GCHandle @object = (@GCHandle)@value;
         return (IGeneralPurpose)@object.Target;
@@ -373,18 +373,18 @@ internal partial class Module1 {
         return null;
     }
     [SecuritySafeCritical]
-    internal static unsafe IProgram GetTarget(ru* root) {
+    internal static unsafe IProgram GetTarget(ProgramRoot* root) {
         @IntPtr @value = new @IntPtr(*(int*)root);
         @GCHandle @object = (@GCHandle)@value;
         return (IProgram)@object.Target;
     }
     [SecuritySafeCritical]
-    internal static unsafe IProgram GetTargetValue(ru* root) {
+    internal static unsafe IProgram GetTargetValue(ProgramRoot* root) {
         @IntPtr @value = new @IntPtr(*(int*)root);
         @GCHandle @object = (@GCHandle)@value;
         return (IProgram)@object.Target;
     }
-    internal static unsafe sv* InitGcRoot(sv* root, IAutomatics target) {
+    internal static unsafe AutomaticsRoot* InitGcRoot(AutomaticsRoot* root, IAutomatics target) {
         @IntPtr @object = @GCHandle.ToIntPtr(@GCHandle.Alloc(target));
         *(void**)root = @object.ToPointer();
         return root;

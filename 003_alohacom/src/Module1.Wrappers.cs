@@ -171,7 +171,7 @@ internal unsafe partial class Module1
         return count != 1 && count != 0;
     }
 
-    internal static unsafe sv* dey(sv* a, sv* r)
+    internal static unsafe AutomaticsRoot* InitGcRoot(AutomaticsRoot* a, AutomaticsRoot* r)
     {
         // The copy allocates a second GCHandle to the same target instead of sharing the source
         // handle. Each holder then owns and frees its own handle, and freeing one leaves the other
@@ -184,7 +184,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void dez(sv* a)
+    internal static unsafe void FreeGcRoot(AutomaticsRoot* a)
     {
         // Frees the handle and clears the stored pointer. Calling this again on a cleared holder
         // converts a zero IntPtr to GCHandle, which throws InvalidOperationException.
@@ -195,7 +195,7 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Fusion.IAutomatics dfa(sv* a)
+    internal static unsafe Fusion.IAutomatics GetTarget(AutomaticsRoot* a)
     {
         // Returns the handle's current target. A null target gives null, and a target that does
         // not implement IAutomatics throws InvalidCastException.
@@ -210,7 +210,7 @@ internal unsafe partial class Module1
     /// </summary>
     [DebuggerStepThrough]
     [SecuritySafeCritical]
-    internal static unsafe sw* dfb(sw* a)
+    internal static unsafe EnvironmentRoot* InitGcRoot(EnvironmentRoot* a)
     {
         *(void**)a = GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToPointer();
         return a;
@@ -220,7 +220,7 @@ internal unsafe partial class Module1
     /// This works the same way as the copy above: the new holder gets its own handle to the same
     /// target.
     /// </summary>
-    internal static unsafe sw* dfb(sw* a, sw* r)
+    internal static unsafe EnvironmentRoot* InitGcRoot(EnvironmentRoot* a, EnvironmentRoot* r)
     {
         IntPtr pin = new IntPtr(*(void**)r);
         GCHandle pinableHolder = (GCHandle)pin;
@@ -230,7 +230,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void dfc(sw* a)
+    internal static unsafe void FreeGcRoot(EnvironmentRoot* a)
     {
         // The handle is freed and the slot is nulled, so a second call throws just as the other
         // free does.
@@ -246,7 +246,7 @@ internal unsafe partial class Module1
     /// </summary>
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe sw* dfd(sw* a, Fusion.IEnvironment t)
+    internal static unsafe EnvironmentRoot* AssignGcRoot(EnvironmentRoot* a, Fusion.IEnvironment t)
     {
         IntPtr pin = new IntPtr(*(void**)a);
         GCHandle pinableHolder = (GCHandle)pin;

@@ -30,21 +30,21 @@ namespace alohacom
     internal struct Lego2mm2Controller { }
     internal struct RegionType { public int id; }
 
-    internal struct AlohaComChipImpl { public abd chip; }
-    internal struct AlohaComChipFactoryImpl { public abf factory; }
-    internal struct AlohaComChipStatusImpl { public aca status; }
-    internal struct AlohaComCommunicationDeviceImpl { public abe device; }
-    internal struct AlohaComEffectImpl { public abt effect; }
-    internal struct AlohaComEffectStateImpl { public afc state; }
-    internal struct AlohaComChipSettingsImpl { public acc settings; }
-    internal struct AlohaComChipFunctionalityImpl { public oq functionality; }
-    internal struct AlohaComEnvironmentImpl { public sw environment; }
-    internal struct AlohaComGeneralPurposeImpl { public abz generalPurpose; }
-    internal struct AlohaComDataRecordingImpl { public acb dataRecording; }
-    internal struct AlohaComSnapShootLayoutImpl { public acd layout; }
-    internal struct AlohaComAccousticsImpl { public op accoustics; }
-    internal struct AlohaComAllProgramsImpl { public rt allPrograms; }
-    internal struct AlohaComAutomaticsImpl { public sv automatics; }
-    internal struct AlohaComGainTableImpl { public agb gainTable; }
-    internal struct AlohaComProgramImpl { public ru program; }
+    internal struct AlohaComChipImpl { public ChipRoot chip; }
+    internal struct AlohaComChipFactoryImpl { public ChipFactoryRoot factory; }
+    internal struct AlohaComChipStatusImpl { public ChipStatusRoot status; }
+    internal struct AlohaComCommunicationDeviceImpl { public CommunicationDeviceRoot device; }
+    internal struct AlohaComEffectImpl { public EffectRoot effect; }
+    internal struct AlohaComEffectStateImpl { public EffectStateRoot state; }
+    internal struct AlohaComChipSettingsImpl { public ChipSettingsRoot settings; }
+    internal struct AlohaComChipFunctionalityImpl { public ChipFunctionalityRoot functionality; }
+    internal struct AlohaComEnvironmentImpl { public EnvironmentRoot environment; }
+    internal struct AlohaComGeneralPurposeImpl { public GeneralPurposeRoot generalPurpose; }
+    internal struct AlohaComDataRecordingImpl { public DataRecordingRoot dataRecording; }
+    internal struct AlohaComSnapShootLayoutImpl { public SnapShootLayoutRoot layout; }
+    internal struct AlohaComAccousticsImpl { public AccousticsRoot accoustics; }
+    internal struct AlohaComAllProgramsImpl { public AllProgramsRoot allPrograms; }
+    internal struct AlohaComAutomaticsImpl { public AutomaticsRoot automatics; }
+    internal struct AlohaComGainTableImpl { public GainTableRoot gainTable; }
+    internal struct AlohaComProgramImpl { public ProgramRoot program; }
 }

@@ -10,7 +10,7 @@ namespace Evvonex.Tests.Alohacom
         public void ChipFactoryRootStartsEmptyTakesTheFactoryAndIsFreed()
         {
             var factory = new ChipFactory();
-            abf root;
+            ChipFactoryRoot root;
             Module1.InitChipFactoryRoot(&root);
             Assert.Null(Module1.GetChipFactory(&root));
             Module1.SetChipFactoryRoot(&root, factory);
@@ -26,8 +26,8 @@ namespace Evvonex.Tests.Alohacom
             {
                 ICommunicationDevice device = hi.Device;
                 IChip chip = hi.Left;
-                abe deviceRoot, deviceCopy;
-                abd chipRoot, chipCopy;
+                CommunicationDeviceRoot deviceRoot, deviceCopy;
+                ChipRoot chipRoot, chipCopy;
                 Module1.InitCommunicationDeviceRoot(&deviceRoot, device);
                 Module1.InitCommunicationDeviceRoot(&deviceCopy, &deviceRoot);
                 Module1.InitChipRoot(&chipRoot, chip);
@@ -49,14 +49,14 @@ namespace Evvonex.Tests.Alohacom
             using (var hi = new Evvonex.Tests.Fusion.Instruments())
             {
                 IAutomatics automatics = hi.Left.IAllPrograms.GetIProgram(1).Automatics;
-                sv root, copy;
+                AutomaticsRoot root, copy;
                 root.handle = (System.IntPtr)(-1);
                 Module1.InitGcRoot(&root, automatics);
                 Assert.Equal(0L, (long)root.handle >> 32);
-                Module1.dey(&copy, &root);
-                Module1.dez(&root);
-                Assert.Same(automatics, Module1.dfa(&copy));
-                Module1.dez(&copy);
+                Module1.InitGcRoot(&copy, &root);
+                Module1.FreeGcRoot(&root);
+                Assert.Same(automatics, Module1.GetTarget(&copy));
+                Module1.FreeGcRoot(&copy);
             }
         }
     }
