@@ -79,9 +79,9 @@ internal partial class Module1
 
 	internal static unsafe alohacom.AlohaComChipFactory* AssignChipFactory(alohacom.AlohaComChipFactory* a, alohacom.AlohaComChipFactory* A_0)
 	{
-		// Only the shared-pointer pair starting at offset 4 is assigned, and drf handles it. The
+		// Only the shared-pointer pair starting at offset 4 is assigned, and AssignSharedPointer handles it. The
 		// first four bytes of the factory are left as they are.
-		drf((boost.aax*)((byte*)a + 4), (boost.aax*)((byte*)A_0 + 4));
+		AssignSharedPointer((boost.ChipFactoryImplPtr*)((byte*)a + 4), (boost.ChipFactoryImplPtr*)((byte*)A_0 + 4));
 		return a;
 	}
 
@@ -89,26 +89,26 @@ internal partial class Module1
 	/// The pair is laid out as object pointer at offset 0 and count pointer at offset 4. Only a
 	/// non-zero count pointer is released, so an empty pointer is a no-op.
 	/// </summary>
-	internal static unsafe void ReleaseChipFactoryImplPtr(boost.aax* a)
+	internal static unsafe void ReleaseChipFactoryImplPtr(boost.ChipFactoryImplPtr* a)
 	{
 		uint num = (uint)(*(int*)((byte*)a + 4));
 		if (num != 0U)
 		{
-			csc(num);
+			ReleaseControlBlock(num);
 		}
 	}
 
 	/// <summary>
 	/// Both words are zeroed, giving the empty state that the release helpers skip.
 	/// </summary>
-	internal static unsafe boost.aax* InitChipFactoryImplPtr(boost.aax* a)
+	internal static unsafe boost.ChipFactoryImplPtr* InitChipFactoryImplPtr(boost.ChipFactoryImplPtr* a)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
 		return a;
 	}
 
-	internal static unsafe alohacom.AlohaComChipFactoryImpl* GetChipFactoryImpl(boost.aax* a)
+	internal static unsafe alohacom.AlohaComChipFactoryImpl* GetChipFactoryImpl(boost.ChipFactoryImplPtr* a)
 	{
 		return (alohacom.AlohaComChipFactoryImpl*)(*(int*)a);
 	}
@@ -117,7 +117,7 @@ internal partial class Module1
 	/// Swaps both halves of two shared-pointer pairs. The object pointers and count pointers must
 	/// move together, or an object would end up paired with another object's count.
 	/// </summary>
-	internal static unsafe void SwapChipFactoryImplPtr(boost.aax* a, boost.aax* other)
+	internal static unsafe void SwapChipFactoryImplPtr(boost.ChipFactoryImplPtr* a, boost.ChipFactoryImplPtr* other)
 	{
 		boost.detail.sp_counted_base* d;
 		alohacom.AlohaComChipFactoryImpl* f = (alohacom.AlohaComChipFactoryImpl*)(*(int*)a);
@@ -148,7 +148,7 @@ internal partial class Module1
 	/// <summary>
 	/// Returns __result untouched. A_0 is never read.
 	/// </summary>
-	internal static unsafe boost.detail.sp_any_pointer* ChipFactoryImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.aax* A_0)
+	internal static unsafe boost.detail.sp_any_pointer* ChipFactoryImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.ChipFactoryImplPtr* A_0)
 	{
 		return __result;
 	}
@@ -262,7 +262,7 @@ internal partial class Module1
 	/// <summary>
 	/// Zeroes both words, giving an empty shared pointer with no object and no count.
 	/// </summary>
-	internal static unsafe boost.tw* InitCommunicationDeviceImplPtr(boost.tw* a)
+	internal static unsafe boost.CommunicationDeviceImplPtr* InitCommunicationDeviceImplPtr(boost.CommunicationDeviceImplPtr* a)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
@@ -296,14 +296,14 @@ internal partial class Module1
 		*(int*)a = 0;
 	}
 
-	internal static unsafe boost.tn* InitChipImplPtr(boost.tn* a)
+	internal static unsafe boost.ChipImplPtr* InitChipImplPtr(boost.ChipImplPtr* a)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
 		return a;
 	}
 
-	internal static unsafe boost.detail.sp_any_pointer* ChipImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.tn* A_0)
+	internal static unsafe boost.detail.sp_any_pointer* ChipImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.ChipImplPtr* A_0)
 	{
 		return __result;
 	}
@@ -313,7 +313,7 @@ internal partial class Module1
 		return __result;
 	}
 
-	internal static unsafe boost.detail.sp_any_pointer* CommunicationDeviceImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.tw* A_0)
+	internal static unsafe boost.detail.sp_any_pointer* CommunicationDeviceImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.CommunicationDeviceImplPtr* A_0)
 	{
 		return __result;
 	}
@@ -360,11 +360,11 @@ internal partial class Module1
 		uint num = (uint)(*(int*)((byte*)a + 4));
 		if (num != 0U)
 		{
-			csc(num);
+			ReleaseControlBlock(num);
 		}
 	}
 
-	internal static unsafe alohacom.AlohaComChipFunctionalityImpl* GetChipFunctionalityImpl(boost.hm* a)
+	internal static unsafe alohacom.AlohaComChipFunctionalityImpl* GetChipFunctionalityImpl(boost.ChipFunctionalityImplPtr* a)
 	{
 		return (alohacom.AlohaComChipFunctionalityImpl*)(*(int*)a);
 	}
@@ -456,7 +456,7 @@ internal partial class Module1
 		*(int*)other = (int)ptr;
 	}
 
-	internal static unsafe boost.detail.sp_any_pointer* EffectImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.qq* A_0)
+	internal static unsafe boost.detail.sp_any_pointer* EffectImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.EffectImplPtr* A_0)
 	{
 		return __result;
 	}
@@ -493,7 +493,7 @@ internal partial class Module1
 		return (Fusion.ICommunicationDevice)gCHandle.Target;
 	}
 
-	internal static unsafe alohacom.AlohaComCommunicationDeviceImpl* GetCommunicationDeviceImpl(boost.tw* a)
+	internal static unsafe alohacom.AlohaComCommunicationDeviceImpl* GetCommunicationDeviceImpl(boost.CommunicationDeviceImplPtr* a)
 	{
 		return (alohacom.AlohaComCommunicationDeviceImpl*)(*(int*)a);
 	}
@@ -717,61 +717,61 @@ internal partial class Module1
 		return (byte)num != 0;
 	}
 
-	internal static unsafe boost.qs* InitAllProgramsImplPtr(boost.qs* a)
+	internal static unsafe boost.AllProgramsImplPtr* InitAllProgramsImplPtr(boost.AllProgramsImplPtr* a)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
 		return a;
 	}
 
-	internal static unsafe boost.uc* InitGeneralPurposeImplPtr(boost.uc* a)
+	internal static unsafe boost.GeneralPurposeImplPtr* InitGeneralPurposeImplPtr(boost.GeneralPurposeImplPtr* a)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
 		return a;
 	}
 
-	internal static unsafe boost.hn* InitAccousticsImplPtr(boost.hn* a)
+	internal static unsafe boost.AccousticsImplPtr* InitAccousticsImplPtr(boost.AccousticsImplPtr* a)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
 		return a;
 	}
 
-	internal static unsafe boost.ud* InitChipStatusImplPtr(boost.ud* a)
+	internal static unsafe boost.ChipStatusImplPtr* InitChipStatusImplPtr(boost.ChipStatusImplPtr* a)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
 		return a;
 	}
 
-	internal static unsafe boost.ue* InitDataRecordingImplPtr(boost.ue* a)
+	internal static unsafe boost.DataRecordingImplPtr* InitDataRecordingImplPtr(boost.DataRecordingImplPtr* a)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
 		return a;
 	}
 
-	internal static unsafe boost.uh* InitChipSettingsImplPtr(boost.uh* a)
+	internal static unsafe boost.ChipSettingsImplPtr* InitChipSettingsImplPtr(boost.ChipSettingsImplPtr* a)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
 		return a;
 	}
 
-	internal static unsafe boost.uf* InitSnapShootLayoutImplPtr(boost.uf* a)
+	internal static unsafe boost.SnapShootLayoutImplPtr* InitSnapShootLayoutImplPtr(boost.SnapShootLayoutImplPtr* a)
 	{
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
 		return a;
 	}
 
-	internal static unsafe alohacom.AlohaComSnapShootLayoutImpl* GetSnapShootLayoutImpl(boost.uf* __result)
+	internal static unsafe alohacom.AlohaComSnapShootLayoutImpl* GetSnapShootLayoutImpl(boost.SnapShootLayoutImplPtr* __result)
 	{
 		return (alohacom.AlohaComSnapShootLayoutImpl*)(*(int*)__result);
 	}
 
-	internal static unsafe boost.detail.sp_any_pointer* AllProgramsImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.qs* A_0)
+	internal static unsafe boost.detail.sp_any_pointer* AllProgramsImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.AllProgramsImplPtr* A_0)
 	{
 		return __result;
 	}
@@ -781,7 +781,7 @@ internal partial class Module1
 		return __result;
 	}
 
-	internal static unsafe boost.detail.sp_any_pointer* GeneralPurposeImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.uc* A_0)
+	internal static unsafe boost.detail.sp_any_pointer* GeneralPurposeImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.GeneralPurposeImplPtr* A_0)
 	{
 		return __result;
 	}
@@ -791,7 +791,7 @@ internal partial class Module1
 		return __result;
 	}
 
-	internal static unsafe boost.detail.sp_any_pointer* AccousticsImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.hn* A_0)
+	internal static unsafe boost.detail.sp_any_pointer* AccousticsImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.AccousticsImplPtr* A_0)
 	{
 		return __result;
 	}
@@ -801,7 +801,7 @@ internal partial class Module1
 		return __result;
 	}
 
-	internal static unsafe boost.detail.sp_any_pointer* ChipStatusImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.ud* A_0)
+	internal static unsafe boost.detail.sp_any_pointer* ChipStatusImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.ChipStatusImplPtr* A_0)
 	{
 		return __result;
 	}
@@ -811,7 +811,7 @@ internal partial class Module1
 		return __result;
 	}
 
-	internal static unsafe boost.detail.sp_any_pointer* DataRecordingImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.ue* A_0)
+	internal static unsafe boost.detail.sp_any_pointer* DataRecordingImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.DataRecordingImplPtr* A_0)
 	{
 		return __result;
 	}
@@ -821,7 +821,7 @@ internal partial class Module1
 		return __result;
 	}
 
-	internal static unsafe boost.detail.sp_any_pointer* ChipSettingsImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.uh* A_0)
+	internal static unsafe boost.detail.sp_any_pointer* ChipSettingsImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.ChipSettingsImplPtr* A_0)
 	{
 		return __result;
 	}
@@ -831,7 +831,7 @@ internal partial class Module1
 		return __result;
 	}
 
-	internal static unsafe boost.detail.sp_any_pointer* SnapShootLayoutImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.uf* A_0)
+	internal static unsafe boost.detail.sp_any_pointer* SnapShootLayoutImplPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.SnapShootLayoutImplPtr* A_0)
 	{
 		return __result;
 	}
@@ -920,11 +920,11 @@ internal partial class Module1
 		uint num = (uint)(*(int*)((byte*)a + 4));
 		if (num != 0U)
 		{
-			csc(num);
+			ReleaseControlBlock(num);
 		}
 	}
 
-	internal static unsafe alohacom.AlohaComChipSettingsImpl* GetChipSettingsImpl(boost.uh* a)
+	internal static unsafe alohacom.AlohaComChipSettingsImpl* GetChipSettingsImpl(boost.ChipSettingsImplPtr* a)
 	{
 		return (alohacom.AlohaComChipSettingsImpl*)(*(int*)a);
 	}
@@ -961,7 +961,7 @@ internal partial class Module1
 		eev(*(int*)((byte*)a + 4));
 	}
 
-	internal static unsafe alohacom.AlohaComChipStatusImpl* GetChipStatusImpl(boost.ud* a)
+	internal static unsafe alohacom.AlohaComChipStatusImpl* GetChipStatusImpl(boost.ChipStatusImplPtr* a)
 	{
 		return (alohacom.AlohaComChipStatusImpl*)(*(int*)a);
 	}
@@ -1095,7 +1095,7 @@ internal partial class Module1
 		*(int*)a = 0;
 	}
 
-	internal static unsafe alohacom.AlohaComDataRecordingImpl* GetDataRecordingImpl(boost.ue* a)
+	internal static unsafe alohacom.AlohaComDataRecordingImpl* GetDataRecordingImpl(boost.DataRecordingImplPtr* a)
 	{
 		return (alohacom.AlohaComDataRecordingImpl*)(*(int*)a);
 	}
@@ -1140,7 +1140,7 @@ internal partial class Module1
 		uint num = (uint)(*(int*)((byte*)a + 4));
 		if (num != 0U)
 		{
-			csc(num);
+			ReleaseControlBlock(num);
 		}
 	}
 

@@ -8,7 +8,7 @@ using Fusion.Effects;
 using alohacom;
 
 internal partial class Module1 {
-    internal static unsafe AlohaComEffectImpl* GetEffectImpl(boost.qq* sharedPointer) {
+    internal static unsafe AlohaComEffectImpl* GetEffectImpl(boost.EffectImplPtr* sharedPointer) {
         return *(AlohaComEffectImpl**)sharedPointer;
     }
     internal static unsafe AlohaComEffect* GetEffect(boost.nu* sharedPointer) {
@@ -74,7 +74,7 @@ internal partial class Module1 {
         @object.Target = target;
         return root;
     }
-    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.ub* source) {
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.EffectStateImplPtr* source) {
         return anyPointer;
     }
     internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, AlohaComEffectStateImpl* source) {
@@ -115,7 +115,7 @@ internal partial class Module1 {
     internal static unsafe void EffectStateCallWithLayout(AlohaComEffectState* state, MemoryType sourceLayout) {
         eor(*(int*)((int)state + 4), sourceLayout);
     }
-    internal static unsafe AlohaComEffectStateImpl* GetEffectStateImpl(boost.ub* sharedPointer) {
+    internal static unsafe AlohaComEffectStateImpl* GetEffectStateImpl(boost.EffectStateImplPtr* sharedPointer) {
         return *(AlohaComEffectStateImpl**)sharedPointer;
     }
     [SecuritySafeCritical]
@@ -136,19 +136,19 @@ internal partial class Module1 {
     /// A shared pointer here is two words: the object address at offset 0 and the counter at offset
     /// 4. Only a non-zero counter is released.
     /// </summary>
-    internal static unsafe void ReleaseSharedPointer(boost.afv* sharedPointer) {
+    internal static unsafe void ReleaseSharedPointer(boost.GainTableImplPtr* sharedPointer) {
         uint num = (uint)*(int*)((int)sharedPointer + 4);
         if (num != 0) {
-            csc(num);
+            ReleaseControlBlock(num);
         }
     }
     internal static unsafe void ReleaseSharedPointer(boost.rm* sharedPointer) {
         uint num = (uint)*(int*)((int)sharedPointer + 4);
         if (num != 0) {
-            csc(num);
+            ReleaseControlBlock(num);
         }
     }
-    internal static unsafe AlohaComGainTableImpl* GetGainTableImpl(boost.afv* sharedPointer) {
+    internal static unsafe AlohaComGainTableImpl* GetGainTableImpl(boost.GainTableImplPtr* sharedPointer) {
         return *(AlohaComGainTableImpl**)sharedPointer;
     }
     internal static unsafe AlohaComGainTable* GetGainTable(boost.rm* sharedPointer) {
@@ -204,12 +204,12 @@ internal partial class Module1 {
     /// Zeroing both words gives the empty state that the release helpers skip and HasPointer
     /// reports as false.
     /// </summary>
-    internal static unsafe boost.afv* InitEmptySharedPointer(boost.afv* sharedPointer) {
+    internal static unsafe boost.GainTableImplPtr* InitEmptySharedPointer(boost.GainTableImplPtr* sharedPointer) {
         *(int*)sharedPointer = 0;
         *(int*)((int)sharedPointer + 4) = 0;
         return sharedPointer;
     }
-    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.afv* source) {
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.GainTableImplPtr* source) {
         return anyPointer;
     }
     internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, AlohaComGainTableImpl* source) {
@@ -221,7 +221,7 @@ internal partial class Module1 {
     internal static unsafe void* GetUntypedDeleter(boost.detail.agd* counter) {
         return null;
     }
-    internal static unsafe AlohaComGeneralPurposeImpl* GetGeneralPurposeImpl(boost.uc* sharedPointer) {
+    internal static unsafe AlohaComGeneralPurposeImpl* GetGeneralPurposeImpl(boost.GeneralPurposeImplPtr* sharedPointer) {
         return *(AlohaComGeneralPurposeImpl**)sharedPointer;
     }
     internal static void DoNothing2() {
@@ -328,10 +328,10 @@ internal partial class Module1 {
     internal static unsafe void ReleaseSharedPointer(boost.rl* sharedPointer) {
         uint num = (uint)*(int*)((int)sharedPointer + 4);
         if (num != 0) {
-            csc(num);
+            ReleaseControlBlock(num);
         }
     }
-    internal static unsafe AlohaComProgramImpl* GetProgramImpl(boost.qw* sharedPointer) {
+    internal static unsafe AlohaComProgramImpl* GetProgramImpl(boost.ProgramImplPtr* sharedPointer) {
         return *(AlohaComProgramImpl**)sharedPointer;
     }
     /// <summary>
@@ -339,7 +339,7 @@ internal partial class Module1 {
     /// its counter word is set.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool HasPointer(boost.qw* sharedPointer) {
+    internal static unsafe bool HasPointer(boost.ProgramImplPtr* sharedPointer) {
         bool result;
         if (*(int*)sharedPointer == 0) {
             result = false;
@@ -389,13 +389,13 @@ internal partial class Module1 {
         *(void**)root = @object.ToPointer();
         return root;
     }
-    internal static unsafe boost.qt* InitEmptySharedPointer(boost.qt* sharedPointer) {
+    internal static unsafe boost.AutomaticsImplPtr* InitEmptySharedPointer(boost.AutomaticsImplPtr* sharedPointer) {
         *(int*)sharedPointer = 0;
         *(int*)((int)sharedPointer + 4) = 0;
         return sharedPointer;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool HasPointer(boost.afv* sharedPointer) {
+    internal static unsafe bool HasPointer(boost.GainTableImplPtr* sharedPointer) {
         bool result;
         if (*(int*)sharedPointer == 0) {
             result = false;
@@ -404,7 +404,7 @@ internal partial class Module1 {
         result = true;
         return result;
     }
-    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.qt* source) {
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.AutomaticsImplPtr* source) {
         return anyPointer;
     }
     internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, AlohaComAutomaticsImpl* source) {
@@ -514,7 +514,7 @@ internal partial class Module1 {
         if (t != null) {
             num = (uint)*(int*)((int)t + 4);
             if (num != 0) {
-                csc(num);
+                ReleaseControlBlock(num);
             }
             delete(t);
         }
@@ -526,7 +526,7 @@ internal partial class Module1 {
     internal static unsafe void DestructSharedPointerUq(void* t) {
         uint num = (uint)*(int*)((int)t + 4);
         if (num != 0) {
-            csc(num);
+            ReleaseControlBlock(num);
         }
     }
     internal static unsafe QMetaObject* MetaObjectNone1() {
@@ -556,7 +556,7 @@ internal partial class Module1 {
         if (t != null) {
             num = (uint)*(int*)((int)t + 4);
             if (num != 0) {
-                csc(num);
+                ReleaseControlBlock(num);
             }
             delete(t);
         }
@@ -564,7 +564,7 @@ internal partial class Module1 {
     internal static unsafe void DestructSharedPointerUr(void* t) {
         uint num = (uint)*(int*)((int)t + 4);
         if (num != 0) {
-            csc(num);
+            ReleaseControlBlock(num);
         }
     }
     internal static unsafe QMetaObject* MetaObjectNone2() {
@@ -596,7 +596,7 @@ internal partial class Module1 {
         // owns nothing, so there is nothing to release.
         uint num = (uint)*(int*)((int)sharedPointer + 4);
         if (num != 0) {
-            csc(num);
+            ReleaseControlBlock(num);
         }
         // Release comes first because the counter is read from the pointer's own memory, which
         // must not be freed yet.
@@ -608,7 +608,7 @@ internal partial class Module1 {
     internal static unsafe void* DestroySharedPointer(boost.ur* sharedPointer, uint flags) {
         uint num = (uint)*(int*)((int)sharedPointer + 4);
         if (num != 0) {
-            csc(num);
+            ReleaseControlBlock(num);
         }
         if ((flags & 1u) != 0u) {
             delete((void*)sharedPointer);

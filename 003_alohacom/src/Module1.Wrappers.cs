@@ -24,8 +24,8 @@ internal unsafe partial class Module1
     /// </summary>
     internal static unsafe alohacom.AlohaComEnvironment* dcs(alohacom.AlohaComEnvironment* a, alohacom.AlohaComEnvironment* A_0)
     {
-        cth((boost.hm*)((byte*)a + 4), (boost.hm*)((byte*)A_0 + 4));
-        ddi((boost.se*)((byte*)a + 12), (boost.se*)((byte*)A_0 + 12));
+        AssignSharedPointer((boost.ChipFunctionalityImplPtr*)((byte*)a + 4), (boost.ChipFunctionalityImplPtr*)((byte*)A_0 + 4));
+        AssignSharedPointer((boost.EnvironmentImplPtr*)((byte*)a + 12), (boost.EnvironmentImplPtr*)((byte*)A_0 + 12));
         return a;
     }
 
@@ -44,14 +44,14 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Calls csc only when the word at offset 4 is nonzero. An empty holder is left alone.
+    /// Calls ReleaseControlBlock only when the word at offset 4 is nonzero. An empty holder is left alone.
     /// </summary>
-    internal static unsafe void dcv(boost.se* a)
+    internal static unsafe void ReleaseSharedPointer(boost.EnvironmentImplPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
@@ -60,14 +60,14 @@ internal unsafe partial class Module1
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
     /// <summary>
     /// Reads the raw pointer at offset 0 without changing any count.
     /// </summary>
-    internal static unsafe alohacom.AlohaComAutomaticsImpl* ddg(boost.qt* a)
+    internal static unsafe alohacom.AlohaComAutomaticsImpl* GetAutomaticsImpl(boost.AutomaticsImplPtr* a)
     {
         return *(alohacom.AlohaComAutomaticsImpl**)a;
     }
@@ -77,7 +77,7 @@ internal unsafe partial class Module1
     /// each holder keeps a matching pair. Swapping only one of them would mismatch the object and
     /// its count.
     /// </summary>
-    internal static unsafe void ddl(boost.se* a, boost.se* other)
+    internal static unsafe void Swap(boost.EnvironmentImplPtr* a, boost.EnvironmentImplPtr* other)
     {
         alohacom.AlohaComEnvironmentImpl* tmp_px = *(alohacom.AlohaComEnvironmentImpl**)a;
         *(alohacom.AlohaComEnvironmentImpl**)a = *(alohacom.AlohaComEnvironmentImpl**)other;
@@ -88,7 +88,7 @@ internal unsafe partial class Module1
         *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
     }
 
-    internal static unsafe void ddr(alohacom.AlohaComEnvironmentImpl** _Left, alohacom.AlohaComEnvironmentImpl** _Right)
+    internal static unsafe void SwapPointers(alohacom.AlohaComEnvironmentImpl** _Left, alohacom.AlohaComEnvironmentImpl** _Right)
     {
         alohacom.AlohaComEnvironmentImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
     }
@@ -115,7 +115,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// An identity function that returns its argument unchanged.
     /// </summary>
-    internal static unsafe alohacom.AlohaComEnvironmentImpl** dea(alohacom.AlohaComEnvironmentImpl** _Arg)
+    internal static unsafe alohacom.AlohaComEnvironmentImpl** Forward(alohacom.AlohaComEnvironmentImpl** _Arg)
     {
         return (_Arg);
     }
@@ -318,12 +318,12 @@ internal unsafe partial class Module1
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dgb(boost.detail.sp_any_pointer* a, boost.se* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, boost.EnvironmentImplPtr* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dgc(boost.detail.sp_any_pointer* a, alohacom.AlohaComEnvironmentImpl* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, alohacom.AlohaComEnvironmentImpl* A_0)
     {
         return a;
     }
@@ -357,22 +357,22 @@ internal unsafe partial class Module1
 
     internal static unsafe alohacom.AlohaComChip* dgq(alohacom.AlohaComChip* a, alohacom.AlohaComChip* A_0)
     {
-        dkb((boost.tn*)((byte*)a + 4), (boost.tn*)((byte*)A_0 + 4));
+        AssignSharedPointer((boost.ChipImplPtr*)((byte*)a + 4), (boost.ChipImplPtr*)((byte*)A_0 + 4));
         return a;
     }
 
-    internal static unsafe void dgt(boost.tn* a)
+    internal static unsafe void ReleaseSharedPointer(boost.ChipImplPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
     internal static unsafe alohacom.AlohaComCommunicationDevice* dha(alohacom.AlohaComCommunicationDevice* a, alohacom.AlohaComCommunicationDevice* A_0)
     {
-        dkh((boost.tw*)((byte*)a + 4), (boost.tw*)((byte*)A_0 + 4));
+        AssignSharedPointer((boost.CommunicationDeviceImplPtr*)((byte*)a + 4), (boost.CommunicationDeviceImplPtr*)((byte*)A_0 + 4));
         return a;
     }
 
@@ -390,18 +390,18 @@ internal unsafe partial class Module1
         return a;
     }
 
-    internal static unsafe void dhd(boost.tw* a)
+    internal static unsafe void ReleaseSharedPointer(boost.CommunicationDeviceImplPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
     internal static unsafe alohacom.AlohaComEffect* dhj(alohacom.AlohaComEffect* a, alohacom.AlohaComEffect* A_0)
     {
-        dkj((boost.qq*)((byte*)a + 4), (boost.qq*)((byte*)A_0 + 4));
+        AssignSharedPointer((boost.EffectImplPtr*)((byte*)a + 4), (boost.EffectImplPtr*)((byte*)A_0 + 4));
         return a;
     }
 
@@ -419,18 +419,18 @@ internal unsafe partial class Module1
         return a;
     }
 
-    internal static unsafe void dhm(boost.qq* a)
+    internal static unsafe void ReleaseSharedPointer(boost.EffectImplPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
     internal static unsafe alohacom.AlohaComEffectState* dho(alohacom.AlohaComEffectState* a, alohacom.AlohaComEffectState* A_0)
     {
-        dkl((boost.ub*)((byte*)a + 4), (boost.ub*)((byte*)A_0 + 4));
+        AssignSharedPointer((boost.EffectStateImplPtr*)((byte*)a + 4), (boost.EffectStateImplPtr*)((byte*)A_0 + 4));
         return a;
     }
 
@@ -448,12 +448,12 @@ internal unsafe partial class Module1
         return a;
     }
 
-    internal static unsafe void dhr(boost.ub* a)
+    internal static unsafe void ReleaseSharedPointer(boost.EffectStateImplPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
@@ -463,8 +463,8 @@ internal unsafe partial class Module1
     /// </summary>
     internal static unsafe alohacom.AlohaComGeneralPurpose* dht(alohacom.AlohaComGeneralPurpose* a, alohacom.AlohaComGeneralPurpose* A_0)
     {
-        cth((boost.hm*)((byte*)a + 4), (boost.hm*)((byte*)A_0 + 4));
-        dkn((boost.uc*)((byte*)a + 12), (boost.uc*)((byte*)A_0 + 12));
+        AssignSharedPointer((boost.ChipFunctionalityImplPtr*)((byte*)a + 4), (boost.ChipFunctionalityImplPtr*)((byte*)A_0 + 4));
+        AssignSharedPointer((boost.GeneralPurposeImplPtr*)((byte*)a + 12), (boost.GeneralPurposeImplPtr*)((byte*)A_0 + 12));
         return a;
     }
 
@@ -482,27 +482,27 @@ internal unsafe partial class Module1
         return a;
     }
 
-    internal static unsafe void dhw(boost.uc* a)
+    internal static unsafe void ReleaseSharedPointer(boost.GeneralPurposeImplPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
     internal static unsafe alohacom.AlohaComChipStatus* dhy(alohacom.AlohaComChipStatus* a, alohacom.AlohaComChipStatus* A_0)
     {
-        dkp((boost.ud*)((byte*)a + 4), (boost.ud*)((byte*)A_0 + 4));
+        AssignSharedPointer((boost.ChipStatusImplPtr*)((byte*)a + 4), (boost.ChipStatusImplPtr*)((byte*)A_0 + 4));
         return a;
     }
 
-    internal static unsafe void dhz(boost.ud* a)
+    internal static unsafe void ReleaseSharedPointer(boost.ChipStatusImplPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
@@ -511,8 +511,8 @@ internal unsafe partial class Module1
     /// </summary>
     internal static unsafe alohacom.AlohaComDataRecording* dib(alohacom.AlohaComDataRecording* a, alohacom.AlohaComDataRecording* A_0)
     {
-        cth((boost.hm*)((byte*)a + 4), (boost.hm*)((byte*)A_0 + 4));
-        dkr((boost.ue*)((byte*)a + 12), (boost.ue*)((byte*)A_0 + 12));
+        AssignSharedPointer((boost.ChipFunctionalityImplPtr*)((byte*)a + 4), (boost.ChipFunctionalityImplPtr*)((byte*)A_0 + 4));
+        AssignSharedPointer((boost.DataRecordingImplPtr*)((byte*)a + 12), (boost.DataRecordingImplPtr*)((byte*)A_0 + 12));
         return a;
     }
 
@@ -530,12 +530,12 @@ internal unsafe partial class Module1
         return a;
     }
 
-    internal static unsafe void die(boost.ue* a)
+    internal static unsafe void ReleaseSharedPointer(boost.DataRecordingImplPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
@@ -545,7 +545,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static unsafe alohacom.AlohaComSnapShootLayout* dig(alohacom.AlohaComSnapShootLayout* a, alohacom.AlohaComSnapShootLayout* A_0)
     {
-        dkt((boost.uf*)((byte*)a + 4), (boost.uf*)((byte*)A_0 + 4));
+        AssignSharedPointer((boost.SnapShootLayoutImplPtr*)((byte*)a + 4), (boost.SnapShootLayoutImplPtr*)((byte*)A_0 + 4));
         *(int*)((byte*)a + 12) = *(int*)((byte*)A_0 + 12);
         *((byte*)a + 16) = *((byte*)A_0 + 16);
         return a;
@@ -565,12 +565,12 @@ internal unsafe partial class Module1
         return a;
     }
 
-    internal static unsafe void dij(boost.uf* a)
+    internal static unsafe void ReleaseSharedPointer(boost.SnapShootLayoutImplPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
@@ -580,16 +580,16 @@ internal unsafe partial class Module1
     /// </summary>
     internal static unsafe alohacom.AlohaComChipSettings* dil(alohacom.AlohaComChipSettings* a, alohacom.AlohaComChipSettings* A_0)
     {
-        dkx((boost.uh*)a, (boost.uh*)A_0);
+        AssignSharedPointer((boost.ChipSettingsImplPtr*)a, (boost.ChipSettingsImplPtr*)A_0);
         return a;
     }
 
-    internal static unsafe void dim(boost.uh* a)
+    internal static unsafe void ReleaseSharedPointer(boost.ChipSettingsImplPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
@@ -617,7 +617,7 @@ internal unsafe partial class Module1
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
@@ -626,7 +626,7 @@ internal unsafe partial class Module1
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
@@ -635,7 +635,7 @@ internal unsafe partial class Module1
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
@@ -644,7 +644,7 @@ internal unsafe partial class Module1
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
@@ -653,7 +653,7 @@ internal unsafe partial class Module1
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
@@ -662,7 +662,7 @@ internal unsafe partial class Module1
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
@@ -671,7 +671,7 @@ internal unsafe partial class Module1
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
@@ -680,7 +680,7 @@ internal unsafe partial class Module1
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
@@ -732,7 +732,7 @@ internal unsafe partial class Module1
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
         {
-            csc(counter);
+            ReleaseControlBlock(counter);
         }
     }
 
@@ -745,7 +745,7 @@ internal unsafe partial class Module1
         return a;
     }
 
-    internal static unsafe alohacom.AlohaComChipImpl* dkc(boost.tn* a)
+    internal static unsafe alohacom.AlohaComChipImpl* GetChipImpl(boost.ChipImplPtr* a)
     {
         return *(alohacom.AlohaComChipImpl**)a;
     }
@@ -781,7 +781,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Swaps the object pointer and the count pointer as a pair, keeping both holders consistent.
     /// </summary>
-    internal static unsafe void dlh(boost.tn* a, boost.tn* other)
+    internal static unsafe void Swap(boost.ChipImplPtr* a, boost.ChipImplPtr* other)
     {
         alohacom.AlohaComChipImpl* tmp_px = *(alohacom.AlohaComChipImpl**)a;
         *(alohacom.AlohaComChipImpl**)a = *(alohacom.AlohaComChipImpl**)other;
@@ -792,7 +792,7 @@ internal unsafe partial class Module1
         *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
     }
 
-    internal static unsafe void dli(boost.tw* a, boost.tw* other)
+    internal static unsafe void Swap(boost.CommunicationDeviceImplPtr* a, boost.CommunicationDeviceImplPtr* other)
     {
         alohacom.AlohaComCommunicationDeviceImpl* tmp_px = *(alohacom.AlohaComCommunicationDeviceImpl**)a;
         *(alohacom.AlohaComCommunicationDeviceImpl**)a = *(alohacom.AlohaComCommunicationDeviceImpl**)other;
@@ -803,7 +803,7 @@ internal unsafe partial class Module1
         *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
     }
 
-    internal static unsafe void dlj(boost.qq* a, boost.qq* other)
+    internal static unsafe void Swap(boost.EffectImplPtr* a, boost.EffectImplPtr* other)
     {
         alohacom.AlohaComEffectImpl* tmp_px = *(alohacom.AlohaComEffectImpl**)a;
         *(alohacom.AlohaComEffectImpl**)a = *(alohacom.AlohaComEffectImpl**)other;
@@ -814,7 +814,7 @@ internal unsafe partial class Module1
         *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
     }
 
-    internal static unsafe void dlk(boost.ub* a, boost.ub* other)
+    internal static unsafe void Swap(boost.EffectStateImplPtr* a, boost.EffectStateImplPtr* other)
     {
         alohacom.AlohaComEffectStateImpl* tmp_px = *(alohacom.AlohaComEffectStateImpl**)a;
         *(alohacom.AlohaComEffectStateImpl**)a = *(alohacom.AlohaComEffectStateImpl**)other;
@@ -825,7 +825,7 @@ internal unsafe partial class Module1
         *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
     }
 
-    internal static unsafe void dll(boost.uc* a, boost.uc* other)
+    internal static unsafe void Swap(boost.GeneralPurposeImplPtr* a, boost.GeneralPurposeImplPtr* other)
     {
         alohacom.AlohaComGeneralPurposeImpl* tmp_px = *(alohacom.AlohaComGeneralPurposeImpl**)a;
         *(alohacom.AlohaComGeneralPurposeImpl**)a = *(alohacom.AlohaComGeneralPurposeImpl**)other;
@@ -836,7 +836,7 @@ internal unsafe partial class Module1
         *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
     }
 
-    internal static unsafe void dlm(boost.ud* a, boost.ud* other)
+    internal static unsafe void Swap(boost.ChipStatusImplPtr* a, boost.ChipStatusImplPtr* other)
     {
         alohacom.AlohaComChipStatusImpl* tmp_px = *(alohacom.AlohaComChipStatusImpl**)a;
         *(alohacom.AlohaComChipStatusImpl**)a = *(alohacom.AlohaComChipStatusImpl**)other;
@@ -847,7 +847,7 @@ internal unsafe partial class Module1
         *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
     }
 
-    internal static unsafe void dln(boost.ue* a, boost.ue* other)
+    internal static unsafe void Swap(boost.DataRecordingImplPtr* a, boost.DataRecordingImplPtr* other)
     {
         alohacom.AlohaComDataRecordingImpl* tmp_px = *(alohacom.AlohaComDataRecordingImpl**)a;
         *(alohacom.AlohaComDataRecordingImpl**)a = *(alohacom.AlohaComDataRecordingImpl**)other;
@@ -858,7 +858,7 @@ internal unsafe partial class Module1
         *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
     }
 
-    internal static unsafe void dlo(boost.uf* a, boost.uf* other)
+    internal static unsafe void Swap(boost.SnapShootLayoutImplPtr* a, boost.SnapShootLayoutImplPtr* other)
     {
         alohacom.AlohaComSnapShootLayoutImpl* tmp_px = *(alohacom.AlohaComSnapShootLayoutImpl**)a;
         *(alohacom.AlohaComSnapShootLayoutImpl**)a = *(alohacom.AlohaComSnapShootLayoutImpl**)other;
@@ -869,7 +869,7 @@ internal unsafe partial class Module1
         *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
     }
 
-    internal static unsafe void dlp(boost.uh* a, boost.uh* other)
+    internal static unsafe void Swap(boost.ChipSettingsImplPtr* a, boost.ChipSettingsImplPtr* other)
     {
         alohacom.AlohaComChipSettingsImpl* tmp_px = *(alohacom.AlohaComChipSettingsImpl**)a;
         *(alohacom.AlohaComChipSettingsImpl**)a = *(alohacom.AlohaComChipSettingsImpl**)other;
@@ -880,92 +880,92 @@ internal unsafe partial class Module1
         *(boost.detail.sp_counted_base**)((byte*)a + 4) = tmp_pi_;
     }
 
-    internal static unsafe void dmc(alohacom.AlohaComChipImpl** _Left, alohacom.AlohaComChipImpl** _Right)
+    internal static unsafe void SwapPointers(alohacom.AlohaComChipImpl** _Left, alohacom.AlohaComChipImpl** _Right)
     {
         alohacom.AlohaComChipImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
     }
 
-    internal static unsafe void dmd(alohacom.AlohaComCommunicationDeviceImpl** _Left, alohacom.AlohaComCommunicationDeviceImpl** _Right)
+    internal static unsafe void SwapPointers(alohacom.AlohaComCommunicationDeviceImpl** _Left, alohacom.AlohaComCommunicationDeviceImpl** _Right)
     {
         alohacom.AlohaComCommunicationDeviceImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
     }
 
-    internal static unsafe void dme(alohacom.AlohaComEffectImpl** _Left, alohacom.AlohaComEffectImpl** _Right)
+    internal static unsafe void SwapPointers(alohacom.AlohaComEffectImpl** _Left, alohacom.AlohaComEffectImpl** _Right)
     {
         alohacom.AlohaComEffectImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
     }
 
-    internal static unsafe void dmf(alohacom.AlohaComEffectStateImpl** _Left, alohacom.AlohaComEffectStateImpl** _Right)
+    internal static unsafe void SwapPointers(alohacom.AlohaComEffectStateImpl** _Left, alohacom.AlohaComEffectStateImpl** _Right)
     {
         alohacom.AlohaComEffectStateImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
     }
 
-    internal static unsafe void dmg(alohacom.AlohaComGeneralPurposeImpl** _Left, alohacom.AlohaComGeneralPurposeImpl** _Right)
+    internal static unsafe void SwapPointers(alohacom.AlohaComGeneralPurposeImpl** _Left, alohacom.AlohaComGeneralPurposeImpl** _Right)
     {
         alohacom.AlohaComGeneralPurposeImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
     }
 
-    internal static unsafe void dmh(alohacom.AlohaComChipStatusImpl** _Left, alohacom.AlohaComChipStatusImpl** _Right)
+    internal static unsafe void SwapPointers(alohacom.AlohaComChipStatusImpl** _Left, alohacom.AlohaComChipStatusImpl** _Right)
     {
         alohacom.AlohaComChipStatusImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
     }
 
-    internal static unsafe void dmi(alohacom.AlohaComDataRecordingImpl** _Left, alohacom.AlohaComDataRecordingImpl** _Right)
+    internal static unsafe void SwapPointers(alohacom.AlohaComDataRecordingImpl** _Left, alohacom.AlohaComDataRecordingImpl** _Right)
     {
         alohacom.AlohaComDataRecordingImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
     }
 
-    internal static unsafe void dmj(alohacom.AlohaComSnapShootLayoutImpl** _Left, alohacom.AlohaComSnapShootLayoutImpl** _Right)
+    internal static unsafe void SwapPointers(alohacom.AlohaComSnapShootLayoutImpl** _Left, alohacom.AlohaComSnapShootLayoutImpl** _Right)
     {
         alohacom.AlohaComSnapShootLayoutImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
     }
 
-    internal static unsafe void dmk(alohacom.AlohaComChipSettingsImpl** _Left, alohacom.AlohaComChipSettingsImpl** _Right)
+    internal static unsafe void SwapPointers(alohacom.AlohaComChipSettingsImpl** _Left, alohacom.AlohaComChipSettingsImpl** _Right)
     {
         alohacom.AlohaComChipSettingsImpl* _Tmp = *_Left; *_Left = *_Right; *_Right = _Tmp;
     }
 
-    internal static unsafe alohacom.AlohaComChipImpl** dmz(alohacom.AlohaComChipImpl** _Arg)
+    internal static unsafe alohacom.AlohaComChipImpl** Forward(alohacom.AlohaComChipImpl** _Arg)
     {
         return (_Arg);
     }
 
-    internal static unsafe alohacom.AlohaComCommunicationDeviceImpl** dna(alohacom.AlohaComCommunicationDeviceImpl** _Arg)
+    internal static unsafe alohacom.AlohaComCommunicationDeviceImpl** Forward(alohacom.AlohaComCommunicationDeviceImpl** _Arg)
     {
         return (_Arg);
     }
 
-    internal static unsafe alohacom.AlohaComEffectImpl** dnb(alohacom.AlohaComEffectImpl** _Arg)
+    internal static unsafe alohacom.AlohaComEffectImpl** Forward(alohacom.AlohaComEffectImpl** _Arg)
     {
         return (_Arg);
     }
 
-    internal static unsafe alohacom.AlohaComEffectStateImpl** dnc(alohacom.AlohaComEffectStateImpl** _Arg)
+    internal static unsafe alohacom.AlohaComEffectStateImpl** Forward(alohacom.AlohaComEffectStateImpl** _Arg)
     {
         return (_Arg);
     }
 
-    internal static unsafe alohacom.AlohaComGeneralPurposeImpl** dnd(alohacom.AlohaComGeneralPurposeImpl** _Arg)
+    internal static unsafe alohacom.AlohaComGeneralPurposeImpl** Forward(alohacom.AlohaComGeneralPurposeImpl** _Arg)
     {
         return (_Arg);
     }
 
-    internal static unsafe alohacom.AlohaComChipStatusImpl** dne(alohacom.AlohaComChipStatusImpl** _Arg)
+    internal static unsafe alohacom.AlohaComChipStatusImpl** Forward(alohacom.AlohaComChipStatusImpl** _Arg)
     {
         return (_Arg);
     }
 
-    internal static unsafe alohacom.AlohaComDataRecordingImpl** dnf(alohacom.AlohaComDataRecordingImpl** _Arg)
+    internal static unsafe alohacom.AlohaComDataRecordingImpl** Forward(alohacom.AlohaComDataRecordingImpl** _Arg)
     {
         return (_Arg);
     }
 
-    internal static unsafe alohacom.AlohaComSnapShootLayoutImpl** dng(alohacom.AlohaComSnapShootLayoutImpl** _Arg)
+    internal static unsafe alohacom.AlohaComSnapShootLayoutImpl** Forward(alohacom.AlohaComSnapShootLayoutImpl** _Arg)
     {
         return (_Arg);
     }
 
-    internal static unsafe alohacom.AlohaComChipSettingsImpl** dnh(alohacom.AlohaComChipSettingsImpl** _Arg)
+    internal static unsafe alohacom.AlohaComChipSettingsImpl** Forward(alohacom.AlohaComChipSettingsImpl** _Arg)
     {
         return (_Arg);
     }

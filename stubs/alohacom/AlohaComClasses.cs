@@ -5,26 +5,26 @@ using System.Runtime.InteropServices;
 
 namespace alohacom
 {
-    internal struct AlohaComChip { public int vptr; public boost.tn impl; }
-    internal struct AlohaComChipFactory { public int vptr; public boost.aax impl; }
-    internal struct AlohaComChipStatus { public int vptr; public boost.ud impl; }
-    internal struct AlohaComCommunicationDevice { public int vptr; public boost.tw impl; }
-    internal struct AlohaComEffect { public int vptr; public boost.qq impl; }
-    internal struct AlohaComEffectState { public int vptr; public boost.ub impl; }
-    internal struct AlohaComChipSettings { public boost.uh impl; }
-    internal struct AlohaComEnvironment { public int vptr; public boost.hm functionality; public boost.se impl; }
-    internal struct AlohaComGeneralPurpose { public int vptr; public boost.hm functionality; public boost.uc impl; }
-    internal struct AlohaComDataRecording { public int vptr; public boost.hm functionality; public boost.ue impl; }
-    internal struct AlohaComSnapShootLayout { public int vptr; public boost.uf impl; public int number; public byte flag; }
+    internal struct AlohaComChip { public int vptr; public boost.ChipImplPtr impl; }
+    internal struct AlohaComChipFactory { public int vptr; public boost.ChipFactoryImplPtr impl; }
+    internal struct AlohaComChipStatus { public int vptr; public boost.ChipStatusImplPtr impl; }
+    internal struct AlohaComCommunicationDevice { public int vptr; public boost.CommunicationDeviceImplPtr impl; }
+    internal struct AlohaComEffect { public int vptr; public boost.EffectImplPtr impl; }
+    internal struct AlohaComEffectState { public int vptr; public boost.EffectStateImplPtr impl; }
+    internal struct AlohaComChipSettings { public boost.ChipSettingsImplPtr impl; }
+    internal struct AlohaComEnvironment { public int vptr; public boost.ChipFunctionalityImplPtr functionality; public boost.EnvironmentImplPtr impl; }
+    internal struct AlohaComGeneralPurpose { public int vptr; public boost.ChipFunctionalityImplPtr functionality; public boost.GeneralPurposeImplPtr impl; }
+    internal struct AlohaComDataRecording { public int vptr; public boost.ChipFunctionalityImplPtr functionality; public boost.DataRecordingImplPtr impl; }
+    internal struct AlohaComSnapShootLayout { public int vptr; public boost.SnapShootLayoutImplPtr impl; public int number; public byte flag; }
     internal struct AlohaComHIIdentification { public int vptr; public QString targetName; public int targetVersion, manufacturer, HINumber, brandId; }
     internal struct AlohaComProgMediumInfo { public int vptr; public QString name, port, description; public PrgMedium medium; }
     internal struct AlohaComWirelessChipInfo { public int vptr, first, second; }
     internal struct AlohaComDeviceInfo { public int vptr; public uint serialNumber; }
     internal struct AlohaComCpp { public int vptr, value; }
-    internal struct AlohaComAccoustics { public int vptr; public boost.hn impl; }
-    internal struct AlohaComAllPrograms { public int vptr; public boost.qs impl; }
-    internal struct AlohaComAutomatics { public int vptr; public boost.qt impl; }
-    internal struct AlohaComGainTable { public int vptr; public boost.afv impl; }
+    internal struct AlohaComAccoustics { public int vptr; public boost.AccousticsImplPtr impl; }
+    internal struct AlohaComAllPrograms { public int vptr; public boost.AllProgramsImplPtr impl; }
+    internal struct AlohaComAutomatics { public int vptr; public boost.AutomaticsImplPtr impl; }
+    internal struct AlohaComGainTable { public int vptr; public boost.GainTableImplPtr impl; }
     /// <summary>A QThread of the library, only ever passed by pointer.</summary>
     internal struct AlohaComThread { }
     internal struct Lego2mm2Controller { }

@@ -4,23 +4,23 @@
 namespace boost
 {
     /// <summary>shared_ptr&lt;T&gt;: px@0, pn@4.</summary>
-    internal struct aax { public int px, pn; }
-    internal struct tn { public int px, pn; }
-    internal struct tw { public int px, pn; }
-    internal struct qq { public int px, pn; }
-    internal struct ub { public int px, pn; }
-    internal struct hm { public int px, pn; }
-    internal struct ud { public int px, pn; }
-    internal struct ue { public int px, pn; }
-    internal struct uh { public int px, pn; }
-    internal struct uf { public int px, pn; }
-    internal struct uc { public int px, pn; }
-    internal struct hn { public int px, pn; }
-    internal struct qs { public int px, pn; }
-    internal struct se { public int px, pn; }
-    internal struct qt { public int px, pn; }
-    internal struct qw { public int px, pn; }
-    internal struct afv { public int px, pn; }
+    internal struct ChipFactoryImplPtr { public int px, pn; }
+    internal struct ChipImplPtr { public int px, pn; }
+    internal struct CommunicationDeviceImplPtr { public int px, pn; }
+    internal struct EffectImplPtr { public int px, pn; }
+    internal struct EffectStateImplPtr { public int px, pn; }
+    internal struct ChipFunctionalityImplPtr { public int px, pn; }
+    internal struct ChipStatusImplPtr { public int px, pn; }
+    internal struct DataRecordingImplPtr { public int px, pn; }
+    internal struct ChipSettingsImplPtr { public int px, pn; }
+    internal struct SnapShootLayoutImplPtr { public int px, pn; }
+    internal struct GeneralPurposeImplPtr { public int px, pn; }
+    internal struct AccousticsImplPtr { public int px, pn; }
+    internal struct AllProgramsImplPtr { public int px, pn; }
+    internal struct EnvironmentImplPtr { public int px, pn; }
+    internal struct AutomaticsImplPtr { public int px, pn; }
+    internal struct ProgramImplPtr { public int px, pn; }
+    internal struct GainTableImplPtr { public int px, pn; }
     internal struct nu { public int px, pn; }
     internal struct aee { public int px, pn; }
     internal struct up { public int px, pn; }

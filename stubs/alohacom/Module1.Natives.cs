@@ -36,7 +36,7 @@ internal unsafe partial class Module1
     /// sp_counted_base::release: the last owner disposes of the object, the last weak owner destroys
     /// the control block. Both go through the block's vtable (slot 1 dispose, slot 2 destroy).
     /// </summary>
-    internal static void csc(uint pn)
+    internal static void ReleaseControlBlock(uint pn)
     {
         boost.detail.sp_counted_base* b = (boost.detail.sp_counted_base*)pn;
         if (--b->use_count != 0) return;
@@ -51,27 +51,27 @@ internal unsafe partial class Module1
         uint old = (uint)dst[1];
         dst[0] = src[0];
         dst[1] = src[1];
-        if (old != 0) csc(old);
+        if (old != 0) ReleaseControlBlock(old);
     }
 
     private static void ReleaseShared(void* sp)
     {
         uint pn = *(uint*)((byte*)sp + 4);
-        if (pn != 0) csc(pn);
+        if (pn != 0) ReleaseControlBlock(pn);
     }
 
-    internal static void cth(boost.hm* a, boost.hm* r) => AssignShared((int*)a, (int*)r);
-    internal static void ddi(boost.se* a, boost.se* r) => AssignShared((int*)a, (int*)r);
-    internal static void dkb(boost.tn* a, boost.tn* r) => AssignShared((int*)a, (int*)r);
-    internal static void dkh(boost.tw* a, boost.tw* r) => AssignShared((int*)a, (int*)r);
-    internal static void dkj(boost.qq* a, boost.qq* r) => AssignShared((int*)a, (int*)r);
-    internal static void dkl(boost.ub* a, boost.ub* r) => AssignShared((int*)a, (int*)r);
-    internal static void dkn(boost.uc* a, boost.uc* r) => AssignShared((int*)a, (int*)r);
-    internal static void dkp(boost.ud* a, boost.ud* r) => AssignShared((int*)a, (int*)r);
-    internal static void dkr(boost.ue* a, boost.ue* r) => AssignShared((int*)a, (int*)r);
-    internal static void dkt(boost.uf* a, boost.uf* r) => AssignShared((int*)a, (int*)r);
-    internal static void dkx(boost.uh* a, boost.uh* r) => AssignShared((int*)a, (int*)r);
-    internal static void drf(boost.aax* a, boost.aax* r) => AssignShared((int*)a, (int*)r);
+    internal static void AssignSharedPointer(boost.ChipFunctionalityImplPtr* a, boost.ChipFunctionalityImplPtr* r) => AssignShared((int*)a, (int*)r);
+    internal static void AssignSharedPointer(boost.EnvironmentImplPtr* a, boost.EnvironmentImplPtr* r) => AssignShared((int*)a, (int*)r);
+    internal static void AssignSharedPointer(boost.ChipImplPtr* a, boost.ChipImplPtr* r) => AssignShared((int*)a, (int*)r);
+    internal static void AssignSharedPointer(boost.CommunicationDeviceImplPtr* a, boost.CommunicationDeviceImplPtr* r) => AssignShared((int*)a, (int*)r);
+    internal static void AssignSharedPointer(boost.EffectImplPtr* a, boost.EffectImplPtr* r) => AssignShared((int*)a, (int*)r);
+    internal static void AssignSharedPointer(boost.EffectStateImplPtr* a, boost.EffectStateImplPtr* r) => AssignShared((int*)a, (int*)r);
+    internal static void AssignSharedPointer(boost.GeneralPurposeImplPtr* a, boost.GeneralPurposeImplPtr* r) => AssignShared((int*)a, (int*)r);
+    internal static void AssignSharedPointer(boost.ChipStatusImplPtr* a, boost.ChipStatusImplPtr* r) => AssignShared((int*)a, (int*)r);
+    internal static void AssignSharedPointer(boost.DataRecordingImplPtr* a, boost.DataRecordingImplPtr* r) => AssignShared((int*)a, (int*)r);
+    internal static void AssignSharedPointer(boost.SnapShootLayoutImplPtr* a, boost.SnapShootLayoutImplPtr* r) => AssignShared((int*)a, (int*)r);
+    internal static void AssignSharedPointer(boost.ChipSettingsImplPtr* a, boost.ChipSettingsImplPtr* r) => AssignShared((int*)a, (int*)r);
+    internal static void AssignSharedPointer(boost.ChipFactoryImplPtr* a, boost.ChipFactoryImplPtr* r) => AssignShared((int*)a, (int*)r);
 
     /// <summary>boost::checked_delete of the object a control block owns.</summary>
     internal static void dqp(void* px) => delete(px);
