@@ -355,7 +355,7 @@ internal partial class Module1
 	/// Releases the count at offset 4 only when it is non-zero, so an empty effect pointer needs no
 	/// release.
 	/// </summary>
-	internal static unsafe void ReleaseEffectPtr(boost.nu* a)
+	internal static unsafe void ReleaseEffectPtr(boost.EffectPtr* a)
 	{
 		uint num = (uint)(*(int*)((byte*)a + 4));
 		if (num != 0U)
@@ -369,7 +369,7 @@ internal partial class Module1
 		return (alohacom.AlohaComChipFunctionalityImpl*)(*(int*)a);
 	}
 
-	internal static unsafe boost.detail.sp_any_pointer* EffectPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.nu* A_0)
+	internal static unsafe boost.detail.sp_any_pointer* EffectPtrAnyPointer(boost.detail.sp_any_pointer* __result, boost.EffectPtr* A_0)
 	{
 		return __result;
 	}
@@ -686,14 +686,14 @@ internal partial class Module1
 	/// <summary>
 	/// Empty state: both words are zero, and HasCommunicationDevice returns false for it.
 	/// </summary>
-	internal static unsafe boost.up* InitCommunicationDevicePtr(boost.up* __result)
+	internal static unsafe boost.CommunicationDevicePtr* InitCommunicationDevicePtr(boost.CommunicationDevicePtr* __result)
 	{
 		*(int*)__result = 0;
 		*(int*)((byte*)__result + 4) = 0;
 		return __result;
 	}
 
-	internal static unsafe alohacom.AlohaComCommunicationDevice* GetNativeCommunicationDevice(boost.up* a)
+	internal static unsafe alohacom.AlohaComCommunicationDevice* GetNativeCommunicationDevice(boost.CommunicationDevicePtr* a)
 	{
 		return (alohacom.AlohaComCommunicationDevice*)(*(int*)a);
 	}
@@ -703,7 +703,7 @@ internal partial class Module1
 	/// in the result.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool HasCommunicationDevice(boost.up* a)
+	internal static unsafe bool HasCommunicationDevice(boost.CommunicationDevicePtr* a)
 	{
 		int num;
 		if (*(int*)a != 0)
@@ -1135,7 +1135,7 @@ internal partial class Module1
 		*(int*)((byte*)__result + 4) = (int)serialNumber;
 	}
 
-	internal static unsafe void ReleaseAeePtr(boost.aee* a)
+	internal static unsafe void ReleaseEffectStatePtr(boost.EffectStatePtr* a)
 	{
 		uint num = (uint)(*(int*)((byte*)a + 4));
 		if (num != 0U)

@@ -11,10 +11,10 @@ internal partial class Module1 {
     internal static unsafe AlohaComEffectImpl* GetEffectImpl(boost.EffectImplPtr* sharedPointer) {
         return *(AlohaComEffectImpl**)sharedPointer;
     }
-    internal static unsafe AlohaComEffect* GetEffect(boost.nu* sharedPointer) {
+    internal static unsafe AlohaComEffect* GetEffect(boost.EffectPtr* sharedPointer) {
         return *(AlohaComEffect**)sharedPointer;
     }
-    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.aee* source) {
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.EffectStatePtr* source) {
         return anyPointer;
     }
     internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, AlohaComEffectState* source) {
@@ -142,7 +142,7 @@ internal partial class Module1 {
             ReleaseControlBlock(num);
         }
     }
-    internal static unsafe void ReleaseSharedPointer(boost.rm* sharedPointer) {
+    internal static unsafe void ReleaseSharedPointer(boost.GainTablePtr* sharedPointer) {
         uint num = (uint)*(int*)((int)sharedPointer + 4);
         if (num != 0) {
             ReleaseControlBlock(num);
@@ -151,10 +151,10 @@ internal partial class Module1 {
     internal static unsafe AlohaComGainTableImpl* GetGainTableImpl(boost.GainTableImplPtr* sharedPointer) {
         return *(AlohaComGainTableImpl**)sharedPointer;
     }
-    internal static unsafe AlohaComGainTable* GetGainTable(boost.rm* sharedPointer) {
+    internal static unsafe AlohaComGainTable* GetGainTable(boost.GainTablePtr* sharedPointer) {
         return *(AlohaComGainTable**)sharedPointer;
     }
-    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.rm* source) {
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.GainTablePtr* source) {
         return anyPointer;
     }
     internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, AlohaComGainTable* source) {
@@ -325,7 +325,7 @@ internal partial class Module1 {
         result = false;
         return result;
     }
-    internal static unsafe void ReleaseSharedPointer(boost.rl* sharedPointer) {
+    internal static unsafe void ReleaseSharedPointer(boost.AutomaticsPtr* sharedPointer) {
         uint num = (uint)*(int*)((int)sharedPointer + 4);
         if (num != 0) {
             ReleaseControlBlock(num);
@@ -349,7 +349,7 @@ internal partial class Module1 {
         return result;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool HasPointer(boost.rm* sharedPointer) {
+    internal static unsafe bool HasPointer(boost.GainTablePtr* sharedPointer) {
         bool result;
         if (*(int*)sharedPointer == 0) {
             result = false;
@@ -360,7 +360,7 @@ internal partial class Module1 {
     }
     internal static void DoNothing3() {
     }
-    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.rl* source) {
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, boost.AutomaticsPtr* source) {
         return anyPointer;
     }
     internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* anyPointer, AlohaComAutomatics* source) {
@@ -509,7 +509,7 @@ internal partial class Module1 {
     /// A null t is skipped entirely. Otherwise the counter is released before t itself is deleted,
     /// because the counter is read out of t.
     /// </summary>
-    internal static unsafe void DeleteSharedPointerUq(void* t) {
+    internal static unsafe void DeleteChipPtr(void* t) {
         uint num;
         if (t != null) {
             num = (uint)*(int*)((int)t + 4);
@@ -520,10 +520,10 @@ internal partial class Module1 {
         }
     }
     /// <summary>
-    /// Unlike DeleteSharedPointerUq, t is not checked for null and is not freed. Only the held
+    /// Unlike DeleteChipPtr, t is not checked for null and is not freed. Only the held
     /// reference is dropped.
     /// </summary>
-    internal static unsafe void DestructSharedPointerUq(void* t) {
+    internal static unsafe void DestructChipPtr(void* t) {
         uint num = (uint)*(int*)((int)t + 4);
         if (num != 0) {
             ReleaseControlBlock(num);
@@ -551,7 +551,7 @@ internal partial class Module1 {
     internal static int SecondIdentifier4() {
         return fbx();
     }
-    internal static unsafe void DeleteSharedPointerUr(void* t) {
+    internal static unsafe void DeleteSnapShootLayoutPtr(void* t) {
         uint num;
         if (t != null) {
             num = (uint)*(int*)((int)t + 4);
@@ -561,7 +561,7 @@ internal partial class Module1 {
             delete(t);
         }
     }
-    internal static unsafe void DestructSharedPointerUr(void* t) {
+    internal static unsafe void DestructSnapShootLayoutPtr(void* t) {
         uint num = (uint)*(int*)((int)t + 4);
         if (num != 0) {
             ReleaseControlBlock(num);
@@ -591,7 +591,7 @@ internal partial class Module1 {
     /// released. With the bit clear, only the reference is dropped and the memory stays with the
     /// caller.
     /// </summary>
-    internal static unsafe void* DestroySharedPointer(boost.uq* sharedPointer, uint flags) {
+    internal static unsafe void* DestroySharedPointer(boost.ChipPtr* sharedPointer, uint flags) {
         // The second word is the control-block counter. A zero counter means an empty pointer that
         // owns nothing, so there is nothing to release.
         uint num = (uint)*(int*)((int)sharedPointer + 4);
@@ -605,7 +605,7 @@ internal partial class Module1 {
         }
         return (void*)sharedPointer;
     }
-    internal static unsafe void* DestroySharedPointer(boost.ur* sharedPointer, uint flags) {
+    internal static unsafe void* DestroySharedPointer(boost.SnapShootLayoutPtr* sharedPointer, uint flags) {
         uint num = (uint)*(int*)((int)sharedPointer + 4);
         if (num != 0) {
             ReleaseControlBlock(num);
@@ -615,12 +615,12 @@ internal partial class Module1 {
         }
         return (void*)sharedPointer;
     }
-    internal static unsafe boost.uq* InitEmptySharedPointer(boost.uq* sharedPointer) {
+    internal static unsafe boost.ChipPtr* InitEmptySharedPointer(boost.ChipPtr* sharedPointer) {
         *(int*)sharedPointer = 0;
         *(int*)((int)sharedPointer + 4) = 0;
         return sharedPointer;
     }
-    internal static unsafe boost.ur* InitEmptySharedPointer(boost.ur* sharedPointer) {
+    internal static unsafe boost.SnapShootLayoutPtr* InitEmptySharedPointer(boost.SnapShootLayoutPtr* sharedPointer) {
         *(int*)sharedPointer = 0;
         *(int*)((int)sharedPointer + 4) = 0;
         return sharedPointer;

@@ -55,7 +55,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe void dda(boost.rp* a)
+    internal static unsafe void ReleaseSharedPointer(boost.EnvironmentPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
@@ -141,12 +141,12 @@ internal unsafe partial class Module1
     /// <summary>
     /// Returns the first argument unchanged; the second argument is ignored.
     /// </summary>
-    internal static unsafe boost.detail.sp_any_pointer* ded(boost.detail.sp_any_pointer* a, boost.rp* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, boost.EnvironmentPtr* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dee(boost.detail.sp_any_pointer* a, alohacom.AlohaComEnvironment* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, alohacom.AlohaComEnvironment* A_0)
     {
         return a;
     }
@@ -612,7 +612,7 @@ internal unsafe partial class Module1
         dwv(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
     }
 
-    internal static unsafe void diw(boost.uj* a)
+    internal static unsafe void ReleaseSharedPointer(boost.AllProgramsPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
@@ -621,7 +621,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe void diy(boost.uk* a)
+    internal static unsafe void ReleaseSharedPointer(boost.GeneralPurposePtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
@@ -630,7 +630,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe void dja(boost.ul* a)
+    internal static unsafe void ReleaseSharedPointer(boost.DataRecordingPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
@@ -639,7 +639,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe void djc(boost.um* a)
+    internal static unsafe void ReleaseSharedPointer(boost.AccousticsPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
@@ -648,7 +648,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe void dje(boost.un* a)
+    internal static unsafe void ReleaseSharedPointer(boost.ChipStatusPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
@@ -657,7 +657,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe void djg(boost.uo* a)
+    internal static unsafe void ReleaseSharedPointer(boost.ChipSettingsPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
@@ -666,7 +666,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe void dji(boost.up* a)
+    internal static unsafe void ReleaseSharedPointer(boost.CommunicationDevicePtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
@@ -675,7 +675,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe void djl(boost.uq* a)
+    internal static unsafe void ReleaseSharedPointer(boost.ChipPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
@@ -727,7 +727,7 @@ internal unsafe partial class Module1
         return dxg(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
     }
 
-    internal static unsafe void djw(boost.ur* a)
+    internal static unsafe void ReleaseSharedPointer(boost.SnapShootLayoutPtr* a)
     {
         uint counter = *(uint*)((byte*)a + 4);
         if (counter != 0)
@@ -750,7 +750,7 @@ internal unsafe partial class Module1
         return *(alohacom.AlohaComChipImpl**)a;
     }
 
-    internal static unsafe alohacom.AlohaComChip* dke(boost.uq* a)
+    internal static unsafe alohacom.AlohaComChip* GetNativeChip(boost.ChipPtr* a)
     {
         return *(alohacom.AlohaComChip**)a;
     }
@@ -758,22 +758,22 @@ internal unsafe partial class Module1
     /// <summary>
     /// Returns true when the stored chip pointer is non-null; the count pointer is not checked.
     /// </summary>
-    internal static unsafe bool dkf(boost.uq* a)
+    internal static unsafe bool HasPointer(boost.ChipPtr* a)
     {
         return *(void**)a != null;
     }
 
-    internal static unsafe alohacom.AlohaComSnapShootLayout* dkv(boost.ur* a)
+    internal static unsafe alohacom.AlohaComSnapShootLayout* GetNativeSnapShootLayout(boost.SnapShootLayoutPtr* a)
     {
         return *(alohacom.AlohaComSnapShootLayout**)a;
     }
 
-    internal static unsafe alohacom.AlohaComAllPrograms* dkz(boost.uj* a)
+    internal static unsafe alohacom.AlohaComAllPrograms* GetNativeAllPrograms(boost.AllProgramsPtr* a)
     {
         return *(alohacom.AlohaComAllPrograms**)a;
     }
 
-    internal static unsafe alohacom.AlohaComChipStatus* dle(boost.un* a)
+    internal static unsafe alohacom.AlohaComChipStatus* GetNativeChipStatus(boost.ChipStatusPtr* a)
     {
         return *(alohacom.AlohaComChipStatus**)a;
     }
@@ -970,92 +970,92 @@ internal unsafe partial class Module1
         return (_Arg);
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dnj(boost.detail.sp_any_pointer* a, boost.uj* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, boost.AllProgramsPtr* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dnk(boost.detail.sp_any_pointer* a, alohacom.AlohaComAllPrograms* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, alohacom.AlohaComAllPrograms* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dnm(boost.detail.sp_any_pointer* a, boost.uk* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, boost.GeneralPurposePtr* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dnn(boost.detail.sp_any_pointer* a, alohacom.AlohaComGeneralPurpose* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, alohacom.AlohaComGeneralPurpose* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dnp(boost.detail.sp_any_pointer* a, boost.ul* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, boost.DataRecordingPtr* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dnq(boost.detail.sp_any_pointer* a, alohacom.AlohaComDataRecording* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, alohacom.AlohaComDataRecording* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dns(boost.detail.sp_any_pointer* a, boost.um* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, boost.AccousticsPtr* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dnt(boost.detail.sp_any_pointer* a, alohacom.AlohaComAccoustics* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, alohacom.AlohaComAccoustics* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dnv(boost.detail.sp_any_pointer* a, boost.un* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, boost.ChipStatusPtr* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dnw(boost.detail.sp_any_pointer* a, alohacom.AlohaComChipStatus* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, alohacom.AlohaComChipStatus* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dny(boost.detail.sp_any_pointer* a, boost.uo* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, boost.ChipSettingsPtr* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dnz(boost.detail.sp_any_pointer* a, alohacom.AlohaComChipSettings* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, alohacom.AlohaComChipSettings* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dob(boost.detail.sp_any_pointer* a, boost.up* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, boost.CommunicationDevicePtr* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* doc(boost.detail.sp_any_pointer* a, alohacom.AlohaComCommunicationDevice* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, alohacom.AlohaComCommunicationDevice* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* doe(boost.detail.sp_any_pointer* a, boost.uq* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, boost.ChipPtr* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* dof(boost.detail.sp_any_pointer* a, alohacom.AlohaComChip* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, alohacom.AlohaComChip* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* doh(boost.detail.sp_any_pointer* a, boost.ur* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, boost.SnapShootLayoutPtr* A_0)
     {
         return a;
     }
 
-    internal static unsafe boost.detail.sp_any_pointer* doi(boost.detail.sp_any_pointer* a, alohacom.AlohaComSnapShootLayout* A_0)
+    internal static unsafe boost.detail.sp_any_pointer* InitAnyPointer(boost.detail.sp_any_pointer* a, alohacom.AlohaComSnapShootLayout* A_0)
     {
         return a;
     }

@@ -21,20 +21,20 @@ namespace boost
     internal struct AutomaticsImplPtr { public int px, pn; }
     internal struct ProgramImplPtr { public int px, pn; }
     internal struct GainTableImplPtr { public int px, pn; }
-    internal struct nu { public int px, pn; }
-    internal struct aee { public int px, pn; }
-    internal struct up { public int px, pn; }
-    internal struct rp { public int px, pn; }
-    internal struct rl { public int px, pn; }
-    internal struct rm { public int px, pn; }
-    internal struct uj { public int px, pn; }
-    internal struct uk { public int px, pn; }
-    internal struct ul { public int px, pn; }
-    internal struct um { public int px, pn; }
-    internal struct un { public int px, pn; }
-    internal struct uo { public int px, pn; }
-    internal struct uq { public int px, pn; }
-    internal struct ur { public int px, pn; }
+    internal struct EffectPtr { public int px, pn; }
+    internal struct EffectStatePtr { public int px, pn; }
+    internal struct CommunicationDevicePtr { public int px, pn; }
+    internal struct EnvironmentPtr { public int px, pn; }
+    internal struct AutomaticsPtr { public int px, pn; }
+    internal struct GainTablePtr { public int px, pn; }
+    internal struct AllProgramsPtr { public int px, pn; }
+    internal struct GeneralPurposePtr { public int px, pn; }
+    internal struct DataRecordingPtr { public int px, pn; }
+    internal struct AccousticsPtr { public int px, pn; }
+    internal struct ChipStatusPtr { public int px, pn; }
+    internal struct ChipSettingsPtr { public int px, pn; }
+    internal struct ChipPtr { public int px, pn; }
+    internal struct SnapShootLayoutPtr { public int px, pn; }
     /// <summary>scoped_ptr&lt;X::Registry&gt;: one pointer.</summary>
     internal struct ApplyChangesStrategyRegistryPtr { public int px; }
     internal struct DataSourceRegistryPtr { public int px; }
