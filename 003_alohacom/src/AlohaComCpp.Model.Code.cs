@@ -10,12 +10,12 @@ internal partial class Module1
 	/// Always returns null, so a caller asking this control block for a deleter of any type never
 	/// gets one.
 	/// </summary>
-	internal static unsafe void* AalGetDeleter(boost.detail.aal* a, type_info* A_0)
+	internal static unsafe void* GetDeleter(boost.detail.aal* a, type_info* A_0)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AalGetUntypedDeleter(boost.detail.aal* a)
+	internal static unsafe void* GetUntypedDeleter(boost.detail.aal* a)
 	{
 		return null;
 	}
@@ -158,12 +158,12 @@ internal partial class Module1
 		return __result;
 	}
 
-	internal static unsafe void* AbaGetDeleter(boost.detail.aba* a, type_info* A_0)
+	internal static unsafe void* GetDeleter(boost.detail.aba* a, type_info* A_0)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AbaGetUntypedDeleter(boost.detail.aba* a)
+	internal static unsafe void* GetUntypedDeleter(boost.detail.aba* a)
 	{
 		return null;
 	}
@@ -323,22 +323,22 @@ internal partial class Module1
 		return __result;
 	}
 
-	internal static unsafe void* AbhGetDeleter(boost.detail.abh* a, type_info* A_0)
+	internal static unsafe void* GetDeleter(boost.detail.abh* a, type_info* A_0)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AbhGetUntypedDeleter(boost.detail.abh* a)
+	internal static unsafe void* GetUntypedDeleter(boost.detail.abh* a)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AbiGetDeleter(boost.detail.abi* a, type_info* A_0)
+	internal static unsafe void* GetDeleter(boost.detail.abi* a, type_info* A_0)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AbiGetUntypedDeleter(boost.detail.abi* a)
+	internal static unsafe void* GetUntypedDeleter(boost.detail.abi* a)
 	{
 		return null;
 	}
@@ -379,12 +379,12 @@ internal partial class Module1
 		return __result;
 	}
 
-	internal static unsafe void* AboGetDeleter(boost.detail.abo* a, type_info* A_0)
+	internal static unsafe void* GetDeleter(boost.detail.abo* a, type_info* A_0)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AboGetUntypedDeleter(boost.detail.abo* a)
+	internal static unsafe void* GetUntypedDeleter(boost.detail.abo* a)
 	{
 		return null;
 	}
@@ -466,12 +466,12 @@ internal partial class Module1
 		return __result;
 	}
 
-	internal static unsafe void* AbvGetDeleter(boost.detail.abv* a, type_info* A_0)
+	internal static unsafe void* GetDeleter(boost.detail.abv* a, type_info* A_0)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AbvGetUntypedDeleter(boost.detail.abv* a)
+	internal static unsafe void* GetUntypedDeleter(boost.detail.abv* a)
 	{
 		return null;
 	}
@@ -841,72 +841,72 @@ internal partial class Module1
 		return __result;
 	}
 
-	internal static unsafe void* AcfGetDeleter(boost.detail.acf* a, type_info* A_0)
+	internal static unsafe void* GetDeleter(boost.detail.acf* a, type_info* A_0)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AcfGetUntypedDeleter(boost.detail.acf* a)
+	internal static unsafe void* GetUntypedDeleter(boost.detail.acf* a)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AcgGetDeleter(boost.detail.acg* a, type_info* A_0)
+	internal static unsafe void* GetDeleter(boost.detail.acg* a, type_info* A_0)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AcgGetUntypedDeleter(boost.detail.acg* a)
+	internal static unsafe void* GetUntypedDeleter(boost.detail.acg* a)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AchGetDeleter(boost.detail.ach* a, type_info* A_0)
+	internal static unsafe void* GetDeleter(boost.detail.ach* a, type_info* A_0)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AchGetUntypedDeleter(boost.detail.ach* a)
+	internal static unsafe void* GetUntypedDeleter(boost.detail.ach* a)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AciGetDeleter(boost.detail.aci* a, type_info* A_0)
+	internal static unsafe void* GetDeleter(boost.detail.aci* a, type_info* A_0)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AciGetUntypedDeleter(boost.detail.aci* a)
+	internal static unsafe void* GetUntypedDeleter(boost.detail.aci* a)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AcjGetDeleter(boost.detail.acj* a, type_info* A_0)
+	internal static unsafe void* GetDeleter(boost.detail.acj* a, type_info* A_0)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AcjGetUntypedDeleter(boost.detail.acj* a)
+	internal static unsafe void* GetUntypedDeleter(boost.detail.acj* a)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AckGetDeleter(boost.detail.ack* a, type_info* A_0)
+	internal static unsafe void* GetDeleter(boost.detail.ack* a, type_info* A_0)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AckGetUntypedDeleter(boost.detail.ack* a)
+	internal static unsafe void* GetUntypedDeleter(boost.detail.ack* a)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AclGetDeleter(boost.detail.acl* a, type_info* A_0)
+	internal static unsafe void* GetDeleter(boost.detail.acl* a, type_info* A_0)
 	{
 		return null;
 	}
 
-	internal static unsafe void* AclGetUntypedDeleter(boost.detail.acl* a)
+	internal static unsafe void* GetUntypedDeleter(boost.detail.acl* a)
 	{
 		return null;
 	}

@@ -8,12 +8,12 @@ internal unsafe partial class Module1
     /// <summary>
     /// Always returns null, whatever type is asked for.
     /// </summary>
-    internal static unsafe void* dcm(boost.detail.rw* a, type_info* A_0)
+    internal static unsafe void* GetDeleter(boost.detail.rw* a, type_info* A_0)
     {
         return null;
     }
 
-    internal static unsafe void* dcn(boost.detail.rw* a)
+    internal static unsafe void* GetUntypedDeleter(boost.detail.rw* a)
     {
         return null;
     }
@@ -151,12 +151,12 @@ internal unsafe partial class Module1
         return a;
     }
 
-    internal static unsafe void* deh(boost.detail.sq* a, type_info* A_0)
+    internal static unsafe void* GetDeleter(boost.detail.sq* a, type_info* A_0)
     {
         return null;
     }
 
-    internal static unsafe void* dei(boost.detail.sq* a)
+    internal static unsafe void* GetUntypedDeleter(boost.detail.sq* a)
     {
         return null;
     }
@@ -336,12 +336,12 @@ internal unsafe partial class Module1
         delete(*(void**)n);
     }
 
-    internal static unsafe void* dgh(boost.detail.sz* a, type_info* A_0)
+    internal static unsafe void* GetDeleter(boost.detail.sz* a, type_info* A_0)
     {
         return null;
     }
 
-    internal static unsafe void* dgi(boost.detail.sz* a)
+    internal static unsafe void* GetUntypedDeleter(boost.detail.sz* a)
     {
         return null;
     }
@@ -1060,42 +1060,42 @@ internal unsafe partial class Module1
         return a;
     }
 
-    internal static unsafe void* dol(boost.detail.aad* a, type_info* A_0)
+    internal static unsafe void* GetDeleter(boost.detail.aad* a, type_info* A_0)
     {
         return null;
     }
 
-    internal static unsafe void* dom(boost.detail.aad* a)
+    internal static unsafe void* GetUntypedDeleter(boost.detail.aad* a)
     {
         return null;
     }
 
-    internal static unsafe void* dop(boost.detail.aae* a, type_info* A_0)
+    internal static unsafe void* GetDeleter(boost.detail.aae* a, type_info* A_0)
     {
         return null;
     }
 
-    internal static unsafe void* doq(boost.detail.aae* a)
+    internal static unsafe void* GetUntypedDeleter(boost.detail.aae* a)
     {
         return null;
     }
 
-    internal static unsafe void* dot(boost.detail.aaf* a, type_info* A_0)
+    internal static unsafe void* GetDeleter(boost.detail.aaf* a, type_info* A_0)
     {
         return null;
     }
 
-    internal static unsafe void* dou(boost.detail.aaf* a)
+    internal static unsafe void* GetUntypedDeleter(boost.detail.aaf* a)
     {
         return null;
     }
 
-    internal static unsafe void* dox(boost.detail.aag* a, type_info* A_0)
+    internal static unsafe void* GetDeleter(boost.detail.aag* a, type_info* A_0)
     {
         return null;
     }
 
-    internal static unsafe void* doy(boost.detail.aag* a)
+    internal static unsafe void* GetUntypedDeleter(boost.detail.aag* a)
     {
         return null;
     }
@@ -1103,17 +1103,17 @@ internal unsafe partial class Module1
     /// <summary>
     /// Passes the pointer stored at offset 12 to dqp.
     /// </summary>
-    internal static unsafe void dpa(boost.detail.aah* a)
+    internal static unsafe void Dispose(boost.detail.aah* a)
     {
         dqp(*(void**)((byte*)a + 12));
     }
 
-    internal static unsafe void* dpb(boost.detail.aah* a, type_info* A_0)
+    internal static unsafe void* GetDeleter(boost.detail.aah* a, type_info* A_0)
     {
         return null;
     }
 
-    internal static unsafe void* dpc(boost.detail.aah* a)
+    internal static unsafe void* GetUntypedDeleter(boost.detail.aah* a)
     {
         return null;
     }
@@ -1121,37 +1121,37 @@ internal unsafe partial class Module1
     /// <summary>
     /// Passes the pointer stored at offset 12 to dqq.
     /// </summary>
-    internal static unsafe void dpe(boost.detail.aai* a)
+    internal static unsafe void Dispose(boost.detail.aai* a)
     {
         dqq(*(void**)((byte*)a + 12));
     }
 
-    internal static unsafe void* dpf(boost.detail.aai* a, type_info* A_0)
+    internal static unsafe void* GetDeleter(boost.detail.aai* a, type_info* A_0)
     {
         return null;
     }
 
-    internal static unsafe void* dpg(boost.detail.aai* a)
+    internal static unsafe void* GetUntypedDeleter(boost.detail.aai* a)
     {
         return null;
     }
 
-    internal static unsafe void* dpj(boost.detail.aaj* a, type_info* A_0)
+    internal static unsafe void* GetDeleter(boost.detail.aaj* a, type_info* A_0)
     {
         return null;
     }
 
-    internal static unsafe void* dpk(boost.detail.aaj* a)
+    internal static unsafe void* GetUntypedDeleter(boost.detail.aaj* a)
     {
         return null;
     }
 
-    internal static unsafe void* dpn(boost.detail.aak* a, type_info* A_0)
+    internal static unsafe void* GetDeleter(boost.detail.aak* a, type_info* A_0)
     {
         return null;
     }
 
-    internal static unsafe void* dpo(boost.detail.aak* a)
+    internal static unsafe void* GetUntypedDeleter(boost.detail.aak* a)
     {
         return null;
     }
