@@ -21,14 +21,14 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Null is ignored. Otherwise cleanup runs before the memory is freed, because edf must still
+	/// Null is ignored. Otherwise cleanup runs before the memory is freed, because DestructChipStatus must still
 	/// see a valid object.
 	/// </summary>
 	internal static unsafe void DeleteChipStatus(alohacom.AlohaComChipStatus* x)
 	{
 		if (x != null)
 		{
-			edf(x);
+			DestructChipStatus(x);
 			delete((void*)x);
 		}
 	}
@@ -53,7 +53,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void* ChipStatusScalarDelete(alohacom.AlohaComChipStatus* a, uint __flags)
 	{
-		edf(a);
+		DestructChipStatus(a);
 		if ((__flags & 1U) != 0U)
 		{
 			delete(((void*)a));
@@ -980,7 +980,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void* WirelessChipInfoScalarDelete(alohacom.AlohaComWirelessChipInfo* a, uint __flags)
 	{
-		fbg(a);
+		DestructWirelessChipInfo(a);
 		if ((__flags & 1U) != 0U)
 		{
 			delete(((void*)a));
@@ -990,7 +990,7 @@ internal partial class Module1
 
 	internal static unsafe void* ProgMediumInfoScalarDelete(alohacom.AlohaComProgMediumInfo* a, uint __flags)
 	{
-		ewh(a);
+		DestructProgMediumInfo(a);
 		if ((__flags & 1U) != 0U)
 		{
 			delete(((void*)a));

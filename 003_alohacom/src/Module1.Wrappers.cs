@@ -22,7 +22,7 @@ internal unsafe partial class Module1
     /// Copies the two members at offsets 4 and 12, in that order. Nothing before offset 4 is
     /// touched.
     /// </summary>
-    internal static unsafe alohacom.AlohaComEnvironment* dcs(alohacom.AlohaComEnvironment* a, alohacom.AlohaComEnvironment* A_0)
+    internal static unsafe alohacom.AlohaComEnvironment* AssignEnvironment(alohacom.AlohaComEnvironment* a, alohacom.AlohaComEnvironment* A_0)
     {
         AssignSharedPointer((boost.ChipFunctionalityImplPtr*)((byte*)a + 4), (boost.ChipFunctionalityImplPtr*)((byte*)A_0 + 4));
         AssignSharedPointer((boost.EnvironmentImplPtr*)((byte*)a + 12), (boost.EnvironmentImplPtr*)((byte*)A_0 + 12));
@@ -33,9 +33,9 @@ internal unsafe partial class Module1
     /// Runs the destructor first and calls delete only when bit 0 of A_0 is set. After that delete,
     /// the returned pointer no longer points to live memory and must not be dereferenced.
     /// </summary>
-    internal static unsafe void* dct(alohacom.AlohaComEnvironment* a, uint A_0)
+    internal static unsafe void* EnvironmentScalarDelete(alohacom.AlohaComEnvironment* a, uint A_0)
     {
-        epc(a);
+        DestructEnvironment(a);
         if ((A_0 & 1) != 0)
         {
             delete((void*)a);
@@ -355,7 +355,7 @@ internal unsafe partial class Module1
         return a;
     }
 
-    internal static unsafe alohacom.AlohaComChip* dgq(alohacom.AlohaComChip* a, alohacom.AlohaComChip* A_0)
+    internal static unsafe alohacom.AlohaComChip* AssignChip(alohacom.AlohaComChip* a, alohacom.AlohaComChip* A_0)
     {
         AssignSharedPointer((boost.ChipImplPtr*)((byte*)a + 4), (boost.ChipImplPtr*)((byte*)A_0 + 4));
         return a;
@@ -370,7 +370,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe alohacom.AlohaComCommunicationDevice* dha(alohacom.AlohaComCommunicationDevice* a, alohacom.AlohaComCommunicationDevice* A_0)
+    internal static unsafe alohacom.AlohaComCommunicationDevice* AssignCommunicationDevice(alohacom.AlohaComCommunicationDevice* a, alohacom.AlohaComCommunicationDevice* A_0)
     {
         AssignSharedPointer((boost.CommunicationDeviceImplPtr*)((byte*)a + 4), (boost.CommunicationDeviceImplPtr*)((byte*)A_0 + 4));
         return a;
@@ -380,9 +380,9 @@ internal unsafe partial class Module1
     /// Runs the destructor, then calls delete only when bit 0 is set. The returned pointer must not
     /// be used after a delete.
     /// </summary>
-    internal static unsafe void* dhb(alohacom.AlohaComCommunicationDevice* a, uint A_0)
+    internal static unsafe void* CommunicationDeviceScalarDelete(alohacom.AlohaComCommunicationDevice* a, uint A_0)
     {
-        efn(a);
+        DestructCommunicationDevice(a);
         if ((A_0 & 1) != 0)
         {
             delete((void*)a);
@@ -399,7 +399,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe alohacom.AlohaComEffect* dhj(alohacom.AlohaComEffect* a, alohacom.AlohaComEffect* A_0)
+    internal static unsafe alohacom.AlohaComEffect* AssignEffect(alohacom.AlohaComEffect* a, alohacom.AlohaComEffect* A_0)
     {
         AssignSharedPointer((boost.EffectImplPtr*)((byte*)a + 4), (boost.EffectImplPtr*)((byte*)A_0 + 4));
         return a;
@@ -409,9 +409,9 @@ internal unsafe partial class Module1
     /// Runs the destructor, then calls delete only when bit 0 is set. The returned pointer must not
     /// be used after a delete.
     /// </summary>
-    internal static unsafe void* dhk(alohacom.AlohaComEffect* a, uint A_0)
+    internal static unsafe void* EffectScalarDelete(alohacom.AlohaComEffect* a, uint A_0)
     {
-        ekp(a);
+        DestructEffect(a);
         if ((A_0 & 1) != 0)
         {
             delete((void*)a);
@@ -428,7 +428,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe alohacom.AlohaComEffectState* dho(alohacom.AlohaComEffectState* a, alohacom.AlohaComEffectState* A_0)
+    internal static unsafe alohacom.AlohaComEffectState* AssignEffectState(alohacom.AlohaComEffectState* a, alohacom.AlohaComEffectState* A_0)
     {
         AssignSharedPointer((boost.EffectStateImplPtr*)((byte*)a + 4), (boost.EffectStateImplPtr*)((byte*)A_0 + 4));
         return a;
@@ -438,9 +438,9 @@ internal unsafe partial class Module1
     /// Runs the destructor, then calls delete only when bit 0 is set. The returned pointer must not
     /// be used after a delete.
     /// </summary>
-    internal static unsafe void* dhp(alohacom.AlohaComEffectState* a, uint A_0)
+    internal static unsafe void* EffectStateScalarDelete(alohacom.AlohaComEffectState* a, uint A_0)
     {
-        enk(a);
+        DestructEffectState(a);
         if ((A_0 & 1) != 0)
         {
             delete((void*)a);
@@ -461,7 +461,7 @@ internal unsafe partial class Module1
     /// Copies the member at offset 4 first and then the member at offset 12, the same layout as the
     /// environment copy.
     /// </summary>
-    internal static unsafe alohacom.AlohaComGeneralPurpose* dht(alohacom.AlohaComGeneralPurpose* a, alohacom.AlohaComGeneralPurpose* A_0)
+    internal static unsafe alohacom.AlohaComGeneralPurpose* AssignGeneralPurpose(alohacom.AlohaComGeneralPurpose* a, alohacom.AlohaComGeneralPurpose* A_0)
     {
         AssignSharedPointer((boost.ChipFunctionalityImplPtr*)((byte*)a + 4), (boost.ChipFunctionalityImplPtr*)((byte*)A_0 + 4));
         AssignSharedPointer((boost.GeneralPurposeImplPtr*)((byte*)a + 12), (boost.GeneralPurposeImplPtr*)((byte*)A_0 + 12));
@@ -472,9 +472,9 @@ internal unsafe partial class Module1
     /// Runs the destructor, then calls delete only when bit 0 is set. The returned pointer must not
     /// be used after a delete.
     /// </summary>
-    internal static unsafe void* dhu(alohacom.AlohaComGeneralPurpose* a, uint A_0)
+    internal static unsafe void* GeneralPurposeScalarDelete(alohacom.AlohaComGeneralPurpose* a, uint A_0)
     {
-        etb(a);
+        DestructGeneralPurpose(a);
         if ((A_0 & 1) != 0)
         {
             delete((void*)a);
@@ -491,7 +491,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe alohacom.AlohaComChipStatus* dhy(alohacom.AlohaComChipStatus* a, alohacom.AlohaComChipStatus* A_0)
+    internal static unsafe alohacom.AlohaComChipStatus* AssignChipStatus(alohacom.AlohaComChipStatus* a, alohacom.AlohaComChipStatus* A_0)
     {
         AssignSharedPointer((boost.ChipStatusImplPtr*)((byte*)a + 4), (boost.ChipStatusImplPtr*)((byte*)A_0 + 4));
         return a;
@@ -509,7 +509,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Copies the member at offset 4 first and then the member at offset 12.
     /// </summary>
-    internal static unsafe alohacom.AlohaComDataRecording* dib(alohacom.AlohaComDataRecording* a, alohacom.AlohaComDataRecording* A_0)
+    internal static unsafe alohacom.AlohaComDataRecording* AssignDataRecording(alohacom.AlohaComDataRecording* a, alohacom.AlohaComDataRecording* A_0)
     {
         AssignSharedPointer((boost.ChipFunctionalityImplPtr*)((byte*)a + 4), (boost.ChipFunctionalityImplPtr*)((byte*)A_0 + 4));
         AssignSharedPointer((boost.DataRecordingImplPtr*)((byte*)a + 12), (boost.DataRecordingImplPtr*)((byte*)A_0 + 12));
@@ -520,9 +520,9 @@ internal unsafe partial class Module1
     /// Runs the destructor, then calls delete only when bit 0 is set. The returned pointer must not
     /// be used after a delete.
     /// </summary>
-    internal static unsafe void* dic(alohacom.AlohaComDataRecording* a, uint A_0)
+    internal static unsafe void* DataRecordingScalarDelete(alohacom.AlohaComDataRecording* a, uint A_0)
     {
-        ejb(a);
+        DestructDataRecording(a);
         if ((A_0 & 1) != 0)
         {
             delete((void*)a);
@@ -543,7 +543,7 @@ internal unsafe partial class Module1
     /// Copies the shared member at offset 4, then the int at offset 12 and the single byte at
     /// offset 16. Any padding after offset 16 is not copied.
     /// </summary>
-    internal static unsafe alohacom.AlohaComSnapShootLayout* dig(alohacom.AlohaComSnapShootLayout* a, alohacom.AlohaComSnapShootLayout* A_0)
+    internal static unsafe alohacom.AlohaComSnapShootLayout* AssignSnapShootLayout(alohacom.AlohaComSnapShootLayout* a, alohacom.AlohaComSnapShootLayout* A_0)
     {
         AssignSharedPointer((boost.SnapShootLayoutImplPtr*)((byte*)a + 4), (boost.SnapShootLayoutImplPtr*)((byte*)A_0 + 4));
         *(int*)((byte*)a + 12) = *(int*)((byte*)A_0 + 12);
@@ -555,9 +555,9 @@ internal unsafe partial class Module1
     /// Runs the destructor, then calls delete only when bit 0 is set. The returned pointer must not
     /// be used after a delete.
     /// </summary>
-    internal static unsafe void* dih(alohacom.AlohaComSnapShootLayout* a, uint A_0)
+    internal static unsafe void* SnapShootLayoutScalarDelete(alohacom.AlohaComSnapShootLayout* a, uint A_0)
     {
-        ezl(a);
+        DestructSnapShootLayout(a);
         if ((A_0 & 1) != 0)
         {
             delete((void*)a);
@@ -578,7 +578,7 @@ internal unsafe partial class Module1
     /// The shared member starts at offset 0 here, unlike the other wrappers, which keep it at
     /// offset 4.
     /// </summary>
-    internal static unsafe alohacom.AlohaComChipSettings* dil(alohacom.AlohaComChipSettings* a, alohacom.AlohaComChipSettings* A_0)
+    internal static unsafe alohacom.AlohaComChipSettings* AssignChipSettings(alohacom.AlohaComChipSettings* a, alohacom.AlohaComChipSettings* A_0)
     {
         AssignSharedPointer((boost.ChipSettingsImplPtr*)a, (boost.ChipSettingsImplPtr*)A_0);
         return a;

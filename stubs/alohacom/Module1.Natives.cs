@@ -79,16 +79,16 @@ internal unsafe partial class Module1
 
     // ---- destructors of the native alohacom classes: they release what they hold ----
 
-    internal static void edf(alohacom.AlohaComChipStatus* a) => ReleaseShared(&a->impl);
-    internal static void efn(alohacom.AlohaComCommunicationDevice* a) => ReleaseShared(&a->impl);
-    internal static void ekp(alohacom.AlohaComEffect* a) => ReleaseShared(&a->impl);
-    internal static void enk(alohacom.AlohaComEffectState* a) => ReleaseShared(&a->impl);
-    internal static void ezl(alohacom.AlohaComSnapShootLayout* a) => ReleaseShared(&a->impl);
-    internal static void epc(alohacom.AlohaComEnvironment* a) { ReleaseShared(&a->impl); ReleaseShared(&a->functionality); }
-    internal static void etb(alohacom.AlohaComGeneralPurpose* a) { ReleaseShared(&a->impl); ReleaseShared(&a->functionality); }
-    internal static void ejb(alohacom.AlohaComDataRecording* a) { ReleaseShared(&a->impl); ReleaseShared(&a->functionality); }
-    internal static void fbg(alohacom.AlohaComWirelessChipInfo* a) { }
-    internal static void ewh(alohacom.AlohaComProgMediumInfo* a) { QStringDestruct(&a->description); QStringDestruct(&a->port); QStringDestruct(&a->name); }
+    internal static void DestructChipStatus(alohacom.AlohaComChipStatus* a) => ReleaseShared(&a->impl);
+    internal static void DestructCommunicationDevice(alohacom.AlohaComCommunicationDevice* a) => ReleaseShared(&a->impl);
+    internal static void DestructEffect(alohacom.AlohaComEffect* a) => ReleaseShared(&a->impl);
+    internal static void DestructEffectState(alohacom.AlohaComEffectState* a) => ReleaseShared(&a->impl);
+    internal static void DestructSnapShootLayout(alohacom.AlohaComSnapShootLayout* a) => ReleaseShared(&a->impl);
+    internal static void DestructEnvironment(alohacom.AlohaComEnvironment* a) { ReleaseShared(&a->impl); ReleaseShared(&a->functionality); }
+    internal static void DestructGeneralPurpose(alohacom.AlohaComGeneralPurpose* a) { ReleaseShared(&a->impl); ReleaseShared(&a->functionality); }
+    internal static void DestructDataRecording(alohacom.AlohaComDataRecording* a) { ReleaseShared(&a->impl); ReleaseShared(&a->functionality); }
+    internal static void DestructWirelessChipInfo(alohacom.AlohaComWirelessChipInfo* a) { }
+    internal static void DestructProgMediumInfo(alohacom.AlohaComProgMediumInfo* a) { QStringDestruct(&a->description); QStringDestruct(&a->port); QStringDestruct(&a->name); }
 
     /// <summary>PrgMedium::isValid, taking the medium by value.</summary>
     internal static bool IsPrgMediumValid(alohacom.PrgMedium medium) => IsPrgMediumValid(&medium);
