@@ -597,19 +597,19 @@ internal unsafe partial class Module1
     /// Every chip command reads the impl pointer at offset 4 and forwards to it. The chip must
     /// therefore hold a non-null impl.
     /// </summary>
-    internal static unsafe void dis(alohacom.AlohaComChip* a, bool connected)
+    internal static unsafe void ChipCheckIdentification(alohacom.AlohaComChip* a, bool connected)
     {
-        dwt(*(alohacom.AlohaComChipImpl**)((byte*)a + 4), connected);
+        ChipImplCheckIdentification(*(alohacom.AlohaComChipImpl**)((byte*)a + 4), connected);
     }
 
-    internal static unsafe bool dit(alohacom.AlohaComChip* a)
+    internal static unsafe bool ChipReadEeprom(alohacom.AlohaComChip* a)
     {
-        return dwu(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
+        return ChipImplReadEeprom(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
     }
 
-    internal static unsafe void diu(alohacom.AlohaComChip* a)
+    internal static unsafe void ChipWriteEeprom(alohacom.AlohaComChip* a)
     {
-        dwv(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
+        ChipImplWriteEeprom(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
     }
 
     internal static unsafe void ReleaseSharedPointer(boost.AllProgramsPtr* a)
@@ -684,47 +684,47 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe void djm(alohacom.AlohaComChip* a)
+    internal static unsafe void ChipApplyAsOriginalSettings(alohacom.AlohaComChip* a)
     {
-        dwz(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
+        ChipImplApplyAsOriginalSettings(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
     }
 
-    internal static unsafe void djn(alohacom.AlohaComChip* a)
+    internal static unsafe void ChipRestoreOriginalSettings(alohacom.AlohaComChip* a)
     {
-        dxa(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
+        ChipImplRestoreOriginalSettings(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
     }
 
-    internal static unsafe void djo(alohacom.AlohaComChip* a)
+    internal static unsafe void ChipInvalidateSettings(alohacom.AlohaComChip* a)
     {
-        dxb(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
+        ChipImplInvalidateSettings(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
     }
 
-    internal static unsafe void djp(alohacom.AlohaComChip* a)
+    internal static unsafe void ChipInitializeFittingSession(alohacom.AlohaComChip* a)
     {
-        dxc(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
+        ChipImplInitializeFittingSession(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
     }
 
-    internal static unsafe void djq(alohacom.AlohaComChip* a)
+    internal static unsafe void ChipCloseFittingSession(alohacom.AlohaComChip* a)
     {
-        dxd(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
+        ChipImplCloseFittingSession(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
     }
 
-    internal static unsafe void djr(alohacom.AlohaComChip* a, alohacom.ApplyChangesStrategy changeStrategy)
+    internal static unsafe void ChipApplyChanges(alohacom.AlohaComChip* a, alohacom.ApplyChangesStrategy changeStrategy)
     {
-        dxe(*(alohacom.AlohaComChipImpl**)((byte*)a + 4), changeStrategy);
+        ChipImplApplyChanges(*(alohacom.AlohaComChipImpl**)((byte*)a + 4), changeStrategy);
     }
 
     /// <summary>
     /// programNumber is passed through without any range check here.
     /// </summary>
-    internal static unsafe void djs(alohacom.AlohaComChip* a, int programNumber, bool makeAudible)
+    internal static unsafe void ChipApplyProgramChanges(alohacom.AlohaComChip* a, int programNumber, bool makeAudible)
     {
-        dxf(*(alohacom.AlohaComChipImpl**)((byte*)a + 4), programNumber, makeAudible);
+        ChipImplApplyProgramChanges(*(alohacom.AlohaComChipImpl**)((byte*)a + 4), programNumber, makeAudible);
     }
 
-    internal static unsafe int djt(alohacom.AlohaComChip* a)
+    internal static unsafe int ChipApplyNextChanges(alohacom.AlohaComChip* a)
     {
-        return dxg(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
+        return ChipImplApplyNextChanges(*(alohacom.AlohaComChipImpl**)((byte*)a + 4));
     }
 
     internal static unsafe void ReleaseSharedPointer(boost.SnapShootLayoutPtr* a)

@@ -12,17 +12,17 @@ internal unsafe partial class Module1
     private static IEffect EffectOf(int impl) => GetTarget(&((alohacom.AlohaComEffectImpl*)impl)->effect);
     private static IEffectState StateOf(int impl) => GetTarget(&((alohacom.AlohaComEffectStateImpl*)impl)->state);
 
-    internal static void dwt(alohacom.AlohaComChipImpl* impl, bool connected) => ChipOf(impl).CheckIdentification(connected);
-    internal static bool dwu(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).ReadEeprom();
-    internal static void dwv(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).WriteEeprom();
-    internal static void dwz(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).ApplyAsOriginalSettings();
-    internal static void dxa(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).RestoreOriginalSettings();
-    internal static void dxb(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).InvalidateSettings();
-    internal static void dxc(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).InitializeFittingSession();
-    internal static void dxd(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).CloseFittingSession();
-    internal static void dxe(alohacom.AlohaComChipImpl* impl, alohacom.ApplyChangesStrategy changeStrategy) => ChipOf(impl).ApplyChanges((eAPPLY_CHANGES_STRATEGY)changeStrategy.id);
-    internal static void dxf(alohacom.AlohaComChipImpl* impl, int programNumber, bool makeAudible) => ChipOf(impl).ApplyProgramChanges(programNumber, makeAudible);
-    internal static int dxg(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).ApplyNextChanges();
+    internal static void ChipImplCheckIdentification(alohacom.AlohaComChipImpl* impl, bool connected) => ChipOf(impl).CheckIdentification(connected);
+    internal static bool ChipImplReadEeprom(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).ReadEeprom();
+    internal static void ChipImplWriteEeprom(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).WriteEeprom();
+    internal static void ChipImplApplyAsOriginalSettings(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).ApplyAsOriginalSettings();
+    internal static void ChipImplRestoreOriginalSettings(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).RestoreOriginalSettings();
+    internal static void ChipImplInvalidateSettings(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).InvalidateSettings();
+    internal static void ChipImplInitializeFittingSession(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).InitializeFittingSession();
+    internal static void ChipImplCloseFittingSession(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).CloseFittingSession();
+    internal static void ChipImplApplyChanges(alohacom.AlohaComChipImpl* impl, alohacom.ApplyChangesStrategy changeStrategy) => ChipOf(impl).ApplyChanges((eAPPLY_CHANGES_STRATEGY)changeStrategy.id);
+    internal static void ChipImplApplyProgramChanges(alohacom.AlohaComChipImpl* impl, int programNumber, bool makeAudible) => ChipOf(impl).ApplyProgramChanges(programNumber, makeAudible);
+    internal static int ChipImplApplyNextChanges(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).ApplyNextChanges();
 
     internal static void ees(int impl) => StatusOf(impl).ReadChipStatus();
     internal static void eet(int impl) => StatusOf(impl).ForceReconnection();
