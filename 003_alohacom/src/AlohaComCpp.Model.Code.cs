@@ -943,22 +943,22 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void ChipStatusInvokeFirst(alohacom.AlohaComChipStatus* a)
 	{
-		ees(*(int*)((byte*)a + 4));
+		ChipStatusImplReadChipStatus(*(int*)((byte*)a + 4));
 	}
 
 	internal static unsafe void ChipStatusInvokeSecond(alohacom.AlohaComChipStatus* a)
 	{
-		eet(*(int*)((byte*)a + 4));
+		ChipStatusImplForceReconnection(*(int*)((byte*)a + 4));
 	}
 
 	internal static unsafe void ChipStatusInvokeThird(alohacom.AlohaComChipStatus* a)
 	{
-		eeu(*(int*)((byte*)a + 4));
+		ChipStatusImplStartAsyncStatusRead(*(int*)((byte*)a + 4));
 	}
 
 	internal static unsafe void ChipStatusInvokeFourth(alohacom.AlohaComChipStatus* a)
 	{
-		eev(*(int*)((byte*)a + 4));
+		ChipStatusImplStopAsyncStatusRead(*(int*)((byte*)a + 4));
 	}
 
 	internal static unsafe alohacom.AlohaComChipStatusImpl* GetChipStatusImpl(boost.ChipStatusImplPtr* a)

@@ -24,10 +24,10 @@ internal unsafe partial class Module1
     internal static void ChipImplApplyProgramChanges(alohacom.AlohaComChipImpl* impl, int programNumber, bool makeAudible) => ChipOf(impl).ApplyProgramChanges(programNumber, makeAudible);
     internal static int ChipImplApplyNextChanges(alohacom.AlohaComChipImpl* impl) => ChipOf(impl).ApplyNextChanges();
 
-    internal static void ees(int impl) => StatusOf(impl).ReadChipStatus();
-    internal static void eet(int impl) => StatusOf(impl).ForceReconnection();
-    internal static void eeu(int impl) => StatusOf(impl).StartAsyncStatusRead();
-    internal static void eev(int impl) => StatusOf(impl).StopAsyncStatusRead();
+    internal static void ChipStatusImplReadChipStatus(int impl) => StatusOf(impl).ReadChipStatus();
+    internal static void ChipStatusImplForceReconnection(int impl) => StatusOf(impl).ForceReconnection();
+    internal static void ChipStatusImplStartAsyncStatusRead(int impl) => StatusOf(impl).StartAsyncStatusRead();
+    internal static void ChipStatusImplStopAsyncStatusRead(int impl) => StatusOf(impl).StopAsyncStatusRead();
 
     internal static void emg(int impl, alohacom.RegionType* type) => type->id = (int)EffectOf(impl).EffectType;
     internal static bool emk(int impl) => EffectOf(impl).IsFormula;
