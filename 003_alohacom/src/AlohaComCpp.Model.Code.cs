@@ -1150,16 +1150,16 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe alohacom.RegionType* GetRegionType(alohacom.AlohaComEffect* a, alohacom.RegionType* b)
 	{
-		emg(*(int*)((byte*)a + 4), b);
+		EffectImplEffectType(*(int*)((byte*)a + 4), b);
 		return b;
 	}
 
 	/// <summary>
-	/// Returns emk's result for the native effect at offset 4, marshalled as a one-byte bool.
+	/// Returns EffectImplIsFormula's result for the native effect at offset 4, marshalled as a one-byte bool.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool QueryEffectState(alohacom.AlohaComEffect* a)
 	{
-		return emk(*(int*)((byte*)a + 4));
+		return EffectImplIsFormula(*(int*)((byte*)a + 4));
 	}
 }

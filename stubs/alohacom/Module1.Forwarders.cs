@@ -29,8 +29,8 @@ internal unsafe partial class Module1
     internal static void ChipStatusImplStartAsyncStatusRead(int impl) => StatusOf(impl).StartAsyncStatusRead();
     internal static void ChipStatusImplStopAsyncStatusRead(int impl) => StatusOf(impl).StopAsyncStatusRead();
 
-    internal static void emg(int impl, alohacom.RegionType* type) => type->id = (int)EffectOf(impl).EffectType;
-    internal static bool emk(int impl) => EffectOf(impl).IsFormula;
+    internal static void EffectImplEffectType(int impl, alohacom.RegionType* type) => type->id = (int)EffectOf(impl).EffectType;
+    internal static bool EffectImplIsFormula(int impl) => EffectOf(impl).IsFormula;
 
     internal static void eoj(int impl) => StateOf(impl).SetEffectSate();
     internal static int eok(int impl, QString* settings, alohacom.MemoryType memoryType) => StateOf(impl).SetStateSettings(QStringText(settings), (eMEMORY_TYPE)memoryType.id);
