@@ -91,29 +91,29 @@ internal partial class Module1 {
     /// unchanged to the native call.
     /// </summary>
     internal static unsafe void EffectStateCall1(AlohaComEffectState* state) {
-        eoj(*(int*)((int)state + 4));
+        EffectStateImplSetEffectState(*(int*)((int)state + 4));
     }
     internal static unsafe int EffectStateCallWithSettings(AlohaComEffectState* state, QString* settings, MemoryType memoryType) {
-        return eok(*(int*)((int)state + 4), settings, memoryType);
+        return EffectStateImplSetStateSettings(*(int*)((int)state + 4), settings, memoryType);
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool EffectStateQuery(AlohaComEffectState* state) {
-        return eom(*(int*)((int)state + 4));
+        return EffectStateImplIsCurrentState(*(int*)((int)state + 4));
     }
     internal static unsafe void EffectStateCall2(AlohaComEffectState* state) {
-        eon(*(int*)((int)state + 4));
+        EffectStateImplMakeStateAudible(*(int*)((int)state + 4));
     }
     internal static unsafe void EffectStateCall3(AlohaComEffectState* state) {
-        eoo(*(int*)((int)state + 4));
+        EffectStateImplMakeStateAudibleOnly(*(int*)((int)state + 4));
     }
     internal static unsafe void EffectStateCall4(AlohaComEffectState* state) {
-        eop(*(int*)((int)state + 4));
+        EffectStateImplReadStateSettings(*(int*)((int)state + 4));
     }
     internal static unsafe void EffectStateCall5(AlohaComEffectState* state) {
-        eoq(*(int*)((int)state + 4));
+        EffectStateImplReadAudibleStateSettings(*(int*)((int)state + 4));
     }
     internal static unsafe void EffectStateCallWithLayout(AlohaComEffectState* state, MemoryType sourceLayout) {
-        eor(*(int*)((int)state + 4), sourceLayout);
+        EffectStateImplWriteAudibleStateSettings(*(int*)((int)state + 4), sourceLayout);
     }
     internal static unsafe AlohaComEffectStateImpl* GetEffectStateImpl(boost.EffectStateImplPtr* sharedPointer) {
         return *(AlohaComEffectStateImpl**)sharedPointer;

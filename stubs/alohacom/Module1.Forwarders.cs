@@ -32,12 +32,12 @@ internal unsafe partial class Module1
     internal static void EffectImplEffectType(int impl, alohacom.RegionType* type) => type->id = (int)EffectOf(impl).EffectType;
     internal static bool EffectImplIsFormula(int impl) => EffectOf(impl).IsFormula;
 
-    internal static void eoj(int impl) => StateOf(impl).SetEffectSate();
-    internal static int eok(int impl, QString* settings, alohacom.MemoryType memoryType) => StateOf(impl).SetStateSettings(QStringText(settings), (eMEMORY_TYPE)memoryType.id);
-    internal static bool eom(int impl) => StateOf(impl).IsCurrentState();
-    internal static void eon(int impl) => StateOf(impl).MakeStateAudible();
-    internal static void eoo(int impl) => StateOf(impl).MakeStateAudibleOnly();
-    internal static void eop(int impl) => StateOf(impl).ReadStateSettings();
-    internal static void eoq(int impl) => StateOf(impl).ReadAudibleStateSettings();
-    internal static void eor(int impl, alohacom.MemoryType sourceLayout) => StateOf(impl).WriteAudibleStateSettings((eMEMORY_TYPE)sourceLayout.id);
+    internal static void EffectStateImplSetEffectState(int impl) => StateOf(impl).SetEffectSate();
+    internal static int EffectStateImplSetStateSettings(int impl, QString* settings, alohacom.MemoryType memoryType) => StateOf(impl).SetStateSettings(QStringText(settings), (eMEMORY_TYPE)memoryType.id);
+    internal static bool EffectStateImplIsCurrentState(int impl) => StateOf(impl).IsCurrentState();
+    internal static void EffectStateImplMakeStateAudible(int impl) => StateOf(impl).MakeStateAudible();
+    internal static void EffectStateImplMakeStateAudibleOnly(int impl) => StateOf(impl).MakeStateAudibleOnly();
+    internal static void EffectStateImplReadStateSettings(int impl) => StateOf(impl).ReadStateSettings();
+    internal static void EffectStateImplReadAudibleStateSettings(int impl) => StateOf(impl).ReadAudibleStateSettings();
+    internal static void EffectStateImplWriteAudibleStateSettings(int impl, alohacom.MemoryType sourceLayout) => StateOf(impl).WriteAudibleStateSettings((eMEMORY_TYPE)sourceLayout.id);
 }
