@@ -428,7 +428,7 @@ internal partial class Module1 {
         return *(byte*)((int)layout + 16) != 0;
     }
     internal static unsafe void ThreadInvokeDefault(AlohaComThread* thread) {
-        fao(thread, 0);
+        ThreadExit(thread, 0);
     }
     internal static unsafe void ThreadNoOp(AlohaComThread* thread) {
     }
@@ -474,16 +474,16 @@ internal partial class Module1 {
         return Fusion.Lego2mm2Controller.Initialize();
     }
     internal static int FirstIdentifier1() {
-        return fbw();
+        return ChipPtrMetaTypeId();
     }
     internal static int SecondIdentifier1() {
-        return fbx();
+        return SnapShootLayoutPtrMetaTypeId();
     }
     internal static int FirstIdentifier2() {
-        return fbw();
+        return ChipPtrMetaTypeId();
     }
     internal static int SecondIdentifier2() {
-        return fbx();
+        return SnapShootLayoutPtrMetaTypeId();
     }
     internal static unsafe void IgnoreValue1(int* _q_value) {
     }
@@ -497,13 +497,13 @@ internal partial class Module1 {
         return flags;
     }
     internal static int FirstIdentifier3() {
-        return fbw();
+        return ChipPtrMetaTypeId();
     }
     internal static int SecondIdentifier3() {
-        return fbx();
+        return SnapShootLayoutPtrMetaTypeId();
     }
     internal static int FirstIdentifier4() {
-        return fbw();
+        return ChipPtrMetaTypeId();
     }
     /// <summary>
     /// A null t is skipped entirely. Otherwise the counter is released before t itself is deleted,
@@ -549,7 +549,7 @@ internal partial class Module1 {
         return false;
     }
     internal static int SecondIdentifier4() {
-        return fbx();
+        return SnapShootLayoutPtrMetaTypeId();
     }
     internal static unsafe void DeleteSnapShootLayoutPtr(void* t) {
         uint num;

@@ -96,7 +96,7 @@ internal unsafe partial class Module1
     // ---- QThread / QMetaType ----
 
     /// <summary>QThread::exit(returnCode): no event loop runs in a library thread here, so there is nothing to stop.</summary>
-    internal static void fao(alohacom.AlohaComThread* thread, int returnCode)
+    internal static void ThreadExit(alohacom.AlohaComThread* thread, int returnCode)
     {
     }
 
@@ -112,8 +112,8 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static int fbw() => MetaTypeId("boost::shared_ptr<alohacom::AlohaComChip>");
-    internal static int fbx() => MetaTypeId("boost::shared_ptr<alohacom::SnapShootLayout>");
+    internal static int ChipPtrMetaTypeId() => MetaTypeId("boost::shared_ptr<alohacom::AlohaComChip>");
+    internal static int SnapShootLayoutPtrMetaTypeId() => MetaTypeId("boost::shared_ptr<alohacom::SnapShootLayout>");
 
     // ---- QArrayData ----
 
