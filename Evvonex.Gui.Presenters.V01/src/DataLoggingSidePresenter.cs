@@ -160,6 +160,7 @@ namespace Evvonex.Gui.Presenters.V01 {
         protected override void DoInitialize() {
             base.DoInitialize();
             ((IViewTranslation)View).ViewTranslation += this.LanguageChanged;
+            chart.GetToolTipText += OnGetToolTipText;
         }
 
         /// <summary>
@@ -303,9 +304,7 @@ namespace Evvonex.Gui.Presenters.V01 {
                         chart.YRangeMinimum = nextData.VCAdjustMin;
                         chart.YRangeMaximum = nextData.VCAdjustMax;
 
-                        // The handler replaces the one set by an earlier redraw.
-                        chart.GetToolTipText -= OnGetToolTipText;
-                        chart.GetToolTipText += OnGetToolTipText;
+                        // The handler replaces the one set by an earlier redraw (UpdateData clears it).
                         _toolTipHandler = delegate(object sender, Evvonex.Common.EventArgsWithResult<string, int> e) {
                             // EventArgs is Index
                             int i = 0;
@@ -349,8 +348,6 @@ namespace Evvonex.Gui.Presenters.V01 {
                         // second and fourth ticks.
                         chart.YTickmarkInterval = 5;
                         chart.YLabels = new List<string>() { "", Tokens.LBL_DL_FEEDBACK_RISK_LOW.Text, "", Tokens.LBL_DL_FEEDBACK_RISK_HIGH.Text, "" };
-                        chart.GetToolTipText -= OnGetToolTipText;
-                        chart.GetToolTipText += OnGetToolTipText;
                         _toolTipHandler = delegate(object sender, Evvonex.Common.EventArgsWithResult<string, int> e) {
                             // for x, EventArgs is Index
                             int i = 0;
@@ -386,7 +383,7 @@ namespace Evvonex.Gui.Presenters.V01 {
                     if (SlotDataAvailable(wearingPeriod, sides)) {
                         if (data.SlotDatas[SelectedSlotIndex].InputDependentVCHistogram != null) {
                             ShowChartData(data.SlotDatas[SelectedSlotIndex].InputDependentVCHistogram);
-                            chart.GetToolTipText -= OnGetToolTipText;
+                            chart.GetToolTipText += null;
 
                             ILoggingPeriodData nextData = Session.Fitting.Logging[wearingPeriod].Data;
                             chart.YRangeMinimum = nextData.VCAdjustMin;
