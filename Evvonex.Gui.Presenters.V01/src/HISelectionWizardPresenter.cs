@@ -135,11 +135,9 @@ namespace Evvonex.Gui.Presenters.V01
             _sidesToShowHiTransferResult = Session.Selection.Data.SidesToShowHiTransferResult;
 
             // when leaving the 2nd transfer selection page with sides to show, keep the wizard open on accept.
-            {
-                IHISelectionWizardView view = (IHISelectionWizardView)View;
+            IHISelectionWizardView view = (IHISelectionWizardView)View;
 
-                view.KeepOpenOnAccept = (iCurrentPageIndex == 2 && _sidesToShowHiTransferResult.IsEmpty == false);
-            }
+            view.KeepOpenOnAccept = (iCurrentPageIndex == 2 && _sidesToShowHiTransferResult.IsEmpty == false);
 
             UpdateWizardButtons();
         }
