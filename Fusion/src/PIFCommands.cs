@@ -405,22 +405,22 @@ namespace Fusion
             }
 
             // Background reads are held off while the recorded data is reset and cleared again in
-            // the finally, even if the wait throws.
+            // the finally, even if the status reset, the command or the wait throws.
             _fusionChip.ChipStatus.TemporyAsssyncReadDisable = true;
-
-            ResetCommandStatus(RESET_RECORDED_DATA);
-
-            byte[] data = new byte[3];
-            data[0] = (byte)_applicationCmd.RESET_RECORDED_DATA;
-            data[1] = (byte)resetType;
-
-            Execute(ePIF_CMD.APPLICATION_CMD, data);
-            // Fixed 700 ms pause before polling for the acknowledgement.
-            int time = 700;
-            System.Threading.Thread.Sleep(time);
 
             try
             {
+                ResetCommandStatus(RESET_RECORDED_DATA);
+
+                byte[] data = new byte[3];
+                data[0] = (byte)_applicationCmd.RESET_RECORDED_DATA;
+                data[1] = (byte)resetType;
+
+                Execute(ePIF_CMD.APPLICATION_CMD, data);
+                // Fixed 700 ms pause before polling for the acknowledgement.
+                int time = 700;
+                System.Threading.Thread.Sleep(time);
+
                 WaitAcknowledgement(RESET_RECORDED_DATA);
             }
             finally
