@@ -628,6 +628,13 @@ namespace Fusion
                 // support read only settings
                 if ((attribute.L2P.FittingAccess != AccessEnum.ReadOnly) || (attribute.L2P.MemType == MemTypeEnum.LazyCache) || (!this._readOnlyEnabled))
                 {
+                  // An empty element holds a value that was invalid when saved: it stays as it is
+                  if (rowNode.InnerXml.Length == 0)
+                  {
+                    rowNode = rowNode.NextSibling;
+                    continue;
+                  }
+
                   // Set value
                   try
                   {
@@ -691,7 +698,8 @@ namespace Fusion
         XmlNode node = null;
         node = m_xmlDocument.SelectSingleNode(path, _xmlnsManager);
 
-        if (node != null)
+        // An empty register holds a value that was invalid when saved: it stays as it is.
+        if (node != null && node.InnerXml.Length > 0)
         {
           if (attributeF.RawValue.IsValid(0, 0) || !validOnly)
           {
