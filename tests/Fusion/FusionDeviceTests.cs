@@ -170,6 +170,10 @@ namespace Evvonex.Tests.Fusion
 				int before = Value(hi.Left.IChipSettings.ReadXMLSettings(masterId, eMEMORY_TYPE.EEPROM));
 				hi.Left.IDataRecording.ClearAllRecordedData(true);
 				Assert.Equal(before + 1, Value(hi.Left.IChipSettings.ReadXMLSettings(masterId, eMEMORY_TYPE.EEPROM)));
+				// a clear that fails on the link lets the background status reads run again
+				hi.Device.DisconnectHI();
+				Assert.ThrowsAny<Exception>(() => hi.Left.IDataRecording.ClearAllRecordedData(true));
+				Assert.False(((ChipStatus)hi.Left.IChipStatus).TemporyAsssyncReadDisable);
 			}
 			WithInstrument("LEFT", "ALOHA01:1:0:1:100", () =>
 			{
@@ -206,6 +210,8 @@ namespace Evvonex.Tests.Fusion
 				hi.Right.IChipSettings.SetXMLSettings(VcRangeXml(8), eMEMORY_TYPE.EEPROM);
 				hi.Right.IChipSettings.LoadSettings(file, eDATA_SOURCE.FULLPATH_FILE);
 				Assert.Contains(">4<", hi.Right.IChipSettings.GetXMLSettings(VcRange, eMEMORY_TYPE.EEPROM));
+				// values never read are saved empty and set back as they were, in registers and in rows
+				hi.Right.IChipSettings.SetXMLSettings(hi.Right.IChipSettings.GetXMLSettings("//", eMEMORY_TYPE.RAM), eMEMORY_TYPE.RAM);
 				hi.Right.IChipSettings.LoadOffChipSettings("SW_FittingSide_Right.xml", eDATA_SOURCE.RESOURCE);
 				Assert.Equal("Right", hi.Right.IGeneralPurpose.GetIEffect("SW_FittingSide").GetCurrentState());
 			}
