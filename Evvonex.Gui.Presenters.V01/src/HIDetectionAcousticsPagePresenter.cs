@@ -3,14 +3,17 @@ using Evvonex.Gui.Presenters;
 namespace Evvonex.Gui.Presenters.V01
 {
     /// <summary>
-    /// Always uses the acoustics info presenter and skips the base preview-action setup.
+    /// Always uses the acoustics info presenter, which gets the state's preview action as the base
+    /// gives it to the detection info presenter.
     /// </summary>
     public class HIDetectionAcousticsPagePresenter : HIDetectionPagePresenter
     {
         protected override FlowStateInfoPresenter CreateFlowStateInfoPresenter(string mappingViewName)
         {
-            return PresenterProvider.CreateAndInitializePresenter<FlowStateInfoPresenter>
+            HIDetectionStateInfoPresenter presenter = PresenterProvider.CreatePresenter<HIDetectionStateInfoPresenter>
                 ("HIDetectionAcousticsStateInfoPresenter", this, mappingViewName);
+            presenter.Initialize(((HIDetectionStatePresenter)Parent).ShowPreviewAction);
+            return presenter;
         }
     }
 }
